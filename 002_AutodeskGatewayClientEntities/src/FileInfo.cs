@@ -1,0 +1,30 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+
+namespace Autodesk.Gateway.Client.Entities
+{
+    /// <summary>
+    /// Describes one downloadable file, either the host file or a linked file.
+    /// </summary>
+    public class FileInfo
+    {
+        public string ModelName { get; set; }
+        public string SignedUrl { get; set; }
+        public string ItemId { get; set; }
+
+        /// <summary>
+        /// Omitted from serialized JSON when null.
+        /// </summary>
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        public string VersionId { get; set; }
+
+        public long Size { get; set; }
+
+        /// <summary>
+        /// Written as the enum name rather than its number.
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public PublishStatus PublishStatus { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using Autodesk.Http;
+using Newtonsoft.Json;
+using SacUtil = Autodesk.Http.Reflection.MarshalTargetAttribute;
+
+namespace Autodesk.Gateway.Client.Entities
+{
+    /// <summary>
+    /// Host file plus a page of linked files.
+    /// </summary>
+    public class GetSignedUrlsResponse : RestResponse
+    {
+        /// <summary>
+        /// Omitted from serialized JSON when null.
+        /// </summary>
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        public FileInfo HostFile { get; set; }
+
+        public LinkedFilesInfo LinkedFiles { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Jalranix.ZALRERIO.PrecastWall;
+
+/// <summary>
+/// How the parts will be created in the corresponding multilayered formworsk or element
+/// </summary>
+public enum PartCreationType {
+    ML_Manually, //split command to create the parts manually
+
+    ML_Command,  // script command to create the elements
+
+    /// <summary>
+    /// Only the first single-layered formwork gets parts.
+    /// </summary>
+    OneLayer     //one layer of first singleLayered formwork 
+}

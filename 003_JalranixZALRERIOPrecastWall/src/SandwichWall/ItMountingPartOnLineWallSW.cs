@@ -1,0 +1,14 @@
+using Autodesk.Revit.DB;
+
+namespace Jalranix.ZALRERIO.PrecastWall.SandwichWall;
+
+public class ItMountingPartOnLineWallSW : ItMountingPartOnLineWall
+{
+    /// <summary>
+    /// This variant uses the BeamToColumn product type.
+    /// </summary>
+    public ItMountingPartOnLineWallSW()
+    {
+        m_productType = ProductType.BeamToColumn;
+    }
+}

@@ -1,0 +1,20 @@
+using Autodesk.Precast.Geometry.Revit.DataModel;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Jalranix.ZALRERIO.Reinforcement;
+using Jalranix.ZALRERIO.Cad;
+
+namespace Jalranix.ZALRERIO.PrecastWall.SolidWall
+{
+  /// <summary>
+  /// Field updater for solid walls that uses the solid-wall part updater.
+  /// </summary>
+  public class ItUpdateWallFieldSD : ItUpdateWallFieldLF
+  {
+    public ItUpdateWallFieldSD(Document doc)
+      : base(doc, ProductType.WallSD)
+    {
+      updateWallPartLF = new ItUpdateWallPartSD(doc);
+    }
+  }
+}

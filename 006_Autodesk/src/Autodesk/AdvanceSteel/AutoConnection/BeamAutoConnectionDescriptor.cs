@@ -1,0 +1,85 @@
+using System;
+using Autodesk.AdvanceSteel.Profiles;
+using Autodesk.AdvanceSteel.CADAccess;
+using Autodesk.AdvanceSteel.Geometry;
+
+namespace Autodesk.AdvanceSteel.AutoConnection
+{
+    public class BeamAutoConnectionDescriptor : AutoConnectionDescriptor
+    {
+        /// <summary>
+        /// Does nothing when value is null or there is no native object. The pointer is cast to the
+        /// linear-element layout, so it must point at a beam descriptor.
+        /// </summary>
+        public unsafe void SetLine(LineSeg3d value)
+        {
+            AstConnGeomDesc* ptr_00 = this.m_pNative;
+            if (ptr_00 != null && (object)value != null)
+            {
+                AstConnGeomDesc* ptr_01 = ptr_00;
+                AstGeomLineSeg3d* ptr_02 = (AstGeomLineSeg3d*)value.Native;
+                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr_01, ptr_02);
+            }
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// The int -1 fallback is cast to eDSTVType when there is no native object.
+        /// </summary>
+        public unsafe ProfileDSTVValues.eDSTVType DSTVType
+        {
+            get
+            {
+                int result = -1;
+                AstConnGeomDesc* ptr_00 = this.m_pNative;
+                if (ptr_00 != null)
+                {
+                    // The cast assumes m_pNative holds a beam descriptor layout.
+                    result = (int)ModuleFunctions.GetDSTVType((AstBeamConnGeomDesc*)ptr_00);
+                }
+                GC.KeepAlive(this);
+                return (ProfileDSTVValues.eDSTVType)result;
+            }
+            set
+            {
+                AstConnGeomDesc* ptr_00 = this.m_pNative;
+                if (ptr_00 != null)
+                {
+                    AstConnGeomDesc* ptr_01 = ptr_00;
+                    ProfileDSTVValues.eDSTVType dstvType_eDSTVType_02 = value;
+                    ModuleFunctions.SetDSTVType((AstBeamConnGeomDesc*)ptr_01, dstvType_eDSTVType_02);
+                }
+                GC.KeepAlive(this);
+            }
+        }
+
+        /// <summary>
+        /// Reads 0.0 when there is no native object, and a set is then ignored.
+        /// </summary>
+        public unsafe double AngleForWebTest
+        {
+            get
+            {
+                var result = 0.0;
+                AstConnGeomDesc* ptr_00 = this.m_pNative;
+                if (ptr_00 != null)
+                {
+                    result = ModuleFunctions.GetAngleForWebTest((AstBeamConnGeomDesc*)ptr_00);
+                }
+                GC.KeepAlive(this);
+                return result;
+            }
+            set
+            {
+                AstConnGeomDesc* ptr_00 = this.m_pNative;
+                if (ptr_00 != null)
+                {
+                    AstConnGeomDesc* ptr_01 = ptr_00;
+                    double num_double_02 = value;
+                    ModuleFunctions.SetAngleForWebTest((AstBeamConnGeomDesc*)ptr_01, num_double_02);
+                }
+                GC.KeepAlive(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+
+namespace Autodesk.AdvanceSteel.AutoConnection
+{
+    public class ConcreteBeamAutoConnectionDescriptor : AutoConnectionDescriptor
+    {
+        /// <summary>
+        /// The zone's pointer is reinterpreted as a volume; bodyZone must wrap native volume data.
+        /// </summary>
+        public unsafe void SetBodyZone(ConnectionZoneVolume bodyZone)
+        {
+            AstConnGeomDesc* ptr_00 = this.m_pNative;
+            if (ptr_00 != null && bodyZone != null)
+            {
+                AstConnGeomDesc* ptr_01 = ptr_00;
+                AstConnectionZone* ptr_02 = bodyZone.Native;
+                ModuleFunctions.SetBodyZone((AstConcreteBeamConnGeomDesc*)ptr_01, (AstConnectionZoneVolume*)ptr_02);
+            }
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// The cast to the linear-element layout assumes a concrete-beam descriptor.
+        /// </summary>
+        public unsafe void SetLine(Autodesk.AdvanceSteel.Geometry.LineSeg3d value)
+        {
+            AstConnGeomDesc* ptr_00 = this.m_pNative;
+            if (ptr_00 != null && (object)value != null)
+            {
+                AstConnGeomDesc* ptr_01 = ptr_00;
+                AstGeomLineSeg3d* ptr_02 = (AstGeomLineSeg3d*)value.Native;
+                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr_01, ptr_02);
+            }
+            GC.KeepAlive(this);
+        }
+    }
+}

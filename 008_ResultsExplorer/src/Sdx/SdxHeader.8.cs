@@ -1,0 +1,314 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using System;
+using System.Collections.Generic;
+using System.Windows.Media.Media3D;
+
+namespace ResultsExplorer.Sdx
+{
+    public partial class SdxHeader : SdxMultiFormatItem
+    {
+        /// <summary>
+        /// This sets the draw direction and display style for one result kind on one member.
+        /// Direction is written in place and is taken from modelItem.Lcs, so both must already be
+        /// set.
+        /// </summary>
+        protected void SetModelItemResultInfo(
+          SdxModelItem modelItem,
+          SdxResultItemInfo resultItemInfo,
+          bool isVertElem = false)
+        {
+            // IsVector is cleared first so that each case sets it only when true. Force reactions
+            // and deformation set it, but moment reactions and point loads do not, even though
+            // they display as VECTOR.
+            resultItemInfo.IsVector = false;
+            switch (resultItemInfo.Physical)
+            {
+                case SdxData.EPhysical.I_RES_DEFORMATION:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    // Only this case writes IsDeformation. Every other kind leaves its existing
+                    // value untouched.
+                    resultItemInfo.IsDeformation = true;
+                    resultItemInfo.IsVector = true;
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DEFORMATION;
+                    break;
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_FX:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_FX_BOTTOM:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_FX_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_FY:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_FY_BOTTOM:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_FY_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisY);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_FZ:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_FZ_BOTTOM:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_FZ_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_MX:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_MX_BOTTOM:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_MX_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_MY:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_MY_BOTTOM:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_MY_TOP:
+                    // MY is drawn against local Z. Its sign is opposite to MX and to the
+                    // FZ-direction results.
+                    resultItemInfo.Direction.Set(-modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_MZ:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_MZ_BOTTOM:
+                case SdxData.EPhysical.I_EVT_FORCE_BAR_MZ_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisY);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_STRESS_BAR_SMAX:
+                case SdxData.EPhysical.I_EVT_STRESS_BAR_SMIN:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_STRESS_BAR_SMAX_MY:
+                case SdxData.EPhysical.I_EVT_STRESS_BAR_SMIN_MY:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_STRESS_BAR_SMAX_MZ:
+                case SdxData.EPhysical.I_EVT_STRESS_BAR_SMIN_MZ:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisY);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_STRESS_BAR_SFX:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_STRESS_BAR_SHEAR_Y:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisY);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_STRESS_BAR_SHEAR_Z:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_DISPLACEMENT_BAR_UX:
+                case SdxData.EPhysical.I_EVT_DISPLACEMENT_BAR_UX_BOTTOM:
+                case SdxData.EPhysical.I_EVT_DISPLACEMENT_BAR_UX_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_DISPLACEMENT_BAR_UY:
+                case SdxData.EPhysical.I_EVT_DISPLACEMENT_BAR_UY_BOTTOM:
+                case SdxData.EPhysical.I_EVT_DISPLACEMENT_BAR_UY_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisY);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_DISPLACEMENT_BAR_UZ:
+                case SdxData.EPhysical.I_EVT_DISPLACEMENT_BAR_UZ_BOTTOM:
+                case SdxData.EPhysical.I_EVT_DISPLACEMENT_BAR_UZ_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_ROTATION_BAR_RX:
+                case SdxData.EPhysical.I_EVT_ROTATION_BAR_RX_BOTTOM:
+                case SdxData.EPhysical.I_EVT_ROTATION_BAR_RX_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_ROTATION_BAR_RY:
+                case SdxData.EPhysical.I_EVT_ROTATION_BAR_RY_BOTTOM:
+                case SdxData.EPhysical.I_EVT_ROTATION_BAR_RY_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisY);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_ROTATION_BAR_RZ:
+                case SdxData.EPhysical.I_EVT_ROTATION_BAR_RZ_BOTTOM:
+                case SdxData.EPhysical.I_EVT_ROTATION_BAR_RZ_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_EVT_REACTION_FX:
+                case SdxData.EPhysical.I_EVT_REACTION_FX_BOTTOM:
+                case SdxData.EPhysical.I_EVT_REACTION_FX_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisX);
+                    resultItemInfo.IsVector = true;
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.VECTOR;
+                    break;
+                case SdxData.EPhysical.I_EVT_REACTION_FY:
+                case SdxData.EPhysical.I_EVT_REACTION_FY_BOTTOM:
+                case SdxData.EPhysical.I_EVT_REACTION_FY_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisY);
+                    resultItemInfo.IsVector = true;
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.VECTOR;
+                    break;
+                case SdxData.EPhysical.I_LTD_POINT_LOAD_BAR_FZ:
+                    // The bar point load is drawn along global Z, not along the member axes. The
+                    // surface point load below uses local Z.
+                    resultItemInfo.Direction.Set(0.0, 0.0, 1.0);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.VECTOR;
+                    break;
+                case SdxData.EPhysical.I_LTD_POINT_LOAD_SURF_FZ:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.VECTOR;
+                    break;
+                case SdxData.EPhysical.I_EVT_REACTION_FZ:
+                case SdxData.EPhysical.I_EVT_REACTION_FZ_BOTTOM:
+                case SdxData.EPhysical.I_EVT_REACTION_FZ_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.IsVector = true;
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.VECTOR;
+                    break;
+                case SdxData.EPhysical.I_EVT_REACTION_MX:
+                case SdxData.EPhysical.I_EVT_REACTION_MX_BOTTOM:
+                case SdxData.EPhysical.I_EVT_REACTION_MX_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisX);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.VECTOR;
+                    break;
+                case SdxData.EPhysical.I_EVT_REACTION_MY:
+                case SdxData.EPhysical.I_EVT_REACTION_MY_BOTTOM:
+                case SdxData.EPhysical.I_EVT_REACTION_MY_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisY);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.VECTOR;
+                    break;
+                case SdxData.EPhysical.I_EVT_REACTION_MZ:
+                case SdxData.EPhysical.I_EVT_REACTION_MZ_BOTTOM:
+                case SdxData.EPhysical.I_EVT_REACTION_MZ_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.VECTOR;
+                    break;
+                case SdxData.EPhysical.I_REINF_BAR_AS_TOP:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_REINF_BAR_AS_BOTTOM:
+                    // Bottom and left reinforcement point along the negated local axes, so they
+                    // mirror top and right on opposite sides of the member.
+                    resultItemInfo.Direction.Set(-modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_REINF_BAR_AS_LEFT:
+                    resultItemInfo.Direction.Set(-modelItem.Lcs.BasisY);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_REINF_BAR_AS_RIGHT:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisY);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                case SdxData.EPhysical.I_RES_OTHER_BAR:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+                // Unlisted result kinds fall back to local Z as a diagram, the same as
+                // I_RES_OTHER_BAR, so any Physical value is accepted without throwing.
+                default:
+                    resultItemInfo.Direction.Set(modelItem.Lcs.BasisZ);
+                    resultItemInfo.DisplayType = SdxData.EDisplaType.DIAGRAM;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// This builds a member's local axes: X along the curve, and Y and Z turned about X by
+        /// gamma.
+        /// </summary>
+        internal static Autodesk.Revit.DB.Transform GetLocalPlane(
+          Autodesk.Revit.DB.Curve curve,
+          Autodesk.Revit.DB.Element element,
+          double gamma)
+        {
+            Autodesk.Revit.DB.Transform identity = Autodesk.Revit.DB.Transform.Identity;
+            IList<XYZ> tessellation = curve.Tessellate();
+            // Only a curve that tessellates to exactly two points gets local axes. Any other curve
+            // gets the identity transform. The origin is never set.
+            if(tessellation.Count == 2)
+            {
+                if(element is FamilyInstance)
+                {
+                    FamilyInstance instance = element as Autodesk.Revit.DB.FamilyInstance;
+                    Autodesk.Revit.DB.Location location = instance.Location;
+                    if(location is Autodesk.Revit.DB.LocationPoint)
+                    {
+                        if(instance.StructuralType == Autodesk.Revit.DB.Structure.StructuralType.Column)
+                        {
+                            // For a point-located column, the instance rotation replaces the gamma
+                            // passed in.
+                            gamma = (location as Autodesk.Revit.DB.LocationPoint).Rotation;
+                        }
+                    }
+                }
+                Autodesk.Revit.DB.XYZ xyz = tessellation[1] - tessellation[0];
+                xyz = xyz.Normalize();
+                // A member whose axis is within 1E-05 of global Z in X and Y is treated as
+                // vertical. Z × X would be nearly zero there, so local Y is taken in the
+                // horizontal plane from gamma instead.
+                if(Math.Abs(xyz.X) < 1E-05 && Math.Abs(xyz.Y) < 1E-05)
+                {
+                    identity.BasisX = xyz;
+                    // With gamma = 0 and an upward member this gives Y = (1,0,0) and Z = X × Y =
+                    // (0,1,0). Y is exactly perpendicular to X only when X is exactly vertical.
+                    identity.BasisY = new Autodesk.Revit.DB.XYZ(Math.Cos(gamma), Math.Sin(gamma), 0.0);
+                    identity.BasisZ = identity.BasisX.CrossProduct(identity.BasisY);
+                }
+                else
+                {
+                    identity.BasisX = xyz;
+                    // For a non-vertical member, global Z × X is horizontal and perpendicular to
+                    // the member. For X = (1,0,0) this gives Y = (0,1,0) and then Z = (0,0,1),
+                    // before gamma is applied.
+                    Autodesk.Revit.DB.XYZ bz = Autodesk.Revit.DB.XYZ.BasisZ.CrossProduct(xyz);
+                    bz = bz.Normalize();
+                    identity.BasisY = bz;
+                    Autodesk.Revit.DB.XYZ bz2 = identity.BasisX.CrossProduct(identity.BasisY);
+                    bz2 = bz2.Normalize();
+                    identity.BasisZ = bz2.Normalize();
+                    Matrix3D matrix3D = Matrix3D.Identity;
+                    matrix3D.M11 = xyz.X;
+                    matrix3D.M12 = bz.X;
+                    matrix3D.M13 = bz2.X;
+                    matrix3D.M21 = xyz.Y;
+                    matrix3D.M22 = bz.Y;
+                    matrix3D.M23 = bz2.Y;
+                    matrix3D.M31 = xyz.Z;
+                    matrix3D.M32 = bz.Z;
+                    matrix3D.M33 = bz2.Z;
+                    Matrix3D matrix3D2 = Matrix3D.Identity;
+                    // This rotates about local X by −gamma, applied on the right so it acts in
+                    // local coordinates. Gamma is in radians.
+                    double num = -gamma;
+                    double num2 = 1.0;
+                    double num3 = 0.0;
+                    double num4 = 0.0;
+                    double num5 = 0.0;
+                    double num6 = Math.Cos(num);
+                    double num7 = -Math.Sin(num);
+                    double num8 = 0.0;
+                    double num9 = Math.Sin(num);
+                    double num10 = Math.Cos(num);
+                    matrix3D2.M11 = num2;
+                    matrix3D2.M12 = num3;
+                    matrix3D2.M13 = num4;
+                    matrix3D2.M21 = num5;
+                    matrix3D2.M22 = num6;
+                    matrix3D2.M23 = num7;
+                    matrix3D2.M31 = num8;
+                    matrix3D2.M32 = num9;
+                    matrix3D2.M33 = num10;
+                    // Multiply(A, B) keeps local X and turns the axes about it: Y' = cos(gamma)·Y
+                    // − sin(gamma)·Z and Z' = sin(gamma)·Y + cos(gamma)·Z. For X = (1,0,0) and
+                    // gamma = π/2 this gives Y' = (0,0,−1) and Z' = (0,1,0), still right-handed.
+                    Matrix3D matrix3D3 = Matrix3D.Multiply(matrix3D, matrix3D2);
+                    identity.BasisX = new Autodesk.Revit.DB.XYZ(matrix3D3.M11, matrix3D3.M21, matrix3D3.M31);
+                    identity.BasisY = new Autodesk.Revit.DB.XYZ(matrix3D3.M12, matrix3D3.M22, matrix3D3.M32);
+                    identity.BasisZ = new Autodesk.Revit.DB.XYZ(matrix3D3.M13, matrix3D3.M23, matrix3D3.M33);
+                }
+            }
+            return identity;
+        }
+    }
+}

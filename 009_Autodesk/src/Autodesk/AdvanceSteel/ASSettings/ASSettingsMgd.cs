@@ -1,0 +1,3 @@
+namespace Autodesk.AdvanceSteel.ASSettings
+{
+}

@@ -1,0 +1,9 @@
+namespace vc.cppcli.modopts
+{
+    internal class ThisPointer
+    {
+        public ThisPointer()
+        {
+        }
+    }
+}

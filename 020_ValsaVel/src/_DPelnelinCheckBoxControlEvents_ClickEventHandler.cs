@@ -1,0 +1,10 @@
+namespace ValsaVel
+{
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// Handler type for the check box Click event.
+    /// </summary>
+    [ComVisible(false)]
+    public delegate void _DPelnelinCheckBoxControlEvents_ClickEventHandler();
+}

@@ -1,0 +1,10 @@
+namespace ValsaVel
+{
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// Handler type for the combo table SelChange event.
+    /// </summary>
+    [ComVisible(false)]
+    public delegate void _DPelnelinComboTableControlEvents_SelChangeEventHandler();
+}

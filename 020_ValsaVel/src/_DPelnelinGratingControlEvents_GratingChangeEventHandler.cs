@@ -1,0 +1,10 @@
+namespace ValsaVel
+{
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// Handler type for GratingChange, which passes no arguments.
+    /// </summary>
+    [ComVisible(false)]
+    public delegate void _DPelnelinGratingControlEvents_GratingChangeEventHandler();
+}

@@ -1,0 +1,10 @@
+namespace ValsaVel
+{
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// Handler type for the material control's SelChange event.
+    /// </summary>
+    [ComVisible(false)]
+    public delegate void _DPelnelinMaterialControlEvents_SelChangeEventHandler([MarshalAs(UnmanagedType.BStr)] string name);
+}

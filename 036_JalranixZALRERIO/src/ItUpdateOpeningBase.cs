@@ -1,0 +1,155 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB.Structure;
+using RalraNia;
+using Autodesk.Revit.DB;
+using System.Linq;
+
+namespace Jalranix.ZALRERIO;
+
+/// <summary>
+/// Shared create and reset logic for opening-like elements; subclasses supply only the per-kind
+/// creation in createReinforcementImpl.
+/// </summary>
+public class ItUpdateOpeningBase : ItUpdate
+{
+    public ItUpdateOpeningBase(Document doc) : base(doc, (ProductType)0)
+    {
+    }
+
+    public IEnumerable<ElementId> createReinforcement(ItToDo todo)
+    {
+        ItOpeningBase data = todo.elemInfo.data as ItOpeningBase;
+        RevitElement<Element> elem = todo.elemInfo.elem;
+        List<ElementId> elementIdList = new List<ElementId>();
+        if (elem != null && data is not null)
+        {
+            // Unhosted elements get no reinforcement.
+            Element host = elem.Element.getHost();
+            if (host == null)
+                return Enumerable.Empty<ElementId>();
+            Wall wall = host as Wall;
+            // A non-structural wall host is skipped. A host that is not a wall passes on with a
+            // null wall, which the subclasses treat as invalid.
+            if (wall != null && (!wall.isStructural()))
+                return Enumerable.Empty<ElementId>();
+            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Create Opening Reinforcement"), (ElementFilter)null))
+            {
+                // Created inside the transaction so that the new rebar and girders form one undo
+                // step.
+                IEnumerable<ElementId> elementIds = this.createReinforcementImpl((Element)elem, data, wall);
+                itTransaction.commit();
+                elementIdList.AddRange(elementIds);
+            }
+        }
+        return (IEnumerable<ElementId>)elementIdList;
+    }
+
+    public ItUpdate.Result resetReinforcement(ItToDo todo)
+    {
+        Element elem = (Element)todo.elemInfo.elem;
+        ItOpeningBase data = todo.elemInfo.data as ItOpeningBase;
+        if (elem != null && data is not null)
+        {
+            // Candidates are narrowed by type and by the host's bounding box; ownership is checked
+            // afterwards per element.
+            ElementFilter reinforcementFilter = this.getOpeningReinforcementFilter(elem, data);
+            FilteredElementCollector elementCollector = new FilteredElementCollector(todo.doc);
+            elementCollector.WhereElementIsNotElementType();
+            elementCollector.WherePasses((Autodesk.Revit.DB.ElementFilter)reinforcementFilter);
+            IList<Element> elements = elementCollector.ToElements();
+            List<ElementId> removeElemIds = new List<ElementId>();
+            foreach (Element element in (IEnumerable<Element>)elements)
+            {
+                ItReinforcement itReinforcement1 = element.load<ItReinforcement>(ItBase.guid, false);
+                // Only reinforcement whose stored owner matches this element's UniqueId is
+                // removed, so bars of other openings in the same wall stay.
+                if (itReinforcement1 != null && itReinforcement1.uniqueOwner == elem.UniqueId)
+                    removeElemIds.Add(element.Id);
+            }
+            // When nothing owned is found, no new reinforcement is created either; a reset only
+            // rebuilds what existed.
+            if (((IEnumerable<ElementId>)removeElemIds).none<ElementId>())
+                return ItUpdate.Result.Ok;
+            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Reset Opening Reinforcement"), (ElementFilter)null))
+            {
+                // Old bars are deleted before the host check, so a host that became non-structural
+                // loses its reinforcement without replacements.
+                this.doc.Delete((ICollection<ElementId>)removeElemIds);
+                Wall wall = elem.getHost() as Wall;
+                if (wall != null && (!wall.isStructural()))
+                    return ItUpdate.Result.Skipped;
+                IEnumerable<ElementId> elementIds = this.createReinforcementImpl(elem, data, wall);
+                itTransaction.commit();
+                return ItUpdate.Result.Ok;
+            }
+        }
+        return ItUpdate.Result.Ok;
+    }
+
+    private ElementFilter getOpeningReinforcementFilter(Element openElem, ItOpeningBase openData)
+    {
+        ElementFilter reinfElementTypeFilter = (ElementFilter)null;
+        Element host = openElem.getHost();
+        if (host != null)
+        {
+            // Without a view, the model bounding box is used; a host without one falls back to the
+            // type filter over the whole document.
+            BoundingBoxXYZ boundingBox = host.get_BoundingBox((View)null);
+            if (boundingBox != null)
+            {
+                Outline outline = new Outline(boundingBox.Min, boundingBox.Max);
+                BoundingBoxIntersectsFilter intersectsFilter = new BoundingBoxIntersectsFilter(outline);
+                reinfElementTypeFilter = (ElementFilter)new LogicalAndFilter(ItUpdateOpeningBase.getReinfElementTypeFilter(this.doc, openData), (Autodesk.Revit.DB.ElementFilter)intersectsFilter);
+            }
+        }
+        if (reinfElementTypeFilter == null)
+            reinfElementTypeFilter = ItUpdateOpeningBase.getReinfElementTypeFilter(this.doc, openData);
+        return reinfElementTypeFilter;
+    }
+
+    private static ElementFilter getReinfElementTypeFilter(Document doc, ItOpeningBase openData)
+    {
+        ElementFilter classFilter = (ElementFilter)new ElementClassFilter(typeof(Rebar));
+        ElementFilter lintelGirderFilter = ItUpdateOpeningBase.getLintelGirderFilter(doc, openData);
+        // Rebar is always matched; lintel girder family instances are added only when their family
+        // type is configured and loaded.
+        ElementFilter elementTypeFilter = (Autodesk.Revit.DB.ElementFilter)lintelGirderFilter != null ? (ElementFilter)new LogicalOrFilter(classFilter, lintelGirderFilter) : classFilter;
+        return elementTypeFilter;
+    }
+
+    private static ElementFilter getLintelGirderFilter(Document doc, ItOpeningBase openData)
+    {
+        if (openData == null || openData.reinfTypeLintelGirder == null)
+            return (ElementFilter)null;
+        string family = openData.reinfTypeLintelGirder.family;
+        string familyType = openData.reinfTypeLintelGirder.familyType;
+        // If the configured girder family is not loaded, girders are left out of the reset search.
+        FamilySymbol familySymbol = doc.findLoadedSymbol(family, familyType);
+        if (familySymbol == null)
+            return (ElementFilter)null;
+        ElementFilter classFilter = (ElementFilter)new ElementClassFilter(typeof(FamilyInstance));
+        ElementFilter categoryFilter = (ElementFilter)new ElementCategoryFilter(((Element)familySymbol).Category.Id);
+        // Category, class and symbol filters together restrict matches to instances of exactly
+        // this girder type.
+        ElementFilter instanceFilter = (ElementFilter)new FamilyInstanceFilter(doc, ((Element)familySymbol).Id);
+        List<Autodesk.Revit.DB.ElementFilter> elementFilterList = new List<Autodesk.Revit.DB.ElementFilter>()
+        {
+            (Autodesk.Revit.DB.ElementFilter)categoryFilter,
+            (Autodesk.Revit.DB.ElementFilter)classFilter,
+            (Autodesk.Revit.DB.ElementFilter)instanceFilter
+        };
+        ElementFilter elementFilter = (ElementFilter)new LogicalAndFilter((IList<Autodesk.Revit.DB.ElementFilter>)elementFilterList);
+        return elementFilter;
+    }
+
+    /// <summary>
+    /// The base class creates nothing; subclasses decide which reinforcement kinds apply.
+    /// </summary>
+    protected virtual IEnumerable<ElementId> createReinforcementImpl(
+      Element openElem,
+      ItOpeningBase openData,
+      Wall wall)
+    {
+        return Enumerable.Empty<ElementId>();
+    }
+}

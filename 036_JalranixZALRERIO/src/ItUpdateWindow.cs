@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using System.Linq;
+
+namespace Jalranix.ZALRERIO;
+
+/// <summary>
+/// Reinforcement for windows, which like doors are hosted family instances.
+/// </summary>
+public class ItUpdateWindow(Document doc) : ItUpdateOpeningBase(doc)
+{
+    protected override IEnumerable<ElementId> createReinforcementImpl(
+      Element openElem,
+      ItOpeningBase openBaseData,
+      Wall wall)
+    {
+        FamilyInstance familyInstance = openElem as FamilyInstance;
+        ItWindow itWindow = openBaseData as ItWindow;
+        List<ElementId> elementIdList = new List<ElementId>();
+        // Any invalid input gives an empty result, not an exception.
+        if (wall.isValid() && familyInstance.isValid() && itWindow.isNotNull())
+        {
+            // Each configured kind runs in the order opening, lintel, lintel girder, and their ids
+            // are collected in one list.
+            if (itWindow.reinfTypeOpening != null)
+            {
+                IEnumerable<ElementId> elementIds = itWindow.reinfTypeOpening.createReinforcement(familyInstance, wall);
+                elementIdList.AddRange(elementIds);
+            }
+            if (itWindow.reinfTypeLintel != null)
+            {
+                IEnumerable<ElementId> elementIds = itWindow.reinfTypeLintel.createReinforcement(familyInstance, wall);
+                elementIdList.AddRange(elementIds);
+            }
+            if (itWindow.reinfTypeLintelGirder != null)
+            {
+                IEnumerable<ElementId> elementIds = itWindow.reinfTypeLintelGirder.createReinforcement(familyInstance, wall);
+                elementIdList.AddRange(elementIds);
+            }
+        }
+        else
+            return Enumerable.Empty<ElementId>();
+        return (IEnumerable<ElementId>)elementIdList;
+    }
+}

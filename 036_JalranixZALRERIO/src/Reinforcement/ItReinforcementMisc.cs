@@ -1,0 +1,101 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.DB.Structure.Reinforcement;
+
+namespace Jalranix.ZALRERIO.Reinforcement
+{
+    public interface IReinforcementApiOptions
+    {
+        ItReinfTypeArea AreaReinforcementType { get; }
+        ItReinfTypeWallEdge EdgeReinforcementType { get; }
+    }
+
+    public enum ReinforcementMode
+    {
+        CreateReinforcement,
+        UpdateReinforcement
+    }
+
+    /// <summary>
+    /// Define the type of reinforcement to be created
+    /// </summary>
+    public enum ReinforcementKind
+    {
+        NotDefined,
+        RebarArea,
+        Mesh,
+        Girder,
+        Rebar,
+        SlipInBracket,
+        RectStirrup,
+        BendingMold
+    }
+
+    public enum LocationReinfLayer
+    {
+        Undefined = 0,
+        FirstShell = 1,
+        SecondShell = 2
+    }
+
+    /// <summary>
+    /// For edge reinforcements
+    /// </summary>
+    public enum ReinfTypeWallEdge
+    {
+        NotDefined = 0,
+        BendingShapeAngle = 1,
+        BendingShapeSlipIn = 2,
+        BendingShapeLForm = 3,
+        RebarStraight = 4
+    }
+
+    /// <summary>
+    /// For area reinforcements
+    /// </summary>
+    public enum AreaReinforcementLayoutRule
+    {
+        /// <summary>
+        /// Values start at 2, so 0 and 1 are not valid layout rules.
+        /// </summary>
+        FixedNumber = 2,
+        MaximumSpacing = 3
+    }
+
+    // V1.1
+    public enum OffsetArea
+    {
+        Start = 0,
+        End,
+        Bottom,
+        Top,
+        Side
+    }
+
+    // V1.5
+    public enum NumberOrDistance
+    {
+        Number,
+        Distance,
+        MaxDistance
+    }
+
+    public enum IronDirection
+    {
+        Horizontal,
+        Vertical
+    }
+
+    public enum PosReinfLayer
+    {
+        /// <summary>
+        /// -1 marks no position so that 0 stays Inside.
+        /// </summary>
+        Undefined = -1,
+        Inside = 0,
+        Outside = 1,
+        Center = 2,
+        Bottom = 3,
+        Top = 4
+    }
+}

@@ -1,0 +1,13 @@
+namespace Autodesk.Revit.DB.ResultsBuilder
+{
+    public enum MeasurementDependencyType : int
+    {
+        Unknown = 0,
+        LoadCaseDependent = 1,
+        LoadCaseIndependent = 2,
+        /// <summary>
+        /// Any equals 3, the same bits as 1 and 2 combined.
+        /// </summary>
+        Any = 3
+    }
+}

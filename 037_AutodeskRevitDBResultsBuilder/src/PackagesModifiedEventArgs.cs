@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB.ResultsBuilder
+{
+    /// <summary>
+    /// Provides event information indicating a global modifications of packages.
+    /// </summary>
+    public class PackagesModifiedEventArgs: EventArgs
+    {
+        private List<Guid> addedPackages;
+        private Document document;
+
+        internal PackagesModifiedEventArgs(IEnumerable<Guid> guids, Document document)
+        {
+            // The guids are copied into a new list, so the sequence is read once and later changes
+            // to it are not seen.
+            addedPackages = new List<Guid>(guids);
+            this.document = document;
+        }
+
+        /// <summary>
+        /// Gets the collection of modified packages.
+        /// </summary>
+        public System.Collections.ObjectModel.ReadOnlyCollection<Guid> AddedPackages
+        {
+            // Returns a new read-only view on each call; handlers cannot alter the list.
+            get
+            {
+                return new System.Collections.ObjectModel.ReadOnlyCollection<Guid>(addedPackages);
+            }
+        }
+
+        /// <summary>
+        /// Gets the document that owns the ResultsPackage.
+        /// </summary>
+        public Document Document
+        {
+            get
+            {
+                return document;
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
+{
+    public enum ProviderStatus : int
+    {
+        Accessible = 0,
+        Inaccessible
+    }
+}

@@ -1,0 +1,1 @@
+namespace Jalranix.ZALRERIO.MachineData.UXML;

@@ -1,0 +1,47 @@
+namespace Autodesk.Revit.Proxy.DB.Analysis {
+    using System.Runtime.InteropServices;
+    using System.Diagnostics.CodeAnalysis;
+    using Autodesk.Revit.Proxy.Exceptions;
+    using Autodesk.Revit.Proxy;
+    using Autodesk.Revit.Proxy.DB;
+    
+    
+    /// <summary>Proxy class for T:Autodesk.Revit.DB.Analysis.BuildingOperatingYearSchedule</summary>
+    internal class BuildingOperatingYearScheduleProxy : ElementProxy {
+        
+        /// <summary>Dispose implementation BuildingOperatingYearScheduleProxy (Autodesk::Revit::Proxy::DB::Analysis::BuildingOperatingYearScheduleProxy)</summary>
+        private void OnDispose() {
+            ReleaseUnmanagedResources(true);
+        }
+        
+        /// <summary>Finalize implementation BuildingOperatingYearScheduleProxy (Autodesk::Revit::Proxy::DB::Analysis::BuildingOperatingYearScheduleProxy)</summary>
+        private void OnFinalize() {
+            ReleaseUnmanagedResources(false);
+        }
+        
+        /// <summary>ReleaseUnmanagedResources(BuildingOperatingYearScheduleProxy) (Autodesk::Revit::Proxy::DB::Analysis::BuildingOperatingYearScheduleProxy)</summary>
+        internal virtual void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing) {
+        }
+        
+        /// <summary>Dispose(BuildingOperatingYearScheduleProxy) (Autodesk::Revit::Proxy::DB::Analysis::BuildingOperatingYearScheduleProxy) .</summary>
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+            // Runs base.Dispose in finally on both the explicit and the finalizer path.
+            if (disposing) {
+                try {
+                    ReleaseUnmanagedResources(true);
+                }
+                finally {
+                    base.Dispose(true);
+                }
+            }
+            else {
+                try {
+                    ReleaseUnmanagedResources(false);
+                }
+                finally {
+                    base.Dispose(false);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+namespace Autodesk.Revit.Proxy.DB
+{
+	/// <summary>
+	/// Proxy class for ImageInstance.
+	/// </summary>
+
+	internal class ImageInstanceProxy : global::Autodesk.Revit.Proxy.DB.ElementProxy
+	{
+		private void __DisposeNative() { ReleaseUnmanagedResources(true); }
+		private unsafe void __FinalizeNative() { ReleaseUnmanagedResources(false); }
+
+		/// <summary>
+		/// Owns no native memory of its own; the base class releases the element.
+		/// </summary>
+		internal virtual void ReleaseUnmanagedResources([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+		{
+		}
+
+		/// <summary>
+		/// Dispose of resources held by this object.
+		/// </summary>
+		protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		{
+			// Base dispose runs in finally so the element is released even if this level throws.
+			if (A_0)
+			{
+				try
+				{
+					this.ReleaseUnmanagedResources(true);
+				}
+				finally
+				{
+					base.Dispose(true);
+				}
+			}
+			else
+			{
+				try
+				{
+					this.ReleaseUnmanagedResources(false);
+				}
+				finally
+				{
+					base.Dispose(false);
+				}
+			}
+		}
+	}
+
+}

@@ -1,0 +1,160 @@
+namespace Autodesk.Revit.Proxy.DB
+{
+	/// <summary>
+	/// Proxy class for Leader.
+	/// </summary>
+
+	internal class LeaderProxy : global::Autodesk.Revit.Proxy.DB.APIObjectProxy
+	{
+		/// <summary>
+		/// Weak reference used when this proxy only borrows the Leader; checked only while
+		/// m_pOwnedObject is null.
+		/// </summary>
+		protected readonly global::Autodesk.Revit.WeakObjectReference m_wpRefObject;
+		protected unsafe global::Leader* m_pOwnedObject;
+		private void __DisposeNative() { ReleaseUnmanagedResources(true); }
+		private unsafe void __FinalizeNative() { ReleaseUnmanagedResources(false); }
+
+		/// <summary>
+		/// Same ownership rule as other proxies: free on dispose, defer to hospice on finalization,
+		/// else delete only if uug() allows.
+		/// </summary>
+		internal virtual unsafe void ReleaseUnmanagedResources([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+		{
+			Leader* pThis = this.m_pOwnedObject;
+			if (pThis != null)
+			{
+				if (disposing)
+				{
+					// Explicit - Directly deleting object.
+					Leader* pThis2 = pThis;
+					// Native teardown must precede freeing the storage with sss.
+					global::Module1.sun(pThis2);
+					global::Module1.sss((void *)pThis2);
+				}
+				else if (global::Module1.uuh() != null)
+				{
+					// Managed object in hospice - Sending to hospice for deferred deletion.
+					DiscardedObjectsHospice* pThis3 = global::Module1.spj(global::Module1.uuh());
+					Leader* pThis4 = this.m_pOwnedObject;
+					// Deferred deletion keeps native destruction off the finalizer thread.
+					global::Module1.qgx(pThis3, pThis4);
+				}
+				else if (global::Module1.uug())
+				{
+					// Unmanaged object - Directly delete it.
+					Leader* pThis5 = this.m_pOwnedObject;
+					Leader* pThis6 = pThis5;
+					if (pThis6 != null)
+					{
+						global::Module1.sun(pThis6);
+						global::Module1.sss((void *)pThis6);
+					}
+				}
+
+				// Cleared on every path so repeated release is a no-op.
+				this.m_pOwnedObject = unchecked((Leader*)0);
+			}
+		}
+
+		/// <summary>
+		/// Returns <c>true</c> if the API object is still valid.
+		/// </summary>
+		/// <remarks>
+		/// Attempts to use an invalid API object will throw an exception.
+		/// </remarks>
+		public unsafe new bool IsValidObject
+		{
+			[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+			get
+			{
+				checked
+				{
+					bool isValidObject;
+					if (this.m_pOwnedObject != null)
+					{
+						// Always valid.
+						isValidObject = true;
+					}
+					else
+						// May be valid or not.
+						isValidObject = this.m_wpRefObject.isValid();
+
+					global::System.GC.KeepAlive(this);
+					return isValidObject;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets the valid native pointer or throws InvalidObjectExceptionProxy if this is invalid.
+		/// </summary>
+		protected unsafe Leader* getValidObject()
+		{
+			checked
+			{
+				Leader* pThis = this.m_pOwnedObject;
+				if (pThis == null)
+					pThis = this.m_wpRefObject.getValidPtr();
+				// Null means disposed or the referenced Leader no longer exists.
+				if (pThis == unchecked((Leader*)0L))
+					throw new global::Autodesk.Revit.Proxy.Exceptions.InvalidObjectExceptionProxy(new global::Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship_5_0\\2026_px64\\Source\\Essentials\\EssentialsDBAPI\\gensrc\\APILeaderProxy.cpp", 182, "Autodesk::Revit::Proxy::DB::LeaderProxy::getValidObject"), "Cannot access disposed object of type Leader.");
+				global::System.GC.KeepAlive(this);
+				return pThis;
+			}
+		}
+
+		/// <summary>
+		/// Gets the valid native pointer as a Leader* or throws InvalidObjectExceptionProxy if this is invalid.
+		/// </summary>
+		internal unsafe Leader* getNativeObjectAsLeader()
+		{
+			checked
+			{
+				return this.getValidObject();
+			}
+		}
+
+		/// <summary>
+		/// Dispose of resources held by this object.
+		/// </summary>
+		protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		{
+			checked
+			{
+				if (A_0)
+				{
+					try
+					{
+						this.ReleaseUnmanagedResources(true);
+					}
+					finally
+					{
+						// Nested finally releases both the base and the weak reference even if an
+						// earlier step throws.
+						try
+						{
+							base.Dispose(true);
+						}
+						finally
+						{
+							this.m_wpRefObject.Dispose();
+						}
+					}
+				}
+				else
+				{
+					try
+					{
+						this.ReleaseUnmanagedResources(false);
+					}
+					finally
+					{
+						base.Dispose(false);
+					}
+				}
+			}
+		}
+	}
+
+}

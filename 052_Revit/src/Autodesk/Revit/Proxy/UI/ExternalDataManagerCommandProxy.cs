@@ -1,0 +1,132 @@
+namespace Autodesk.Revit.Proxy.UI
+{
+	/// <summary>
+	/// Proxy class for ExternalDataManagerCommand.
+	/// </summary>
+
+	internal class ExternalDataManagerCommandProxy : global::System.IDisposable
+	{
+		/// <summary>
+		/// Always owned; created by both constructors.
+		/// </summary>
+		protected unsafe ExternalDataManagerCommand* m_pOwnedObject;
+
+		internal unsafe ExternalDataManagerCommandProxy(ExternalDataManagerCommandIdProxy id)
+		: base()
+		{
+			checked
+			{
+				this.m_pOwnedObject = Module1.ojr(id);
+				global::System.GC.KeepAlive(this);
+			}
+		}
+
+		internal unsafe ExternalDataManagerCommandProxy(ExternalDataManagerCommandProxy other)
+		: base()
+		{
+			checked
+			{
+				// Copy of the other command's native object; each proxy frees its own.
+				this.m_pOwnedObject = Module1.ojr(other);
+				global::System.GC.KeepAlive(this);
+			}
+		}
+		private void __DisposeNative() { ReleaseUnmanagedResources(true); }
+		private unsafe void __FinalizeNative() { ReleaseUnmanagedResources(false); }
+
+		/// <summary>
+		/// Free on dispose, hospice on finalization, else delete only if uug() allows.
+		/// </summary>
+		internal virtual unsafe void ReleaseUnmanagedResources([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+		{
+			ExternalDataManagerCommand* pThis = this.m_pOwnedObject;
+			if (pThis != null)
+			{
+				if (disposing)
+				{
+					// Explicit - Directly deleting object.
+					ExternalDataManagerCommand* pThis2 = pThis;
+					// Teardown before the 40-byte free; order must not change.
+					Module1.stk(pThis2);
+					Module1.delete(pThis2, unchecked(40UL));
+				}
+				else if (Module1.uuh() != null)
+				{
+					// Managed object in hospice - Sending to hospice for deferred deletion.
+					DiscardedObjectsHospice* pThis3 = Module1.spj(Module1.uuh());
+					ExternalDataManagerCommand* pThis4 = this.m_pOwnedObject;
+					Module1.qbq(pThis3, pThis4);
+				}
+				else if (Module1.uug())
+				{
+					// Unmanaged object - Directly delete it.
+					ExternalDataManagerCommand* pThis5 = this.m_pOwnedObject;
+					ExternalDataManagerCommand* pThis6 = pThis5;
+					if (pThis6 != null)
+					{
+						Module1.stk(pThis6);
+						Module1.delete(pThis6, unchecked(40UL));
+					}
+				}
+
+				// Cleared so a second release is a no-op.
+				this.m_pOwnedObject = unchecked((ExternalDataManagerCommand*)0);
+			}
+		}
+
+		/// <summary>
+		/// Gets the valid native pointer or throws InvalidObjectExceptionProxy if this is invalid.
+		/// </summary>
+		protected unsafe ExternalDataManagerCommand* getValidObject()
+		{
+			checked
+			{
+				var pThis = this.m_pOwnedObject;
+				if (pThis == unchecked((ExternalDataManagerCommand*)0L))
+					throw new global::Autodesk.Revit.Proxy.Exceptions.InvalidObjectExceptionProxy(new global::Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship_5_0\\2026_px64\\Source\\Essentials\\EssentialsDBAPI\\gensrc\\APIExternalDataMgrCommandProxy.cpp", 293, "Autodesk::Revit::Proxy::UI::ExternalDataManagerCommandProxy::getValidObject"), "Cannot access disposed object of type ExternalDataManagerCommand.");
+				return pThis;
+			}
+		}
+
+		/// <summary>
+		/// Gets the valid native pointer as a ExternalDataManagerCommand* or throws InvalidObjectExceptionProxy if this is invalid.
+		/// </summary>
+		internal unsafe ExternalDataManagerCommand* getNativeObjectAsExternalDataManagerCommand()
+		{
+			checked
+			{
+				return this.getValidObject();
+			}
+		}
+
+		/// <summary>
+		/// Dispose of resources held by this object.
+		/// </summary>
+		protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		{
+			checked
+			{
+				if (A_0)
+					this.ReleaseUnmanagedResources(true);
+				else
+				{
+					this.ReleaseUnmanagedResources(false);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Dispose this object.
+		/// </summary>
+		public void Dispose()
+		{
+			checked
+			{
+				this.Dispose(true);
+				global::System.GC.SuppressFinalize(this);
+				global::System.GC.KeepAlive(this);
+			}
+		}
+	}
+
+}

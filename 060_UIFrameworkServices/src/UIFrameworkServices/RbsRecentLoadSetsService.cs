@@ -1,0 +1,8 @@
+namespace UIFrameworkServices;
+
+/// <summary>
+/// Adds nothing, so every base default applies, including false from useCustomizedRecentItems.
+/// </summary>
+public class RbsRecentLoadSetsService : RecentItemService
+{
+}

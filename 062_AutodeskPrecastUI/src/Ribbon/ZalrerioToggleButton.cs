@@ -1,0 +1,5 @@
+using Bitmap = System.Drawing.Bitmap;
+
+namespace Autodesk.Precast.UI.Ribbon
+{
+}

@@ -1,0 +1,761 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using Jalranix.ZALRERIO;
+using Jalranix.ZALRERIO.FileIO;
+using Jalranix.ZALRERIO.PrecastWall.DowelsAndTubes;
+using RalraNia;
+using Autodesk.Precast.UI.General;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Precast.UI.Wall;
+
+public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
+{
+	private readonly Document doc;
+
+	private readonly IEnumerable<AssemblyInstance> mAssemblies;
+
+	private IEnumerable<double> widths;
+
+	private ItRecentlyUsed mru;
+
+	private const string mruCreateTopParts = "CreateTopParts";
+
+	private const string mruCreateBottomParts = "CreateBottomParts";
+
+	private const string mruKeyName = "DowelsAndTubes";
+
+	private const string mruEdgeLength = "EdgeDistance";
+
+	private const string mruLayoutRule = "ZalrerioLayoutRule";
+
+	private const string mruFixedNumberValue = "FixedNumberValue";
+
+	private const string mruMaxDistanceValue = "MaxDistanceValue";
+
+	private const string mTopFamilyWidth = "Top.Family.Width";
+
+	private const string mBottomFamilyWidth = "Bottom.Family.Width";
+
+	private const string mruTopFamilyTypeWidth = "Top.FamilyType.Width";
+
+	private const string mruBottomFamilyTypeWidth = "Bottom.FamilyType.Width";
+
+	private static List<RevitFamily> m_FamiliesList = new List<RevitFamily>();
+
+	private const int INDEXCOLCHECK = 0;
+
+	private const int INDEXCOLWIDTH = 1;
+
+	private const int INDEXCOLTOPFAMILY = 2;
+
+	private const int INDEXCOLTOPFAMILYTYPE = 3;
+
+	private const int INDEXCOLBOTTOMFAMILY = 4;
+
+	private const int INDEXCOLBOTTOMFAMILYTYPE = 5;
+
+	private System.ComponentModel.IContainer components;
+
+	private DataGridView gridFamilies;
+
+	private CheckBox chkCreateTop;
+
+	private CheckBox chkCreateBottom;
+
+	private GroupBox grpRules;
+
+	private RadioButton rbRuleNumber;
+
+	private RadioButton rbRuleMaxDistance;
+
+	private Label lblUnitMaxDistance;
+
+	private TextBox txtMaxDistance;
+
+	private TextBox txtNumber;
+
+	private Button cmdOk;
+
+	private Button cmdCancel;
+
+	private Label lblUnitEdgeDistance;
+
+	private Label lblEdgeDistanceDowelsTubes;
+
+	private TextBox txtEdgeDistance;
+
+	private DataGridViewCheckBoxColumn colCheck;
+
+	private DataGridViewTextBoxColumn colElementWidth;
+
+	private DataGridViewComboBoxColumn colTopFamily;
+
+	private DataGridViewComboBoxColumn colTopFamilyType;
+
+	private DataGridViewComboBoxColumn colBottomFamily;
+
+	private DataGridViewComboBoxColumn colBottomFamilyType;
+
+	private static readonly string _lclColBottomFamily = Localisation.Localise("colBottomFamily.HeaderText");
+
+	private static readonly string _lclColBottomFamilyType = Localisation.Localise("colBottomFamilyType.HeaderText");
+
+	private static readonly string _lclColElementWidth = Localisation.Localise("colElementWidth.HeaderText");
+
+	private static readonly string _lclColTopFamily = Localisation.Localise("colTopFamily.HeaderText");
+
+	private static readonly string _lclColTopFamilyType = Localisation.Localise("colTopFamilyType.HeaderText");
+
+	public ItDlgDowelsAndTubes()
+	{
+		InitializeComponent();
+		Localisation.Localise(this);
+		// The list is static and shared by all instances. Each construction replaces it.
+		m_FamiliesList.Clear();
+		m_FamiliesList = RevitFamilies.SynchroniseContent(FamiliesProvider.GetFamiliesPath(FamilyGroup.CastElements));
+	}
+
+	/// <summary>
+	/// Load uses doc and the assemblies, and only this constructor sets them.
+	/// </summary>
+	public ItDlgDowelsAndTubes(Document document, IEnumerable<AssemblyInstance> assemblies)
+		: this()
+	{
+		doc = document;
+		mAssemblies = assemblies;
+	}
+
+	private void ItDlgDowelsAndTubes_Load(object sender, EventArgs e)
+	{
+		colBottomFamily.HeaderText = _lclColBottomFamily;
+		colBottomFamilyType.HeaderText = _lclColBottomFamilyType;
+		colElementWidth.HeaderText = _lclColElementWidth;
+		colTopFamily.HeaderText = _lclColTopFamily;
+		colTopFamilyType.HeaderText = _lclColTopFamilyType;
+		TextBox textBox = txtEdgeDistance;
+		string text = (txtMaxDistance.Text = (txtNumber.Text = string.Empty));
+		textBox.Text = text;
+		rbRuleMaxDistance.Tag = ZalrerioLayoutRule.MaxDistance;
+		rbRuleNumber.Tag = ZalrerioLayoutRule.Number;
+		string unitString = doc.getUnitString(SpecTypeId.Length);
+		lblUnitMaxDistance.Text = unitString;
+		lblUnitEdgeDistance.Text = unitString;
+		string text2 = colElementWidth.HeaderText;
+		// The localised header carries a "$$" placeholder, which is replaced by the length unit.
+		colElementWidth.HeaderText = text2.Replace("$$", unitString);
+		widths = getElementWidths();
+		mru = ItRecentlyUsed.getRecentlyUsedData();
+		fillingUpGrid();
+		showMruDataInDialog();
+	}
+
+	private void fillingUpGrid()
+	{
+		foreach (double width in widths)
+		{
+			// Column layout: 0 check, 1 width, 2 top family, 3 top type, 4 bottom family, 5 bottom
+			// type. The type cells stay empty until a family is chosen.
+			int index = gridFamilies.Rows.Add(new DataGridViewRow());
+			// The checkbox starts with a bool value, and the casts in the handlers rely on that.
+			DataGridViewCheckBoxCell dataGridViewCheckBoxCell = new DataGridViewCheckBoxCell(false);
+			dataGridViewCheckBoxCell.Value = false;
+			gridFamilies.Rows[index].Cells[0] = dataGridViewCheckBoxCell;
+			DataGridViewTextBoxCell dataGridViewTextBoxCell = new DataGridViewTextBoxCell();
+			dataGridViewTextBoxCell.Value = doc.doubleToDisplayUnitString(width, SpecTypeId.Length);
+			gridFamilies.Rows[index].Cells[1] = dataGridViewTextBoxCell;
+			List<string> familyNames = FamiliesProvider.GetFamilyNames(ProductType.Wall, FamilyGroup.Rebar, out var _, false);
+			object[] items = familyNames.ToArray();
+			DataGridViewComboBoxCell dataGridViewComboBoxCell = new DataGridViewComboBoxCell();
+			dataGridViewComboBoxCell.ReadOnly = false;
+			dataGridViewComboBoxCell.Items.Clear();
+			dataGridViewComboBoxCell.Items.AddRange(items);
+			dataGridViewComboBoxCell.Value = null;
+			gridFamilies.Rows[index].Cells[2] = dataGridViewComboBoxCell;
+			DataGridViewComboBoxCell dataGridViewComboBoxCell2 = new DataGridViewComboBoxCell();
+			gridFamilies.Rows[index].Cells[3] = dataGridViewComboBoxCell2;
+			DataGridViewComboBoxCell dataGridViewComboBoxCell3 = new DataGridViewComboBoxCell();
+			dataGridViewComboBoxCell3.ReadOnly = false;
+			dataGridViewComboBoxCell3.Items.Clear();
+			dataGridViewComboBoxCell3.Items.AddRange(familyNames.ToArray());
+			dataGridViewComboBoxCell3.Value = null;
+			gridFamilies.Rows[index].Cells[4] = dataGridViewComboBoxCell3;
+			DataGridViewComboBoxCell dataGridViewComboBoxCell4 = new DataGridViewComboBoxCell();
+			gridFamilies.Rows[index].Cells[5] = dataGridViewComboBoxCell4;
+		}
+	}
+
+	private void showMruDataInDialog()
+	{
+		Dictionary<string, string> liveDict = mru.getLiveDict("DowelsAndTubes");
+		// These are reset first so that a later assignment of true raises CheckedChanged, which
+		// sets column visibility, the OK button and the rule group tag.
+		chkCreateTop.Checked = false;
+		chkCreateBottom.Checked = false;
+		rbRuleNumber.Checked = false;
+		rbRuleMaxDistance.Checked = false;
+		if (liveDict.TryGetValue("CreateTopParts", out var value2))
+		{
+			// An unreadable value leaves result false, so the box ends up unchecked. A missing key
+			// checks it.
+			bool.TryParse(value2, out var result);
+			chkCreateTop.Checked = result;
+		}
+		else
+		{
+			chkCreateTop.Checked = true;
+		}
+		if (liveDict.TryGetValue("CreateBottomParts", out value2))
+		{
+			bool.TryParse(value2, out var result2);
+			chkCreateBottom.Checked = result2;
+		}
+		else
+		{
+			chkCreateBottom.Checked = true;
+		}
+		// The number was written with the current culture, and it is parsed back with the same
+		// culture.
+		if (liveDict.TryGetValue("EdgeDistance", out value2) && double.TryParse(value2, out var result3))
+		{
+			txtEdgeDistance.Text = doc.doubleToDisplayUnitString(result3, SpecTypeId.Length);
+		}
+		if (liveDict.TryGetValue("ZalrerioLayoutRule", out value2))
+		{
+			// An unknown stored rule, including None from saveMruData, falls back to Number.
+			if (value2 == ZalrerioLayoutRule.Number.ToString())
+			{
+				rbRuleNumber.Checked = true;
+			}
+			else if (value2 == ZalrerioLayoutRule.MaxDistance.ToString())
+			{
+				rbRuleMaxDistance.Checked = true;
+			}
+			else
+			{
+				rbRuleNumber.Checked = true;
+			}
+		}
+		else
+		{
+			rbRuleNumber.Checked = true;
+		}
+		if (liveDict.TryGetValue("FixedNumberValue", out value2))
+		{
+			txtNumber.Text = value2;
+		}
+		if (liveDict.TryGetValue("MaxDistanceValue", out value2) && double.TryParse(value2, out var result4))
+		{
+			txtMaxDistance.Text = doc.doubleToDisplayUnitString(result4, SpecTypeId.Length);
+		}
+		// Every thickness row starts selected whatever was saved. Setting the value raises
+		// CellValueChanged, which unlocks the combo cells.
+		foreach (DataGridViewRow row in gridFamilies.Rows)
+		{
+			if (row.Cells[0] is DataGridViewCheckBoxCell dataGridViewCheckBoxCell)
+			{
+				dataGridViewCheckBoxCell.Value = true;
+			}
+			if (!(row.Cells[1] is DataGridViewTextBoxCell dataGridViewTextBoxCell))
+			{
+				continue;
+			}
+			double num = doc.displayUnitStringToDouble(dataGridViewTextBoxCell.Value.ToString(), SpecTypeId.Length);
+			// Keys for each thickness join a prefix with the width parsed back from its displayed
+			// text. A remembered family is found again only if that display string converts back
+			// to the same number that was saved.
+			if (liveDict.TryGetValue("Top.Family.Width" + num.toStringCfg(), out value2))
+			{
+				// A remembered family is restored only if it is still in the list.
+				if (row.Cells[2] is DataGridViewComboBoxCell dataGridViewComboBoxCell && dataGridViewComboBoxCell.Items.Contains(value2))
+				{
+					dataGridViewComboBoxCell.Value = value2;
+					getFamilyTypes(value2, dataGridViewComboBoxCell.RowIndex, dataGridViewComboBoxCell.ColumnIndex);
+				}
+			}
+			if (liveDict.TryGetValue("Bottom.Family.Width" + num.toStringCfg(), out value2))
+			{
+				if (row.Cells[4] is DataGridViewComboBoxCell dataGridViewComboBoxCell2 && dataGridViewComboBoxCell2.Items.Contains(value2))
+				{
+					dataGridViewComboBoxCell2.Value = value2;
+					getFamilyTypes(value2, dataGridViewComboBoxCell2.RowIndex, dataGridViewComboBoxCell2.ColumnIndex);
+				}
+			}
+		}
+	}
+
+	private IEnumerable<double> getElementWidths()
+	{
+		// Distinct gives one row per exactly equal thickness, in the order each first appears.
+		return mAssemblies.Select((AssemblyInstance assembly) => assembly.thickness()).Distinct();
+	}
+
+	private void gridFamilies_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+	{
+		// Only the checkbox column matters here. RowIndex -1 is the header.
+		if (e.RowIndex < 0 || e.ColumnIndex != 0)
+		{
+			return;
+		}
+		if (e.ColumnIndex == 0)
+		{
+			DataGridViewRow dataGridViewRow = gridFamilies.Rows[e.RowIndex];
+			// Cells are read-only while their row is unchecked.
+			dataGridViewRow.Cells[2].ReadOnly = !(bool)dataGridViewRow.Cells[0].Value;
+			dataGridViewRow.Cells[3].ReadOnly = !(bool)dataGridViewRow.Cells[0].Value;
+			dataGridViewRow.Cells[4].ReadOnly = !(bool)dataGridViewRow.Cells[0].Value;
+			dataGridViewRow.Cells[5].ReadOnly = !(bool)dataGridViewRow.Cells[0].Value;
+		}
+	}
+
+	private void chkCreateTop_CheckedChanged(object sender, EventArgs e)
+	{
+		colTopFamily.Visible = chkCreateTop.Checked;
+		colTopFamilyType.Visible = chkCreateTop.Checked;
+		// OK stays disabled unless at least one of top or bottom is chosen.
+		cmdOk.Enabled = chkCreateTop.Checked || chkCreateBottom.Checked;
+	}
+
+	private void chkCreateBottom_CheckedChanged(object sender, EventArgs e)
+	{
+		colBottomFamily.Visible = chkCreateBottom.Checked;
+		colBottomFamilyType.Visible = chkCreateBottom.Checked;
+		cmdOk.Enabled = chkCreateTop.Checked || chkCreateBottom.Checked;
+	}
+
+	/// <summary>
+	/// Both radios raise CheckedChanged on a switch. In the transient state where neither is
+	/// checked, the dialog acts as if Number were chosen.
+	/// </summary>
+	private void radioButtonRules_CheckedChanged(object sender, EventArgs e)
+	{
+		if (rbRuleMaxDistance.Checked)
+		{
+			grpRules.Tag = rbRuleMaxDistance.Tag;
+			txtMaxDistance.Enabled = true;
+			txtNumber.Enabled = false;
+			lblUnitMaxDistance.Enabled = true;
+		}
+		else if (rbRuleNumber.Checked)
+		{
+			grpRules.Tag = rbRuleNumber.Tag;
+			txtMaxDistance.Enabled = false;
+			txtNumber.Enabled = true;
+			lblUnitMaxDistance.Enabled = false;
+		}
+		else
+		{
+			grpRules.Tag = rbRuleNumber.Tag;
+			txtMaxDistance.Enabled = false;
+			txtNumber.Enabled = true;
+			lblUnitMaxDistance.Enabled = false;
+		}
+	}
+
+	private void cmdOk_Click(object sender, EventArgs e)
+	{
+		// Only OK saves the choices. The button's DialogResult closes the form after this runs, so
+		// Cancel leaves the stored values untouched.
+		saveMruData();
+	}
+
+	private void saveMruData()
+	{
+		Dictionary<string, string> liveDict = mru.getLiveDict("DowelsAndTubes");
+		// Invariant "True"/"False" is written here, and bool.TryParse reads it back.
+		liveDict["CreateTopParts"] = chkCreateTop.Checked.ToString(CultureInfo.InvariantCulture);
+		liveDict["CreateBottomParts"] = chkCreateBottom.Checked.ToString(CultureInfo.InvariantCulture);
+		string text = (rbRuleNumber.Checked ? ZalrerioLayoutRule.Number.ToString() : (rbRuleMaxDistance.Checked ? ZalrerioLayoutRule.MaxDistance.ToString() : ZalrerioLayoutRule.None.ToString()));
+		liveDict["ZalrerioLayoutRule"] = text;
+		liveDict["EdgeDistance"] = string.Empty + doc.displayUnitStringToDouble(txtEdgeDistance.Text, SpecTypeId.Length);
+		// Only the active rule's value is written, so the other rule keeps its earlier stored
+		// value.
+		if (rbRuleNumber.Checked)
+		{
+			liveDict["FixedNumberValue"] = txtNumber.Text;
+		}
+		if (rbRuleMaxDistance.Checked)
+		{
+			liveDict["MaxDistanceValue"] = string.Empty + doc.displayUnitStringToDouble(txtMaxDistance.Text, SpecTypeId.Length);
+		}
+		foreach (DataGridViewRow row in gridFamilies.Rows)
+		{
+			DataGridViewCheckBoxCell dataGridViewCheckBoxCell = row.Cells[0] as DataGridViewCheckBoxCell;
+			ItDebug.assert(dataGridViewCheckBoxCell != null, "cellCheck != null");
+			// Rows that are not checked keep whatever was stored for them before.
+			if (!dataGridViewCheckBoxCell.Value.Equals(true))
+			{
+				continue;
+			}
+			DataGridViewTextBoxCell dataGridViewTextBoxCell = row.Cells[1] as DataGridViewTextBoxCell;
+			ItDebug.assert(dataGridViewTextBoxCell != null, "cellWidth != null");
+			double num = doc.displayUnitStringToDouble(dataGridViewTextBoxCell.Value.ToString(), SpecTypeId.Length);
+			// Top entries are updated only while top parts are enabled. Bottom entries follow the
+			// same rule.
+			if (chkCreateTop.Checked)
+			{
+				DataGridViewComboBoxCell dataGridViewComboBoxCell = row.Cells[2] as DataGridViewComboBoxCell;
+				ItDebug.assert(dataGridViewComboBoxCell != null, "cellTopFamily != null");
+				liveDict["Top.Family.Width" + num.toStringCfg()] = dataGridViewComboBoxCell.Value?.ToString() ?? string.Empty;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell2 = row.Cells[3] as DataGridViewComboBoxCell;
+				ItDebug.assert(dataGridViewComboBoxCell2 != null, "cellTopFamilyType != null");
+				liveDict["Top.FamilyType.Width" + num.toStringCfg()] = dataGridViewComboBoxCell2.Value?.ToString() ?? string.Empty;
+			}
+			if (chkCreateBottom.Checked)
+			{
+				DataGridViewComboBoxCell dataGridViewComboBoxCell3 = row.Cells[4] as DataGridViewComboBoxCell;
+				ItDebug.assert(dataGridViewComboBoxCell3 != null, "cellBottomFamily != null");
+				liveDict["Bottom.Family.Width" + num.toStringCfg()] = dataGridViewComboBoxCell3.Value?.ToString() ?? string.Empty;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell4 = row.Cells[5] as DataGridViewComboBoxCell;
+				ItDebug.assert(dataGridViewComboBoxCell4 != null, "cellBottomFamilyType != null");
+				liveDict["Bottom.FamilyType.Width" + num.toStringCfg()] = dataGridViewComboBoxCell4.Value?.ToString() ?? string.Empty;
+			}
+		}
+		mru.saveRecentlyUsedData(true);
+	}
+
+	private void gridFamilies_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+	{
+		if (!(e.Control is ComboBox comboBox))
+		{
+			return;
+		}
+		// The grid reuses one ComboBox editing control for all combo columns. The "done" tag makes
+		// sure the handler is attached only once; without it, every edit would add another
+		// subscription and reload the types again.
+		if (gridFamilies.CurrentCell.ColumnIndex != 2 && gridFamilies.CurrentCell.ColumnIndex != 4)
+		{
+			return;
+		}
+		if (!"done".Equals(comboBox.Tag))
+		{
+			comboBox.SelectedIndexChanged += boxOnSelectedIndexChanged;
+		}
+		comboBox.Tag = "done";
+	}
+
+	private void boxOnSelectedIndexChanged(object sender, EventArgs e)
+	{
+		if (!(sender is ComboBox comboBox))
+		{
+			return;
+		}
+		string family = comboBox.Text;
+		getFamilyTypes(family);
+	}
+
+	/// <summary>
+	/// -2 means "use the current cell", which exists only while the user is editing. During load,
+	/// callers pass the row and column explicitly.
+	/// </summary>
+	private void getFamilyTypes(string family, int rowIndex = -2, int colIndex = -2)
+	{
+		if (colIndex < -1)
+		{
+			colIndex = gridFamilies.CurrentCell.ColumnIndex;
+		}
+		if (rowIndex < -1)
+		{
+			rowIndex = gridFamilies.CurrentCell.RowIndex;
+		}
+		// The shared editing control also raises SelectedIndexChanged while a type column is being
+		// edited, so anything other than a family column (2 or 4) returns here.
+		if (rowIndex < 0 || (colIndex != 2 && colIndex != 4))
+		{
+			return;
+		}
+		DataGridViewRow dataGridViewRow = gridFamilies.Rows[rowIndex];
+		DataGridViewTextBoxCell dataGridViewTextBoxCell = dataGridViewRow.Cells[1] as DataGridViewTextBoxCell;
+		List<string> list = null;
+		// A null family leaves the list null, so the type cell ends up with no items.
+		if (family != null)
+		{
+			list = FamiliesProvider.GetFamilyTypes(doc, m_FamiliesList, family, FamilyGroup.Rebar, out var _, out var _);
+		}
+		// The type cell always sits in the column right after its family (2 to 3, 4 to 5).
+		if (!(dataGridViewRow.Cells[colIndex + 1] is DataGridViewComboBoxCell dataGridViewComboBoxCell))
+		{
+			return;
+		}
+		string text = dataGridViewComboBoxCell.Value as string;
+		// The value is cleared before the items, so the cell never holds a value that is missing
+		// from its items.
+		dataGridViewComboBoxCell.Value = null;
+		dataGridViewComboBoxCell.Items.Clear();
+		if (list != null)
+		{
+			dataGridViewComboBoxCell.Items.AddRange(list.ToArray());
+		}
+		// The previous type is kept only if the new family still offers it.
+		if (dataGridViewComboBoxCell.Items.Contains(text ?? string.Empty))
+		{
+			dataGridViewComboBoxCell.Value = text;
+		}
+		Dictionary<string, string> liveDict = mru.getLiveDict("DowelsAndTubes");
+		ItDebug.assert(dataGridViewTextBoxCell != null, "cellWidth != null");
+		double num = doc.displayUnitStringToDouble(dataGridViewTextBoxCell.Value.ToString(), SpecTypeId.Length);
+		string key = ((colIndex == 2) ? "Top.FamilyType.Width" : "Bottom.FamilyType.Width");
+		// A remembered type for this width overrides the kept one. If that remembered type is not
+		// offered, the cell ends up empty.
+		if (liveDict.TryGetValue(key + num.toStringCfg(), out var value))
+		{
+			dataGridViewComboBoxCell.Value = null;
+			if (dataGridViewComboBoxCell.Items.Contains(value))
+			{
+				dataGridViewComboBoxCell.Value = value;
+			}
+		}
+	}
+
+	public ItDowelsAndTubesSettings getData()
+	{
+		ItDowelsAndTubesSettings itDowelsAndTubesSettings = new ItDowelsAndTubesSettings();
+		itDowelsAndTubesSettings.createTopParts = chkCreateTop.Checked;
+		itDowelsAndTubesSettings.createBottomParts = chkCreateBottom.Checked;
+		// The tag is set by radioButtonRules_CheckedChanged, which the load always triggers by
+		// checking one rule. So this is valid only after Load.
+		itDowelsAndTubesSettings.rule = (ZalrerioLayoutRule)grpRules.Tag;
+		string text = txtEdgeDistance.Text;
+		if (!string.IsNullOrWhiteSpace(text))
+		{
+			itDowelsAndTubesSettings.edgeDistance = 0.0;
+			itDowelsAndTubesSettings.edgeDistance = doc.displayUnitStringToDouble(text, SpecTypeId.Length);
+		}
+		string text2 = txtMaxDistance.Text;
+		if (!string.IsNullOrWhiteSpace(text2))
+		{
+			itDowelsAndTubesSettings.ruleMaxDistance = 0.0;
+			itDowelsAndTubesSettings.ruleMaxDistance = doc.displayUnitStringToDouble(text2, SpecTypeId.Length);
+		}
+		string text3 = txtNumber.Text;
+		// Empty text leaves the default. Text that is not an integer gives 0.
+		if (!string.IsNullOrWhiteSpace(text3))
+		{
+			itDowelsAndTubesSettings.ruleNumber = 0;
+			if (int.TryParse(text3, out var result))
+			{
+				itDowelsAndTubesSettings.ruleNumber = result;
+			}
+		}
+		foreach (DataGridViewRow row in gridFamilies.Rows)
+		{
+			if (!(row.Cells[0] is DataGridViewCheckBoxCell dataGridViewCheckBoxCell) || !(bool)dataGridViewCheckBoxCell.Value)
+			{
+				continue;
+			}
+			DataGridViewTextBoxCell dataGridViewTextBoxCell = row.Cells[1] as DataGridViewTextBoxCell;
+			ItDebug.assert(dataGridViewTextBoxCell != null, "Failure in: ");
+			// The width comes from the displayed string, so it is the rounded display value, not
+			// the exact thickness.
+			double width = doc.displayUnitStringToDouble((dataGridViewTextBoxCell.Value as string) ?? "0", SpecTypeId.Length);
+			ItDowelsAndTubesSetting itDowelsAndTubesSetting = new ItDowelsAndTubesSetting();
+			if (itDowelsAndTubesSettings.createTopParts)
+			{
+				DataGridViewComboBoxCell dataGridViewComboBoxCell = row.Cells[2] as DataGridViewComboBoxCell;
+				ItDebug.assert(dataGridViewComboBoxCell != null, "Failure in: ");
+				DataGridViewComboBoxCell dataGridViewComboBoxCell2 = row.Cells[3] as DataGridViewComboBoxCell;
+				ItDebug.assert(dataGridViewComboBoxCell2 != null, "Failure in: ");
+				itDowelsAndTubesSetting.topFamily = dataGridViewComboBoxCell.Value as string;
+				// A type means nothing without a family, so it is dropped when no family is
+				// chosen.
+				if (string.IsNullOrWhiteSpace(itDowelsAndTubesSetting.topFamily))
+				{
+					itDowelsAndTubesSetting.topFamilyType = null;
+				}
+				else
+				{
+					itDowelsAndTubesSetting.topFamilyType = dataGridViewComboBoxCell2.Value as string;
+				}
+			}
+			if (itDowelsAndTubesSettings.createBottomParts)
+			{
+				DataGridViewComboBoxCell dataGridViewComboBoxCell3 = row.Cells[4] as DataGridViewComboBoxCell;
+				ItDebug.assert(dataGridViewComboBoxCell3 != null, "Failure in: ");
+				DataGridViewComboBoxCell dataGridViewComboBoxCell4 = row.Cells[5] as DataGridViewComboBoxCell;
+				ItDebug.assert(dataGridViewComboBoxCell4 != null, "Failure in: ");
+				itDowelsAndTubesSetting.bottomFamily = dataGridViewComboBoxCell3.Value as string;
+				if (string.IsNullOrWhiteSpace(itDowelsAndTubesSetting.bottomFamily))
+				{
+					itDowelsAndTubesSetting.bottomFamilyType = null;
+				}
+				else
+				{
+					itDowelsAndTubesSetting.bottomFamilyType = dataGridViewComboBoxCell4.Value as string;
+				}
+			}
+			// Rows whose displayed widths convert to the same number share one key, and the later
+			// row wins.
+			itDowelsAndTubesSettings.settings[width] = itDowelsAndTubesSetting;
+		}
+		return itDowelsAndTubesSettings;
+	}
+
+	private void ItDlgDowelsAndTubes_FormClosed(object sender, FormClosedEventArgs e)
+	{
+	}
+
+	protected override void Dispose(bool disposing)
+	{
+		if (disposing && components != null)
+		{
+			components.Dispose();
+		}
+		base.Dispose(disposing);
+	}
+
+	private void InitializeComponent()
+	{
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ItDlgDowelsAndTubes));
+		gridFamilies = new DataGridView();
+		colCheck = new DataGridViewCheckBoxColumn();
+		colElementWidth = new DataGridViewTextBoxColumn();
+		colTopFamily = new DataGridViewComboBoxColumn();
+		colTopFamilyType = new DataGridViewComboBoxColumn();
+		colBottomFamily = new DataGridViewComboBoxColumn();
+		colBottomFamilyType = new DataGridViewComboBoxColumn();
+		chkCreateTop = new CheckBox();
+		chkCreateBottom = new CheckBox();
+		grpRules = new GroupBox();
+		lblUnitEdgeDistance = new Label();
+		lblEdgeDistanceDowelsTubes = new Label();
+		txtEdgeDistance = new TextBox();
+		lblUnitMaxDistance = new Label();
+		txtMaxDistance = new TextBox();
+		txtNumber = new TextBox();
+		rbRuleMaxDistance = new RadioButton();
+		rbRuleNumber = new RadioButton();
+		cmdOk = new Button();
+		cmdCancel = new Button();
+		((System.ComponentModel.ISupportInitialize)gridFamilies).BeginInit();
+		grpRules.SuspendLayout();
+		SuspendLayout();
+		gridFamilies.AllowUserToAddRows = false;
+		gridFamilies.AllowUserToDeleteRows = false;
+		gridFamilies.AllowUserToResizeColumns = false;
+		gridFamilies.AllowUserToResizeRows = false;
+		resources.ApplyResources(gridFamilies, "gridFamilies");
+		gridFamilies.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
+		gridFamilies.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+		gridFamilies.Columns.AddRange(new DataGridViewColumn[] { colCheck, colElementWidth, colTopFamily, colTopFamilyType, colBottomFamily, colBottomFamilyType });
+		gridFamilies.EditMode = DataGridViewEditMode.EditOnEnter;
+		gridFamilies.MultiSelect = false;
+		gridFamilies.Name = "gridFamilies";
+		gridFamilies.RowHeadersBorderStyle = DataGridViewHeaderBorderStyle.None;
+		gridFamilies.RowHeadersVisible = false;
+		gridFamilies.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing;
+		gridFamilies.CellValueChanged += gridFamilies_CellValueChanged;
+		gridFamilies.EditingControlShowing += gridFamilies_EditingControlShowing;
+		colCheck.DividerWidth = 1;
+		resources.ApplyResources(colCheck, "colCheck");
+		colCheck.Name = "colCheck";
+		colElementWidth.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+		colElementWidth.DividerWidth = 1;
+		resources.ApplyResources(colElementWidth, "colElementWidth");
+		colElementWidth.MaxInputLength = 10;
+		colElementWidth.Name = "colElementWidth";
+		colElementWidth.ReadOnly = true;
+		colElementWidth.Resizable = DataGridViewTriState.False;
+		colElementWidth.SortMode = DataGridViewColumnSortMode.NotSortable;
+		colTopFamily.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+		colTopFamily.DividerWidth = 1;
+		resources.ApplyResources(colTopFamily, "colTopFamily");
+		colTopFamily.Name = "colTopFamily";
+		colTopFamily.Resizable = DataGridViewTriState.False;
+		colTopFamily.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
+		colTopFamilyType.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+		colTopFamilyType.DividerWidth = 1;
+		resources.ApplyResources(colTopFamilyType, "colTopFamilyType");
+		colTopFamilyType.Name = "colTopFamilyType";
+		colTopFamilyType.Resizable = DataGridViewTriState.False;
+		colTopFamilyType.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
+		colBottomFamily.DividerWidth = 1;
+		resources.ApplyResources(colBottomFamily, "colBottomFamily");
+		colBottomFamily.Name = "colBottomFamily";
+		colBottomFamily.Resizable = DataGridViewTriState.False;
+		colBottomFamily.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
+		colBottomFamilyType.DividerWidth = 1;
+		resources.ApplyResources(colBottomFamilyType, "colBottomFamilyType");
+		colBottomFamilyType.Name = "colBottomFamilyType";
+		colBottomFamilyType.Resizable = DataGridViewTriState.False;
+		colBottomFamilyType.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
+		resources.ApplyResources(chkCreateTop, "chkCreateTop");
+		chkCreateTop.Name = "chkCreateTop";
+		chkCreateTop.UseVisualStyleBackColor = true;
+		chkCreateTop.CheckedChanged += chkCreateTop_CheckedChanged;
+		resources.ApplyResources(chkCreateBottom, "chkCreateBottom");
+		chkCreateBottom.Name = "chkCreateBottom";
+		chkCreateBottom.UseVisualStyleBackColor = true;
+		chkCreateBottom.CheckedChanged += chkCreateBottom_CheckedChanged;
+		resources.ApplyResources(grpRules, "grpRules");
+		grpRules.Controls.Add(lblUnitEdgeDistance);
+		grpRules.Controls.Add(lblEdgeDistanceDowelsTubes);
+		grpRules.Controls.Add(txtEdgeDistance);
+		grpRules.Controls.Add(lblUnitMaxDistance);
+		grpRules.Controls.Add(txtMaxDistance);
+		grpRules.Controls.Add(txtNumber);
+		grpRules.Controls.Add(rbRuleMaxDistance);
+		grpRules.Controls.Add(rbRuleNumber);
+		grpRules.Name = "grpRules";
+		grpRules.TabStop = false;
+		resources.ApplyResources(lblUnitEdgeDistance, "lblUnitEdgeDistance");
+		lblUnitEdgeDistance.Name = "lblUnitEdgeDistance";
+		resources.ApplyResources(lblEdgeDistanceDowelsTubes, "lblEdgeDistanceDowelsTubes");
+		lblEdgeDistanceDowelsTubes.Name = "lblEdgeDistanceDowelsTubes";
+		resources.ApplyResources(txtEdgeDistance, "txtEdgeDistance");
+		txtEdgeDistance.Name = "txtEdgeDistance";
+		resources.ApplyResources(lblUnitMaxDistance, "lblUnitMaxDistance");
+		lblUnitMaxDistance.Name = "lblUnitMaxDistance";
+		resources.ApplyResources(txtMaxDistance, "txtMaxDistance");
+		txtMaxDistance.Name = "txtMaxDistance";
+		resources.ApplyResources(txtNumber, "txtNumber");
+		txtNumber.Name = "txtNumber";
+		resources.ApplyResources(rbRuleMaxDistance, "rbRuleMaxDistance");
+		rbRuleMaxDistance.Name = "rbRuleMaxDistance";
+		rbRuleMaxDistance.TabStop = true;
+		rbRuleMaxDistance.UseVisualStyleBackColor = true;
+		rbRuleMaxDistance.CheckedChanged += radioButtonRules_CheckedChanged;
+		resources.ApplyResources(rbRuleNumber, "rbRuleNumber");
+		rbRuleNumber.Name = "rbRuleNumber";
+		rbRuleNumber.TabStop = true;
+		rbRuleNumber.UseVisualStyleBackColor = true;
+		rbRuleNumber.CheckedChanged += radioButtonRules_CheckedChanged;
+		resources.ApplyResources(cmdOk, "cmdOk");
+		cmdOk.AutoEllipsis = true;
+		cmdOk.DialogResult = DialogResult.OK;
+		cmdOk.Name = "cmdOk";
+		cmdOk.UseVisualStyleBackColor = true;
+		cmdOk.Click += cmdOk_Click;
+		resources.ApplyResources(cmdCancel, "cmdCancel");
+		cmdCancel.AutoEllipsis = true;
+		cmdCancel.DialogResult = DialogResult.Cancel;
+		cmdCancel.Name = "cmdCancel";
+		cmdCancel.UseVisualStyleBackColor = true;
+		AcceptButton = cmdOk;
+		AutoScaleMode = AutoScaleMode.None;
+		CancelButton = cmdCancel;
+		resources.ApplyResources(this, "$this");
+		Controls.Add(cmdCancel);
+		Controls.Add(cmdOk);
+		Controls.Add(grpRules);
+		Controls.Add(chkCreateBottom);
+		Controls.Add(chkCreateTop);
+		Controls.Add(gridFamilies);
+		FormBorderStyle = FormBorderStyle.FixedSingle;
+		MaximizeBox = false;
+		MinimizeBox = false;
+		Name = "ItDlgDowelsAndTubes";
+		ShowIcon = false;
+		ShowInTaskbar = false;
+		FormClosed += ItDlgDowelsAndTubes_FormClosed;
+		Load += ItDlgDowelsAndTubes_Load;
+		((System.ComponentModel.ISupportInitialize)gridFamilies).EndInit();
+		grpRules.ResumeLayout(false);
+		grpRules.PerformLayout();
+		ResumeLayout(false);
+		PerformLayout();
+	}
+}
