@@ -1,0 +1,126 @@
+// The example host: does the host program's part for the add-ins in Addins.dll on the stand-in.
+//   Host.exe start                                      starts every add-in application, prints what each registered
+//   Host.exe run <model.json> <command class> [ids]     also opens the model and runs the command on it
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace ExampleHost
+{
+    public class Session
+    {
+        public readonly Application Application = new Application();
+        public readonly ControlledApplication ControlledApplication;
+        public readonly UIControlledApplication UIControlledApplication;
+        public readonly UIApplication UIApplication;
+        public readonly Dictionary<string, string> Started = new Dictionary<string, string>();
+
+        public Session()
+        {
+            ControlledApplication = new ControlledApplication(Application);
+            UIControlledApplication = new UIControlledApplication(ControlledApplication);
+            UIApplication = new UIApplication(Application);
+        }
+    }
+
+    public static class Program
+    {
+        public static Assembly Addins => typeof(IExternalApplication).Assembly;
+
+        public static int Main(string[] args)
+        {
+            if (args.Length == 0 || (args[0] != "start" && !(args[0] == "run" && args.Length >= 3)))
+            {
+                Console.Error.WriteLine("usage: Host.exe start | run <model.json> <command class> [element ids]");
+                return 2;
+            }
+            Session session = Start(Console.Out);
+            if (args[0] == "start")
+                return 0;
+            Result result = Run(session, args[1], args[2], args.Skip(3).Select(long.Parse), Console.Out);
+            return result == Result.Failed ? 1 : 0;
+        }
+
+        /// <summary>Starts every add-in application of Addins.dll on a new stand-in session and prints what it registered.</summary>
+        public static Session Start(TextWriter output)
+        {
+            var session = new Session();
+            foreach (Type type in Addins.GetTypes().Where(t => t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).OrderBy(t => t.FullName))
+            {
+                string result = null;
+                try
+                {
+                    if (typeof(IExternalApplication).IsAssignableFrom(type))
+                        result = ((IExternalApplication)Activator.CreateInstance(type)).OnStartup(session.UIControlledApplication).ToString();
+                    else if (typeof(IExternalDBApplication).IsAssignableFrom(type))
+                        result = ((IExternalDBApplication)Activator.CreateInstance(type)).OnStartup(session.ControlledApplication).ToString();
+                }
+                catch (Exception e)
+                {
+                    result = "Failed: " + (e.InnerException ?? e).Message;
+                }
+                if (result != null)
+                    session.Started[type.FullName] = result;
+            }
+            output.WriteLine($"{session.Started.Count} add-in application(s) started");
+            foreach (var started in session.Started)
+                output.WriteLine($"  {started.Key}: {started.Value}");
+            foreach (object source in new object[] { session.Application, session.ControlledApplication, session.UIControlledApplication, session.UIApplication })
+                foreach (string handler in Handlers(source))
+                    output.WriteLine("  event " + handler);
+            return session;
+        }
+
+        /// <summary>Opens the model, runs the command as a button press would, and prints the result and what changed.</summary>
+        public static Result Run(Session session, string modelPath, string commandClass, IEnumerable<long> selected, TextWriter output)
+        {
+            Document document = session.Application.OpenDocumentFile(modelPath);
+            document.SelectedIds.AddRange(selected.Select(id => new ElementId(id)));
+            Type type = Addins.GetType(commandClass) ?? Addins.GetTypes().FirstOrDefault(t => t.Name == commandClass && typeof(IExternalCommand).IsAssignableFrom(t));
+            if (type == null || !typeof(IExternalCommand).IsAssignableFrom(type))
+                throw new ArgumentException("No external command class " + commandClass);
+            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
+            string message = string.Empty;
+            var elements = new ElementSet();
+            var command = (IExternalCommand)Activator.CreateInstance(type);
+            Result result = command.Execute(data, ref message, elements);
+            output.WriteLine("result: " + result);
+            if (!string.IsNullOrEmpty(message))
+                output.WriteLine("message: " + message);
+            foreach (Element e in elements)
+                output.WriteLine($"  element {e.Id} {e.GetType().Name} {e.Name}");
+            PrintChanges(document, output);
+            foreach (string line in session.Application.JournalLines)
+                output.WriteLine("journal: " + line);
+            return result;
+        }
+
+        private static void PrintChanges(Document document, TextWriter output)
+        {
+            var log = document.RunLog;
+            foreach (var (label, ids) in new[] { ("added", log.Added), ("modified", log.Modified), ("deleted", log.Deleted) })
+                foreach (ElementId id in ids.OrderBy(i => i.Value))
+                {
+                    Element e = document.GetElement(id);
+                    output.WriteLine(e == null ? $"{label}: {id}" : $"{label}: {id} {e.GetType().Name} {e.Name}".TrimEnd());
+                }
+        }
+
+        /// <summary>The handlers the add-ins attached to the events of a stand-in application object.</summary>
+        private static IEnumerable<string> Handlers(object source)
+        {
+            foreach (EventInfo ev in source.GetType().GetEvents(BindingFlags.Public | BindingFlags.Instance))
+            {
+                FieldInfo field = source.GetType().GetField(ev.Name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (field?.GetValue(source) is Delegate d)
+                    foreach (Delegate h in d.GetInvocationList())
+                        yield return $"{source.GetType().Name}.{ev.Name} -> {h.Method.DeclaringType?.FullName}.{h.Method.Name}";
+            }
+        }
+    }
+}

@@ -1,0 +1,69 @@
+// Stand-in for the host API's application objects (Autodesk.Revit.ApplicationServices):
+// Application, the session that opens documents and keeps the journal, and ControlledApplication,
+// the same session as the add-in applications see it at start-up. Committed transactions are handed
+// on to whoever of the stand-in listens (updaters, document events).
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.ApplicationServices
+{
+    public enum LanguageType { Unknown = -1, English_USA = 0, German, Spanish, French, Italian, Dutch, Chinese_Simplified, Chinese_Traditional, Japanese, Korean, Russian, Czech, Polish, Hungarian, Brazilian_Portuguese, English_GB }
+
+    public class Application : IDisposable
+    {
+        internal readonly List<Document> m_documents = new List<Document>();
+        /// <summary>The lines written to the journal in this session.</summary>
+        internal readonly List<string> JournalLines = new List<string>();
+
+        internal Application() { }
+
+        public string VersionNumber => "2026";
+        public string VersionName => "Host 2026 (stand-in)";
+        public string VersionBuild => "26.0.0.0";
+        public LanguageType Language { get; internal set; } = LanguageType.English_USA;
+        public double ShortCurveTolerance => 0.00256026455729167;
+        public string SharedParametersFilename { get; set; } = string.Empty;
+        public string CurrentUsersAddinsDataFolderPath => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "host-addins", VersionNumber);
+        public IList<Document> Documents => m_documents.AsReadOnly();
+
+        public Document OpenDocumentFile(string modelPathName)
+        {
+            Document document = ModelFile.Read(this, modelPathName);
+            m_documents.Add(document);
+            return document;
+        }
+
+        public void WriteJournalComment(string comment, bool timeStamp)
+        {
+            JournalLines.Add((timeStamp ? DateTime.Now.ToString("dd-MMM-yyyy HH:mm:ss.fff") + " " : "") + comment);
+        }
+
+        /// <summary>Raised before a transaction commits, with its changes (updaters run here).</summary>
+        internal event Action<Document, Document.ChangeLog> TransactionCommitting;
+        /// <summary>Raised after a transaction committed, with its changes and name.</summary>
+        internal event Action<Document, Document.ChangeLog, string> TransactionCommitted;
+
+        internal void OnTransactionCommitting(Document document, Document.ChangeLog log) => TransactionCommitting?.Invoke(document, log);
+        internal void OnTransactionCommitted(Document document, Document.ChangeLog log, string name) => TransactionCommitted?.Invoke(document, log, name);
+
+        public void Dispose() { }
+    }
+
+    public class ControlledApplication
+    {
+        internal ControlledApplication(Application application) { Application = application; }
+
+        /// <summary>The session behind this view of it.</summary>
+        internal Application Application { get; }
+
+        public string VersionNumber => Application.VersionNumber;
+        public string VersionName => Application.VersionName;
+        public string VersionBuild => Application.VersionBuild;
+        public LanguageType Language => Application.Language;
+        public string SharedParametersFilename { get => Application.SharedParametersFilename; set => Application.SharedParametersFilename = value; }
+        public string CurrentUsersAddinsDataFolderPath => Application.CurrentUsersAddinsDataFolderPath;
+
+        public void WriteJournalComment(string comment, bool timeStamp) => Application.WriteJournalComment(comment, timeStamp);
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for opening a host model: reads the stand-in's plain model file, a JSON object
+//   { "title": "...", "activeView": <id>, "elements": [ { "id": 30, "class": "Wall",
+//     "category": "OST_Walls", "name": "W1", "type": 20, "ownerView": 10, "level": 5,
+//     "parameters": { "Comments": "text", "Length": 12.5, "Count": 3, "Host": { "id": 7 } },
+//     "<property>": <value>, ... } ] }
+// "class" names a class of Autodesk.Revit.DB (Element when absent); any other field sets the
+// element's property of that name (numbers, strings, booleans, [x, y, z] points, ids).
+// A parameter's storage type follows its JSON value: text, real number, integer, or { "id": n }.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    internal static class ModelFile
+    {
+        private static readonly string[] s_known = { "id", "class", "category", "name", "type", "ownerView", "level", "parameters" };
+
+        internal static Document Read(Autodesk.Revit.ApplicationServices.Application application, string path)
+        {
+            if (!File.Exists(path))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The model file does not exist: " + path, "modelPathName");
+            JObject model = JObject.Parse(File.ReadAllText(path));
+            var document = new Document(application, (string)model["title"] ?? Path.GetFileNameWithoutExtension(path), Path.GetFullPath(path));
+            foreach (JObject item in (model["elements"] as JArray ?? new JArray()).OfType<JObject>())
+                document.AddElement(ReadElement(document, item), (long?)item["id"] ?? 0);
+            document.ActiveView = model["activeView"] != null
+                ? document.GetElement(new ElementId((long)model["activeView"])) as View
+                : document.Elements.OfType<View>().FirstOrDefault();
+            document.ProjectInformation = document.Elements.FirstOrDefault(e => e.Category?.BuiltInCategory.ToString() == "OST_ProjectInformation");
+            document.RunLog.Added.Clear();
+            return document;
+        }
+
+        private static Element ReadElement(Document document, JObject item)
+        {
+            string className = (string)item["class"] ?? "Element";
+            Type type = typeof(Element).Assembly.GetType("Autodesk.Revit.DB." + className)
+                ?? throw new InvalidDataException("Unknown element class in the model: " + className);
+            var element = (Element)Activator.CreateInstance(type, true);
+            element.Document = document;
+            element.Name = (string)item["name"] ?? string.Empty;
+            if (item["category"] != null)
+                element.Category = document.GetCategory((BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)item["category"]));
+            if (item["type"] != null) element.TypeId = new ElementId((long)item["type"]);
+            if (item["ownerView"] != null) element.OwnerViewId = new ElementId((long)item["ownerView"]);
+            if (item["level"] != null) element.LevelId = new ElementId((long)item["level"]);
+            foreach (JProperty p in (item["parameters"] as JObject ?? new JObject()).Properties())
+                ReadParameter(element, p);
+            foreach (JProperty p in item.Properties().Where(p => !s_known.Contains(p.Name)))
+                SetProperty(element, p);
+            return element;
+        }
+
+        private static void ReadParameter(Element element, JProperty p)
+        {
+            switch (p.Value.Type)
+            {
+                case JTokenType.String: element.AddParameter(p.Name, StorageType.String).Init((string)p.Value); break;
+                case JTokenType.Integer: element.AddParameter(p.Name, StorageType.Integer).Init((int)p.Value); break;
+                case JTokenType.Float: element.AddParameter(p.Name, StorageType.Double).Init((double)p.Value); break;
+                case JTokenType.Object: element.AddParameter(p.Name, StorageType.ElementId).Init(new ElementId((long)p.Value["id"])); break;
+                default: throw new InvalidDataException("Unsupported value of parameter " + p.Name);
+            }
+        }
+
+        private static void SetProperty(Element element, JProperty p)
+        {
+            PropertyInfo property = element.GetType().GetProperty(p.Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.IgnoreCase)
+                ?? throw new InvalidDataException($"{element.GetType().Name} has no field '{p.Name}' in the model");
+            property.SetValue(element, ToValue(p.Value, property.PropertyType), BindingFlags.NonPublic | BindingFlags.Public, null, null, null);
+        }
+
+        internal static object ToValue(JToken token, Type type)
+        {
+            if (type == typeof(XYZ))
+                return new XYZ((double)token[0], (double)token[1], (double)token[2]);
+            if (type == typeof(ElementId))
+                return new ElementId((long)token);
+            if (type.IsEnum)
+                return Enum.Parse(type, (string)token);
+            return token.ToObject(type);
+        }
+    }
+}
