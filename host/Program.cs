@@ -28,8 +28,19 @@ namespace ExampleHost
         }
     }
 
-    public static class Program
+    public static partial class Program
     {
+        // What the parts of the stand-in add to the report and to a run; each is written in its own file of host/.
+        static partial void PrintRibbon(Session session, TextWriter output);
+        static partial void PrintBridges(Session session, TextWriter output);
+        static partial void PrintUpdaters(Session session, TextWriter output);
+        static partial void PrintServices(Session session, TextWriter output);
+        static partial void PrintPanes(Session session, TextWriter output);
+        /// <summary>Selects the given elements in the opened model's user-interface document.</summary>
+        static partial void OpenInUI(Session session, Document document);
+        /// <summary>What the host does when it is idle again after a command: idling, raised external events.</summary>
+        static partial void Idle(Session session);
+
         public static Assembly Addins => typeof(IExternalApplication).Assembly;
 
         public static int Main(string[] args)
@@ -73,6 +84,11 @@ namespace ExampleHost
             foreach (object source in new object[] { session.Application, session.ControlledApplication, session.UIControlledApplication, session.UIApplication })
                 foreach (string handler in Handlers(source))
                     output.WriteLine("  event " + handler);
+            PrintRibbon(session, output);
+            PrintBridges(session, output);
+            PrintUpdaters(session, output);
+            PrintServices(session, output);
+            PrintPanes(session, output);
             return session;
         }
 
@@ -81,6 +97,7 @@ namespace ExampleHost
         {
             Document document = session.Application.OpenDocumentFile(modelPath);
             document.SelectedIds.AddRange(selected.Select(id => new ElementId(id)));
+            OpenInUI(session, document);
             Type type = Addins.GetType(commandClass) ?? Addins.GetTypes().FirstOrDefault(t => t.Name == commandClass && typeof(IExternalCommand).IsAssignableFrom(t));
             if (type == null || !typeof(IExternalCommand).IsAssignableFrom(type))
                 throw new ArgumentException("No external command class " + commandClass);
@@ -89,6 +106,7 @@ namespace ExampleHost
             var elements = new ElementSet();
             var command = (IExternalCommand)Activator.CreateInstance(type);
             Result result = command.Execute(data, ref message, elements);
+            Idle(session);
             output.WriteLine("result: " + result);
             if (!string.IsNullOrEmpty(message))
                 output.WriteLine("message: " + message);
