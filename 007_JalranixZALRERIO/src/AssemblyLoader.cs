@@ -1,8 +1,10 @@
+using System;
+using System.IO;
 using System.Diagnostics;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using Autodesk.Precast;
+using Jalranix.ZALRERIO;
 
 namespace Jalranix.ZALRERIO;
 public class AssemblyLoader

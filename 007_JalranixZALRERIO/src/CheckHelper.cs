@@ -1,3 +1,4 @@
+using System;
 namespace Jalranix.ZALRERIO;
 
 // Utility class to perform null-checks on objects, throwing an exception if the object is null.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Autodesk.Precast.Localization;
+using RalraNia;
 
 namespace Jalranix.ZALRERIO
 {

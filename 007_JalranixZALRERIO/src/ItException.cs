@@ -1,4 +1,4 @@
-using Autodesk.Precast.Localization;
+using RalraNia;
 using System;
 
 namespace Jalranix.ZALRERIO

@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Pipes;
 using System.Threading;
 using System.Threading.Tasks;
-using Autodesk.ExtractorUtility.Platform;
 
 namespace Autodesk.ExtractorUtility
 {
@@ -161,12 +160,13 @@ namespace Autodesk.ExtractorUtility
         private void CreateServerStream()
         {
             // maxNumberOfServerInstances is 1, so only one client can connect to this pipe name at
-            // a time.
+            // a time. Messages are lines, so byte mode frames them as well and also runs where
+            // message mode is not supported.
             PipeStream = new NamedPipeServerStream(
                 PipeName,
                 PipeDirection.InOut,
                 1,
-                PipeTransmissionMode.Message,
+                PipeTransmissionMode.Byte,
                 PipeOptions.Asynchronous);
 
             //if in debug client mode, do not wait for a client connection.

@@ -2,7 +2,6 @@ using System;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.DB.Mechanical;
 
 
 

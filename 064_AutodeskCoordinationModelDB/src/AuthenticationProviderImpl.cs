@@ -1,7 +1,6 @@
 using Autodesk.Revit.ApplicationServices;
 using System;
 #if !WINDOWS
-using Autodesk.Revit.DB.Utility;
 #else
 using System.Windows.Interop;
 #endif

@@ -264,7 +264,7 @@ internal struct NativeBlock32
 [StructLayout(LayoutKind.Sequential, Size = 64)]
 [NativeCppClass]
 [UnsafeValueType]
-internal struct AstString
+public struct AstString
 {
     private long data;
 

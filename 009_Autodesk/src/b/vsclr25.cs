@@ -89,12 +89,6 @@ internal struct ASSettingsMgd
 {
     private long data;
 }
-[StructLayout(LayoutKind.Sequential, Size = 32)]
-[NativeCppClass]
-internal struct NativeBlock32
-{
-    private long data;
-}
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 [NativeCppClass]
 internal struct AstAssertImpl
@@ -118,37 +112,9 @@ internal struct AstFileFunctionalitiesBase
 {
     private long data;
 }
-/// <summary>
-/// Public because ASServicesMgd.ManagedString takes a pointer to it.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Size = 64)]
-[UnsafeValueType]
-[NativeCppClass]
-public struct AstString
-{
-    private long data;
-}
-[StructLayout(LayoutKind.Sequential, Size = 64)]
-[NativeCppClass]
-internal struct EHExceptionRecord
-{
-    private long data;
-}
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
 internal struct IAssertHandler
-{
-    private long data;
-}
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-[NativeCppClass]
-internal struct ICLRRuntimeHost
-{
-    private long data;
-}
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-[NativeCppClass]
-internal struct ICorRuntimeHost
 {
     private long data;
 }

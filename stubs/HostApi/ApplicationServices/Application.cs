@@ -39,6 +39,14 @@ namespace Autodesk.Revit.ApplicationServices
             JournalLines.Add((timeStamp ? DateTime.Now.ToString("dd-MMM-yyyy HH:mm:ss.fff") + " " : "") + comment);
         }
 
+        /// <summary>The in-house debug reports posted in this process (message, author, date, sequence, file).</summary>
+        internal static readonly List<string> InHouseDbgInfo = new List<string>();
+
+        public static void PostInHouseDbgInfo(string message, string user, string date, int sequence = 0, string file = null)
+        {
+            InHouseDbgInfo.Add($"{message} [{user} {date} #{sequence}{(file == null ? "" : " " + file)}]");
+        }
+
         /// <summary>Raised before a transaction commits, with its changes (updaters run here).</summary>
         internal event Action<Document, Document.ChangeLog> TransactionCommitting;
         /// <summary>Raised after a transaction committed, with its changes and name.</summary>
@@ -50,9 +58,16 @@ namespace Autodesk.Revit.ApplicationServices
         public void Dispose() { }
     }
 
-    public class ControlledApplication
+    public partial class ControlledApplication
     {
-        internal ControlledApplication(Application application) { Application = application; }
+        internal ControlledApplication(Application application) { Application = application; StartNativeModules(); }
+
+        /// <summary>The host's native modules that start and stop with the application (stubs/Native).</summary>
+        partial void StartNativeModules();
+        partial void StopNativeModules();
+
+        /// <summary>What the host does at shutdown, after the add-in applications were shut down.</summary>
+        internal void Shutdown() => StopNativeModules();
 
         /// <summary>The session behind this view of it.</summary>
         internal Application Application { get; }

@@ -59,7 +59,7 @@ namespace Autodesk.AdvanceSteel
         for (int n = 0; n < m_Paths.Count; ++n)
         {
           string folder = m_Paths[n] + @"\";
-          string fullPath = System.IO.Path.Join(folder, foundAssemblyName) ;
+          string fullPath = System.IO.Path.Combine(folder, foundAssemblyName) ;
 
           if (System.IO.File.Exists(fullPath))
           {
@@ -70,6 +70,14 @@ namespace Autodesk.AdvanceSteel
 
       // Null lets the runtime report the load failure or try other resolve handlers.
       return null;
+    }
+
+    /// <summary>
+    /// Loads an assembly from a full file path (its dependencies resolve through OnAssemblyResolve).
+    /// </summary>
+    public static System.Reflection.Assembly LoadFromAssemblyPath(string fullPath)
+    {
+      return System.Reflection.Assembly.LoadFrom(fullPath);
     }
 
     /// <summary>

@@ -1,0 +1,7 @@
+namespace Autodesk.Gateway.Client.Entities.Generic
+{
+    public class Project : UrnEntity
+    {
+        public string Name { get; set; }
+    }
+}

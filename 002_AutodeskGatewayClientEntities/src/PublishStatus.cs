@@ -1,0 +1,9 @@
+namespace Autodesk.Gateway.Client.Entities
+{
+    public enum PublishStatus
+    {
+        Unknown,
+        Published,
+        NotPublished,
+    }
+}

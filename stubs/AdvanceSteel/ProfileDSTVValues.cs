@@ -1,0 +1,23 @@
+// Stand-in for the steel engine's DSTV profile classification (Autodesk.AdvanceSteel.Profiles).
+namespace Autodesk.AdvanceSteel.Profiles
+{
+    public class ProfileDSTVValues
+    {
+        /// <summary>The DSTV section kinds (I, U, L, T, round and rectangular tubes, bars, ...).</summary>
+        public enum eDSTVType
+        {
+            kUnknown = -1,
+            kI = 0,
+            kU,
+            kL,
+            kT,
+            kRO,
+            kRU,
+            kM,
+            kB,
+            kC,
+            kSO,
+            kZ,
+        }
+    }
+}

@@ -1,0 +1,63 @@
+// Stand-in for the host's sign-in service (Autodesk.Revit.AdWebServicesBase): a local user with a
+// token, no network. The user signs in with Login (or the stand-in starts signed in when the
+// setting HOST_SIGNIN_USER names a user); the token is made locally and expires after its lifetime.
+using System;
+
+namespace Autodesk.Revit
+{
+    public class AdWebServicesBase
+    {
+        private static AdWebServicesBase s_instance;
+
+        private string m_userName;
+        private string m_token;
+        private DateTime m_expires;
+
+        public static AdWebServicesBase GetInstance()
+        {
+            if (s_instance == null)
+            {
+                s_instance = new AdWebServicesBase();
+                string user = Environment.GetEnvironmentVariable("HOST_SIGNIN_USER");
+                if (!string.IsNullOrEmpty(user))
+                    s_instance.Login(user, TimeSpan.FromHours(1));
+            }
+            return s_instance;
+        }
+
+        /// <summary>How long a token stays valid after it was issued or refreshed.</summary>
+        internal TimeSpan TokenLifetime { get; private set; } = TimeSpan.FromHours(1);
+
+        /// <summary>Signs the local user in and issues a new token.</summary>
+        internal void Login(string userName, TimeSpan lifetime)
+        {
+            m_userName = userName;
+            TokenLifetime = lifetime;
+            IssueToken();
+        }
+
+        internal void Logout()
+        {
+            m_userName = null;
+            m_token = null;
+        }
+
+        private void IssueToken()
+        {
+            m_token = Convert.ToBase64String(Guid.NewGuid().ToByteArray());
+            m_expires = DateTime.UtcNow + TokenLifetime;
+        }
+
+        public bool IsLoggedIn() => m_userName != null;
+        public bool IsLoginExpired() => IsLoggedIn() && DateTime.UtcNow >= m_expires;
+        public string GetLoginUserName() => m_userName ?? string.Empty;
+        public string GetOAuth2AccessToken() => IsLoggedIn() ? m_token : string.Empty;
+        public bool IsUsingStagingServer() => false;
+
+        public void RefreshOAuth2Token(bool force)
+        {
+            if (IsLoggedIn() && (force || IsLoginExpired()))
+                IssueToken();
+        }
+    }
+}
