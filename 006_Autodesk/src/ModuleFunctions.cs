@@ -68,6 +68,12 @@ internal static unsafe class ModuleFunctions
         return s_objects.TryGetValue((IntPtr)ptr, out object o) ? o as T : null;
     }
 
+    private static void CopyData(void* current, void* value)
+    {
+        if (current != null && value != null && current != value && s_objects.ContainsKey((IntPtr)current) && s_objects.TryGetValue((IntPtr)value, out object data))
+            s_objects[(IntPtr)current] = data;
+    }
+
     internal static AstConnGeomDesc* NewDescriptor(FilerObject.eObjectType type)
     {
         int size = type == FilerObject.eObjectType.kConcreteBeam ? sizeof(AstConcreteBeamConnGeomDesc)
@@ -105,9 +111,10 @@ internal static unsafe class ModuleFunctions
         if (d != null) d.ObjectType = type;
     }
 
+    /// <summary>The native object takes the data of the given one.</summary>
     public static void SetDescriptorNative(AstConnGeomDesc* current, AstConnGeomDesc* value)
     {
-        if (current != value) Free(current);
+        CopyData(current, value);
     }
 
     public static void SetLine(AstLinearElemConnGeomDesc* ptr, AstGeomLineSeg3d* line)
@@ -203,9 +210,10 @@ internal static unsafe class ModuleFunctions
         if (z != null) z.UserChanges = value;
     }
 
+    /// <summary>The native object takes the data of the given one.</summary>
     public static void SetZoneNative(AstConnectionZone* current, AstConnectionZone* value)
     {
-        if (current != value) Free(current);
+        CopyData(current, value);
     }
 
     /// <summary>Two zones interact when their boxes overlap.</summary>
@@ -254,9 +262,10 @@ internal static unsafe class ModuleFunctions
         if (g != null) g.Index = index;
     }
 
+    /// <summary>The native object takes the data of the given one.</summary>
     public static void SetGroupNative(AstZonesGroup* current, AstZonesGroup* value)
     {
-        if (current != value) Free(current);
+        CopyData(current, value);
     }
 
     // --- zone results ---

@@ -74,17 +74,18 @@ namespace Jalranix.ZALRERIO.Geometry
     }
 
     /// <summary>
-    /// A point with a flag, e.g. whether a contour point is an intersection.
+    /// A contour vertex marked by ItGePolyline2d.MarkContourPoints: true where the contour turns
+    /// inwards (a reflex, concave corner), false where it is convex.
     /// </summary>
     public class PointData
     {
-        public PointData(ItGePoint2d point, bool flag)
+        public PointData(ItGePoint2d point, bool isConcave)
         {
             this.point = point;
-            this.flag = flag;
+            this.isConcave = isConcave;
         }
 
         public ItGePoint2d point { get; set; }
-        public bool flag { get; set; }
+        public bool isConcave { get; set; }
     }
 }

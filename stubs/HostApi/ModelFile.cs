@@ -29,7 +29,8 @@ namespace Autodesk.Revit.DB
             document.ActiveView = model["activeView"] != null
                 ? document.GetElement(new ElementId((long)model["activeView"])) as View
                 : document.Elements.OfType<View>().FirstOrDefault();
-            document.ProjectInformation = document.Elements.FirstOrDefault(e => e.Category?.BuiltInCategory.ToString() == "OST_ProjectInformation");
+            // Every document has its project information element; a model that lists none gets one.
+            document.ProjectInformation = document.Elements.OfType<ProjectInfo>().FirstOrDefault() ?? document.AddElement(new ProjectInfo { Name = "Project Information" });
             document.RunLog.Added.Clear();
             return document;
         }

@@ -16,7 +16,10 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>The lines written to the journal in this session.</summary>
         internal readonly List<string> JournalLines = new List<string>();
 
-        internal Application() { }
+        internal Application() { Current = this; }
+
+        /// <summary>The session last started (the native side of the host reaches its session through it).</summary>
+        internal static Application Current { get; private set; }
 
         public string VersionNumber => "2026";
         public string VersionName => "Host 2026 (stand-in)";

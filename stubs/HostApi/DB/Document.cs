@@ -36,7 +36,7 @@ namespace Autodesk.Revit.DB
         public bool IsModifiable => OpenTransaction != null;
         public bool IsValidObject => !m_closed;
         public View ActiveView { get; internal set; }
-        public Element ProjectInformation { get; internal set; }
+        public ProjectInfo ProjectInformation { get; internal set; }
         private bool m_closed;
 
         public Element GetElement(ElementId id) => id != null && m_elements.TryGetValue(id.Value, out Element e) ? e : null;

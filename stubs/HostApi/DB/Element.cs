@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public class Element : IDisposable
+    public partial class Element : IDisposable
     {
         internal readonly Dictionary<string, Parameter> m_parameters = new Dictionary<string, Parameter>();
 

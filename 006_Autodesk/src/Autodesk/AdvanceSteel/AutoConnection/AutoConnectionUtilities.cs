@@ -1,6 +1,6 @@
 namespace Autodesk.AdvanceSteel.AutoConnection
 {
-    public class AutoConnectionUtilities
+    public partial class AutoConnectionUtilities
     {
         /// <summary>
         /// Releases state held by the native module.

@@ -5,7 +5,7 @@ using Autodesk.AdvanceSteel.Geometry;
 
 namespace Autodesk.AdvanceSteel.AutoConnection
 {
-    public class BeamAutoConnectionDescriptor : AutoConnectionDescriptor
+    public partial class BeamAutoConnectionDescriptor : AutoConnectionDescriptor
     {
         /// <summary>
         /// Does nothing when value is null or there is no native object. The pointer is cast to the
