@@ -42,6 +42,8 @@ namespace ExampleHost
         static partial void Idle(Session session);
 
         public static Assembly Addins => typeof(IExternalApplication).Assembly;
+        /// <summary>The types of Addins.dll that load here (under Mono those that use WPF do not).</summary>
+        public static Type[] AddinTypes => LoadableTypes.Of(Addins);
 
         public static int Main(string[] args)
         {
@@ -61,7 +63,7 @@ namespace ExampleHost
         public static Session Start(TextWriter output)
         {
             var session = new Session();
-            foreach (Type type in Addins.GetTypes().Where(t => t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).OrderBy(t => t.FullName))
+            foreach (Type type in AddinTypes.Where(t => t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).OrderBy(t => t.FullName))
             {
                 string result = null;
                 try
@@ -98,7 +100,7 @@ namespace ExampleHost
             Document document = session.Application.OpenDocumentFile(modelPath);
             document.SelectedIds.AddRange(selected.Select(id => new ElementId(id)));
             OpenInUI(session, document);
-            Type type = Addins.GetType(commandClass) ?? Addins.GetTypes().FirstOrDefault(t => t.Name == commandClass && typeof(IExternalCommand).IsAssignableFrom(t));
+            Type type = Addins.GetType(commandClass) ?? AddinTypes.FirstOrDefault(t => t.Name == commandClass && typeof(IExternalCommand).IsAssignableFrom(t));
             if (type == null || !typeof(IExternalCommand).IsAssignableFrom(type))
                 throw new ArgumentException("No external command class " + commandClass);
             var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };

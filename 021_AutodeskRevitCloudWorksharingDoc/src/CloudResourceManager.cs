@@ -1,5 +1,4 @@
 using Autodesk.Extensions;
-using Autodesk.Extensions.Comparison;
 using Autodesk.Gateway.Client;
 using Autodesk.Gateway.Client.Entities;
 using Autodesk.Gateway.Client.Entities.Generic;
@@ -9,6 +8,7 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.CloudConfiguration;
 using Autodesk.Revit.CloudWorksharing.ModelEditingPermissions;
 using Autodesk.Revit.CloudWorksharing.Shared;
+using Autodesk.Revit.DB.Collaborate;
 using JsonApiSerializer.JsonApi;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -8,6 +8,10 @@ namespace Autodesk.Revit
     internal class TranslationUtilityWeakHandle : System.IDisposable
     {
         private unsafe TranslationUtilityWeakPointer* m_weakPtr;
+        internal unsafe bool isValid()
+        {
+            return m_weakPtr != null && Module1.mdy((ProxyLink*)m_weakPtr) != null;
+        }
         /// <summary>
         /// Both validate calls run before the pointer is returned, so a stale handle or a dead
         /// native target is rejected here rather than at the caller.

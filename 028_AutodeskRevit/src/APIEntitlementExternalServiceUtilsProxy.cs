@@ -8,6 +8,10 @@ namespace Autodesk.Revit
     internal class EntitlementUtilsWeakHandle : System.IDisposable
     {
         private unsafe EntitlementUtilsWeakPointer* m_weakPtr;
+        internal unsafe bool isValid()
+        {
+            return m_weakPtr != null && Module1.mdy((ProxyLink*)m_weakPtr) != null;
+        }
         /// <summary>
         /// Validates both the handle and the native target before returning, so callers never see a
         /// dangling pointer.

@@ -7,6 +7,18 @@ namespace Autodesk.Revit
     internal class WorksetFilterWeakHandle : System.IDisposable
     {
         private unsafe WorksetFilterWeakPointer* m_weakPtr;
+        internal unsafe bool isValid()
+        {
+            return m_weakPtr != null && Module1.mdy((ProxyLink*)m_weakPtr) != null;
+        }
+        internal unsafe Native.WorksetFilter* getValidPtr()
+        {
+            Module1.validateManagedInstance((void*)m_weakPtr);
+            Native.WorksetFilter* h = (Native.WorksetFilter*)Module1.mdy((ProxyLink*)m_weakPtr);
+            Module1.validateNativeInstance((void*)h);
+            System.GC.KeepAlive(this);
+            return h;
+        }
         /// <summary>
         /// m_weakPtr is cleared in finally, so a second Dispose cannot delete it twice.
         /// </summary>
@@ -52,7 +64,7 @@ namespace Autodesk.Revit.Proxy.DB
     internal partial class WorksetFilterProxy : System.IDisposable
     {
         protected readonly Autodesk.Revit.WorksetFilterWeakHandle m_wpRefObject;
-        protected unsafe global::WorksetFilter* m_pOwnedObject;
+        protected unsafe global::Native.WorksetFilter* m_pOwnedObject;
         /// <summary>
         /// An owned filter is always valid. Otherwise the weak handle decides.
         /// </summary>
@@ -77,10 +89,10 @@ namespace Autodesk.Revit.Proxy.DB
         /// Uses the owned pointer if present, else the weak handle. Throws rather than returning
         /// null.
         /// </summary>
-        protected unsafe global::WorksetFilter* getValidObject()
+        protected unsafe global::Native.WorksetFilter* getValidObject()
         {
-            global::WorksetFilter* h;
-            global::WorksetFilter* n = m_pOwnedObject;
+            global::Native.WorksetFilter* h;
+            global::Native.WorksetFilter* n = m_pOwnedObject;
             if (n != null)
             {
                 h = n;
@@ -96,7 +108,7 @@ namespace Autodesk.Revit.Proxy.DB
             System.GC.KeepAlive(this);
             return h;
         }
-        internal unsafe global::WorksetFilter* getNativeObjectAsWorksetFilter()
+        internal unsafe global::Native.WorksetFilter* getNativeObjectAsWorksetFilter()
         {
             return getValidObject();
         }

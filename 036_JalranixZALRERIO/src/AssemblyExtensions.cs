@@ -19,17 +19,17 @@ namespace Jalranix.ZALRERIO {
     /// <param name="assembly">An Autodesk.Revit.DB.AssemblyInstance</param>
     /// <param name="data">Optional ItAssembly object to use</param>
     /// <returns>An instance of the RevitElement class, wrapping an Autodesk.Revit.DB.Part or null</returns>
-    public static RevitElement<Revit.DB.Part> getPart(this Revit.DB.AssemblyInstance assembly,
+    public static RevitElement<Autodesk.Revit.DB.Part> getPart(this Autodesk.Revit.DB.AssemblyInstance assembly,
                                                       ItAssembly data = null) {
       if (assembly.isNull()) return null;
       data ??= assembly.load<ItAssembly>();
-      ICollection<Revit.DB.ElementId> members;
-      if (data != null && assembly.Document.GetElement(data.mainElementUid ?? string.Empty) is Revit.DB.Part part) {
+      ICollection<Autodesk.Revit.DB.ElementId> members;
+      if (data != null && assembly.Document.GetElement(data.mainElementUid ?? string.Empty) is Autodesk.Revit.DB.Part part) {
         return part;
       }
       members = assembly.GetMemberIds();
       foreach (var id in members) {
-        if (assembly.Document.GetElement(id) is not Revit.DB.Part p2) continue;
+        if (assembly.Document.GetElement(id) is not Autodesk.Revit.DB.Part p2) continue;
         return p2;
       }
       return null;
@@ -40,38 +40,38 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="assembly"></param>
     /// <returns></returns>
-    public static List<RevitElement<Revit.DB.Part>> getParts(this Revit.DB.AssemblyInstance assembly) {
+    public static List<RevitElement<Autodesk.Revit.DB.Part>> getParts(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       if (assembly.isNull()) return null;
-      List<RevitElement<Revit.DB.Part>> parts = new();
+      List<RevitElement<Autodesk.Revit.DB.Part>> parts = new();
       var members = assembly.GetMemberIds();
       foreach (var id in members) {
-        if (assembly.Document.GetElement(id) is not Revit.DB.Part part) continue;
+        if (assembly.Document.GetElement(id) is not Autodesk.Revit.DB.Part part) continue;
         parts.Add(part);
       }
       return parts;
     }
 
-    public static Revit.DB.View getCountInstancesSchedule(this Revit.DB.AssemblyInstance instance,
-                                                                 Revit.DB.ElementId category,
+    public static Autodesk.Revit.DB.View getCountInstancesSchedule(this Autodesk.Revit.DB.AssemblyInstance instance,
+                                                                 Autodesk.Revit.DB.ElementId category,
                                                                  string name) {
       var doc = instance.Document;
-      var sch = Revit.DB.AssemblyViewUtils.CreatePartList(doc, instance.Id, Revit.DB.ElementId.InvalidElementId, true);
+      var sch = Autodesk.Revit.DB.AssemblyViewUtils.CreatePartList(doc, instance.Id, Autodesk.Revit.DB.ElementId.InvalidElementId, true);
       var def = sch.Definition;
       def.ClearSortGroupFields();
       def.ClearFilters();
       def.ClearFields();
-      var template = new SchedulableField(Revit.DB.ScheduleFieldType.Count);
-      var sf3 = new SchedulableField(Revit.DB.ScheduleFieldType.Instance, instance.get_Parameter(Revit.DB.BuiltInParameter.ELEM_CATEGORY_PARAM).Id);
+      var template = new SchedulableField(Autodesk.Revit.DB.ScheduleFieldType.Count);
+      var sf3 = new SchedulableField(Autodesk.Revit.DB.ScheduleFieldType.Instance, instance.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.ELEM_CATEGORY_PARAM).Id);
       var template_sf = def.AddField(template);
       var sf4 = def.AddField(sf3);
-      template_sf.DisplayType = Revit.DB.ScheduleFieldDisplayType.Totals;
+      template_sf.DisplayType = Autodesk.Revit.DB.ScheduleFieldDisplayType.Totals;
       // Count totals are grouped by assembly type, so the schedule reports one total per type.
       template_sf.TotalByAssemblyType = true;
       sf4.IsHidden = true;
-      var filterType = Revit.DB.ScheduleFilterType.GreaterThan;
+      var filterType = Autodesk.Revit.DB.ScheduleFilterType.GreaterThan;
       // The hidden category field is filtered as greater than the given category id, which limits
       // the counted rows to what passes that comparison.
-      Revit.DB.ScheduleFilter filter = new Revit.DB.ScheduleFilter(sf4.FieldId, filterType, category);
+      Autodesk.Revit.DB.ScheduleFilter filter = new Autodesk.Revit.DB.ScheduleFilter(sf4.FieldId, filterType, category);
       def.AddFilter(filter);
       var namestring = name;
       var count = 0;
@@ -95,31 +95,31 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="assembly"></param>
     /// <returns></returns>
-    public static List<Revit.DB.ElementId> getMountingParts(this Revit.DB.AssemblyInstance assembly) {
+    public static List<Autodesk.Revit.DB.ElementId> getMountingParts(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       if (assembly == null) return null;
       // The cast through "as" assumes GetMemberIds returns a List. Any other collection type gives
       // null, and ids.Count then throws.
-      var ids = assembly.GetMemberIds() as List<Revit.DB.ElementId>;
+      var ids = assembly.GetMemberIds() as List<Autodesk.Revit.DB.ElementId>;
       var doc = assembly.Document;
       // Walking backwards lets RemoveAt drop ids without shifting the indices still to be visited.
       for (var i = ids.Count - 1; i >= 0; i--) {
         var element = doc.GetElement(ids[i]);
-        if (element == null || element is not Revit.DB.FamilyInstance)
+        if (element == null || element is not Autodesk.Revit.DB.FamilyInstance)
           ids.RemoveAt(i);
       }
       return ids;
     }
 
-    public static Revit.DB.IndependentTag getViewSideSymbol(this Revit.DB.AssemblyInstance assembly, ItAssembly data = null) {
+    public static Autodesk.Revit.DB.IndependentTag getViewSideSymbol(this Autodesk.Revit.DB.AssemblyInstance assembly, ItAssembly data = null) {
       if (data == null) {
         data = assembly.load<ItAssembly>();
       }
       string symbolUid = data?.viewingSideSymbolUid;
       if (string.IsNullOrWhiteSpace(symbolUid)) return null;
-      return assembly.Document.GetElement(symbolUid) as Revit.DB.IndependentTag;
+      return assembly.Document.GetElement(symbolUid) as Autodesk.Revit.DB.IndependentTag;
     }
 
-    public static Position getViewsidePosition(this Revit.DB.AssemblyInstance assembly) {
+    public static Position getViewsidePosition(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       var data = assembly.load<ItAssembly>();
       var marker = Position.Undefined;
       if (data == null) return marker;
@@ -132,7 +132,7 @@ namespace Jalranix.ZALRERIO {
         var part = getPart(assembly);
         if (part.isNull())
           return marker;
-        var wall = part.isNotNull() ? part.getMainElement() as Revit.DB.Wall : null;
+        var wall = part.isNotNull() ? part.getMainElement() as Autodesk.Revit.DB.Wall : null;
         if (wall.isNotNull()) {
           using var inverseBTP = part.ecsInverse();
           if (markerTag.isNotNull()) {
@@ -157,7 +157,7 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="instance"></param>
     /// <returns></returns>
-    public static ItGeVector3d getViewsideNormal(this Revit.DB.AssemblyInstance assembly) {
+    public static ItGeVector3d getViewsideNormal(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       var data = assembly.load<ItAssembly>();
       ItGeVector3d normal = null;
       if (data == null) return normal;
@@ -178,13 +178,13 @@ namespace Jalranix.ZALRERIO {
           normal = (inverseECS.inverse() * shortDir).normal();
         }
         else {
-          var wall = assembly.getMainElement() as Revit.DB.Wall;
+          var wall = assembly.getMainElement() as Autodesk.Revit.DB.Wall;
           if (wall.isNull()) return null;
-          var faces = Revit.DB.HostObjectUtils.GetSideFaces(wall, Revit.DB.ShellLayerType.Exterior);
+          var faces = Autodesk.Revit.DB.HostObjectUtils.GetSideFaces(wall, Autodesk.Revit.DB.ShellLayerType.Exterior);
           // Only the first exterior side face is used. If that face is not planar, the result
           // stays null.
           var faceid = faces.FirstOrDefault();
-          if (wall.GetGeometryObjectFromReference(faceid) is Revit.DB.PlanarFace face)
+          if (wall.GetGeometryObjectFromReference(faceid) is Autodesk.Revit.DB.PlanarFace face)
           {
             normal = face.FaceNormal.asVector();
           }
@@ -199,28 +199,28 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="assembly"></param>
     /// <returns></returns>
-    public static ItGeBoundBlock3d getLocalExtents(this Revit.DB.AssemblyInstance assembly) {
+    public static ItGeBoundBlock3d getLocalExtents(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       ItGeBoundBlock3d extents = null;
       if (assembly.isInvalid()) return extents;
       var ids = assembly.GetMemberIds();
       var elements = ids.Select(assembly.Document.GetElement);
       // get the structural part of the assembly member, if any
-      System.Predicate<Revit.DB.Element> structMatPred = (Revit.DB.Element el) => {
-        var inst = el as Revit.DB.FamilyInstance;
+      System.Predicate<Autodesk.Revit.DB.Element> structMatPred = (Autodesk.Revit.DB.Element el) => {
+        var inst = el as Autodesk.Revit.DB.FamilyInstance;
         if (inst.isNull()) return false;
         return inst.StructuralMaterialType == StructuralMaterialType.PrecastConcrete ||
                    StructuralMaterialType.Concrete == inst.StructuralMaterialType;
       };
       // it better be part of the assembly
-      System.Predicate<Revit.DB.Element> partPred = (Revit.DB.Element el) => {
-        var part0 = el as Revit.DB.Part;
+      System.Predicate<Autodesk.Revit.DB.Element> partPred = (Autodesk.Revit.DB.Element el) => {
+        var part0 = el as Autodesk.Revit.DB.Part;
         return part0.isNotNull();
       };
       var filter = structMatPred.Or(partPred);
         elements = elements.Where(el => filter(el)).ToList();
       // identity matrix, everyone will have the same ECS as the main element
       var asmbEcsInverse = assembly.ecsInverse();
-      foreach (var element in elements.OfType<Revit.DB.FamilyInstance>()) {
+      foreach (var element in elements.OfType<Autodesk.Revit.DB.FamilyInstance>()) {
         var localExtents = element.getLocalExtents();
         // beams and columns have their bottom left corner in the local origin, check BB in the ECS
         localExtents.setToBox(includeWidth: false);
@@ -236,8 +236,8 @@ namespace Jalranix.ZALRERIO {
           extents.extend(max);
         }
       }
-      foreach (var element in elements.OfType<Revit.DB.Part>()) {
-        var part = (RevitElement<Revit.DB.Part>)element;
+      foreach (var element in elements.OfType<Autodesk.Revit.DB.Part>()) {
+        var part = (RevitElement<Autodesk.Revit.DB.Part>)element;
         var localExtents = part.getLocalExtents();
         localExtents.setToBox(includeWidth: false);
         var ecs = part.ecs();
@@ -257,11 +257,11 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="instance"></param>
     /// <returns></returns>
-    public static double thickness(this Revit.DB.AssemblyInstance instance) {
+    public static double thickness(this Autodesk.Revit.DB.AssemblyInstance instance) {
       if (instance == null) return 0.0;
       var ids = instance.GetMemberIds();
       var elements = ids.Select(instance.Document.GetElement);
-      var parts = elements.OfType<Revit.DB.Part>().Select(p => new RevitElement<Revit.DB.Part>(p));
+      var parts = elements.OfType<Autodesk.Revit.DB.Part>().Select(p => new RevitElement<Autodesk.Revit.DB.Part>(p));
       // Part thicknesses are summed, not maximised, so layered parts add up to the assembly
       // thickness.
       var val = parts.Sum(part => part.thickness());
@@ -273,19 +273,19 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="element"></param>
     /// <returns></returns>
-    public static List<ItSolid> getSolids(this Revit.DB.AssemblyInstance assembly) {
+    public static List<ItSolid> getSolids(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       List<ItSolid> solids = null;
       if (assembly == null) return solids;
       var ids = assembly.GetMemberIds();
       var elements = ids.Select(assembly.Document.GetElement);
       // get the structural part of the assembly member, if any
-      var instances = elements.OfType<Revit.DB.FamilyInstance>();
+      var instances = elements.OfType<Autodesk.Revit.DB.FamilyInstance>();
       // keep only precast concrete and concrete instances
       instances = instances.Where(instance => StructuralMaterialType.PrecastConcrete == instance.StructuralMaterialType ||
                                               StructuralMaterialType.Concrete == instance.StructuralMaterialType);
       // get main element of this element, if any
       string mainMemberId = assembly.getMainMemberId();
-      var inst = assembly.Document.GetElement(mainMemberId) as Revit.DB.FamilyInstance;
+      var inst = assembly.Document.GetElement(mainMemberId) as Autodesk.Revit.DB.FamilyInstance;
       // no structural instance
       if (inst == null) {
         // now keep only the actual Parts
@@ -316,26 +316,26 @@ namespace Jalranix.ZALRERIO {
       return solids;
     }
 
-    public static ItGeBoundBlock3d getWorldExtents(this Revit.DB.AssemblyInstance assembly) {
+    public static ItGeBoundBlock3d getWorldExtents(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       ItGeBoundBlock3d extents = null;
       if (assembly.isInvalid()) return extents;
       var ids = assembly.GetMemberIds();
       var elements = ids.Select(assembly.Document.GetElement);
       // get the structural part of the assembly member, if any
-      System.Predicate<Revit.DB.Element> structMatPred = (Revit.DB.Element el) => {
-        var inst = el as Revit.DB.FamilyInstance;
+      System.Predicate<Autodesk.Revit.DB.Element> structMatPred = (Autodesk.Revit.DB.Element el) => {
+        var inst = el as Autodesk.Revit.DB.FamilyInstance;
         if (inst.isNull()) return false;
-        return inst.StructuralMaterialType == Revit.DB.Structure.StructuralMaterialType.PrecastConcrete ||
-               Revit.DB.Structure.StructuralMaterialType.Concrete == inst.StructuralMaterialType;
+        return inst.StructuralMaterialType == Autodesk.Revit.DB.Structure.StructuralMaterialType.PrecastConcrete ||
+               Autodesk.Revit.DB.Structure.StructuralMaterialType.Concrete == inst.StructuralMaterialType;
       };
-      System.Predicate<Revit.DB.Element> partPred = (Revit.DB.Element el) => {
-        var part = el as Revit.DB.Part;
+      System.Predicate<Autodesk.Revit.DB.Element> partPred = (Autodesk.Revit.DB.Element el) => {
+        var part = el as Autodesk.Revit.DB.Part;
         return part.isNotNull();
       };
       var filter = structMatPred.Or(partPred);
       elements = elements.Where(el => filter(el)).ToList();
       // identity matrix, everyone will have the same ECS as the main element
-      foreach (var element in elements.OfType<Revit.DB.FamilyInstance>()) {
+      foreach (var element in elements.OfType<Autodesk.Revit.DB.FamilyInstance>()) {
         var localExtents = element.getLocalExtents();
         localExtents.getMinMaxPoints(out var min, out var max);
         if (extents == null) extents = new ItGeBoundBlock3d(min, max);
@@ -344,8 +344,8 @@ namespace Jalranix.ZALRERIO {
           extents.extend(max);
         }
       }
-      foreach (var element in elements.OfType<Revit.DB.Part>()) {
-        var part = (RevitElement<Revit.DB.Part>)element;
+      foreach (var element in elements.OfType<Autodesk.Revit.DB.Part>()) {
+        var part = (RevitElement<Autodesk.Revit.DB.Part>)element;
         var localExtents = part.getWorldExtents();
         localExtents.getMinMaxPoints(out var min, out var max);
         if (extents == null) extents = new ItGeBoundBlock3d(min, max);
@@ -362,11 +362,11 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="assembly"></param>
     /// <returns></returns>
-    public static ItGePoint3d getCenterOfGravityWorld(this Revit.DB.AssemblyInstance assembly) {
+    public static ItGePoint3d getCenterOfGravityWorld(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       var parts = assembly.getParts();
       if (parts.isNull())
         return ItGePoint3d.kOrigin;
-      var solids = parts.Select(p => ItSolid.getSolid(p, Revit.DB.Transform.Identity, false));
+      var solids = parts.Select(p => ItSolid.getSolid(p, Autodesk.Revit.DB.Transform.Identity, false));
       double totalVolume = 0.0;
       ItGePoint3d cog = ItGePoint3d.kOrigin;
       foreach (var solid in solids) {
@@ -388,7 +388,7 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="assembly"></param>
     /// <returns></returns>
-    public static ItGePoint3d getRealCenterOfGravityWorld(this Revit.DB.AssemblyInstance assembly) {
+    public static ItGePoint3d getRealCenterOfGravityWorld(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       var doc = assembly.Document;
       var allmemberids = assembly.GetMemberIds();
       var allmembers = allmemberids.Select(doc.GetElement);
@@ -402,7 +402,7 @@ namespace Jalranix.ZALRERIO {
         double density = 0.0;
         foreach (var matid in matids) {
           if (matid.isInvalid()) continue;
-          var mat = doc.GetElement(matid) as Revit.DB.Material;
+          var mat = doc.GetElement(matid) as Autodesk.Revit.DB.Material;
           double volume = member.GetMaterialVolume(matid);
           if (volume.Gt(maxVol)) {
             density = mat.density();
@@ -412,7 +412,7 @@ namespace Jalranix.ZALRERIO {
           }
         }
         if (density.Le(0.0)) continue; // skip this element
-        var fi = member as Revit.DB.FamilyInstance;
+        var fi = member as Autodesk.Revit.DB.FamilyInstance;
         List<ItSolid> solids;
         if (fi != null) {
           var fiECS = fi.ecs();
@@ -435,14 +435,14 @@ namespace Jalranix.ZALRERIO {
       return cog ?? assembly.getCenterOfGravityWorld();
     }
 
-    public static ItGeMatrix3d ecs(this Revit.DB.AssemblyInstance assembly) {
+    public static ItGeMatrix3d ecs(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       if (assembly.isInvalid()) return null;
       string mainMemberId = assembly.getMainMemberId();
       var elem = assembly.Document.GetElement(mainMemberId);
       // The main member's coordinate system is preferred when it is a Part, then when it is a
       // family instance. Otherwise the identity matrix is used.
-      var part = (RevitElement<Revit.DB.Part>)(elem as Revit.DB.Part);
-      var instance = elem as Revit.DB.FamilyInstance;
+      var part = (RevitElement<Autodesk.Revit.DB.Part>)(elem as Autodesk.Revit.DB.Part);
+      var instance = elem as Autodesk.Revit.DB.FamilyInstance;
       if (part != null) {
         return part.ecs();
       }
@@ -452,51 +452,51 @@ namespace Jalranix.ZALRERIO {
       return ItGeMatrix3d.kIdentity;
     }
 
-    public static ItGeMatrix3d ecsInverse(this Revit.DB.AssemblyInstance assembly) {
+    public static ItGeMatrix3d ecsInverse(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       var mat = assembly.ecs();
       // A null matrix, which occurs only for an invalid assembly, falls back to identity so that
       // callers can always multiply by the result.
       if (mat.isNull()) return ItGeMatrix3d.kIdentity;
       return mat.inverse();
     }
-    public static string getLevelName(this Revit.DB.AssemblyInstance assembly) {
+    public static string getLevelName(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       var level = assembly.level();
       if (level != null) {
         return level.Name;
       }
       return string.Empty;
     }
-    public static Revit.DB.Level level(this Revit.DB.AssemblyInstance assembly) {
+    public static Autodesk.Revit.DB.Level level(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       string mainMemberId = assembly.getMainMemberId() ?? string.Empty;
       var elem = assembly.Document.GetElement(mainMemberId);
-      var part = (RevitElement<Revit.DB.Part>)(elem as Revit.DB.Part);
-      Revit.DB.Level level = null;
+      var part = (RevitElement<Autodesk.Revit.DB.Part>)(elem as Autodesk.Revit.DB.Part);
+      Autodesk.Revit.DB.Level level = null;
       // need this redundancy in some cases: if part does not have a level, use main element's
       if (part != null) {
-        var param = part.Element.get_Parameter(Revit.DB.BuiltInParameter.PART_LEVEL_PARAM);
+        var param = part.Element.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.PART_LEVEL_PARAM);
         if (param != null) {
           var elemid = param.AsElementId();
-          level = assembly.Document.GetElement(elemid) as Revit.DB.Level;
+          level = assembly.Document.GetElement(elemid) as Autodesk.Revit.DB.Level;
         }
         if (level == null) {
           var mainelem = part.getMainElement();
           var levelid = mainelem.LevelId;
-          level = assembly.Document.GetElement(levelid) as Revit.DB.Level;
+          level = assembly.Document.GetElement(levelid) as Autodesk.Revit.DB.Level;
         }
       }
       if (level == null && elem != null) {
         var levelid = elem.LevelId;
-        level = assembly.Document.GetElement(levelid) as Revit.DB.Level;
+        level = assembly.Document.GetElement(levelid) as Autodesk.Revit.DB.Level;
       }
       return level;
     }
 
-    public static ItAssemblySortData sortData(this Revit.DB.AssemblyInstance assembly) {
-      var loc = assembly.Location as Revit.DB.LocationPoint;
+    public static ItAssemblySortData sortData(this Autodesk.Revit.DB.AssemblyInstance assembly) {
+      var loc = assembly.Location as Autodesk.Revit.DB.LocationPoint;
       ItGePoint3d origin = loc != null ? loc.Point.asPoint() : ItGePoint3d.kOrigin;
       string mainMemberId = assembly.getMainMemberId();
       if (mainMemberId == null) return null;
-      var part = (RevitElement<Revit.DB.Part>)(assembly.Document.GetElement(mainMemberId) as Revit.DB.Part);
+      var part = (RevitElement<Autodesk.Revit.DB.Part>)(assembly.Document.GetElement(mainMemberId) as Autodesk.Revit.DB.Part);
       if (part == null) return null;
       var worldplane = part.getMainElementUId();
       if (worldplane == null) return null;
@@ -507,10 +507,10 @@ namespace Jalranix.ZALRERIO {
       return sd;
     }
 
-    public static Revit.DB.AssemblyType assemblyType(this Revit.DB.AssemblyInstance assembly) {
+    public static Autodesk.Revit.DB.AssemblyType assemblyType(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       if (assembly.isInvalid()) return null;
       ElementId typeId = assembly.GetTypeId();
-      return assembly.Document.GetElement(typeId) as Revit.DB.AssemblyType;
+      return assembly.Document.GetElement(typeId) as Autodesk.Revit.DB.AssemblyType;
     }
 
 
@@ -519,7 +519,7 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="instance"></param>
     /// <returns></returns>
-    public static int posNo(this Revit.DB.AssemblyInstance instance) {
+    public static int posNo(this Autodesk.Revit.DB.AssemblyInstance instance) {
       return posNo(assemblyType(instance));
     }
 
@@ -528,8 +528,8 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="instance"></param>
     /// <returns></returns>
-    public static string prodNo(this Revit.DB.AssemblyInstance instance) {
-      Revit.DB.Parameter param = instance.get_Parameter(ItGlobals.PRODNUMBERPARAM);
+    public static string prodNo(this Autodesk.Revit.DB.AssemblyInstance instance) {
+      Autodesk.Revit.DB.Parameter param = instance.get_Parameter(ItGlobals.PRODNUMBERPARAM);
       return param?.AsString();
     }
 
@@ -538,7 +538,7 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="instance"></param>
     /// <param name="prodnr"></param>
-    public static void setProdNo(this Revit.DB.AssemblyInstance instance, int prodnr) {
+    public static void setProdNo(this Autodesk.Revit.DB.AssemblyInstance instance, int prodnr) {
       var param = ItParameter.getParameter(instance, ItGlobals.PRODNUMBERPARAM);
       param?.Set(prodnr.ToString());
       ItDebug.assert(param.isNotNull(), "Parameter ProdNr is missing");
@@ -549,7 +549,7 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="instance"></param>
     /// <param name="cncTag"></param>
-    public static void setHCSlabCNCTag(this Revit.DB.AssemblyInstance instance, string cncTag = "") {
+    public static void setHCSlabCNCTag(this Autodesk.Revit.DB.AssemblyInstance instance, string cncTag = "") {
       if (instance.isNull()) return;
       var param = ItParameter.getParameter(instance, ItGlobals.HCSlabCNCTag);
       ItDebug.assert(param.isNotNull(), "could not get shared parameter on instance");
@@ -558,7 +558,7 @@ namespace Jalranix.ZALRERIO {
       }
     }
 
-    public static string getHCSlabCNCTag(this Revit.DB.AssemblyInstance instance) {
+    public static string getHCSlabCNCTag(this Autodesk.Revit.DB.AssemblyInstance instance) {
       if (instance.isNull()) return null;
       var param = ItParameter.getParameter(instance, ItGlobals.HCSlabCNCTag);
       ItDebug.assert(param.isNotNull(), "could not get shared parameter on instance");
@@ -574,9 +574,9 @@ namespace Jalranix.ZALRERIO {
     /// <param name="instance"></param>
     /// <param name="partType"></param>
     /// <returns></returns>
-    public static RevitElement<Revit.DB.Part> getPartOfShellType(this Revit.DB.AssemblyInstance instance,
+    public static RevitElement<Autodesk.Revit.DB.Part> getPartOfShellType(this Autodesk.Revit.DB.AssemblyInstance instance,
                                                                     ShellType partType) {
-      Revit.DB.Part part = null;
+      Autodesk.Revit.DB.Part part = null;
       var parts = instance.isNotNull() ? instance.getParts() : null;
       if(parts.any()) {
         foreach (var p in parts) {
@@ -593,7 +593,7 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="instance"></param>
     /// <returns></returns>
-    public static int posNo(this Revit.DB.AssemblyType type) {
+    public static int posNo(this Autodesk.Revit.DB.AssemblyType type) {
       var param = type.get_Parameter(ItGlobals.POSNUMBERPARAM);
       if (param != null) {
         string posnr = param.AsString();
@@ -609,7 +609,7 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="instance"></param>
     /// <param name="prodnr"></param>
-    public static void setPosNo(this Revit.DB.AssemblyType type, int posnr) {
+    public static void setPosNo(this Autodesk.Revit.DB.AssemblyType type, int posnr) {
       var param = type.get_Parameter(ItGlobals.POSNUMBERPARAM);
       if (param != null) {
         // When assembly numbering is off, the parameter is cleared, not set to the number.
@@ -629,7 +629,7 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="type"></param>
     /// <param name="newName"></param>
-    public static void renameAssemblyType(this Revit.DB.AssemblyType type, string newName) {
+    public static void renameAssemblyType(this Autodesk.Revit.DB.AssemblyType type, string newName) {
       if (type.Name == newName) return;
       try {
         type.Name = newName;
@@ -642,10 +642,10 @@ namespace Jalranix.ZALRERIO {
       // types exchange names in three steps without either assignment throwing.
       string tempName = strAssembly + Guid.NewGuid().ToString();
       // search instance of the assembly class with the same name, thack'em'up
-      Revit.DB.FilteredElementCollector collector = new Revit.DB.FilteredElementCollector(type.Document);
-      collector.OfClass(typeof(Revit.DB.AssemblyType));
-      IEnumerable<Revit.DB.AssemblyType> enumerable = null;
-      enumerable = collector.OfType<Revit.DB.AssemblyType>();
+      Autodesk.Revit.DB.FilteredElementCollector collector = new Autodesk.Revit.DB.FilteredElementCollector(type.Document);
+      collector.OfClass(typeof(Autodesk.Revit.DB.AssemblyType));
+      IEnumerable<Autodesk.Revit.DB.AssemblyType> enumerable = null;
+      enumerable = collector.OfType<Autodesk.Revit.DB.AssemblyType>();
       var anotherType = enumerable.FirstOrDefault(a => a.Name == newName);
       // nothing found
       if(anotherType == null) {
@@ -664,22 +664,22 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="type"></param>
     /// <returns></returns>
-    public static List<Revit.DB.AssemblyInstance> instances(this Revit.DB.AssemblyType type) {
-      if (type == null) return new List<Revit.DB.AssemblyInstance>();
-      Revit.DB.FilteredElementCollector collector = new Revit.DB.FilteredElementCollector(type.Document);
-      collector.OfClass(typeof(Revit.DB.AssemblyInstance));
-      IEnumerable<Revit.DB.AssemblyInstance> enumerable = null;
-      enumerable = collector.OfType<Revit.DB.AssemblyInstance>();
+    public static List<Autodesk.Revit.DB.AssemblyInstance> instances(this Autodesk.Revit.DB.AssemblyType type) {
+      if (type == null) return new List<Autodesk.Revit.DB.AssemblyInstance>();
+      Autodesk.Revit.DB.FilteredElementCollector collector = new Autodesk.Revit.DB.FilteredElementCollector(type.Document);
+      collector.OfClass(typeof(Autodesk.Revit.DB.AssemblyInstance));
+      IEnumerable<Autodesk.Revit.DB.AssemblyInstance> enumerable = null;
+      enumerable = collector.OfType<Autodesk.Revit.DB.AssemblyInstance>();
       var instances = enumerable.Where(i => i.GetTypeId() == type.Id);
       return instances.ToList();
     }
 
-    public static Revit.DB.AssemblyInstance anInstance(this Revit.DB.AssemblyType type) {
+    public static Autodesk.Revit.DB.AssemblyInstance anInstance(this Autodesk.Revit.DB.AssemblyType type) {
       if (type == null) return null;
-      Revit.DB.FilteredElementCollector collector = new Revit.DB.FilteredElementCollector(type.Document);
-      collector.OfClass(typeof(Revit.DB.AssemblyInstance));
-      IEnumerable<Revit.DB.AssemblyInstance> enumerable = null;
-      enumerable = collector.OfType<Revit.DB.AssemblyInstance>();
+      Autodesk.Revit.DB.FilteredElementCollector collector = new Autodesk.Revit.DB.FilteredElementCollector(type.Document);
+      collector.OfClass(typeof(Autodesk.Revit.DB.AssemblyInstance));
+      IEnumerable<Autodesk.Revit.DB.AssemblyInstance> enumerable = null;
+      enumerable = collector.OfType<Autodesk.Revit.DB.AssemblyInstance>();
       return enumerable.FirstOrDefault(i => i.GetTypeId() == type.Id);
     }
     /// <summary>
@@ -690,13 +690,13 @@ namespace Jalranix.ZALRERIO {
     /// <param name="mapPartSolid">Each part with insulation to its Solid (without insulation)</param>
     /// <param name="elementsToDeleteFromSolid">elements to delete from solid list (insulations, miscellaneous)</param>
     /// <returns>True if at least one solid found. Otherwise false</returns>
-    public static bool getSolidsFromEachPartOfAssembly(this Revit.DB.AssemblyInstance assembly,
+    public static bool getSolidsFromEachPartOfAssembly(this Autodesk.Revit.DB.AssemblyInstance assembly,
                                                                   ShellType shellType,
-                                                                  out Dictionary<RevitElement<Revit.DB.Part>, ItSolid> mapPartSolid,
-                                                                 ICollection<Revit.DB.ElementId> elementsToDeleteFromSolid,
-                                                                  IEnumerable<RevitElement<Revit.DB.Part>> parts = null) {
+                                                                  out Dictionary<RevitElement<Autodesk.Revit.DB.Part>, ItSolid> mapPartSolid,
+                                                                 ICollection<Autodesk.Revit.DB.ElementId> elementsToDeleteFromSolid,
+                                                                  IEnumerable<RevitElement<Autodesk.Revit.DB.Part>> parts = null) {
       bool result = false;
-      mapPartSolid = new Dictionary<RevitElement<Revit.DB.Part>, ItSolid>();
+      mapPartSolid = new Dictionary<RevitElement<Autodesk.Revit.DB.Part>, ItSolid>();
       if (assembly.isNull()) {
         return result;
       }
@@ -725,10 +725,10 @@ namespace Jalranix.ZALRERIO {
             // clone
             ItSolid solidPartAux = new(
               solidPart.Solid.union(solidPart.Solid),
-              Revit.DB.Transform.Identity,
-              Revit.DB.Transform.Identity,
+              Autodesk.Revit.DB.Transform.Identity,
+              Autodesk.Revit.DB.Transform.Identity,
               assembly.Document,
-              Revit.DB.ElementId.InvalidElementId);
+              Autodesk.Revit.DB.ElementId.InvalidElementId);
 
             // Dictionary.Add throws if the same part appears twice in a caller-supplied parts
             // sequence.
@@ -745,7 +745,7 @@ namespace Jalranix.ZALRERIO {
     /// <summary>
     /// Checks existence of any reinforcement that is categorized as Girders
     /// </summary>
-    public static bool HasGirders(this Revit.DB.AssemblyInstance assemblyInstance) {
+    public static bool HasGirders(this Autodesk.Revit.DB.AssemblyInstance assemblyInstance) {
       if (assemblyInstance == null)
         return false;
 
@@ -753,7 +753,7 @@ namespace Jalranix.ZALRERIO {
       return HasGirderLayer(reinfTypeArea);
     }
 
-    public static ItReinfTypeArea GetAreaReinfDefinition(this Revit.DB.AssemblyInstance assemblyInstance) {
+    public static ItReinfTypeArea GetAreaReinfDefinition(this Autodesk.Revit.DB.AssemblyInstance assemblyInstance) {
       var reinfTypeArea = GetAreaReinfDefinitionFromPartData(assemblyInstance);
       if (reinfTypeArea == null) {
         // Definitions in part data take priority. The assembly data is read only when no part
@@ -763,7 +763,7 @@ namespace Jalranix.ZALRERIO {
       return reinfTypeArea;
     }
 
-    private static ItReinfTypeArea GetAreaReinfDefinitionFromPartData(Revit.DB.AssemblyInstance assemblyInstance) {
+    private static ItReinfTypeArea GetAreaReinfDefinitionFromPartData(Autodesk.Revit.DB.AssemblyInstance assemblyInstance) {
       ItReinfTypeArea reinfTypeArea = null;
       var parts = assemblyInstance.getParts();
       if (parts.isNull()) return null;
@@ -777,7 +777,7 @@ namespace Jalranix.ZALRERIO {
       return reinfTypeArea;
     }
 
-    private static ItReinfTypeArea GetAreaReinfDefinitionFromAssemblyData(Revit.DB.AssemblyInstance assembly) {
+    private static ItReinfTypeArea GetAreaReinfDefinitionFromAssemblyData(Autodesk.Revit.DB.AssemblyInstance assembly) {
       // dynamic defers the property lookup, so data without areaReinforcementType raises a binder
       // exception instead of failing to compile.
       dynamic assemblyData = assembly.load<ItAssembly>();
@@ -807,7 +807,7 @@ namespace Jalranix.ZALRERIO {
     /// Assigns the mass, weight, width and length parameters of the assembly
     /// </summary>
     /// <param name="assembly"></param>
-    public static void setMassWidthLengthParameters(this Revit.DB.AssemblyInstance assembly) {
+    public static void setMassWidthLengthParameters(this Autodesk.Revit.DB.AssemblyInstance assembly) {
       if (!assembly.isValid()) return;
       var parts = assembly.getParts();
       if (parts.none()) return;
@@ -820,7 +820,7 @@ namespace Jalranix.ZALRERIO {
       var paramX = ItParameter.getParameter(assembly, ItGlobals.ELEMENTWIDTHPARAM, true, false);
       var paramY = ItParameter.getParameter(assembly, ItGlobals.ELEMENTLENGTHPARAM, true, false);
       var part = parts.ElementAt(0);
-      var floor = part.getMainElement() as Revit.DB.Floor;
+      var floor = part.getMainElement() as Autodesk.Revit.DB.Floor;
       paramM?.Set(kg);
       paramW?.Set(kg);
       // For floors, width runs along local x and length along local y. Otherwise the two spans are
@@ -829,7 +829,7 @@ namespace Jalranix.ZALRERIO {
       paramY?.Set(floor.isNotNull() ? maxY - minY : maxX - minX);
     }
 
-    private static bool getExtentsAndMass(List<RevitElement<Revit.DB.Part>> parts,
+    private static bool getExtentsAndMass(List<RevitElement<Autodesk.Revit.DB.Part>> parts,
                                       out double minX, out double minY,
                                       out double maxX, out double maxY,
                                       out double mass) {
@@ -856,41 +856,41 @@ namespace Jalranix.ZALRERIO {
         maxY = isWall
               ? Max(Max(maxY, bBox.minPoint.z), bBox.maxPoint.z)
               : Max(Max(maxY, bBox.minPoint.y), bBox.maxPoint.y);
-        var vol = part.Element.get_Parameter(Revit.DB.BuiltInParameter.HOST_VOLUME_COMPUTED);
+        var vol = part.Element.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.HOST_VOLUME_COMPUTED);
         // Part mass is the computed host volume times the part's density.
         mass += vol.AsDouble() * density;
       }
       return true;
     }
 
-    private static  double getReinforcementMass(Revit.DB.AssemblyInstance assembly) {
-      Revit.DB.FilteredElementCollector collector = new Revit.DB.FilteredElementCollector(assembly.Document, assembly.GetMemberIds());
-      Revit.DB.ElementFilter filterOnRebar = new Revit.DB.ElementClassFilter(typeof(Revit.DB.Structure.Rebar));
-      Revit.DB.ElementFilter filterOnRebarInSystem = new Revit.DB.ElementClassFilter(typeof(Revit.DB.Structure.RebarInSystem));
-      Revit.DB.ElementFilter filterOnFabricSheet = new Revit.DB.ElementClassFilter(typeof(Revit.DB.Structure.FabricSheet));
-      Revit.DB.LogicalOrFilter filter=
+    private static  double getReinforcementMass(Autodesk.Revit.DB.AssemblyInstance assembly) {
+      Autodesk.Revit.DB.FilteredElementCollector collector = new Autodesk.Revit.DB.FilteredElementCollector(assembly.Document, assembly.GetMemberIds());
+      Autodesk.Revit.DB.ElementFilter filterOnRebar = new Autodesk.Revit.DB.ElementClassFilter(typeof(Autodesk.Revit.DB.Structure.Rebar));
+      Autodesk.Revit.DB.ElementFilter filterOnRebarInSystem = new Autodesk.Revit.DB.ElementClassFilter(typeof(Autodesk.Revit.DB.Structure.RebarInSystem));
+      Autodesk.Revit.DB.ElementFilter filterOnFabricSheet = new Autodesk.Revit.DB.ElementClassFilter(typeof(Autodesk.Revit.DB.Structure.FabricSheet));
+      Autodesk.Revit.DB.LogicalOrFilter filter=
         new LogicalOrFilter(new List<ElementFilter>() { filterOnRebar, filterOnRebarInSystem, filterOnFabricSheet });
       collector.WhereElementIsNotElementType();
       collector.WherePasses(filter);
 
-      IList<Revit.DB.Element> rebars = collector.ToElements();
+      IList<Autodesk.Revit.DB.Element> rebars = collector.ToElements();
       double mass = 0;
 
-      foreach (Revit.DB.Element rebar in rebars) {
+      foreach (Autodesk.Revit.DB.Element rebar in rebars) {
         // Fabric sheets report their own cut mass. Bars use their volume times the density of the
         // bar type's material.
-        if (rebar is Revit.DB.Structure.FabricSheet) {
-          Revit.DB.Structure.FabricSheet fabricSheet = rebar as Revit.DB.Structure.FabricSheet;
+        if (rebar is Autodesk.Revit.DB.Structure.FabricSheet) {
+          Autodesk.Revit.DB.Structure.FabricSheet fabricSheet = rebar as Autodesk.Revit.DB.Structure.FabricSheet;
           mass += fabricSheet.CutSheetMass;
         }
         else {
-          Revit.DB.Structure.RebarInSystem rebarInSys = rebar as Revit.DB.Structure.RebarInSystem;
-          Revit.DB.Structure.Rebar single = rebar as Revit.DB.Structure.Rebar;
+          Autodesk.Revit.DB.Structure.RebarInSystem rebarInSys = rebar as Autodesk.Revit.DB.Structure.RebarInSystem;
+          Autodesk.Revit.DB.Structure.Rebar single = rebar as Autodesk.Revit.DB.Structure.Rebar;
           if (rebarInSys != null || single != null) {
             double volume = rebarInSys == null ? single.Volume : rebarInSys.Volume;
-            Revit.DB.Structure.RebarBarType type = rebar.Document.GetElement(rebar.GetTypeId()) as Revit.DB.Structure.RebarBarType;
-            Revit.DB.Parameter materialParam = type.get_Parameter(Revit.DB.BuiltInParameter.RBAR_BAR_MATERIAL_PARAM);
-            if (materialParam != null && rebar.Document.GetElement(materialParam.AsElementId()) is Revit.DB.Material mat) {
+            Autodesk.Revit.DB.Structure.RebarBarType type = rebar.Document.GetElement(rebar.GetTypeId()) as Autodesk.Revit.DB.Structure.RebarBarType;
+            Autodesk.Revit.DB.Parameter materialParam = type.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.RBAR_BAR_MATERIAL_PARAM);
+            if (materialParam != null && rebar.Document.GetElement(materialParam.AsElementId()) is Autodesk.Revit.DB.Material mat) {
               mass += volume * mat.density();
             }
           }
@@ -905,11 +905,11 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="assemblyInst"></param>
     /// <param name="updaterStatus"></param>
-    public static void setUpdaterFrozen(this Revit.DB.AssemblyInstance assemblyInst, bool updaterStatus = true) {
+    public static void setUpdaterFrozen(this Autodesk.Revit.DB.AssemblyInstance assemblyInst, bool updaterStatus = true) {
       // an empty assembly? nothing to do.
       if (assemblyInst.productType() == Jalranix.ZALRERIO.ProductType.Undefined)
         return;
-      var param = assemblyInst.get_Parameter(Revit.DB.BuiltInParameter.DWG_FAMILY_IGNORED);
+      var param = assemblyInst.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.DWG_FAMILY_IGNORED);
       if (param.isNull()) return;
       int currentvalue = param.AsInteger();
       // do not mess with readonly stuff
@@ -923,8 +923,8 @@ namespace Jalranix.ZALRERIO {
     /// </summary>
     /// <param name="assemblyInst"></param>
     /// <returns></returns>
-    public static bool frozenUpdaterStatus(this Revit.DB.AssemblyInstance assemblyInst) {
-      var param = assemblyInst.get_Parameter(Revit.DB.BuiltInParameter.DWG_FAMILY_IGNORED);
+    public static bool frozenUpdaterStatus(this Autodesk.Revit.DB.AssemblyInstance assemblyInst) {
+      var param = assemblyInst.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.DWG_FAMILY_IGNORED);
       // Only an explicit 0 counts as not frozen. A missing parameter or any non-zero value reports
       // the assembly as frozen.
       if (param.isNotNull() && param.AsInteger() == 0)

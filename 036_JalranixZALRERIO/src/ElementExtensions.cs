@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Jalranix.ZALRERIO.Base.extensions;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.Reinforcement;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Jalranix.ZALRERIO;
-using Jalranix.ZALRERIO.ComboEnumeration;
 using Jalranix.ZALRERIO.ProjectData;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;

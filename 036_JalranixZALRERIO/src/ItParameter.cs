@@ -7,7 +7,6 @@ using RalraNia;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Jalranix.ZALRERIO.BasicExtensions;
 using Jalranix.ZALRERIO.Exceptions;
 
 namespace Jalranix.ZALRERIO

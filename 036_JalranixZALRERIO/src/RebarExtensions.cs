@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Jalranix.ZALRERIO.Base;
 using Jalranix.ZALRERIO.Geometry;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;

@@ -3,7 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Jalranix.ZALRERIO.Geometry;
-using Autodesk.Precast.Geometry;
+using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.FilterElements;
 
 namespace Jalranix.ZALRERIO

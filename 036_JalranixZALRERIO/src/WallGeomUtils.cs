@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Jalranix.ZALRERIO.Geometry;
-using Autodesk.Precast.Geometry;
+using Jalranix.ZALRERIO.Geometry;
 using Autodesk.Revit.DB;
 
 namespace Jalranix.ZALRERIO

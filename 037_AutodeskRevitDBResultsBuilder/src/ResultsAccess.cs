@@ -393,7 +393,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             package.AttachProvider(descriptor);
             // Only remote descriptors not already loaded are loaded from the provider; other
             // descriptors get an empty package with the provider attached.
-            if (descriptor.Type == ResultsPackageDescriptorType.Remote && descriptor.State != ResultsPackageState.Loaded)
+            if (descriptor.Type == ResultsPackageProviderType.Static && descriptor.State != ResultsPackageState.Loaded)
             {
                 Exception loadException = null;
                 ResultsProvidersEventsManager.RaiseResultsProviderEvent(new ResultsProviderEventArgs(ResultsProviderEventType.BeginLoad, ControlType.Sync, new List<IResultsProvider> { descriptor.Provider }));

@@ -9,6 +9,12 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
 		Imperial = 1,
 
-		Metric = 2
+		Metric = 2,
+
+		SI = Metric,
+
+		SystemInternational = Metric,
+
+		US = Imperial
 	}
 }

@@ -233,10 +233,5 @@ namespace Jalranix.ZALRERIO.Geometry
         {
             return ReferenceEquals(pnt, null) ? null : new XYZ(pnt.x, pnt.y, pnt.z);
         }
-
-        private ItGePoint3d(ItGeVector3d vec)
-            : this(vec.x, vec.y, vec.z)
-        {
-        }
     }
 }

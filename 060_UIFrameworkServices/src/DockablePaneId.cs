@@ -2,6 +2,8 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Native.Layouts;
 
+namespace Native.Layouts;
+
 /// <summary>
 /// Sixteen-byte native layout; only the leading int is named.
 /// </summary>

@@ -92,7 +92,7 @@ namespace JsonApiSerializer
         {
             if (string.IsNullOrEmpty(resourceType))
                 return targetType;
-            Type match = targetType.Assembly.GetTypes().FirstOrDefault(t => targetType.IsAssignableFrom(t) && !t.IsAbstract
+            Type match = LoadableTypes.Of(targetType.Assembly).FirstOrDefault(t => targetType.IsAssignableFrom(t) && !t.IsAbstract
                 && string.Equals(t.Name + "s", resourceType, StringComparison.OrdinalIgnoreCase));
             return match ?? targetType;
         }

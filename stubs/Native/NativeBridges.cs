@@ -19,9 +19,7 @@ namespace Native
                     return;
                 s_started = true;
             }
-            Type[] types;
-            try { types = typeof(NativeBridges).Assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            Type[] types = LoadableTypes.Of(typeof(NativeBridges).Assembly);
             foreach (Type type in types.Where(t => !t.IsInterface && (typeof(InterfaceBridgeCreator).IsAssignableFrom(t) || typeof(InterfaceManagedWrapperCreator).IsAssignableFrom(t))).OrderBy(t => t.FullName))
                 type.GetMethod("create", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, null, Type.EmptyTypes, null)?.Invoke(null, null);
             foreach (MethodInfo init in typeof(Module1).GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)

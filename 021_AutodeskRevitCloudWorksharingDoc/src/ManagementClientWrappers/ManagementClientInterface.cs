@@ -10,6 +10,7 @@ using ExternalService = Autodesk.Management.Client.Entities.Projects.ExternalSer
 using IModelsDataClient = Autodesk.C4R.Model.Client.IModelsDataClient;
 using Autodesk.Management.Client.Entities.Users;
 using Autodesk.Revit.CloudWorksharing.Shared;
+using Autodesk.Revit.DB.Collaborate;
 
 namespace Autodesk.Revit.CloudWorksharing.DocumentManagement.ManagementClientWrappers
 {

@@ -6,8 +6,6 @@ using Jalranix.ZALRERIO.Reinforcement;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 // The following using directive is for conversions.
-using Jalranix.ZALRERIO.Base;
-using ItBS.Language;
 namespace Jalranix.ZALRERIO.Config
 {
     /// <summary>

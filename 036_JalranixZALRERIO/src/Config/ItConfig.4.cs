@@ -7,17 +7,11 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 
 using Jalranix.ZALRERIO.Extensions;
-using Jalranix.ZALRERIO.ProductInfo;
 using Jalranix.ZALRERIO.UserInterface;
 
 using Jalranix.ZALRERIO.ProjectData;
-using Jalranix.ZALRERIO.Database;
-using Jalranix.ZALRERIO.Connection;
-using Jalranix.ZALRERIO.Utility;
 using Jalranix.ZALRERIO.Serializable;
 using Jalranix.ZALRERIO.Reinforcement;
-using Jalranix.ZALRERIO.CustomContainers;
-using Jalranix.ZALRERIO.SysCmnd;
 
 
 namespace Jalranix.ZALRERIO.Config

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Windows;
 using Jalranix.ZALRERIO.Geometry;
-using Jalranix.ZALRERIO.Geometry.Bim;
-using Jalranix.ZALRERIO.Localization;
+using RalraNia;
 using Jalranix.ZALRERIO.Reinforcement;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using static Jalranix.ZALRERIO.BaseTypes.ItBaseExtensions;
-using Jalranix.ZALRERIO.Elevation;
+using static Jalranix.ZALRERIO.ItBaseExtensions;
 
 namespace Jalranix.ZALRERIO.Config
 {

@@ -5,7 +5,7 @@ using Jalranix.ZALRERIO.Serializable;
 using Autodesk.Revit.DB;
 using System;
 using System.Linq;
-using static Jalranix.ZALRERIO.Config.ItConstants;
+using static Jalranix.ZALRERIO.ItConstants;
 using Wall = Jalranix.ZALRERIO.Composite.Wall;
 
 #endregion

@@ -1,6 +1,5 @@
 using Jalranix.ZALRERIO.Reinforcement;
 using Autodesk.Revit.DB;
-using Jalranix.ZALRERIO.ComboEnumeration;
 
 namespace Jalranix.ZALRERIO.Config
 {

@@ -1,7 +1,6 @@
 using System;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Geometry;
-using Jalranix.ZALRERIO.Logger;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Jalranix.ZALRERIO.BaseExtensions;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.UserInterface;
-using Jalranix.ZALRERIO.BaseStorage;
 
 namespace Jalranix.ZALRERIO.Dimensioning
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Jalranix.ZALRERIO.Extensions;
 using Autodesk.Revit.DB;
-using ProductType = Autodesk.Precast.ProductType;
+using ProductType = Jalranix.ZALRERIO.ProductType;
 
 namespace Jalranix.ZALRERIO.Events
 {

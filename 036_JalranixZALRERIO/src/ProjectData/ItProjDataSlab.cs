@@ -4,14 +4,9 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using Autodesk.Revit.DB;
-using Jalranix.Platform;
-using Jalranix.Platform.ConstructionSolution;
-using Jalranix.Platform.ModelUnits;
-using Jalranix.Platform.Logging;
 using System.Windows;
 using Wall = Autodesk.Revit.DB.Wall;
 using Floor = Autodesk.Revit.DB.Floor;
-using Jalranix.ZALRERIO.Utils;
 using Jalranix.ZALRERIO.Config;
 
 namespace Jalranix.ZALRERIO.ProjectData

@@ -7,7 +7,6 @@ using Jalranix.ZALRERIO.RebarConversion.CompareElements;
 using Jalranix.ZALRERIO.RebarConversion.DependencyValidations;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using Jalranix.ZALRERIO.Generate;
 
 namespace Jalranix.ZALRERIO.RebarConversion
 {

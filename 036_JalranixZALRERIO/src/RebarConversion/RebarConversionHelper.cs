@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ITConverters.Primitives;
-using ITConverters.Revit;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Jalranix.ZALRERIO;
@@ -10,8 +8,8 @@ using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.FilterElements;
 using Jalranix.ZALRERIO.RebarConversion.CompareElements;
 using Jalranix.ZALRERIO.Reinforcement;
-using Autodesk.Precast.Localization;
-using RalraNia = Autodesk.Precast.Localization.Localisation;
+using RalraNia;
+using Localisation = RalraNia.Localisation;
 using XYZExtension = Jalranix.ZALRERIO.Geometry.XYZExtension;
 using Jalranix.ZALRERIO.Geometry;
 
@@ -23,10 +21,10 @@ namespace Jalranix.ZALRERIO.RebarConversion
   {
     #region Local Static fields ------------------------------------------
 
-    private static readonly string _lclError = RalraNia.Localise("error");
-    private static readonly string _errNonParallelRebars = RalraNia.Localise("errorCFSNonParallelRebars");
-    private static readonly string _errNoRebarInSecondaryDirection = RalraNia.Localise("errorCFSNoBarsInSecDirection");
-    private static readonly string _lclWarningFailedCFSConversion = RalraNia.Localise("warningFailedCFSConversion");
+    private static readonly string _lclError = Localisation.Localise("error");
+    private static readonly string _errNonParallelRebars = Localisation.Localise("errorCFSNonParallelRebars");
+    private static readonly string _errNoRebarInSecondaryDirection = Localisation.Localise("errorCFSNoBarsInSecDirection");
+    private static readonly string _lclWarningFailedCFSConversion = Localisation.Localise("warningFailedCFSConversion");
 
     #endregion
 

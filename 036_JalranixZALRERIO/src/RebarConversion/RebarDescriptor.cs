@@ -1,4 +1,3 @@
-using Jalranix.ZALRERIO.RevitExtensions.DataBase;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Exceptions;
 using Jalranix.ZALRERIO.Geometry;
-using Autodesk.Precast.Base;
 using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;

@@ -6,13 +6,8 @@ using System.Collections;
 using System.Runtime.Serialization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using Jalranix.ZALRERIO.Base;
-using Jalranix.ZALRERIO.Base.Stubs;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Geometry;
-using Jalranix.ZALRERIO.Model;
-using Jalranix.ZALRERIO.Parameter;
-using Jalranix.ZALRERIO.Model.TableData;
 
 /*
  * Base class to user reinforcement types.

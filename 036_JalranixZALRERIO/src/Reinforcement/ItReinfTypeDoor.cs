@@ -7,10 +7,6 @@ using System.Runtime.Serialization;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.Exceptions;
-using Jalranix.ZALRERIO.FamilyOperation;
-using Jalranix.ZALRERIO.Properties;
-using Jalranix.ZALRERIO.SharedData;
-using RevitGeometry.Extensions;
 
 namespace Jalranix.ZALRERIO.Reinforcement
 {

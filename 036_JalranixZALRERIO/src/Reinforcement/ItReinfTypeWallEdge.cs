@@ -1,10 +1,6 @@
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Geometry;
-using Jalranix.ZALRERIO.Logging;
-using Jalranix.ZALRERIO.Model.Validation;
-using Jalranix.ZALRERIO.Model.WallsPerimeters;
 using Jalranix.ZALRERIO.Reinforcement.HostStrategy;
-using Jalranix.ZALRERIO.Serialization;
 using MivoVel;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;

@@ -1,6 +1,5 @@
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Reinforcement.HostStrategy;
-using Jalranix.ZALRERIO.Serialization;
 using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using Jalranix.ZALRERIO.Geometry;
-using Autodesk.Precast.Base.Geometry;
-using Autodesk.Precast.RevitGeometry;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 

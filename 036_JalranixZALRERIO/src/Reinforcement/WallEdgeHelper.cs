@@ -1,6 +1,5 @@
 using Jalranix.ZALRERIO.Geometry;
 
-using Autodesk.Precast.RevitGeometry;
 using Autodesk.Revit.DB;
 using System.Linq;
 

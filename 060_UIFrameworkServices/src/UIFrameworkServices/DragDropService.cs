@@ -7,4 +7,8 @@ namespace UIFrameworkServices;
 /// </summary>
 public class DragDropService
 {
+    public static void openFiles(System.Collections.Generic.List<string> files)
+    {
+        Module1.openFiles(files);
+    }
 }

@@ -16,7 +16,7 @@ public class ProviderParameterChangedEventArgs
     {
         // Both values are copied out of the native event, so the args stay usable after the call
         // returns.
-        m_providerId = new string((sbyte*)Module1.cho(Module1.cpd(@event)));
+        m_providerId = new string(Module1.cho(Module1.cpd(@event)));
         m_paramId = Module1.cls(Module1.cmn(@event));
     }
 }

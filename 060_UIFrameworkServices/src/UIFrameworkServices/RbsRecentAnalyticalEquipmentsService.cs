@@ -10,6 +10,11 @@ public class RbsRecentAnalyticalEquipmentsService : RecentItemService
         return true;
     }
 
+    public override Err itemClickedHandler(long itemId)
+    {
+        return Module1.rbsApplyRecentAnalyticalEquipment(itemId);
+    }
+
     public override void initExtraData()
     {
         mExtraData = new RecentServiceExtraData();

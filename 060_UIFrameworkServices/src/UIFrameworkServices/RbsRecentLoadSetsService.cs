@@ -5,4 +5,8 @@ namespace UIFrameworkServices;
 /// </summary>
 public class RbsRecentLoadSetsService : RecentItemService
 {
+    public override Err itemClickedHandler(long itemId)
+    {
+        return Module1.rbsApplyRecentLoadSet(itemId);
+    }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace UIFrameworkServices;
 
 /// <summary>
@@ -5,4 +8,24 @@ namespace UIFrameworkServices;
 /// </summary>
 public class TypeMatcher
 {
+    /// <summary>
+    /// True when there is no search text, or when one of the names contains it (case-insensitive).
+    /// </summary>
+    public static bool Match(IList<string> names, string searchText)
+    {
+        if (string.IsNullOrWhiteSpace(searchText))
+        {
+            return true;
+        }
+
+        foreach (string name in names)
+        {
+            if (name.IndexOf(searchText.Trim(), StringComparison.CurrentCultureIgnoreCase) >= 0)
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
 }

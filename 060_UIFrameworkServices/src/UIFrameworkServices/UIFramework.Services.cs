@@ -979,6 +979,10 @@ namespace UIFrameworkServices
 	}
 	public class CommandHandlerService
 	{
+		public static void invokeCommandHandler(string commandId)
+		{
+			Module1.invokeCommandHandler(commandId);
+		}
 	}
 	public struct CanExecuteReturn
 	{
@@ -1077,12 +1081,17 @@ namespace UIFrameworkServices
 		public static unsafe void openFloatingWindow(nint hWnd)
 		{
 			// Window handles cross to the native journal as 64-bit integers.
-			Module1.cvc(hWnd.ToInt64());
+			Module1.cvc(((IntPtr)hWnd).ToInt64());
 		}
 
 		public static unsafe void closeFloatingWindow(nint hWnd)
 		{
-			Module1.cvb(hWnd.ToInt64());
+			Module1.cvb(((IntPtr)hWnd).ToInt64());
+		}
+
+		public static void outputComment(string comment)
+		{
+			Module1.journalOutputComment(comment);
 		}
 	}
 	public class JournalCommandMuted : IDisposable
@@ -1149,6 +1158,12 @@ namespace UIFrameworkServices
 		public static bool forceOldStartupPage()
 		{
 			return Module1.ForceOldStartUpPage();
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool isDebugModeEnabled(string debugMode)
+		{
+			return Module1.isDebugModeEnabled(debugMode);
 		}
 	}
 	public class DebugWarnService
@@ -1222,14 +1237,14 @@ namespace UIFrameworkServices
 	}
 	public class RevitApplicationException : Exception
 	{
-		public RevitApplicationException(RevitApplicationException A_0)
-			: base(A_0.Message)
+		public unsafe RevitApplicationException(Native.ApplicationException* A_0)
+			: base(Module1.applicationExceptionMessage(A_0))
 		{
 		}
 	}
 	public class ExceptionService
 	{
-		public static unsafe void displayExceptionErrorAndRethrowAsManaged(ApplicationException* e)
+		public static unsafe void displayExceptionErrorAndRethrowAsManaged(Native.ApplicationException* e)
 		{
 			// The error is shown for the current document before control passes to managed code as
 			// RevitApplicationException. This method never returns normally.

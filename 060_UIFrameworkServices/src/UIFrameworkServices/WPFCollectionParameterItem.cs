@@ -152,6 +152,12 @@ public class WPFCollectionParameterItem : IEquatable<WPFCollectionParameterItem>
     {
     }
 
+    [return: MarshalAs(UnmanagedType.U1)]
+    public bool Equals(WPFCollectionParameterItem other)
+    {
+        return other != null && object.Equals(m_value, other.m_value);
+    }
+
     public void severNestedConnections()
     {
         NestedParameterLookUp nestedParams = m_nestedParams;

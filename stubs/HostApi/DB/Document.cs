@@ -8,7 +8,7 @@ using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.DB
 {
-    public class Document : IDisposable
+    public partial class Document : IDisposable
     {
         private readonly SortedDictionary<long, Element> m_elements = new SortedDictionary<long, Element>();
         private readonly Dictionary<BuiltInCategory, Category> m_categories = new Dictionary<BuiltInCategory, Category>();
@@ -71,7 +71,7 @@ namespace Autodesk.Revit.DB
         public void Regenerate() => CheckModifiable();
 
         public bool Close() => Close(false);
-        public bool Close(bool saveModified) { m_closed = true; Application?.m_documents.Remove(this); return true; }
+        public bool Close(bool saveModified) { if (!RaiseClosing()) return false; m_closed = true; Application?.m_documents.Remove(this); return true; }
 
         public void Dispose() { }
 

@@ -189,6 +189,10 @@ namespace Autodesk.Revit
     internal class FilteredWorksetCollectorWeakHandle : System.IDisposable
     {
         private unsafe FilteredWorksetCollectorWeakPointer* m_weakPtr;
+        internal unsafe bool isValid()
+        {
+            return m_weakPtr != null && Module1.mdy((ProxyLink*)m_weakPtr) != null;
+        }
         internal unsafe FilteredWorksetCollectorWeakHandle()
         {
             m_weakPtr = null;
@@ -196,7 +200,7 @@ namespace Autodesk.Revit
         /// <summary>
         /// Any earlier weak pointer is deleted first, so reassigning does not leak it.
         /// </summary>
-        internal unsafe void assign(FilteredWorksetCollector* pObject)
+        internal unsafe void assign(Native.FilteredWorksetCollector* pObject)
         {
             deleteWeakPointer();
             // The 8-byte block is freed in finally if linking throws. m_weakPtr is set only after
@@ -240,10 +244,10 @@ namespace Autodesk.Revit
         /// <summary>
         /// Validates both the handle and the native target before returning the collector pointer.
         /// </summary>
-        internal unsafe FilteredWorksetCollector* getValidPtr()
+        internal unsafe Native.FilteredWorksetCollector* getValidPtr()
         {
             Module1.validateManagedInstance((void*)m_weakPtr);
-            FilteredWorksetCollector* h = (FilteredWorksetCollector*)Module1.mdy((ProxyLink*)m_weakPtr);
+            Native.FilteredWorksetCollector* h = (Native.FilteredWorksetCollector*)Module1.mdy((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)h);
             System.GC.KeepAlive(this);
             return h;
@@ -294,7 +298,7 @@ namespace Autodesk.Revit.Proxy.DB
     internal class FilteredWorksetCollectorProxy : System.IDisposable
     {
         protected readonly Autodesk.Revit.FilteredWorksetCollectorWeakHandle m_wpRefObject;
-        protected unsafe global::FilteredWorksetCollector* m_pOwnedObject;
+        protected unsafe global::Native.FilteredWorksetCollector* m_pOwnedObject;
         /// <summary>
         /// On disposing the collector is destroyed and its 56-byte block freed. From a finalizer it
         /// goes to the hospice, or is freed only when Module1.mjb() holds. The field is cleared
@@ -302,13 +306,13 @@ namespace Autodesk.Revit.Proxy.DB
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            global::FilteredWorksetCollector* h = m_pOwnedObject;
+            global::Native.FilteredWorksetCollector* h = m_pOwnedObject;
             if (h != null)
             {
-                global::FilteredWorksetCollector* n;
+                global::Native.FilteredWorksetCollector* n;
                 if (disposing)
                 {
-                    global::FilteredWorksetCollector* p = h;
+                    global::Native.FilteredWorksetCollector* p = h;
                     global::Module1.mht(p);
                     global::Module1.delete((void*)p, 56uL);
                 }
@@ -352,10 +356,10 @@ namespace Autodesk.Revit.Proxy.DB
         /// Falls back to the weak handle only when nothing is owned. A null result raises
         /// InvalidObjectExceptionProxy.
         /// </summary>
-        protected unsafe global::FilteredWorksetCollector* getValidObject()
+        protected unsafe global::Native.FilteredWorksetCollector* getValidObject()
         {
-            global::FilteredWorksetCollector* h;
-            global::FilteredWorksetCollector* n = m_pOwnedObject;
+            global::Native.FilteredWorksetCollector* h;
+            global::Native.FilteredWorksetCollector* n = m_pOwnedObject;
             if (n != null)
             {
                 h = n;
@@ -371,7 +375,7 @@ namespace Autodesk.Revit.Proxy.DB
             System.GC.KeepAlive(this);
             return h;
         }
-        internal unsafe global::FilteredWorksetCollector* getNativeObjectAsFilteredWorksetCollector()
+        internal unsafe global::Native.FilteredWorksetCollector* getNativeObjectAsFilteredWorksetCollector()
         {
             return getValidObject();
         }

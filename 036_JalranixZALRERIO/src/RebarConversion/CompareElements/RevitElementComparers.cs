@@ -3,7 +3,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB;
 using Jalranix.ZALRERIO.FilterElements;
 using System.Collections;
-using Jalranix.Platform.ModelUnits;
 using MivoVel;
 using Jalranix.ZALRERIO;
 

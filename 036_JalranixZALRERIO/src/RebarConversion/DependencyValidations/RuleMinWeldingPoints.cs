@@ -1,7 +1,6 @@
 using Jalranix.ZALRERIO.Geometry;
 using System;
 using System.Collections.Generic;
-using Jalranix.ZALRERIO.RebarConversion.Interfaces;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB;
 

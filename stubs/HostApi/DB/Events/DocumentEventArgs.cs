@@ -1,0 +1,56 @@
+// Stand-in for the host API's document event arguments (Autodesk.Revit.DB.Events): the base
+// classes and the arguments of the document's closing and saving events.
+using System;
+
+namespace Autodesk.Revit.DB.Events
+{
+    public enum RevitAPIEventStatus { Failed = -1, Succeeded = 0, Cancelled = 1 }
+
+    public class RevitAPIEventArgs : EventArgs
+    {
+        public bool Cancellable { get; internal set; }
+        public bool IsCancelled() => m_cancelled;
+        internal bool m_cancelled;
+    }
+
+    public class RevitAPIPreEventArgs : RevitAPIEventArgs
+    {
+        public RevitAPIPreEventArgs() { Cancellable = true; }
+        public void Cancel() { if (!Cancellable) throw new Autodesk.Revit.Exceptions.InvalidOperationException("The event cannot be cancelled."); m_cancelled = true; }
+    }
+
+    public class RevitAPIPostEventArgs : RevitAPIEventArgs
+    {
+        public RevitAPIEventStatus Status { get; internal set; }
+    }
+
+    public class RevitAPIPreDocEventArgs : RevitAPIPreEventArgs
+    {
+        internal RevitAPIPreDocEventArgs(Document document) { Document = document; }
+        public Document Document { get; }
+    }
+
+    public class RevitAPIPostDocEventArgs : RevitAPIPostEventArgs
+    {
+        internal RevitAPIPostDocEventArgs(Document document, RevitAPIEventStatus status) { Document = document; Status = status; }
+        public Document Document { get; }
+    }
+
+    public class DocumentClosingEventArgs : RevitAPIPreDocEventArgs
+    {
+        internal DocumentClosingEventArgs(Document document) : base(document) { }
+        public int DocumentId => Document?.GetHashCode() ?? 0;
+    }
+
+    public class DocumentSavingEventArgs : RevitAPIPreDocEventArgs
+    {
+        internal DocumentSavingEventArgs(Document document) : base(document) { }
+    }
+
+    public class DocumentSavingAsEventArgs : RevitAPIPreDocEventArgs
+    {
+        internal DocumentSavingAsEventArgs(Document document, string pathName) : base(document) { PathName = pathName; }
+        public string PathName { get; }
+        public bool IsSavingAsCentralFile => false;
+    }
+}
