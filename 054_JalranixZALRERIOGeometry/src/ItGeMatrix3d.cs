@@ -120,7 +120,7 @@ namespace Jalranix.ZALRERIO.Geometry
         /// </summary>
         public static ItGeMatrix3d mirroring(ItGeLine3d line)
         {
-            return rotation(Math.PI, line.direction, line.pointOnLine());
+            return rotation(Math.PI, line.direction(), line.pointOnLine());
         }
 
         /// <summary>

@@ -169,6 +169,11 @@ namespace Jalranix.ZALRERIO.Geometry
             return new ItGeVector2d(pnt1.x - pnt2.x, pnt1.y - pnt2.y);
         }
 
+        public static ItGePoint2d operator /(ItGePoint2d pnt, double scl)
+        {
+            return new ItGePoint2d(pnt.x / scl, pnt.y / scl);
+        }
+
         public static ItGePoint2d operator *(ItGeMatrix2d mat, ItGePoint2d pnt)
         {
             double x = mat[0, 0] * pnt.x + mat[0, 1] * pnt.y + mat[0, 2];

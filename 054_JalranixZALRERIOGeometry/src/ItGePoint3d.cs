@@ -226,6 +226,11 @@ namespace Jalranix.ZALRERIO.Geometry
             return new ItGePoint3d(pnt.x * scl, pnt.y * scl, pnt.z * scl);
         }
 
+        public static ItGePoint3d operator /(ItGePoint3d pnt, double scl)
+        {
+            return new ItGePoint3d(pnt.x / scl, pnt.y / scl, pnt.z / scl);
+        }
+
         /// <summary>
         /// The host's point type, in the same (internal) units.
         /// </summary>
