@@ -102,6 +102,10 @@ namespace ValsaVel
     [DispId(5)]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
     public virtual extern void SetLabelLength([In()] GratingControls ctrl, [In()] int nNewValue);
+
+    public virtual extern event _DAstGratingControlEvents_GratingChangeEventHandler GratingChange;
+
+    public virtual extern event _DAstGratingControlEvents_DropDownEventHandler DropDown;
   }
   
   [ClassInterface(ClassInterfaceType.None)]
@@ -284,7 +288,7 @@ namespace ValsaVel
 
     public void Dispose()
     {
-      this.Finalize();
+      Release();
       // Suppressing finalization after the explicit cleanup keeps the finalizer from running it a
       // second time.
       System.GC.SuppressFinalize(this);

@@ -9,7 +9,7 @@ namespace ValsaVel
     /// on each member.
     /// </summary>
     [ComImport, Guid("30E1DC7A-6136-4898-8D30-9087D945DFF0"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FHidden)]
-    public interface _DPelnelinBitmapControl
+    public interface _DAstBitmapControl
     {
         /// <summary>
         /// Both arguments are passed by reference, so the control writes the image size back into

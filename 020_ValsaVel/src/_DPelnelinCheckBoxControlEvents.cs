@@ -8,7 +8,7 @@ namespace ValsaVel
     /// Source interface that the check box control calls into to fire its events.
     /// </summary>
     [ComImport, Guid("74A271AA-92D6-42AE-BA00-5EDB2C1326AA"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable)]
-    public interface _DPelnelinCheckBoxControlEvents
+    public interface _DAstCheckBoxControlEvents
     {
         /// <summary>
         /// DispId -600 is the standard OLE Click dispatch id.

@@ -6,5 +6,5 @@ namespace ValsaVel
     /// Handler type for the check box Click event.
     /// </summary>
     [ComVisible(false)]
-    public delegate void _DPelnelinCheckBoxControlEvents_ClickEventHandler();
+    public delegate void _DAstCheckBoxControlEvents_ClickEventHandler();
 }

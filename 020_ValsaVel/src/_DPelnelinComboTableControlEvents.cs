@@ -8,7 +8,7 @@ namespace ValsaVel
     /// Source interface for the combo table control's events.
     /// </summary>
     [ComImport, Guid("8ADD9221-9FB4-4C31-BDFA-3B81983C0DEB"), TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    public interface _DPelnelinComboTableControlEvents
+    public interface _DAstComboTableControlEvents
     {
         /// <summary>
         /// SelChange carries no arguments, so the handler must query the control for the current

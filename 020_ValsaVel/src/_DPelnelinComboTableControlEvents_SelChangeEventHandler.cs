@@ -6,5 +6,5 @@ namespace ValsaVel
     /// Handler type for the combo table SelChange event.
     /// </summary>
     [ComVisible(false)]
-    public delegate void _DPelnelinComboTableControlEvents_SelChangeEventHandler();
+    public delegate void _DAstComboTableControlEvents_SelChangeEventHandler();
 }

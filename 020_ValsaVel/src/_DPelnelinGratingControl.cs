@@ -9,7 +9,7 @@ namespace ValsaVel
     /// or writes.
     /// </summary>
     [ComImport, Guid("6BBA2602-9BD8-4306-B5BB-4CB6CE026B68"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FHidden)]
-    public interface _DPelnelinGratingControl
+    public interface _DAstGratingControl
     {
         /// <summary>
         /// Each Get method has a matching Set method with its own DispId, so a pair reads and

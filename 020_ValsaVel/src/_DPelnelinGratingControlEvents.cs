@@ -8,7 +8,7 @@ namespace ValsaVel
     /// Source interface for the grating control's change and drop-down events.
     /// </summary>
     [ComImport, Guid("5A6B3997-18B9-4381-9A33-7682C33A419F"), TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    public interface _DPelnelinGratingControlEvents
+    public interface _DAstGratingControlEvents
     {
         /// <summary>
         /// bShow is an int and not a bool, so handlers should treat any nonzero value as true.

@@ -7,5 +7,5 @@ namespace ValsaVel
     /// method.
     /// </summary>
     [ComVisible(false)]
-    public delegate void _DPelnelinGratingControlEvents_DropDownEventHandler(int bShow, int x, int y);
+    public delegate void _DAstGratingControlEvents_DropDownEventHandler(int bShow, int x, int y);
 }

@@ -6,5 +6,5 @@ namespace ValsaVel
     /// Handler type for GratingChange, which passes no arguments.
     /// </summary>
     [ComVisible(false)]
-    public delegate void _DPelnelinGratingControlEvents_GratingChangeEventHandler();
+    public delegate void _DAstGratingControlEvents_GratingChangeEventHandler();
 }

@@ -8,7 +8,7 @@ namespace ValsaVel
     /// Selection on this control is keyed by strings, which are marshalled as BSTR.
     /// </summary>
     [ComImport, Guid("9828613E-D802-4FEE-BA18-0D7043745142"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FHidden), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    public interface _DPelnelinMaterialControl
+    public interface _DAstMaterialControl
     {
         /// <summary>
         /// ComAliasName ties the enum parameter to the eGroupingRole type in the control's type

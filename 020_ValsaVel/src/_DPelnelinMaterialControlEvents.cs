@@ -8,7 +8,7 @@ namespace ValsaVel
     /// Source interface for the material control's selection events.
     /// </summary>
     [ComImport, Guid("1ED58D8E-C456-4BB5-B744-656F26B10A33"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable)]
-    public interface _DPelnelinMaterialControlEvents
+    public interface _DAstMaterialControlEvents
     {
         /// <summary>
         /// The new selection arrives as a BSTR in the name argument.

@@ -6,5 +6,5 @@ namespace ValsaVel
     /// Handler type for the material control's SelChange event.
     /// </summary>
     [ComVisible(false)]
-    public delegate void _DPelnelinMaterialControlEvents_SelChangeEventHandler([MarshalAs(UnmanagedType.BStr)] string name);
+    public delegate void _DAstMaterialControlEvents_SelChangeEventHandler([MarshalAs(UnmanagedType.BStr)] string name);
 }

@@ -8,7 +8,7 @@ namespace ValsaVel
     /// Model role picker, with the same key-based selection as the material control.
     /// </summary>
     [ComImport, Guid("D57D8CBF-5EB6-4DB8-B774-C754416C016F"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FHidden), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    public interface _DPelnelinModelRoleControl
+    public interface _DAstModelRoleControl
     {
         /// <summary>
         /// The key is passed as a BSTR and uses the same format getSelectedItemKey returns.

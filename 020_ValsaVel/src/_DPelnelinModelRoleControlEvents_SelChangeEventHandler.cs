@@ -6,5 +6,5 @@ namespace ValsaVel
     /// Handler type for the model role control's SelChange event.
     /// </summary>
     [ComVisible(false)]
-    public delegate void _DPelnelinModelRoleControlEvents_SelChangeEventHandler([MarshalAs(UnmanagedType.BStr)] string name);
+    public delegate void _DAstModelRoleControlEvents_SelChangeEventHandler([MarshalAs(UnmanagedType.BStr)] string name);
 }

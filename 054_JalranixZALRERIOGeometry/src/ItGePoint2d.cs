@@ -20,6 +20,12 @@ namespace Jalranix.ZALRERIO.Geometry
             this.y = y;
         }
 
+        public ItGePoint2d(double x, double y, string reference)
+            : this(x, y)
+        {
+            this.reference = reference;
+        }
+
         public ItGePoint2d(ItGePoint2d pnt)
         {
             if (pnt == null)

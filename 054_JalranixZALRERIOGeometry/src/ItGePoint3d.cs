@@ -22,6 +22,12 @@ namespace Jalranix.ZALRERIO.Geometry
             this.z = z;
         }
 
+        public ItGePoint3d(double x, double y, double z, string reference)
+            : this(x, y, z)
+        {
+            this.reference = reference;
+        }
+
         public ItGePoint3d(ItGePoint3d pnt)
         {
             if (pnt == null)

@@ -68,7 +68,7 @@ namespace Autodesk.Revit.DB.ExternalData
 {
     public class CoordinationModelLinkOptions : APIObject
     {
-        internal CoordinationModelLinkOptions(CoordinationModelLinkOptionsProxy proxy) : base(proxy) { }
+        internal CoordinationModelLinkOptions(Autodesk.Revit.Proxy.DB.ExternalData.CoordinationModelLinkOptionsProxy proxy) : base(proxy) { }
     }
 }
 

@@ -54,6 +54,8 @@ namespace Autodesk.Revit.DB
         public static XYZ operator /(XYZ a, double s) => a.Divide(s);
 
         public override string ToString() => FormattableString.Invariant($"({X:0.000000000}, {Y:0.000000000}, {Z:0.000000000})");
+
+        internal Autodesk.Revit.Proxy.DB.XYZProxy getProxy() => new Autodesk.Revit.Proxy.DB.XYZProxy(X, Y, Z);
     }
 
     public class Transform : APIObject

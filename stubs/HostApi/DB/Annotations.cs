@@ -1,0 +1,42 @@
+// Stand-in for the host API's annotation and sheet elements: dimensions, text notes, annotation
+// symbols, model lines, sketch planes, 3D views and sheets, with the enums they use.
+namespace Autodesk.Revit.DB
+{
+    public enum DimensionStyleType { Linear, Angular, Radial, ArcLength, SpotElevation, SpotCoordinate, Diameter }
+    public enum PlanViewDirection { Down, Up }
+
+    public class DimensionType : ElementType
+    {
+        public DimensionStyleType StyleType { get; internal set; } = DimensionStyleType.Linear;
+    }
+
+    public class Dimension : Element
+    {
+        public DimensionType DimensionType => Document?.GetElement(TypeId) as DimensionType;
+        public double? Value { get; internal set; }
+    }
+
+    public class TextNoteType : ElementType { }
+
+    public class TextNote : Element
+    {
+        public string Text { get; set; } = string.Empty;
+        public XYZ Coord { get; set; } = XYZ.Zero;
+    }
+
+    public class AnnotationSymbol : FamilyInstance { }
+
+    public class SketchPlane : Element { }
+
+    public class ModelLine : Element { }
+
+    public class View3D : View
+    {
+        public bool IsPerspective { get; internal set; }
+    }
+
+    public class ViewSheet : View
+    {
+        public string SheetNumber { get; set; } = string.Empty;
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in for the host's proxies over the native core's basic DB objects (Autodesk.Revit.Proxy.DB):
+// the document, a view, an element id, a point, a transform, a color and an outline. On the stand-in
+// the native object behind a document or view proxy is the stand-in's own Document or View; the
+// value objects keep their values.
+namespace Autodesk.Revit.Proxy.DB
+{
+    internal class DocumentProxy
+    {
+        internal DocumentProxy(Autodesk.Revit.DB.Document document) { Document = document; }
+        internal Autodesk.Revit.DB.Document Document { get; }
+    }
+
+    internal class ViewProxy
+    {
+        internal ViewProxy(Autodesk.Revit.DB.View view) { View = view; }
+        internal Autodesk.Revit.DB.View View { get; }
+    }
+
+    internal class ElementIdProxy
+    {
+        internal ElementIdProxy(long value) { Value = value; }
+        internal long Value { get; }
+    }
+
+    internal class XYZProxy
+    {
+        internal XYZProxy(double x, double y, double z) { X = x; Y = y; Z = z; }
+        internal double X { get; }
+        internal double Y { get; }
+        internal double Z { get; }
+    }
+
+    internal class TransformProxy
+    {
+        internal TransformProxy(XYZProxy origin, XYZProxy basisX, XYZProxy basisY, XYZProxy basisZ) { Origin = origin; BasisX = basisX; BasisY = basisY; BasisZ = basisZ; }
+        internal XYZProxy Origin { get; }
+        internal XYZProxy BasisX { get; }
+        internal XYZProxy BasisY { get; }
+        internal XYZProxy BasisZ { get; }
+    }
+
+    internal class ColorProxy
+    {
+        internal ColorProxy(byte red, byte green, byte blue) { Red = red; Green = green; Blue = blue; }
+        internal byte Red { get; }
+        internal byte Green { get; }
+        internal byte Blue { get; }
+    }
+
+    internal class OutlineProxy
+    {
+        internal OutlineProxy(XYZProxy minimumPoint, XYZProxy maximumPoint) { MinimumPoint = minimumPoint; MaximumPoint = maximumPoint; }
+        internal XYZProxy MinimumPoint { get; }
+        internal XYZProxy MaximumPoint { get; }
+    }
+}
