@@ -313,7 +313,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                     {
                         // The synchronous result is added to the descriptors; the asynchronous Get
                         // below is only started here and its return value is not used.
-                        RemoteResultsAccess.AddDescriptors(document, provider.Get(GetType.All, document, ControlType.Sync));
+                        RemoteResultsAccess.AddDescriptors(document, provider.Get(RemoteResults.GetType.All, document, ControlType.Sync));
                     }
                     catch (Exception ex)
                     {
@@ -324,7 +324,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                     ResultsProvidersEventsManager.RaiseResultsProviderEvent(new ResultsProviderEventArgs(ResultsProviderEventType.BeginGet, ControlType.Async, new List<IResultsProvider> { provider }));
                     try
                     {
-                        provider.Get(GetType.All, document, ControlType.Async);
+                        provider.Get(RemoteResults.GetType.All, document, ControlType.Async);
                     }
                     catch (Exception ex)
                     {
@@ -557,6 +557,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             NoVersion,
             LatestVersion,
             Version15,
+            V007 = LatestVersion,
+            V011 = 3,
         }
 
         internal static void CommonSchemaBuilderInitialization(SchemaBuilder builder, StorageVersionType storageVersionType)

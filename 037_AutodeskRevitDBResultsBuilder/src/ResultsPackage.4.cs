@@ -162,9 +162,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder
           {
             var first = types.FirstOrDefault();
             bool L = first == SurfaceResultType.LineReactionX || first == SurfaceResultType.LineReactionY || first == SurfaceResultType.LineReactionZ;
-            normalXDR = L ? DomainResultType.LineReactionX : DomainResultType.LineNormalX;
-            normalYDR = L ? DomainResultType.LineReactionY : DomainResultType.LineNormalY;
-            normalZDR = L ? DomainResultType.LineReactionZ : DomainResultType.LineNormalZ;
+            normalXDR = L ? DomainResultType.XR : DomainResultType.XL;
+            normalYDR = L ? DomainResultType.YR : DomainResultType.YL;
+            normalZDR = L ? DomainResultType.ZR : DomainResultType.ZL;
           }
 
           foreach (var loadCase in simpleLoadCaseWFactors)
@@ -258,7 +258,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
             foreach (var resultType in types)
             {
-              int m = FindMeasurementIndex(resultType.ToString(), lineResults ? MeasurementResultType.VectorLine : MeasurementResultType.VectorArea);
+              int m = FindMeasurementIndex(resultType.ToString(), lineResults ? MeasurementResultType.LineSurface : MeasurementResultType.VectorSurface);
               if (m < 0 || m >= measurements.Count || normalXDomain == null || normalYDomain == null || normalZDomain == null)
                 continue;
               var result = SurfaceResultType.Unknown;

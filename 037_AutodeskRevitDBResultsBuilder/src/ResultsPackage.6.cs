@@ -50,6 +50,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             Unknown,
             Fences,
             Zero,
+            Static = Zero,
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
         AsyncLoadDone = 4,
         AsyncQueryDone = 5,
         AsyncUpdateDone = 6,
-        ProviderStatus = 7
+        ProviderStatus = 7,
+        New = Added
     }
 }

@@ -3,6 +3,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
     public enum ProviderStatus : int
     {
         Accessible = 0,
-        Inaccessible
+        Inaccessible,
+        Active = Accessible
     }
 }
