@@ -517,7 +517,7 @@ namespace Jalranix.ZALRERIO.Geometry
 		{
 			ItGeRectangle rect1 = arrayPoly1.extents();
 			ItGeRectangle rect2 = arrayPoly2.extents();
-			if (rect1.interfere(rect2) == ItGeRectangle.interference.disjoint)
+			if (rect1.interfere(rect2) == ItGeRectangle.InterferenceType.nNotInterfere)
 			{
 				List<ItGePolyline2d> result = new List<ItGePolyline2d>();
 				result.copyFrom(arrayPoly1);
