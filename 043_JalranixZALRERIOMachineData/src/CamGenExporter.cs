@@ -56,7 +56,7 @@ namespace Jalranix.ZALRERIO.MachineData
         ModalDialog md = new ModalDialog( _warning )
         {
           AllowCancellation = false,
-          CommonButtons = ModalDialogButtons.OK,
+          CommonButtons = ModalDialogButtons.Ok,
           MainInstruction = _projectEditorWarningInstruction,
           MainContent = _projectEditorWarningContent,
         };

@@ -572,8 +572,8 @@ namespace Jalranix.ZALRERIO.Commands
                                 catch (LintelToShortException)
                                 {
                                     ModalDialog.Show(CmdOpeningReinforcement._lclStrWarningTitle,
-                                        CmdOpeningReinforcement._lclStrGirderTooShort, ModalDialogButtons.OK,
-                                        ModalDialogResult.OK);
+                                        CmdOpeningReinforcement._lclStrGirderTooShort, ModalDialogButtons.Ok,
+                                        ModalDialogResult.Ok);
                                 }
                             }
                         }

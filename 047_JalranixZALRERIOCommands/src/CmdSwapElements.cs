@@ -68,7 +68,7 @@ namespace Jalranix.ZALRERIO.Commands
                 // is re-split with the swapped layout.
                 if (parent1.Id != parent2.Id)
                 {
-                    ModalDialog.Show(_lclErrorString, _lclErrorMessage, ModalDialogButtons.OK, ModalDialogResult.OK);
+                    ModalDialog.Show(_lclErrorString, _lclErrorMessage, ModalDialogButtons.Ok, ModalDialogResult.Ok);
                     return CmdResult.Error;
                 }
 

@@ -1216,7 +1216,7 @@ namespace Jalranix.ZALRERIO.Config
             {
                 ItLogging.printException(e);
                 MivoVel.ModalDialog.Show(_lclTransferError, _lclFailedToTransfer + "\\n" + e.Message,
-                    MivoVel.ModalDialogButtons.OK, MivoVel.ModalDialogResult.OK);
+                    MivoVel.ModalDialogButtons.Ok, MivoVel.ModalDialogResult.Ok);
             }
         }
 

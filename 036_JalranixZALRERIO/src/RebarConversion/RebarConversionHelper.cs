@@ -315,7 +315,7 @@ namespace Jalranix.ZALRERIO.RebarConversion
       // posted, so the user is not told twice.
       if (failed && ItFailures.PostedWarnings.none())  //Only throw an error dialog if no instances of RevitWarning were thrown on a previous error step
       {
-        ModalDialog.Show(_lclError, _lclWarningFailedCFSConversion, ModalDialogButtons.OK, ModalDialogResult.OK);
+        ModalDialog.Show(_lclError, _lclWarningFailedCFSConversion, ModalDialogButtons.Ok, ModalDialogResult.Ok);
       }
 
       return outElements;

@@ -58,7 +58,7 @@ namespace Jalranix.ZALRERIO.UserInterface
             if (!FamiliesProvider.ValidateContentFolder(folderBrowse.FileName))
             {
                 ModalDialog.Show(_lclError, _lclPrerequisitsFolderRequirements,
-                                 ModalDialogButtons.OK, ModalDialogResult.OK);
+                                 ModalDialogButtons.Ok, ModalDialogResult.Ok);
                 bnCancel.PerformClick();
                 return;
             }

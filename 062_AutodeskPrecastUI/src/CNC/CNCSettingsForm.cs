@@ -260,7 +260,7 @@ namespace Autodesk.Precast.UI.CNC
             if(IsAtLeastOneFormatSelected())
             {
                 // No settings selected, show error
-                MivoVel.ModalDialog.Show(_errorTitleNoOutputFormatSelected, _errorMessageNoOutputFormatSelected, MivoVel.ModalDialogButtons.OK, MivoVel.ModalDialogResult.OK);
+                MivoVel.ModalDialog.Show(_errorTitleNoOutputFormatSelected, _errorMessageNoOutputFormatSelected, MivoVel.ModalDialogButtons.Ok, MivoVel.ModalDialogResult.Ok);
                 DialogResult = DialogResult.None;
                 return;
             }
@@ -340,7 +340,7 @@ namespace Autodesk.Precast.UI.CNC
         {
             if (string.IsNullOrWhiteSpace(OutputPath))
             {
-                MivoVel.ModalDialog.Show(_errorTitleNoOutputPath, _errorMessageNoOutputPath, MivoVel.ModalDialogButtons.OK, MivoVel.ModalDialogResult.OK);
+                MivoVel.ModalDialog.Show(_errorTitleNoOutputPath, _errorMessageNoOutputPath, MivoVel.ModalDialogButtons.Ok, MivoVel.ModalDialogResult.Ok);
                 return false;
             }
 

@@ -72,7 +72,7 @@ namespace Jalranix.ZALRERIO.RebarConversion.CompareElements
                if (string.IsNullOrEmpty(_lastErr))
                   _lastErr = _errorHappened;
 
-               ModalDialog.Show(_errErrorTitle, _lastErr, ModalDialogButtons.OK, ModalDialogResult.OK);
+               ModalDialog.Show(_errErrorTitle, _lastErr, ModalDialogButtons.Ok, ModalDialogResult.Ok);
                return false;
             }
             _lastErr = string.Empty;
