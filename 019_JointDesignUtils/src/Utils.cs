@@ -1,4 +1,3 @@
-using AdvanceSteel.Nodes;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using JointDesignUtils;
 using System;

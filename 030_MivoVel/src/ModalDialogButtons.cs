@@ -35,6 +35,10 @@ namespace MivoVel
             /// <summary>
             ///     A ModalDialog shows a Close button.
             /// </summary>
-            Close = 32
+            Close = 32,
+            /// <summary>
+            ///     A ModalDialog shows Yes and No buttons.
+            /// </summary>
+            YesNo = Yes | No
         }
 }

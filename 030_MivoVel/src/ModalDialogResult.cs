@@ -51,5 +51,17 @@ namespace MivoVel
         ///     CommandLink4 has been selected.
         /// </summary>
         CommandLink4 = 1004,
+        /// <summary>
+        ///     No answer chosen yet; the same as None.
+        /// </summary>
+        NotSet = None,
+        /// <summary>
+        ///     The existing shop-drawing sheets are replaced: the first command link of that question.
+        /// </summary>
+        OverwriteExisting = CommandLink1,
+        /// <summary>
+        ///     The new shop-drawing sheets are made beside the existing ones: the second command link of that question.
+        /// </summary>
+        CreateAdditional = CommandLink2,
     }
 }

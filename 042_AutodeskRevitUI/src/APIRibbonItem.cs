@@ -295,6 +295,18 @@ namespace Autodesk.Revit.UI
         /// <summary>
         /// Replaces the whole tooltip record at once, unlike the single-field property setters.
         /// </summary>
+        public ContextualHelp GetContextualHelp()
+        {
+            return m_contextualHelp;
+        }
+
+        public void SetContextualHelp(ContextualHelp contextualHelp)
+        {
+            m_contextualHelp = contextualHelp;
+        }
+
+        private ContextualHelp m_contextualHelp;
+
         internal void setupTooltip(string shortDescription, string longDescription, System.Windows.Media.ImageSource image)
         {
             ab.RibbonTooltipData tooltipData = new ab.RibbonTooltipData(shortDescription, longDescription, image);

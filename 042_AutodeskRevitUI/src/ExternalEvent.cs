@@ -4,7 +4,6 @@ using System.Windows.Interop;
 
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.Proxy.Exceptions;
 using Autodesk.Revit.Exceptions;
@@ -41,11 +40,11 @@ namespace Autodesk.Revit.UI
     /// <summary>
     /// Gets a valid pointer to the native ExternalEvent object, or throws if the object was disposed.
     /// </summary>
-    protected unsafe global::ExternalEvent* getValidObject()
+    protected unsafe global::Native.ExternalEvent* getValidObject()
     {
       // An owned native object takes priority; only without one is the weak reference consulted,
       // and that path throws from its own validation if the target is gone.
-      global::ExternalEvent* valid = (m_pOwnedObject != null ? m_pOwnedObject : m_wpRefObject.getValidPtr());
+      global::Native.ExternalEvent* valid = (m_pOwnedObject != null ? m_pOwnedObject : m_wpRefObject.getValidPtr());
       if (valid == null)
       {
         // Reached only when the chosen pointer is null, giving callers a disposed-object error
@@ -58,7 +57,7 @@ namespace Autodesk.Revit.UI
       return valid;
     }
 
-    internal unsafe global::ExternalEvent* getNativeObjectAsExternalEvent()
+    internal unsafe global::Native.ExternalEvent* getNativeObjectAsExternalEvent()
     {
       return getValidObject();
     }
@@ -113,6 +112,6 @@ namespace Autodesk.Revit.UI
     /// <summary>
     /// Strong pointer to the C++ object described by this proxy, if owner.
     /// </summary>
-    private unsafe global::ExternalEvent* m_pOwnedObject;
+    private unsafe global::Native.ExternalEvent* m_pOwnedObject;
   }
 }

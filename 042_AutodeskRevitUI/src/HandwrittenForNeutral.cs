@@ -12,7 +12,7 @@ namespace Autodesk.Revit.UI
   /// <summary>
   /// Identifies a Revit command by its name and id.
   /// </summary>
-  public class RevitCommandId : IDisposable
+  public partial class RevitCommandId : IDisposable
   {
     /// \cond HIDE_FROM_API_REFERENCE
     /// <summary>

@@ -8,7 +8,7 @@ using Autodesk.Revit.Exceptions;
 
 namespace Autodesk.Revit.UI
 {
-    internal class PreviewHwndHost : HwndHost
+    internal partial class PreviewHwndHost : HwndHost
     {
         /// <summary>
         /// The pointer to the corresponding ADocument object.

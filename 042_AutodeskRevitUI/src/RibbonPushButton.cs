@@ -87,7 +87,7 @@ namespace Autodesk.Revit.UI
 	/// <summary>
 	/// The ButtonData saves the data to create a ribbon button.
 	/// </summary>
-	public class ButtonData : RibbonItemData
+	public partial class ButtonData : RibbonItemData
 	{
         protected ButtonData(string name, string text)
             : base(name)

@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
-using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.Proxy.UI;
 using Autodesk.Revit;
 using Autodesk.Revit.Exceptions;

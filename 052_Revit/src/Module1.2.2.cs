@@ -33,7 +33,7 @@ internal partial class Module1
   /// </summary>
   unsafe internal static object DimensionGeometryOptionsProxy_DimensionGeometryOptions_Creator(DimensionGeometryOptions* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.DimensionGeometryOptionsProxy(pNativeObj, owned);
 
-  unsafe internal static object DimensionProxy_Dimension_Creator(Dimension* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.DimensionProxy(pNativeObj, owned);
+  unsafe internal static object DimensionProxy_Dimension_Creator(global::Native.Dimension* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.DimensionProxy(pNativeObj, owned);
 
   /// <summary>
   /// Same null rules as the other ToNative converters. The proxy is read as an OrdinateDimSetting
@@ -95,9 +95,9 @@ internal partial class Module1
 
   unsafe internal static object ElementIntersectsFilterProxy_ElementIntersectsFilter_Creator(ElementIntersectsFilter* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.ElementIntersectsFilterProxy(pNativeObj, owned);
 
-  unsafe internal static object ElementIntersectsSolidFilterProxy_ElementIntersectsSolidFilter_Creator(ElementIntersectsSolidFilter* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.ElementIntersectsSolidFilterProxy(pNativeObj, owned);
+  unsafe internal static object ElementIntersectsSolidFilterProxy_ElementIntersectsSolidFilter_Creator(global::Native.ElementIntersectsSolidFilter* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.ElementIntersectsSolidFilterProxy(pNativeObj, owned);
 
-  unsafe internal static void ConvertCopyPasteOptionsToNative(global::Autodesk.Revit.Proxy.DB.CopyPasteOptionsProxy managedObj, CopyPasteOptions** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
+  unsafe internal static void ConvertCopyPasteOptionsToNative(global::Autodesk.Revit.Proxy.DB.CopyPasteOptionsProxy managedObj, global::Native.CopyPasteOptions** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
   {
     if (managedObj is null)
     {
@@ -119,7 +119,7 @@ internal partial class Module1
   /// Releases a native object through its destructor routine and returns the same pointer. The flag
   /// bits decide whether memory is freed as well as torn down.
   /// </summary>
-  unsafe internal static void* DestroyPlaneHandle(Plane* h, uint flags)
+  unsafe internal static void* DestroyPlaneHandle(global::Native.Plane* h, uint flags)
   {
     // Teardown always runs first, whatever the flags say, so the object is torn down even when its
     // storage is not freed here.
@@ -140,7 +140,7 @@ internal partial class Module1
     return (void*)h;
   }
 
-  unsafe internal static void ConvertPlaneToNative(global::Autodesk.Revit.Proxy.DB.PlaneProxy managedObj, Plane** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
+  unsafe internal static void ConvertPlaneToNative(global::Autodesk.Revit.Proxy.DB.PlaneProxy managedObj, global::Native.Plane** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
   {
     if (managedObj is null)
     {
@@ -360,7 +360,7 @@ internal partial class Module1
       *nativeObj = managedObj.getNativeObjectAsGeoSite();
   }
 
-  unsafe internal static void ConvertProjectPositionToNative(global::Autodesk.Revit.Proxy.DB.ProjectPositionProxy managedObj, ProjectPosition** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
+  unsafe internal static void ConvertProjectPositionToNative(global::Autodesk.Revit.Proxy.DB.ProjectPositionProxy managedObj, global::Native.ProjectPosition** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
   {
     if (managedObj is null)
     {
@@ -384,7 +384,7 @@ internal partial class Module1
 
   unsafe internal static object GridTypeProxy_GridAttributes_Creator(GridAttributes* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.GridTypeProxy(pNativeObj, owned);
 
-  unsafe internal static void ConvertGridToNative(global::Autodesk.Revit.Proxy.DB.GridProxy managedObj, Grid** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
+  unsafe internal static void ConvertGridToNative(global::Autodesk.Revit.Proxy.DB.GridProxy managedObj, global::Native.Grid** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
   {
     if (managedObj is null)
     {
@@ -404,7 +404,7 @@ internal partial class Module1
 
   unsafe internal static object MultiSegmentGridProxy_GridChain_Creator(GridChain* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.MultiSegmentGridProxy(pNativeObj, owned);
 
-  unsafe internal static object GridProxy_Grid_Creator(Grid* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.GridProxy(pNativeObj, owned);
+  unsafe internal static object GridProxy_Grid_Creator(global::Native.Grid* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.GridProxy(pNativeObj, owned);
 
   unsafe internal static object HVACLoadBuildingTypeProxy_HVACLoadBuildingTypeElem_Creator(HVACLoadBuildingTypeElem* pNativeObj, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned) => new global::Autodesk.Revit.Proxy.DB.Analysis.HVACLoadBuildingTypeProxy(pNativeObj, owned);
 
@@ -471,7 +471,7 @@ internal partial class Module1
   /// not outlive the native field. A null native pointer gives a null proxy rather than an empty
   /// wrapper.
   /// </summary>
-  unsafe internal static void ScheduleFieldFromNative(ScheduleField* nativeObj, ref global::Autodesk.Revit.Proxy.DB.ScheduleFieldProxy managedObj)
+  unsafe internal static void ScheduleFieldFromNative(global::Native.ScheduleField* nativeObj, ref global::Autodesk.Revit.Proxy.DB.ScheduleFieldProxy managedObj)
   {
     if (nativeObj == null)
       managedObj = null;
@@ -482,7 +482,7 @@ internal partial class Module1
   /// <summary>
   /// Same null rules as the other converters, applied to schedule fields.
   /// </summary>
-  unsafe internal static void ConvertScheduleFieldToNative(global::Autodesk.Revit.Proxy.DB.ScheduleFieldProxy managedObj, ScheduleField** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
+  unsafe internal static void ConvertScheduleFieldToNative(global::Autodesk.Revit.Proxy.DB.ScheduleFieldProxy managedObj, global::Native.ScheduleField** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam)
   {
     if (managedObj is null)
     {

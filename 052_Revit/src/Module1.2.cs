@@ -8,6 +8,7 @@ using Autodesk.Revit.Proxy.Exceptions;
 
 internal partial class Module1
 {
+#if REPEATED // built from Module1.2.2.cs, which holds these functions too
     /// <summary>
     /// A null proxy is written out as a null native pointer only when convParam carries
     /// ManagedProxyToNativeOption.AllowNull. Otherwise it throws ArgumentNullExceptionProxy naming
@@ -52,7 +53,7 @@ internal partial class Module1
     /// Same pattern as the other creators: one managed proxy per native pointer, with ownership
     /// chosen by the caller.
     /// </summary>
-    internal static unsafe object DimensionProxy_Dimension_Creator(Dimension* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+    internal static unsafe object DimensionProxy_Dimension_Creator(global::Native.Dimension* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
     {
         return new DimensionProxy(pNativeObj, owned);
     }
@@ -80,6 +81,7 @@ internal partial class Module1
             *nativeObj = managedObj.getNativeObjectAsOrdinateDimSetting();
         }
     }
+#endif
 
     /// <summary>
     /// Zeroes only the first pointer-sized field of the handle, for example 8 bytes on a 64-bit
@@ -92,6 +94,7 @@ internal partial class Module1
         return (NativeDimensionHandle*) h;
     }
 
+#if REPEATED // built from Module1.2.2.cs, which holds these functions too
     /// <summary>
     /// The managed DimensionTypeProxy wraps the native DimensionStyle. The two type names differ,
     /// so they must be matched by this creator rather than by name.
@@ -105,6 +108,7 @@ internal partial class Module1
     {
         return new ElementIntersectsElementFilterProxy(pNativeObj, owned);
     }
+#endif
 
     /// <summary>
     /// Casting null to GeometryObjectProxy makes the comparison bind to the equality defined for
@@ -133,12 +137,13 @@ internal partial class Module1
         }
     }
 
+#if REPEATED // built from Module1.2.2.cs, which holds these functions too
     internal static unsafe object ElementIntersectsFilterProxy_ElementIntersectsFilter_Creator(ElementIntersectsFilter* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
     {
         return new ElementIntersectsFilterProxy(pNativeObj, owned);
     }
 
-    internal static unsafe object ElementIntersectsSolidFilterProxy_ElementIntersectsSolidFilter_Creator(ElementIntersectsSolidFilter* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+    internal static unsafe object ElementIntersectsSolidFilterProxy_ElementIntersectsSolidFilter_Creator(global::Native.ElementIntersectsSolidFilter* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
     {
         return new ElementIntersectsSolidFilterProxy(pNativeObj, owned);
     }
@@ -146,7 +151,7 @@ internal partial class Module1
     /// <summary>
     /// Same AllowNull rule as the other converters, applied to CopyPasteOptions.
     /// </summary>
-    internal static unsafe void ConvertCopyPasteOptionsToNative([AllowNull] CopyPasteOptionsProxy managedObj, [AllowNull] CopyPasteOptions** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void ConvertCopyPasteOptionsToNative([AllowNull] CopyPasteOptionsProxy managedObj, [AllowNull] global::Native.CopyPasteOptions** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if(managedObj is null)
         {
@@ -168,7 +173,7 @@ internal partial class Module1
     /// <summary>
     /// Same AllowNull rule, applied to Plane.
     /// </summary>
-    internal static unsafe void ConvertPlaneToNative([AllowNull] PlaneProxy managedObj, [AllowNull] Plane** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void ConvertPlaneToNative([AllowNull] PlaneProxy managedObj, [AllowNull] global::Native.Plane** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if(managedObj is null)
         {
@@ -322,6 +327,7 @@ internal partial class Module1
             *nativeObj = managedObj.getNativeObjectAsExternalDataManagerTool();
         }
     }
+#endif
 
     /// <summary>
     /// Clears the first pointer-sized field and returns h, so the call can be chained inline.
@@ -338,6 +344,7 @@ internal partial class Module1
         return (NativeExternalResourceHandle*) h;
     }
 
+#if REPEATED // built from Module1.2.2.cs, which holds these functions too
     /// <summary>
     /// ExtrusionProxy wraps the native ExtrusionElem, and ownership follows the owned flag.
     /// </summary>
@@ -403,7 +410,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ConvertProjectPositionToNative([AllowNull] ProjectPositionProxy managedObj, [AllowNull] ProjectPosition** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void ConvertProjectPositionToNative([AllowNull] ProjectPositionProxy managedObj, [AllowNull] global::Native.ProjectPosition** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if(managedObj == null)
         {
@@ -444,7 +451,7 @@ internal partial class Module1
         return new GridTypeProxy(pNativeObj, owned);
     }
 
-    internal static unsafe void ConvertGridToNative([AllowNull] GridProxy managedObj, [AllowNull] Grid** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void ConvertGridToNative([AllowNull] GridProxy managedObj, [AllowNull] global::Native.Grid** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if(managedObj is null)
         {
@@ -471,7 +478,7 @@ internal partial class Module1
         return new MultiSegmentGridProxy(pNativeObj, owned);
     }
 
-    internal static unsafe object GridProxy_Grid_Creator(Grid* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+    internal static unsafe object GridProxy_Grid_Creator(global::Native.Grid* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
     {
         return new GridProxy(pNativeObj, owned);
     }
@@ -530,6 +537,7 @@ internal partial class Module1
             *nativeObj = managedObj.getNativeObjectAsToleranceParam();
         }
     }
+#endif
 
     internal static unsafe NativeToleranceHandle* ClearToleranceHandle(NativeToleranceHandle* h)
     {
@@ -567,11 +575,12 @@ internal partial class Module1
         return (af.ICustomFieldPropertiesBridgeCreatorConstructor*) h;
     }
 
+#if REPEATED // built from Module1.2.2.cs, which holds these functions too
     /// <summary>
     /// A null native pointer becomes a null proxy. Otherwise a new proxy is built with owned set to
     /// false, so the proxy wraps the native ScheduleField but is not given ownership of it.
     /// </summary>
-    internal static unsafe void ScheduleFieldFromNative(ScheduleField* nativeObj, ref ScheduleFieldProxy managedObj)
+    internal static unsafe void ScheduleFieldFromNative(global::Native.ScheduleField* nativeObj, ref ScheduleFieldProxy managedObj)
     {
         if (nativeObj == null)
         {
@@ -584,12 +593,13 @@ internal partial class Module1
             managedObj = new ScheduleFieldProxy(nativeObj, false);
         }
     }
+#endif
 
     /// <summary>
     /// The name differs from the Convert...ToNative pattern, but the null rule is the same: a null
     /// is written only under AllowNull.
     /// </summary>
-    internal static unsafe void ScheduleFieldToNative([AllowNull] ScheduleFieldProxy managedObj, [AllowNull] ScheduleField** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void ScheduleFieldToNative([AllowNull] ScheduleFieldProxy managedObj, [AllowNull] global::Native.ScheduleField** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if(managedObj == null)
         {
@@ -697,6 +707,7 @@ internal partial class Module1
         return (af.IManageLinkServerBaseBridgeCreatorConstructor*) h;
     }
 
+#if REPEATED // built from Module1.2.2.cs, which holds these functions too
     /// <summary>
     /// Same AllowNull rule, applied to ImagePlacementOptions.
     /// </summary>
@@ -753,4 +764,5 @@ internal partial class Module1
             *nativeObj = managedObj.getNativeObjectAsExternalResourceReference();
         }
     }
+#endif
 }

@@ -296,7 +296,7 @@ internal partial class Module1
 		return new ImportInstanceProxy(pNativeObj, owned);
 	}
 
-	internal unsafe static object IndependentTagProxy_IndependentTag_Creator(IndependentTag* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+	internal unsafe static object IndependentTagProxy_IndependentTag_Creator(global::Native.IndependentTag* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new IndependentTagProxy(pNativeObj, owned);
 	}
@@ -391,7 +391,7 @@ internal partial class Module1
 		return new InsertableObjectProxy((ElementType*)pNativeObj, owned);
 	}
 
-	internal unsafe static object InstanceProxy_Instance_Creator(Instance* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+	internal unsafe static object InstanceProxy_Instance_Creator(global::Native.Instance* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new InstanceProxy(pNativeObj, owned);
 	}
@@ -400,7 +400,7 @@ internal partial class Module1
 	/// Same scheme as LinkLoadResult: the destructor always runs, bit 0 frees, and bit 2 picks a
 	/// sized delete of 144 bytes over Leader_Free.
 	/// </summary>
-	internal unsafe static void* Leader_DeletingDestructor(Leader* h, uint A_0)
+	internal unsafe static void* Leader_DeletingDestructor(global::Native.Leader* h, uint A_0)
 	{
 		Leader_Destructor(h);
 		if ((A_0 & 1) != 0)
@@ -421,7 +421,7 @@ internal partial class Module1
 	/// Wraps a Leader. When owned is true, the wrapper takes over the release that
 	/// Leader_DeletingDestructor performs.
 	/// </summary>
-	internal unsafe static object LeaderProxy_Leader_Creator(Leader* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+	internal unsafe static object LeaderProxy_Leader_Creator(global::Native.Leader* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LeaderProxy(pNativeObj, owned);
 	}
@@ -436,7 +436,7 @@ internal partial class Module1
 		return new LevelTypeProxy(pNativeObj, owned);
 	}
 
-	internal unsafe static object LevelProxy_Level_Creator(Level* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+	internal unsafe static object LevelProxy_Level_Creator(global::Native.Level* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LevelProxy(pNativeObj, owned);
 	}
@@ -582,7 +582,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same conversion rules as the other ManagedToNative helpers.
 	/// </summary>
-	internal unsafe static void LightShapeProxy_ManagedToNative(LightShapeProxy managedObj, LightShape** nativeObj, ManagedProxyToNativeParameter convParam)
+	internal unsafe static void LightShapeProxy_ManagedToNative(LightShapeProxy managedObj, global::Native.LightShape** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
 		if (managedObj == null)
 		{
@@ -604,7 +604,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static object LightShapeProxy_LightShape_Creator(LightShape* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+	internal unsafe static object LightShapeProxy_LightShape_Creator(global::Native.LightShape* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LightShapeProxy(pNativeObj, owned);
 	}

@@ -242,6 +242,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
 	/// <summary>
 	/// Wraps an existing native pointer. The owned flag passes straight through and decides whether
 	/// the wrapper is responsible for the native object's lifetime. Passing true for an object
@@ -252,10 +253,11 @@ internal unsafe partial class Module1
 		return new ImportInstanceProxy(pNativeObj, owned);
 	}
 
-	internal unsafe static object IndependentTagProxy_IndependentTag_Creator(IndependentTag* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+	internal unsafe static object IndependentTagProxy_IndependentTag_Creator(global::Native.IndependentTag* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new IndependentTagProxy(pNativeObj, owned);
 	}
+#endif
 
 	internal unsafe static void ConvertInitialColorToNative(InitialColorProxy managedObj, InitialColor** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
@@ -278,6 +280,7 @@ internal unsafe partial class Module1
 		}
 	}
 
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
 	internal unsafe static object InitialColorProxy_InitialColor_Creator(InitialColor* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new InitialColorProxy(pNativeObj, owned);
@@ -292,6 +295,7 @@ internal unsafe partial class Module1
 	{
 		return new InitialIlluminanceIntensityProxy(pNativeObj, owned);
 	}
+#endif
 
 	internal unsafe static void ConvertInitialIntensityToNative(InitialIntensityProxy managedObj, InitialIntensity** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
@@ -314,6 +318,7 @@ internal unsafe partial class Module1
 		}
 	}
 
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
 	internal unsafe static object InitialIntensityProxy_InitialIntensity_Creator(InitialIntensity* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new InitialIntensityProxy(pNativeObj, owned);
@@ -339,16 +344,17 @@ internal unsafe partial class Module1
 		return new InsertableObjectProxy((ElementType*)pNativeObj, owned);
 	}
 
-	internal unsafe static object InstanceProxy_Instance_Creator(Instance* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+	internal unsafe static object InstanceProxy_Instance_Creator(global::Native.Instance* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new InstanceProxy(pNativeObj, owned);
 	}
+#endif
 
 	/// <summary>
 	/// Same flag scheme as DestroyLinkLoadResult: always clean up, bit 1 releases the memory, and
 	/// bit 4 chooses the sized delete over the other release routine.
 	/// </summary>
-	internal unsafe static void* DestroyLeader(Leader* h, uint A_0)
+	internal unsafe static void* DestroyLeader(global::Native.Leader* h, uint A_0)
 	{
 		sve(h);
 		if ((A_0 & 1U) != 0U)
@@ -365,7 +371,8 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
-	internal unsafe static object LeaderProxy_Leader_Creator(Leader* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+	internal unsafe static object LeaderProxy_Leader_Creator(global::Native.Leader* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LeaderProxy(pNativeObj, owned);
 	}
@@ -380,10 +387,11 @@ internal unsafe partial class Module1
 		return new LevelTypeProxy(pNativeObj, owned);
 	}
 
-	internal unsafe static object LevelProxy_Level_Creator(Level* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+	internal unsafe static object LevelProxy_Level_Creator(global::Native.Level* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LevelProxy(pNativeObj, owned);
 	}
+#endif
 
 	internal unsafe static void ConvertLightDistributionToNative(LightDistributionProxy managedObj, LightDistribution** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
@@ -406,10 +414,12 @@ internal unsafe partial class Module1
 		}
 	}
 
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
 	internal unsafe static object LightDistributionProxy_LightDistribution_Creator(LightDistribution* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LightDistributionProxy(pNativeObj, owned);
 	}
+#endif
 
 	/// <summary>
 	/// Moves ownership out of a native slot into a new wrapper. A zero slot yields a null wrapper
@@ -526,7 +536,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
-	internal unsafe static void ConvertLightShapeToNative(LightShapeProxy managedObj, LightShape** nativeObj, ManagedProxyToNativeParameter convParam)
+	internal unsafe static void ConvertLightShapeToNative(LightShapeProxy managedObj, global::Native.LightShape** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
 		if (managedObj == null)
 		{
@@ -547,10 +557,12 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal unsafe static object LightShapeProxy_LightShape_Creator(LightShape* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+	internal unsafe static object LightShapeProxy_LightShape_Creator(global::Native.LightShape* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LightShapeProxy(pNativeObj, owned);
 	}
+#endif
 
 	internal unsafe static void ConvertLossFactorToNative(LossFactorProxy managedObj, LossFactor** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
@@ -586,6 +598,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
 	internal unsafe static object LineAndTextAttrSymbolProxy_LineAndTextAttrSymbol_Creator(LineAndTextAttrSymbol* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LineAndTextAttrSymbolProxy(pNativeObj, owned);
@@ -610,6 +623,7 @@ internal unsafe partial class Module1
 	{
 		return new LossFactorProxy(pNativeObj, owned);
 	}
+#endif
 
 	internal unsafe static void ConvertMultiReferenceAnnotationTypeToNative(MultiReferenceAnnotationTypeProxy managedObj, MultiReferenceAnnotationType** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
@@ -669,6 +683,7 @@ internal unsafe partial class Module1
 		}
 	}
 
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
 	internal unsafe static object MultiReferenceAnnotationProxy_MultiReferenceAnnotation_Creator(MultiReferenceAnnotation* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new MultiReferenceAnnotationProxy(pNativeObj, owned);
@@ -678,6 +693,7 @@ internal unsafe partial class Module1
 	{
 		return new MultiReferenceAnnotationTypeProxy(pNativeObj, owned);
 	}
+#endif
 
 	/// <summary>
 	/// Same scheme as DestroyLinkLoadResult. Bit 1 releases the memory, and bit 4 chooses between
@@ -700,6 +716,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
 	internal unsafe static object Path3dProxy_Path3d_Creator(Path3d* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new Path3dProxy(pNativeObj, owned);
@@ -709,6 +726,7 @@ internal unsafe partial class Module1
 	{
 		return new PhotometricWebLightDistributionProxy(pNativeObj, owned);
 	}
+#endif
 
 	internal unsafe static void ConvertPointCloudFilterToNative(PointCloudFilterProxy managedObj, PointCloudFilter** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
@@ -731,6 +749,7 @@ internal unsafe partial class Module1
 		}
 	}
 
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
 	internal unsafe static object PointCloudInstanceProxy_PointCloudInstance_Creator(PointCloudInstance* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new PointCloudInstanceProxy(pNativeObj, owned);
@@ -745,6 +764,7 @@ internal unsafe partial class Module1
 	{
 		return new PointLightShapeProxy(pNativeObj, owned);
 	}
+#endif
 
 	/// <summary>
 	/// Same scheme as DestroyLinkLoadResult. Cleanup always runs first, and the memory is released
@@ -767,6 +787,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
+#if REPEATED // built from Module1.3.2.cs, which holds these functions too
 	internal unsafe static object PointLocationOnCurveProxy_PointLocationOnCurve_Creator(PointLocationOnCurve* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new PointLocationOnCurveProxy(pNativeObj, owned);
@@ -776,4 +797,5 @@ internal unsafe partial class Module1
 	{
 		return new PresetInitialColorProxy(pNativeObj, owned);
 	}
+#endif
 }

@@ -3,11 +3,12 @@ using Autodesk.Revit.Proxy;
 using Autodesk.Revit.Proxy.Exceptions;
 
 internal partial class Module1 {
+#if REPEATED // built from Module1.cs, which holds these functions too
   /// <summary>
   /// Forwards the pointer and the caller's reference unchanged, so whatever the helper assigns
   /// becomes the caller's wrapper.
   /// </summary>
-  internal static unsafe void ForgeTypeIdNativeToManaged(ForgeTypeId* nativeObj, ref global::Autodesk.Revit.Proxy.DB.ForgeTypeIdProxy managedObj) {
+  internal static unsafe void ForgeTypeIdNativeToManaged(global::Native.ForgeTypeId* nativeObj, ref global::Autodesk.Revit.Proxy.DB.ForgeTypeIdProxy managedObj) {
     Module1.ocr(nativeObj, ref managedObj);
   }
 
@@ -16,7 +17,7 @@ internal partial class Module1 {
   /// parameter leaves the target slot untouched, SetToNull writes a null pointer, and any other
   /// option throws with the argument name.
   /// </summary>
-  internal static unsafe void ForgeTypeIdManagedToNative(global::Autodesk.Revit.Proxy.DB.ForgeTypeIdProxy managedObj, ForgeTypeId** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
+  internal static unsafe void ForgeTypeIdManagedToNative(global::Autodesk.Revit.Proxy.DB.ForgeTypeIdProxy managedObj, global::Native.ForgeTypeId** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     // The cast to object makes this a plain reference test, so an equality operator defined on the
     // wrapper type cannot affect the null check.
     if ((object) managedObj == null) {
@@ -42,6 +43,7 @@ internal partial class Module1 {
   internal static unsafe void CustomFieldPropertiesNativeToManaged(NativeSlot063* nativeObj, ref global::Autodesk.Revit.Proxy.DB.ICustomFieldPropertiesBase managedObj) {
     Module1.ocw(*(long*) nativeObj, ref managedObj);
   }
+#endif
 
   /// <summary>
   /// Release pattern: the teardown call always runs first, and bit 1 of flags also returns the
@@ -73,6 +75,7 @@ internal partial class Module1 {
     return (void*) h;
   }
 
+#if REPEATED // built from Module1.cs, which holds these functions too
   /// <summary>
   /// Takes ownership: the returned wrapper is created as owner and the source handle is cleared, so
   /// exactly one side ends up responsible for the native object.
@@ -158,6 +161,7 @@ internal partial class Module1 {
     }
     *nativeObj = managedObj.getNativeObjectAsCustomFieldOneRowData();
   }
+#endif
 
   /// <summary>
   /// Gives out the const view of the geometry. GeometryToGNode below is the mutable counterpart,
@@ -256,6 +260,7 @@ internal partial class Module1 {
     return h;
   }
 
+#if REPEATED // built from Module1.cs, which holds these functions too
   internal static unsafe void CustomFieldValueManagedToNative(global::Autodesk.Revit.Proxy.DB.CustomFieldValueProxy managedObj, CustomFieldValue** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     if (managedObj == null) {
       if (convParam == null)
@@ -292,6 +297,7 @@ internal partial class Module1 {
     }
     *nativeObj = managedObj.getNativeObjectAsBoundedSpace();
   }
+#endif
 
   internal static unsafe void RenderSettingsManagedToNative(global::Autodesk.Revit.Proxy.DB.RenderingSettingsProxy managedObj, GRenderSettings** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     if ((object) managedObj == null) {
@@ -306,7 +312,8 @@ internal partial class Module1 {
     *nativeObj = managedObj.getNativeObjectAsGRenderSettings();
   }
 
-  internal static unsafe void ViewOrientation3DManagedToNative(global::Autodesk.Revit.Proxy.DB.ViewOrientation3DProxy managedObj, ViewOrientation3D** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
+#if REPEATED // built from Module1.cs, which holds these functions too
+  internal static unsafe void ViewOrientation3DManagedToNative(global::Autodesk.Revit.Proxy.DB.ViewOrientation3DProxy managedObj, global::Native.ViewOrientation3D** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     if (managedObj == null) {
       if (convParam == null)
         return;
@@ -330,7 +337,7 @@ internal partial class Module1 {
     return new global::Autodesk.Revit.Proxy.DB.ViewDraftingProxy(pNativeObj, owned);
   }
 
-  internal static unsafe void ViewportManagedToNative(global::Autodesk.Revit.Proxy.DB.ViewportProxy managedObj, Viewport** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
+  internal static unsafe void ViewportManagedToNative(global::Autodesk.Revit.Proxy.DB.ViewportProxy managedObj, global::Native.Viewport** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     if ((object) managedObj == null) {
       if (convParam == null)
         return;
@@ -405,6 +412,7 @@ internal partial class Module1 {
     }
     *nativeObj = managedObj.getAColor();
   }
+#endif
 
   /// <summary>
   /// Owning conversion: the wrapper becomes owner and the source slot is zeroed first, so only the
@@ -431,8 +439,10 @@ internal partial class Module1 {
     Module1.sec(toObj, byteCount, fromObj, byteCount);
   }
 
+#if REPEATED // built from Module1.cs, which holds these functions too
   internal static unsafe void ReservedNoOp(ulong count, void* obj) {
   }
+#endif
 
   /// <summary>
   /// Here the pointer itself is tested rather than a slot it points to. The wrapper never owns the
@@ -447,6 +457,7 @@ internal partial class Module1 {
     }
   }
 
+#if REPEATED // built from Module1.cs, which holds these functions too
   internal static unsafe void ViewScheduleExportOptionsManagedToNative(global::Autodesk.Revit.Proxy.DB.ViewScheduleExportOptionsProxy managedObj, ViewScheduleExportOptions** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     if (managedObj == null) {
       if (convParam == null)
@@ -459,6 +470,7 @@ internal partial class Module1 {
     }
     *nativeObj = managedObj.getNativeObjectAsViewScheduleExportOptions();
   }
+#endif
 
   /// <summary>
   /// Teardown always runs; bit 1 of flags also frees the 40 bytes.
@@ -470,6 +482,7 @@ internal partial class Module1 {
     return (void*) h;
   }
 
+#if REPEATED // built from Module1.cs, which holds these functions too
   internal static unsafe object ViewScheduleProxy_DBViewSchedule_Creator(DBViewSchedule* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned) {
     return new global::Autodesk.Revit.Proxy.DB.ViewScheduleProxy(pNativeObj, owned);
   }
@@ -477,6 +490,7 @@ internal partial class Module1 {
   internal static unsafe object ViewSectionProxy_DBViewSection_Creator(DBViewSection* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned) {
     return new global::Autodesk.Revit.Proxy.DB.ViewSectionProxy(pNativeObj, owned);
   }
+#endif
 
   /// <summary>
   /// Teardown always runs; bit 1 of flags also frees the 40 bytes.
@@ -488,11 +502,12 @@ internal partial class Module1 {
     return (void*) h;
   }
 
+#if REPEATED // built from Module1.cs, which holds these functions too
   internal static unsafe object DatasmithRevitExporterOptionsProxy_DatasmithRevitExporterOptions_Creator(DatasmithRevitExporterOptions* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned) {
     return new global::Autodesk.Revit.Proxy.DB.DatasmithRevitExporterOptionsProxy(pNativeObj, owned);
   }
 
-  internal static unsafe void LeaderManagedToNative(global::Autodesk.Revit.Proxy.DB.LeaderProxy managedObj, Leader** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
+  internal static unsafe void LeaderManagedToNative(global::Autodesk.Revit.Proxy.DB.LeaderProxy managedObj, global::Native.Leader** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     if ((object) managedObj == null) {
       if (convParam == null)
         return;
@@ -505,7 +520,7 @@ internal partial class Module1 {
     *nativeObj = managedObj.getNativeObjectAsLeader();
   }
 
-  internal static unsafe object DatumPlaneProxy_DatumPlane_Creator(DatumPlane* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned) {
+  internal static unsafe object DatumPlaneProxy_DatumPlane_Creator(global::Native.DatumPlane* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned) {
     return new global::Autodesk.Revit.Proxy.DB.DatumPlaneProxy(pNativeObj, owned);
   }
 
@@ -513,7 +528,7 @@ internal partial class Module1 {
     return new global::Autodesk.Revit.Proxy.DB.DiameterDimensionGeometryOptionsProxy(pNativeObj, owned);
   }
 
-  internal static unsafe void FormatOptionsManagedToNative(global::Autodesk.Revit.Proxy.DB.FormatOptionsProxy managedObj, FormatOptions** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
+  internal static unsafe void FormatOptionsManagedToNative(global::Autodesk.Revit.Proxy.DB.FormatOptionsProxy managedObj, global::Native.FormatOptions** nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     if ((object) managedObj == null) {
       if (convParam == null)
         return;
@@ -525,6 +540,7 @@ internal partial class Module1 {
     }
     *nativeObj = managedObj.getNativeObjectAsFormatOptions();
   }
+#endif
 
   /// <summary>
   /// When bit 1 is set, bit 4 selects the sized delete of 80 bytes; without bit 4, the other
@@ -541,6 +557,7 @@ internal partial class Module1 {
     return (void*) h;
   }
 
+#if REPEATED // built from Module1.cs, which holds these functions too
   /// <summary>
   /// Forwards to a helper that may assign the caller's wrapper through the reference.
   /// </summary>
@@ -560,6 +577,7 @@ internal partial class Module1 {
     }
     *nativeObj = managedObj.getNativeObjectAsDimensionEqualityLabelFormatting();
   }
+#endif
 
   /// <summary>
   /// The wrapper is cast to its geometry base type on both sides, so the base type's equality

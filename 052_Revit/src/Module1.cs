@@ -19,7 +19,7 @@ internal partial class Module1
 	/// <summary>
 	/// Conversion is passed to odi. No null handling or ownership step happens here.
 	/// </summary>
-	internal static unsafe void ForgeTypeIdNativeToManaged(ForgeTypeId* nativeObj, ref ARDB.ForgeTypeIdProxy managedObj)
+	internal static unsafe void ForgeTypeIdNativeToManaged(global::Native.ForgeTypeId* nativeObj, ref ARDB.ForgeTypeIdProxy managedObj)
 	{
 		odi(nativeObj, ref managedObj);
 	}
@@ -30,7 +30,7 @@ internal partial class Module1
 	/// With NULL_IS_ACCEPTED, the slot is set to zero. Any other option throws
 	/// ArgumentNullExceptionProxy, which carries convParam's argument name.
 	/// </summary>
-	internal static unsafe void ForgeTypeIdManagedToNative(ARDB.ForgeTypeIdProxy managedObj, ForgeTypeId** nativeObj, ManagedProxyToNativeParameter convParam)
+	internal static unsafe void ForgeTypeIdManagedToNative(ARDB.ForgeTypeIdProxy managedObj, global::Native.ForgeTypeId** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
 		// The cast to object makes this a reference check, which skips any == operator the proxy
 		// type may define. Some of the other converters compare without the cast, so the two forms
@@ -348,7 +348,7 @@ internal partial class Module1
 		*(long*)nativeObj = managedObj.getNativeObjectAsGRenderSettings();
 	}
 
-	internal static unsafe void ViewOrientation3DManagedToNative(ARDB.ViewOrientation3DProxy managedObj, ViewOrientation3D** nativeObj, ManagedProxyToNativeParameter convParam)
+	internal static unsafe void ViewOrientation3DManagedToNative(ARDB.ViewOrientation3DProxy managedObj, global::Native.ViewOrientation3D** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
 		if(managedObj == null) {
 			if (convParam == null) {
@@ -373,7 +373,7 @@ internal partial class Module1
 		return new ARDB.ViewDraftingProxy(pNativeObj, owned);
 	}
 
-	internal static unsafe void ViewportManagedToNative(ARDB.ViewportProxy managedObj, Viewport** nativeObj, ManagedProxyToNativeParameter convParam)
+	internal static unsafe void ViewportManagedToNative(ARDB.ViewportProxy managedObj, global::Native.Viewport** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
 		if ((object)managedObj == null) {
 			if (convParam == null) {
@@ -558,7 +558,7 @@ internal partial class Module1
 		return new ARDB.DatasmithRevitExporterOptionsProxy(pNativeObj, owned);
 	}
 
-	internal static unsafe void LeaderManagedToNative(ARDB.LeaderProxy managedObj, Leader** nativeObj, ManagedProxyToNativeParameter convParam)
+	internal static unsafe void LeaderManagedToNative(ARDB.LeaderProxy managedObj, global::Native.Leader** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
 		if ((object)managedObj == null) {
 			if (convParam == null) {
@@ -573,7 +573,7 @@ internal partial class Module1
 		*(long*)nativeObj = managedObj.getNativeObjectAsLeader();
 	}
 
-	internal static unsafe object DatumPlaneProxy_DatumPlane_Creator(DatumPlane* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+	internal static unsafe object DatumPlaneProxy_DatumPlane_Creator(global::Native.DatumPlane* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new ARDB.DatumPlaneProxy(pNativeObj, owned);
 	}
@@ -583,7 +583,7 @@ internal partial class Module1
 		return new ARDB.DiameterDimensionGeometryOptionsProxy(pNativeObj, owned);
 	}
 
-	internal static unsafe void FormatOptionsManagedToNative(ARDB.FormatOptionsProxy managedObj, FormatOptions** nativeObj, ManagedProxyToNativeParameter convParam)
+	internal static unsafe void FormatOptionsManagedToNative(ARDB.FormatOptionsProxy managedObj, global::Native.FormatOptions** nativeObj, ManagedProxyToNativeParameter convParam)
 	{
 		if ((object)managedObj == null) {
 			if (convParam == null) {

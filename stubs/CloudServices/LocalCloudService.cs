@@ -6,7 +6,8 @@
 //              resources, or {"data": [...], "included": [...]}; lists are paged by page[size] and
 //              page[cursor] with prev/next links;
 //   "permissions": the actions the user may take on each folder;
-//   "projects": the management projects; "models": the models of each project (by project GUID).
+//   "projects": the management projects; "models": the models of each project (by project GUID);
+//   "modelData": the models the model server holds (see LocalModelService).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +42,9 @@ namespace Autodesk.Revit.CloudServices
                 return service;
             }
         }
+
+        /// <summary>A section of the data as it is in the file (for the other local services).</summary>
+        internal JToken Section(string name) => m_data[name];
 
         /// <summary>Whether the service serves the region (every region when the file names none).</summary>
         public bool ServesRegion(string region) =>

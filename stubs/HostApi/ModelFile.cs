@@ -6,6 +6,9 @@
 // "class" names a class of Autodesk.Revit.DB (Element when absent); any other field sets the
 // element's property of that name (numbers, strings, booleans, [x, y, z] points, ids).
 // A parameter's storage type follows its JSON value: text, real number, integer, or { "id": n }.
+// "entities": [ { "schema": "<guid>", "name": "SchemaName", "fields": { "Field": value } } ] stores
+// extensible-storage entities on the element (simple text, real, integer or boolean fields; an object
+// value is stored as its JSON text); a schema not yet known is built from the fields given.
 using System;
 using System.IO;
 using System.Linq;
@@ -16,7 +19,7 @@ namespace Autodesk.Revit.DB
 {
     internal static class ModelFile
     {
-        private static readonly string[] s_known = { "id", "class", "category", "name", "type", "ownerView", "level", "parameters" };
+        private static readonly string[] s_known = { "id", "class", "category", "name", "type", "ownerView", "level", "parameters", "entities" };
 
         internal static Document Read(Autodesk.Revit.ApplicationServices.Application application, string path)
         {
@@ -52,7 +55,43 @@ namespace Autodesk.Revit.DB
                 ReadParameter(element, p);
             foreach (JProperty p in item.Properties().Where(p => !s_known.Contains(p.Name)))
                 SetProperty(element, p);
+            foreach (JObject entity in (item["entities"] as JArray ?? new JArray()).OfType<JObject>())
+                ReadEntity(element, entity);
             return element;
+        }
+
+        private static void ReadEntity(Element element, JObject item)
+        {
+            var fields = (JObject)item["fields"];
+            Guid guid = new Guid((string)item["schema"]);
+            ExtensibleStorage.Schema schema = ExtensibleStorage.Schema.Lookup(guid);
+            if (schema == null)
+            {
+                var builder = new ExtensibleStorage.SchemaBuilder(guid).SetSchemaName((string)item["name"] ?? "Schema" + guid.ToString("N"));
+                foreach (JProperty f in fields.Properties())
+                    builder.AddSimpleField(f.Name, FieldType(f.Value));
+                schema = builder.Finish();
+            }
+            var entity = new ExtensibleStorage.Entity(schema);
+            foreach (JProperty f in fields.Properties())
+            {
+                Type type = schema.GetField(f.Name)?.ValueType ?? throw new InvalidDataException($"Schema {schema.SchemaName} has no field {f.Name}");
+                object value = type == typeof(string) && f.Value.Type == JTokenType.Object ? f.Value.ToString(Newtonsoft.Json.Formatting.None) : f.Value.ToObject(type);
+                typeof(ExtensibleStorage.Entity).GetMethods().First(m => m.Name == "Set" && m.GetParameters().Length == 2 && m.GetParameters()[0].ParameterType == typeof(string))
+                    .MakeGenericMethod(type).Invoke(entity, new[] { f.Name, value });
+            }
+            element.InitEntity(entity);
+        }
+
+        private static Type FieldType(JToken value)
+        {
+            switch (value.Type)
+            {
+                case JTokenType.Integer: return typeof(int);
+                case JTokenType.Float: return typeof(double);
+                case JTokenType.Boolean: return typeof(bool);
+                default: return typeof(string);
+            }
         }
 
         private static void ReadParameter(Element element, JProperty p)

@@ -323,7 +323,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
       /// descriptors in it that were not just added are also raised as Changed. A null
       /// resultsDescriptors does nothing at all.
       /// </summary>
-      internal static void AddDescriptors(Document document, ICollection<ResultsPackageDescriptor> resultsDescriptors, ICollection<ResultsPackageDescriptor> resultsDescriptorsAll)
+      internal static void AddDescriptors(Document document, ICollection<ResultsPackageDescriptor> resultsDescriptors, ICollection<ResultsPackageDescriptor> resultsDescriptorsAll = null)
       {
          if (resultsDescriptors == null)
             return;

@@ -39,7 +39,7 @@ namespace Autodesk.Revit.UI.Macros
                 {
                     // The native pointer is taken from the passed application's proxy, so this
                     // object acts on the same native application.
-                    setNativeUIApplication((global::UIApplication*)
+                    setNativeUIApplication((global::Native.UIApplication*)
                         application.getProxyAsUIApplicationProxy().getNativeObjectAsUIApplication());
                 }
                 GC.KeepAlive(this);

@@ -4,7 +4,7 @@ namespace ab {
 	/// <summary>
 	/// Tooltip information for ribbon item.
 	/// </summary>
-	internal class RibbonTooltipData
+	internal partial class RibbonTooltipData
 	{
 		private string m_content;
         /// <summary>

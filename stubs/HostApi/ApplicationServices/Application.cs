@@ -10,13 +10,14 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public enum LanguageType { Unknown = -1, English_USA = 0, German, Spanish, French, Italian, Dutch, Chinese_Simplified, Chinese_Traditional, Japanese, Korean, Russian, Czech, Polish, Hungarian, Brazilian_Portuguese, English_GB }
 
-    public class Application : IDisposable
+    public partial class Application : IDisposable
     {
         internal readonly List<Document> m_documents = new List<Document>();
         /// <summary>The lines written to the journal in this session.</summary>
         internal readonly List<string> JournalLines = new List<string>();
 
-        internal Application() { Current = this; }
+        /// <summary>A new session: the external services and updaters of an earlier session are gone.</summary>
+        internal Application() { Current = this; Autodesk.Revit.DB.ExternalService.ExternalServiceRegistry.Reset(); UpdaterRegistry.Reset(); }
 
         /// <summary>The session last started (the native side of the host reaches its session through it).</summary>
         internal static Application Current { get; private set; }
@@ -55,7 +56,7 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>Raised after a transaction committed, with its changes and name.</summary>
         internal event Action<Document, Document.ChangeLog, string> TransactionCommitted;
 
-        internal void OnTransactionCommitting(Document document, Document.ChangeLog log) => TransactionCommitting?.Invoke(document, log);
+        internal void OnTransactionCommitting(Document document, Document.ChangeLog log) { UpdaterRegistry.Run(document, log); TransactionCommitting?.Invoke(document, log); }
         internal void OnTransactionCommitted(Document document, Document.ChangeLog log, string name) => TransactionCommitted?.Invoke(document, log, name);
 
         public void Dispose() { }

@@ -9,6 +9,9 @@ namespace Autodesk.Revit.CloudConfiguration
     public interface ICloudConfigurationProvider
     {
         string DefaultRegion { get; }
+
+        /// <summary>The address of the cloud services of a region.</summary>
+        string GetServiceUrl(string region);
     }
 
     public class CloudConfigurationProvider : ICloudConfigurationProvider
@@ -17,5 +20,7 @@ namespace Autodesk.Revit.CloudConfiguration
 
         /// <summary>The data file of the local replacement of the cloud services.</summary>
         public string LocalServiceData { get; set; } = Environment.GetEnvironmentVariable("HOST_CLOUD_DATA");
+
+        public string GetServiceUrl(string region) => LocalServiceData;
     }
 }

@@ -20,7 +20,7 @@ namespace Autodesk.Revit.DB
 
     public class GuidEnum : APIObject
     {
-        internal GuidEnum(object proxy) : base(proxy) { }
+        internal GuidEnum(object proxy) : base(proxy) { Guid = (proxy as Autodesk.Revit.Proxy.IGuidEnumProxy)?.Guid ?? Guid.Empty; }
         public GuidEnum(Guid guid) { Guid = guid; }
         public Guid Guid { get; }
     }

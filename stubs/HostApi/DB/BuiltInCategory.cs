@@ -4,7 +4,7 @@ namespace Autodesk.Revit.DB
     public enum BuiltInCategory
     {
         INVALID = -1,
-        OST_Alignments = -2100000,
+        OST_Alignments = -2001012, // the alignment category id that 034 names
         OST_AnalysisDisplayStyle = -2100001,
         OST_AnalysisResults = -2100002,
         OST_AnalyticalBeams = -2100003,

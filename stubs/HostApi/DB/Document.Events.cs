@@ -1,12 +1,37 @@
 // Stand-in for the host API's Document events that the add-ins attach to: closing and saving.
 // The stand-in raises DocumentClosing when the document is closed.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB.Events;
 
 namespace Autodesk.Revit.DB
 {
     public partial class Document
     {
+        // Elements changed in the open transaction through their extensible storage only, and
+        // through anything else (the updaters tell the two apart).
+        private readonly HashSet<ElementId> m_storageChanges = new HashSet<ElementId>();
+        private readonly HashSet<ElementId> m_otherChanges = new HashSet<ElementId>();
+
+        internal void NoteStorageModified(ElementId id)
+        {
+            bool other = m_otherChanges.Contains(id);
+            NoteModified(id);
+            if (!other)
+                m_otherChanges.Remove(id);
+            m_storageChanges.Add(id);
+        }
+
+        /// <summary>The ids changed only through extensible storage since the last call.</summary>
+        internal HashSet<ElementId> TakeStorageOnlyChanges()
+        {
+            var storageOnly = new HashSet<ElementId>(m_storageChanges.Except(m_otherChanges));
+            m_storageChanges.Clear();
+            m_otherChanges.Clear();
+            return storageOnly;
+        }
+
         public event EventHandler<DocumentClosingEventArgs> DocumentClosing;
         public event EventHandler<DocumentSavingEventArgs> DocumentSaving;
         public event EventHandler<DocumentSavingAsEventArgs> DocumentSavingAs;

@@ -102,6 +102,7 @@ namespace Autodesk.Revit.DB
         {
             if (!m_elements.ContainsKey(id.Value))
                 return;
+            m_otherChanges.Add(id);
             Note(log => log.Modified, id);
         }
 

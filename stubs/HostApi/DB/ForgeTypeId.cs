@@ -15,6 +15,9 @@ namespace Autodesk.Revit.DB
         public string TypeId { get; }
 
         public bool Empty() => TypeId.Length == 0;
+        /// <summary>Whether both ids name the same thing, whatever their versions (the part before "-").</summary>
+        public bool NameEquals(ForgeTypeId other) => !(other is null) && Name(TypeId) == Name(other.TypeId);
+        private static string Name(string typeId) { int dash = typeId.LastIndexOf('-'); return dash < 0 ? typeId : typeId.Substring(0, dash); }
         public bool Equals(ForgeTypeId other) => !(other is null) && other.TypeId == TypeId;
         public override bool Equals(object obj) => Equals(obj as ForgeTypeId);
         public override int GetHashCode() => TypeId.GetHashCode();
@@ -30,6 +33,7 @@ namespace Autodesk.Revit.DB
 
         public static ForgeTypeId Custom { get; } = new ForgeTypeId("autodesk.spec:custom-1.0.0");
         public static ForgeTypeId Length { get; } = Spec("length");
+        public static ForgeTypeId Stationing { get; } = Spec("stationing");
         public static ForgeTypeId Area { get; } = Spec("area");
         public static ForgeTypeId Volume { get; } = Spec("volume");
         public static ForgeTypeId Angle { get; } = Spec("angle");
@@ -71,6 +75,8 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Inches { get; } = Unit("inches", In, Ft);
         public static ForgeTypeId FractionalInches { get; } = Unit("fractionalInches", In, Ft);
         public static ForgeTypeId Meters { get; } = Unit("meters", 1, Ft);
+        public static ForgeTypeId StationingFeet { get; } = Unit("stationingFeet", Ft, Ft);
+        public static ForgeTypeId StationingMeters { get; } = Unit("stationingMeters", 1, Ft);
         public static ForgeTypeId MetersCentimeters { get; } = Unit("metersCentimeters", 1, Ft);
         public static ForgeTypeId Decimeters { get; } = Unit("decimeters", 0.1, Ft);
         public static ForgeTypeId Centimeters { get; } = Unit("centimeters", 0.01, Ft);

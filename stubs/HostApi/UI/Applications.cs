@@ -19,17 +19,17 @@ namespace Autodesk.Revit.UI
         Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
     }
 
-    public class UIControlledApplication
+    public partial class UIControlledApplication
     {
         internal UIControlledApplication(ControlledApplication application) { ControlledApplication = application; }
 
         public ControlledApplication ControlledApplication { get; }
     }
 
-    public class UIApplication
+    public partial class UIApplication
     {
         public UIApplication(Application application) { Application = application; }
 
-        public Application Application { get; }
+        public Application Application { get; private set; }
     }
 }

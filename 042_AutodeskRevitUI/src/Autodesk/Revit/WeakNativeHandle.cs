@@ -13,12 +13,12 @@ namespace Autodesk.Revit
     /// <summary>
     /// Gets a valid pointer to the native object after validating the weak pointer and its target.
     /// </summary>
-    internal unsafe global::ExternalEvent* getValidPtr()
+    internal unsafe global::Native.ExternalEvent* getValidPtr()
     {
       // The weak pointer itself is checked first, then the object it links to, so a released
       // handle and a destroyed native target are reported separately.
       ProxyUtil.validateManagedInstance((void*)m_weakPtr);
-      global::ExternalEvent* ptr = (global::ExternalEvent*)ProxyUtil.getLinkedObject((ProxyLink*)m_weakPtr);
+      global::Native.ExternalEvent* ptr = (global::Native.ExternalEvent*)ProxyUtil.getLinkedObject((ProxyLink*)m_weakPtr);
       ProxyUtil.validateNativeInstance((void*)ptr);
       // Keeps this wrapper reachable until the pointer has been read, so the finalizer cannot
       // destroy the weak pointer mid-call.

@@ -76,7 +76,7 @@ namespace Autodesk.Revit.Proxy.DB.Lighting {
         /// Non-null only while this proxy owns the shape and must free it.
         /// ReleaseUnmanagedResources is declared in another part of this partial class.
         /// </summary>
-        protected unsafe global::LightShape* m_pOwnedObject;
+        protected unsafe global::Native.LightShape* m_pOwnedObject;
         
         /// <summary>Dispose implementation LightShapeProxy (Autodesk::Revit::Proxy::DB::Lighting::LightShapeProxy)</summary>
         private void OnDispose() {
@@ -106,9 +106,9 @@ namespace Autodesk.Revit.Proxy.DB.Lighting {
         }
         
         /// <summary>getValidObject(LightShapeProxy) (Autodesk::Revit::Proxy::DB::Lighting::LightShapeProxy) .</summary>
-        protected unsafe global::LightShape* getValidObject() {
-            global::LightShape* result;
-            global::LightShape* pLocOwnedObject = m_pOwnedObject;
+        protected unsafe global::Native.LightShape* getValidObject() {
+            global::Native.LightShape* result;
+            global::Native.LightShape* pLocOwnedObject = m_pOwnedObject;
             if (pLocOwnedObject != null) {
                 result = pLocOwnedObject;
             }
@@ -131,7 +131,7 @@ namespace Autodesk.Revit.Proxy.DB.Lighting {
         /// and then immediately after this call <c>GC.KeepAlive(this)</c> to make sure the proxy objects and any contained native
         /// ones that are protecting it are not collected by the garbage collector before they are passed out.
         /// </remarks>
-        internal unsafe global::LightShape* getNativeObjectAsLightShape() {
+        internal unsafe global::Native.LightShape* getNativeObjectAsLightShape() {
             return getValidObject();
         }
         
@@ -165,11 +165,11 @@ namespace Autodesk.Revit.Proxy.DB.Lighting {
     internal class CircleLightShapeProxy : LightShapeProxy {
         
         internal unsafe CircleLightShapeProxy(global::CircleLightShape* @object, [MarshalAs(UnmanagedType.U1)] bool owned) : 
-                base(((global::LightShape*)(@object)), owned) {
+                base(((global::Native.LightShape*)(@object)), owned) {
         }
         
         internal unsafe CircleLightShapeProxy(global::CircleLightShape* @object) : 
-                base(((global::LightShape*)(@object))) {
+                base(((global::Native.LightShape*)(@object))) {
         }
         
         /// <summary>
@@ -177,21 +177,21 @@ namespace Autodesk.Revit.Proxy.DB.Lighting {
         /// independently of the source.
         /// </summary>
         internal unsafe CircleLightShapeProxy(CircleLightShapeProxy other) : 
-                base(((global::LightShape*)(global::Module1.occ(other))), true) {
+                base(((global::Native.LightShape*)(global::Module1.occ(other))), true) {
         }
         
         /// <summary>
         /// Creates and owns a new native circle shape from the given diameter.
         /// </summary>
         internal unsafe CircleLightShapeProxy(double emitDiameter) : 
-                base(((global::LightShape*)(global::Module1.occ(emitDiameter))), true) {
+                base(((global::Native.LightShape*)(global::Module1.occ(emitDiameter))), true) {
         }
         
         /// <summary>
         /// Creates and owns a default native circle shape.
         /// </summary>
         internal unsafe CircleLightShapeProxy() : 
-                base(((global::LightShape*)(global::Module1.occ())), true) {
+                base(((global::Native.LightShape*)(global::Module1.occ())), true) {
         }
         
         /// <summary>Dispose implementation CircleLightShapeProxy (Autodesk::Revit::Proxy::DB::Lighting::CircleLightShapeProxy)</summary>

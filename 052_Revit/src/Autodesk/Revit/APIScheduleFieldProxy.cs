@@ -16,10 +16,10 @@ namespace Autodesk.Revit
         /// The managed link is checked before the native target, so either failure throws here
         /// instead of returning a dangling pointer.
         /// </summary>
-        internal unsafe global::ScheduleField* getValidPtr()
+        internal unsafe global::Native.ScheduleField* getValidPtr()
         {
             global::Module1.validateManagedInstance(m_weakPtr);
-            global::ScheduleField* p = (global::ScheduleField*)global::Module1.sgi((global::ProxyLink*)m_weakPtr);
+            global::Native.ScheduleField* p = (global::Native.ScheduleField*)global::Module1.sgi((global::ProxyLink*)m_weakPtr);
             global::Module1.validateNativeInstance(p);
             global::System.GC.KeepAlive(this);
             return p;
@@ -63,18 +63,18 @@ namespace Autodesk.Revit.Proxy.DB
     internal class ScheduleFieldProxy : IDisposable
     {
         protected readonly Autodesk.Revit.ScheduleFieldWeakRef m_wpRefObject;
-        protected unsafe global::ScheduleField* m_pOwnedObject;
+        protected unsafe global::Native.ScheduleField* m_pOwnedObject;
         ~ScheduleFieldProxy() { ReleaseUnmanagedResources(disposing: false); }
         internal unsafe virtual void ReleaseUnmanagedResources([MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            global::ScheduleField* owned = m_pOwnedObject;
+            global::Native.ScheduleField* owned = m_pOwnedObject;
             if (owned != null)
             {
                 // tfw must run before ssa; the pointer is not used after ssa.
                 if (disposing)
                 {
                     {
-                        global::ScheduleField* p = owned;
+                        global::Native.ScheduleField* p = owned;
                         global::Module1.tfw(p);
                         global::Module1.ssa(p);
                     }
@@ -87,7 +87,7 @@ namespace Autodesk.Revit.Proxy.DB
                 {
                     owned = m_pOwnedObject;
                     {
-                        global::ScheduleField* p = owned;
+                        global::Native.ScheduleField* p = owned;
                         if (p != null)
                         {
                             global::Module1.tfw(p);
@@ -125,9 +125,9 @@ namespace Autodesk.Revit.Proxy.DB
         /// The weak lookup may throw on its own; the null check below covers a lookup that returns
         /// null.
         /// </summary>
-        protected unsafe global::ScheduleField* getValidObject()
+        protected unsafe global::Native.ScheduleField* getValidObject()
         {
-            global::ScheduleField* p = m_pOwnedObject;
+            global::Native.ScheduleField* p = m_pOwnedObject;
             if (p == null)
             {
                 p = m_wpRefObject.getValidPtr();
@@ -139,7 +139,7 @@ namespace Autodesk.Revit.Proxy.DB
             global::System.GC.KeepAlive(this);
             return p;
         }
-        internal unsafe global::ScheduleField* getNativeObjectAsScheduleField()
+        internal unsafe global::Native.ScheduleField* getNativeObjectAsScheduleField()
         {
             return getValidObject();
         }

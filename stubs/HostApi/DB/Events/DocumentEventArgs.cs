@@ -8,6 +8,13 @@ namespace Autodesk.Revit.DB.Events
 
     public class RevitAPIEventArgs : EventArgs
     {
+        private readonly object m_proxy;
+
+        public RevitAPIEventArgs() { }
+        /// <summary>Arguments over the proxy of the native event (the UI events of the stand-in host).</summary>
+        internal RevitAPIEventArgs(object proxy) { m_proxy = proxy; }
+        internal object getProxy() => m_proxy;
+
         public bool Cancellable { get; internal set; }
         public bool IsCancelled() => m_cancelled;
         internal bool m_cancelled;
@@ -16,23 +23,28 @@ namespace Autodesk.Revit.DB.Events
     public class RevitAPIPreEventArgs : RevitAPIEventArgs
     {
         public RevitAPIPreEventArgs() { Cancellable = true; }
+        internal RevitAPIPreEventArgs(object proxy) : base(proxy) { Cancellable = (proxy as Autodesk.Revit.Proxy.IEventArgsProxy)?.Cancellable ?? false; }
         public void Cancel() { if (!Cancellable) throw new Autodesk.Revit.Exceptions.InvalidOperationException("The event cannot be cancelled."); m_cancelled = true; }
     }
 
     public class RevitAPIPostEventArgs : RevitAPIEventArgs
     {
+        public RevitAPIPostEventArgs() { }
+        internal RevitAPIPostEventArgs(object proxy) : base(proxy) { }
         public RevitAPIEventStatus Status { get; internal set; }
     }
 
     public class RevitAPIPreDocEventArgs : RevitAPIPreEventArgs
     {
         internal RevitAPIPreDocEventArgs(Document document) { Document = document; }
+        internal RevitAPIPreDocEventArgs(object proxy) : base(proxy) { Document = (proxy as Autodesk.Revit.Proxy.IEventArgsProxy)?.Document; }
         public Document Document { get; }
     }
 
     public class RevitAPIPostDocEventArgs : RevitAPIPostEventArgs
     {
         internal RevitAPIPostDocEventArgs(Document document, RevitAPIEventStatus status) { Document = document; Status = status; }
+        internal RevitAPIPostDocEventArgs(object proxy) : base(proxy) { Document = (proxy as Autodesk.Revit.Proxy.IEventArgsProxy)?.Document; }
         public Document Document { get; }
     }
 

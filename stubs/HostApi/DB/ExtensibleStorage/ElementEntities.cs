@@ -25,7 +25,7 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The entity is not valid.", "entity");
             Document?.CheckModifiable();
             m_entities[entity.SchemaGUID] = entity.Copy();
-            Document?.NoteModified(Id);
+            Document?.NoteStorageModified(Id);
         }
 
         public bool DeleteEntity(Schema schema)
@@ -33,11 +33,14 @@ namespace Autodesk.Revit.DB
             Document?.CheckModifiable();
             bool removed = m_entities.Remove(schema.GUID);
             if (removed)
-                Document?.NoteModified(Id);
+                Document?.NoteStorageModified(Id);
             return removed;
         }
 
         public IList<Guid> GetEntitySchemaGuids() => m_entities.Keys.ToList();
+
+        /// <summary>Sets an entity without the transaction check, as the model reader does.</summary>
+        internal void InitEntity(Entity entity) => m_entities[entity.SchemaGUID] = entity.Copy();
     }
 }
 

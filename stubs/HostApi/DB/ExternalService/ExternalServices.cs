@@ -134,6 +134,7 @@ namespace Autodesk.Revit.DB.ExternalService
 
         /// <summary>The services registered in this session (the example host lists them).</summary>
         internal static IList<ExternalService> Services => s_services.AsReadOnly();
+        internal static void Reset() => s_services.Clear();
 
         public static void RegisterService(IExternalService service, ExternalServiceOptions options) => Register(service, options, ExecutionPolicy.Sequential);
 

@@ -15,11 +15,11 @@ namespace Autodesk.Revit.Proxy.DB
         /// owned decides whether disposal frees the GeoLocation or only drops the reference.
         /// </summary>
         internal unsafe ProjectLocationProxy(global::GeoLocation* @object, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned)
-            : base((global::Instance*)@object, owned)
+            : base((global::Native.Instance*)@object, owned)
         {
         }
         internal unsafe ProjectLocationProxy(global::GeoLocation* @object)
-            : base((global::Instance*)@object)
+            : base((global::Native.Instance*)@object)
         {
         }
         ~ProjectLocationProxy() { ReleaseUnmanagedResources(disposing: false); }
@@ -99,7 +99,7 @@ namespace Autodesk.Revit.Proxy.DB
     /// </summary>
     internal class ProjectPositionProxy : IDisposable
     {
-        protected unsafe global::ProjectPosition* m_pOwnedObject;
+        protected unsafe global::Native.ProjectPosition* m_pOwnedObject;
         internal unsafe ProjectPositionProxy(double ew, double ns, double elevation, double angle)
         {
             // The four values go to native code unchecked here; any range rules are enforced on
@@ -119,7 +119,7 @@ namespace Autodesk.Revit.Proxy.DB
         {
             // Unlike the other owned proxies, the object is freed with delete alone, with no call
             // before it.
-            global::ProjectPosition* owned = m_pOwnedObject;
+            global::Native.ProjectPosition* owned = m_pOwnedObject;
             if (owned != null)
             {
                 if (disposing)
@@ -141,16 +141,16 @@ namespace Autodesk.Revit.Proxy.DB
         /// <summary>
         /// Throws InvalidObjectExceptionProxy rather than return null once the object is disposed.
         /// </summary>
-        protected unsafe global::ProjectPosition* getValidObject()
+        protected unsafe global::Native.ProjectPosition* getValidObject()
         {
-            global::ProjectPosition* p = this.m_pOwnedObject;
+            global::Native.ProjectPosition* p = this.m_pOwnedObject;
             if (p == null)
             {
                 throw new InvalidObjectExceptionProxy(new FunctionIdProxy("F:\\Ship_5_0\\2026_px64\\Source\\Essentials\\EssentialsDBAPI\\gensrc\\APIProjectPositionProxy.cpp", 247, "Autodesk::Revit::Proxy::DB::ProjectPositionProxy::getValidObject"), "Cannot access disposed object of type ProjectPosition.");
             }
             return p;
         }
-        internal unsafe global::ProjectPosition* getNativeObjectAsProjectPosition()
+        internal unsafe global::Native.ProjectPosition* getNativeObjectAsProjectPosition()
         {
             return getValidObject();
         }

@@ -50,12 +50,12 @@ namespace Autodesk.Revit.Proxy.DB
         /// <summary>
         /// owned is passed through unchanged; the base decides whether disposal frees the Grid.
         /// </summary>
-        internal unsafe GridProxy(global::Grid* @object, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned)
-            : base((global::DatumPlane*)@object, owned)
+        internal unsafe GridProxy(global::Native.Grid* @object, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned)
+            : base((global::Native.DatumPlane*)@object, owned)
         {
         }
-        internal unsafe GridProxy(global::Grid* @object)
-            : base((global::DatumPlane*)@object)
+        internal unsafe GridProxy(global::Native.Grid* @object)
+            : base((global::Native.DatumPlane*)@object)
         {
         }
         ~GridProxy() { ReleaseUnmanagedResources(disposing: false); }

@@ -9,7 +9,7 @@ namespace Autodesk.Revit.Proxy.DB
 		/// <summary>
 		/// The owned flag decides whether the base frees the native filter.
 		/// </summary>
-		internal unsafe ElementIntersectsSolidFilterProxy(ElementIntersectsSolidFilter* @object, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned)
+		internal unsafe ElementIntersectsSolidFilterProxy(global::Native.ElementIntersectsSolidFilter* @object, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool owned)
 		: base((ElementIntersectsFilter*)@object, owned)
 		{
 		}
@@ -17,7 +17,7 @@ namespace Autodesk.Revit.Proxy.DB
 		/// <summary>
 		/// Ownership follows the base single-argument constructor.
 		/// </summary>
-		internal unsafe ElementIntersectsSolidFilterProxy(ElementIntersectsSolidFilter* @object)
+		internal unsafe ElementIntersectsSolidFilterProxy(global::Native.ElementIntersectsSolidFilter* @object)
 		: base((ElementIntersectsFilter*)@object)
 		{
 		}

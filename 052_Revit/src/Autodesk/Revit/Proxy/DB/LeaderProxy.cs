@@ -11,7 +11,7 @@ namespace Autodesk.Revit.Proxy.DB
 		/// m_pOwnedObject is null.
 		/// </summary>
 		protected readonly global::Autodesk.Revit.WeakObjectReference m_wpRefObject;
-		protected unsafe global::Leader* m_pOwnedObject;
+		protected unsafe global::Native.Leader* m_pOwnedObject;
 		private void __DisposeNative() { ReleaseUnmanagedResources(true); }
 		private unsafe void __FinalizeNative() { ReleaseUnmanagedResources(false); }
 
@@ -21,13 +21,13 @@ namespace Autodesk.Revit.Proxy.DB
 		/// </summary>
 		internal virtual unsafe void ReleaseUnmanagedResources([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
-			Leader* pThis = this.m_pOwnedObject;
+			global::Native.Leader* pThis = this.m_pOwnedObject;
 			if (pThis != null)
 			{
 				if (disposing)
 				{
 					// Explicit - Directly deleting object.
-					Leader* pThis2 = pThis;
+					global::Native.Leader* pThis2 = pThis;
 					// Native teardown must precede freeing the storage with sss.
 					global::Module1.sun(pThis2);
 					global::Module1.sss((void *)pThis2);
@@ -36,15 +36,15 @@ namespace Autodesk.Revit.Proxy.DB
 				{
 					// Managed object in hospice - Sending to hospice for deferred deletion.
 					DiscardedObjectsHospice* pThis3 = global::Module1.spj(global::Module1.uuh());
-					Leader* pThis4 = this.m_pOwnedObject;
+					global::Native.Leader* pThis4 = this.m_pOwnedObject;
 					// Deferred deletion keeps native destruction off the finalizer thread.
 					global::Module1.qgx(pThis3, pThis4);
 				}
 				else if (global::Module1.uug())
 				{
 					// Unmanaged object - Directly delete it.
-					Leader* pThis5 = this.m_pOwnedObject;
-					Leader* pThis6 = pThis5;
+					global::Native.Leader* pThis5 = this.m_pOwnedObject;
+					global::Native.Leader* pThis6 = pThis5;
 					if (pThis6 != null)
 					{
 						global::Module1.sun(pThis6);
@@ -53,7 +53,7 @@ namespace Autodesk.Revit.Proxy.DB
 				}
 
 				// Cleared on every path so repeated release is a no-op.
-				this.m_pOwnedObject = unchecked((Leader*)0);
+				this.m_pOwnedObject = unchecked((global::Native.Leader*)0);
 			}
 		}
 
@@ -89,15 +89,15 @@ namespace Autodesk.Revit.Proxy.DB
 		/// <summary>
 		/// Gets the valid native pointer or throws InvalidObjectExceptionProxy if this is invalid.
 		/// </summary>
-		protected unsafe Leader* getValidObject()
+		protected unsafe global::Native.Leader* getValidObject()
 		{
 			checked
 			{
-				Leader* pThis = this.m_pOwnedObject;
+				global::Native.Leader* pThis = this.m_pOwnedObject;
 				if (pThis == null)
 					pThis = this.m_wpRefObject.getValidPtr();
 				// Null means disposed or the referenced Leader no longer exists.
-				if (pThis == unchecked((Leader*)0L))
+				if (pThis == unchecked((global::Native.Leader*)0L))
 					throw new global::Autodesk.Revit.Proxy.Exceptions.InvalidObjectExceptionProxy(new global::Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship_5_0\\2026_px64\\Source\\Essentials\\EssentialsDBAPI\\gensrc\\APILeaderProxy.cpp", 182, "Autodesk::Revit::Proxy::DB::LeaderProxy::getValidObject"), "Cannot access disposed object of type Leader.");
 				global::System.GC.KeepAlive(this);
 				return pThis;
@@ -105,9 +105,9 @@ namespace Autodesk.Revit.Proxy.DB
 		}
 
 		/// <summary>
-		/// Gets the valid native pointer as a Leader* or throws InvalidObjectExceptionProxy if this is invalid.
+		/// Gets the valid native pointer as a global::Native.Leader* or throws InvalidObjectExceptionProxy if this is invalid.
 		/// </summary>
-		internal unsafe Leader* getNativeObjectAsLeader()
+		internal unsafe global::Native.Leader* getNativeObjectAsLeader()
 		{
 			checked
 			{

@@ -28,6 +28,7 @@ namespace Autodesk.Revit.UI.ResultsBuilder.Provider
             // remote result access or the updater later needs them.
             RemoteResultsAccess.InitializeExternalEvent();
             ResultsBuilderApplication.InitializeUpdaterExternalEvent();
+            ResultsProviderService.RegisterService();
             return Result.Succeeded;
         }
     }

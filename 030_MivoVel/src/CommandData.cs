@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace MivoVel
+{
+    /// <summary>
+    /// What a command gets from the host when it runs: the document it works on and the elements
+    /// picked before it started.
+    /// </summary>
+    public class CommandData
+    {
+        public CommandData(ExternalCommandData commandData)
+        {
+            ExternalCommandData = commandData;
+            // The active view belongs to the active document.
+            ActiveDocument = commandData?.View?.Document;
+            InputElements = new List<ElementId>();
+        }
+
+        /// <summary>
+        /// The host's data of this run.
+        /// </summary>
+        public ExternalCommandData ExternalCommandData { get; }
+
+        public Document ActiveDocument { get; }
+
+        /// <summary>
+        /// The ids of the elements selected when the command started.
+        /// </summary>
+        public ICollection<ElementId> InputElements { get; }
+    }
+}

@@ -1,0 +1,122 @@
+// Stand-in for the host API's geometry objects: GeometryObject, Curve with its bound Line and Arc,
+// and Point. Curves are evaluated by real math: a line between two ends, an arc on its circle
+// through three points.
+using System;
+
+namespace Autodesk.Revit.DB
+{
+    public abstract class GeometryObject : APIObject
+    {
+    }
+
+    public abstract class Curve : GeometryObject
+    {
+        public abstract double Length { get; }
+        public abstract XYZ GetEndPoint(int index);
+        /// <summary>The point at a parameter from 0 (start) to 1 (end) when normalized.</summary>
+        public abstract XYZ Evaluate(double parameter, bool normalized);
+        public abstract Curve CreateTransformed(Transform transform);
+        public bool IsBound { get; protected set; } = true;
+    }
+
+    public class Line : Curve
+    {
+        private readonly XYZ m_start, m_end;
+
+        private Line(XYZ start, XYZ end) { m_start = start; m_end = end; }
+
+        public static Line CreateBound(XYZ endpoint1, XYZ endpoint2)
+        {
+            if (endpoint1.DistanceTo(endpoint2) < 0.00256026455729167)
+                throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("Curve length is too small for Revit's tolerance.");
+            return new Line(endpoint1, endpoint2);
+        }
+
+        /// <summary>The unbound line through origin along direction (its two points are origin and origin + direction).</summary>
+        public static Line CreateUnbound(XYZ origin, XYZ direction)
+        {
+            if (direction.IsZeroLength())
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The direction is zero.", nameof(direction));
+            return new Line(origin, origin.Add(direction.Normalize())) { IsBound = false };
+        }
+
+        public static Line CreateFromVectorAndPoint(XYZ vector, XYZ point) => CreateUnbound(point, vector);
+
+        public XYZ Origin => m_start;
+        public XYZ Direction => m_end.Subtract(m_start).Normalize();
+        public override double Length => m_start.DistanceTo(m_end);
+        public override XYZ GetEndPoint(int index) => index == 0 ? m_start : m_end;
+        public override XYZ Evaluate(double parameter, bool normalized) => m_start.Add(Direction.Multiply(normalized ? parameter * Length : parameter));
+        public override Curve CreateTransformed(Transform transform) => new Line(transform.OfPoint(m_start), transform.OfPoint(m_end));
+    }
+
+    public class Arc : Curve
+    {
+        private readonly XYZ m_start, m_end;
+
+        private Arc(XYZ start, XYZ end, XYZ center, XYZ normal)
+        {
+            m_start = start; m_end = end; Center = center; Normal = normal;
+            Radius = start.DistanceTo(center);
+        }
+
+        /// <summary>The arc on the circle around center in the plane of xAxis and yAxis, from startAngle to endAngle (radians from xAxis towards yAxis).</summary>
+        public static Arc Create(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis)
+        {
+            if (radius <= 0 || endAngle <= startAngle)
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The radius must be positive and the end angle greater than the start angle.", nameof(radius));
+            XYZ x = xAxis.Normalize(), y = yAxis.Normalize();
+            Func<double, XYZ> at = a => center.Add(x.Multiply(radius * Math.Cos(a))).Add(y.Multiply(radius * Math.Sin(a)));
+            return new Arc(at(startAngle), at(endAngle), center, x.CrossProduct(y).Normalize());
+        }
+
+        /// <summary>The arc from end0 to end1 through pointOnArc.</summary>
+        public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
+        {
+            XYZ a = end0.Subtract(pointOnArc), b = end1.Subtract(pointOnArc);
+            XYZ axb = a.CrossProduct(b);
+            double d = 2 * axb.DotProduct(axb);
+            if (d < 1e-12)
+                throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("The points are collinear.");
+            // Circumcentre of the three points.
+            XYZ center = pointOnArc.Add(b.Multiply(a.DotProduct(a)).Subtract(a.Multiply(b.DotProduct(b))).CrossProduct(axb).Divide(d));
+            XYZ normal = end0.Subtract(center).CrossProduct(pointOnArc.Subtract(center)).Normalize();
+            return new Arc(end0, end1, center, normal);
+        }
+
+        public XYZ Center { get; }
+        public double Radius { get; }
+        public XYZ Normal { get; }
+
+        private double Sweep
+        {
+            get
+            {
+                XYZ u = m_start.Subtract(Center).Normalize(), v = Normal.CrossProduct(u);
+                XYZ e = m_end.Subtract(Center);
+                double angle = Math.Atan2(e.DotProduct(v), e.DotProduct(u));
+                return angle <= 0 ? angle + 2 * Math.PI : angle;
+            }
+        }
+
+        public override double Length => Radius * Sweep;
+        public override XYZ GetEndPoint(int index) => index == 0 ? m_start : m_end;
+
+        public override XYZ Evaluate(double parameter, bool normalized)
+        {
+            double angle = normalized ? parameter * Sweep : parameter / Radius;
+            XYZ u = m_start.Subtract(Center), v = Normal.CrossProduct(u);
+            return Center.Add(u.Multiply(Math.Cos(angle))).Add(v.Multiply(Math.Sin(angle)));
+        }
+
+        public override Curve CreateTransformed(Transform transform) =>
+            new Arc(transform.OfPoint(m_start), transform.OfPoint(m_end), transform.OfPoint(Center), transform.OfVector(Normal).Normalize());
+    }
+
+    public class Point : GeometryObject
+    {
+        private Point(XYZ coord) { Coord = coord; }
+        public static Point Create(XYZ coord) => new Point(coord);
+        public XYZ Coord { get; }
+    }
+}

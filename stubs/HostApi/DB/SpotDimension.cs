@@ -1,0 +1,29 @@
+// Stand-in for the host API's references and spot dimensions: a Reference to an element, a
+// ReferenceArray, and SpotDimension with the references it measures.
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class Reference : APIObject
+    {
+        public Reference(Element element) { ElementId = element.Id; }
+        internal Reference(ElementId elementId) { ElementId = elementId; }
+        public ElementId ElementId { get; }
+    }
+
+    public class ReferenceArray : APIObject, IEnumerable<Reference>
+    {
+        private readonly List<Reference> m_items = new List<Reference>();
+        public int Size => m_items.Count;
+        public bool IsEmpty => m_items.Count == 0;
+        public Reference this[int index] => m_items[index];
+        public void Append(Reference reference) => m_items.Add(reference);
+        public IEnumerator<Reference> GetEnumerator() => m_items.GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => m_items.GetEnumerator();
+    }
+
+    public class SpotDimension : Dimension
+    {
+        public ReferenceArray References { get; } = new ReferenceArray();
+    }
+}
