@@ -15,7 +15,9 @@ namespace Autodesk.Revit.DB
 
         public virtual bool IsReadOnly => false;
 
-        public virtual void Dispose() { m_proxy = null; }
+        public virtual void Dispose() { Dispose(true); }
+
+        protected virtual void Dispose(bool disposing) { m_proxy = null; }
     }
 
     public class GuidEnum : APIObject
