@@ -216,6 +216,24 @@ namespace Autodesk.Revit.UI
 		/// </summary>
 		private EventHandler<ComboBoxDropDownOpenedEventArgs> m_dropDownOpenedCallback;
 
+		public event EventHandler<ComboBoxDropDownOpenedEventArgs> DropDownOpened
+		{
+			add { m_dropDownOpenedCallback += value; }
+			remove { m_dropDownOpenedCallback -= value; }
+		}
+
+		public event EventHandler<ComboBoxDropDownClosedEventArgs> DropDownClosed
+		{
+			add { m_dropDownClosedCallback += value; }
+			remove { m_dropDownClosedCallback -= value; }
+		}
+
+		public event EventHandler<ComboBoxCurrentChangedEventArgs> CurrentChanged
+		{
+			add { m_currentChangedCallback += value; }
+			remove { m_currentChangedCallback -= value; }
+		}
+
 		private void onComboBoxDropDownOpened(object sender, EventArgs e)
 		{
 			ComboBoxDropDownOpenedEventArgs dropDownOpenedEvent = new ComboBoxDropDownOpenedEventArgs();

@@ -1,8 +1,16 @@
 /// <summary>
-/// Argument checks shared by the ribbon item data classes.
+/// Argument checks and callbacks shared by the ribbon item classes.
 /// </summary>
 internal static class GlobalFunctions
 {
+    internal static void invokeCallback<T>(System.EventHandler<T> callback, object sender, T args) where T : System.EventArgs
+    {
+        if (callback != null)
+        {
+            callback(sender, args);
+        }
+    }
+
     internal static void verifyParameterNonNullAndNotEmptyString(string value, string parameterName)
     {
         if (value == null)

@@ -1,4 +1,4 @@
-namespace Autodesk.Revit.UI
+namespace Autodesk.Revit
 {
     /// <summary>
     /// Helpers of the proxy layer that the UI classes call: the native modification scope of a

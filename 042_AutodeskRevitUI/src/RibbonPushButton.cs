@@ -13,6 +13,9 @@ namespace Autodesk.Revit.UI
         /// </summary>
         /// <remarks>In a code-only implementation, the client calls this method to set up the name of the ".dll" file which contains the code. This assembly name is required.</remarks>
         public string AssemblyName {
+            get{
+                return Binding?.AssemblyName;
+            }
             set{
                 setAssemblyName(value);
             }
@@ -24,6 +27,10 @@ namespace Autodesk.Revit.UI
         /// <remarks>In a code-only implementation, the client calls this method with the external command class name in a button. External command class name is used to find the correct DLL. This class name is required.</remarks>
         public string ClassName
         {
+            get
+            {
+                return Binding?.ClassName;
+            }
             set
             {
                 setClassName(value);

@@ -315,6 +315,12 @@ namespace Jalranix.ZALRERIO.Geometry
             get { return minPoint != null; }
         }
 
+        [IgnoreDataMember]
+        public ItGePoint2d midPoint
+        {
+            get { return new ItGePoint2d((minPoint.x + maxPoint.x) / 2, (minPoint.y + maxPoint.y) / 2); }
+        }
+
         public ItGeBoundBlock2d set(ItGePoint2d point1, ItGePoint2d point2)
         {
             minPoint = new ItGePoint2d(Math.Min(point1.x, point2.x), Math.Min(point1.y, point2.y));

@@ -69,12 +69,16 @@ namespace Jalranix.ZALRERIO.Geometry
             return set(center, radius, 0.0, 2 * Math.PI, ItGeVector2d.kXAxis, false);
         }
 
-        public ItGeCircArc2d set(ItGePoint2d center, double radius, double startAng, double endAng, ItGeVector2d refVec, bool isClockWise)
+        /// <summary>
+        /// Without refVec and isClockWise the arc keeps its own (the X axis, counterclockwise for
+        /// a new arc).
+        /// </summary>
+        public ItGeCircArc2d set(ItGePoint2d center, double radius, double startAng, double endAng, ItGeVector2d refVec = null, bool? isClockWise = null)
         {
             this.center = new ItGePoint2d(center);
             this.radius = radius;
-            this.refVec = new ItGeVector2d(refVec).normalize();
-            this.isClockWise = isClockWise;
+            this.refVec = new ItGeVector2d(refVec ?? this.refVec ?? ItGeVector2d.kXAxis).normalize();
+            this.isClockWise = isClockWise ?? this.isClockWise;
             setAngles(startAng, endAng);
             return this;
         }
@@ -201,6 +205,14 @@ namespace Jalranix.ZALRERIO.Geometry
         public override bool isKindOf(EntityId entType)
         {
             return entType == EntityId.kCircArc2d || base.isKindOf(entType);
+        }
+
+        public override double distanceTo(ItGePoint2d pnt, ItGeTol tol = null)
+        {
+            tol = tol ?? ItGeContext.Tol;
+            if (isOnSweep(pnt, tol))
+                return Math.Abs(pnt.distanceTo(center) - radius);
+            return Math.Min(pnt.distanceTo(startPoint), pnt.distanceTo(endPoint));
         }
 
         public override bool isOn(ItGePoint2d pnt, ItGeTol tol = null)

@@ -140,6 +140,11 @@ namespace Jalranix.ZALRERIO.Geometry
             return m_endAng;
         }
 
+        public void getPlane(out ItGePlane plane)
+        {
+            plane = new ItGePlane(m_center, m_refVec, perpRef);
+        }
+
         public ItGeInterval getInterval()
         {
             return new ItGeInterval(m_startAng, m_endAng);

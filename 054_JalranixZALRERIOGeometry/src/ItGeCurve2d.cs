@@ -117,6 +117,14 @@ namespace Jalranix.ZALRERIO.Geometry
             return direction;
         }
 
+        /// <summary>
+        /// The shortest distance from the point to the curve.
+        /// </summary>
+        public virtual double distanceTo(ItGePoint2d pnt, ItGeTol tol = null)
+        {
+            throw new NotSupportedException(GetType().Name + " has no distance");
+        }
+
         public virtual bool isOn(ItGePoint2d pnt, ItGeTol tol = null)
         {
             return false;

@@ -102,6 +102,16 @@ namespace Jalranix.ZALRERIO.Geometry
         [DataMember]
         public double endY { get; set; }
 
+        public ItGePoint2d bottomLeft
+        {
+            get { return new ItGePoint2d(startX, startY); }
+        }
+
+        public ItGePoint2d upperRight
+        {
+            get { return new ItGePoint2d(endX, endY); }
+        }
+
         public double area
         {
             get { return (endX - startX) * (endY - startY); }

@@ -130,7 +130,7 @@ namespace Jalranix.ZALRERIO.Geometry
             return evalPoint(param);
         }
 
-        public double distanceTo(ItGePoint2d pnt)
+        public override double distanceTo(ItGePoint2d pnt, ItGeTol tol = null)
         {
             return closestPointTo(pnt).distanceTo(pnt);
         }

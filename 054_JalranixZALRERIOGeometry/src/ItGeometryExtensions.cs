@@ -644,7 +644,7 @@ namespace Jalranix.ZALRERIO.Geometry
 			var arrayPoly2d = new List<ItGePolyline2d>();
 			foreach (var poly in arrayPoly)
 			{
-				poly.getPoints(out var arrPts);
+				poly.getPoints(out List<ItGePoint3d> arrPts);
 				var result = new List<ItGePoint3d>();
 				foreach (var pt in arrPts)
 				{

@@ -194,6 +194,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
       internal static void DescriptorsChanged(Document document, ICollection<ResultsPackageDescriptor> resultsDescriptors)
       {
          ResultsDescriptorsChangedEventArgs args = new ResultsDescriptorsChangedEventArgs(ResultsDescriptorsChangedAction.Changed);
+         args.Document = document;
          args.Descriptors = new List<ResultsPackageDescriptor>(resultsDescriptors);
 
          string documentId = GetDocumentUniqueId(document);

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using Autodesk.Revit.Proxy.DB.Lighting;
 using Autodesk.Revit.Proxy.DB;
-using Autodesk.Revit.DB.Lighting;
 using Autodesk.Revit.Proxy.Exceptions;
 namespace Autodesk.Revit
 {

@@ -107,7 +107,7 @@ namespace Autodesk.Revit.Proxy.DB
 				// Owned pointer wins; the weak reference is read only for borrowed objects.
 				DatasmithRevitExporterOptions* pThis = this.m_pOwnedObject;
 				if (pThis == null)
-					pThis = this.m_wpRefObject.getValidPtr();
+					pThis = (DatasmithRevitExporterOptions*)this.m_wpRefObject.getValidPtr();
 				// Null here means disposed or the referenced native object is gone.
 				if (pThis == unchecked((DatasmithRevitExporterOptions*)0L))
 					throw new global::Autodesk.Revit.Proxy.Exceptions.InvalidObjectExceptionProxy(new global::Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship_5_0\\2026_px64\\Source\\Essentials\\EssentialsDBAPI\\gensrc\\APIDatasmithRevitExporterOptionsProxy.cpp", 87, "Autodesk::Revit::Proxy::DB::DatasmithRevitExporterOptionsProxy::getValidObject"), "Cannot access disposed object of type DatasmithRevitExporterOptions.");

@@ -95,7 +95,7 @@ namespace Autodesk.Revit.Proxy.DB
 			{
 				global::Native.Leader* pThis = this.m_pOwnedObject;
 				if (pThis == null)
-					pThis = this.m_wpRefObject.getValidPtr();
+					pThis = (global::Native.Leader*)this.m_wpRefObject.getValidPtr();
 				// Null means disposed or the referenced Leader no longer exists.
 				if (pThis == unchecked((global::Native.Leader*)0L))
 					throw new global::Autodesk.Revit.Proxy.Exceptions.InvalidObjectExceptionProxy(new global::Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship_5_0\\2026_px64\\Source\\Essentials\\EssentialsDBAPI\\gensrc\\APILeaderProxy.cpp", 182, "Autodesk::Revit::Proxy::DB::LeaderProxy::getValidObject"), "Cannot access disposed object of type Leader.");

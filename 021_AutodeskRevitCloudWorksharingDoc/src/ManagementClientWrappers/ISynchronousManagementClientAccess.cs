@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB.Collaborate;
 
-namespace Autodesk.Revit.CloudWorksharing.Shared
+namespace Autodesk.Revit.CloudWorksharing.DocumentManagement
 {
     /// <summary>
     /// Blocking access to the cloud management service: projects and models.
