@@ -29,6 +29,31 @@ namespace MivoVel
         /// <summary>
         /// Shortcut for kElementsWithAssemblies | kElementsWithParts
         /// </summary>
-        kElementsWithAssembliesAndParts = kElementsWithAssemblies | kElementsWithParts
+        kElementsWithAssembliesAndParts = kElementsWithAssemblies | kElementsWithParts,
+        /// <summary>
+        /// Shortcut for kElementsWithAssemblies.
+        /// </summary>
+        Assembly = kElementsWithAssemblies,
+        /// <summary>
+        /// Shortcut for kElementsWithAssembliesAndParts: elements of the type, reached directly,
+        /// through an assembly or through a part.
+        /// </summary>
+        Any = kElementsWithAssembliesAndParts,
+        /// <summary>
+        /// The commands ask for at least one element; the selection itself does not act on it.
+        /// </summary>
+        MustHaveOne = 4,
+        /// <summary>
+        /// The commands ask for walls; the selection itself does not act on it.
+        /// </summary>
+        Wall = 8,
+        /// <summary>
+        /// The commands ask for floors; the selection itself does not act on it.
+        /// </summary>
+        Floor = 16,
+        /// <summary>
+        /// The commands ask for valid elements; the selection itself does not act on it.
+        /// </summary>
+        Validity = 32
     };
 }

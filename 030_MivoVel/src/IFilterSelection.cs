@@ -6,7 +6,7 @@ namespace MivoVel
     /// <summary>
     /// Declares the same two members as Revit's ISelectionFilter, with the same parameter types.
     /// </summary>
-    public interface IFilterSelection
+    public interface IFilterSelection : ISelectionFilter
     {
         /// <summary>
         /// Returns whether this element is going to participate in

@@ -39,6 +39,10 @@ namespace MivoVel
             /// <summary>
             ///     A ModalDialog shows Yes and No buttons.
             /// </summary>
-            YesNo = Yes | No
+            YesNo = Yes | No,
+            /// <summary>
+            ///     A ModalDialog shows OK and Cancel buttons.
+            /// </summary>
+            OkCancel = Ok | Cancel
         }
 }

@@ -118,7 +118,7 @@ namespace Jalranix.ZALRERIO.Commands
                 }
             }
 
-            return CmdResult.kSucceeded;
+            return CmdResult.Succeeded;
         }
         private void CreateADPEvents(AssemblyInstance assembly, List<ElementId> elementIds)
         {

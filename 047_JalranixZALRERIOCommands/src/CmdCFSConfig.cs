@@ -26,7 +26,7 @@ namespace Jalranix.ZALRERIO.Commands
             using (ItTransaction transaction = TransactionManager.start(Document, _transactionName, null))
             {
                 CmdResult result = ExecuteEx(commandData, ref message, elements);
-                if (result != CmdResult.kSucceeded)
+                if (result != CmdResult.Succeeded)
                 {
                     transaction.rollback();
                 }
@@ -44,7 +44,7 @@ namespace Jalranix.ZALRERIO.Commands
             // The dialog result is ignored, so closing it always commits.
             wnd.ShowDialog();
 
-            return CmdResult.kSucceeded;
+            return CmdResult.Succeeded;
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Jalranix.ZALRERIO.Commands
         {
             // Family documents hold no project configuration, so the command ends as succeeded
             // without opening the dialog.
-            if (Document.IsFamilyDocument) return CmdResult.kSucceeded;
+            if (Document.IsFamilyDocument) return CmdResult.Succeeded;
             using (Transaction tg = new Transaction(Document, _lclConfigTransactionGr))
             {
                 tg.Start();
@@ -41,14 +41,14 @@ namespace Jalranix.ZALRERIO.Commands
                 if (dialogResult != DialogResult.OK)
                 {
                     tg.RollBack();
-                    return CmdResult.kFailed;
+                    return CmdResult.Failed;
                 }
                 else
                 {
                     tg.Commit();
                 }
             }
-            return CmdResult.kSucceeded;
+            return CmdResult.Succeeded;
         }
     }
 }

@@ -89,7 +89,7 @@ namespace Jalranix.ZALRERIO.Commands
             List<Element> selection = GetSelectedElements();
             if (selection.none())
             {
-                return CmdResult.kCancelled;
+                return CmdResult.Cancelled;
             }
 
             // Fabric sheets and assemblies cannot be converted in one run, because the category of
@@ -99,13 +99,13 @@ namespace Jalranix.ZALRERIO.Commands
             {
                 ModalDialog.Show(_lclError, _lclNotHomogenousSelection, ModalDialogButtons.Close, ModalDialogResult.Close);
                 
-                return CmdResult.kCancelled;
+                return CmdResult.Cancelled;
             }
          
             Element firstElement = selection.FirstOrDefault();
             if (firstElement.isNull())
             { 
-                return CmdResult.kFailed;
+                return CmdResult.Failed;
             }
                
             IList<ElementId> appendedElementIds = null;
@@ -139,7 +139,7 @@ namespace Jalranix.ZALRERIO.Commands
 
             // No appended elements counts as a failure, which rolls back the transaction in
             // execute.
-            return appendedElementIds.any() ? CmdResult.kSucceeded : CmdResult.kFailed;
+            return appendedElementIds.any() ? CmdResult.Succeeded : CmdResult.Failed;
         }
 
         public override CmdResult execute(CommandData commandData, ref string message, ElementSet elements)
@@ -149,7 +149,7 @@ namespace Jalranix.ZALRERIO.Commands
                 // A cancelled or failed conversion rolls back, so partial conversions are never
                 // kept.
                 CmdResult result = ExecuteEx(commandData, ref message, elements);
-                if (result != CmdResult.kSucceeded)
+                if (result != CmdResult.Succeeded)
                 {
                     transaction.rollback();
                 }

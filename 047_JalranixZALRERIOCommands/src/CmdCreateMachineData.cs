@@ -68,7 +68,7 @@ namespace Jalranix.ZALRERIO.Commands
                 {
                     ItFailures.PostFailure(ItFailures.NoAssemblySelected, ElementId.InvalidElementId);
 
-                    return CmdResult.Success;
+                    return CmdResult.Succeeded;
                 }
 
                 CamExportOptions options = new CamExportOptions();
@@ -97,7 +97,7 @@ namespace Jalranix.ZALRERIO.Commands
                         options.TargetDirectory.Create();
                     }
 
-                    CmdResult result = CmdResult.Success;
+                    CmdResult result = CmdResult.Succeeded;
                     
                     bool bCanceled = false;
 
@@ -128,7 +128,7 @@ namespace Jalranix.ZALRERIO.Commands
                         // format that ran.
                         result = ExporterUtils.DoExport(options, allSelectedAssemblies, ref messsage, out bCanceled, options.MultipleFormats);
 
-                        if (result == CmdResult.Success)
+                        if (result == CmdResult.Succeeded)
                         {
                             // Usage statistics are recorded per format only when that format's
                             // export succeeded.
@@ -142,7 +142,7 @@ namespace Jalranix.ZALRERIO.Commands
 
                         result = ExporterUtils.DoExport(options, allSelectedAssemblies, ref messsage, out bCanceled, options.MultipleFormats);
 
-                        if (result == CmdResult.Success)
+                        if (result == CmdResult.Succeeded)
                         {
                             CollectADPData(options, allGeneralAssemblies, allPrecastAssemblies, CamFileFormat.UniCam6);
                         }
@@ -154,7 +154,7 @@ namespace Jalranix.ZALRERIO.Commands
 
                         result = ExporterUtils.DoExport(options, allSelectedAssemblies, ref messsage, out bCanceled, options.MultipleFormats);
 
-                        if (result == CmdResult.Success)
+                        if (result == CmdResult.Succeeded)
                         {
                             CollectADPData(options, allGeneralAssemblies, allPrecastAssemblies, CamFileFormat.Uxml);
                         }
@@ -166,7 +166,7 @@ namespace Jalranix.ZALRERIO.Commands
 
                         result = ExporterUtils.DoExport(options, allSelectedAssemblies, ref messsage, out bCanceled, options.MultipleFormats);
 
-                        if (result == CmdResult.Success)
+                        if (result == CmdResult.Succeeded)
                         {
                             CollectADPData(options, allGeneralAssemblies, allPrecastAssemblies, CamFileFormat.Pxml13);
                         }

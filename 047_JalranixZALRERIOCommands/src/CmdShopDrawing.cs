@@ -52,7 +52,7 @@ namespace Jalranix.ZALRERIO.Commands
                     if (assemblies.none())
                     {
                         message = _lclMessageNoneSelected;
-                        return CmdResult.Success;
+                        return CmdResult.Succeeded;
                     }
 
                     // This call starts its own transaction inside the group, so its changes are
@@ -136,7 +136,7 @@ namespace Jalranix.ZALRERIO.Commands
 
                     CmdResult cmdResult = errorHandling(ref message, result);
 
-                    if (cmdResult == CmdResult.Success)
+                    if (cmdResult == CmdResult.Succeeded)
                     {
                         // The new view is activated before the old assembly view is deleted,
                         // because the active view cannot be removed while it is still shown.
@@ -305,7 +305,7 @@ namespace Jalranix.ZALRERIO.Commands
 
         private CmdResult errorHandling(ref string message, ItShopDrawing.Result result)
         {
-            CmdResult cmdResult = CmdResult.Success;
+            CmdResult cmdResult = CmdResult.Succeeded;
 
             if (result.HasFlag(ItShopDrawing.Result.ErrorSeriousError) ||
                 result.HasFlag(ItShopDrawing.Result.ErrorCreateViews) ||

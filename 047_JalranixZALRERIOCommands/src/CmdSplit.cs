@@ -29,7 +29,7 @@ public class CmdSplit : IItExternalCommand
         // below runs while it is off.
         ItGlobals.IsUpdaterActive = false;
         ignoreList.Add(BuiltInFailures.DPartFailures.DeletingDPartWillDeleteAllPartsWarning); // Suppress the warning that deleting a part deletes all of its parts.
-        var result = CmdResult.kCancel;
+        var result = CmdResult.Cancelled;
         using (TransactionGroup tg = new TransactionGroup(Document, _lclSplitTransactionGr))
         {
             tg.Start();
@@ -55,14 +55,14 @@ public class CmdSplit : IItExternalCommand
                 message = ex.Message;
                 ItLogging.print(nameof(CmdSplit));
                 ItLogging.printException(ex);
-                result = CmdResult.kCancel;
+                result = CmdResult.Cancelled;
             }
             finally
             {
                 // Changes are kept only on kSuccess; any other result, including an exception or a
                 // cancelled selection, rolls back every transaction started inside the group, so
                 // the command leaves the document untouched.
-                if (result == CmdResult.kSuccess)
+                if (result == CmdResult.Succeeded)
                     tg.Assimilate();
                 else
                     tg.RollBack();

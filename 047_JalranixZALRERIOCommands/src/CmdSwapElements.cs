@@ -69,7 +69,7 @@ namespace Jalranix.ZALRERIO.Commands
                 if (parent1.Id != parent2.Id)
                 {
                     ModalDialog.Show(_lclErrorString, _lclErrorMessage, ModalDialogButtons.Ok, ModalDialogResult.Ok);
-                    return CmdResult.Error;
+                    return CmdResult.Failed;
                 }
 
                 var parent = parent1 as Part;
@@ -80,12 +80,12 @@ namespace Jalranix.ZALRERIO.Commands
                 // transaction.
                 if (!grid.addParts(parent))
                 {
-                    return CmdResult.Error;
+                    return CmdResult.Failed;
                 }
 
                 if (!grid.swapParts(part1.Id, part2.Id))
                 {
-                    return CmdResult.Error;
+                    return CmdResult.Failed;
                 }
 
                 ProductType eType = part1.productType();
@@ -204,7 +204,7 @@ namespace Jalranix.ZALRERIO.Commands
                             break;
                         default:
                             tr.rollback();
-                            return resultSplit == ItSplit.Result.Cancel ? CmdResult.Cancelled : CmdResult.Error;
+                            return resultSplit == ItSplit.Result.Cancel ? CmdResult.Cancelled : CmdResult.Failed;
                     }
                 }
             }
@@ -212,9 +212,9 @@ namespace Jalranix.ZALRERIO.Commands
             {
                 // Posts a failure for the element whose openings prevent the split.
                 ItFailures.PostFailure(ItFailures.SplitByOpeningNotSupported, e.ElementId);
-                return CmdResult.Error;
+                return CmdResult.Failed;
             }
-            return CmdResult.Success;
+            return CmdResult.Succeeded;
         }
 
         /// <summary>

@@ -12,11 +12,12 @@ namespace Autodesk.Revit.CloudServices
 {
     public class LocalCloudClientProvider<TClient> : ICloudWorksharingClientProvider<TClient> where TClient : class
     {
-        private static readonly Dictionary<Type, Func<LocalCloudService, object>> s_clients = new Dictionary<Type, Func<LocalCloudService, object>>
+        private static readonly Dictionary<Type, Func<string, object>> s_clients = new Dictionary<Type, Func<string, object>>
         {
-            { typeof(IForgeDmClient), s => new ForgeDmClient(s) },
-            { typeof(IManagementClient), s => new ManagementClient(s) },
-            { typeof(IModelsDataClient), s => new ModelsDataClient(s) },
+            { typeof(IForgeDmClient), data => new ForgeDmClient(LocalCloudService.Open(data)) },
+            { typeof(IManagementClient), data => new ManagementClient(LocalCloudService.Open(data)) },
+            { typeof(IModelsDataClient), data => new ModelsDataClient(LocalCloudService.Open(data)) },
+            { typeof(IModelDataClient), data => new ModelDataClient(LocalModelService.Open(data)) },
         };
 
         private readonly CloudConfigurationProvider m_configuration;
@@ -28,7 +29,7 @@ namespace Autodesk.Revit.CloudServices
             LocalCloudService service = LocalCloudService.Open(m_configuration.LocalServiceData);
             if (region == null || !service.ServesRegion(region))
                 return null;
-            return (TClient)s_clients[typeof(TClient)](service);
+            return (TClient)s_clients[typeof(TClient)](m_configuration.LocalServiceData);
         }
     }
 }

@@ -127,7 +127,7 @@ namespace Jalranix.ZALRERIO.Commands {
                                         case ItSplit.Result.CANCEL:
                                             return CmdResult.Cancelled;
                                         default:
-                                            return CmdResult.Error;
+                                            return CmdResult.Failed;
                                     }
                                 }
                             } catch (Exceptions.SplitByOpeningNotSupportedException ex) {
@@ -166,7 +166,7 @@ namespace Jalranix.ZALRERIO.Commands {
 
                 SplitIntEvents.OnSplit(document, origSelElemIds, assemblyInstanceIds);
 
-                return CmdResult.Success;
+                return CmdResult.Succeeded;
             } finally {
                 // The finally block runs on every exit path, including cancel, error and
                 // exceptions, so these global settings are always restored after the split.
@@ -267,7 +267,7 @@ namespace Jalranix.ZALRERIO.Commands {
         /// <param name="slabsAsMainElementsIds">Ids of the floors which are the main element of selected parts</param>
         /// <param name="bSplitSlabs">set to false if the user does not want to split the slabs</param>
         private static CmdResult TransferInfoOrShowDialog(Document document, ISet<ElementId> selectedSlabsIds, ISet<ElementId> slabsAsMainElementsIds, ref bool bSplitSlabs) {
-            CmdResult result = CmdResult.Success;
+            CmdResult result = CmdResult.Succeeded;
             List<Element> slabsWithoutData = new List<Element>();
             List<Element> slabsWithData = new List<Element>();
 
@@ -303,7 +303,7 @@ namespace Jalranix.ZALRERIO.Commands {
         /// <param name="bSplitSlabs">set to false if the user does not confirm the dialog</param>
         private static CmdResult showSlabDialog(List<Element> slabs, ref bool bSplitSlabs) {
             if (!slabs.any()) {
-                return CmdResult.Success;
+                return CmdResult.Succeeded;
             }
 
             DlgSlabProperties dialog = DlgSlabProperties.Create(slabs);
@@ -322,7 +322,7 @@ namespace Jalranix.ZALRERIO.Commands {
                 bSplitSlabs = false;
             }
 
-            return CmdResult.Success;
+            return CmdResult.Succeeded;
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ namespace Autodesk.Revit {
     internal class BoundaryValidationHandle : IDisposable {
         /// <summary>Weak pointer to the native object (Autodesk.Revit.BoundaryValidation).</summary>
         private unsafe global::NativeBoundaryValidation* m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && global::Module1.sgz((global::ProxyLink*)m_weakPtr) != null;
         
         /// <summary>Dispose implementation BoundaryValidationHandle (Autodesk.Revit.BoundaryValidation).</summary>
         private void OnDispose() {

@@ -7,6 +7,14 @@ namespace Autodesk.Revit {
     internal class InitialColorHandle : IDisposable {
         /// <summary>Weak pointer to the native object (Autodesk.Revit.InitialColor).</summary>
         private unsafe global::NativeInitialColor* m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && global::Module1.sgz((global::ProxyLink*)m_weakPtr) != null;
+        internal unsafe global::InitialColor* getValidPtr() {
+            global::Module1.validateManagedInstance((void*)m_weakPtr);
+            global::InitialColor* result = (global::InitialColor*)global::Module1.sgz((global::ProxyLink*)m_weakPtr);
+            global::Module1.validateNativeInstance((void*)result);
+            System.GC.KeepAlive(this);
+            return result;
+        }
         
         /// <summary>Dispose implementation InitialColorHandle (Autodesk.Revit.InitialColor).</summary>
         private void OnDispose() {

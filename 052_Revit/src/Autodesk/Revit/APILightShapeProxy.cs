@@ -7,6 +7,14 @@ namespace Autodesk.Revit {
     internal class LightShapeHandle : IDisposable {
         /// <summary>Weak pointer to the native object (Autodesk.Revit.LightShape).</summary>
         private unsafe global::NativeLightShape* m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && global::Module1.sgz((global::ProxyLink*)m_weakPtr) != null;
+        internal unsafe global::Native.LightShape* getValidPtr() {
+            global::Module1.validateManagedInstance((void*)m_weakPtr);
+            global::Native.LightShape* result = (global::Native.LightShape*)global::Module1.sgz((global::ProxyLink*)m_weakPtr);
+            global::Module1.validateNativeInstance((void*)result);
+            System.GC.KeepAlive(this);
+            return result;
+        }
         
         /// <summary>Dispose implementation LightShapeHandle (Autodesk.Revit.LightShape).</summary>
         private void OnDispose() {

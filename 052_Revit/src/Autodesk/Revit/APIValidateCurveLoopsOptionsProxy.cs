@@ -7,6 +7,7 @@ namespace Autodesk.Revit {
     internal class ValidateCurveLoopsOptionsHandle : IDisposable {
         /// <summary>Weak pointer to the native object (Autodesk.Revit.ValidateCurveLoopsOptions).</summary>
         private unsafe global::NativeCurveLoopsOptions* m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && global::Module1.sgz((global::ProxyLink*)m_weakPtr) != null;
         
         /// <summary>Dispose implementation ValidateCurveLoopsOptionsHandle (Autodesk.Revit.ValidateCurveLoopsOptions).</summary>
         private void OnDispose() {

@@ -60,7 +60,7 @@ namespace Jalranix.ZALRERIO.Dimensioning
                 transaction.commit();
             }
 
-            return CmdResult.kSucceeded;
+            return CmdResult.Succeeded;
         }
     }
 }
