@@ -1,9 +1,7 @@
 using System;
-using DotNetRoots;
 using AstSTEELAUTOMATIONLib;
 using DSCGEOMCOMLib;
 using JointDesignUtils;
-using DSCRootsCOMLib;
 using System.Windows.Forms;
 
 

@@ -1,3 +1,4 @@
+using System;
 using Autodesk.UI.Windows.WebOnDesktop.Controls;
 using UserInterfaceUtility.Framework.Processes;
 

@@ -1,3 +1,4 @@
+using System;
 using CefSharp;
 
 namespace ModelBrowser.Adapters;

@@ -1,3 +1,4 @@
+using System;
 using ModelBrowser.WebView2;
 using Newtonsoft.Json;
 using System.Windows.Threading;

@@ -1,3 +1,4 @@
+using System;
 using CefSharp.Wpf.HwndHost;
 using System.Drawing;
 using System.Reflection;

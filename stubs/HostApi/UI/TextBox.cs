@@ -1,0 +1,59 @@
+// Stand-in for the host API's ribbon text box (Autodesk.Revit.UI.TextBox): the RibbonItem that
+// 042's TextBoxData creates over the ribbon library's text box; pressing Enter in it raises
+// EnterPressed (through 042's TextBoxCommandHandler).
+using System;
+using System.Collections.Generic;
+using System.Windows.Media;
+using Autodesk.Revit.UI.Events;
+
+namespace Autodesk.Revit.UI
+{
+    public class TextBox : RibbonItem
+    {
+        private static readonly Dictionary<Autodesk.Windows.RibbonTextBox, TextBox> s_wrappers = new Dictionary<Autodesk.Windows.RibbonTextBox, TextBox>();
+
+        internal TextBox(Autodesk.Windows.RibbonTextBox item, string parentId) : base(item, parentId)
+        {
+            m_ItemType = RibbonItemType.TextBox;
+            item.CommandHandler = new TextBoxCommandHandler();
+            item.CommandParameter = item;
+            s_wrappers[item] = this;
+        }
+
+        private Autodesk.Windows.RibbonTextBox getTextBox() => (Autodesk.Windows.RibbonTextBox)getRibbonItem();
+
+        public object Value { get => getTextBox().Value; set => getTextBox().Value = value; }
+        public string PromptText { get => getTextBox().Prompt; set => getTextBox().Prompt = value; }
+        public bool SelectTextOnFocus { get => getTextBox().SelectTextOnFocus; set => getTextBox().SelectTextOnFocus = value; }
+        public double Width { get => getTextBox().Width; set => getTextBox().Width = value; }
+        public ImageSource Image { get => getRibbonItem().Image; set => getRibbonItem().Image = value; }
+
+        public event EventHandler<TextBoxEnterPressedEventArgs> EnterPressed;
+
+        internal static TextBox getAPIWrapperOfRibbonTextBox(Autodesk.Windows.RibbonTextBox textBox) =>
+            textBox != null && s_wrappers.TryGetValue(textBox, out TextBox wrapper) ? wrapper : null;
+
+        internal void raiseEnterPressedEvent() => EnterPressed?.Invoke(this, new TextBoxEnterPressedEventArgs());
+    }
+}
+
+namespace Autodesk.Revit.UI.Events
+{
+    public class TextBoxEnterPressedEventArgs : RibbonItemEventArgs
+    {
+    }
+
+    public class ComboBoxCurrentChangedEventArgs : RibbonItemEventArgs
+    {
+        internal ComboBoxCurrentChangedEventArgs(ComboBox comboBox, Autodesk.Windows.RibbonPropertyChangedEventArgs e)
+        {
+            ComboBox = comboBox;
+            OldValue = e.OldValue;
+            NewValue = e.NewValue;
+        }
+
+        public ComboBox ComboBox { get; }
+        internal object OldValue { get; }
+        internal object NewValue { get; }
+    }
+}
