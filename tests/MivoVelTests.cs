@@ -31,6 +31,8 @@ namespace Tests
         {
             var session = new ExampleHost.Session();
             Document document = session.Application.OpenDocumentFile(HostStartTests.Data("small.json"));
+            document.SelectedIds.Add(new ElementId(31L));
+            ExampleHost.Program.ShowInUI(session, document);
             var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
 
             var command = new RecordingCommand();
@@ -40,7 +42,7 @@ namespace Tests
             Assert.Equal("ran on small", message);
             Assert.Same(document, command.Data.ActiveDocument);
             Assert.Same(data, command.Data.ExternalCommandData);
-            Assert.NotNull(command.Data.InputElements);
+            Assert.Equal(new[] { new ElementId(31L) }, command.Data.InputElements);
 
             command.Answer = CmdResult.Cancelled;
             Assert.Equal(Result.Cancelled, ((IExternalCommand)command).Execute(data, ref message, new ElementSet()));

@@ -13,9 +13,9 @@ namespace MivoVel
         public CommandData(ExternalCommandData commandData)
         {
             ExternalCommandData = commandData;
-            // The active view belongs to the active document.
-            ActiveDocument = commandData?.View?.Document;
-            InputElements = new List<ElementId>();
+            UIDocument uiDocument = commandData?.Application?.ActiveUIDocument;
+            ActiveDocument = uiDocument?.Document;
+            InputElements = uiDocument != null ? uiDocument.Selection.GetElementIds() : new List<ElementId>();
         }
 
         /// <summary>

@@ -11,6 +11,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         Unknown = 0,
         Available = 1,
         OutOfDate = 2,
-        AvailableRemotely = 3
+        AvailableRemotely = 3,
+        LocalUpToDate = Available,
+        StoreUpToDate = AvailableRemotely
     }
 }

@@ -12,7 +12,6 @@ namespace Autodesk.SteelConnectionsDB
     using Autodesk.Revit.DB;
     using Autodesk.Revit.DB.Steel;
     using Autodesk.Revit.DB.Structure;
-    using Autodesk.SteelConnectionsDB.Utils;
     using Document = Autodesk.Revit.DB.Document;
 
     /// <summary>

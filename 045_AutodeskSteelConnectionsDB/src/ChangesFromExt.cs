@@ -3,7 +3,6 @@ namespace Autodesk.SteelConnectionsDB
     using System;
     using System.Collections.Generic;
     using Autodesk.Revit.DB;
-    using Autodesk.SteelConnectionsDB.Warnings;
 
     /// <summary>
     /// Holds pending steel changes and warnings for each external model id until they are merged

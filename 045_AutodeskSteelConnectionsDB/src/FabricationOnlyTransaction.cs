@@ -7,9 +7,6 @@ namespace Autodesk.SteelConnectionsDB
     using Autodesk.AdvanceSteel.CADLink.Database;
     using Autodesk.AdvanceSteel.DocumentManagement;
     using Autodesk.Revit.DB.Steel;
-    using Autodesk.SteelConnectionsDB.Tasks;
-    using Autodesk.SteelConnectionsDB.Transactions;
-    using Autodesk.SteelConnectionsDB.Utils;
 
     /// <summary>
     /// Scope object for one edit session on the fabrication data attached to a Revit document.

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using CustomUtils;
-using Utils;
-using Utils.Asserts;
 
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;
@@ -23,7 +20,6 @@ using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.AdvanceSteel.Connection;
 using Autodesk.AdvanceSteel.Report;
-using Autodesk.SteelConnectionsDB.Utils;
 
 namespace Autodesk.SteelConnectionsDB
 {

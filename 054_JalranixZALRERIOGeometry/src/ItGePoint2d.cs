@@ -175,6 +175,11 @@ namespace Jalranix.ZALRERIO.Geometry
             return new ItGeVector2d(pnt1.x - pnt2.x, pnt1.y - pnt2.y);
         }
 
+        public static ItGePoint2d operator *(ItGePoint2d pnt, double scl)
+        {
+            return new ItGePoint2d(pnt.x * scl, pnt.y * scl);
+        }
+
         public static ItGePoint2d operator /(ItGePoint2d pnt, double scl)
         {
             return new ItGePoint2d(pnt.x / scl, pnt.y / scl);

@@ -11,6 +11,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
         BreakAsyncGet,
         BreakAsyncLoad,
         BreakAsyncQuery,
-        ProviderResultsInvalidation
+        ProviderResultsInvalidation,
+        Cancel = BreakAsyncLoad
     }
 }

@@ -7,6 +7,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
         /// </summary>
         New = 0,
         Loaded,
-        Loading
+        Loading,
+        Remote = New,
+        Downloading = Loading,
+        Downloaded = Loaded
     }
 }

@@ -20,6 +20,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
 
         // In case of asynchronous calls
         Progress,
-        Message
+        Message,
+        DescriptorsSynchronized = EndGet
     }
 }

@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
         Query,
         Load,
         Action,
-        Update
+        Update,
+        Download = Load
     }
 }

@@ -7,7 +7,6 @@ using Autodesk.AdvanceSteel.ConstructionTypes;
 using Autodesk.AdvanceSteel.Modelling;
 
 using Autodesk.SteelConnectionsDB;
-using Autodesk.SteelConnectionsDB.Utils;
 
 namespace Autodesk.SteelConnectionsDB.Worksharing
 {

@@ -70,7 +70,7 @@ namespace ModelBrowser.HwndHost
                    0, 0,
                    7680, 4320,       //Maximum Value of Width and Height are 7680*4320 (8K)
                    hwndParent.Handle,
-                   HOST_ID, //We treat the WPF as parent, so need hMenu as child id
+                   (IntPtr)HOST_ID, //We treat the WPF as parent, so need hMenu as child id
                    IntPtr.Zero,
                    0);
         // Calling this again finds the field non-zero and reuses the window already stored.

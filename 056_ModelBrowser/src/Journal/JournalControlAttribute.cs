@@ -21,7 +21,7 @@ public class JournalControlAttribute : Attribute
   /// <summary>Registers the marked wrappers of an assembly whose control derives from baseControl.</summary>
   internal static void RegisterAll(Assembly assembly, Type baseControl)
   {
-    foreach (Type wrapper in LoadableTypes.Of(assembly).Where(t => typeof(WPFJournalControl).IsAssignableFrom(t)))
+    foreach (Type wrapper in assembly.GetTypes().Where(t => typeof(WPFJournalControl).IsAssignableFrom(t)))
       foreach (JournalControlAttribute attribute in wrapper.GetCustomAttributes<JournalControlAttribute>())
         if (baseControl.IsAssignableFrom(attribute.ControlType))
           WPFJournalManager.Register(attribute.ControlType, wrapper);

@@ -41,6 +41,7 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(ElementId id) => id != null && m_elements.TryGetValue(id.Value, out Element e) ? e : null;
         public Element GetElement(string uniqueId) => m_elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
+        public Element GetElement(Reference reference) => reference == null ? null : GetElement(reference.ElementId);
         internal IEnumerable<Element> Elements => m_elements.Values;
 
         public ICollection<ElementId> Delete(ElementId id)

@@ -32,7 +32,28 @@ namespace Autodesk.Revit.Proxy.DB
 
     internal class TransformProxy
     {
+        private unsafe global::Trf* m_native;
+
         internal TransformProxy(XYZProxy origin, XYZProxy basisX, XYZProxy basisY, XYZProxy basisZ) { Origin = origin; BasisX = basisX; BasisY = basisY; BasisZ = basisZ; }
+
+        ~TransformProxy() { unsafe { if (m_native != null) global::Native.Hospice.Add(global::Native.Hospice.Instance, m_native); } }
+
+        /// <summary>The native transform: origin and the three basis vectors, made on first use.</summary>
+        internal unsafe global::Trf* getNativeObjectAsTrf()
+        {
+            if (m_native == null)
+            {
+                m_native = (global::Trf*)global::Module1.@new((ulong)sizeof(global::Trf));
+                XYZProxy[] rows = { Origin, BasisX, BasisY, BasisZ };
+                for (int i = 0; i < 4; i++)
+                {
+                    m_native->m_values[3 * i] = rows[i].X;
+                    m_native->m_values[3 * i + 1] = rows[i].Y;
+                    m_native->m_values[3 * i + 2] = rows[i].Z;
+                }
+            }
+            return m_native;
+        }
         internal XYZProxy Origin { get; }
         internal XYZProxy BasisX { get; }
         internal XYZProxy BasisY { get; }
@@ -42,6 +63,9 @@ namespace Autodesk.Revit.Proxy.DB
     internal class ColorProxy
     {
         internal ColorProxy(byte red, byte green, byte blue) { Red = red; Green = green; Blue = blue; }
+        /// <summary>From the native color word: red in the low byte, then green, then blue.</summary>
+        internal ColorProxy(uint color) : this((byte)(color & 0xFF), (byte)((color >> 8) & 0xFF), (byte)((color >> 16) & 0xFF)) { }
+        internal uint getAColor() => Red | (uint)Green << 8 | (uint)Blue << 16;
         internal byte Red { get; }
         internal byte Green { get; }
         internal byte Blue { get; }
