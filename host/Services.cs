@@ -12,6 +12,7 @@ namespace ExampleHost
     {
         static partial void PrintServices(Session session, TextWriter output)
         {
+            PrintExternalServices(output);
             var services = new ServiceCollection();
             CloudHostServices.Register(services, session.ControlledApplication);
             int hostServices = services.Count;

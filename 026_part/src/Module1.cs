@@ -8,6 +8,7 @@ using System.Windows.Threading;
 using Autodesk.Internal.InfoCenter;
 using Autodesk.Windows;
 using UIFrameworkServices;
+using Native.Layouts;
 
 internal partial class Module1
 {
@@ -373,7 +374,7 @@ internal partial class Module1
   {
     if (pObject == null)
       return (ParamDefCombo*) null;
-    ARuntimeClass* runtimeClass = Module1.cpw();
+    ARuntimeClass* runtimeClass = Module1.getParamDefComboRuntimeClass();
     return !Module1.clh(pObject, runtimeClass) ? (ParamDefCombo*) null : (ParamDefCombo*) pObject;
   }
 

@@ -928,7 +928,7 @@ namespace Autodesk.SteelConnectionsDB
             return bRes;
         }
 
-        public HashSet<ElementId> GetElementsToRedraw(Document doc)
+        public HashSet<ElementId> GetElementsToRedraw(Revit.DB.Document doc)
         {
             // Null means no changes, or no attachments for doc. Only changed items are listed. New
             // and erased items are not, and guids without a Revit element are skipped.

@@ -15,11 +15,9 @@ using Autodesk.AdvanceSteel.ConstructionTypes;
 using Autodesk.AdvanceSteel.CADLink.Database;
 
 using System.Linq;
-using Autodesk.AdvanceSteel.Steelwork;
 using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.AdvanceSteel.Connection;
-using Autodesk.AdvanceSteel.Report;
 
 namespace Autodesk.SteelConnectionsDB
 {

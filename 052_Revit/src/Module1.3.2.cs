@@ -323,7 +323,7 @@ internal partial class Module1
 		}
 		else
 		{
-			*(long*)nativeObj = managedObj.getNativeObjectAsInitialColor();
+			*(long*)nativeObj = (long)managedObj.getNativeObjectAsInitialColor();
 		}
 	}
 
@@ -462,7 +462,7 @@ internal partial class Module1
 		}
 		else
 		{
-			*(long*)nativeObj = managedObj.getNativeObjectAsLightDistribution();
+			*(long*)nativeObj = (long)managedObj.getNativeObjectAsLightDistribution();
 		}
 	}
 
@@ -600,7 +600,7 @@ internal partial class Module1
 		}
 		else
 		{
-			*(long*)nativeObj = managedObj.getNativeObjectAsLightShape();
+			*(long*)nativeObj = (long)managedObj.getNativeObjectAsLightShape();
 		}
 	}
 

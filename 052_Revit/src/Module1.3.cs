@@ -276,7 +276,7 @@ internal unsafe partial class Module1
 		}
 		else
 		{
-			*(long*)nativeObj = managedObj.getNativeObjectAsInitialColor();
+			*(long*)nativeObj = (long)managedObj.getNativeObjectAsInitialColor();
 		}
 	}
 
@@ -410,7 +410,7 @@ internal unsafe partial class Module1
 		}
 		else
 		{
-			*(long*)nativeObj = managedObj.getNativeObjectAsLightDistribution();
+			*(long*)nativeObj = (long)managedObj.getNativeObjectAsLightDistribution();
 		}
 	}
 
@@ -553,7 +553,7 @@ internal unsafe partial class Module1
 		}
 		else
 		{
-			*(long*)nativeObj = managedObj.getNativeObjectAsLightShape();
+			*(long*)nativeObj = (long)managedObj.getNativeObjectAsLightShape();
 		}
 	}
 

@@ -570,7 +570,7 @@ internal partial class Module1
 			}
 			throw new ARBak.Exceptions.ArgumentNullExceptionProxy(new ARBak.Exceptions.FunctionIdProxy("F:\\Ship_5_1\\2026_px64\\Source\\Essentials\\EssentialsDBAPI\\inc\\APILeaderProxyTypeConverter.h", 76, "APILeaderProxyTypeConverter::ManagedToNative"), convParam.ArgName, convParam.ToString());
 		}
-		*(long*)nativeObj = managedObj.getNativeObjectAsLeader();
+		*(long*)nativeObj = (long)managedObj.getNativeObjectAsLeader();
 	}
 
 	internal static unsafe object DatumPlaneProxy_DatumPlane_Creator(global::Native.DatumPlane* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
@@ -632,7 +632,7 @@ internal partial class Module1
 			}
 			throw new ARBak.Exceptions.ArgumentNullExceptionProxy(new ARBak.Exceptions.FunctionIdProxy("F:\\Ship_5_1\\2026_px64\\Source\\Essentials\\EssentialsDBAPI\\inc\\APIDimensionEqualityLabelFormattingProxyTypeConverter.h", 80, "APIDimensionEqualityLabelFormattingProxyTypeConverter::ManagedToNative"), convParam.ArgName, convParam.ToString());
 		}
-		*(long*)nativeObj = managedObj.getNativeObjectAsDimensionEqualityLabelFormatting();
+		*(long*)nativeObj = (long)managedObj.getNativeObjectAsDimensionEqualityLabelFormatting();
 	}
 
 	/// <summary>

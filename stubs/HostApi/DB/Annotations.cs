@@ -30,7 +30,7 @@ namespace Autodesk.Revit.DB
 
     public class ModelLine : Element { }
 
-    public class View3D : View
+    public partial class View3D : View
     {
         public bool IsPerspective { get; internal set; }
     }

@@ -16,6 +16,7 @@ namespace Autodesk.Revit.DB
         [Obsolete("Use Value")] public int IntegerValue => (int)Value;
 
         public int CompareTo(ElementId other) => Value.CompareTo(other?.Value ?? long.MinValue);
+        public int Compare(ElementId id) => CompareTo(id);
         public bool Equals(ElementId other) => !(other is null) && other.Value == Value;
         public override bool Equals(object obj) => Equals(obj as ElementId);
         public override int GetHashCode() => Value.GetHashCode();

@@ -3,7 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public enum ViewType { Undefined, FloorPlan, CeilingPlan, Elevation, ThreeD, Schedule, DrawingSheet, ProjectBrowser, Report, DraftingView, Legend, EngineeringPlan, AreaPlan, Section, Detail, CostReport, LoadsReport, PresureLossReport, ColumnSchedule, PanelSchedule, Walkthrough, Rendering, SystemBrowser, Internal }
 
-    public class View : Element
+    public partial class View : Element
     {
         public ViewType ViewType { get; internal set; } = ViewType.FloorPlan;
         public bool IsTemplate { get; internal set; }

@@ -19,6 +19,11 @@ namespace Autodesk.Revit.UI
         public ContextualHelpType HelpType { get; set; }
         public string HelpPath { get; set; }
         public string HelpTopicUrl { get; set; }
+
+        /// <summary>The help the stand-in was asked to show (no help viewer stands behind it).</summary>
+        internal static readonly System.Collections.Generic.List<ContextualHelp> Launched = new System.Collections.Generic.List<ContextualHelp>();
+
+        public void Launch() => Launched.Add(this);
     }
 
     public class ItemData : IDisposable

@@ -5,6 +5,11 @@ namespace Autodesk.Revit {
     
     /// <summary>Strong reference InitialColorHandle (Autodesk.Revit.InitialColor).</summary>
     internal class InitialColorHandle : IDisposable {
+        internal unsafe InitialColorHandle(global::InitialColor* pObject)
+        {
+            m_weakPtr = (global::NativeInitialColor*)global::Module1.@new((ulong)sizeof(global::ProxyLink));
+            global::Module1.med((global::ProxyLink*)m_weakPtr, (global::ReferenceableClass*)pObject);
+        }
         /// <summary>Weak pointer to the native object (Autodesk.Revit.InitialColor).</summary>
         private unsafe global::NativeInitialColor* m_weakPtr;
         internal unsafe bool isValid() => m_weakPtr != null && global::Module1.sgz((global::ProxyLink*)m_weakPtr) != null;

@@ -5,6 +5,11 @@ namespace Autodesk.Revit {
     
     /// <summary>Strong reference LightShapeHandle (Autodesk.Revit.LightShape).</summary>
     internal class LightShapeHandle : IDisposable {
+        internal unsafe LightShapeHandle(global::Native.LightShape* pObject)
+        {
+            m_weakPtr = (global::NativeLightShape*)global::Module1.@new((ulong)sizeof(global::ProxyLink));
+            global::Module1.med((global::ProxyLink*)m_weakPtr, (global::ReferenceableClass*)pObject);
+        }
         /// <summary>Weak pointer to the native object (Autodesk.Revit.LightShape).</summary>
         private unsafe global::NativeLightShape* m_weakPtr;
         internal unsafe bool isValid() => m_weakPtr != null && global::Module1.sgz((global::ProxyLink*)m_weakPtr) != null;

@@ -62,6 +62,13 @@ namespace Autodesk.Revit.Proxy.DB
     /// </summary>
     internal class ScheduleFieldProxy : IDisposable
     {
+        internal unsafe ScheduleFieldProxy(global::Native.ScheduleField* @object, bool owned)
+        {
+            if (owned)
+                m_pOwnedObject = @object;
+            else
+                m_wpRefObject = new Autodesk.Revit.ScheduleFieldWeakRef(@object);
+        }
         protected readonly Autodesk.Revit.ScheduleFieldWeakRef m_wpRefObject;
         protected unsafe global::Native.ScheduleField* m_pOwnedObject;
         ~ScheduleFieldProxy() { ReleaseUnmanagedResources(disposing: false); }

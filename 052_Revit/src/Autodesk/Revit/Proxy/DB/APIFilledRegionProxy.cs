@@ -61,6 +61,7 @@ namespace Autodesk.Revit.Proxy.DB
     /// </summary>
     internal class FilledRegionProxy : ElementProxy
     {
+        internal unsafe FilledRegionProxy(global::FilledRegion* @object, bool owned) : base(@object, owned) { }
         ~FilledRegionProxy() { ReleaseUnmanagedResources(disposing: false); }
         internal virtual void ReleaseUnmanagedResources([MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {

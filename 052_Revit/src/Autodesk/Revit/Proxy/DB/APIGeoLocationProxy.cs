@@ -60,6 +60,8 @@ namespace Autodesk.Revit.Proxy.DB
     /// </summary>
     internal class SiteLocationProxy : ElementTypeProxy
     {
+        internal unsafe SiteLocationProxy(global::GeoSite* @object, bool owned) : base(@object, owned) { }
+        internal unsafe global::GeoSite* getNativeObjectAsGeoSite() => (global::GeoSite*)getValidNativeObject();
         ~SiteLocationProxy() { ReleaseUnmanagedResources(disposing: false); }
         internal virtual void ReleaseUnmanagedResources([MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {

@@ -8,6 +8,7 @@ namespace Autodesk.Revit.Proxy.DB
     /// </summary>
     internal class MultiSegmentGridProxy : ElementProxy
     {
+        internal unsafe MultiSegmentGridProxy(global::GridChain* @object, bool owned) : base(@object, owned) { }
         ~MultiSegmentGridProxy() { ReleaseUnmanagedResources(disposing: false); }
         internal virtual void ReleaseUnmanagedResources([MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
@@ -47,6 +48,7 @@ namespace Autodesk.Revit.Proxy.DB
     /// </summary>
     internal class GridProxy : DatumPlaneProxy
     {
+        internal unsafe global::Native.Grid* getNativeObjectAsGrid() => (global::Native.Grid*)getValidNativeObject();
         /// <summary>
         /// owned is passed through unchanged; the base decides whether disposal frees the Grid.
         /// </summary>

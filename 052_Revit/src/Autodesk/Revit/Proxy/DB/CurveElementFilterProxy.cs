@@ -7,6 +7,7 @@ namespace Autodesk.Revit.Proxy.DB {
     
     /// <summary>Proxy class for T:Autodesk.Revit.DB.CurveElementFilter</summary>
     internal class CurveElementFilterProxy : ElementSlowFilterProxy {
+        internal unsafe CurveElementFilterProxy(global::CurveElementFilter* @object, bool owned) : base(@object, owned) { }
         
         /// <summary>Dispose implementation CurveElementFilterProxy (Autodesk::Revit::Proxy::DB::CurveElementFilterProxy)</summary>
         private void OnDispose() {

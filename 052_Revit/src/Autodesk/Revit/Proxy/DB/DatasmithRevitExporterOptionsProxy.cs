@@ -6,6 +6,13 @@ namespace Autodesk.Revit.Proxy.DB
 
 	internal class DatasmithRevitExporterOptionsProxy : global::System.IDisposable
 	{
+		internal unsafe DatasmithRevitExporterOptionsProxy(global::DatasmithRevitExporterOptions* @object, bool owned)
+		{
+		    if (owned)
+		        m_pOwnedObject = @object;
+		    else
+		        m_wpRefObject = new global::Autodesk.Revit.WeakObjectReference(@object);
+		}
 		/// <summary>
 		/// Weak reference used when this proxy does not own the native object; consulted only while
 		/// m_pOwnedObject is null.

@@ -6,6 +6,8 @@ namespace Autodesk.Revit.Proxy.DB
 
 	internal class DatumPlaneProxy : global::Autodesk.Revit.Proxy.DB.ElementProxy
 	{
+		internal unsafe DatumPlaneProxy(global::Native.DatumPlane* @object, bool owned) : base(@object, owned) { }
+		internal unsafe DatumPlaneProxy(global::Native.DatumPlane* @object) : base(@object) { }
 		private void __DisposeNative() { ReleaseUnmanagedResources(true); }
 		private unsafe void __FinalizeNative() { ReleaseUnmanagedResources(false); }
 

@@ -6,6 +6,8 @@ namespace Autodesk.Revit.Proxy.DB
 
 	internal class ElementIntersectsFilterProxy : global::Autodesk.Revit.Proxy.DB.ElementSlowFilterProxy
 	{
+		internal unsafe ElementIntersectsFilterProxy(global::ElementIntersectsFilter* @object, bool owned) : base(@object, owned) { }
+		internal unsafe ElementIntersectsFilterProxy(global::ElementIntersectsFilter* @object) : base(@object) { }
 		private void __DisposeNative() { ReleaseUnmanagedResources(true); }
 		private unsafe void __FinalizeNative() { ReleaseUnmanagedResources(false); }
 

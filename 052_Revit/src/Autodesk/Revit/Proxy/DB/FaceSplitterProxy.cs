@@ -8,6 +8,7 @@ namespace Autodesk.Revit.Proxy.DB
     /// </summary>
     internal class FaceSplitterProxy : ElementProxy
     {
+        internal unsafe FaceSplitterProxy(global::FaceSplitter* @object, bool owned) : base(@object, owned) { }
         ~FaceSplitterProxy() { ReleaseUnmanagedResources(disposing: false); }
         internal virtual void ReleaseUnmanagedResources([MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {

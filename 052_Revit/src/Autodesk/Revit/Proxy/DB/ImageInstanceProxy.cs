@@ -6,6 +6,7 @@ namespace Autodesk.Revit.Proxy.DB
 
 	internal class ImageInstanceProxy : global::Autodesk.Revit.Proxy.DB.ElementProxy
 	{
+		internal unsafe ImageInstanceProxy(global::ImageInstance* @object, bool owned) : base(@object, owned) { }
 		private void __DisposeNative() { ReleaseUnmanagedResources(true); }
 		private unsafe void __FinalizeNative() { ReleaseUnmanagedResources(false); }
 

@@ -6,6 +6,13 @@ namespace Autodesk.Revit.Proxy.DB
 
 	internal class LeaderProxy : global::Autodesk.Revit.Proxy.DB.APIObjectProxy
 	{
+		internal unsafe LeaderProxy(global::Native.Leader* @object, bool owned)
+		{
+		    if (owned)
+		        m_pOwnedObject = @object;
+		    else
+		        m_wpRefObject = new global::Autodesk.Revit.WeakObjectReference(@object);
+		}
 		/// <summary>
 		/// Weak reference used when this proxy only borrows the Leader; checked only while
 		/// m_pOwnedObject is null.

@@ -6,6 +6,12 @@ namespace Autodesk.Revit.Proxy.UI
 
 	internal class ExternalDataManagerCommandIdProxy : global::Autodesk.Revit.Proxy.DB.GuidEnumProxy
 	{
+		internal unsafe global::ExternalDataManagerCommandId* getNativeObjectAsExternalDataManagerCommandId()
+		{
+		    global::ExternalDataManagerCommandId* p = (global::ExternalDataManagerCommandId*)global::Module1.@new((ulong)sizeof(global::System.Guid));
+		    *(global::System.Guid*)p = Guid;
+		    return p;
+		}
 		internal ExternalDataManagerCommandIdProxy(string guidString)
 		: base(guidString)
 		{

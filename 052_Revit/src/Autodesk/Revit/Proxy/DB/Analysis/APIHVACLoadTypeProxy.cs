@@ -8,6 +8,8 @@ namespace Autodesk.Revit.Proxy.DB.Analysis {
     
     /// <summary>Proxy class for T:Autodesk.Revit.DB.Analysis.HVACLoadType</summary>
     internal class HVACLoadTypeProxy : ElementProxy {
+        internal unsafe HVACLoadTypeProxy(global::HVACLoadTypeElem* @object, bool owned) : base(@object, owned) { }
+        internal unsafe HVACLoadTypeProxy(global::HVACLoadTypeElem* @object) : base(@object) { }
         
         /// <summary>Dispose implementation HVACLoadTypeProxy (Autodesk::Revit::Proxy::DB::Analysis::HVACLoadTypeProxy)</summary>
         private void OnDispose() {

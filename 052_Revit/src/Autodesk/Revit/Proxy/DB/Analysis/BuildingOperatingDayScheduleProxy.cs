@@ -8,6 +8,7 @@ namespace Autodesk.Revit.Proxy.DB.Analysis {
     
     /// <summary>Proxy class for T:Autodesk.Revit.DB.Analysis.BuildingOperatingDaySchedule</summary>
     internal class BuildingOperatingDayScheduleProxy : ElementProxy {
+        internal unsafe BuildingOperatingDayScheduleProxy(global::HVACLoadScheduleElem* @object, bool owned) : base(@object, owned) { }
         
         /// <summary>Dispose implementation BuildingOperatingDayScheduleProxy (Autodesk::Revit::Proxy::DB::Analysis::BuildingOperatingDayScheduleProxy)</summary>
         private void OnDispose() {
