@@ -14,11 +14,6 @@ namespace Autodesk.Revit.UI
             m_wpRefObject = new WeakNativeHandle();
         }
 
-        ~ExternalEvent()
-        {
-            Dispose(false);
-        }
-
         private static unsafe ExternalEvent CreateInternal(IExternalEventHandler handler, [MarshalAs(UnmanagedType.U1)] bool journalable)
         {
             if (handler == null)

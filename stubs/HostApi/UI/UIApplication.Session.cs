@@ -36,7 +36,7 @@ namespace Autodesk.Revit.UI
         /// <summary>The document active in the user interface; null when none is open there.</summary>
         public UIDocument ActiveUIDocument
         {
-            get => m_activeUIDocument != null && m_activeUIDocument.Document.IsValidObject ? m_activeUIDocument : null;
+            get => m_activeUIDocument?.Document?.IsValidObject == true ? m_activeUIDocument : null;
             internal set => m_activeUIDocument = value;
         }
 
