@@ -107,7 +107,7 @@ namespace Tests
             ExampleHost.Program.RunIdle(session);
             ExampleHost.Program.RunIdle(session);
             Assert.Same(session.UIApplication, handler.Runs.Single());
-            Assert.False(e.IsPending);
+            Assert.Equal(ExternalEventRequest.Accepted, e.Raise());
             e.Dispose();
             Assert.ThrowsAny<Autodesk.Revit.Exceptions.InvalidObjectException>(() => e.Raise());
         }

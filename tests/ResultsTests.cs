@@ -32,6 +32,8 @@ namespace Tests
             {
                 t.Start();
                 ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Linear static", UnitsSystem.Metric, ResultsPackageTypes.All, password);
+                builder.SetModelName("Frame");
+                builder.SetAnalysisName("Linear static");
                 foreach (string domain in new[] { "X", "Y", "Z" })
                     builder.AddMeasurement(domain, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
                 builder.AddMeasurement("My", MeasurementResultType.Bar, SpecTypeId.Moment, UnitTypeId.KilonewtonMeters, MeasurementDependencyType.LoadCaseDependent);

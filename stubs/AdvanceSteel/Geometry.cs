@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 
 namespace Autodesk.AdvanceSteel.Geometry
 {
+    [Serializable]
     public class Point3d
     {
         public double x, y, z;
@@ -32,6 +33,7 @@ namespace Autodesk.AdvanceSteel.Geometry
         public override string ToString() => $"({x}, {y}, {z})";
     }
 
+    [Serializable]
     public class Vector3d
     {
         public double x, y, z;
@@ -48,6 +50,7 @@ namespace Autodesk.AdvanceSteel.Geometry
         public Vector3d CrossProduct(Vector3d v) => new Vector3d(y * v.z - z * v.y, z * v.x - x * v.z, x * v.y - y * v.x);
         public Vector3d Normalize() { double l = GetLength(); if (l > 0) { x /= l; y /= l; z /= l; } return this; }
         public Vector3d Multiply(double f) => new Vector3d(x * f, y * f, z * f);
+        public static Vector3d operator -(Vector3d v) => new Vector3d(-v.x, -v.y, -v.z);
     }
 
     /// <summary>An unmanaged block of doubles that a geometry object keeps its coordinates in.</summary>
@@ -115,6 +118,14 @@ namespace Autodesk.AdvanceSteel.Geometry
             {
                 d[1 + 3 * i] = vertices[i].x; d[2 + 3 * i] = vertices[i].y; d[3 + 3 * i] = vertices[i].z;
             }
+        }
+
+        public void TransformBy(Matrix3d matrix)
+        {
+            var moved = new List<Point3d>();
+            foreach (Point3d p in Vertices)
+                moved.Add(matrix.Transform(p));
+            Set(moved);
         }
 
         public unsafe Point3d[] Vertices

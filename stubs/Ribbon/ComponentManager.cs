@@ -18,8 +18,5 @@ namespace Autodesk.Windows
         public static RibbonControl Ribbon { get; set; } = new RibbonControl();
 
         public static event EventHandler ToolTipOpened;
-
-        /// <summary>What a control does when its tooltip opens.</summary>
-        public static void OnToolTipOpened(object sender) => ToolTipOpened?.Invoke(sender, EventArgs.Empty);
     }
 }

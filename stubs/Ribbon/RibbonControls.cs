@@ -7,13 +7,6 @@ namespace Autodesk.Windows
 {
     public class RibbonTextBox : RibbonCommandItem
     {
-        public object Value { get; set; }
-        public string TextValue { get => Value?.ToString(); set => Value = value; }
-        public string Prompt { get; set; }
-        public bool SelectTextOnFocus { get; set; }
-        public bool IsEmptyTextValid { get; set; } = true;
-        public bool InvokesCommand { get; set; }
-        public double Width { get; set; }
     }
 
     public class RibbonCombo : RibbonItem
@@ -21,7 +14,6 @@ namespace Autodesk.Windows
         private object m_current;
 
         public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
-        public double Width { get; set; }
 
         public object Current
         {
@@ -41,9 +33,5 @@ namespace Autodesk.Windows
 
         public event EventHandler<EventArgs> DropDownOpened;
         public event EventHandler<EventArgs> DropDownClosed;
-
-        /// <summary>What the control does when its list is opened or closed by the user.</summary>
-        public void OnDropDownOpened() => DropDownOpened?.Invoke(this, EventArgs.Empty);
-        public void OnDropDownClosed() => DropDownClosed?.Invoke(this, EventArgs.Empty);
     }
 }

@@ -22,10 +22,8 @@ namespace Autodesk.Windows
         public string Id { get; set; }
         public string Name { get; set; }
         public string Text { get; set; }
-        public string Description { get; set; }
         public string GroupName { get; set; }
         public object ToolTip { get; set; }
-        public object Tag { get; set; }
         public bool IsEnabled { get; set; } = true;
         public bool IsVisible { get; set; } = true;
         public bool ShowText { get; set; }
@@ -56,7 +54,6 @@ namespace Autodesk.Windows
 
     public class RibbonToggleButton : RibbonButton
     {
-        public bool IsChecked { get; set; }
     }
 
     public class RibbonPropertyChangedEventArgs : EventArgs

@@ -33,8 +33,6 @@ namespace Autodesk.Windows
         public string Id { get; set; }
         public string Name { get; set; }
         public string Title { get; set; }
-        public bool IsVisible { get; set; } = true;
-        public bool IsContextualTab { get; set; }
         public ObservableCollection<RibbonPanel> Panels { get; } = new ObservableCollection<RibbonPanel>();
     }
 }

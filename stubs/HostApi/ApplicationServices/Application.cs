@@ -29,7 +29,7 @@ namespace Autodesk.Revit.ApplicationServices
         public double ShortCurveTolerance => 0.00256026455729167;
         public string SharedParametersFilename { get; set; } = string.Empty;
         public string CurrentUsersAddinsDataFolderPath => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "host-addins", VersionNumber);
-        public IList<Document> Documents => m_documents.AsReadOnly();
+        public DocumentSet Documents => new DocumentSet(m_documents);
 
         public Document OpenDocumentFile(string modelPathName)
         {

@@ -29,17 +29,6 @@ namespace Autodesk.Revit.UI
             return request;
         }
 
-        public unsafe bool IsPending
-        {
-            [return: MarshalAs(UnmanagedType.U1)]
-            get
-            {
-                bool pending = getValidObject()->Pending != 0;
-                GC.KeepAlive(this);
-                return pending;
-            }
-        }
-
         protected virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             global::Native.ExternalEvent* owned = m_pOwnedObject;

@@ -1,7 +1,7 @@
 // Stand-in for the host API's RevitCommandId, the half that the part 042 lacks: looking up a
 // command of the host by its name (the host's internal commands are named "ID_..."; the buttons
 // add-ins add are their ribbon ids "CustomCtrl_%tab%panel%name") or as a postable command, and
-// its name and number. The host's command table numbers a command when it is first looked up.
+// its number. The host's command table numbers a command when it is first looked up.
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.UI
@@ -26,9 +26,5 @@ namespace Autodesk.Revit.UI
 
         public static RevitCommandId LookupPostableCommandId(PostableCommand postableCommand) =>
             LookupCommandId("ID_" + postableCommand.ToString().ToUpperInvariant());
-
-        public string Name => getProxyAsRevitCommandIdProxy().Name;
-
-        public int Id => (int)getProxyAsRevitCommandIdProxy().Id;
     }
 }

@@ -18,7 +18,6 @@ namespace Autodesk.Revit.UI
         public ContextualHelp(ContextualHelpType helpType, string helpPath) { HelpType = helpType; HelpPath = helpPath; }
         public ContextualHelpType HelpType { get; set; }
         public string HelpPath { get; set; }
-        public string HelpTopicUrl { get; set; }
 
         /// <summary>The help the stand-in was asked to show (no help viewer stands behind it).</summary>
         internal static readonly System.Collections.Generic.List<ContextualHelp> Launched = new System.Collections.Generic.List<ContextualHelp>();
@@ -45,9 +44,7 @@ namespace Autodesk.Revit.UI
 
         public string ToolTip { get; set; }
 
-        public bool IsValidObject { get; private set; } = true;
-
-        protected virtual void Dispose(bool disposing) { IsValidObject = false; }
+        protected virtual void Dispose(bool disposing) { }
 
         public void Dispose()
         {

@@ -20,12 +20,6 @@ namespace Autodesk.Revit.UI
             s_wrappers[item] = this;
         }
 
-        private Autodesk.Windows.RibbonTextBox getTextBox() => (Autodesk.Windows.RibbonTextBox)getRibbonItem();
-
-        public object Value { get => getTextBox().Value; set => getTextBox().Value = value; }
-        public string PromptText { get => getTextBox().Prompt; set => getTextBox().Prompt = value; }
-        public bool SelectTextOnFocus { get => getTextBox().SelectTextOnFocus; set => getTextBox().SelectTextOnFocus = value; }
-        public double Width { get => getTextBox().Width; set => getTextBox().Width = value; }
         public ImageSource Image { get => getRibbonItem().Image; set => getRibbonItem().Image = value; }
 
         public event EventHandler<TextBoxEnterPressedEventArgs> EnterPressed;
