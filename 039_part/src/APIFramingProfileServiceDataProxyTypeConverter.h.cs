@@ -124,7 +124,7 @@ internal partial class Module1
     /// The owned flag is passed through unchanged. Only when it is true does the proxy take
     /// responsibility for the native Hub.
     /// </summary>
-    internal static unsafe object HubProxy_Hub_Creator(Hub* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+    internal static unsafe object HubProxy_Hub_Creator(global::Native.Hub* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
     {
         return new HubProxy(pNativeObj, owned);
     }
@@ -525,7 +525,7 @@ internal partial class Module1
         return h;
     }
 
-    internal static unsafe void LevelProxyToNative(LevelProxy managedObj, Level** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void LevelProxyToNative(LevelProxy managedObj, global::Native.Level** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if (managedObj == null)
         {
@@ -540,7 +540,7 @@ internal partial class Module1
             *(long*)nativeObj = managedObj.getNativeObjectAsLevel();
     }
 
-    internal static unsafe void SketchPlaneProxyToNative(SketchPlaneProxy managedObj, SketchPlane** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void SketchPlaneProxyToNative(SketchPlaneProxy managedObj, global::Native.SketchPlane** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if (managedObj == null)
         {
@@ -619,7 +619,7 @@ internal partial class Module1
     /// Stores the pointer from the proxy's const getter. The only difference from the next method
     /// is which getter is used.
     /// </summary>
-    internal static unsafe void ReferenceToConstPickProxy(ReferenceProxy managedObj, Pick** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void ReferenceToConstPickProxy(ReferenceProxy managedObj, global::Native.Pick** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if ((ReferenceProxy)managedObj == null)
         {
@@ -638,7 +638,7 @@ internal partial class Module1
     /// Stores the pointer from the proxy's non-const getter. The null rules are the same as for the
     /// const converter.
     /// </summary>
-    internal static unsafe void ReferenceToPickProxy(ReferenceProxy managedObj, Pick** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void ReferenceToPickProxy(ReferenceProxy managedObj, global::Native.Pick** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if ((ReferenceProxy)managedObj == null)
         {
@@ -653,7 +653,7 @@ internal partial class Module1
             *(long*)nativeObj = managedObj.getNativeObjectAsPick();
     }
 
-    internal static unsafe void StructuralConnectionHandlerProxyToNative(StructuralConnectionHandlerProxy managedObj, StructuralConnectionHandler** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void StructuralConnectionHandlerProxyToNative(StructuralConnectionHandlerProxy managedObj, global::Native.StructuralConnectionHandler** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if (managedObj == null)
         {
@@ -680,7 +680,7 @@ internal partial class Module1
         return h;
     }
 
-    internal static unsafe void ElementProxyToNative(ElementProxy managedObj, Element** nativeObj, ManagedProxyToNativeParameter convParam)
+    internal static unsafe void ElementProxyToNative(ElementProxy managedObj, global::Native.Element** nativeObj, ManagedProxyToNativeParameter convParam)
     {
         if (managedObj == null)
         {
@@ -868,7 +868,7 @@ internal partial class Module1
         return h;
     }
 
-    internal static unsafe object StructuralConnectionHandlerProxy_StructuralConnectionHandler_Creator(StructuralConnectionHandler* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
+    internal static unsafe object StructuralConnectionHandlerProxy_StructuralConnectionHandler_Creator(global::Native.StructuralConnectionHandler* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
     {
         return new StructuralConnectionHandlerProxy(pNativeObj, owned);
     }

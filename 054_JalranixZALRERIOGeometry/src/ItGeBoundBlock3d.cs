@@ -54,8 +54,15 @@ namespace Jalranix.ZALRERIO.Geometry
         }
 
         /// <summary>
-        /// The world-aligned box spanned by the two points.
+        /// The world-aligned box spanned by the two points (kept as a box when isBox).
         /// </summary>
+        public ItGeBoundBlock3d set(ItGePoint3d point1, ItGePoint3d point2, bool isBox)
+        {
+            set(point1, point2);
+            this.isBox = isBox;
+            return this;
+        }
+
         public ItGeBoundBlock3d set(ItGePoint3d point1, ItGePoint3d point2)
         {
             origin = new ItGePoint3d(Math.Min(point1.x, point2.x), Math.Min(point1.y, point2.y), Math.Min(point1.z, point2.z));

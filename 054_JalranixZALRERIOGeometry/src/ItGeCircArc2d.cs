@@ -58,6 +58,12 @@ namespace Jalranix.ZALRERIO.Geometry
         [DataMember]
         public bool isClockWise { get; set; }
 
+        public bool isPeriodic(out double period)
+        {
+            period = 2 * Math.PI;
+            return (endAng - startAng).Ge(2 * Math.PI);
+        }
+
         [IgnoreDataMember]
         public ItGeInterval interval
         {

@@ -103,6 +103,11 @@ namespace Jalranix.ZALRERIO.Geometry
             return (this - pnt).length();
         }
 
+        public double distanceTo(ItGePlane plane)
+        {
+            return plane.distanceTo(this);
+        }
+
         public ItGePoint3d transformBy(ItGeMatrix3d mat)
         {
             ItGePoint3d res = mat * this;

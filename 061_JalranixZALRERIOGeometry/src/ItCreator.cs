@@ -253,6 +253,28 @@ namespace Jalranix.ZALRERIO.Geometry
             }
         }
 
+        /// <summary>
+        /// Draws the line from p to q as a model line on a sketch plane of its own. The view and
+        /// colour are accepted for the callers; the line is drawn in the model's line style.
+        /// </summary>
+        public void DrawLine(XYZ p, XYZ q, View view = null, Color? col = null)
+        {
+            if (p == null || q == null)
+            {
+                throw new System.ArgumentNullException("p or q", "points must not be null");
+            }
+
+            Autodesk.Revit.DB.Line line = Autodesk.Revit.DB.Line.CreateBound(p, q);
+            SketchPlane skPlane = NewSketchPlaneToLine(line);
+
+            ModelCurve mCurve = _doc.NewModelCurve(line, skPlane);
+
+            if (mCurve.isNull())
+            {
+                ItDebug.assert(false, "_doc.NewModelCurve failed in ");
+            }
+        }
+
         public void DrawBox(XYZ p, XYZ q, Color? col = null)
         {
             const string sErrMsg = "Expected two different points.";

@@ -195,7 +195,7 @@ namespace Jalranix.ZALRERIO.Geometry
         /// <param name="f1">face #1 to compare</param>
         /// <param name="f2">face #2 to compare</param>
         /// <returns>true if the faces a the same, false otherwise</returns>
-        public static bool MatchFaces(Face f1, Face f2)
+        public static bool MatchFaces(this Face f1, Face f2)
         {
             if (f1 == f2)
                 return true;

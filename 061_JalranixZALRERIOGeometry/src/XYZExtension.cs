@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
-using Autodesk.Precast.View;
 
 namespace Jalranix.ZALRERIO.Geometry
 {

@@ -53,6 +53,14 @@ namespace Autodesk.AdvanceSteel.Geometry
         public static Vector3d operator -(Vector3d v) => new Vector3d(-v.x, -v.y, -v.z);
     }
 
+    [Serializable]
+    public class Vector2d
+    {
+        public double x, y;
+        public Vector2d() { }
+        public Vector2d(double x, double y) { this.x = x; this.y = y; }
+    }
+
     /// <summary>An unmanaged block of doubles that a geometry object keeps its coordinates in.</summary>
     public abstract class NativeGeometry : IDisposable
     {

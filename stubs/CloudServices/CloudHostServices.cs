@@ -1,7 +1,7 @@
 // The stand-in host's own services of cloud collaboration, as it puts them in its extended API
 // container before the add-ins add theirs: the cloud configuration, the providers of cloud clients (the
 // local replacement of the services), the signed-in user and the product, the blocking management
-// access, and a logger that writes to the journal. LocalDocumentMetadata is the cloud identity of an
+// access, and a logger that writes to the journal; and the host opens cloud models from then on. LocalDocumentMetadata is the cloud identity of an
 // open document, as the host keeps it for a cloud model.
 using System;
 using Autodesk.Revit.ApplicationServices;
@@ -29,6 +29,7 @@ namespace Autodesk.Revit.CloudServices
             services.AddSingleton<IProductInfoProvider>(new HostProductInfoProvider(application));
             services.AddSingleton<ISynchronousManagementClientAccess, SynchronousManagementClientAccess>();
             services.AddSingleton<ILogger>(new JournalLogger(application));
+            Application.OpenCloudModel = Autodesk.Revit.DB.CloudModelOpening.Open;
         }
     }
 

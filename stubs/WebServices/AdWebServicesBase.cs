@@ -34,13 +34,33 @@ namespace Autodesk.Revit
             m_userName = userName;
             TokenLifetime = lifetime;
             IssueToken();
+            foreach (var observer in m_observers.ToArray())
+                observer.LoggedIn();
         }
 
         internal void Logout()
         {
+            foreach (var observer in m_observers.ToArray())
+                if (!observer.AboutToLogout())
+                    return;
+            foreach (var observer in m_observers.ToArray())
+                observer.LoggingOut();
             m_userName = null;
             m_token = null;
+            foreach (var observer in m_observers.ToArray())
+                observer.LoggedOut();
         }
+
+        private readonly System.Collections.Generic.List<SSONET.IAdWebServicesObserver> m_observers = new System.Collections.Generic.List<SSONET.IAdWebServicesObserver>();
+
+        /// <summary>Observers are told when the user signs in and out.</summary>
+        public void AddObserver(SSONET.IAdWebServicesObserver observer)
+        {
+            if (observer != null && !m_observers.Contains(observer))
+                m_observers.Add(observer);
+        }
+
+        public void RemoveObserver(SSONET.IAdWebServicesObserver observer) => m_observers.Remove(observer);
 
         private void IssueToken()
         {

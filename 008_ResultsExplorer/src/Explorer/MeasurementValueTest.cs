@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.ResultsBuilder.DBApplication;
 using static System.String;
 
 namespace ResultsExplorer.Explorer

@@ -13,25 +13,15 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Media.TextFormatting;
 
-using static ResultsExplorer.Algorithm.AlgConverter;
-using Autodesk.ResultsBuilder.Common;
-using ResultsExplorer.Abs;
-using ResultsExplorer.Algorithm;
 using ResultsExplorer.Avf;
-using ResultsExplorer.Bca;
 using ResultsExplorer.Dialog;
-using ResultsExplorer.Ini;
 using ResultsExplorer.Properties;
 using ResultsExplorer.Sdx;
-using ResultsExplorer.Shared;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ResultsBuilder;
-using Autodesk.Revit.DB.ResultsBuilder.Calculation;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
-using Autodesk.ResultsManager.Application;
 using Autodesk.Revit.DB.Structure;
-using Autodesk.ResultsManager.Core;
 
 namespace ResultsExplorer.Explorer
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.ResultsBuilder.DBApplication;
 using static System.String;
 
 namespace ResultsExplorer.Explorer

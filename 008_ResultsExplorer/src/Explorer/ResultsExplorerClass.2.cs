@@ -13,7 +13,6 @@ using ResultsExplorer.Controls.VerificationTablePanel;
 using ResultsExplorer.Dialog;
 using ResultsExplorer.Forms;
 using ResultsExplorer.Sdx;
-using ResultsExplorer.Utilites;
 using ResultsExplorer.Properties;
 using System.Reflection;
 using System.Linq.Expressions;

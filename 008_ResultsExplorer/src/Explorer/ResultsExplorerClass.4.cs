@@ -15,7 +15,6 @@ using ResultsExplorer.Dialog;
 using ResultsExplorer.Forms;
 using ResultsExplorer.Sdx;
 using Application = Autodesk.Revit.ApplicationServices.Application;
-using ResultsExplorer.Helper;
 
 namespace ResultsExplorer.Explorer
 {

@@ -7,21 +7,15 @@ namespace ResultsExplorer.Explorer
   using System.Runtime.InteropServices;
   using System.Windows.Forms;
   using ResultsExplorer;
-  using ResultsExplorer.Dgv;
   using ResultsExplorer.Dialog;
   using ResultsExplorer.Forms;
-  using ResultsExplorer.Matlab;
-  using ResultsExplorer.Project;
   using ResultsExplorer.Sdx;
-  using ResultsExplorer.Services;
-  using ResultsExplorer.Watson;
   using Autodesk.Revit.DB;
   using Autodesk.Revit.DB.ExtensibleStorage;
   using Autodesk.Revit.DB.ResultsBuilder;
   using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
   using Autodesk.Revit.UI;
   using Autodesk.Revit.UI.Events;
-  using Autodesk.ResultsBuilder.DBApplication.DataModels.ManageResult;
 
   public partial class ResultsExplorerClass : ResultsExplorer.Avf.AvfClient, IWin32Window, IDisposable
   {

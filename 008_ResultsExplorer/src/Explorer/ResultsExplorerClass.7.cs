@@ -1,16 +1,9 @@
-using Autodesk.ResultsBuilder;
-using Autodesk.ResultsExplorer.Forms;
-using Autodesk.StructuralRibbon.Common;
-using Autodesk.StructuralRibbon.Common.Forms;
 using Microsoft.Win32;
 using ResultsExplorer.Avf;
-using ResultsExplorer.Avo;
-using ResultsExplorer.Common;
 using ResultsExplorer.Dialog;
 using ResultsExplorer.Forms;
 using ResultsExplorer.Properties;
 using ResultsExplorer.Sdx;
-using ResultsExplorer.Ss;
 using System;
 using System.Collections.Generic;
 using System.IO;

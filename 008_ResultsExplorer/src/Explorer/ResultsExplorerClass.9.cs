@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using ResultsExplorer.Avf;
 using ResultsExplorer.Sdx;
-using ResultsExplorer.WPF.Views;
-using ResultsExplorer.WPF.ViewModels;
-using ResultsExplorer.WPF;
 using System.Windows.Forms;
 using EPhysical = ResultsExplorer.Sdx.SdxData.EPhysical;
 
@@ -19,7 +16,6 @@ using UIDocument = Autodesk.Revit.UI.UIDocument;
 using Autodesk.Revit.DB.Structure;
 
 // Structural analysis
-using Autodesk.Revit.DB.Structure.Analysis;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ResultsBuilder;
 using ResBuild = Autodesk.Revit.DB.ResultsBuilder;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 using System.Windows.Forms;
 
 using Autodesk.Revit.DB;
@@ -8,7 +6,6 @@ using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.UI;
 
 using ResultsExplorer.Avf;
-using ResultsExplorer.Avf.SF;
 using ResultsExplorer.Sdx;
 
 namespace ResultsExplorer.Explorer

@@ -3,7 +3,6 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
 using Autodesk.Revit.DB.Structure;
-using ResultsExplorer.Application;
 using ResultsExplorer.Avf;
 using ResultsExplorer.Dialog;
 using ResultsExplorer.Properties;
@@ -12,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using static Autodesk.Revit.DB.SpecTypeId;
-using static Autodesk.Revit.DB.SpecTypeId.Reference;
 using static ResultsExplorer.Sdx.SdxData;
 using static ResultsExplorer.Sdx.SdxData.ELaunch;
 

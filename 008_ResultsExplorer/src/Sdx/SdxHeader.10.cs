@@ -7,7 +7,6 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.Exceptions;
-using Autodesk.Revit.Utility;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
 using Autodesk.Revit.DB.Analysis;
 using Application = Autodesk.Revit.ApplicationServices.Application;

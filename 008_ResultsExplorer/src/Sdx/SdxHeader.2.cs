@@ -2,10 +2,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ResultsBuilder;
-using Autodesk.ResultsManager.DBApplication;
-using Autodesk.ResultsManager.Application.DatabaseCommon;
-using Autodesk.ResultsManager.Application.Common;
-using ResultsExplorer.GUI;
 
 namespace ResultsExplorer.Sdx
 {

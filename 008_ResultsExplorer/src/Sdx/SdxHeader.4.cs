@@ -2,16 +2,10 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
 using Autodesk.Revit.DB.Structure;
-using ResultsExplorer.Et;
-using ResultsExplorer.private_;
-using ResultsExplorer.public_;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static ResultsExplorer.private_.ceComand;
-using static ResultsExplorer.private_.ceGlobal_cs;
 using static ResultsExplorer.Sdx.SdxData;
-using Autodesk.Revit.DB.Visual;
 using Autodesk.Revit.DB.ExtensibleStorage;
 
 namespace ResultsExplorer.Sdx

@@ -6,8 +6,7 @@ namespace Autodesk.SteelConnectionsDB
 {
     /// <summary>
     /// A visitor over the objects of the steel model: Visit calls the visit_ method of the object's
-    /// most specific kind; each does nothing unless overridden (a plate goes to visit_Plate after
-    /// visit_FoldedPlate only when the override asks for it).
+    /// most specific kind; a kind not overridden falls back to its more general kind.
     /// </summary>
     internal abstract class VisitorBase
     {

@@ -26,9 +26,9 @@ namespace Autodesk.Revit.DB
 
     public class AnnotationSymbol : FamilyInstance { }
 
-    public class SketchPlane : Element { }
+    public partial class SketchPlane : Element { }
 
-    public class ModelLine : Element { }
+    public class ModelLine : ModelCurve { }
 
     public partial class View3D : View
     {

@@ -2,6 +2,7 @@
 // and Point. Curves are evaluated by real math: a line between two ends, an arc on its circle
 // through three points.
 using System;
+using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
@@ -17,6 +18,15 @@ namespace Autodesk.Revit.DB
         public abstract XYZ Evaluate(double parameter, bool normalized);
         public abstract Curve CreateTransformed(Transform transform);
         public bool IsBound { get; protected set; } = true;
+
+        /// <summary>Points along the curve: its ends, and on a curved one a point about every 5 degrees of turn.</summary>
+        public virtual IList<XYZ> Tessellate()
+        {
+            int n = this is Line ? 1 : 72;
+            var points = new List<XYZ>();
+            for (int i = 0; i <= n; i++) points.Add(Evaluate((double)i / n, true));
+            return points;
+        }
     }
 
     public class Line : Curve
@@ -54,10 +64,11 @@ namespace Autodesk.Revit.DB
     {
         private readonly XYZ m_start, m_end;
 
-        private Arc(XYZ start, XYZ end, XYZ center, XYZ normal)
+        private Arc(XYZ start, XYZ end, XYZ center, XYZ normal, XYZ xDirection = null)
         {
             m_start = start; m_end = end; Center = center; Normal = normal;
             Radius = start.DistanceTo(center);
+            XDirection = xDirection ?? start.Subtract(center).Normalize();
         }
 
         /// <summary>The arc on the circle around center in the plane of xAxis and yAxis, from startAngle to endAngle (radians from xAxis towards yAxis).</summary>
@@ -67,7 +78,7 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The radius must be positive and the end angle greater than the start angle.", nameof(radius));
             XYZ x = xAxis.Normalize(), y = yAxis.Normalize();
             Func<double, XYZ> at = a => center.Add(x.Multiply(radius * Math.Cos(a))).Add(y.Multiply(radius * Math.Sin(a)));
-            return new Arc(at(startAngle), at(endAngle), center, x.CrossProduct(y).Normalize());
+            return new Arc(at(startAngle), at(endAngle), center, x.CrossProduct(y).Normalize(), x);
         }
 
         /// <summary>The arc from end0 to end1 through pointOnArc.</summary>
@@ -87,6 +98,8 @@ namespace Autodesk.Revit.DB
         public XYZ Center { get; }
         public double Radius { get; }
         public XYZ Normal { get; }
+        public XYZ XDirection { get; }
+        public XYZ YDirection => Normal.CrossProduct(XDirection);
 
         private double Sweep
         {
@@ -110,7 +123,7 @@ namespace Autodesk.Revit.DB
         }
 
         public override Curve CreateTransformed(Transform transform) =>
-            new Arc(transform.OfPoint(m_start), transform.OfPoint(m_end), transform.OfPoint(Center), transform.OfVector(Normal).Normalize());
+            new Arc(transform.OfPoint(m_start), transform.OfPoint(m_end), transform.OfPoint(Center), transform.OfVector(Normal).Normalize(), transform.OfVector(XDirection).Normalize());
     }
 
     public class Point : GeometryObject

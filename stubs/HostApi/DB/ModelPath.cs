@@ -13,6 +13,9 @@ namespace Autodesk.Revit.DB
         public virtual Guid GetProjectGUID() => Guid.Empty;
         public virtual Guid GetModelGUID() => Guid.Empty;
         internal abstract string UserVisiblePath { get; }
+
+        /// <summary>The path as the user sees it.</summary>
+        public string GetPath() => UserVisiblePath;
     }
 
     public class FilePath : ModelPath
@@ -22,7 +25,6 @@ namespace Autodesk.Revit.DB
         public FilePath(string path) { m_path = path; }
 
         internal override bool IsCloud => false;
-        public string GetPath() => m_path;
         internal override string UserVisiblePath => m_path;
     }
 

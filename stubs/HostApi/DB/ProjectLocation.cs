@@ -99,6 +99,8 @@ namespace Autodesk.Revit.Creation
     {
         internal Application() { }
 
+        public Autodesk.Revit.DB.Options NewGeometryOptions() => new Autodesk.Revit.DB.Options();
+
         public Autodesk.Revit.DB.ProjectPosition NewProjectPosition(double eastWest, double northSouth, double elevation, double angle) =>
             new Autodesk.Revit.DB.ProjectPosition(eastWest, northSouth, elevation, angle);
     }

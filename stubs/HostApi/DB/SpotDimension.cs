@@ -8,7 +8,17 @@ namespace Autodesk.Revit.DB
     {
         public Reference(Element element) { ElementId = element.Id; }
         internal Reference(ElementId elementId) { ElementId = elementId; }
+        /// <summary>A reference to a piece of the element's geometry, named by stable (e.g. "0:3:SURFACE").</summary>
+        internal Reference(ElementId elementId, string stable) { ElementId = elementId; Stable = stable; }
         public ElementId ElementId { get; }
+        internal string Stable { get; }
+
+        /// <summary>"unique id of the element" or "unique id:stable part" for a piece of its geometry.</summary>
+        public string ConvertToStableRepresentation(Document document)
+        {
+            string uid = document.GetElement(ElementId)?.UniqueId ?? ElementId.ToString();
+            return Stable == null ? uid : uid + ":" + Stable;
+        }
     }
 
     public class ReferenceArray : APIObject, IEnumerable<Reference>

@@ -47,6 +47,7 @@ namespace Autodesk.Revit.DB
         public bool ComputeReferences { get; set; }
         public bool IncludeNonVisibleObjects { get; set; }
         public View View { get; set; }
+        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Undefined;
     }
 
     public class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
@@ -62,7 +63,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Whether the element has model geometry (set by the model file).</summary>
         internal bool HasGeometry { get; set; }
 
-        public GeometryElement get_Geometry(Options options) => HasGeometry ? new GeometryElement(Enumerable.Empty<GeometryObject>()) : null;
+        public GeometryElement get_Geometry(Options options) => HasGeometry ? new GeometryElement(GeometryObjects) : null;
         public bool CanBeHidden(View view) => !(this is View) && !(this is ElementType) && Category != null && (OwnerViewId == ElementId.InvalidElementId || OwnerViewId == view.Id);
         public bool IsHidden(View view) => view.m_hidden.Contains(Id);
     }

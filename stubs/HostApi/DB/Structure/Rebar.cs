@@ -25,11 +25,20 @@ namespace Autodesk.Revit.DB.Structure
         public ElementId RebarShapeId { get; internal set; } = ElementId.InvalidElementId;
         public int NumberOfBarPositions { get; internal set; } = 1;
         public int Quantity => NumberOfBarPositions;
+        /// <summary>The centerline of the first bar (set by the model or by code).</summary>
+        internal List<Curve> CenterlineCurves { get; set; } = new List<Curve>();
+        public IList<Curve> GetCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius, MultiplanarOption multiplanarOption, int barPositionIndex) => new List<Curve>(CenterlineCurves);
     }
 
     public class RebarInSystem : Element
     {
         public ElementId SystemId { get; internal set; } = ElementId.InvalidElementId;
+        public int Quantity { get; internal set; } = 1;
+        /// <summary>The centerline of the first bar and the path along which the bars are spread.</summary>
+        internal List<Curve> CenterlineCurves { get; set; } = new List<Curve>();
+        internal Line DistributionPath { get; set; }
+        public IList<Curve> GetCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius) => new List<Curve>(CenterlineCurves);
+        public Line GetDistributionPath() => DistributionPath;
     }
 
     public class RebarShapeDrivenAccessor { }

@@ -6,6 +6,7 @@ namespace Autodesk.Revit.Proxy.UI
 
 	internal class ExternalDataManagerCommandProxy : global::System.IDisposable
 	{
+		internal unsafe ExternalDataManagerCommandProxy(ExternalDataManagerCommand* @object) { m_pOwnedObject = @object; }
 		/// <summary>
 		/// Always owned; created by both constructors.
 		/// </summary>

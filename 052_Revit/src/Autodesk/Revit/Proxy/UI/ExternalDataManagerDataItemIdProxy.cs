@@ -6,6 +6,7 @@ namespace Autodesk.Revit.Proxy.UI
 
 	internal class ExternalDataManagerDataItemIdProxy : global::System.IDisposable
 	{
+		internal unsafe ExternalDataManagerDataItemIdProxy(ExternalDataManagerDataItemId* @object) { m_pOwnedObject = @object; }
 		/// <summary>
 		/// Always owned; null means released.
 		/// </summary>

@@ -6,6 +6,7 @@ namespace Autodesk.Revit.Proxy.UI
 
 	internal class ExternalDataManagerDataItemProxy : global::System.IDisposable
 	{
+		internal unsafe ExternalDataManagerDataItemProxy(ExternalDataManagerDataItem* @object) { m_pOwnedObject = @object; }
 		/// <summary>
 		/// Always owned; null means released.
 		/// </summary>

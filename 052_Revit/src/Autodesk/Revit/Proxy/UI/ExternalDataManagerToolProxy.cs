@@ -11,6 +11,7 @@ namespace Autodesk.Revit.Proxy.UI
     /// </summary>
     internal class ExternalDataManagerToolProxy : IDisposable
     {
+        internal unsafe ExternalDataManagerToolProxy(global::ExternalDataManagerTool* @object) { m_pOwnedObject = @object; }
         protected unsafe global::ExternalDataManagerTool* m_pOwnedObject;
         internal unsafe ExternalDataManagerToolProxy(ExternalDataManagerCommandIdProxy commandId)
         {

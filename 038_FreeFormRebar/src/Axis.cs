@@ -1,0 +1,9 @@
+namespace FreeFormRebar
+{
+    public enum Axis
+    {
+        X,
+        Y,
+        Z
+    }
+}

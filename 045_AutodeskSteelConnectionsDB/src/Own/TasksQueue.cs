@@ -1,6 +1,0 @@
-namespace Autodesk.SteelConnectionsDB
-{
-    internal class TasksQueue
-    {
-    }
-}

@@ -1,0 +1,58 @@
+// Stand-in for the host API's UIApplication opening models (Autodesk.Revit.UI): opens a model and
+// makes it the active document of the user interface. The stand-in host has no main window.
+using System;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.UI
+{
+    public partial class UIApplication
+    {
+        public IntPtr MainWindowHandle => IntPtr.Zero;
+
+        public UIDocument OpenAndActivateDocument(ModelPath modelPath, OpenOptions openOptions, bool detachAndPrompt)
+        {
+            Document document = Application.OpenModel(modelPath, openOptions ?? new OpenOptions());
+            var uiDocument = new UIDocument(document);
+            ActiveUIDocument = uiDocument;
+            return uiDocument;
+        }
+    }
+
+    public enum ItemSelectionDialogResult { Canceled, Confirmed }
+
+    /// <summary>
+    /// The host's save dialog. The stand-in has no screen: the answer is the path a journal (or test)
+    /// gave it beforehand, else the user cancels.
+    /// </summary>
+    public class FileSaveDialog : IDisposable
+    {
+        internal static string NextAnswer { get; set; }
+
+        private string m_selected;
+
+        public FileSaveDialog(string filter) { Filter = filter; }
+
+        public string Filter { get; }
+        public string InitialFileName { get; set; }
+
+        public ItemSelectionDialogResult Show()
+        {
+            m_selected = NextAnswer;
+            NextAnswer = null;
+            return m_selected == null ? ItemSelectionDialogResult.Canceled : ItemSelectionDialogResult.Confirmed;
+        }
+
+        public ModelPath GetSelectedModelPath() => m_selected == null ? null : new FilePath(m_selected);
+
+        public void Dispose() { }
+    }
+}
+
+namespace Autodesk.Revit.UI
+{
+    public partial class UIControlledApplication
+    {
+        /// <summary>The stand-in host has no main window.</summary>
+        public IntPtr MainWindowHandle => IntPtr.Zero;
+    }
+}
