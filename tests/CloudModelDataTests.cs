@@ -97,7 +97,7 @@ namespace Tests
 
             Assert.Equal(2, locked.Waits);
             Assert.False(reset);
-            Assert.Equal(new[] { "elements.dat", "permissions.dat" }, resources.Select(r => r.Item1.ResourceFileName));
+            Assert.Equal(new[] { "elements.dat", "model.json", "permissions.dat" }, resources.Select(r => r.Item1.ResourceFileName));
             var helper = read.CreateResourceDownloadHelper(resources, token);
             foreach (var resource in resources)
                 read.ReadData(document, token, resource.Item1, Path.Combine(m_folder, resource.Item1.ResourceFileName), helper);

@@ -9,7 +9,7 @@ namespace Autodesk.Revit.CloudWorksharing.UI
     /// <summary>
     /// The progress of opening one cloud model: downloading the model and its links, loading them, the
     /// overall progress, and a failure with its message. It is shown in the open dialog when the host
-    /// has a main window to show it over.
+    /// has a main window to show it over; its outcome goes to the journal.
     /// </summary>
     public class OpenModelUI
     {
@@ -22,9 +22,11 @@ namespace Autodesk.Revit.CloudWorksharing.UI
         private double mDownloadPercent;
         private double mLoadPercent;
         private CollaborationOpenDialog mDialog;
+        private readonly Autodesk.Revit.ApplicationServices.Application mApp;
 
         public OpenModelUI(UIApplication app, string modelName, bool isDownload, bool fullDownload, bool isAutomaticOpen, bool isSingleUser)
         {
+            mApp = app.Application;
             ModelName = modelName;
             mIncludeDownload = isDownload;
             mFullDownload = fullDownload;
@@ -128,6 +130,7 @@ namespace Autodesk.Revit.CloudWorksharing.UI
                 mLoadPercent = 100;
                 Finished = true;
                 updateMainProgress();
+                mApp?.WriteJournalComment(String.Format("CloudWorksharingUI: {0} opened ({1:0}%)", ModelName, MainProgress), false);
             }
         }
 
@@ -141,6 +144,7 @@ namespace Autodesk.Revit.CloudWorksharing.UI
         {
             Failed = true;
             FailureType = exceptionType;
+            mApp?.WriteJournalComment(String.Format("CloudWorksharingUI: {0} failed ({1}): {2}", ModelName, exceptionType, ErrorMessage), false);
             mDialog?.setFailure();
             mDialog?.SetErrorType(exceptionType);
         }

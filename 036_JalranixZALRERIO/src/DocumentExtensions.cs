@@ -11,6 +11,7 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.Exceptions;
 using MivoVel;
 using Element = Autodesk.Revit.DB.Element;
+using View = Autodesk.Revit.DB.View;
 
 namespace Jalranix.ZALRERIO
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Mechanical;
 using Jalranix.ZALRERIO.Reinforcement;
 using Jalranix.ZALRERIO.Exceptions;
 using System.Runtime.Serialization;

@@ -1,6 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using ItBaseExtensions = Autodesk.Revit.DB.ItBaseExtensions;
+using ItBaseExtensions = Jalranix.ZALRERIO.ItBaseExtensions;
 using System;
 using System.Collections.Generic;
 

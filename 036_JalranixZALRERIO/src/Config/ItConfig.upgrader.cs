@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using System;
 using System.Linq;
 using static Jalranix.ZALRERIO.ItConstants;
-using Wall = Jalranix.ZALRERIO.Composite.Wall;
 
 #endregion
 

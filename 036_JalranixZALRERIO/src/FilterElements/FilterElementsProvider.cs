@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Structure;
 using Jalranix.ZALRERIO.Geometry;
 using Autodesk.Revit.DB;

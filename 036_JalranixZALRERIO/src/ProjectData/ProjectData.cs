@@ -8,7 +8,6 @@ using Autodesk.Revit.DB;
 using Jalranix.ZALRERIO.Reinforcement;
 using Jalranix.ZALRERIO.Config;
 
-using static Jalranix.ZALRERIO.ProjectData.ItProjDataBaseExtension;
 
 
 namespace Jalranix.ZALRERIO.ProjectData

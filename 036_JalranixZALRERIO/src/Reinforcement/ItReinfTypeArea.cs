@@ -19,7 +19,6 @@ namespace Jalranix.ZALRERIO.Reinforcement
     using Autodesk.Revit.UI;
     using System.Diagnostics.Contracts;
     using System.Runtime.Serialization;
-    using Jalranix.ZALRERIO.Localization;
 
     /// <summary>
     /// Base for area reinforcement types whose setup is an ordered list of layers; slab and wall

@@ -21,7 +21,6 @@ namespace Jalranix.ZALRERIO.Reinforcement
     using Autodesk.Revit.UI;
     using System.Diagnostics.Contracts;
     using System.Runtime.Serialization;
-    using Jalranix.ZALRERIO.Localization;
 
     /// <summary>
     /// Area reinforcement for walls: after the layers are created, the reinforcement is moved onto

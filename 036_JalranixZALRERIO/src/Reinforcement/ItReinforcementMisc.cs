@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using Autodesk.Revit.DB.Structure.Reinforcement;
 
 namespace Jalranix.ZALRERIO.Reinforcement
 {

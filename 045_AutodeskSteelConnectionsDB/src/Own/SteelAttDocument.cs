@@ -25,8 +25,8 @@ namespace Autodesk.SteelConnectionsDB
         {
             RvtDoc = rvtDoc;
             ExtModelId = Guid.NewGuid().ToString();
-            Db = Database.CreateDatabase(false, true);
-            ASDoc = new Document(Db);
+            Db = new OpenDatabase(Database.CreateDatabase(false, true));
+            ASDoc = new Document(Db.CADDatabase);
             RevitLink = new RvtExtLink(this);
             SubelementsInfo = new SubelementsInfo();
             DefProvider = new DefaultsProvider(rvtDoc);
@@ -36,7 +36,7 @@ namespace Autodesk.SteelConnectionsDB
         internal Autodesk.Revit.DB.Document RvtDoc { get; }
         internal string ExtModelId { get; }
         internal Document ASDoc { get; }
-        internal Database Db { get; }
+        internal OpenDatabase Db { get; }
         internal RvtExtLink RevitLink { get; }
         internal TransactionInfo TransInfo { get; set; }
         /// <summary>The changes not yet synchronised with the central model (kept for workshared documents).</summary>
@@ -50,15 +50,15 @@ namespace Autodesk.SteelConnectionsDB
         /// <summary>Makes this model's database the working one (the engine works on one model at a time).</summary>
         internal SteelAttDocument MakeCurrent()
         {
-            if (ASDoc.CurrentCADDatabase != Db || DocumentManager.GetCurrentDocument() != ASDoc)
-                ASDoc.CurrentCADDatabase = Db;
+            if (ASDoc.CurrentDatabase != Db || DocumentManager.GetCurrentDocument() != ASDoc)
+                ASDoc.CurrentDatabase = Db;
             return this;
         }
 
         /// <summary>Erases the steel objects that no host element stands for any more.</summary>
         internal void PurgeASModel()
         {
-            foreach (var obj in Db.Internal.Objects.OfType<Autodesk.AdvanceSteel.ConstructionTypes.AtomicElement>().ToList())
+            foreach (var obj in Db.CADDatabase.Internal.Objects.OfType<Autodesk.AdvanceSteel.ConstructionTypes.AtomicElement>().ToList())
             {
                 Autodesk.Revit.DB.ElementId id = RevitLink.GetRevitId(obj.GetUniqueId());
                 if (id != Autodesk.Revit.DB.ElementId.InvalidElementId && RvtDoc.GetElement(id) == null)
@@ -161,9 +161,9 @@ namespace Autodesk.SteelConnectionsDB
 
         internal bool IsDirty { get; private set; }
 
-        private Dictionary<string, Guid> Map => _att.Db.Internal.Objects.OfType<Autodesk.AdvanceSteel.CADAccess.FilerObject>().ToDictionary(o => o.Handle, o => o.GetUniqueId());
+        private Dictionary<string, Guid> Map => _att.Db.CADDatabase.Internal.Objects.OfType<Autodesk.AdvanceSteel.CADAccess.FilerObject>().ToDictionary(o => o.Handle, o => o.GetUniqueId());
 
-        internal string GetHandle(Guid uid) => _att.Db.Internal.Objects.OfType<Autodesk.AdvanceSteel.CADAccess.FilerObject>().FirstOrDefault(o => o.GetUniqueId() == uid)?.Handle;
+        internal string GetHandle(Guid uid) => _att.Db.CADDatabase.Internal.Objects.OfType<Autodesk.AdvanceSteel.CADAccess.FilerObject>().FirstOrDefault(o => o.GetUniqueId() == uid)?.Handle;
         internal void SetDirty() => IsDirty = true;
 
         public Guid this[string key] { get => Map[key]; set => throw new NotSupportedException(); }

@@ -63,7 +63,7 @@ namespace Autodesk.SteelConnectionsDB
         internal static TempDwgFile SafeSaveDwg(SteelAttDocument att)
         {
             string path = Path.Combine(Path.GetTempPath(), att.ExtModelId + ".dwg");
-            att.Db.SaveAs(path);
+            att.Db.CADDatabase.SaveAs(path);
             return new TempDwgFile(path);
         }
 

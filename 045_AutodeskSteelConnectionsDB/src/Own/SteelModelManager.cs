@@ -44,7 +44,7 @@ namespace Autodesk.SteelConnectionsDB
         internal SteelAttDocument FindByDatabase(Autodesk.AutoCAD.DatabaseServices.Database db)
         {
             foreach (var w in _all)
-                if (w.TryGetTarget(out SteelAttDocument att) && att.Db.Internal == db)
+                if (w.TryGetTarget(out SteelAttDocument att) && att.Db.CADDatabase.Internal == db)
                     return att;
             return null;
         }
@@ -79,7 +79,7 @@ namespace Autodesk.SteelConnectionsDB
         internal FilerObject GetASObject(Autodesk.Revit.DB.Document doc, Guid uid)
         {
             SteelAttDocument att = GetAttachments(doc);
-            return att?.Db.Internal.Objects.OfType<FilerObject>().FirstOrDefault(o => o.GetUniqueId() == uid);
+            return att?.Db.CADDatabase.Internal.Objects.OfType<FilerObject>().FirstOrDefault(o => o.GetUniqueId() == uid);
         }
 
         internal FilerObject GetASObject(Autodesk.Revit.DB.Document doc, string handle)

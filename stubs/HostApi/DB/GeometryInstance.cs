@@ -87,9 +87,15 @@ namespace Autodesk.Revit.DB
             solid.Owner = this;
             int index = m_geometry.Count - 1;
             foreach (PlanarFace face in solid.Faces)
-                face.Reference = new Reference(Id, $"{index}:{face.Index}:SURFACE");
+            {
+                face.RefOwner = this;
+                face.RefStable = $"{index}:{face.Index}:SURFACE";
+            }
             foreach (Edge edge in solid.Edges)
-                edge.Reference = new Reference(Id, $"{index}:{edge.Index}:LINEAR");
+            {
+                edge.RefOwner = this;
+                edge.RefStable = $"{index}:{edge.Index}:LINEAR";
+            }
         }
 
         public BoundingBoxXYZ get_BoundingBox(View view)
