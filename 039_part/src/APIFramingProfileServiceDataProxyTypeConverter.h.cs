@@ -145,7 +145,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void ReleaseNativeBufferWrapper(NativeBufferWrapper* h)
     {
-        hvz((NativeBuffer*)h);
+        hvz((global::Native.Layouts.NativeBuffer*)h);
     }
 
     /// <summary>
@@ -552,7 +552,7 @@ internal partial class Module1
             }
         }
         else
-            *(long*)nativeObj = managedObj.getNativeObjectAsSketchPlane();
+            *(long*)nativeObj = (long)managedObj.getNativeObjectAsSketchPlane();
     }
 
     /// <summary>
@@ -854,7 +854,7 @@ internal partial class Module1
             }
         }
         else
-            *(long*)nativeObj = managedObj.getNativeObjectAsControlledConstDocAccess();
+            *(long*)nativeObj = (long)managedObj.getNativeObjectAsControlledConstDocAccess();
     }
 
     internal static unsafe object StructuralConnectionApprovalTypeProxy_StructuralConnectionApprovalType_Creator(StructuralConnectionApprovalType* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)

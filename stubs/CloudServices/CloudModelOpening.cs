@@ -88,7 +88,9 @@ namespace Autodesk.Revit.DB
             }
             catch (Exception e)
             {
-                app.RaiseWorksharedOperationProgressChanged(new CreateRelatedFileProgressChangedEventArgs
+                // A download that had started reports its failure.
+                if (progress.TotalSize > 0 || progress.FinishedSize > 0)
+                    app.RaiseWorksharedOperationProgressChanged(new CreateRelatedFileProgressChangedEventArgs
                 {
                     CreatingCloudSharedLocal = true, FullDownload = true, Location = location, Status = RevitAPIEventStatus.Failed,
                     TotalSize = progress.TotalSize, FinishedSize = progress.FinishedSize,

@@ -11,7 +11,7 @@ namespace Autodesk.Revit.CloudWorksharing.UI.Utils
         /// </summary>
         public static string mapExceptionToMessage(Exception exception, Autodesk.Revit.ApplicationServices.Application app, string modelName)
         {
-            app?.WriteJournalComment(String.Format("CloudWorksharingUI: open of {0} failed: {1}: {2}", modelName, exception.GetType().Name, exception.Message), false);
+            app?.WriteJournalComment(String.Format("OpenModel: {0}: {1}: {2}", modelName, exception.GetType().Name, exception.Message), false);
 
             string format;
             if (exception is ServerModelCorruptedException)

@@ -72,6 +72,9 @@ namespace Autodesk.SteelConnectionsDB
             private readonly Autodesk.Revit.DB.Document _doc;
             internal DefaultsProvider(Autodesk.Revit.DB.Document doc) { _doc = doc; }
 
+            /// <summary>The host materials the steel model uses.</summary>
+            internal ICollection<Autodesk.Revit.DB.ElementId> GetAllRevitMaterialIds() => Autodesk.Revit.DB.Steel.SteelElementProperties.GetAllRevitMaterialsIds(_doc);
+
             internal Autodesk.Revit.DB.ElementId GetDefaultMaterialId(Autodesk.Revit.DB.Steel.GeomObjectType type)
             {
                 string name = type.ToString().Substring(1);
@@ -114,7 +117,7 @@ namespace Autodesk.SteelConnectionsDB
         private readonly SteelAttDocument _att;
         private readonly Dictionary<Guid, Autodesk.Revit.DB.ElementId> _uid2Rvt = new Dictionary<Guid, Autodesk.Revit.DB.ElementId>();
 
-        internal RvtExtLink(SteelAttDocument att) { _att = att; ExtUidDictionary = new UidDictionary(att); }
+        internal RvtExtLink(SteelAttDocument att) { _att = att; ExtUidDictionary = att.Db.getUidDictionary(); }
 
         internal UidDictionary ExtUidDictionary { get; }
 
@@ -151,37 +154,6 @@ namespace Autodesk.SteelConnectionsDB
         }
 
         internal Autodesk.Revit.DB.ElementId GetRevitId(string handle) => GetRevitId(GetExtUniqueId(handle));
-    }
-
-    /// <summary>The handles of the steel model's objects by unique id (read from the model's database).</summary>
-    internal class UidDictionary : IDictionary<string, Guid>
-    {
-        private readonly SteelAttDocument _att;
-        internal UidDictionary(SteelAttDocument att) { _att = att; }
-
-        internal bool IsDirty { get; private set; }
-
-        private Dictionary<string, Guid> Map => _att.Db.CADDatabase.Internal.Objects.OfType<Autodesk.AdvanceSteel.CADAccess.FilerObject>().ToDictionary(o => o.Handle, o => o.GetUniqueId());
-
-        internal string GetHandle(Guid uid) => _att.Db.CADDatabase.Internal.Objects.OfType<Autodesk.AdvanceSteel.CADAccess.FilerObject>().FirstOrDefault(o => o.GetUniqueId() == uid)?.Handle;
-        internal void SetDirty() => IsDirty = true;
-
-        public Guid this[string key] { get => Map[key]; set => throw new NotSupportedException(); }
-        public ICollection<string> Keys => Map.Keys;
-        public ICollection<Guid> Values => Map.Values;
-        public int Count => Map.Count;
-        public bool IsReadOnly => true;
-        public void Add(string key, Guid value) => throw new NotSupportedException();
-        public void Add(KeyValuePair<string, Guid> item) => throw new NotSupportedException();
-        public void Clear() => throw new NotSupportedException();
-        public bool Contains(KeyValuePair<string, Guid> item) => ((IDictionary<string, Guid>)Map).Contains(item);
-        public bool ContainsKey(string key) => Map.ContainsKey(key);
-        public void CopyTo(KeyValuePair<string, Guid>[] array, int arrayIndex) => ((IDictionary<string, Guid>)Map).CopyTo(array, arrayIndex);
-        public IEnumerator<KeyValuePair<string, Guid>> GetEnumerator() => Map.GetEnumerator();
-        public bool Remove(string key) => throw new NotSupportedException();
-        public bool Remove(KeyValuePair<string, Guid> item) => throw new NotSupportedException();
-        public bool TryGetValue(string key, out Guid value) => Map.TryGetValue(key, out value);
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     /// <summary>A fabrication task run later on the document.</summary>

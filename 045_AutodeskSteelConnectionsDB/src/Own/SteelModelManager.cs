@@ -71,6 +71,9 @@ namespace Autodesk.SteelConnectionsDB
             return _attachments.TryGetValue(doc, out sad) ? sad.MakeCurrent() : null;
         }
 
+        /// <summary>The attachment whose steel database is the given one.</summary>
+        internal SteelAttDocument GetAttachments(Autodesk.AdvanceSteel.CADLink.Database.Database db) => db == null ? null : FindByDatabase(db.Internal)?.MakeCurrent();
+
         internal DocumentAccess GetASLowLevelModelAccess(SteelAttDocument att, bool readOnly, bool allowChangesPropagation)
         {
             return new DocumentAccess(att.ASDoc, readOnly, allowChangesPropagation);

@@ -14,6 +14,9 @@ namespace Autodesk.Revit.DB
     {
         public DimensionType DimensionType => Document?.GetElement(TypeId) as DimensionType;
         public double? Value { get; internal set; }
+        /// <summary>Whether the dimension can hold its references at their distance (a linear one can).</summary>
+        public bool CanBeLocked() => DimensionType == null || DimensionType.StyleType == DimensionStyleType.Linear;
+        public bool IsLocked { get; set; }
     }
 
     public class TextNoteType : ElementType { }

@@ -51,6 +51,19 @@ namespace Autodesk.Revit.DB
     public class ElementType : Element
     {
         public string FamilyName { get; internal set; } = string.Empty;
+
+        /// <summary>A copy of the type under a new name, with the same family and parameter values.</summary>
+        public ElementType Duplicate(string name)
+        {
+            Document.CheckModifiable();
+            var copy = (ElementType)MemberwiseClone();
+            copy.m_copiedParameters = true;
+            copy.Name = name;
+            copy.UniqueGuid = Guid.NewGuid();
+            return Document.AddElement(copy);
+        }
+
+        private bool m_copiedParameters;
     }
 
     public class Category

@@ -69,6 +69,8 @@ namespace Autodesk.Revit.DB
             Document = document; Messages = messages.Select(m => new FailureMessageAccessor(m)).ToList();
         }
         public Document Document { get; }
+        /// <summary>Whether the accessor can still be used (while its failures are being processed).</summary>
+        public bool IsActive() => Document != null && Document.IsValidObject;
         public IList<FailureMessageAccessor> GetFailureMessages() => Messages.ToList();
         public IList<FailureMessageAccessor> GetFailureMessages(FailureSeverity severity) => Messages.Where(m => m.GetSeverity() == severity).ToList();
         public void DeleteWarning(FailureMessageAccessor failure) { if (failure.GetSeverity() == FailureSeverity.Warning) Messages.Remove(failure); }

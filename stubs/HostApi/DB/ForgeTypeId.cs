@@ -49,6 +49,12 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId ReinforcementArea { get; } = Spec("structural.reinforcementArea");
         public static ForgeTypeId ReinforcementAreaPerUnitLength { get; } = Spec("structural.reinforcementAreaPerUnitLength");
         public static ForgeTypeId Reference { get; } = new ForgeTypeId("autodesk.spec:reference-1.0.0");
+        public static ForgeTypeId Number { get; } = Spec("number");
+
+        public static class Int
+        {
+            public static ForgeTypeId Integer { get; } = new ForgeTypeId("autodesk.spec:int64-2.0.0");
+        }
     }
 
     public static class UnitTypeId
@@ -81,6 +87,8 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Decimeters { get; } = Unit("decimeters", 0.1, Ft);
         public static ForgeTypeId Centimeters { get; } = Unit("centimeters", 0.01, Ft);
         public static ForgeTypeId Millimeters { get; } = Unit("millimeters", 0.001, Ft);
+        public static ForgeTypeId MillimetersToTheFourthPower { get; } = Unit("millimetersToTheFourthPower", 1e-12, Ft2 * Ft2);
+        public static ForgeTypeId KilogramsPerCubicMeter { get; } = Unit("kilogramsPerCubicMeter", 1, 1 / Ft3);
         // Areas (also reinforcement areas) and areas per length.
         public static ForgeTypeId SquareFeet { get; } = Unit("squareFeet", Ft2, Ft2);
         public static ForgeTypeId SquareInches { get; } = Unit("squareInches", In * In, Ft2);

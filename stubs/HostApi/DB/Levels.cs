@@ -11,5 +11,7 @@ namespace Autodesk.Revit.DB
     {
         public string MaterialClass { get; set; } = string.Empty;
         public string MaterialCategory { get; set; } = string.Empty;
+        /// <summary>The element holding the material's structural asset (invalid when it has none).</summary>
+        public ElementId StructuralAssetId { get; set; } = ElementId.InvalidElementId;
     }
 }

@@ -24,6 +24,10 @@ namespace Autodesk.Revit.DB
         public bool IsValidObject => true;
 
         public string GetName() => m_name;
+
+        private FailureHandlingOptions m_failureOptions = new FailureHandlingOptions();
+        public FailureHandlingOptions GetFailureHandlingOptions() => m_failureOptions;
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) => m_failureOptions = options;
         public void SetName(string name) => m_name = name;
         public TransactionStatus GetStatus() => m_status;
         public bool HasStarted() => m_status == TransactionStatus.Started;

@@ -1,5 +1,5 @@
 // Stand-in for the host API's UIApplication opening models (Autodesk.Revit.UI): opens a model and
-// makes it the active document of the user interface. The stand-in host has no main window.
+// makes it the active document of the user interface (a model open already is only activated). The stand-in host has no main window.
 using System;
 using Autodesk.Revit.DB;
 
@@ -11,7 +11,10 @@ namespace Autodesk.Revit.UI
 
         public UIDocument OpenAndActivateDocument(ModelPath modelPath, OpenOptions openOptions, bool detachAndPrompt)
         {
-            Document document = Application.OpenModel(modelPath, openOptions ?? new OpenOptions());
+            // A model that is open already is only activated.
+            string visible = ModelPathUtils.ConvertModelPathToUserVisiblePath(modelPath);
+            Document document = System.Linq.Enumerable.FirstOrDefault(Application.Documents, d => string.Equals(d.PathName, visible, StringComparison.OrdinalIgnoreCase))
+                ?? Application.OpenModel(modelPath, openOptions ?? new OpenOptions());
             var uiDocument = new UIDocument(document);
             ActiveUIDocument = uiDocument;
             return uiDocument;

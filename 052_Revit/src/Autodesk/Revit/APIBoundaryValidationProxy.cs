@@ -207,6 +207,7 @@ namespace Autodesk.Revit.Proxy.DB {
     
     /// <summary>Proxy class for T:Autodesk.Revit.DB.SketchPlane</summary>
     internal class SketchPlaneProxy : ElementProxy {
+        internal unsafe global::Native.SketchPlane* getNativeObjectAsSketchPlane() => (global::Native.SketchPlane*)getValidNativeObject();
         
         /// <summary>Dispose implementation SketchPlaneProxy (Autodesk::Revit::Proxy::DB::SketchPlaneProxy)</summary>
         private void OnDispose() {

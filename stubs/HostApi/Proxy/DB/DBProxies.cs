@@ -6,8 +6,21 @@ namespace Autodesk.Revit.Proxy.DB
 {
     internal class DocumentProxy
     {
+        private unsafe global::ControlledConstDocAccess* m_constAccess;
+
         internal DocumentProxy(Autodesk.Revit.DB.Document document) { Document = document; }
         internal Autodesk.Revit.DB.Document Document { get; }
+
+        /// <summary>The native read access to the document, made on first use; it holds the document's handle.</summary>
+        internal unsafe global::ControlledConstDocAccess* getNativeObjectAsControlledConstDocAccess()
+        {
+            if (m_constAccess == null)
+            {
+                m_constAccess = (global::ControlledConstDocAccess*)global::Module1.@new((ulong)sizeof(global::ControlledConstDocAccess));
+                m_constAccess->Document = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(Document, System.Runtime.InteropServices.GCHandleType.Weak);
+            }
+            return m_constAccess;
+        }
     }
 
     internal class ViewProxy
