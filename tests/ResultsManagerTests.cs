@@ -57,6 +57,14 @@ namespace Tests
                 Assert.Equal("Linear static", row.Cells["ColAnalysis"].Value);
                 Assert.Equal("Up to date", row.Cells["ColStatus"].Value);
                 Assert.StartsWith("In project (", (string)row.Cells["ColLocation"].Value);
+
+                // Explore hands the chosen package on to whoever explores results.
+                var chosen = new List<Guid>();
+                EventHandler<ResultsManager.SelectedResultsEventArgs> onSelected = (s, e) => chosen.Add(e.SelectedResultsGuid);
+                ResultsManager.Command.SelectedResults += onSelected;
+                try { Button(manager, "exploreButton").PerformClick(); }
+                finally { ResultsManager.Command.SelectedResults -= onSelected; }
+                Assert.Equal(new[] { guid }, chosen);
             }
             finally { manager.Close(); }
         }

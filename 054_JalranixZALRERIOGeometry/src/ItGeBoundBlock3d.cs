@@ -137,10 +137,14 @@ namespace Jalranix.ZALRERIO.Geometry
             get { return origin + (xAxis + yAxis + zAxis) * 0.5; }
         }
 
+        /// <summary>
+        /// The extent along the block's x axis; setting it keeps the origin and the direction.
+        /// </summary>
         [IgnoreDataMember]
         public double length
         {
             get { return xAxis.length(); }
+            set { xAxis = (xAxis.isZeroLength() ? ItGeVector3d.kXAxis : xAxis.normal()) * value; }
         }
 
         [IgnoreDataMember]
@@ -159,7 +163,7 @@ namespace Jalranix.ZALRERIO.Geometry
         /// As a box (true) the block becomes the world-aligned box around its corners; otherwise
         /// it is kept as a block that transformations carry exactly.
         /// </summary>
-        public ItGeBoundBlock3d setToBox(bool includeWidth)
+        public ItGeBoundBlock3d setToBox(bool includeWidth = true)
         {
             if (includeWidth && !isBox)
                 set(minPoint, maxPoint);
@@ -227,7 +231,7 @@ namespace Jalranix.ZALRERIO.Geometry
             return false;
         }
 
-        public override ItGeEntity3d transformBy(ItGeMatrix3d xfm)
+        public new ItGeBoundBlock3d transformBy(ItGeMatrix3d xfm)
         {
             if (isBox)
             {

@@ -103,6 +103,10 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public virtual ItGeEntity3d transformBy(ItGeMatrix3d xfm)
         {
+            // A bound block hands back its own type, so it hides this method; reached through
+            // the base it still transforms.
+            if (this is ItGeBoundBlock3d block)
+                return block.transformBy(xfm);
             throw new NotSupportedException(GetType().Name + " cannot be transformed");
         }
 

@@ -126,6 +126,14 @@ namespace Jalranix.ZALRERIO.Geometry
             return this;
         }
 
+        /// <summary>
+        /// Same corners within the tolerance (ItConstants.Epsilon when not given).
+        /// </summary>
+        public bool Eq(ItGeRectangle rect, double dEps = -1d)
+        {
+            return rect != null && startX.Eq(rect.startX, dEps) && startY.Eq(rect.startY, dEps) && endX.Eq(rect.endX, dEps) && endY.Eq(rect.endY, dEps);
+        }
+
         public ItGeRectangle extend(ItGePoint2d point)
         {
             return set(Math.Min(startX, point.x), Math.Max(endX, point.x), Math.Min(startY, point.y), Math.Max(endY, point.y));

@@ -22,6 +22,11 @@ namespace Jalranix.ZALRERIO.Geometry
             this.z = z;
         }
 
+        public ItGePoint3d(double x, double y)
+            : this(x, y, 0.0)
+        {
+        }
+
         public ItGePoint3d(double x, double y, double z, string reference)
             : this(x, y, z)
         {

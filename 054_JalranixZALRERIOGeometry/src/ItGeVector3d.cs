@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using Autodesk.Revit.DB;
 
 namespace Jalranix.ZALRERIO.Geometry
 {
@@ -311,6 +312,14 @@ namespace Jalranix.ZALRERIO.Geometry
         public static ItGeVector3d operator /(ItGeVector3d vec, double scl)
         {
             return new ItGeVector3d(vec.x / scl, vec.y / scl, vec.z / scl);
+        }
+
+        /// <summary>
+        /// The host's vector type.
+        /// </summary>
+        public static implicit operator XYZ(ItGeVector3d vec)
+        {
+            return ReferenceEquals(vec, null) ? null : new XYZ(vec.x, vec.y, vec.z);
         }
     }
 }

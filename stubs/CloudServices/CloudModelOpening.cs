@@ -91,10 +91,10 @@ namespace Autodesk.Revit.DB
                 // A download that had started reports its failure.
                 if (progress.TotalSize > 0 || progress.FinishedSize > 0)
                     app.RaiseWorksharedOperationProgressChanged(new CreateRelatedFileProgressChangedEventArgs
-                {
-                    CreatingCloudSharedLocal = true, FullDownload = true, Location = location, Status = RevitAPIEventStatus.Failed,
-                    TotalSize = progress.TotalSize, FinishedSize = progress.FinishedSize,
-                });
+                    {
+                        CreatingCloudSharedLocal = true, FullDownload = true, Location = location, Status = RevitAPIEventStatus.Failed,
+                        TotalSize = progress.TotalSize, FinishedSize = progress.FinishedSize,
+                    });
                 Exception hostException = HostException(e);
                 if (hostException == e)
                     throw;

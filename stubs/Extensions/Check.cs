@@ -12,6 +12,12 @@ namespace Autodesk.Extensions
                 throw new ArgumentNullException(name);
         }
 
+        public static void IsNotNullOrWhitespace(string value, string name)
+        {
+            if (string.IsNullOrWhiteSpace(value))
+                throw new ArgumentException("The value must not be empty.", name);
+        }
+
         public static void IsPositive(int value, string name)
         {
             if (value <= 0)

@@ -9,7 +9,7 @@ using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
-using ResultsExplorer.Controls.VerificationTablePanel;
+using static ResultsExplorer.Controls.VerificationTablePanel;
 using ResultsExplorer.Dialog;
 using ResultsExplorer.Forms;
 using ResultsExplorer.Sdx;

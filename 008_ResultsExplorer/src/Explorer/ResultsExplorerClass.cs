@@ -10,7 +10,7 @@ using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using ResultsExplorer.Dialog;
 using ResultsExplorer.Forms;
-using ResultsExplorer.Controls.VerificationTablePanel;
+using static ResultsExplorer.Controls.VerificationTablePanel;
 
 namespace ResultsExplorer.Explorer
 {

@@ -8,7 +8,7 @@ namespace ResultsExplorer.Sdx
     /// <summary>
     /// A sdx class to keep the header
     /// </summary>
-    public class SdxHeader : SdxMultiFormatItem
+    public partial class SdxHeader : SdxMultiFormatItem
     {
         /// <summary>
         /// Gets a tree structure view of the static analysis results available

@@ -6,7 +6,7 @@ using Autodesk.Revit.DB.ResultsBuilder;
 
 namespace ResultsExplorer.Sdx
 {
-    public class SdxHeader : SdxMultiFormatItem
+    public partial class SdxHeader : SdxMultiFormatItem
     {
         List<ElementId> objLoadCaseNotEmpty = null;
         private SdxHeader(SdxItem parent, string nodeName)

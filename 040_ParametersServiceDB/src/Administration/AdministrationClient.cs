@@ -1,7 +1,9 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
 using Autodesk.Extensions;
 using Autodesk.Http.Fluent;
 using Autodesk.Http.Fluent.Implementation;
-using Autodesk.Http.Status;
 using ParametersServiceDB.Administration.Entities;
 
 namespace ParametersServiceDB.Administration

@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Extensions;
 using Autodesk.Http;
 using Autodesk.Http.DevPortal;

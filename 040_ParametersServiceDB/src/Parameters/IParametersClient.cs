@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using Autodesk.Http.Fluent;
 using Newtonsoft.Json.Linq;
 using ParametersServiceDB.Parameters.Entities;

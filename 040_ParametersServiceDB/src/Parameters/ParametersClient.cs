@@ -1,7 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using Autodesk.Extensions;
 using Autodesk.Http.Fluent;
 using Autodesk.Http.Fluent.Implementation;
-using Autodesk.Http.Status;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ParametersServiceDB.Parameters.Entities;

@@ -52,18 +52,28 @@ namespace Autodesk.Revit.DB
     {
         public string FamilyName { get; internal set; } = string.Empty;
 
-        /// <summary>A copy of the type under a new name, with the same family and parameter values.</summary>
+        /// <summary>A copy of the type under a new name, with the same family and its own copies of the parameter values.</summary>
         public ElementType Duplicate(string name)
         {
             Document.CheckModifiable();
             var copy = (ElementType)MemberwiseClone();
-            copy.m_copiedParameters = true;
+            typeof(Element).GetField(nameof(m_parameters), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(copy, new Dictionary<string, Parameter>());
+            foreach (Parameter p in m_parameters.Values)
+            {
+                Parameter c = copy.AddParameter(p.Definition.Name, p.StorageType, p.IsReadOnly);
+                switch (p.StorageType)
+                {
+                    case StorageType.Double: if (p.HasValue) c.Set(p.AsDouble()); break;
+                    case StorageType.Integer: if (p.HasValue) c.Set(p.AsInteger()); break;
+                    case StorageType.String: if (p.HasValue) c.Set(p.AsString()); break;
+                    case StorageType.ElementId: if (p.HasValue) c.Set(p.AsElementId()); break;
+                }
+            }
             copy.Name = name;
             copy.UniqueGuid = Guid.NewGuid();
             return Document.AddElement(copy);
         }
-
-        private bool m_copiedParameters;
     }
 
     public class Category

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Http;
 
 namespace ParametersServiceDB.Parameters.Entities

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+namespace ResultsExplorer.Dialog
+{
+    public partial class DialogProgressCallbackManager
+    {
+    }
+}
