@@ -8,6 +8,10 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         /// <summary>
         /// Any equals 3, the same bits as 1 and 2 combined.
         /// </summary>
-        Any = 3
+        Any = 3,
+        // How the results explorer tells measurements apart.
+        Envelope = 4,
+        Overall = 5,
+        PerLoadCase = 6
     }
 }

@@ -10,6 +10,12 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         Moment = 2001,
         Force,
         Displacement,
-        Rotation
+        Rotation,
+        // The node results the results explorer reads.
+        NoResult,
+        None,
+        Reaction,
+        ReactionMoment,
+        RotationMoment
     }
 }

@@ -13,6 +13,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         OutOfDate = 2,
         AvailableRemotely = 3,
         LocalUpToDate = Available,
-        StoreUpToDate = AvailableRemotely
+        StoreUpToDate = AvailableRemotely,
+        // A package the explorer no longer finds.
+        NonExistent = 4
     }
 }

@@ -119,7 +119,7 @@ namespace ParametersServiceDB
             var groupId = parts[^1];
             if (groupId.Length == 32)
             {
-                groupId = string.Join('-', [
+                groupId = string.Join("-", [
                     groupId[..8],
                     groupId[8..12],
                     groupId[12..16],

@@ -35,6 +35,35 @@ namespace Jalranix.ZALRERIO.Geometry
         {
         }
 
+        /// <summary>
+        /// Whether the object is of the kind named, its own class or a base (EntityLine counts
+        /// line segments, EntityCircle circular arcs).
+        /// </summary>
+        internal static bool isKind(ItGeBase obj, EntityId entType)
+        {
+            switch (entType)
+            {
+                case EntityId.kEntity2d: return obj is ItGeEntity2d;
+                case EntityId.kEntity3d: return obj is ItGeEntity3d;
+                case EntityId.kCurve2d: return obj is ItGeCurve2d;
+                case EntityId.kCurve3d: return obj is ItGeCurve3d;
+                case EntityId.kLinearEnt2d: return obj is ItGeLinearEnt2d;
+                case EntityId.kLinearEnt3d: return obj is ItGeLinearEnt3d;
+                case EntityId.kLine2d: return obj is ItGeLine2d;
+                case EntityId.kLine3d: return obj is ItGeLine3d;
+                case EntityId.kLineSeg2d: return obj is ItGeLineSeg2d;
+                case EntityId.kLineSeg3d: return obj is ItGeLineSeg3d;
+                case EntityId.kRay2d: return obj is ItGeRay2d;
+                case EntityId.kRay3d: return obj is ItGeRay3d;
+                case EntityId.kCircArc2d: return obj is ItGeCircArc2d;
+                case EntityId.kCircArc3d: return obj is ItGeCircArc3d;
+                case EntityId.kPlane: return obj is ItGePlane;
+                case EntityId.EntityLine: return obj is ItGeLineSeg2d || obj is ItGeLineSeg3d;
+                case EntityId.EntityCircle: return obj is ItGeCircArc2d || obj is ItGeCircArc3d;
+                default: return false;
+            }
+        }
+
         public static implicit operator IntPtr(ItGeBase obj)
         {
             return ReferenceEquals(obj, null) ? IntPtr.Zero : obj.This;
@@ -42,7 +71,8 @@ namespace Jalranix.ZALRERIO.Geometry
     }
 
     /// <summary>
-    /// Kinds of entities, as asked by isKindOf and type().
+    /// Kinds of entities, as asked by isKindOf and type(). type() gives EntityLine for a line
+    /// segment and EntityCircle for a circular arc.
     /// </summary>
     public enum EntityId
     {
@@ -60,7 +90,9 @@ namespace Jalranix.ZALRERIO.Geometry
         kRay3d,
         kCircArc2d,
         kCircArc3d,
-        kPlane
+        kPlane,
+        EntityLine,
+        EntityCircle
     }
 
     /// <summary>

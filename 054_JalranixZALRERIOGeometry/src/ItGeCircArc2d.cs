@@ -205,12 +205,7 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public override EntityId type()
         {
-            return EntityId.kCircArc2d;
-        }
-
-        public override bool isKindOf(EntityId entType)
-        {
-            return entType == EntityId.kCircArc2d || base.isKindOf(entType);
+            return EntityId.EntityCircle;
         }
 
         public override double distanceTo(ItGePoint2d pnt, ItGeTol tol = null)

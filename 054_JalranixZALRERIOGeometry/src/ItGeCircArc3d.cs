@@ -249,12 +249,7 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public override EntityId type()
         {
-            return EntityId.kCircArc3d;
-        }
-
-        public override bool isKindOf(EntityId entType)
-        {
-            return entType == EntityId.kCircArc3d || base.isKindOf(entType);
+            return EntityId.EntityCircle;
         }
 
         public override ItGeCurve3d reverseParam()

@@ -23,11 +23,6 @@ namespace Jalranix.ZALRERIO.Geometry
             return EntityId.kCurve2d;
         }
 
-        public override bool isKindOf(EntityId entType)
-        {
-            return entType == EntityId.kCurve2d || base.isKindOf(entType);
-        }
-
         public virtual bool hasStartPoint(out ItGePoint2d startPnt)
         {
             startPnt = null;

@@ -25,11 +25,6 @@ namespace Jalranix.ZALRERIO.Geometry
             return EntityId.kCurve3d;
         }
 
-        public override bool isKindOf(EntityId entType)
-        {
-            return entType == EntityId.kCurve3d || base.isKindOf(entType);
-        }
-
         public virtual bool hasStartPoint(out ItGePoint3d startPnt)
         {
             startPnt = null;

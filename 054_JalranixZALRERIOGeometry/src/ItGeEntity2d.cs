@@ -38,7 +38,7 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public virtual bool isKindOf(EntityId entType)
         {
-            return entType == EntityId.kEntity2d;
+            return ItGeBase.isKind(this, entType);
         }
 
         public virtual ItGeEntity2d transformBy(ItGeMatrix2d mat)
@@ -98,7 +98,7 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public virtual bool isKindOf(EntityId entType)
         {
-            return entType == EntityId.kEntity3d;
+            return ItGeBase.isKind(this, entType);
         }
 
         public virtual ItGeEntity3d transformBy(ItGeMatrix3d xfm)

@@ -105,7 +105,7 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public override EntityId type()
         {
-            return EntityId.kLineSeg2d;
+            return EntityId.EntityLine;
         }
 
         public override bool copyFrom(ItGeEntity2d ent)

@@ -53,11 +53,6 @@ namespace Jalranix.ZALRERIO.Geometry
             return this is ItGeRay2d ? EntityId.kRay2d : EntityId.kLinearEnt2d;
         }
 
-        public override bool isKindOf(EntityId entType)
-        {
-            return entType == EntityId.kLinearEnt2d || entType == type() || base.isKindOf(entType);
-        }
-
         public override bool hasStartPoint(out ItGePoint2d startPnt)
         {
             ItGePoint2d pnt;

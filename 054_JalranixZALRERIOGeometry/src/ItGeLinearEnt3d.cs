@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 
@@ -70,12 +71,7 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public override EntityId type()
         {
-            return this is ItGeLineSeg3d ? EntityId.kLineSeg3d : this is ItGeRay3d ? EntityId.kRay3d : this is ItGeLine3d ? EntityId.kLine3d : EntityId.kLinearEnt3d;
-        }
-
-        public override bool isKindOf(EntityId entType)
-        {
-            return entType == EntityId.kLinearEnt3d || entType == type() || base.isKindOf(entType);
+            return this is ItGeLineSeg3d ? EntityId.EntityLine : this is ItGeRay3d ? EntityId.kRay3d : this is ItGeLine3d ? EntityId.kLine3d : EntityId.kLinearEnt3d;
         }
 
         public override bool hasStartPoint(out ItGePoint3d startPnt)
@@ -253,6 +249,54 @@ namespace Jalranix.ZALRERIO.Geometry
                 return false;
             overlap = new ItGeLineSeg3d(evalPoint(lo), evalPoint(up));
             return true;
+        }
+
+        /// <summary>
+        /// The perpendicular projection on the plane: a segment stays a segment, an unbounded or
+        /// half-bounded line becomes a line; null when the line stands perpendicular on the plane.
+        /// </summary>
+        public ItGeEntity3d orthoProject(ItGePlane projectionPlane)
+        {
+            ItGePoint3d pnt;
+            ItGeVector3d vec;
+            double lower, upper;
+            getLineData(out pnt, out vec, out lower, out upper);
+            ItGePoint3d p1 = pnt.orthoProject(projectionPlane), p2 = (pnt + vec).orthoProject(projectionPlane);
+            if (p1.isEqualTo(p2))
+                return null;
+            if (this is ItGeLineSeg3d)
+            {
+                ItGeLineSeg3d seg = new ItGeLineSeg3d(p1, p2);
+                seg.refStartPoint = refStartPoint;
+                seg.refEndPoint = refEndPoint;
+                seg.refEdge = refEdge;
+                return seg;
+            }
+            return new ItGeLine3d(p1, p2);
+        }
+
+        /// <summary>
+        /// Where the line passes through the planar regions (each polyline with its plane and
+        /// holes left to isInside), with the region hit.
+        /// </summary>
+        public bool intersectWith(List<ItGePolyline2d> polylines, out List<Tuple<ItGePoint3d, ItGePolyline2d>> hits, ItGeTol tol = null)
+        {
+            hits = new List<Tuple<ItGePoint3d, ItGePolyline2d>>();
+            foreach (ItGePolyline2d poly in polylines)
+            {
+                ItGePoint3d pnt;
+                if (intersectWith(poly.plane, out pnt, tol) && poly.isInside(pnt, true))
+                    hits.Add(Tuple.Create(pnt, poly));
+            }
+            return hits.Count > 0;
+        }
+
+        public bool intersectWith(List<ItGePolyline2d> polylines, out List<ItGePoint3d> points, ItGeTol tol = null)
+        {
+            List<Tuple<ItGePoint3d, ItGePolyline2d>> hits;
+            bool found = intersectWith(polylines, out hits, tol);
+            points = hits.Select(hit => hit.Item1).ToList();
+            return found;
         }
 
         public override ItGeEntity2d copy2d()

@@ -43,6 +43,11 @@ namespace Jalranix.ZALRERIO.Geometry
             reference = pnt.reference;
         }
 
+        public ItGePoint3d(XYZ pnt)
+            : this(pnt.X, pnt.Y, pnt.Z)
+        {
+        }
+
         public ItGePoint3d(ItGePoint2d pnt)
         {
             if (pnt == null)

@@ -131,7 +131,7 @@ namespace Jalranix.ZALRERIO.Geometry
 
 
 
-        public ItFace findFace(ItGeVector3d faceNormal, bool local, bool findMaxFace = false)
+        public ItFace findFace(ItGeVector3d faceNormal, bool local = true, bool findMaxFace = false)
         {
             var newNormal = new ItGeVector3d(faceNormal);
             ItFace face = null;

@@ -7,6 +7,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
         /// </summary>
         Added = 0,
         Removed,
-        Changed
+        Changed,
+        // A provider finished or dropped an analysis.
+        AnalysisCompleted,
+        AnalysisRemoved
     }
 }

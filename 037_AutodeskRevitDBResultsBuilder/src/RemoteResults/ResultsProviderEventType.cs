@@ -21,6 +21,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
         // In case of asynchronous calls
         Progress,
         Message,
-        DescriptorsSynchronized = EndGet
+        DescriptorsSynchronized = EndGet,
+        // A provider became accessible or inaccessible.
+        ProviderStateChanged = Message + 1
     }
 }

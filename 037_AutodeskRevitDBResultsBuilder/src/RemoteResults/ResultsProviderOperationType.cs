@@ -11,6 +11,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
         Load,
         Action,
         Update,
-        Download = Load
+        Download = Load,
+        // Downloading the data of a package.
+        DataDownload = Update + 1
     }
 }

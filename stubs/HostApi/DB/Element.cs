@@ -76,7 +76,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Category
+    public partial class Category
     {
         internal Category(ElementId id, string name) { Id = id; Name = name; }
         public ElementId Id { get; }

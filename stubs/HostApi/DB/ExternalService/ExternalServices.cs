@@ -134,7 +134,12 @@ namespace Autodesk.Revit.DB.ExternalService
 
         /// <summary>The services registered in this session (the example host lists them).</summary>
         internal static IList<ExternalService> Services => s_services.AsReadOnly();
-        internal static void Reset() => s_services.Clear();
+        /// <summary>A new session starts with the host's built-in services only.</summary>
+        internal static void Reset()
+        {
+            s_services.Clear();
+            RegisterService(new ForgeSchemaService(), new ExternalServiceOptions());
+        }
 
         public static void RegisterService(IExternalService service, ExternalServiceOptions options) => Register(service, options, ExecutionPolicy.Sequential);
 
