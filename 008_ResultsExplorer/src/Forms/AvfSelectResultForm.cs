@@ -16,6 +16,8 @@ using System.Text;
 using System.Windows.Forms;
 using static ResultsExploration.Common.ScreenResolution;
 using static ResultsExplorer.Controls.VerificationTablePanel;
+using Point = System.Drawing.Point;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace ResultsExplorer.Forms
 {

@@ -1,17 +1,29 @@
-using System;
-using System.Collections.Generic;
-
 namespace ResultsExplorer.GridTree
 {
+    /// <summary>
+    /// The data object behind a row of the grid tree.
+    /// </summary>
     public interface IGridTreeNodeObject
     {
+        bool IsChecked { get; set; }
+
+        bool IsExpanded { get; set; }
     }
 
+    /// <summary>
+    /// A cell of the grid tree.
+    /// </summary>
     public interface IGridTreeCell
     {
     }
 
+    /// <summary>
+    /// A grid tree cell that shows a progress percentage.
+    /// </summary>
     public interface IGridTreeProgressCell
     {
+        void SetProgress(double percent);
+
+        double GetProgress();
     }
 }

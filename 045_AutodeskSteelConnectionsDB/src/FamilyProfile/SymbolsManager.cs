@@ -11,6 +11,9 @@ using System.Linq;
 
 namespace Autodesk.SteelConnectionsDB.FamilyProfile
 {
+    // The stand-in's native layer has a global ElementType; the host type is meant here.
+    using ElementType = Autodesk.Revit.DB.ElementType;
+
     internal static class SymbolsManager
     {
         /// <summary>
