@@ -773,7 +773,7 @@ namespace Jalranix.ZALRERIO
         /// </summary>
         public static bool IsTypeParameter(this Parameter parameter, ElementId elementTypeId, Document document)
         {
-            ElementType type = document.GetElement(elementTypeId) as ElementType;
+            Autodesk.Revit.DB.ElementType type = document.GetElement(elementTypeId) as Autodesk.Revit.DB.ElementType;
             if(type is null)
             {
                 return false;

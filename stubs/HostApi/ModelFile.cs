@@ -1,5 +1,5 @@
 // Stand-in for opening a host model: reads the stand-in's plain model file, a JSON object
-//   { "title": "...", "activeView": <id>, "elements": [ { "id": 30, "class": "Wall",
+//   { "title": "...", "activeView": <id>, "workshared": true, "elements": [ { "id": 30, "class": "Wall",
 //     "category": "OST_Walls", "name": "W1", "type": 20, "ownerView": 10, "level": 5,
 //     "parameters": { "Comments": "text", "Length": 12.5, "Count": 3, "Host": { "id": 7 } },
 //     "<property>": <value>, ... } ] }
@@ -34,6 +34,7 @@ namespace Autodesk.Revit.DB
                 : document.Elements.OfType<View>().FirstOrDefault();
             // Every document has its project information element; a model that lists none gets one.
             document.ProjectInformation = document.Elements.OfType<ProjectInfo>().FirstOrDefault() ?? document.AddElement(new ProjectInfo { Name = "Project Information" });
+            document.IsWorkshared = (bool?)model["workshared"] ?? false;
             document.RunLog.Added.Clear();
             return document;
         }

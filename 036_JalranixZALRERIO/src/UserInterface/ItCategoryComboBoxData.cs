@@ -7,6 +7,7 @@ using Jalranix.ZALRERIO.Config;
 
 namespace Jalranix.ZALRERIO.UserInterface
 {
+    using ElementType = Autodesk.Revit.DB.ElementType;
     #region Classes
     /// <remarks>
     /// Built from the AnnotationType nodes of the annotation types configuration file.

@@ -1,5 +1,5 @@
 // Stand-in for the host API's document event arguments (Autodesk.Revit.DB.Events): the base
-// classes and the arguments of the document's closing and saving events.
+// classes and the arguments of the document's closing, closed, saving and saved-as events.
 using System;
 
 namespace Autodesk.Revit.DB.Events
@@ -64,5 +64,17 @@ namespace Autodesk.Revit.DB.Events
         internal DocumentSavingAsEventArgs(Document document, string pathName) : base(document) { PathName = pathName; }
         public string PathName { get; }
         public bool IsSavingAsCentralFile => false;
+    }
+
+    public class DocumentSavedAsEventArgs : RevitAPIPostDocEventArgs
+    {
+        internal DocumentSavedAsEventArgs(Document document, string originalPath, RevitAPIEventStatus status) : base(document, status) { OriginalPath = originalPath; }
+        public string OriginalPath { get; }
+    }
+
+    public class DocumentClosedEventArgs : RevitAPIPostEventArgs
+    {
+        internal DocumentClosedEventArgs(int documentId, RevitAPIEventStatus status) { DocumentId = documentId; Status = status; }
+        public int DocumentId { get; }
     }
 }
