@@ -28,7 +28,10 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException("The file exists already: " + target);
             string source = SourceFile ?? PathName;
             if (source != null && File.Exists(source))
-                File.Copy(source, target, true);
+            {
+                if (!string.Equals(Path.GetFullPath(source), Path.GetFullPath(target), System.StringComparison.OrdinalIgnoreCase))
+                    File.Copy(source, target, true);
+            }
             else
                 File.WriteAllText(target, new Newtonsoft.Json.Linq.JObject { ["title"] = Title }.ToString());
             PathName = Path.GetFullPath(target);

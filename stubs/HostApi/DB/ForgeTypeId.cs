@@ -19,6 +19,8 @@ namespace Autodesk.Revit.DB
         public bool NameEquals(ForgeTypeId other) => !(other is null) && Name(TypeId) == Name(other.TypeId);
         private static string Name(string typeId) { int dash = typeId.LastIndexOf('-'); return dash < 0 ? typeId : typeId.Substring(0, dash); }
         public bool Equals(ForgeTypeId other) => !(other is null) && other.TypeId == TypeId;
+        /// <summary>Whether both ids are the same, version included.</summary>
+        public bool StrictlyEquals(ForgeTypeId other) => Equals(other);
         public override bool Equals(object obj) => Equals(obj as ForgeTypeId);
         public override int GetHashCode() => TypeId.GetHashCode();
         public override string ToString() => TypeId;
@@ -50,6 +52,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId ReinforcementAreaPerUnitLength { get; } = Spec("structural.reinforcementAreaPerUnitLength");
         public static ForgeTypeId Reference { get; } = new ForgeTypeId("autodesk.spec:reference-1.0.0");
         public static ForgeTypeId Number { get; } = Spec("number");
+        public static ForgeTypeId MassDensity { get; } = Spec("structural.massDensity");
 
         public static class Int
         {
@@ -62,13 +65,19 @@ namespace Autodesk.Revit.DB
         // SI values of the host's internal units.
         private const double Ft = 0.3048, Ft2 = Ft * Ft, Ft3 = Ft2 * Ft, Force = Ft, Moment = Ft2, Stress = Ft / Ft2, Energy = Ft2;
         private const double Kip = 4448.2216152605, Lbf = 4.4482216152605, Kgf = 9.80665, In = 0.0254;
+        private const double Lb = 0.45359237, Mile = 1609.344, Gal = 0.003785411784, Btu = 1055.05585262, TonRefr = 3516.8528420667;
 
         internal static readonly Dictionary<ForgeTypeId, double> InternalPerUnit = new Dictionary<ForgeTypeId, double>();
 
-        private static ForgeTypeId Unit(string name, double siValue, double siInternal)
+        /// <summary>The offset of a temperature scale: internal value = (value + offset) * factor.</summary>
+        internal static readonly Dictionary<ForgeTypeId, double> ZeroOffset = new Dictionary<ForgeTypeId, double>();
+
+        private static ForgeTypeId Unit(string name, double siValue, double siInternal, double zeroOffset = 0)
         {
             var id = new ForgeTypeId("autodesk.unit.unit:" + name + "-1.0.0");
             InternalPerUnit[id] = siValue / siInternal;
+            if (zeroOffset != 0)
+                ZeroOffset[id] = zeroOffset;
             return id;
         }
 
@@ -182,14 +191,175 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId BritishThermalUnits { get; } = Unit("britishThermalUnits", 1055.05585262, Energy);
         public static ForgeTypeId Therms { get; } = Unit("therms", 105505585.262, Energy);
         public static ForgeTypeId KilowattHours { get; } = Unit("kilowattHours", 3.6e6, Energy);
+        // Masses, densities and masses per length or area (kilograms internal).
+        public static ForgeTypeId Kilograms { get; } = Unit("kilograms", 1, 1);
+        public static ForgeTypeId Tonnes { get; } = Unit("tonnes", 1e3, 1);
+        public static ForgeTypeId PoundsMass { get; } = Unit("poundsMass", Lb, 1);
+        public static ForgeTypeId UsTonnesMass { get; } = Unit("usTonnesMass", 2000 * Lb, 1);
+        public static ForgeTypeId KilogramsPerMeter { get; } = Unit("kilogramsPerMeter", 1, 1 / Ft);
+        public static ForgeTypeId PoundsMassPerFoot { get; } = Unit("poundsMassPerFoot", Lb / Ft, 1 / Ft);
+        public static ForgeTypeId KilogramsPerSquareMeter { get; } = Unit("kilogramsPerSquareMeter", 1, 1 / Ft2);
+        public static ForgeTypeId PoundsMassPerSquareFoot { get; } = Unit("poundsMassPerSquareFoot", Lb / Ft2, 1 / Ft2);
+        public static ForgeTypeId KipsPerCubicFoot { get; } = Unit("kipsPerCubicFoot", Kip / Ft3, Force / Ft3);
+        public static ForgeTypeId KipsPerCubicInch { get; } = Unit("kipsPerCubicInch", Kip / (In * In * In), Force / Ft3);
+        public static ForgeTypeId KilonewtonsPerCubicMeter { get; } = Unit("kilonewtonsPerCubicMeter", 1e3, Force / Ft3);
+        public static ForgeTypeId PoundsForcePerCubicFoot { get; } = Unit("poundsForcePerCubicFoot", Lbf / Ft3, Force / Ft3);
+        public static ForgeTypeId UsTonnesForce { get; } = Unit("usTonnesForce", 2000 * Lbf, Force);
+        public static ForgeTypeId PoundsMassPerFootHour { get; } = Unit("poundsMassPerFootHour", Lb / Ft / 3600, 1 / Ft);
+        public static ForgeTypeId PoundsMassPerFootSecond { get; } = Unit("poundsMassPerFootSecond", Lb / Ft, 1 / Ft);
+        public static ForgeTypeId PascalSeconds { get; } = Unit("pascalSeconds", 1, 1 / Ft);
+        public static ForgeTypeId Centipoises { get; } = Unit("centipoises", 1e-3, 1 / Ft);
+        // Lengths, sections and flexibilities.
+        public static ForgeTypeId UsSurveyFeet { get; } = Unit("usSurveyFeet", 1200.0 / 3937, Ft);
+        public static ForgeTypeId CentimetersToTheFourthPower { get; } = Unit("centimetersToTheFourthPower", 1e-8, Ft2 * Ft2);
+        public static ForgeTypeId InchesToTheFourthPower { get; } = Unit("inchesToTheFourthPower", In * In * In * In, Ft2 * Ft2);
+        public static ForgeTypeId MetersToTheFourthPower { get; } = Unit("metersToTheFourthPower", 1, Ft2 * Ft2);
+        public static ForgeTypeId CentimetersToTheSixthPower { get; } = Unit("centimetersToTheSixthPower", 1e-12, Ft3 * Ft3);
+        public static ForgeTypeId FeetToTheSixthPower { get; } = Unit("feetToTheSixthPower", Ft3 * Ft3, Ft3 * Ft3);
+        public static ForgeTypeId InchesToTheSixthPower { get; } = Unit("inchesToTheSixthPower", Math.Pow(In, 6), Ft3 * Ft3);
+        public static ForgeTypeId MetersToTheSixthPower { get; } = Unit("metersToTheSixthPower", 1, Ft3 * Ft3);
+        public static ForgeTypeId MillimetersToTheSixthPower { get; } = Unit("millimetersToTheSixthPower", 1e-18, Ft3 * Ft3);
+        public static ForgeTypeId FeetPerKip { get; } = Unit("feetPerKip", Ft / Kip, Ft / Force);
+        public static ForgeTypeId MetersPerKilonewton { get; } = Unit("metersPerKilonewton", 1e-3, Ft / Force);
+        public static ForgeTypeId SquareFeetPerKip { get; } = Unit("squareFeetPerKip", Ft2 / Kip, Ft2 / Force);
+        public static ForgeTypeId SquareMetersPerKilonewton { get; } = Unit("squareMetersPerKilonewton", 1e-3, Ft2 / Force);
+        public static ForgeTypeId CubicFeetPerKip { get; } = Unit("cubicFeetPerKip", Ft3 / Kip, Ft3 / Force);
+        public static ForgeTypeId CubicMetersPerKilonewton { get; } = Unit("cubicMetersPerKilonewton", 1e-3, Ft3 / Force);
+        public static ForgeTypeId InverseKilonewtons { get; } = Unit("inverseKilonewtons", 1e-3, 1 / Force);
+        public static ForgeTypeId InverseKips { get; } = Unit("inverseKips", 1 / Kip, 1 / Force);
+        public static ForgeTypeId KilonewtonMetersPerDegree { get; } = Unit("kilonewtonMetersPerDegree", 1e3 * 180 / Math.PI, Moment);
+        public static ForgeTypeId KipFeetPerDegree { get; } = Unit("kipFeetPerDegree", Kip * Ft * 180 / Math.PI, Moment);
+        public static ForgeTypeId KilonewtonMetersPerDegreePerMeter { get; } = Unit("kilonewtonMetersPerDegreePerMeter", 1e3 * 180 / Math.PI, Moment / Ft);
+        public static ForgeTypeId KipFeetPerDegreePerFoot { get; } = Unit("kipFeetPerDegreePerFoot", Kip * 180 / Math.PI, Moment / Ft);
+        // Slopes and ratios (rise per run, no dimension).
+        public static ForgeTypeId RiseDividedBy1Foot { get; } = Unit("riseDividedBy1Foot", 1, 1);
+        public static ForgeTypeId RiseDividedBy10Feet { get; } = Unit("riseDividedBy10Feet", 0.1, 1);
+        public static ForgeTypeId RiseDividedBy12Inches { get; } = Unit("riseDividedBy12Inches", 1, 1);
+        public static ForgeTypeId RiseDividedBy120Inches { get; } = Unit("riseDividedBy120Inches", 0.1, 1);
+        public static ForgeTypeId RiseDividedBy1000Millimeters { get; } = Unit("riseDividedBy1000Millimeters", 1e-3, 1);
+        public static ForgeTypeId SlopeDegrees { get; } = Unit("slopeDegrees", Math.PI / 180, 1);
+        public static ForgeTypeId Percentage { get; } = Unit("percentage", 0.01, 1);
+        public static ForgeTypeId PerMille { get; } = Unit("perMille", 0.001, 1);
+        public static ForgeTypeId OneToRatio { get; } = Unit("oneToRatio", 1, 1);
+        public static ForgeTypeId RatioTo10 { get; } = Unit("ratioTo10", 0.1, 1);
+        public static ForgeTypeId RatioTo12 { get; } = Unit("ratioTo12", 1.0 / 12, 1);
+        // Times, speeds and accelerations (seconds internal).
+        public static ForgeTypeId Seconds { get; } = Unit("seconds", 1, 1);
+        public static ForgeTypeId Milliseconds { get; } = Unit("milliseconds", 1e-3, 1);
+        public static ForgeTypeId Minutes { get; } = Unit("minutes", 60, 1);
+        public static ForgeTypeId Hours { get; } = Unit("hours", 3600, 1);
+        public static ForgeTypeId Hertz { get; } = Unit("hertz", 1, 1);
+        public static ForgeTypeId CyclesPerSecond { get; } = Unit("cyclesPerSecond", 1, 1);
+        public static ForgeTypeId RadiansPerSecond { get; } = Unit("radiansPerSecond", 1, 1);
+        public static ForgeTypeId FeetPerSecond { get; } = Unit("feetPerSecond", Ft, Ft);
+        public static ForgeTypeId FeetPerMinute { get; } = Unit("feetPerMinute", Ft / 60, Ft);
+        public static ForgeTypeId MetersPerSecond { get; } = Unit("metersPerSecond", 1, Ft);
+        public static ForgeTypeId CentimetersPerMinute { get; } = Unit("centimetersPerMinute", 0.01 / 60, Ft);
+        public static ForgeTypeId KilometersPerHour { get; } = Unit("kilometersPerHour", 1 / 3.6, Ft);
+        public static ForgeTypeId MilesPerHour { get; } = Unit("milesPerHour", Mile / 3600, Ft);
+        public static ForgeTypeId FeetPerSecondSquared { get; } = Unit("feetPerSecondSquared", Ft, Ft);
+        public static ForgeTypeId InchesPerSecondSquared { get; } = Unit("inchesPerSecondSquared", In, Ft);
+        public static ForgeTypeId MetersPerSecondSquared { get; } = Unit("metersPerSecondSquared", 1, Ft);
+        public static ForgeTypeId KilometersPerSecondSquared { get; } = Unit("kilometersPerSecondSquared", 1e3, Ft);
+        public static ForgeTypeId MilesPerSecondSquared { get; } = Unit("milesPerSecondSquared", Mile, Ft);
+        // Flows (volume per time) and flows per area, volume or power.
+        public static ForgeTypeId CubicFeetPerMinute { get; } = Unit("cubicFeetPerMinute", Ft3 / 60, Ft3);
+        public static ForgeTypeId CubicMetersPerHour { get; } = Unit("cubicMetersPerHour", 1 / 3600.0, Ft3);
+        public static ForgeTypeId CubicMetersPerSecond { get; } = Unit("cubicMetersPerSecond", 1, Ft3);
+        public static ForgeTypeId LitersPerMinute { get; } = Unit("litersPerMinute", 1e-3 / 60, Ft3);
+        public static ForgeTypeId LitersPerSecond { get; } = Unit("litersPerSecond", 1e-3, Ft3);
+        public static ForgeTypeId UsGallonsPerHour { get; } = Unit("usGallonsPerHour", Gal / 3600, Ft3);
+        public static ForgeTypeId UsGallonsPerMinute { get; } = Unit("usGallonsPerMinute", Gal / 60, Ft3);
+        public static ForgeTypeId CubicFeetPerMinuteSquareFoot { get; } = Unit("cubicFeetPerMinuteSquareFoot", Ft / 60, Ft);
+        public static ForgeTypeId LitersPerSecondSquareMeter { get; } = Unit("litersPerSecondSquareMeter", 1e-3, Ft);
+        public static ForgeTypeId CubicFeetPerMinuteCubicFoot { get; } = Unit("cubicFeetPerMinuteCubicFoot", 1 / 60.0, 1);
+        public static ForgeTypeId LitersPerSecondCubicMeter { get; } = Unit("litersPerSecondCubicMeter", 1e-3, 1);
+        public static ForgeTypeId CubicFeetPerMinuteTonOfRefrigeration { get; } = Unit("cubicFeetPerMinuteTonOfRefrigeration", Ft3 / 60 / TonRefr, Ft);
+        public static ForgeTypeId LitersPerSecondKilowatt { get; } = Unit("litersPerSecondKilowatt", 1e-6, Ft);
+        // Temperatures (kelvin internal; the scales with an offset convert through UnitUtils).
+        public static ForgeTypeId Kelvin { get; } = Unit("kelvin", 1, 1);
+        public static ForgeTypeId Celsius { get; } = Unit("celsius", 1, 1, 273.15);
+        public static ForgeTypeId Fahrenheit { get; } = Unit("fahrenheit", 5.0 / 9, 1, 459.67);
+        public static ForgeTypeId Rankine { get; } = Unit("rankine", 5.0 / 9, 1);
+        public static ForgeTypeId KelvinInterval { get; } = Unit("kelvinInterval", 1, 1);
+        public static ForgeTypeId CelsiusInterval { get; } = Unit("celsiusInterval", 1, 1);
+        public static ForgeTypeId FahrenheitInterval { get; } = Unit("fahrenheitInterval", 5.0 / 9, 1);
+        public static ForgeTypeId RankineInterval { get; } = Unit("rankineInterval", 5.0 / 9, 1);
+        public static ForgeTypeId InverseDegreesCelsius { get; } = Unit("inverseDegreesCelsius", 1, 1);
+        public static ForgeTypeId InverseDegreesFahrenheit { get; } = Unit("inverseDegreesFahrenheit", 9.0 / 5, 1);
+        public static ForgeTypeId MicroinchesPerInchDegreeFahrenheit { get; } = Unit("microinchesPerInchDegreeFahrenheit", 1e-6 * 9 / 5, 1);
+        public static ForgeTypeId MicrometersPerMeterDegreeCelsius { get; } = Unit("micrometersPerMeterDegreeCelsius", 1e-6, 1);
+        // Power, heat and their densities (kilogram-square feet per second cubed internal).
+        public static ForgeTypeId Watts { get; } = Unit("watts", 1, Ft2);
+        public static ForgeTypeId Kilowatts { get; } = Unit("kilowatts", 1e3, Ft2);
+        public static ForgeTypeId Horsepower { get; } = Unit("horsepower", 745.69987158227, Ft2);
+        public static ForgeTypeId BritishThermalUnitsPerHour { get; } = Unit("britishThermalUnitsPerHour", Btu / 3600, Ft2);
+        public static ForgeTypeId BritishThermalUnitsPerSecond { get; } = Unit("britishThermalUnitsPerSecond", Btu, Ft2);
+        public static ForgeTypeId CaloriesPerSecond { get; } = Unit("caloriesPerSecond", 4.184, Ft2);
+        public static ForgeTypeId KilocaloriesPerSecond { get; } = Unit("kilocaloriesPerSecond", 4184, Ft2);
+        public static ForgeTypeId TonsOfRefrigeration { get; } = Unit("tonsOfRefrigeration", TonRefr, Ft2);
+        public static ForgeTypeId Kilojoules { get; } = Unit("kilojoules", 1e3, Energy);
+        public static ForgeTypeId WattsPerSquareFoot { get; } = Unit("wattsPerSquareFoot", 1 / Ft2, 1);
+        public static ForgeTypeId WattsPerSquareMeter { get; } = Unit("wattsPerSquareMeter", 1, 1);
+        public static ForgeTypeId BritishThermalUnitsPerHourSquareFoot { get; } = Unit("britishThermalUnitsPerHourSquareFoot", Btu / 3600 / Ft2, 1);
+        public static ForgeTypeId WattsPerCubicFoot { get; } = Unit("wattsPerCubicFoot", 1 / Ft3, 1 / Ft);
+        public static ForgeTypeId WattsPerCubicMeter { get; } = Unit("wattsPerCubicMeter", 1, 1 / Ft);
+        public static ForgeTypeId BritishThermalUnitsPerHourCubicFoot { get; } = Unit("britishThermalUnitsPerHourCubicFoot", Btu / 3600 / Ft3, 1 / Ft);
+        public static ForgeTypeId SquareFeetPer1000BritishThermalUnitsPerHour { get; } = Unit("squareFeetPer1000BritishThermalUnitsPerHour", Ft2 / (1000 * Btu / 3600), 1);
+        public static ForgeTypeId SquareMetersPerKilowatt { get; } = Unit("squareMetersPerKilowatt", 1e-3, 1);
+        public static ForgeTypeId SquareFeetPerTonOfRefrigeration { get; } = Unit("squareFeetPerTonOfRefrigeration", Ft2 / TonRefr, 1);
+        // Heat transfer, conductivity, capacity and specific heat.
+        public static ForgeTypeId WattsPerSquareMeterKelvin { get; } = Unit("wattsPerSquareMeterKelvin", 1, 1);
+        public static ForgeTypeId BritishThermalUnitsPerHourSquareFootDegreeFahrenheit { get; } = Unit("britishThermalUnitsPerHourSquareFootDegreeFahrenheit", Btu / 3600 / Ft2 * 9 / 5, 1);
+        public static ForgeTypeId SquareMeterKelvinsPerWatt { get; } = Unit("squareMeterKelvinsPerWatt", 1, 1);
+        public static ForgeTypeId HourSquareFootDegreesFahrenheitPerBritishThermalUnit { get; } = Unit("hourSquareFootDegreesFahrenheitPerBritishThermalUnit", 3600 * Ft2 * 5 / 9 / Btu, 1);
+        public static ForgeTypeId WattsPerMeterKelvin { get; } = Unit("wattsPerMeterKelvin", 1, Ft);
+        public static ForgeTypeId BritishThermalUnitsPerHourFootDegreeFahrenheit { get; } = Unit("britishThermalUnitsPerHourFootDegreeFahrenheit", Btu / 3600 / Ft * 9 / 5, Ft);
+        public static ForgeTypeId JoulesPerKelvin { get; } = Unit("joulesPerKelvin", 1, Energy);
+        public static ForgeTypeId KilojoulesPerKelvin { get; } = Unit("kilojoulesPerKelvin", 1e3, Energy);
+        public static ForgeTypeId BritishThermalUnitsPerDegreeFahrenheit { get; } = Unit("britishThermalUnitsPerDegreeFahrenheit", Btu * 9 / 5, Energy);
+        public static ForgeTypeId JoulesPerGram { get; } = Unit("joulesPerGram", 1e3, Ft2);
+        public static ForgeTypeId BritishThermalUnitsPerPound { get; } = Unit("britishThermalUnitsPerPound", Btu / Lb, Ft2);
+        public static ForgeTypeId JoulesPerGramDegreeCelsius { get; } = Unit("joulesPerGramDegreeCelsius", 1e3, Ft2);
+        public static ForgeTypeId BritishThermalUnitsPerPoundDegreeFahrenheit { get; } = Unit("britishThermalUnitsPerPoundDegreeFahrenheit", Btu / Lb * 9 / 5, Ft2);
+        public static ForgeTypeId NanogramsPerPascalSecondSquareMeter { get; } = Unit("nanogramsPerPascalSecondSquareMeter", 1e-12, 1 / Ft);
+        public static ForgeTypeId GrainsPerHourSquareFootInchMercury { get; } = Unit("grainsPerHourSquareFootInchMercury", 6.479891e-5 / 3600 / Ft2 / 3386.389, 1 / Ft);
+        // Pressure heads and pressure drops.
+        public static ForgeTypeId FeetOfWater39_2DegreesFahrenheit { get; } = Unit("feetOfWater39.2DegreesFahrenheit", 2988.98, Stress);
+        public static ForgeTypeId InchesOfMercury32DegreesFahrenheit { get; } = Unit("inchesOfMercury32DegreesFahrenheit", 3386.389, Stress);
+        public static ForgeTypeId InchesOfWater60DegreesFahrenheit { get; } = Unit("inchesOfWater60DegreesFahrenheit", 248.84, Stress);
+        public static ForgeTypeId PascalsPerMeter { get; } = Unit("pascalsPerMeter", 1, Stress / Ft);
+        public static ForgeTypeId FeetOfWater39_2DegreesFahrenheitPer100Feet { get; } = Unit("feetOfWater39.2DegreesFahrenheitPer100Feet", 2988.98 / (100 * Ft), Stress / Ft);
+        public static ForgeTypeId InchesOfWater60DegreesFahrenheitPer100Feet { get; } = Unit("inchesOfWater60DegreesFahrenheitPer100Feet", 248.84 / (100 * Ft), Stress / Ft);
+        // Electrical (amperes internal; volts and volt-amperes as power per current).
+        public static ForgeTypeId Amperes { get; } = Unit("amperes", 1, 1);
+        public static ForgeTypeId Kiloamperes { get; } = Unit("kiloamperes", 1e3, 1);
+        public static ForgeTypeId Milliamperes { get; } = Unit("milliamperes", 1e-3, 1);
+        public static ForgeTypeId Volts { get; } = Unit("volts", 1, Ft2);
+        public static ForgeTypeId Kilovolts { get; } = Unit("kilovolts", 1e3, Ft2);
+        public static ForgeTypeId Millivolts { get; } = Unit("millivolts", 1e-3, Ft2);
+        public static ForgeTypeId VoltAmperes { get; } = Unit("voltAmperes", 1, Ft2);
+        public static ForgeTypeId KilovoltAmperes { get; } = Unit("kilovoltAmperes", 1e3, Ft2);
+        public static ForgeTypeId OhmMeters { get; } = Unit("ohmMeters", 1, Ft3);
+        // Lighting (candelas internal).
+        public static ForgeTypeId Candelas { get; } = Unit("candelas", 1, 1);
+        public static ForgeTypeId Lumens { get; } = Unit("lumens", 1, 1);
+        public static ForgeTypeId Lux { get; } = Unit("lux", 1, 1 / Ft2);
+        public static ForgeTypeId Footcandles { get; } = Unit("footcandles", 1 / Ft2, 1 / Ft2);
+        public static ForgeTypeId CandelasPerSquareMeter { get; } = Unit("candelasPerSquareMeter", 1, 1 / Ft2);
+        public static ForgeTypeId Footlamberts { get; } = Unit("footlamberts", 1 / Math.PI / Ft2, 1 / Ft2);
+        public static ForgeTypeId LumensPerWatt { get; } = Unit("lumensPerWatt", 1, 1 / Ft2);
     }
 
     public static class UnitUtils
     {
         public static bool IsUnit(ForgeTypeId unitTypeId) => unitTypeId != null && UnitTypeId.InternalPerUnit.ContainsKey(unitTypeId);
 
-        public static double ConvertToInternalUnits(double value, ForgeTypeId unitTypeId) => value * Factor(unitTypeId);
-        public static double ConvertFromInternalUnits(double value, ForgeTypeId unitTypeId) => value / Factor(unitTypeId);
+        public static double ConvertToInternalUnits(double value, ForgeTypeId unitTypeId) => (value + Offset(unitTypeId)) * Factor(unitTypeId);
+        public static double ConvertFromInternalUnits(double value, ForgeTypeId unitTypeId) => value / Factor(unitTypeId) - Offset(unitTypeId);
+        private static double Offset(ForgeTypeId unitTypeId) => unitTypeId != null && UnitTypeId.ZeroOffset.TryGetValue(unitTypeId, out double offset) ? offset : 0;
+        /// <summary>Whether the id names a unit symbol (the host's symbol ids start "autodesk.unit.symbol:").</summary>
+        public static bool IsSymbol(ForgeTypeId typeId) => typeId != null && typeId.TypeId.StartsWith("autodesk.unit.symbol:", StringComparison.Ordinal);
         public static double Convert(double value, ForgeTypeId currentUnitTypeId, ForgeTypeId desiredUnitTypeId) =>
             ConvertFromInternalUnits(ConvertToInternalUnits(value, currentUnitTypeId), desiredUnitTypeId);
 
