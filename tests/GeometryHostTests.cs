@@ -33,6 +33,15 @@ namespace Tests
             Assert.NotNull(top.Reference);
             Assert.Same(top.Face.GetType(), doc.GetElement(top.Face.Reference).GetGeometryObjectFromReference(top.Face.Reference).GetType());
 
+            // A face's stable name leads back to the same face of the element.
+            Reference parsed = Reference.ParseFromStableRepresentation(doc, top.Reference);
+            Assert.Equal(top.Face.Area, ((Face)beam.GetGeometryObjectFromReference(parsed)).Area, 9);
+
+            // A line through the placed solid keeps only its piece inside: x from 10 to 14.
+            SolidCurveIntersection inside = solid.Solid.IntersectWithCurve(Line.CreateBound(new XYZ(8, 0.5, 1), new XYZ(20, 0.5, 1)), new SolidCurveIntersectionOptions());
+            Assert.Equal(1, inside.SegmentCount);
+            Assert.Equal(4.0, inside.GetCurveSegment(0).Length, 9);
+
             // The world box of the element bounds its placed solid.
             BoundingBoxXYZ box = beam.get_BoundingBox(null);
             Assert.True(box.Min.IsAlmostEqualTo(new XYZ(10, 0, 0)) && box.Max.IsAlmostEqualTo(new XYZ(14, 1, 2)));
@@ -50,6 +59,10 @@ namespace Tests
             Assert.Equal(4.0, a.intersect(b).Volume, 9);
             Assert.Equal(12.0, a.difference(b).Volume, 9);
             Assert.Equal(16.0 + 32.0 - 4.0, a.union(b).Volume, 9);
+
+            // Cutting keeps the side the plane's normal points to.
+            Solid upper = BooleanOperationsUtils.CutWithHalfSpace(b, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, 0.5)));
+            Assert.Equal(24.0, upper.Volume, 9);
 
             Solid far = ItSolidExtensions.createBox(doc, 10, 11, 10, 11, 0, 1);
             Assert.False(a.hasIntersection(far));

@@ -106,5 +106,14 @@ namespace ResultsExplorer.Sdx
         public string NodeName { get; private set; }
 
         public string KeyName { get; private set; }
+
+        /// <summary>
+        /// Adds an item under the value of its member named KeyName.
+        /// </summary>
+        public void Add(TValue item)
+        {
+            object key = typeof(TValue).GetProperty(KeyName)?.GetValue(item) ?? typeof(TValue).GetField(KeyName)?.GetValue(item);
+            Add((TKey)key, item);
+        }
     }
 }

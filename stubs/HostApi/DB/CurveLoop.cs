@@ -27,6 +27,21 @@ namespace Autodesk.Revit.DB
         }
 
         public int NumberOfCurves() => m_curves.Count;
+
+        /// <summary>Whether the curves lie in one plane (and span it).</summary>
+        public bool HasPlane() => GetPlaneOrNull() != null;
+
+        public Plane GetPlane() => GetPlaneOrNull() ?? throw new Autodesk.Revit.Exceptions.InvalidOperationException("The curve loop is not planar.");
+
+        private Plane GetPlaneOrNull()
+        {
+            List<XYZ> pts = m_curves.SelectMany(c => c.Tessellate()).ToList();
+            if (pts.Count < 3) return null;
+            XYZ n = PolygonMath.Normal(pts);
+            if (n.IsZeroLength()) return null;
+            if (pts.Any(p => Math.Abs((p - pts[0]).DotProduct(n)) > 1e-9)) return null;
+            return Plane.CreateByNormalAndOrigin(n, pts[0]);
+        }
         public bool IsOpen() => m_curves.Count == 0 || !m_curves[m_curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(m_curves[0].GetEndPoint(0), 1e-6);
         public double GetExactLength() => m_curves.Sum(c => c.Length);
         public IEnumerator<Curve> GetEnumerator() => m_curves.GetEnumerator();

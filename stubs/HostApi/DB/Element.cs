@@ -93,6 +93,9 @@ namespace Autodesk.Revit.DB
     {
         internal Definition(string name) { Name = name; }
         public string Name { get; }
+        /// <summary>The kind of value (a spec id); empty for text, integers and ids.</summary>
+        internal ForgeTypeId DataType { get; set; } = new ForgeTypeId();
+        public ForgeTypeId GetDataType() => DataType;
     }
 
     public class Parameter
@@ -112,6 +115,14 @@ namespace Autodesk.Revit.DB
         public ElementId Id => new ElementId((long)Definition.Name.GetHashCode());
         public bool IsShared => false;
         public Guid GUID => Guid.Empty;
+        /// <summary>The unit the document shows this parameter's kind of value in.</summary>
+        public ForgeTypeId GetUnitTypeId()
+        {
+            ForgeTypeId spec = Definition.GetDataType();
+            if (StorageType != StorageType.Double || spec.Empty())
+                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The parameter has no measurable value.");
+            return Element.Document.GetUnits().GetFormatOptions(spec).GetUnitTypeId();
+        }
 
         public double AsDouble() => m_value is double d ? d : m_value is int i ? i : 0.0;
         public int AsInteger() => m_value is int i ? i : 0;

@@ -27,6 +27,59 @@ namespace Autodesk.Revit.DB
             for (int i = 0; i <= n; i++) points.Add(Evaluate((double)i / n, true));
             return points;
         }
+
+        /// <summary>Arcs and ellipses run around a closed path; lines do not.</summary>
+        public bool IsCyclic => this is Arc || this is Ellipse;
+        public ElementId GraphicsStyleId { get; internal set; } = ElementId.InvalidElementId;
+        /// <summary>The curve's reference when it is an element's geometry (e.g. a model line's).</summary>
+        public Reference Reference { get; internal set; }
+        public Reference GetEndPointReference(int index) => Reference == null ? null : new Reference(Reference.ElementId, (Reference.Stable ?? "0") + "/" + index);
+
+        /// <summary>The curve run the other way.</summary>
+        public Curve CreateReversed()
+        {
+            if (this is Arc arc)
+                return Arc.Create(GetEndPoint(1), GetEndPoint(0), Evaluate(0.5, true));
+            if (this is Line line && line.IsBound)
+                return Line.CreateBound(GetEndPoint(1), GetEndPoint(0));
+            throw new Autodesk.Revit.Exceptions.InvalidOperationException("The curve cannot be reversed.");
+        }
+
+        /// <summary>The point of the curve nearest to point (exact on lines and arcs, else on its tessellation).</summary>
+        public IntersectionResult Project(XYZ point)
+        {
+            XYZ best;
+            if (this is Line line)
+            {
+                double t = (point - line.Origin).DotProduct(line.Direction);
+                if (IsBound) t = Math.Max(0, Math.Min(Length, t));
+                best = line.Origin + line.Direction * t;
+            }
+            else
+            {
+                IList<XYZ> pts = Tessellate();
+                best = pts[0];
+                for (int i = 0; i + 1 < pts.Count; i++)
+                {
+                    XYZ a = pts[i], ab = pts[i + 1] - a;
+                    double t = Math.Max(0, Math.Min(1, (point - a).DotProduct(ab) / Math.Max(ab.DotProduct(ab), 1e-300)));
+                    XYZ c = a + ab * t;
+                    if (c.DistanceTo(point) < best.DistanceTo(point)) best = c;
+                }
+                if (this is Arc arc)
+                {
+                    // On the circle the nearest point lies along the radius through point.
+                    XYZ v = point - arc.Center;
+                    v = v - arc.Normal * v.DotProduct(arc.Normal);
+                    if (!v.IsZeroLength())
+                    {
+                        XYZ onCircle = arc.Center + v.Normalize() * arc.Radius;
+                        if (onCircle.DistanceTo(best) < arc.Radius * Math.PI / 36) best = onCircle;
+                    }
+                }
+            }
+            return new IntersectionResult { XYZPoint = best, Distance = best.DistanceTo(point) };
+        }
     }
 
     public class Line : Curve

@@ -184,7 +184,9 @@ namespace Autodesk.Revit.Creation
             curve.GeometryCurve = geometryCurve;
             curve.SketchPlane = sketchPlane;
             curve.Category = m_document.GetCategory(BuiltInCategory.OST_Lines);
-            return m_document.AddElement(curve);
+            m_document.AddElement(curve);
+            geometryCurve.Reference = new Reference(curve);
+            return curve;
         }
 
         public ModelCurveArray NewModelCurveArray(CurveArray geometryCurveArray, SketchPlane sketchPlane)

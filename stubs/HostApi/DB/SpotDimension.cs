@@ -13,6 +13,18 @@ namespace Autodesk.Revit.DB
         public ElementId ElementId { get; }
         internal string Stable { get; }
 
+        /// <summary>The reference written by ConvertToStableRepresentation; null when its element is not in the document.</summary>
+        public static Reference ParseFromStableRepresentation(Document document, string representation)
+        {
+            if (string.IsNullOrEmpty(representation))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The representation is empty.", nameof(representation));
+            int colon = representation.IndexOf(':');
+            Element element = document.GetElement(colon < 0 ? representation : representation.Substring(0, colon));
+            if (element == null)
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The representation names no element of the document.", nameof(representation));
+            return colon < 0 ? new Reference(element) : new Reference(element.Id, representation.Substring(colon + 1));
+        }
+
         /// <summary>"unique id of the element" or "unique id:stable part" for a piece of its geometry.</summary>
         public string ConvertToStableRepresentation(Document document)
         {

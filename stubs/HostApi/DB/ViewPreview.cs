@@ -54,6 +54,9 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<GeometryObject> m_objects = new List<GeometryObject>();
         internal GeometryElement(IEnumerable<GeometryObject> objects) { m_objects.AddRange(objects); }
+        /// <summary>A copy of the geometry moved by transform (solids, curves and instances).</summary>
+        public GeometryElement GetTransformed(Transform transform) => new GeometryElement(m_objects.Select(g =>
+            g is Solid s ? s.Transformed(transform) : g is Curve c ? c.CreateTransformed(transform) : g is GeometryInstance i ? new GeometryInstance(i.GetSymbolGeometry(), () => transform.Multiply(i.Transform)) : g));
         public IEnumerator<GeometryObject> GetEnumerator() => m_objects.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
