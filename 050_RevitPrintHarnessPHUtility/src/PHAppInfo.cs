@@ -28,6 +28,11 @@ namespace Revit.PrintHarness.PHUtility
 
         private const string m_popDialogRuleFileName = "PopDialog.xml";
 
+        /// <summary>
+        /// The window message that runs a menu command; the controller posts it to start the core.
+        /// </summary>
+        public const int WM_COMMAND = 0x0111;
+
         public static string LaunchArgument
         {
             get { return m_LaunchArgument; }
