@@ -18,7 +18,7 @@ namespace ExampleHost
             int hostServices = services.Count;
             session.ControlledApplication.InitializeExtendedApi(services);
             foreach (ServiceDescriptor service in services.Skip(hostServices))
-                output.WriteLine($"  service {service.ServiceType.FullName} -> {(service.ImplementationType ?? service.ImplementationInstance?.GetType())?.FullName} ({service.Lifetime})");
+                output.WriteLine($"  service {service.ServiceType.FullName} -> {(service.ImplementationType ?? service.ImplementationInstance?.GetType())?.FullName ?? "(made when first asked for)"} ({service.Lifetime})");
         }
     }
 }

@@ -216,6 +216,47 @@ namespace Tests
         }
 
         [Fact]
+        public void ANewModelIsCreatedSavedFileByFileAndCommittedAsItsFirstVersion()
+        {
+            var write = Service<IModelDataWriteService>();
+            var read = Service<IModelDataReadService>();
+            LocalDocumentMetadata document = Document(Guid.NewGuid());
+            Assert.False(read.ModelExists(document));
+
+            Assert.Equal(document.CentralModelGuid, write.CreateModel(document, false));
+            ModelDataAccessToken token = write.BeginSave(document, 1, true);
+            string local = Path.Combine(m_folder, "new.dat");
+            File.WriteAllText(local, "first save");
+            Assert.True(write.UploadFile(document, token, local, "Elements.dat"));
+            Assert.False(write.UploadFile(document, token, Path.Combine(m_folder, "missing.dat"), "Missing.dat"));
+            Guid episode = Guid.NewGuid();
+            Assert.Equal(document.CentralModelGuid, write.CommitSave(document, token, 1, episode, "urn:adsk.wipprod:fs.folder:co.pf", "New", "first", true));
+
+            Assert.True(read.ModelExists(document));
+            document.LatestVersionNumber = 1;
+            Assert.True(read.IsUpToDate(document));
+            var (resources, readToken, _) = read.BeginReadData(null, document, ReadDataOption.Default);
+            Assert.Empty(resources);
+            document.LatestVersionNumber = 0;
+            (resources, readToken, _) = read.BeginReadData(null, document, ReadDataOption.Default);
+            Assert.Equal(new[] { "Elements.dat" }, resources.Select(r => r.Item1.ResourceFileName));
+            Assert.Equal(episode, resources[0].Item1.VersionEpisodeGuid);
+        }
+
+        [Fact]
+        public void ModelStatesTellOutdatedCopiesAndModelsInUse()
+        {
+            var read = Service<IModelDataReadService>();
+            LocalDocumentMetadata document = Document(CloudDocumentManagementTests.TowerModel, 3);
+            ModelStates states = read.GetModelStates(document);
+            Assert.Equal((Autodesk.C4R.Model.Client.DataContracts.ModelDataState.UpToDate, Autodesk.C4R.Model.Client.DataContracts.ModelState.Available), (states.DataState, states.RuntimeState));
+            document.LatestVersionNumber = 2;
+            Server.SetBusy(document.CentralModelGuid, 1);
+            states = read.GetModelStates(document);
+            Assert.Equal((Autodesk.C4R.Model.Client.DataContracts.ModelDataState.Outdated, Autodesk.C4R.Model.Client.DataContracts.ModelState.InUse), (states.DataState, states.RuntimeState));
+        }
+
+        [Fact]
         public void SingleUserSessionBelongsToOneUserAtATime()
         {
             var singleUser = Service<ISingleUserCloudModelService>();

@@ -338,6 +338,18 @@ public static class ItBaseExtensions {
 		// The int is widened to double before the division, so the result keeps its fraction.
 		return value / ItConstants.FeetToMeter;
 	}
+	public static double MilimiterToFoot(this int value){
+		return value / ItConstants.FeetToMM;
+	}
+	public static bool isNullOrEmpty(this string value){
+		return string.IsNullOrEmpty(value);
+	}
+	public static ICollection<T> ToCollection<T>(this IEnumerable<T> items){
+		return items.ToList();
+	}
+	public static System.Collections.ObjectModel.ReadOnlyCollection<T> ToReadOnlyCollection<T>(this IEnumerable<T> items){
+		return items.ToList().AsReadOnly();
+	}
 	#endregion
 	#region generic type utilities
 

@@ -170,6 +170,11 @@ namespace Jalranix.ZALRERIO
 
     public static double poundToKilogram { get { return ItConstants.m_dPoundToKilogram; } }
 
+    public const double kHalfPi = Math.PI / 2.0;
+
+    /// <summary>One degree in radians.</summary>
+    public const double Deg_1_0 = Math.PI / 180.0;
+
     /// <summary>
     /// Text to added to the end of a Category or Family in a combo box
     /// to show that the category or family is loaded

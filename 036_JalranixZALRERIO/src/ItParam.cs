@@ -12,7 +12,7 @@ namespace Jalranix.ZALRERIO
         public const BuiltInParameter _ParameterAR_COVER_OFFSET_RIGHT = BuiltInParameter.REBAR_SYSTEM_ADDL_INTERIOR_OFFSET;
         public const BuiltInParameter _ParameterAR_LAY_RULE = BuiltInParameter.REBAR_SYSTEM_LAYOUT_RULE;
 
-        public const int _TypeAR_LAY_RULE_NumbNoEnds = 2;
-        public const int _TypeAR_LAY_RULE_MaxSpacing = 3;
+        public const int _TypeAR_LAY_RULE_NumbNoEnds = (int)Autodesk.Revit.DB.Structure.RebarLayoutRule.FixedNumber;
+        public const int _TypeAR_LAY_RULE_MaxSpacing = (int)Autodesk.Revit.DB.Structure.RebarLayoutRule.MaximumSpacing;
     }
 }

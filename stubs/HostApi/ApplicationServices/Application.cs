@@ -17,7 +17,7 @@ namespace Autodesk.Revit.ApplicationServices
         internal readonly List<string> JournalLines = new List<string>();
 
         /// <summary>A new session: the external services and updaters of an earlier session are gone.</summary>
-        internal Application() { Current = this; Autodesk.Revit.DB.ExternalService.ExternalServiceRegistry.Reset(); UpdaterRegistry.Reset(); }
+        internal Application() { Current = this; Autodesk.Revit.DB.ExternalService.ExternalServiceRegistry.Reset(); UpdaterRegistry.Reset(); FailureDefinition.Reset(); }
 
         /// <summary>The session last started (the native side of the host reaches its session through it).</summary>
         internal static Application Current { get; private set; }

@@ -25,5 +25,7 @@ namespace Autodesk.Revit.DB
         internal GuidEnum(object proxy) : base(proxy) { Guid = (proxy as Autodesk.Revit.Proxy.IGuidEnumProxy)?.Guid ?? Guid.Empty; }
         public GuidEnum(Guid guid) { Guid = guid; }
         public Guid Guid { get; }
+        public override bool Equals(object obj) => obj is GuidEnum other && other.GetType() == GetType() && other.Guid == Guid;
+        public override int GetHashCode() => Guid.GetHashCode();
     }
 }

@@ -23,11 +23,11 @@ namespace Autodesk.Revit.DB
         public Document Document { get; }
         public bool IsValidObject => true;
 
-        public string GetName() => m_name;
-
         private FailureHandlingOptions m_failureOptions = new FailureHandlingOptions();
         public FailureHandlingOptions GetFailureHandlingOptions() => m_failureOptions;
-        public void SetFailureHandlingOptions(FailureHandlingOptions options) => m_failureOptions = options;
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) => m_failureOptions = options ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException("options");
+
+        public string GetName() => m_name;
         public void SetName(string name) => m_name = name;
         public TransactionStatus GetStatus() => m_status;
         public bool HasStarted() => m_status == TransactionStatus.Started;
@@ -57,6 +57,10 @@ namespace Autodesk.Revit.DB
             // The stand-in application runs the updaters while the transaction is still open,
             // as the host does before it commits.
             Document.Application?.OnTransactionCommitting(Document, log);
+            // The failures posted in the transaction go through its preprocessor and the
+            // application's handlers; errors left unresolved take the transaction back.
+            if (!Document.ProcessFailures(m_failureOptions, m_name))
+                return RollBack();
             Document.OpenTransaction = null;
             Document.TransactionLog = null;
             m_status = TransactionStatus.Committed;
@@ -68,6 +72,7 @@ namespace Autodesk.Revit.DB
         {
             CheckStarted();
             Document.ChangeLog log = Document.TransactionLog;
+            Document.PostedFailures.Clear();
             foreach (ElementId id in log.Added)
                 Document.RemoveElement(id);
             foreach (ElementId id in log.Added)
