@@ -1,6 +1,7 @@
 // The example host: does the host program's part for the add-ins in Addins.dll on the stand-in.
 //   Host.exe start                                      starts every add-in application, prints what each registered
 //   Host.exe run <model.json> <command class> [ids]     also opens the model and runs the command on it
+//   Host.exe -runhidden [-nosplash ...]                 starts them and runs with a main window (hidden) that takes menu commands
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +41,9 @@ namespace ExampleHost
         static partial void OpenInUI(Session session, Document document);
         /// <summary>What the host does when it is idle again after a command: idling, raised external events.</summary>
         static partial void Idle(Session session);
+        /// <summary>Runs the host as a program with its main window when it is started with its switches
+        /// (-runhidden, -nosplash, ...): sets the exit code when it ends.</summary>
+        static partial void RunWithWindow(string[] args, ref int? exitCode);
 
         public static Assembly Addins => typeof(IExternalApplication).Assembly;
         /// <summary>The types of Addins.dll that load here (under Mono those that use WPF do not).</summary>
@@ -47,6 +51,10 @@ namespace ExampleHost
 
         public static int Main(string[] args)
         {
+            int? exitCode = null;
+            RunWithWindow(args, ref exitCode);
+            if (exitCode.HasValue)
+                return exitCode.Value;
             if (args.Length == 0 || (args[0] != "start" && !(args[0] == "run" && args.Length >= 3)))
             {
                 Console.Error.WriteLine("usage: Host.exe start | run <model.json> <command class> [element ids]");

@@ -1,6 +1,7 @@
 using System.Linq;
 using Autodesk.Revit.DB;
 using Jalranix.ZALRERIO.Geometry;
+using Position = Jalranix.ZALRERIO.Position;
 using Xunit;
 
 namespace Tests

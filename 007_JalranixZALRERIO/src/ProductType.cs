@@ -3,11 +3,21 @@ namespace Jalranix.ZALRERIO
   /// <summary>
   /// The precast product kinds. EnumExtensions relies on the order: floor types lie from
   /// Hollowcore up to, not including, WallDB; wall types from WallDB to WallPA; the
-  /// other kinds follow WallPA.
+  /// other kinds follow WallPA. The names of "no product" all stand for None.
   /// </summary>
   public enum ProductType
   {
     None,
+    Undefined = None,
+    Unknown = None,
+    UnknownType = None,
+    NotSet = None,
+    none = None,
+    NONE = None,
+    UNKNOWN = None,
+    eNotDefined = None,
+    ptUnknown = None,
+    pwtUndefined = None,
 
     Hollowcore,
     ProductType_HowCoSlab,
@@ -143,26 +153,16 @@ namespace Jalranix.ZALRERIO
     DowelsAndTubes,
     General,
     LongitudinalCWMV,
-    NONE,
     Niche,
-    NotSet,
     Other,
     PTConcreteElement,
     ProfileStudFooter,
     ProfileStudHeader,
     Shopdrawing,
     Stair,
-    UNKNOWN,
-    Undefined,
-    Unknown,
-    UnknownType,
     Void,
-    eNotDefined,
-    none,
     ptBeam,
     ptColumn,
-    ptUnknown,
-    pwtUndefined,
   }
 
   /// <summary>
@@ -173,9 +173,5 @@ namespace Jalranix.ZALRERIO
     None,
     Slab,
     Wall,
-    Undefiniert = None,
-    Decke = Slab,
-    Wand = Wall,
-    Vertical = Wall,
   }
 }

@@ -6,18 +6,14 @@ using System.Threading.Tasks;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
-using Autodesk.Revit.UI.Extensions;
 using System.Windows;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.UI.Windows;
 using Autodesk.Revit;
-using Autodesk.Revit.DB.Extensions;
 using Autodesk.Private.InfoCenter;
-using UserInterfaceUtility.Framework.Reminder;
 using UIFrameworkServices;
 using System.Net.Http;
-using System.Text.Json;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -487,7 +483,7 @@ namespace CommonAdditionalUI
                     // Uses a synchronous .Result with the default 100-second HttpClient timeout,
                     // so a slow endpoint can stall the caller for that long. Any exception,
                     // including a timeout, means offline.
-                    using (var httpResponse = httpClient.GetAsync("https://mfe.profile-platform.example").Result)
+                    using (var httpResponse = httpClient.GetAsync(ProfileMFEDlg.MfeOrigin).Result)
                     {
                         return httpResponse.IsSuccessStatusCode;
                     }

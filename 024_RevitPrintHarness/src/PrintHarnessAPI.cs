@@ -139,7 +139,7 @@ namespace Revit.PrintHarness
                 // The controller file is looked for in the directory of this assembly, not the
                 // working directory.
                 string directory = (new System.IO.FileInfo(executionAssembly.Location)).DirectoryName;
-                string filePath = directory + "\\" + PHAppInfo.ControllerFileName;
+                string filePath = directory + Path.DirectorySeparatorChar + PHAppInfo.ControllerFileName;
                 return File.Exists(filePath);
             }
             catch

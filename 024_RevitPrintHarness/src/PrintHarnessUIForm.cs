@@ -347,9 +347,9 @@ namespace Revit.PrintHarness
                 Assembly currentExecutable = Assembly.GetExecutingAssembly();
                 string executablePath = currentExecutable.Location;
                 // The controller executable must sit in the same folder as this assembly. The
-                // substring keeps the trailing backslash, so the file name can be appended
+                // substring keeps the trailing separator, so the file name can be appended
                 // directly.
-                int lastbackslash = executablePath.LastIndexOf('\\');
+                int lastbackslash = executablePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 string des_path = executablePath.Substring(0, lastbackslash + 1);
                 string exePath = des_path + PHAppInfo.ControllerFileName;
      

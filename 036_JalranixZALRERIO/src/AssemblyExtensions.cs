@@ -301,7 +301,7 @@ namespace Jalranix.ZALRERIO {
       foreach (var instance in instances) {
         // matrix that transforms into the family instance ECS (identity for an ordinary part element)
         var trf = instance.ecs();
-        var subsolids = ItSolid.getSolidListFromFamilyInstance(instance, trf, preserveTransform: true);
+        var subsolids = ItSolid.getSolidListFromFamilyInstance(instance, trf);
         if (subsolids != null) {
           foreach (var subsolid in subsolids) {
             // Solids without edges or faces are dropped. The list stays null if nothing qualifies.
@@ -416,7 +416,7 @@ namespace Jalranix.ZALRERIO {
         List<ItSolid> solids;
         if (fi != null) {
           var fiECS = fi.ecs();
-          solids = ItSolid.getSolidListFromFamilyInstance(fi, fiECS, preserveTransform: true, renderMaterial: false);
+          solids = ItSolid.getSolidListFromFamilyInstance(fi, fiECS);
         }
         else {
           solids = ItSolid.getSolids(member, ItGeMatrix3d.kIdentity, false);
@@ -710,7 +710,7 @@ namespace Jalranix.ZALRERIO {
           if (el.isNotNull())
             assembly.Document.Delete(id);
         }
-        catch (Revit.Exceptions.ArgumentException ex) {
+        catch (Autodesk.Revit.Exceptions.ArgumentException ex) {
           ItBaseExtensions.unused(ex);
         }
       }
@@ -720,7 +720,7 @@ namespace Jalranix.ZALRERIO {
       foreach (var part in parts ?? assembly.getParts()) {
         if (part.shellType() == shellType) {
           // without insulation
-          var solidPart = ItSolid.getSolid(part);
+          var solidPart = ItSolid.getSolid(part, ItGeMatrix3d.kIdentity);
           if (!solidPart.isNull()) {
             // clone
             ItSolid solidPartAux = new(

@@ -202,7 +202,7 @@ namespace Jalranix.ZALRERIO
       idGuidToType[key] = data;
     }
 
-    public static void resetCache(Document doc)
+    public static void resetCache(this Document doc)
     {
       // An invalid document is skipped, so its entries and the counters stay in place.
       if (!doc.IsValidObject)
@@ -358,7 +358,7 @@ namespace Jalranix.ZALRERIO
       return retval;
     }
 
-    public static T tryLoadOldObject_internal<T>(Element element, Guid? guid) where T : ItBase, new()
+    public static T tryLoadOldObject_internal<T>(this Element element, Guid? guid) where T : ItBase, new()
     {
       if (element == null)
         return null;

@@ -2,7 +2,10 @@ using System;
 
 namespace Jalranix.ZALRERIO
 {
-    /// <summary>The kinds of object the precast data stored on an element describes.</summary>
+    /// <summary>
+    /// The kinds of object the precast data stored on an element describes. The reinforcement data
+    /// (ItReinforcement) is what removals name Rebar; the lifter data of walls is a Lifter.
+    /// </summary>
     public enum XDataType
     {
         None,
@@ -11,17 +14,17 @@ namespace Jalranix.ZALRERIO
         ItConnectionData,
         ItConnectionElementData,
         ItReinforcement,
+        Rebar = ItReinforcement,
+        REBAR = ItReinforcement,
         ItReinforcementAreaGirder,
         ItReinforcementLintelGirder,
         ItSlabGirderReinfBar,
-        ItLiftersWallData,
+        Lifter,
+        ItLiftersWallData = Lifter,
         SymbolDataBase,
         ITDIMENSION,
-        REBAR,
-        Rebar,
         RebarStatic,
         RebarFamilies,
-        Lifter,
         Bushing,
         BracingInsert,
         CombiPoint,
@@ -34,59 +37,37 @@ namespace Jalranix.ZALRERIO
         Created,
     }
 
-    /// <summary>A side or direction of an element.</summary>
-    public enum Position
-    {
-        None,
-        Undefined,
-        Left,
-        Right,
-        Top,
-        TOP,
-        Bottom,
-        Bot,
-        Center,
-        Front,
-        Start,
-        End,
-        Interior,
-        Exterior,
-        External,
-        OutSide,
-        TurnedInside,
-        Horizontal,
-        XPos,
-        XNeg,
-        YNeg,
-        ZPos,
-        ZNeg,
-        Positive,
-        Positiv,
-        Negativ,
-        VP_Top,
-    }
-
-    /// <summary>The shell (layer) of a precast wall or slab a part belongs to.</summary>
+    /// <summary>
+    /// The shell (layer) of a precast wall or slab a part belongs to. A part's shellType() is None,
+    /// Interior (the type's structural layer: the first shell) or Exterior (the other structural
+    /// layer: the second shell); the other names of these two shells stand for the same values.
+    /// ReinfHost caches one rebar host for each of the first three values.
+    /// </summary>
     public enum ShellType
     {
         None,
-        Undefined,
-        Invalid,
-        First,
-        Second,
-        FirstShell,
-        SecondShell,
         Interior,
         Exterior,
-        External,
+
+        First = Interior,
+        FirstShell = Interior,
+        Inner = Interior,
+        InnerShell = Interior,
+        InSide = Interior,
+        Wall1 = Interior,
+
+        Second = Exterior,
+        SecondShell = Exterior,
+        External = Exterior,
+        Outer = Exterior,
+        OuterShell = Exterior,
+        Shell_Outer = Exterior,
+        OutSide = Exterior,
+        Wall2 = Exterior,
+
+        Undefined,
+        Invalid,
         EdgeExterior,
-        Inner,
-        Outer,
-        InnerShell,
-        OuterShell,
-        Shell_Outer,
-        InSide,
-        OutSide,
         Full,
         Shell,
         ShellWall,
@@ -94,8 +75,6 @@ namespace Jalranix.ZALRERIO
         Restricted,
         SolidSplit,
         ReinforcementHost,
-        Wall1,
-        Wall2,
         _ShellMid,
         kMain_Hold,
         kExtension_Hold,
@@ -220,32 +199,27 @@ namespace Jalranix.ZALRERIO
         OK,
     }
 
-    /// <summary>The state of an element in an update run.</summary>
+    /// <summary>
+    /// The state of an element in an update run (flags). New and Changed are what the update sets;
+    /// the other names of these two states stand for the same flags.
+    /// </summary>
     [Flags]
     public enum ElementStatus
     {
         Unknown = 0,
-        empty = 0,
+        empty = Unknown,
         New = 1,
-        IsNew = 1 << 1,
-        NewlyCreated = 1 << 2,
-        status_new = 1 << 3,
-        Changed = 1 << 4,
-        Modified = 1 << 5,
-        IsModified = 1 << 6,
-        ModifiedSymbol = 1 << 7,
-        ModifiedParameter = 1 << 8,
-        Loaded = 1 << 9,
-        IsRebuild = 1 << 10,
-        Excluded = 1 << 11,
-    }
-
-    /// <summary>The kinds of element a position number is given to.</summary>
-    public enum ElemType
-    {
-        eNotDefined,
-        eWall,
-        eSlab,
+        IsNew = New,
+        NewlyCreated = New,
+        status_new = New,
+        Changed = 1 << 1,
+        Modified = Changed,
+        IsModified = Changed,
+        ModifiedSymbol = 1 << 2,
+        ModifiedParameter = 1 << 3,
+        Loaded = 1 << 4,
+        IsRebuild = 1 << 5,
+        Excluded = 1 << 6,
     }
 
     /// <summary>The length unit system of a document.</summary>

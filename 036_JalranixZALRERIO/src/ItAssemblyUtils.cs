@@ -113,7 +113,7 @@ namespace Jalranix.ZALRERIO
 
 			// StartsWith is case-sensitive and matches any longer name, so "Wall" also picks up
 			// "Wall12" and "WallA".
-			List<Element> assemblies = elementCollector.GetList(element => ((AssemblyType)element).Name.StartsWith(assemblyBaseName));
+			List<Element> assemblies = elementCollector.GetList<Element>(element => ((AssemblyType)element).Name.StartsWith(assemblyBaseName));
 
 			int maxNumber = 0;
 

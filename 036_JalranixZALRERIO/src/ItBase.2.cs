@@ -116,6 +116,7 @@ namespace Jalranix.ZALRERIO
         Started,
         Committed,
         RolledBack,
-        Invalid
+        Invalid,
+        CommittedWithErrors
     }
 }

@@ -325,7 +325,7 @@ namespace Jalranix.ZALRERIO
                 Parameter rebarRealLengthParam = rebar.get_Parameter(BuiltInParameter.REBAR_ELEMENT_LENGTH);
                 if (rebarRealLengthParam is object && rebarRealLengthParam.HasValue)
                 {
-                    Parameter technicalRebarLengthParam = ItParameter.getParameter(rebar, REBARLENGTHPARAM, search:true);
+                    Parameter technicalRebarLengthParam = ItParameter.getParameter(rebar, REBARLENGTHPARAM, bindIfNecessary: true);
                     if (technicalRebarLengthParam is object)
                     {
                         // A read-only shared parameter here means it is bound as a type parameter;

@@ -56,7 +56,7 @@ namespace Jalranix.ZALRERIO
             // overwritten, and 1 means the user typed in it.
             txtPosNo.Tag = 0;
 
-            ListItemHelper<ElemType>.setItems(ref cboElementType);
+            ListItemHelper<ElementType>.setItems(ref cboElementType);
             // The handler is attached after the items are filled, so filling the combo raises
             // nothing. The SelectedIndex change below does raise it, but levels are not loaded
             // yet, so no lookup runs.
@@ -87,7 +87,7 @@ namespace Jalranix.ZALRERIO
         }
         private void cboElementType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ElemType elementType = ListItemHelper<ElemType>.getValue(cboElementType.SelectedItem);
+            ElementType elementType = ListItemHelper<ElementType>.getValue(cboElementType.SelectedItem);
 
             if (cboLevel.Items.Count > 0)
             {
@@ -118,9 +118,9 @@ namespace Jalranix.ZALRERIO
         /// the start number to the level's configured start unless the user edited it. It returns
         /// early when the type is undefined, no level is selected or the type has no project data.
         /// </summary>
-        private void getMaxPosNo(ElemType art)
+        private void getMaxPosNo(ElementType art)
         {
-            if (art == ElemType.eNotDefined) return;
+            if (art == ElementType.None) return;
             if (cboLevel.SelectedIndex == -1) return;
 
             var projData = m_projData.getProjData(art) as IItProjDataProductType;
@@ -153,13 +153,13 @@ namespace Jalranix.ZALRERIO
                 txtPosNo.Tag = (int)0;
             }
         }
-        public ElemType getElementType()
+        public ElementType getElementType()
         {
-            if (cboElementType.SelectedIndex == -1) return ElemType.eNotDefined;
+            if (cboElementType.SelectedIndex == -1) return ElementType.None;
 
-            var item = ListItemHelper<ElemType>.getValue(cboElementType.SelectedItem);
+            var item = ListItemHelper<ElementType>.getValue(cboElementType.SelectedItem);
             // Values outside the enum are mapped to eNotDefined.
-            return Enum.IsDefined(typeof(ElemType), item) ? item : ElemType.eNotDefined;
+            return Enum.IsDefined(typeof(ElementType), item) ? item : ElementType.None;
         }
 
         public int getStartPosNo()

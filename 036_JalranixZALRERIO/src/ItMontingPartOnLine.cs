@@ -118,7 +118,7 @@ namespace Jalranix.ZALRERIO
                     // either side; the length limits hits to the segment itself.
                     var direction1 = (startPoint - endPoint).Normalize();
                     var length = Math.Abs((endPoint - startPoint).GetLength());
-                    var view3D = m_doc.find3DView();
+                    var view3D = m_doc.find3DView(true);
                     view3D.setPartsVisible(CategoryExtensions.getCategory(BuiltInCategory.OST_Parts, m_doc), true);
                     view3D.SetCategoryHidden(CategoryExtensions.getCategory(BuiltInCategory.OST_Lines, m_doc).Id, false);
                     ReferenceIntersector intersector = new ReferenceIntersector(view3D);

@@ -202,22 +202,22 @@ namespace Jalranix.ZALRERIO
     {
       var projectData = doc.ProjectInformation.load<ItProjectData>(ItProjectData.guid);
 
-      levelStartNumber[ElementType.Decke] = getLevelSettingsFromProjData(projectData, ElementType.Decke);
-      levelStartNumber[ElementType.Wand] = getLevelSettingsFromProjData(projectData, ElementType.Wand);
+      levelStartNumber[ElementType.Slab] = getLevelSettingsFromProjData(projectData, ElementType.Slab);
+      levelStartNumber[ElementType.Wall] = getLevelSettingsFromProjData(projectData, ElementType.Wall);
 
       // Each list is sorted by elevation. The level lookups and the locking walk assume that
       // storey settings are ordered bottom to top.
-      if (!levelStartNumber[ElementType.Decke].none())
-        levelStartNumber[ElementType.Decke].Sort((t1, t2) => t1.elevation().CompareTo(t2.elevation()));
-      if (!levelStartNumber[ElementType.Wand].none())
-        levelStartNumber[ElementType.Wand].Sort((t1, t2) => t1.elevation().CompareTo(t2.elevation()));
+      if (!levelStartNumber[ElementType.Slab].none())
+        levelStartNumber[ElementType.Slab].Sort((t1, t2) => t1.elevation().CompareTo(t2.elevation()));
+      if (!levelStartNumber[ElementType.Wall].none())
+        levelStartNumber[ElementType.Wall].Sort((t1, t2) => t1.elevation().CompareTo(t2.elevation()));
     }
 
     public static Dictionary<ElementType, List<ElementId>> getLockedLevels(Document doc, Dictionary<ElementType, List<Tuple<string, double, int, bool>>> levelStartNumber)
     {
       var result = new Dictionary<ElementType, List<ElementId>>();
-      getLockedLevelsForElementType(doc, result, ElementType.Decke, levelStartNumber);
-      getLockedLevelsForElementType(doc, result, ElementType.Wand, levelStartNumber);
+      getLockedLevelsForElementType(doc, result, ElementType.Slab, levelStartNumber);
+      getLockedLevelsForElementType(doc, result, ElementType.Wall, levelStartNumber);
       return result;
     }
 
@@ -748,7 +748,7 @@ namespace Jalranix.ZALRERIO
                              out int minPosNo, out  int maxPosNo)
     {
       // An undefined element type gets no storey limits.
-      if (elementType == ElementType.Undefiniert)
+      if (elementType == ElementType.None)
       {
         minPosNo = 1;
         maxPosNo = Int32.MaxValue;
@@ -1012,7 +1012,7 @@ namespace Jalranix.ZALRERIO
         var partElements = elements.Where(p => p.AssemblyInstanceId.isValid());
         var partsAssemblies = partElements.Select(getAssemblyInstanceFromElement);
         var distinctNotNullAssemblies = partsAssemblies.WhereNotNull().Distinct(RvtComparer.ElementEqualityComparer);
-        insts = new List<AssemblyInstance>(distinctNotNullAssemblies);
+        insts = new List<AssemblyInstance>(distinctNotNullAssemblies.Cast<AssemblyInstance>());
         insts.RemoveAll(inst => m_levelLocking[m_elementType].Contains(inst.level().Id) &&
           !instances.Contains(inst, RvtComparer.ElementEqualityComparer));
 
@@ -1172,7 +1172,7 @@ namespace Jalranix.ZALRERIO
           var itIdentityData = new ItIdentityData()
           {
             elementUid = instance.UniqueId,
-            isNorvidorCreated = true,
+            isIdatCreated = true,
             productType = instance.productType()
           };
 
@@ -1212,7 +1212,7 @@ namespace Jalranix.ZALRERIO
       ItGeMatrix3d ecs = instance.ecs();
       ItSolid solid = ItSolid.getSolid(mainMember, ecs);
       ItGePoint3d c = solid.WorldCentroid;
-      List<ItFace> bottomFaces = solid.getVisibleFaces(Position.Bot);
+      List<ItFace> bottomFaces = solid.getVisibleFaces(Position.YNeg);
       // Of the visible bottom faces, the one with the highest centre is used as the host face.
       // This throws if there is no bottom face.
       ItFace maxFace = null;
@@ -1295,7 +1295,7 @@ namespace Jalranix.ZALRERIO
           var itSectionDataNew = new ItSectionData()
           {
             levelUid = xLevel.UniqueId,
-            isNorvidorCreated = true,
+            isIdatCreated = true,
             productType = instance.productType()
           };
           element.save(itSectionDataNew, ItBase.guid);

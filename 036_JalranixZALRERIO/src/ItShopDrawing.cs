@@ -101,16 +101,16 @@ public class ItShopDrawing : ItBase
         var elementWeightParam = ItParameter.getParameter(m_assembly, ItGlobals.ELEMENTWEIGHTPARAM);
 
         // get paramters from sheet
-        var posNrSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.POSNOSHEETPARAM, true, writable: true);
-        var countSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.COUNTSHEETPARAM, true, writable: true);
-        var prodNrSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.PRODNOSHEETPARAM, true, writable: true);
-        var levelOnSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.LEVELONSHEETPARAM, true, writable: true);
-        var volumeSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.VOLUMESHEETPARAM, true, writable: true);
-        var thicknessSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.THICKNESSSHEETPARAM, true, writable: true);
+        var posNrSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.POSNOSHEETPARAM, true);
+        var countSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.COUNTSHEETPARAM, true);
+        var prodNrSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.PRODNOSHEETPARAM, true);
+        var levelOnSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.LEVELONSHEETPARAM, true);
+        var volumeSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.VOLUMESHEETPARAM, true);
+        var thicknessSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.THICKNESSSHEETPARAM, true);
         // Weight is optional on both sides. It is written only when both parameters exist and the
         // sheet one is writable.
-        var weightSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.WEIGHTSHEETPARAM, writable: true);
-        var massSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.MASSSHEETPARAM, true, writable: true);
+        var weightSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.WEIGHTSHEETPARAM);
+        var massSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.MASSSHEETPARAM, true);
 
         // Every required parameter must exist, otherwise nothing is written.
         if (CheckHelper.isNull(
@@ -199,7 +199,7 @@ public class ItShopDrawing : ItBase
         List<string> result = new List<string>();
         foreach (var instance in instancelist)
         {
-            Parameter? prodNrParam = ItParameter.getParameter(instance, ItGlobals.PRODNUMBERPARAM, true, writable: true);
+            Parameter? prodNrParam = ItParameter.getParameter(instance, ItGlobals.PRODNUMBERPARAM, true);
             if (prodNrParam.isNull())
             {
                 continue;

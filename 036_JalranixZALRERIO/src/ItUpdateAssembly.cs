@@ -25,7 +25,7 @@ public class ItUpdateAssembly : ItUpdate
         // entry.
         if (((IEnumerable<ElementId>)todo.assembliesContainer.AssembliesToUpdate).none<ElementId>())
             return ItUpdate.Result.Ok;
-        using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("ZALRERIO SetAssemblyParameters"), (ElementFilter)null))
+        using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("ZALRERIO SetAssemblyParameters"), (IFailuresPreprocessor)null))
         {
             try
             {
@@ -48,7 +48,7 @@ public class ItUpdateAssembly : ItUpdate
     {
         if (((IEnumerable<ElementId>)todo.assembliesContainer.AssembliesToUpdate).none<ElementId>())
             return ItUpdate.Result.Ok;
-        using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("ZALRERIO SetAssemblyParameters"), (ElementFilter)null))
+        using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("ZALRERIO SetAssemblyParameters"), (IFailuresPreprocessor)null))
         {
             try
             {

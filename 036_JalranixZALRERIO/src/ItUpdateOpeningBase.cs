@@ -32,7 +32,7 @@ public class ItUpdateOpeningBase : ItUpdate
             // null wall, which the subclasses treat as invalid.
             if (wall != null && (!wall.isStructural()))
                 return Enumerable.Empty<ElementId>();
-            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Create Opening Reinforcement"), (ElementFilter)null))
+            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Create Opening Reinforcement"), (IFailuresPreprocessor)null))
             {
                 // Created inside the transaction so that the new rebar and girders form one undo
                 // step.
@@ -70,7 +70,7 @@ public class ItUpdateOpeningBase : ItUpdate
             // rebuilds what existed.
             if (((IEnumerable<ElementId>)removeElemIds).none<ElementId>())
                 return ItUpdate.Result.Ok;
-            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Reset Opening Reinforcement"), (ElementFilter)null))
+            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Reset Opening Reinforcement"), (IFailuresPreprocessor)null))
             {
                 // Old bars are deleted before the host check, so a host that became non-structural
                 // loses its reinforcement without replacements.

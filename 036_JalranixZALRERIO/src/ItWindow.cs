@@ -58,7 +58,7 @@ namespace Jalranix.ZALRERIO
                     if (projectData.getProjData(ProductType.DoorSandwichPredalosa) is ZALRERIO.ProjectData.ItProjDataWallSD reinfData)
                     {
                         var foundFrameType = reinfData.getWindowOpeningReinfType(wall.Width, out reinfWindow);
-                        var foundReinfType = reinfData.getLintelReinfType(openingWidth, this);
+                        reinfData.getLintelReinfType(openingWidth, this);
                     }
 
                     break;
@@ -68,7 +68,7 @@ namespace Jalranix.ZALRERIO
                     if (projectData.getProjData(ProductType.DoorSandwichTermoarce) is ZALRERIO.ProjectData.ItProjDataWallSW reinfData)
                     {
                         var foundFrameType = reinfData.getWindowOpeningReinfType(wall.Width, out reinfWindow);
-                        var foundReinfType = reinfData.getLintelReinfType(openingWidth, this);
+                        reinfData.getLintelReinfType(openingWidth, this);
                     }
 
                     break;
@@ -78,7 +78,7 @@ namespace Jalranix.ZALRERIO
                     if (projectData.getProjData(ProductType.DoorDoubleWallPredalosa) is ZALRERIO.ProjectData.ItProjDataWallDB reinfData)
                     {
                         var foundFrameType = reinfData.getWindowOpeningReinfType(wall.Width, out reinfWindow);
-                        var foundReinfType = reinfData.getLintelReinfType(openingWidth, this);
+                        reinfData.getLintelReinfType(openingWidth, this);
                     }
 
                     break;

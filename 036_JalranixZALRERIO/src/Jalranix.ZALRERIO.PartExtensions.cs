@@ -2237,8 +2237,8 @@ namespace Jalranix.ZALRERIO
             {
                 // Vertical products compare the location with the centre along local y. Other
                 // products compare local z with 0, the part's own origin plane, not its centre.
-                var lengthTransformed = part.productType().elementType() == ElementType.Vertical ? newLocationTransformed.y : newLocationTransformed.z;
-                var centerTranformed = part.productType().elementType() == ElementType.Vertical ? centerPointTransformed.y : 0;
+                var lengthTransformed = part.productType().elementType() == ElementType.Wall ? newLocationTransformed.y : newLocationTransformed.z;
+                var centerTranformed = part.productType().elementType() == ElementType.Wall ? centerPointTransformed.y : 0;
                 var larger = lengthTransformed > centerTranformed;
                 var same = lengthTransformed.Eq(centerTranformed);
                 // Greater means Left, smaller means Right, and equal within tolerance gives None,

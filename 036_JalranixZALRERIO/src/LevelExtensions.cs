@@ -68,7 +68,7 @@ namespace Jalranix.ZALRERIO
             // calc center of the solid
             ItGePoint3d ptMain = solid.WorldCentroid;
             // get visible faces, sort them downward
-            List<ItFace> faces = solid.getVisibleFaces(Position.VP_Top, false);
+            List<ItFace> faces = solid.getVisibleFaces(Position.TOP, false);
             // find the highest face to place the dummy model on
             ItFace highestFace = null;
             // Starts below any real height so the first face with a centre always wins; if every

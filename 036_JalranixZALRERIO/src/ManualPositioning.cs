@@ -26,7 +26,7 @@ public class ManualPositioning
         using (TransactionGroup transactionGroup = new TransactionGroup(this.doc, Localisation.Localise("transactionNameZALRERIOPositioning")))
         {
             transactionGroup.Start();
-            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("transactionNameZALRERIOPositioning"), (ElementFilter)null))
+            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("transactionNameZALRERIOPositioning"), (IFailuresPreprocessor)null))
             {
                 try
                 {

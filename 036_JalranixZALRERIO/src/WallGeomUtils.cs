@@ -13,7 +13,7 @@ namespace Jalranix.ZALRERIO
         /// Removes the given families from the part inside a transaction, regenerates and reads the
         /// solid, then rolls back so the document is left unchanged. A null part gives null.
         /// </summary>
-        public static ItSolid getSolidWithoutSpecificFamilies(RevitElement<Part> part, Transform matEcsToWcs = null,
+        public static ItSolid getSolidWithoutSpecificFamilies(this RevitElement<Part> part, Transform matEcsToWcs = null,
             bool bComputeReferences = true, params XDataType[] elemToDelete)
         {
             ItSolid solid = null;

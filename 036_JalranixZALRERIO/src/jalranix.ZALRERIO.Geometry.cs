@@ -305,7 +305,7 @@ namespace Jalranix.ZALRERIO {
         public bool Equals( ItEllipseStorage other ) {
             // Only the center uses the point comparison with explicit tolerance arguments. The
             // other vectors use their own Equals.
-            return base.Equals( other ) && center.Equals( other.center,(ItGeTol)null,false ) && radiusX.Eq( other.radiusX,ItConstants.Epsilon ) && radiusY.Eq( other.radiusY,ItConstants.Epsilon ) && Object.Equals( normal,other.normal ) && Object.Equals( xDir,other.xDir ) && Object.Equals( yDir,other.yDir );
+            return base.Equals( other ) && center.isEqualTo( other.center,(ItGeTol)null ) && radiusX.Eq( other.radiusX,ItConstants.Epsilon ) && radiusY.Eq( other.radiusY,ItConstants.Epsilon ) && Object.Equals( normal,other.normal ) && Object.Equals( xDir,other.xDir ) && Object.Equals( yDir,other.yDir );
         }
 
         public override bool Equals( object obj ) {

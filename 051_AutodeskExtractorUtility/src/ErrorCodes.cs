@@ -58,5 +58,6 @@ namespace Autodesk.ExtractorUtility
         StatusStackBufferOverRun = -1073740791,
         ModelNumberOutOfRange = -268435466,
         DownloadCloudModelNonXRefLinksError = -268435465,
+        GeneralError = -1073741823,
     }
 }

@@ -10,10 +10,6 @@ using Revit.PrintHarness.PHUtility;
 namespace Revit.PrintHarness
 {
     /// <summary>
-    /// The handler's return value decides whether a crash leads to a restart.
-    /// </summary>
-    public delegate bool BGRvtStatusChanged(BGRvtStatus status);
-    /// <summary>
     /// Runs the design application hidden. Every 2 s it closes pop-up dialogs until the core
     /// reports it has started, and it keeps posting the start command. Every 10 s it checks for an
     /// exit or a stall and restarts when the status handler returns true.

@@ -7,6 +7,7 @@ namespace Revit.PrintHarness
     {
         // no BG Revit Process
         Closed = 0,
+        None = Closed,
         // BG Revit Process is starting up
         Starting = 1,
         // BG Revit Process is started
@@ -21,12 +22,4 @@ namespace Revit.PrintHarness
     /// Receives the new status of the background process and returns a bool.
     /// </summary>
     public delegate bool BGRvtStatusChanged(BGRvtStatus newStatus);
-    /// <summary>
-    /// Handles a received message and returns a string in reply.
-    /// </summary>
-    public delegate string MessageReceivedDelegate(ReceiveMessage msg);
-    /// <summary>
-    /// Handles a posted message together with its text.
-    /// </summary>
-    public delegate void PostMessageReceivedDelegate(PostMessage msg, string text);
 }

@@ -199,7 +199,7 @@ namespace Revit.PrintHarness
                     System.Diagnostics.ProcessStartInfo processInfo = new ProcessStartInfo
                     {
                         FileName = handlerPath,
-                        ArgumentList = { logFilePath },
+                        Arguments = "\"" + logFilePath + "\"",
                         UseShellExecute = true
                     };
                     System.Diagnostics.Process.Start(processInfo);

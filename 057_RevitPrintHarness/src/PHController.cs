@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Autodesk.BatchPrint.Utilities;
 using Revit.PrintHarness.HistoricalFailureInfo;
 using Revit.PrintHarness.PHUtility;
 

@@ -124,7 +124,7 @@ namespace Revit.PrintHarness
             {
                 if (vfInfo.UniqueId == viewId)
                 {
-                    if (vfInfo.FailedTimes <= ViewFailureMaxCount)
+                    if (vfInfo.FailedTimes < ViewFailureMaxCount)
                     {
                         return true;
                     }

@@ -9,9 +9,14 @@ namespace Autodesk.ADPDesktopSDK.Facets
     public class Core
     {
         [Flags]
-        public enum ScopeEnum { NONE = 0, ADP = 1, ADS = 2, ADN = 4 }
+        public enum ScopeEnum { NONE = 0, ADP = 1, ADS = 2, ADN = 4, Product = 8, AR = 16, EM = 32, ST = 64, MEEE = 128 }
 
-        public enum TypeEnum { INFORMATION, WARNING, ERROR }
+        public enum TypeEnum { INFORMATION, WARNING, ERROR, Component, FEATURE_USAGE }
+
+        public Core() { }
+
+        /// <summary>A data point of the given session (null: the current one).</summary>
+        public Core(object session) { }
 
         private readonly Dictionary<Type, object> m_facets = new Dictionary<Type, object>();
 

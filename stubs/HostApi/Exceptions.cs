@@ -79,6 +79,16 @@ namespace Autodesk.Revit.Exceptions
 
 namespace Autodesk.Revit.Exceptions
 {
+    public class FileAccessException : ApplicationException
+    {
+        public FileAccessException(string message) : base(message) { }
+    }
+
+    public class FileNotFoundException : FileAccessException
+    {
+        public FileNotFoundException(string message) : base(message) { }
+    }
+
     public class ModificationOutsideTransactionException : InvalidOperationException
     {
         public ModificationOutsideTransactionException() : base("Attempt to modify the model outside of transaction.") { }

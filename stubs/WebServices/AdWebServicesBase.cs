@@ -18,7 +18,7 @@ namespace Autodesk.Revit
             if (s_instance == null)
             {
                 s_instance = new AdWebServicesBase();
-                string user = Environment.GetEnvironmentVariable("HOST_SIGNIN_USER");
+                string user = System.Environment.GetEnvironmentVariable("HOST_SIGNIN_USER");
                 if (!string.IsNullOrEmpty(user))
                     s_instance.Login(user, TimeSpan.FromHours(1));
             }
@@ -73,6 +73,9 @@ namespace Autodesk.Revit
         public string GetLoginUserName() => m_userName ?? string.Empty;
         public string GetOAuth2AccessToken() => IsLoggedIn() ? m_token : string.Empty;
         public bool IsUsingStagingServer() => false;
+        public Autodesk.Private.InfoCenter.AdWebServicesEnvironment Environment => Autodesk.Private.InfoCenter.AdWebServicesEnvironment.Production;
+        /// <summary>The local user's id: the user name.</summary>
+        public string GetUserId() => m_userName ?? string.Empty;
 
         public void RefreshOAuth2Token(bool force)
         {

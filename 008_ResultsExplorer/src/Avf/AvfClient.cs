@@ -348,6 +348,14 @@ namespace ResultsExplorer.Avf
             return CreateDirection(sfm, falsePhysical, reference, origin, direction, styleName);
         }
 
+        /// <summary>
+        /// Draws a direction of a face (its span) as a vector at the face.
+        /// </summary>
+        public bool Visualization_CreateFalseResultVisualization(SpatialFieldManager sfm, SdxData.EFalsePhysical falsePhysical, Face face, Reference reference, XYZ direction, string styleName)
+        {
+            return CreateDirection(sfm, falsePhysical, reference, XYZ.Zero, direction, styleName);
+        }
+
         private static bool CreateDirection(SpatialFieldManager sfm, SdxData.EFalsePhysical falsePhysical, Reference reference, XYZ origin, XYZ direction, string styleName)
         {
             if (sfm == null || direction == null)

@@ -42,6 +42,11 @@ namespace ResultsExplorer.Dialog
 
         private IEnumerable<DialogGridTreeResult> Rows => Result == null ? Enumerable.Empty<DialogGridTreeResult>() : Result.SelectMany(r => r.Flatten());
 
+        public static bool IsNullOrEmpty(DialogDataView dataView)
+        {
+            return dataView == null || !dataView.IsValid();
+        }
+
         public bool IsValid()
         {
             return !string.IsNullOrEmpty(SelectedModelId) && SelectedAnalysisId != Guid.Empty;

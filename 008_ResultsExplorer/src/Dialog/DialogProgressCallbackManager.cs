@@ -14,18 +14,30 @@ namespace ResultsExplorer.Dialog
 
         public event OnFinalizeHandler OnFinalize;
 
+        private int pending;
+
         public Callback CreateProgressCallback()
         {
-            return new Callback(this, null, null);
+            return CreateProgressCallback(null, null);
         }
 
         public Callback CreateProgressCallback(DialogRemoteCallback remoteCallback, IGridTreeProgressCell progressCell)
         {
+            System.Threading.Interlocked.Increment(ref pending);
             return new Callback(this, remoteCallback, progressCell);
+        }
+
+        /// <summary>
+        /// Whether every callback handed out has completed.
+        /// </summary>
+        public bool IsEmpty()
+        {
+            return pending <= 0;
         }
 
         private void Finalize(Callback callback)
         {
+            System.Threading.Interlocked.Decrement(ref pending);
             OnFinalize?.Invoke(callback);
         }
 

@@ -15,6 +15,7 @@ using ResultsExplorer.Dialog;
 using ResultsExplorer.Forms;
 using ResultsExplorer.Sdx;
 using Application = Autodesk.Revit.ApplicationServices.Application;
+using View = Autodesk.Revit.DB.View;
 
 namespace ResultsExplorer.Explorer
 {

@@ -166,8 +166,8 @@ namespace ResultsExplorer.Explorer
         protected virtual void InternalEvent_Handle_OnApplyClicked(object args)
         {
             isModelChanged = false;
-            Dialog_TryToInvoke(Dialog_ResultsForm.SetStatus, Dialog_DataSet.Project == null || !Dialog_DataSet.Project.IsValid());
-            Dialog_TryToInvoke(Dialog_ResultsForm.SetStatusAnalysis, false);
+            Dialog_TryToInvoke(new Action<bool>(Dialog_ResultsForm.SetStatus), Dialog_DataSet.Project == null || !Dialog_DataSet.Project.IsValid());
+            Dialog_TryToInvoke(new Action<bool>(Dialog_ResultsForm.SetStatusAnalysis), false);
 
             Visualizer_Apply();
         }
@@ -178,8 +178,8 @@ namespace ResultsExplorer.Explorer
         protected virtual void InternalEvent_Handle_OnResultsManagerClicked(object args)
         {
             isModelChanged = false;
-            Dialog_TryToInvoke(Dialog_ResultsForm.SetStatus, Dialog_DataSet.Project == null || !Dialog_DataSet.Project.IsValid());
-            Dialog_TryToInvoke(Dialog_ResultsForm.SetStatusAnalysis, false);
+            Dialog_TryToInvoke(new Action<bool>(Dialog_ResultsForm.SetStatus), Dialog_DataSet.Project == null || !Dialog_DataSet.Project.IsValid());
+            Dialog_TryToInvoke(new Action<bool>(Dialog_ResultsForm.SetStatusAnalysis), false);
 
             ResultsManager_Execution();
         }

@@ -180,7 +180,7 @@ namespace ResultsExplorer.Explorer
           {
             if (!this.Dialog_SetResultsDataPhysical(dataProject, dataView, this.Project_Header, idLoadCase, out string errorMessage))
             {
-              this.HandleError(errorMessage);
+              HandleError(errorMessage);
               return false;
             }
 
@@ -201,7 +201,7 @@ namespace ResultsExplorer.Explorer
       bool isVisitedDoument = false;
       try
       {
-        DialogDataProject dataProject = this.DataCache_GetProject(id.Project);
+        DialogDataProject dataProject = DataCache_GetProject(id.Project);
         // If the project is not cached, the verification entry for the current document is dropped
         // and the finally block re-enters the document view so the data is rebuilt.
         if (dataProject == null)
@@ -209,7 +209,7 @@ namespace ResultsExplorer.Explorer
           string documentPath = this.RevitDocument.PathName;
           if (!string.IsNullOrEmpty(documentPath))
           {
-            this.DataCache_RemoveVerification(documentPath);
+            DataCache_RemoveVerification(documentPath);
             try
             {
               // If reading the document throws, isVisitedDoument stays false and no refresh runs.
@@ -224,9 +224,9 @@ namespace ResultsExplorer.Explorer
           return;
         }
 
-        if (this.Project_UpdateDialogData_UpdateProjectData(dataProject, id.Project, id.Model, id.AnalysisGuid, id.Result))
+        if (Project_UpdateDialogData_UpdateProjectData(dataProject, id.Project, id.Model, id.AnalysisGuid, id.Result))
         {
-          this.DataCache_UpdateProject(id.Project, dataProject);
+          DataCache_UpdateProject(id.Project, dataProject);
           if (this.Dialog_IsVisible() && this.Dialog_DataSet.Project != null && this.Dialog_DataSet.Project.Id.Equals(id.Project))
           {
             // A selected analysis that changed is reloaded before the cached project is swapped
@@ -264,7 +264,7 @@ namespace ResultsExplorer.Explorer
     {
       try
       {
-        DialogDataProject dataProject = this.DataCache_GetProject(id.Project);
+        DialogDataProject dataProject = DataCache_GetProject(id.Project);
         if (null == dataProject)
         {
           return;
@@ -320,9 +320,9 @@ namespace ResultsExplorer.Explorer
         // and its views are dropped. The view is re-entered only if the dialog shows that project.
         if (string.IsNullOrEmpty(id.Model))
         {
-          this.DataCache_RemoveProject(id.Project);
-          this.DataCache_RemoveVerification(this.RevitDocument.PathName);
-          this.DataCache_RemoveView(id.Project);
+          DataCache_RemoveProject(id.Project);
+          DataCache_RemoveVerification(this.RevitDocument.PathName);
+          DataCache_RemoveView(id.Project);
 
           if (this.Dialog_IsVisible())
           {
@@ -331,7 +331,7 @@ namespace ResultsExplorer.Explorer
         }
         else
         {
-          var project = this.DataCache_GetProject(id.Project);
+          var project = DataCache_GetProject(id.Project);
           
           // Without a cached project, only views of the analysis are dropped. The dialog closes
           // once no cached views remain.
@@ -339,7 +339,7 @@ namespace ResultsExplorer.Explorer
           {
             if (!id.AnalysisGuid.IsNullOrEmpty())
             {
-              this.DataCache_RemoveViewByAnalysis(id.Project, id.AnalysisGuid);
+              DataCache_RemoveViewByAnalysis(id.Project, id.AnalysisGuid);
             }
 
             if (DataCacheView.Values.Count == 0)
@@ -355,10 +355,10 @@ namespace ResultsExplorer.Explorer
             // An empty analysis GUID means a whole model was removed.
             if (id.AnalysisGuid.IsNullOrEmpty())
             {
-              this.Project_UpdateDialogData_RemoveModel(project, id.Model);
+              Project_UpdateDialogData_RemoveModel(project, id.Model);
               if (project.DataModel.Count > 0)
               {
-                this.DataCache_UpdateProject(id.Project, project);
+                DataCache_UpdateProject(id.Project, project);
                 if (this.Dialog_IsVisible())
                 {
                   // If the removed model is the selected one, the finally block refreshes the
@@ -375,20 +375,20 @@ namespace ResultsExplorer.Explorer
               else
               {
                 // Once the last model is gone, the project is dropped and the view is re-entered.
-                this.DataCache_RemoveProject(id.Project);
+                DataCache_RemoveProject(id.Project);
                 isVisitedDoument = true;
               }
             }
             else
             {
-              this.Project_UpdateDialogData_RemoveAnalysis(project, id.Model, id.AnalysisGuid);
+              Project_UpdateDialogData_RemoveAnalysis(project, id.Model, id.AnalysisGuid);
               // Removing the last analysis of a model removes the model as well.
               if (project.DataAnalysis.ContainsKey(id.Model) && project.DataAnalysis[id.Model].Count == 0)
               {
-                this.Project_UpdateDialogData_RemoveModel(project, id.Model);
+                Project_UpdateDialogData_RemoveModel(project, id.Model);
                 if (project.DataModel.Count > 0)
                 {
-                  this.DataCache_UpdateProject(id.Project, project);
+                  DataCache_UpdateProject(id.Project, project);
                   if (this.Dialog_IsVisible())
                   {
                     isVisitedDoument = Dialog_DataSet.View.SelectedModelId.Equals(id.Model);
@@ -402,7 +402,7 @@ namespace ResultsExplorer.Explorer
                 }
                 else
                 {
-                  this.DataCache_RemoveProject(id.Project);
+                  DataCache_RemoveProject(id.Project);
                   isVisitedDoument = true;
                   if (this.Dialog_IsVisible())
                   {
@@ -412,7 +412,7 @@ namespace ResultsExplorer.Explorer
               }
               else
               {
-                this.DataCache_UpdateProject(id.Project, project);
+                DataCache_UpdateProject(id.Project, project);
                 if (this.Dialog_IsVisible())
                 {
                   // If the removed analysis was selected, the finally block refreshes the view;
@@ -459,7 +459,7 @@ namespace ResultsExplorer.Explorer
         this.guidExtEvent = idAnalysis;
         if (!this.GetSdxHeader(idAnalysis, out var header, out errorMessage))
         {
-          this.HandleError(errorMessage);
+          HandleError(errorMessage);
           return false;
         }
 
@@ -470,13 +470,13 @@ namespace ResultsExplorer.Explorer
       // follow, then the physical results for the first load case.
       if (!this.Dialog_SetResultsDataLoadCase(dataProject, this.Project_Header, idAnalysis, out errorMessage))
       {
-        this.HandleError(errorMessage);
+        HandleError(errorMessage);
         return false;
       }
 
       if (!this.Dialog_SetResultsDataUnits(dataProject, this.Project_Header, idAnalysis, out errorMessage))
       {
-        this.HandleError(errorMessage);
+        HandleError(errorMessage);
         return false;
       }
 
@@ -489,7 +489,7 @@ namespace ResultsExplorer.Explorer
 
       if (!this.Dialog_SetResultsDataPhysical(dataProject, dataView, Project_Header, idLoadCase, out errorMessage))
       {
-        this.HandleError(errorMessage);
+        HandleError(errorMessage);
         return false;
       }
 
@@ -599,7 +599,7 @@ namespace ResultsExplorer.Explorer
      // clears the visualization.
      if (!Dialog_DataSet.View.IsAnyResultChecked())
       {
-        this.DataCache_RemoveView(this.Dialog_DataSet.Project.Id, this.RevitView.UniqueId.ToString());
+        DataCache_RemoveView(this.Dialog_DataSet.Project.Id, this.RevitView.UniqueId.ToString());
 
         if (null != this.externalEvent)
         {
@@ -614,7 +614,7 @@ namespace ResultsExplorer.Explorer
       NitrogenId id = NitrogenId.GetSelected(this.Dialog_DataSet.Project, this.Dialog_DataSet.View);
       if (!this.Project_IsFromNitrogen(id.Project))
       {
-        this.HandleError(Properties.Resources.Exception_NoProject);
+        HandleError(Properties.Resources.Exception_NoProject);
         this.InternalEvent_SignalFinished();
         return;
       }

@@ -672,7 +672,7 @@ namespace ResultsExplorer.Explorer
                 {
                     // Reached when no project could be loaded; the grid stays hidden from the
                     // earlier call in Dialog_OnChangedDocumentView.
-                    Dialog_TryToInvoke(Dialog_ResultsForm.SetStatus, true);
+                    Dialog_TryToInvoke(new Action<bool>(Dialog_ResultsForm.SetStatus), true);
                 }
             }
             catch (Exception exception) { HandleException(exception); }

@@ -784,7 +784,7 @@ namespace ResultsExplorer.Explorer
 				// Visualizer_IsShowNoResultMessage is cleared elsewhere.
 				if (!Visualizer_IsShowNoResultMessage)
 				{
-					this.HandleError(string.Format(ResultsExplorer.Properties.Resources.PARSER_ERROR_ResultsIdsNullOrEmpty, rpackage.AnalysisName));
+					HandleError(string.Format(ResultsExplorer.Properties.Resources.PARSER_ERROR_ResultsIdsNullOrEmpty, rpackage.AnalysisName));
 
 					Visualizer_IsShowNoResultMessage = true;
 				}

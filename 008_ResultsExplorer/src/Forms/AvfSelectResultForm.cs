@@ -18,6 +18,7 @@ using static ResultsExploration.Common.ScreenResolution;
 using static ResultsExplorer.Controls.VerificationTablePanel;
 using Point = System.Drawing.Point;
 using ComboBox = System.Windows.Forms.ComboBox;
+using Color = System.Drawing.Color;
 
 namespace ResultsExplorer.Forms
 {

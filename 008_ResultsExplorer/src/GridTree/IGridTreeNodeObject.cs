@@ -15,6 +15,7 @@ namespace ResultsExplorer.GridTree
     /// </summary>
     public interface IGridTreeCell
     {
+        GridTreeRow OwningGridTreeRow();
     }
 
     /// <summary>

@@ -177,7 +177,7 @@ namespace ResultsExplorer.Sdx
                 // Static bar restraints are registered through the same path as the standard node
                 // reactions, with dimension2 set to false.
                 if (arrayStaticBar.Count > 0)
-                    SetHeaderElementsReactions(dimension2: false, elementIds1D: package.ElementIds,
+                    SetHeaderElementsReactions(isEnvelope: false, elements: package.ElementIds,
                         revitDoc: revitDoc, measurements: arrayStaticBar);
             }
 
@@ -260,7 +260,7 @@ namespace ResultsExplorer.Sdx
             switch (package.ResultsPackageType)
             {
                 case ResultsPackageTypes.StaticAnalysis:
-                    this.GetTreeForStaticAnalysis(groups: groupCollection,
+                    this.GetTreeForStaticAnalysis(data: groupCollection,
                         measurements: package.Measurements);
                     break;
                 case ResultsPackageTypes.FineModel:
@@ -268,7 +268,7 @@ namespace ResultsExplorer.Sdx
                     this.GetTreeForReinforcement(arrayRes1D, arrayRes2D, groupCollection);
                     break;
                 case ResultsPackageTypes.LimitStateDesign:
-                    this.GetTreeForLTDAnalysis(groups: groupCollection,
+                    this.GetTreeForLTDAnalysis(data: groupCollection,
                         measurements: package.Measurements);
                     break;
 
@@ -280,8 +280,8 @@ namespace ResultsExplorer.Sdx
             this.GetTreeForArbitraryResults(arrayStaticBar, arrayStatic1D, arrayStaticSurf, groupCollection);
 
             // The tree is built last because it reads the groups collected above.
-            this.Tree = this.GetTree(groupNamesList: groupNamesList, arrayResNodeNamesList: arrayResBarNodNamesList, arrayResNodeFrcNamesList: arrayResNodeFrc,
-                head: this, groups: groupCollection);
+            this.Tree = this.GetTree(measureNode: groupNamesList, measureBar: arrayResBarNodNamesList, measureSurf: arrayResNodeFrc,
+                header: this, data: groupCollection);
         }
 
         /// <summary>

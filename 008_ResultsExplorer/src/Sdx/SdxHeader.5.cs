@@ -3,6 +3,7 @@ using Autodesk.Revit.DB.ResultsBuilder;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace ResultsExplorer.Sdx
 {

@@ -154,25 +154,25 @@ namespace ResultsExplorer.Sdx
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_FY);
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_FZ);
                         localList.Add(SdxData.EPhysical.I_LTD_REACTIONS_POINT);
-                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Force, ref t, ref t2);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Force, out t, out t2);
                         break;
                     case "Moment":
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_MX);
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_MY);
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_MZ);
-                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Moment, ref t, ref t2);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Moment, out t, out t2);
                         break;
                     case "Displacement":
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UX);
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UY);
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UZ);
-                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Displacement, ref t, ref t2);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Displacement, out t, out t2);
                         break;
                     case "Rotation":
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RX);
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RY);
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RZ);
-                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Rotation, ref t, ref t2);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Rotation, out t, out t2);
                         break;
                 }
                 foreach (SdxData.EPhysical e in localList)
@@ -359,7 +359,7 @@ namespace ResultsExplorer.Sdx
                             else
                             {
                                 LinearResultType resultType = SdxData.PhysicalTooLinearResult[result.Physical];
-                                package.GetLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<LinearResultType>() { resultType }, ref initialPoint, ref endPoint);
+                                package.GetLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<LinearResultType>() { resultType }, out initialPoint, out endPoint);
                                 // The scale applies only to result types whose enum values lie
                                 // between AxialSMIN and TorqueSMAX inclusive, so it depends on
                                 // that enum order. A raw extreme of 2,500,000 becomes 2.5.
@@ -395,7 +395,7 @@ namespace ResultsExplorer.Sdx
                             }
                             else
                             {
-                                package.GetSurfaceGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<SurfaceResultType>() { SdxData.PhysicalToSurfaceResult[result.Physical] }, ref initialPoint, ref endPoint);
+                                package.GetSurfaceGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<SurfaceResultType>() { SdxData.PhysicalToSurfaceResult[result.Physical] }, out initialPoint, out endPoint);
 
                                 // The same scale applies only to surface result types whose enum
                                 // values lie between StressSXXMIN and StressSXYMAX inclusive. A
@@ -425,7 +425,7 @@ namespace ResultsExplorer.Sdx
                         // Surface-line results always read the first load case, whatever the
                         // dependency type, and are never rescaled.
                         case MeasurementResultType.ResultSurfaceLine:
-                            package.GetSurfaceLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<SurfaceResultType>() { SdxData.PhysicalToSurfaceResult[result.Physical] }, ref initialPoint, ref endPoint);
+                            package.GetSurfaceLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<SurfaceResultType>() { SdxData.PhysicalToSurfaceResult[result.Physical] }, out initialPoint, out endPoint);
 
                             break;
                     }
@@ -462,7 +462,7 @@ namespace ResultsExplorer.Sdx
                 SdxExtreme ext = SdxExtreme.Create(result);
                 ext.IdLoadCase = LoadCase[0].Id;
                 double min = 0, max = 0;
-                package.GetLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<LinearResultType> { LinearResultType.AdvancedData }, ref min, ref max);
+                package.GetLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<LinearResultType> { LinearResultType.AdvancedData }, out min, out max);
                 // Each bound is transformed on its own. A raw 0.2 gives 0.2 × 0.8 × 100 = 16, and
                 // 0.5 gives 25. The expression peaks at 0.5, so raw values on either side of 0.5
                 // can map to the same number.

@@ -29,6 +29,11 @@ namespace ResultsExplorer.Sdx
         {
             Set(other.X, other.Y, other.Z);
         }
+
+        public static SdxXyz operator -(SdxXyz value)
+        {
+            return Create(-value.X, -value.Y, -value.Z);
+        }
     }
 
     /// <summary>
@@ -44,6 +49,7 @@ namespace ResultsExplorer.Sdx
         public SdxXyz BasisX { get; private set; } = SdxXyz.Create(1, 0, 0);
         public SdxXyz BasisY { get; private set; } = SdxXyz.Create(0, 1, 0);
         public SdxXyz BasisZ { get; private set; } = SdxXyz.Create(0, 0, 1);
+        public SdxXyz Origin { get; private set; } = SdxXyz.Create(0, 0, 0);
 
         public static SdxLcs Create(SdxItem parent)
         {
@@ -211,7 +217,7 @@ namespace ResultsExplorer.Sdx
     /// <summary>
     /// A node of the model: its ids and its position (in metres).
     /// </summary>
-    public struct SdxNode
+    public class SdxNode
     {
         public long Id { get; set; }
         public long IdRelative { get; set; }
@@ -266,9 +272,10 @@ namespace ResultsExplorer.Sdx
                 series = new List<SortedList<int, SdxPhysicalValue>>();
                 Value.Add(value.IdRevit, series);
             }
-            if (series.Count == 0 || series[series.Count - 1].ContainsKey(value.IdNode))
+            int node = (int)value.IdNode;
+            if (series.Count == 0 || series[series.Count - 1].ContainsKey(node))
                 series.Add(new SortedList<int, SdxPhysicalValue>());
-            series[series.Count - 1].Add(value.IdNode, value);
+            series[series.Count - 1].Add(node, value);
         }
     }
 
@@ -277,7 +284,7 @@ namespace ResultsExplorer.Sdx
     /// </summary>
     public class SdxPhysicalValue
     {
-        public int IdNode { get; set; }
+        public long IdNode { get; set; }
         public long IdRevit { get; set; }
         public XYZ Point { get; set; } = XYZ.Zero;
         public double Value { get; set; }

@@ -230,7 +230,7 @@ namespace Jalranix.ZALRERIO.Config
             {
                 // A product with no reinforcement-type node in this config is skipped, not
                 // created.
-                var nodeReinfSlab = rootNode[this.getPathReinfTypes(reinfType, prodType)];
+                var nodeReinfSlab = rootNode[getPathReinfTypes(reinfType, prodType)];
                 if (nodeReinfSlab.isNull())
                     return;
 
@@ -425,7 +425,7 @@ namespace Jalranix.ZALRERIO.Config
                 return;
             var obj = element.tryLoadOldObject_internal<STORAGE_TYPE>(guid);
             if (obj != null)
-                element.save(obj, guid, shallOverwrite: true);
+                element.save(obj, guid, forceSave: true);
         }
 
         /// <summary>

@@ -11,6 +11,8 @@ namespace Jalranix.ZALRERIO.Config
 {
     public partial class ItConfig
     {
+        private static double MeterToFeet(double value) => value.MeterToFeet();
+
         public static partial class SolidWallReinforcement
         {
             /// <summary>
@@ -84,8 +86,8 @@ namespace Jalranix.ZALRERIO.Config
                 // Revit stores lengths in feet, so metre values are converted. 0.3 m is about
                 // 0.984 ft and 0.05 m is about 0.164 ft. Both side offsets are 0.05 m and the
                 // bottom offset is zero.
-                var distGird = new ItOffsetArea(dist1: MeterToFeet(0.3), dist2: MeterToFeet(0.3),
-                               offsetSideWall1: MeterToFeet(0.05), offsetSideWall2:  MeterToFeet(0.05), offsetBottom: 0);
+                var distGird = new ItOffsetArea(MeterToFeet(0.3), MeterToFeet(0.3),
+                               MeterToFeet(0.05),  MeterToFeet(0.05), 0);
                 // This girder is a template and is never added itself. Only the copy made below,
                 // moved to the inside of the first shell, goes into the list. Spacing is capped at
                 // 0.6 m (about 1.97 ft).

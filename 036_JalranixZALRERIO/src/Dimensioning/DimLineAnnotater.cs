@@ -6,6 +6,7 @@ using Jalranix.ZALRERIO.Geometry;
 using Autodesk.Revit.DB;
 
 namespace Jalranix.ZALRERIO.Dimensioning;
+using ElementType = Autodesk.Revit.DB.ElementType;
 
 /// <summary>
 /// Places an element's description as a text note beside a dimension line, turned parallel to the

@@ -133,7 +133,7 @@ namespace Jalranix.ZALRERIO.Dimensioning
 
             // all complicated magic is happening inside: determines
             // point positions radii ordering
-            dimLineCreator.addComponentDimensionLines(options, bDimensionOpenings, bList: true, bSlab: true, GeometryType.Outline, listMountingPartData);
+            dimLineCreator.addComponentDimensionLines(options, bDimensionOpenings, bDimensionOnBothSides: true, bDimensionToContour: true, bDimensionOnlyExtents: false, listMountingPartData);
             // Mounting parts are dimensioned only when their data was passed in, after the
             // component lines so both go into the same creation step.
             if(listMountingPartData != null)

@@ -30,7 +30,7 @@ namespace Jalranix.ZALRERIO.Events
     internal static void
       OnSplitting(Document document, IEnumerable<ElementId> elementIds)
     {
-      var args = new SplittingIntEventArgs(document, elementIds);
+      var args = new SplittingIntEventArgs(document, elementIds, null);
       // The cancel result is discarded here, so a handler cannot stop the split through this
       // event; only OnCreatingConnections passes cancel back to its caller.
       EventHelper.Invoke(
@@ -223,7 +223,7 @@ namespace Jalranix.ZALRERIO.Events
 
     internal static void OnCreatingLifterBracing(Document document, ElementId elementId, ProductType productType)
     {
-      var args = new CreatingLifterBracingIntEventArgs(document, elementId, productType);
+      var args = new CreatingLifterBracingIntEventArgs(document, elementId, productType, new List<ElementId>(), true);
 
       EventHelper.Invoke(
         CreatingLifterBracing,

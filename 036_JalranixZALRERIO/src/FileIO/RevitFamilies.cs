@@ -301,7 +301,7 @@ namespace Jalranix.ZALRERIO.FileIO
                 revParamList.Add(new RevitParameter(item));
             }
 
-            Parameters = revParamList.GetList().AsReadOnly();            
+            Parameters = revParamList.GetList<RevitParameter>().AsReadOnly();            
 
             //Parent
             Parent = symbol.Family;

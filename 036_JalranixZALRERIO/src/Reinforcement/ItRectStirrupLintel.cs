@@ -153,7 +153,7 @@ namespace Jalranix.ZALRERIO.Reinforcement {
 
       // reinfHost must be set before this call; it is not serialized and not set by any
       // constructor.
-      var pHost = reinfHost.GetRebarHost();
+      var pHost = reinfHost.GetRebarHost(ShellType.Interior);
       var wallHost = reinfHost.StructuralElementOwner as Wall;
       var hostElement = reinfHost.StructuralElement as Element;
 

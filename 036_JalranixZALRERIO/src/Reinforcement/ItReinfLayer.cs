@@ -545,7 +545,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
                 // the section faces lying on the plane are taken from this piece.
                 Solid intersection = BooleanOperationsUtils.CutWithHalfSpace(solid.Solid, plane);
                 if (intersection.isNotNull())
-                    reinfPlaneIntersections.Add(new ItSolid(intersection, Transform.Identity, Transform.Identity, doc));
+                    reinfPlaneIntersections.Add(new ItSolid(intersection, Transform.Identity, Transform.Identity, doc, ElementId.InvalidElementId));
             }
 
             return reinfPlaneIntersections;

@@ -311,7 +311,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
                                        part.productType() == ProductType.Beton 
                                             ? new ReinfOffset(0.0, 0.0, 0.0, 0.0, dPartitionPlaneZPos) 
                                             : new ReinfOffset(dOffsetStart, dOffsetEnd, dOffsetBottom, dOffsetTop, dPartitionPlaneZPos),
-                                       out var elevationContours, ecsPartRevit,
+                                       out List<ItGePolyline2d> elevationContours, ecsPartRevit,
                                        new SpacingAndDiameter(0, 0), new SpacingAndDiameter(0, 0), this.ironDirection == IronDirection.Horizontal);
             if (ok != ItReinfType.Result.Ok)
             {

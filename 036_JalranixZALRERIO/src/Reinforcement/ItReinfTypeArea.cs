@@ -97,7 +97,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
                 {
                     // Enum.Parse throws on a value that is not a ReinforcementKind name, which
                     // aborts the whole read with the layers read so far.
-                    Jalranix.ZALRERIO.ReinforcementKind kind = (ReinforcementKind)Enum.Parse(typeof(ReinforcementKind), forLayerNode.value);
+                    ReinforcementKind kind = (ReinforcementKind)Enum.Parse(typeof(ReinforcementKind), forLayerNode.value);
                     switch (kind)
                     {
                         // Any reinfType other than AreaReinfSlab, NotDefined included, produces

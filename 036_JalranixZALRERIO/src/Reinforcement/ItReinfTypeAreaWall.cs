@@ -86,7 +86,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
                 IEnumerable<ElementId> ids = base.createReinforcement(elem, parent, assembly, elem2, forLayers);
                 retList.AddRange(ids);
             }
-            catch (InvalidOperationException)
+            catch (System.InvalidOperationException)
             {
                 return Enumerable.Empty<ElementId>();
             }
@@ -160,7 +160,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
                 IEnumerable<ElementId> ids = base.createReinforcement(elem, parent, assembly, elem2, layersForGirders);
                 retList.AddRange(ids);
             }
-            catch (InvalidOperationException)
+            catch (System.InvalidOperationException)
             {
                 return Enumerable.Empty<ElementId>();
             }

@@ -145,7 +145,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
             Element? elem2 = null, List<ItReinfLayer>? forLayers = null)
         {
             // None means this type places no bars, so no host or geometry work is done.
-            if (edgeWallReinfType == ReinfTypeWallEdge.None) return Enumerable.Empty<ElementId>();
+            if (edgeWallReinfType == ReinfTypeWallEdge.NotDefined) return Enumerable.Empty<ElementId>();
 
             try
             {

@@ -82,7 +82,8 @@ namespace Jalranix.ZALRERIO.Reinforcement
     public enum IronDirection
     {
         Horizontal,
-        Vertical
+        Vertical,
+        Central
     }
 
     public enum PosReinfLayer

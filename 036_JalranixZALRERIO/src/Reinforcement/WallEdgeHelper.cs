@@ -1,4 +1,5 @@
 using Jalranix.ZALRERIO.Geometry;
+using System.Collections.Generic;
 
 using Autodesk.Revit.DB;
 using System.Linq;
@@ -18,7 +19,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
             if (sortVector == null || contour == null)
                 return null;
 
-            contour.getPoints(out var points);
+            contour.getPoints(out List<ItGePoint3d> points);
             points.Sort(GeometryComparer.cmpPoint3dOnVector(sortVector, ItConstants.Epsilon));
             if (points.Count < 2)
             {
@@ -45,8 +46,8 @@ namespace Jalranix.ZALRERIO.Reinforcement
 
                 if (res)
                 {
-                    var start = startPoint.Equals(p1, null, false) || startPoint.Equals(p2, null, false);
-                    var end = endPoint.Equals(p1, null, false) || endPoint.Equals(p2, null, false);
+                    var start = startPoint.isEqualTo(p1) || startPoint.isEqualTo(p2);
+                    var end = endPoint.isEqualTo(p1) || endPoint.isEqualTo(p2);
 
                     if (start && end)
                     {

@@ -7,7 +7,7 @@ namespace Autodesk.Revit.UI.Events
     /// <summary>
     /// Provides information which about the TransferredProjectStandards event.
     /// </summary>
-    public class TransferredProjectStandardsEventArgs : Autodesk.Revit.DB.Events.RevitAPISingleEventArgs
+    public partial class TransferredProjectStandardsEventArgs : Autodesk.Revit.DB.Events.RevitAPISingleEventArgs
     {
         /// <summary>
         /// Uses the single-event base rather than the document-event base of its pre-event. A

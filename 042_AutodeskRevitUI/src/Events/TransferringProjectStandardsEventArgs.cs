@@ -5,7 +5,7 @@ namespace Autodesk.Revit.UI.Events
     /// <summary>
     /// Provides information which about the TransferringProjectStandards event.
     /// </summary>
-    public class TransferringProjectStandardsEventArgs : Autodesk.Revit.DB.Events.RevitAPIPreDocEventArgs
+    public partial class TransferringProjectStandardsEventArgs : Autodesk.Revit.DB.Events.RevitAPIPreDocEventArgs
     {
         /// <summary>
         /// Derives from the pre-document base, unlike the transferred variant. A proxy of the wrong

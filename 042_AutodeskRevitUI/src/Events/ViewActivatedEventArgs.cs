@@ -7,7 +7,7 @@ namespace Autodesk.Revit.UI.Events
     /// <summary>
     /// Provides information about the ViewActivated event.
     /// </summary>
-    public class ViewActivatedEventArgs : Autodesk.Revit.DB.Events.RevitAPIPostDocEventArgs
+    public partial class ViewActivatedEventArgs : Autodesk.Revit.DB.Events.RevitAPIPostDocEventArgs
     {
         /// <summary>
         /// The post-document base pairs with the pre-document base of ViewActivating. A proxy of

@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Xml;
 using System.Timers;
-using Autodesk.BatchPrint.Utilities;
 using Revit.PrintHarness.PHUtility;
 
 namespace Revit.PrintHarness.HistoricalFailureInfo

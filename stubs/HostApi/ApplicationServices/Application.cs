@@ -57,7 +57,7 @@ namespace Autodesk.Revit.ApplicationServices
         internal event Action<Document, Document.ChangeLog, string> TransactionCommitted;
 
         internal void OnTransactionCommitting(Document document, Document.ChangeLog log) { UpdaterRegistry.Run(document, log); TransactionCommitting?.Invoke(document, log); }
-        internal void OnTransactionCommitted(Document document, Document.ChangeLog log, string name) => TransactionCommitted?.Invoke(document, log, name);
+        internal void OnTransactionCommitted(Document document, Document.ChangeLog log, string name) { TransactionCommitted?.Invoke(document, log, name); RaiseDocumentChanged(document, log, name); }
 
         public void Dispose() { }
     }

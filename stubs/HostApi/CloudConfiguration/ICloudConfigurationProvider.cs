@@ -1,7 +1,7 @@
 // Stand-in for the host's cloud configuration (Autodesk.Revit.CloudConfiguration): the default
 // region, and where the cloud services of this machine are. The cloud services are not reached
 // here: their local replacement (stubs/CloudServices) reads its data from the file the setting
-// HOST_CLOUD_DATA names.
+// HOST_CLOUD_DATA names; the user profile service's, the one HOST_PROFILE_URL names.
 using System;
 
 namespace Autodesk.Revit.CloudConfiguration
@@ -12,6 +12,9 @@ namespace Autodesk.Revit.CloudConfiguration
 
         /// <summary>The address of the cloud services of a region.</summary>
         string GetServiceUrl(string region);
+
+        /// <summary>The address of the user profile service.</summary>
+        System.Threading.Tasks.Task<string> GetProfileOriginAsync();
     }
 
     public class CloudConfigurationProvider : ICloudConfigurationProvider
@@ -22,5 +25,10 @@ namespace Autodesk.Revit.CloudConfiguration
         public string LocalServiceData { get; set; } = Environment.GetEnvironmentVariable("HOST_CLOUD_DATA");
 
         public string GetServiceUrl(string region) => LocalServiceData;
+
+        /// <summary>The local replacement of the user profile service, named by the setting HOST_PROFILE_URL.</summary>
+        public string ProfileOrigin { get; set; } = Environment.GetEnvironmentVariable("HOST_PROFILE_URL");
+
+        public System.Threading.Tasks.Task<string> GetProfileOriginAsync() => System.Threading.Tasks.Task.FromResult(ProfileOrigin);
     }
 }

@@ -18,5 +18,6 @@ namespace Autodesk.Revit.DB
     {
         public string Name { get; set; } = string.Empty;
         public double ThermalConductivity { get; set; }
+        public double Density { get; set; }
     }
 }

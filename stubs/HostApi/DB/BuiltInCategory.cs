@@ -78,5 +78,8 @@ namespace Autodesk.Revit.DB
         OST_Walls = -2100071,
         OST_WallsAnalyticalGeometry = -2100072,
         OST_Windows = -2100073,
+        OST_TextNotes = -2100074,
+        OST_Viewports = -2100075,
+        OST_Rooms = -2100076,
     }
 }

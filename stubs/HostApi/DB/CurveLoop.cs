@@ -28,6 +28,38 @@ namespace Autodesk.Revit.DB
 
         public int NumberOfCurves() => m_curves.Count;
 
+        /// <summary>
+        /// The loop of lines moved sideways, each by its own distance along its direction crossed with
+        /// the normal, joined where the moved lines meet.
+        /// </summary>
+        public static CurveLoop CreateViaOffset(CurveLoop original, IList<double> offsetDists, XYZ normal)
+        {
+            List<Curve> curves = original.m_curves;
+            if (offsetDists.Count != curves.Count)
+                throw new Autodesk.Revit.Exceptions.ArgumentException("One offset a curve is needed.", nameof(offsetDists));
+            if (curves.Any(c => !(c is Line)))
+                throw new Autodesk.Revit.Exceptions.InvalidOperationException("Only loops of lines can be offset.");
+            XYZ n = normal.Normalize();
+            var moved = curves.Select((c, i) => { XYZ d = ((Line)c).Direction; XYZ shift = d.CrossProduct(n) * offsetDists[i]; return (p: c.GetEndPoint(0) + shift, d); }).ToList();
+            bool closed = !original.IsOpen();
+            var corners = new List<XYZ>();
+            for (int i = 0; i < moved.Count; i++)
+            {
+                if (i == 0 && !closed) { corners.Add(moved[0].p); continue; }
+                var a = moved[(i - 1 + moved.Count) % moved.Count]; var b = moved[i];
+                XYZ w = b.p - a.p, cross = a.d.CrossProduct(b.d);
+                double denom = cross.DotProduct(cross);
+                // Where line a (p + t d) meets line b; parallel neighbours keep b's start.
+                corners.Add(denom < 1e-12 ? b.p : a.p + a.d * (w.CrossProduct(b.d).DotProduct(cross) / denom));
+            }
+            if (!closed) corners.Add(curves[curves.Count - 1].GetEndPoint(1) + moved[moved.Count - 1].d.CrossProduct(n) * offsetDists[offsetDists.Count - 1]);
+            var result = new CurveLoop();
+            int count = closed ? corners.Count : corners.Count - 1;
+            for (int i = 0; i < count; i++)
+                result.Append(Line.CreateBound(corners[i], corners[(i + 1) % corners.Count]));
+            return result;
+        }
+
         /// <summary>Whether the curves lie in one plane (and span it).</summary>
         public bool HasPlane() => GetPlaneOrNull() != null;
 
@@ -48,7 +80,7 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class CurveArray : APIObject, IEnumerable
+    public class CurveArray : APIObject, IEnumerable<Curve>
     {
         private readonly List<Curve> m_items = new List<Curve>();
         public int Size => m_items.Count;
@@ -56,7 +88,8 @@ namespace Autodesk.Revit.DB
         public Curve this[int index] => m_items[index];
         public void Append(Curve curve) => m_items.Add(curve);
         public void Clear() => m_items.Clear();
-        public IEnumerator GetEnumerator() => m_items.GetEnumerator();
+        public IEnumerator<Curve> GetEnumerator() => m_items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Surface : APIObject { }

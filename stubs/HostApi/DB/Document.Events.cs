@@ -1,5 +1,6 @@
 // Stand-in for the host API's Document events that the add-ins attach to: closing and saving.
-// The stand-in raises DocumentClosing when the document is closed.
+// The stand-in raises DocumentClosing (of the document and of the application) when the document is
+// closed, and the application's DocumentClosed after.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,6 +42,7 @@ namespace Autodesk.Revit.DB
         {
             var args = new DocumentClosingEventArgs(this);
             DocumentClosing?.Invoke(this, args);
+            Application?.RaiseDocumentClosing(this, args);
             return !args.IsCancelled();
         }
     }

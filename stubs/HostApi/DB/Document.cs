@@ -72,7 +72,7 @@ namespace Autodesk.Revit.DB
         public void Regenerate() => CheckModifiable();
 
         public bool Close() => Close(false);
-        public bool Close(bool saveModified) { if (!RaiseClosing()) return false; m_closed = true; Application?.m_documents.Remove(this); return true; }
+        public bool Close(bool saveModified) { if (!RaiseClosing()) return false; m_closed = true; Application?.m_documents.Remove(this); Application?.RaiseDocumentClosed(new Autodesk.Revit.DB.Events.DocumentClosedEventArgs(GetHashCode(), Autodesk.Revit.DB.Events.RevitAPIEventStatus.Succeeded)); return true; }
 
         public void Dispose() { }
 

@@ -29,7 +29,7 @@ namespace Autodesk.Revit.DB
         public virtual bool ViewSpecific => OwnerViewId != ElementId.InvalidElementId;
 
         public ElementId GetTypeId() => TypeId;
-        public void ChangeTypeId(ElementId typeId) { TypeId = typeId; Document?.NoteModified(Id); }
+        public ElementId ChangeTypeId(ElementId typeId) { TypeId = typeId; Document?.NoteModified(Id); return Id; }
 
         public Parameter LookupParameter(string name) => m_parameters.TryGetValue(name, out Parameter p) ? p : null;
         public Parameter get_Parameter(BuiltInParameter parameterId) => LookupParameter(parameterId.ToString());
@@ -153,7 +153,7 @@ namespace Autodesk.Revit.DB
         internal void Init(object value) { m_value = value; }
     }
 
-    public class ParameterSet : IEnumerable<Parameter>
+    public partial class ParameterSet : IEnumerable<Parameter>
     {
         private readonly List<Parameter> m_items = new List<Parameter>();
         public int Size => m_items.Count;

@@ -183,6 +183,8 @@ namespace Autodesk.Revit.DB
     {
         public StructuralAsset StructuralAsset { get; set; }
         public StructuralAsset GetStructuralAsset() => StructuralAsset;
+        public ThermalAsset ThermalAsset { get; set; }
+        public ThermalAsset GetThermalAsset() => ThermalAsset;
     }
 }
 

@@ -68,7 +68,7 @@ namespace Autodesk.Revit.DB
         internal override bool Matches(Element element) => m_filters.All(f => f.PassesFilter(element));
     }
 
-    public class FilteredElementCollector : IEnumerable<Element>, IDisposable
+    public partial class FilteredElementCollector : IEnumerable<Element>, IDisposable
     {
         private readonly Document m_document;
         private readonly IEnumerable<Element> m_source;
@@ -119,6 +119,7 @@ namespace Autodesk.Revit.DB
         public Element FirstElement() => Matching().FirstOrDefault();
         public ElementId FirstElementId() => FirstElement()?.Id ?? ElementId.InvalidElementId;
         public int GetElementCount() => Matching().Count();
+        public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(Matching());
         public IEnumerator<Element> GetEnumerator() => Matching().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public void Dispose() { }

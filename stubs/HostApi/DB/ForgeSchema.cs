@@ -58,6 +58,7 @@ namespace Autodesk.Revit.DB
     public static class ParameterUtils
     {
         public static bool IsBuiltInGroup(ForgeTypeId groupTypeId) => groupTypeId.TypeId.StartsWith("autodesk.parameter.group:", StringComparison.Ordinal);
+        public static bool IsBuiltInParameter(ElementId parameterId) => parameterId != null && Enum.GetValues(typeof(BuiltInParameter)).Cast<BuiltInParameter>().Any(b => (long)b == parameterId.Value);
     }
 
     public partial class Category

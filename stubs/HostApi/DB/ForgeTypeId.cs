@@ -54,13 +54,23 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Number { get; } = Spec("number");
         public static ForgeTypeId MassDensity { get; } = Spec("structural.massDensity");
 
+        public static class String
+        {
+            public static ForgeTypeId Text { get; } = new ForgeTypeId("autodesk.spec:spec.string-2.0.0");
+        }
+
+        public static class Boolean
+        {
+            public static ForgeTypeId YesNo { get; } = new ForgeTypeId("autodesk.spec:spec.bool-1.0.0");
+        }
+
         public static class Int
         {
             public static ForgeTypeId Integer { get; } = new ForgeTypeId("autodesk.spec:int64-2.0.0");
         }
     }
 
-    public static class UnitTypeId
+    public static partial class UnitTypeId
     {
         // SI values of the host's internal units.
         private const double Ft = 0.3048, Ft2 = Ft * Ft, Ft3 = Ft2 * Ft, Force = Ft, Moment = Ft2, Stress = Ft / Ft2, Energy = Ft2;
@@ -68,6 +78,10 @@ namespace Autodesk.Revit.DB
         private const double Lb = 0.45359237, Mile = 1609.344, Gal = 0.003785411784, Btu = 1055.05585262, TonRefr = 3516.8528420667;
 
         internal static readonly Dictionary<ForgeTypeId, double> InternalPerUnit = new Dictionary<ForgeTypeId, double>();
+        /// <summary>The symbol each unit is shown with.</summary>
+        internal static readonly Dictionary<ForgeTypeId, string> Symbols = new Dictionary<ForgeTypeId, string>();
+        /// <summary>The SI value of the internal unit of each unit's kind (its dimension).</summary>
+        internal static readonly Dictionary<ForgeTypeId, double> Dimension = new Dictionary<ForgeTypeId, double>();
 
         /// <summary>The offset of a temperature scale: internal value = (value + offset) * factor.</summary>
         internal static readonly Dictionary<ForgeTypeId, double> ZeroOffset = new Dictionary<ForgeTypeId, double>();
@@ -76,6 +90,7 @@ namespace Autodesk.Revit.DB
         {
             var id = new ForgeTypeId("autodesk.unit.unit:" + name + "-1.0.0");
             InternalPerUnit[id] = siValue / siInternal;
+            Dimension[id] = siInternal;
             if (zeroOffset != 0)
                 ZeroOffset[id] = zeroOffset;
             return id;
@@ -351,6 +366,44 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId LumensPerWatt { get; } = Unit("lumensPerWatt", 1, 1 / Ft2);
     }
 
+    public static partial class UnitTypeId
+    {
+        static UnitTypeId()
+        {
+            Symbols[Meters] = "m";
+            Symbols[Millimeters] = "mm";
+            Symbols[Centimeters] = "cm";
+            Symbols[Feet] = "ft";
+            Symbols[Inches] = "in";
+            Symbols[Newtons] = "N";
+            Symbols[Kilonewtons] = "kN";
+            Symbols[Kips] = "kip";
+            Symbols[NewtonMeters] = "N-m";
+            Symbols[KilonewtonMeters] = "kN-m";
+            Symbols[KipFeet] = "kip-ft";
+            Symbols[NewtonsPerMeter] = "N/m";
+            Symbols[KilonewtonsPerMeter] = "kN/m";
+            Symbols[KipsPerFoot] = "kip/ft";
+            Symbols[NewtonMetersPerMeter] = "N-m/m";
+            Symbols[KilonewtonMetersPerMeter] = "kN-m/m";
+            Symbols[KipFeetPerFoot] = "kip-ft/ft";
+            Symbols[Pascals] = "Pa";
+            Symbols[Kilopascals] = "kPa";
+            Symbols[Megapascals] = "MPa";
+            Symbols[KipsPerSquareInch] = "ksi";
+            Symbols[PoundsForcePerSquareInch] = "psi";
+            Symbols[Radians] = "rad";
+            Symbols[Degrees] = "°";
+            Symbols[SquareMeters] = "m²";
+            Symbols[SquareCentimeters] = "cm²";
+            Symbols[SquareMillimeters] = "mm²";
+            Symbols[SquareInches] = "in²";
+            Symbols[SquareFeet] = "SF";
+            Symbols[SquareCentimetersPerMeter] = "cm²/m";
+            Symbols[SquareInchesPerFoot] = "in²/ft";
+        }
+    }
+
     public static class UnitUtils
     {
         public static bool IsUnit(ForgeTypeId unitTypeId) => unitTypeId != null && UnitTypeId.InternalPerUnit.ContainsKey(unitTypeId);
@@ -368,6 +421,20 @@ namespace Autodesk.Revit.DB
             if (unitTypeId == null || !UnitTypeId.InternalPerUnit.TryGetValue(unitTypeId, out double factor))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The given value for unitTypeId is not a unit.", "unitTypeId");
             return factor;
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public static class LabelUtils
+    {
+        /// <summary>The text a unit symbol is shown as (the symbol id's name).</summary>
+        public static string GetLabelForSymbol(ForgeTypeId symbolTypeId)
+        {
+            string id = symbolTypeId?.TypeId ?? string.Empty;
+            int colon = id.IndexOf(':');
+            return colon < 0 ? id : id.Substring(colon + 1);
         }
     }
 }

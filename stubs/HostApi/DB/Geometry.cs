@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
     {
     }
 
-    public abstract class Curve : GeometryObject
+    public abstract partial class Curve : GeometryObject
     {
         public abstract double Length { get; }
         public abstract XYZ GetEndPoint(int index);

@@ -54,6 +54,7 @@ namespace Autodesk.Revit.DB
     {
         internal ReferenceWithContext(Reference reference, double proximity) { Reference = reference; Proximity = proximity; }
         public double Proximity { get; }
+        public bool IsValidObject => Reference != null;
         public Reference Reference { get; }
         public Reference GetReference() => Reference;
         public Transform GetInstanceTransform() => Transform.Identity;
@@ -164,7 +165,7 @@ namespace Autodesk.Revit.Creation
 {
     using Autodesk.Revit.DB;
 
-    public class Document
+    public partial class Document
     {
         private readonly Autodesk.Revit.DB.Document m_document;
         internal Document(Autodesk.Revit.DB.Document document) { m_document = document; }

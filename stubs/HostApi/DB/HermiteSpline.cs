@@ -13,6 +13,12 @@ namespace Autodesk.Revit.DB
         internal HermiteSpline(IList<XYZ> controlPoints) { m_points = controlPoints.ToList(); }
 
         public IList<XYZ> ControlPoints => m_points.ToList();
+        public bool IsPeriodic => false;
+        /// <summary>The parameters of the control points (equal steps from 0 to 1).</summary>
+        public DoubleArray Parameters => new DoubleArray(Enumerable.Range(0, m_points.Count).Select(i => m_points.Count > 1 ? (double)i / (m_points.Count - 1) : 0.0));
+        /// <summary>The tangents at the control points (Catmull-Rom: half the chord between the neighbours, a one-sided chord at the ends).</summary>
+        public IList<XYZ> Tangents => Enumerable.Range(0, m_points.Count).Select(i =>
+            m_points.Count < 2 ? XYZ.Zero : i == 0 ? m_points[1] - m_points[0] : i == m_points.Count - 1 ? m_points[i] - m_points[i - 1] : (m_points[i + 1] - m_points[i - 1]) * 0.5).ToList();
 
         public override double Length
         {

@@ -16,6 +16,20 @@ namespace Autodesk.Revit.DB
         public CompoundStructure GetCompoundStructure() => m_structure;
         public void SetCompoundStructure(CompoundStructure structure) { m_structure = structure; }
         private CompoundStructure m_structure = new CompoundStructure();
+
+        /// <summary>The model file's "layers": [ { "width": w, "function": "Structure", "material": id } ], exterior (top) first.</summary>
+        internal Newtonsoft.Json.Linq.JArray Layers
+        {
+            set
+            {
+                var layers = new List<CompoundStructureLayer>();
+                foreach (Newtonsoft.Json.Linq.JToken l in value)
+                    layers.Add(new CompoundStructureLayer((double)l["width"], (MaterialFunctionAssignment)System.Enum.Parse(typeof(MaterialFunctionAssignment), (string)l["function"] ?? "Structure"),
+                        l["material"] != null ? new ElementId((long)l["material"]) : ElementId.InvalidElementId));
+                m_structure = new CompoundStructure();
+                m_structure.SetLayers(layers);
+            }
+        }
     }
 
     public class WallType : HostObjAttributes
@@ -28,7 +42,7 @@ namespace Autodesk.Revit.DB
 
     public class FloorType : HostObjAttributes { }
 
-    public class Wall : HostObject
+    public partial class Wall : HostObject
     {
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
         public double Width { get; internal set; }
@@ -38,11 +52,15 @@ namespace Autodesk.Revit.DB
         public XYZ Start { get; internal set; } = XYZ.Zero;
         public XYZ End { get; internal set; } = XYZ.BasisX;
         public double Height { get; internal set; } = 10.0;
+        /// <summary>The elements that made the face of the wall (the wall itself for its own faces).</summary>
+        public ICollection<ElementId> GetGeneratingElementIds(GeometryObject geometryObject) => new List<ElementId> { Id };
         public bool Flip() { Flipped = !Flipped; Orientation = Orientation.Negate(); Document?.NoteModified(Id); return true; }
     }
 
     public class Floor : HostObject
     {
+        /// <summary>The span direction in the floor's plane, as an angle from the x axis.</summary>
+        public double SpanDirectionAngle { get; set; }
         public FloorType FloorType => Document?.GetElement(TypeId) as FloorType;
         public double Thickness { get; internal set; }
     }
@@ -53,6 +71,19 @@ namespace Autodesk.Revit.DB
         public Element Host => Document?.GetElement(HostId);
         public bool IsRectBoundary { get; internal set; } = true;
         public IList<XYZ> BoundaryRect { get; internal set; } = new List<XYZ>();
+        /// <summary>The boundary of the opening: its curves, or the lines around its rectangle.</summary>
+        public CurveArray BoundaryCurves
+        {
+            get
+            {
+                var array = new CurveArray();
+                if (m_boundary != null) { foreach (Curve c in m_boundary) array.Append(c); return array; }
+                for (int i = 0; i + 1 < BoundaryRect.Count; i++) array.Append(Line.CreateBound(BoundaryRect[i], BoundaryRect[i + 1]));
+                if (BoundaryRect.Count > 2) array.Append(Line.CreateBound(BoundaryRect[BoundaryRect.Count - 1], BoundaryRect[0]));
+                return array;
+            }
+        }
+        internal List<Curve> m_boundary;
     }
 
     public enum MaterialFunctionAssignment { None, Structure, Substrate, Insulation, Finish1, Finish2, Membrane, StructuralDeck }
@@ -77,5 +108,14 @@ namespace Autodesk.Revit.DB
         public double GetLayerWidth(int layerIdx) => m_layers[layerIdx].Width;
         public ElementId GetMaterialId(int layerIdx) => m_layers[layerIdx].MaterialId;
         public MaterialFunctionAssignment GetLayerFunction(int layerIdx) => m_layers[layerIdx].Function;
+        /// <summary>The index of the layer that carries the structure (the first structural layer, else -1).</summary>
+        public int StructuralMaterialIndex { get => m_structural ?? m_layers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure); set => m_structural = value; }
+        private int? m_structural;
+        /// <summary>The core layers: from the first to the last structural layer.</summary>
+        public bool IsCoreLayer(int layerIdx)
+        {
+            int first = m_layers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure), last = m_layers.FindLastIndex(l => l.Function == MaterialFunctionAssignment.Structure);
+            return first >= 0 && layerIdx >= first && layerIdx <= last;
+        }
     }
 }

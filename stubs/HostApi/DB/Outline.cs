@@ -9,6 +9,8 @@ namespace Autodesk.Revit.DB
 
         public XYZ MinimumPoint { get; set; }
         public XYZ MaximumPoint { get; set; }
+        /// <summary>Whether the outline holds no point (a minimum above its maximum).</summary>
+        public bool IsEmpty => MinimumPoint.X > MaximumPoint.X || MinimumPoint.Y > MaximumPoint.Y || MinimumPoint.Z > MaximumPoint.Z;
 
         internal new OutlineProxy getProxy() => new OutlineProxy(MinimumPoint.getProxy(), MaximumPoint.getProxy());
     }

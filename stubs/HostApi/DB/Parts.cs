@@ -1,5 +1,8 @@
-// Stand-in for the host API's parts and assemblies: Part (a piece of a divided element),
-// PartUtils, AssemblyInstance and AssemblyType.
+// Stand-in for the host API's parts and assemblies: Part (a piece of a divided element), PartMaker
+// and its division method, PartUtils (creating parts from walls and floors, one a layer of their
+// compound structure, and dividing parts by lines or reference planes: the part's solid is cut by
+// the vertical plane through each line), AssemblyInstance and AssemblyType.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,7 +12,11 @@ namespace Autodesk.Revit.DB
     {
         /// <summary>The elements this part was made from.</summary>
         internal List<ElementId> SourceIds { get; set; } = new List<ElementId>();
+        /// <summary>The material of the part (of the layer it was made from).</summary>
+        internal ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
         public ICollection<LinkElementId> GetSourceElementIds() => SourceIds.Select(id => new LinkElementId(id)).ToList();
+        public bool Excluded { get => m_excluded; set { Document?.CheckModifiable(); m_excluded = value; Document?.NoteModified(Id); } }
+        private bool m_excluded;
     }
 
     public class LinkElementId
@@ -20,11 +27,148 @@ namespace Autodesk.Revit.DB
         public ElementId LinkedElementId => ElementId.InvalidElementId;
     }
 
+    public class PartMakerMethodToDivideVolumes
+    {
+        public double DivisionGap { get; set; }
+        public ElementId ProfileType { get; set; } = ElementId.InvalidElementId;
+        public PartEdgeConditionOrientation ProfileMatch { get; set; }
+        public double ProfileOffset { get; set; }
+        public bool ProfileFlipAcross { get; set; }
+        public bool ProfileFlipAlong { get; set; }
+    }
+
+    /// <summary>The element that made parts: from an element (creation) or from parts (division).</summary>
+    public class PartMaker : Element
+    {
+        internal List<ElementId> SourceIds { get; } = new List<ElementId>();
+        internal List<ElementId> MadeIds { get; } = new List<ElementId>();
+        /// <summary>The division method; null for a maker that created parts from an element.</summary>
+        internal PartMakerMethodToDivideVolumes Division { get; set; }
+        public ICollection<LinkElementId> GetSourceElementIds() => SourceIds.Select(id => new LinkElementId(id)).ToList();
+    }
+
     public static class PartUtils
     {
+        /// <summary>The parts made from the element; all descendants when includeAllChildren, and parts that were divided again only when includePartsWithAssociatedParts.</summary>
         public static ICollection<ElementId> GetAssociatedParts(Document document, ElementId elementId, bool includePartsWithAssociatedParts, bool includeAllChildren)
-            => document.Elements.OfType<Part>().Where(p => p.SourceIds.Contains(elementId)).Select(p => p.Id).ToList();
-        public static bool HasAssociatedParts(Document document, ElementId elementId) => GetAssociatedParts(document, elementId, false, false).Count > 0;
+        {
+            var result = new List<Part>();
+            var next = new Queue<ElementId>(new[] { elementId });
+            while (next.Count > 0)
+            {
+                ElementId id = next.Dequeue();
+                foreach (Part child in document.Elements.OfType<Part>().Where(p => p.SourceIds.Contains(id)))
+                {
+                    result.Add(child);
+                    if (includeAllChildren) next.Enqueue(child.Id);
+                }
+            }
+            return result.Where(p => includePartsWithAssociatedParts || !document.Elements.OfType<Part>().Any(c => c.SourceIds.Contains(p.Id))).Select(p => p.Id).ToList();
+        }
+
+        public static bool HasAssociatedParts(Document document, ElementId elementId) => document.Elements.OfType<Part>().Any(p => p.SourceIds.Contains(elementId));
+
+        public static bool AreElementsValidForCreateParts(Document document, ICollection<ElementId> elementIds) =>
+            elementIds.Count > 0 && elementIds.All(id => document.GetElement(id) is HostObject && !HasAssociatedParts(document, id));
+
+        public static void CreateParts(Document document, ICollection<ElementId> elementIds)
+        {
+            document.CheckModifiable();
+            if (!AreElementsValidForCreateParts(document, elementIds))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The elements cannot be divided into parts.", nameof(elementIds));
+            foreach (ElementId id in elementIds)
+            {
+                var host = (HostObject)document.GetElement(id);
+                var maker = document.AddElement(new PartMaker());
+                maker.SourceIds.Add(id);
+                foreach ((Solid solid, ElementId material) in LayerSolids(host))
+                {
+                    Part part = document.AddElement(new Part { Category = document.GetCategory(BuiltInCategory.OST_Parts), SourceIds = new List<ElementId> { id }, MaterialId = material, LevelId = host.LevelId });
+                    if (solid != null) part.AddSolid(solid);
+                    maker.MadeIds.Add(part.Id);
+                }
+            }
+        }
+
+        /// <summary>The element's solid cut into its compound-structure layers (exterior first for walls, top first for floors).</summary>
+        private static List<(Solid, ElementId)> LayerSolids(HostObject host)
+        {
+            Solid solid = host.GeometryObjects.OfType<Solid>().FirstOrDefault();
+            IList<CompoundStructureLayer> layers = (host.Document.GetElement(host.TypeId) as HostObjAttributes)?.GetCompoundStructure()?.GetLayers() ?? new List<CompoundStructureLayer>();
+            if (layers.Count == 0)
+                return new List<(Solid, ElementId)> { (solid, ElementId.InvalidElementId) };
+            if (solid == null || layers.Count == 1 || !solid.IsConvex)
+                return new List<(Solid, ElementId)> { (solid, layers[0].MaterialId) };
+            XYZ outward = host is Wall wall ? wall.Orientation.Normalize() : XYZ.BasisZ;
+            List<XYZ> vertices = solid.FaceLoops.SelectMany(f => f.SelectMany(l => l)).ToList();
+            double top = vertices.Max(v => v.DotProduct(outward)), bottom = vertices.Min(v => v.DotProduct(outward));
+            double scale = (top - bottom) / Math.Max(layers.Sum(l => l.Width), 1e-9);
+            var result = new List<(Solid, ElementId)>();
+            double at = top;
+            foreach (CompoundStructureLayer layer in layers)
+            {
+                double below = at - layer.Width * scale;
+                Solid piece = BooleanOperationsUtils.CutWithHalfSpace(solid, Plane.CreateByNormalAndOrigin(outward.Negate(), outward.Multiply(at)));
+                piece = BooleanOperationsUtils.CutWithHalfSpace(piece, Plane.CreateByNormalAndOrigin(outward, outward.Multiply(below)));
+                result.Add((piece, layer.MaterialId));
+                at = below;
+            }
+            return result;
+        }
+
+        /// <summary>Divides the parts by the lines (in the sketch plane) and the reference planes; each piece becomes a new part of its part.</summary>
+        public static PartMaker DivideParts(Document document, ICollection<ElementId> elementIdsToDivide, ICollection<ElementId> intersectingReferenceIds, IList<Curve> curveArray, ElementId sketchPlaneId)
+        {
+            document.CheckModifiable();
+            if (elementIdsToDivide.Count == 0 || elementIdsToDivide.Any(id => !(document.GetElement(id) is Part) || HasAssociatedParts(document, id)))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("Only parts without parts of their own can be divided.", nameof(elementIdsToDivide));
+            XYZ up = (document.GetElement(sketchPlaneId) as SketchPlane)?.GetPlane().Normal ?? XYZ.BasisZ;
+            var planes = new List<Plane>();
+            foreach (Curve c in curveArray)
+            {
+                XYZ a = c.GetEndPoint(0), b = c.GetEndPoint(1);
+                if (a.DistanceTo(b) > 1e-9) planes.Add(Plane.CreateByNormalAndOrigin((b - a).CrossProduct(up).Normalize(), a));
+            }
+            foreach (ElementId id in intersectingReferenceIds)
+            {
+                if (document.GetElement(id) is ReferencePlane rp && rp.BubbleEnd.DistanceTo(rp.FreeEnd) > 1e-9)
+                    planes.Add(Plane.CreateByNormalAndOrigin((rp.FreeEnd - rp.BubbleEnd).CrossProduct(XYZ.BasisZ).Normalize(), rp.BubbleEnd));
+                else if (document.GetElement(id) is Level level)
+                    planes.Add(Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, level.Elevation)));
+            }
+            var maker = document.AddElement(new PartMaker { Division = new PartMakerMethodToDivideVolumes() });
+            foreach (ElementId id in elementIdsToDivide)
+            {
+                var part = (Part)document.GetElement(id);
+                maker.SourceIds.Add(id);
+                List<Solid> pieces = part.GeometryObjects.OfType<Solid>().ToList();
+                foreach (Plane plane in planes)
+                    pieces = pieces.SelectMany(s => Split(s, plane)).ToList();
+                foreach (Solid piece in pieces.DefaultIfEmpty(null))
+                {
+                    Part child = document.AddElement(new Part { Category = part.Category, SourceIds = new List<ElementId> { id }, MaterialId = part.MaterialId, LevelId = part.LevelId });
+                    if (piece != null) child.AddSolid(piece);
+                    maker.MadeIds.Add(child.Id);
+                }
+            }
+            return maker;
+        }
+
+        /// <summary>The pieces of a convex solid on both sides of the plane (the solid itself when the plane misses it).</summary>
+        private static IEnumerable<Solid> Split(Solid solid, Plane plane)
+        {
+            if (!solid.IsConvex) return new[] { solid };
+            List<XYZ> vertices = solid.FaceLoops.SelectMany(f => f.SelectMany(l => l)).ToList();
+            IEnumerable<double> side = vertices.Select(v => plane.Normal.DotProduct(v - plane.Origin));
+            if (side.Min() > -1e-9 || side.Max() < 1e-9) return new[] { solid };
+            Plane other = Plane.CreateByNormalAndOrigin(plane.Normal.Negate(), plane.Origin);
+            return new[] { BooleanOperationsUtils.CutWithHalfSpace(solid, plane), BooleanOperationsUtils.CutWithHalfSpace(solid, other) };
+        }
+
+        public static PartMaker GetAssociatedPartMaker(Document document, ElementId elementId) =>
+            document.Elements.OfType<PartMaker>().FirstOrDefault(m => m.MadeIds.Contains(elementId));
+
+        public static PartMakerMethodToDivideVolumes GetPartMakerMethodToDivideVolumeFW(PartMaker partMaker) => partMaker?.Division;
     }
 
     public class AssemblyType : ElementType { }
@@ -33,6 +177,68 @@ namespace Autodesk.Revit.DB
     {
         internal List<ElementId> MemberIds { get; set; } = new List<ElementId>();
         public string AssemblyTypeName { get => Name; set { Name = value; Document?.NoteModified(Id); } }
+        public ElementId NamingCategoryId { get; set; } = ElementId.InvalidElementId;
+        /// <summary>The origin of the assembly (its location point).</summary>
+        internal XYZ Origin { get; set; } = XYZ.Zero;
         public ICollection<ElementId> GetMemberIds() => MemberIds.ToList();
+
+        /// <summary>Whether the elements may go into the assembly (or a new one): model elements of the document in no other assembly.</summary>
+        public static bool AreElementsValidForAssembly(Document document, ICollection<ElementId> elementIds, ElementId assemblyInstanceId) =>
+            elementIds.Count > 0 && elementIds.All(id =>
+            {
+                Element e = document.GetElement(id);
+                return e != null && !(e is ElementType) && !(e is View) && !(e is AssemblyInstance) && e.OwnerViewId == ElementId.InvalidElementId
+                    && (e.AssemblyInstanceId == ElementId.InvalidElementId || e.AssemblyInstanceId == assemblyInstanceId);
+            });
+
+        public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
+        {
+            document.CheckModifiable();
+            if (!AreElementsValidForAssembly(document, assemblyMemberIds, ElementId.InvalidElementId))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The elements cannot form an assembly.", nameof(assemblyMemberIds));
+            Category naming = Category.GetCategory(document, namingCategoryId);
+            int number = document.Elements.OfType<AssemblyType>().Count() + 1;
+            AssemblyType type = document.AddElement(new AssemblyType { Name = "Assembly " + number.ToString("000"), Category = document.GetCategory(BuiltInCategory.OST_Assemblies) });
+            var assembly = new AssemblyInstance { NamingCategoryId = namingCategoryId, TypeId = type.Id, Category = document.GetCategory(BuiltInCategory.OST_Assemblies) };
+            assembly.Name = type.Name;
+            document.AddElement(assembly);
+            assembly.AddMemberIds(assemblyMemberIds);
+            assembly.Origin = assembly.GetCenter();
+            return assembly;
+        }
+
+        public void AddMemberIds(ICollection<ElementId> memberIds)
+        {
+            Document.CheckModifiable();
+            if (!AreElementsValidForAssembly(Document, memberIds, Id))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The elements cannot be added to the assembly.", nameof(memberIds));
+            foreach (ElementId id in memberIds.Where(i => !MemberIds.Contains(i)))
+            {
+                MemberIds.Add(id);
+                Document.GetElement(id).AssemblyInstanceId = Id;
+            }
+            Document.NoteModified(Id);
+        }
+
+        public void RemoveMemberIds(ICollection<ElementId> memberIds)
+        {
+            Document.CheckModifiable();
+            foreach (ElementId id in memberIds)
+                if (MemberIds.Remove(id) && Document.GetElement(id) is Element e)
+                    e.AssemblyInstanceId = ElementId.InvalidElementId;
+            Document.NoteModified(Id);
+        }
+
+        public bool AllowsAssemblyViewCreation() => MemberIds.Any(id => Document.GetElement(id) != null);
+
+        /// <summary>The centre of the members' boxes.</summary>
+        public XYZ GetCenter()
+        {
+            List<BoundingBoxXYZ> boxes = MemberIds.Select(id => Document.GetElement(id)?.get_BoundingBox(null)).Where(b => b != null).ToList();
+            if (boxes.Count == 0) return Origin;
+            var min = new XYZ(boxes.Min(b => b.Min.X), boxes.Min(b => b.Min.Y), boxes.Min(b => b.Min.Z));
+            var max = new XYZ(boxes.Max(b => b.Max.X), boxes.Max(b => b.Max.Y), boxes.Max(b => b.Max.Z));
+            return (min + max) / 2;
+        }
     }
 }

@@ -42,6 +42,9 @@ namespace Autodesk.Revit.DB
             return shared.Inverse;
         }
 
+        /// <summary>The location's transform; the stand-in's locations have no parent, so the total one.</summary>
+        public Transform GetTransform() => GetTotalTransform();
+
         /// <summary>Sets the position as the model file gives it: [east-west, north-south, elevation, angle].</summary>
         internal double[] Position
         {
@@ -95,7 +98,7 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.Creation
 {
-    public class Application
+    public partial class Application
     {
         internal Application() { }
 

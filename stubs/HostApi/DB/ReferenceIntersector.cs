@@ -36,7 +36,7 @@ namespace Autodesk.Revit.DB
                     tMin = System.Math.Max(tMin, t1); tMax = System.Math.Min(tMax, t2);
                     if (tMin > tMax) hit = false;
                 }
-                if (hit) hits.Add(new ReferenceWithContext(new Reference(element), tMin));
+                if (hit) hits.Add(new ReferenceWithContext(new Reference(element) { GlobalPoint = origin + dir * tMin }, tMin));
             }
             return hits.OrderBy(h => h.Proximity).ToList();
         }

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
+    public enum ElementReferenceType { REFERENCE_TYPE_NONE, REFERENCE_TYPE_LINEAR, REFERENCE_TYPE_SURFACE, REFERENCE_TYPE_FOREIGN, REFERENCE_TYPE_INSTANCE, REFERENCE_TYPE_CUT_EDGE, REFERENCE_TYPE_MESH, REFERENCE_TYPE_SUBELEMENT }
+
     public class Reference : APIObject
     {
         public Reference(Element element) { ElementId = element.Id; }
@@ -12,6 +14,15 @@ namespace Autodesk.Revit.DB
         internal Reference(ElementId elementId, string stable) { ElementId = elementId; Stable = stable; }
         public ElementId ElementId { get; }
         internal string Stable { get; }
+        /// <summary>Where a ray met the referenced geometry (references found by ReferenceIntersector), else null.</summary>
+        public XYZ GlobalPoint { get; internal set; }
+        /// <summary>The kind of geometry referenced, read from the stable name: a face, an edge (or curve), an end point, or the element.</summary>
+        public ElementReferenceType ElementReferenceType =>
+            Stable == null ? ElementReferenceType.REFERENCE_TYPE_NONE
+            : Stable.Contains("/") ? ElementReferenceType.REFERENCE_TYPE_NONE
+            : Stable.EndsWith("SURFACE") ? ElementReferenceType.REFERENCE_TYPE_SURFACE
+            : Stable.EndsWith("LINEAR") ? ElementReferenceType.REFERENCE_TYPE_LINEAR
+            : ElementReferenceType.REFERENCE_TYPE_NONE;
 
         /// <summary>The reference written by ConvertToStableRepresentation; null when its element is not in the document.</summary>
         public static Reference ParseFromStableRepresentation(Document document, string representation)

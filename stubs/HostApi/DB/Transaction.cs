@@ -68,6 +68,9 @@ namespace Autodesk.Revit.DB
             return m_status;
         }
 
+        public TransactionStatus Commit(FailureHandlingOptions options) { SetFailureHandlingOptions(options); return Commit(); }
+        public TransactionStatus RollBack(FailureHandlingOptions options) { SetFailureHandlingOptions(options); return RollBack(); }
+
         public TransactionStatus RollBack()
         {
             CheckStarted();

@@ -26,6 +26,8 @@ namespace Autodesk.Revit.DB
         public UV Negate() => new UV(-U, -V);
         public double DotProduct(UV o) => U * o.U + V * o.V;
         public double CrossProduct(UV o) => U * o.V - V * o.U;
+        /// <summary>The angle from this vector to the other, counterclockwise, from 0 to 2π.</summary>
+        public double AngleTo(UV source) { double a = Math.Atan2(CrossProduct(source), DotProduct(source)); return a < 0 ? a + 2 * Math.PI : a; }
         public double DistanceTo(UV o) => Subtract(o).GetLength();
         public bool IsAlmostEqualTo(UV o) => IsAlmostEqualTo(o, 1e-9);
         public bool IsAlmostEqualTo(UV o, double tolerance) => DistanceTo(o) <= tolerance;

@@ -15,6 +15,8 @@ namespace Autodesk.Revit.DB
         public bool UseDefault { get; set; }
         public double Accuracy { get; set; } = 0.01;
         public ForgeTypeId GetUnitTypeId() => m_unitTypeId;
+        /// <summary>The symbol the unit is shown with (see UnitTypeId.Symbols); empty when it has none.</summary>
+        public ForgeTypeId GetSymbolTypeId() => UnitTypeId.Symbols.TryGetValue(m_unitTypeId, out string symbol) ? new ForgeTypeId("autodesk.unit.symbol:" + symbol) : new ForgeTypeId();
         public void SetUnitTypeId(ForgeTypeId unitTypeId) => m_unitTypeId = unitTypeId;
     }
 

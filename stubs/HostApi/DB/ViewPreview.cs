@@ -58,6 +58,20 @@ namespace Autodesk.Revit.DB
         public GeometryElement GetTransformed(Transform transform) => new GeometryElement(m_objects.Select(g =>
             g is Solid s ? s.Transformed(transform) : g is Curve c ? c.CreateTransformed(transform) : g is GeometryInstance i ? new GeometryInstance(i.GetSymbolGeometry(), () => transform.Multiply(i.Transform)) : g));
         public IEnumerator<GeometryObject> GetEnumerator() => m_objects.GetEnumerator();
+
+        /// <summary>The box around the solids (instances placed) and curves of the geometry; null when it has none.</summary>
+        public BoundingBoxXYZ GetBoundingBox()
+        {
+            var points = new List<XYZ>();
+            foreach (GeometryObject g in m_objects)
+            {
+                if (g is Solid s) { BoundingBoxXYZ b = s.GetBoundingBox(); if (b != null) { points.Add(b.Min); points.Add(b.Max); } }
+                else if (g is GeometryInstance gi) { BoundingBoxXYZ b = gi.GetInstanceGeometry().GetBoundingBox(); if (b != null) { points.Add(b.Min); points.Add(b.Max); } }
+                else if (g is Curve c) points.AddRange(c.Tessellate());
+            }
+            if (points.Count == 0) return null;
+            return new BoundingBoxXYZ { Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)), Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z)) };
+        }
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 

@@ -36,8 +36,15 @@ namespace Autodesk.Revit.UI
         /// <summary>The document active in the user interface; null when none is open there.</summary>
         public UIDocument ActiveUIDocument
         {
-            get => m_activeUIDocument?.Document?.IsValidObject == true ? m_activeUIDocument : null;
-            internal set => m_activeUIDocument = value;
+            get => ActiveUIDocumentStore?.Document?.IsValidObject == true ? ActiveUIDocumentStore : null;
+            internal set => ActiveUIDocumentStore = value;
+        }
+
+        /// <summary>The session's active UI document (the same for every UIApplication of the session).</summary>
+        private UIDocument ActiveUIDocumentStore
+        {
+            get => Application != null ? Application.ActiveUIDocumentOfSession : m_activeUIDocument;
+            set { if (Application != null) Application.ActiveUIDocumentOfSession = value; else m_activeUIDocument = value; }
         }
 
         public event EventHandler<IdlingEventArgs> Idling;

@@ -5,6 +5,7 @@ using Jalranix.ZALRERIO.FilterElements;
 using Autodesk.Revit.DB;
 using RalraNia;
 using MivoVel;
+using Jalranix.ZALRERIO.Geometry;
 
 namespace Jalranix.ZALRERIO.RebarConversion.CompareElements
 {

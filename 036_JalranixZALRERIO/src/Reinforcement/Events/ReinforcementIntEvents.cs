@@ -34,7 +34,7 @@ internal static class ReinforcementIntEvents
 	{
 		// Only the "before" notifications pass isCancelable: true and return the cancel flag to
 		// the caller.
-		_ = EventHelper.Invoke
+		EventHelper.Invoke
 		(
 			CreatingReinforcement,
 			new CreatingReinforcementIntEventArgs(document, options, assemblyInstanceIds, product, mode, isCancelable: true),
@@ -52,7 +52,7 @@ internal static class ReinforcementIntEvents
 		ProductType product,
 		ReinforcementMode mode)
 	{
-		_ = EventHelper.Invoke
+		EventHelper.Invoke
 		(
 			CreatedReinforcement,
 			new CreatingReinforcementIntEventArgs(document, options, assemblyInstanceIds, product, mode),
@@ -70,7 +70,7 @@ internal static class ReinforcementIntEvents
 	{
 		// Before generation nothing exists yet, so an empty list is passed for the created
 		// elements.
-		_ = EventHelper.Invoke
+		EventHelper.Invoke
 		(
 			CreatingReinforcementForAssembly,
 			new CreatingReinforcementForAssemblyIntEventArgs(document, options, assemblyInstanceId, product, mode, [], isCancelable: true),
@@ -90,7 +90,7 @@ internal static class ReinforcementIntEvents
 		ReinforcementMode mode,
 		IEnumerable<ElementId> createdElements)
 	{
-		_ = EventHelper.Invoke
+		EventHelper.Invoke
 		(
 			CreatedReinforcementForAssembly,
 			new CreatingReinforcementForAssemblyIntEventArgs(document, options, assemblyInstanceId, product, mode, createdElements),

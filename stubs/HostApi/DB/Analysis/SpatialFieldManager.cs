@@ -176,6 +176,9 @@ namespace Autodesk.Revit.DB.Analysis
 
         public void Clear() { m_primitives.Clear(); Document?.NoteModified(Id); }
 
+        /// <summary>The legend of the results (the manager draws it itself).</summary>
+        public Element GetLegend() => this;
+
         /// <summary>The primitives with their results (what the stand-in would draw).</summary>
         public IList<SpatialFieldPrimitive> Primitives => m_primitives.Values.ToList();
     }

@@ -71,6 +71,24 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public ForgeTypeId GetSpecTypeId() => Spec;
 
+        /// <summary>Whether values of this field can be read or written in the unit (a unit of the field's kind).</summary>
+        public bool CompatibleUnit(ForgeTypeId unitTypeId) =>
+            HasUnits && UnitUtils.IsUnit(unitTypeId) && UnitTypeId.Dimension.TryGetValue(unitTypeId, out double dimension) && SpecDimension(Spec) == dimension;
+
+        private static double SpecDimension(ForgeTypeId spec)
+        {
+            const double Ft = 0.3048;
+            if (spec == SpecTypeId.Length || spec == SpecTypeId.Displacement || spec == SpecTypeId.ReinforcementAreaPerUnitLength) return Ft;
+            if (spec == SpecTypeId.Area || spec == SpecTypeId.ReinforcementArea) return Ft * Ft;
+            if (spec == SpecTypeId.Volume) return Ft * Ft * Ft;
+            if (spec == SpecTypeId.Force) return Ft;
+            if (spec == SpecTypeId.LinearForce) return 1.0;
+            if (spec == SpecTypeId.Moment) return Ft * Ft;
+            if (spec == SpecTypeId.LinearMoment) return Ft;
+            if (spec == SpecTypeId.Stress || spec == SpecTypeId.AreaForce) return 1.0 / Ft;
+            return 1.0;
+        }
+
         /// <summary>Whether the values of this field carry units (real numbers and points with a spec).</summary>
         internal bool HasUnits => (ValueType == typeof(double) || ValueType == typeof(XYZ) || ValueType == typeof(UV)) && !Spec.Empty();
     }

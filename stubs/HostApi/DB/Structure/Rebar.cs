@@ -1,6 +1,11 @@
-// Stand-in for the host API's reinforcement elements (Autodesk.Revit.DB.Structure): rebar and its
-// bar types and shapes, area reinforcement, fabric sheets and areas, with the enums they use.
+// Stand-in for the host API's reinforcement elements (Autodesk.Revit.DB.Structure): rebar (from
+// curves, from a shape, free form) with its layout, bar positions and constraints, its bar types,
+// shapes, cover types and terminations; area reinforcement with its bars in system; fabric sheets
+// (standard and custom wire patterns), their types and wire types, and fabric areas tiled with
+// sheets; path reinforcement and rebar host data. Bars and wires are real lines in the model.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB.Structure
 {
@@ -10,65 +15,637 @@ namespace Autodesk.Revit.DB.Structure
     public enum MultiplanarOption { IncludeOnlyPlanarCurves, IncludeAllMultiplanarCurves }
     public enum WireDistributionDirection { Major, Minor }
     public enum FabricLocation { TopOrExterior, BottomOrInterior }
+    public enum RebarTerminationOrientation { Left, Right }
+    public enum RebarHookOrientation { Right = -1, Left = 1 }
+    public enum RebarHandleType { RebarPlane, StartOfBar, EndOfBar, Edge, OutOfPlaneExtent, Solver }
+    public enum RebarFreeFormValidationResult { Success, CurvesNotInsideHost, CurveAtBarEndsNotStraight, BarsTooClose, Failed }
+
+    internal static class RebarChecks
+    {
+        internal static void Host(Document document, Element host)
+        {
+            document.CheckModifiable();
+            if (host == null || !(host is Part || host is HostObject || host is FamilyInstance))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The element cannot host rebar.", "host");
+        }
+
+        internal static double Length(IEnumerable<Curve> curves) => curves.Sum(c => c.Length);
+    }
 
     public class RebarBarType : ElementType
     {
         public double BarModelDiameter { get; set; }
         public double BarNominalDiameter { get; set; }
+        public double StandardBendDiameter { get; set; }
+        public double StandardHookBendDiameter { get; set; }
+        public double StirrupTieBendDiameter { get; set; }
+
+        public static RebarBarType Create(Document document)
+        {
+            document.CheckModifiable();
+            int n = document.Elements.OfType<RebarBarType>().Count() + 1;
+            return document.AddElement(new RebarBarType { Name = "Rebar Bar " + n, BarModelDiameter = 0.0328, BarNominalDiameter = 0.0328, Category = document.GetCategory(BuiltInCategory.OST_Rebar) });
+        }
+
+        public static ElementId CreateDefaultRebarBarType(Document document) => Create(document).Id;
+
+        public void SetBarTypeDiameters(BarTypeDiameterOptions options)
+        {
+            if (options.BarModelDiameter <= 0 || options.BarNominalDiameter <= 0)
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The diameters must be positive.", nameof(options));
+            BarModelDiameter = options.BarModelDiameter; BarNominalDiameter = options.BarNominalDiameter;
+            StandardBendDiameter = options.StandardBendDiameter; StandardHookBendDiameter = options.StandardHookBendDiameter; StirrupTieBendDiameter = options.StirrupTieBendDiameter;
+            Document?.NoteModified(Id);
+        }
     }
 
-    public class RebarShape : ElementType { }
+    public class BarTypeDiameterOptions
+    {
+        public BarTypeDiameterOptions() { }
+        public BarTypeDiameterOptions(double barModelDiameter, double barNominalDiameter) { BarModelDiameter = barModelDiameter; BarNominalDiameter = barNominalDiameter; }
+        public double BarModelDiameter { get; set; }
+        public double BarNominalDiameter { get; set; }
+        public double StandardBendDiameter { get; set; }
+        public double StandardHookBendDiameter { get; set; }
+        public double StirrupTieBendDiameter { get; set; }
+    }
 
-    public class Rebar : Element
+    public class RebarShape : ElementType
+    {
+        public RebarStyle RebarStyle { get; internal set; } = RebarStyle.Standard;
+        /// <summary>The shape's bar in its own coordinates (x along the bar); a straight bar of one foot unless the model gives one.</summary>
+        internal List<Curve> Curves { get; set; } = new List<Curve> { Line.CreateBound(XYZ.Zero, XYZ.BasisX) };
+    }
+
+    public class RebarCoverType : ElementType
+    {
+        public double CoverDistance { get; set; }
+    }
+
+    public class BarTerminationsData
+    {
+        public BarTerminationsData(Document document) { Document = document; }
+        internal Document Document { get; }
+        public RebarTerminationOrientation TerminationOrientationAtStart { get; set; } = RebarTerminationOrientation.Left;
+        public RebarTerminationOrientation TerminationOrientationAtEnd { get; set; } = RebarTerminationOrientation.Left;
+        public ElementId HookTypeIdAtStart { get; set; } = ElementId.InvalidElementId;
+        public ElementId HookTypeIdAtEnd { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public class RebarFreeFormCreationResult
+    {
+        internal RebarFreeFormCreationResult(Rebar rebar, RebarFreeFormValidationResult error) { Rebar = rebar; Error = error; }
+        public Rebar Rebar { get; }
+        public RebarFreeFormValidationResult Error { get; }
+    }
+
+    public partial class Rebar : Element
     {
         public ElementId HostId { get; internal set; } = ElementId.InvalidElementId;
         public ElementId RebarShapeId { get; internal set; } = ElementId.InvalidElementId;
         public int NumberOfBarPositions { get; internal set; } = 1;
-        public int Quantity => NumberOfBarPositions;
+        public int Quantity => Enumerable.Range(0, NumberOfBarPositions).Count(DoesBarExistAtPosition);
+        public RebarLayoutRule LayoutRule { get; internal set; } = RebarLayoutRule.Single;
         /// <summary>The centerline of the first bar (set by the model or by code).</summary>
         internal List<Curve> CenterlineCurves { get; set; } = new List<Curve>();
-        public IList<Curve> GetCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius, MultiplanarOption multiplanarOption, int barPositionIndex) => new List<Curve>(CenterlineCurves);
+        /// <summary>The normal of the bar plane: the bars of a set are spread along it.</summary>
+        internal XYZ Normal { get; set; } = XYZ.BasisZ;
+        internal double ArrayLength { get; set; }
+        internal bool BarsOnNormalSide { get; set; } = true;
+        internal bool IncludeFirstBar { get; set; } = true;
+        internal bool IncludeLastBar { get; set; } = true;
+        internal bool FreeForm { get; set; }
+        internal readonly HashSet<ElementId> UnobscuredViews = new HashSet<ElementId>();
+
+        public IList<Curve> GetCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius, MultiplanarOption multiplanarOption, int barPositionIndex)
+        {
+            Transform t = GetBarPositionTransform(barPositionIndex);
+            return CenterlineCurves.Select(c => c.CreateTransformed(t)).ToList();
+        }
+
+        public ElementId GetHostId() => HostId;
+        public ElementId GetShapeId() => RebarShapeId;
+        public ElementId GetHookTypeId(int end) => ElementId.InvalidElementId;
+        public ElementId GetCouplerId(int end) => ElementId.InvalidElementId;
+        public bool IsRebarFreeForm() => FreeForm;
+        public bool IsRebarShapeDriven() => !FreeForm;
+        public RebarShapeDrivenAccessor GetShapeDrivenAccessor()
+        {
+            if (FreeForm)
+                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The rebar is not shape driven.");
+            return new RebarShapeDrivenAccessor(this);
+        }
+
+        public bool DoesBarExistAtPosition(int barPosition) =>
+            barPosition >= 0 && barPosition < NumberOfBarPositions && (barPosition != 0 || IncludeFirstBar) && (barPosition != NumberOfBarPositions - 1 || IncludeLastBar || NumberOfBarPositions == 1);
+
+        /// <summary>The bars are spread evenly over the array length along the normal (against it when not on the normal side).</summary>
+        public Transform GetBarPositionTransform(int barPositionIndex)
+        {
+            if (barPositionIndex < 0 || barPositionIndex >= NumberOfBarPositions)
+                throw new Autodesk.Revit.Exceptions.ArgumentOutOfRangeException(nameof(barPositionIndex));
+            double step = NumberOfBarPositions > 1 ? ArrayLength / (NumberOfBarPositions - 1) : 0;
+            return Transform.CreateTranslation(Normal.Normalize().Multiply((BarsOnNormalSide ? 1 : -1) * step * barPositionIndex));
+        }
+
+        public Transform GetMovedBarTransform(int barPositionIndex) => Transform.Identity;
+
+        public double Volume
+        {
+            get
+            {
+                double d = (Document?.GetElement(TypeId) as RebarBarType)?.BarModelDiameter ?? 0;
+                return Math.PI * d * d / 4 * RebarChecks.Length(CenterlineCurves) * Quantity;
+            }
+        }
+
+        public void SetUnobscuredInView(View view, bool unobscured)
+        {
+            if (unobscured) UnobscuredViews.Add(view.Id); else UnobscuredViews.Remove(view.Id);
+        }
+        public bool IsUnobscuredInView(View view) => UnobscuredViews.Contains(view.Id);
+
+        public RebarConstraintsManager GetRebarConstraintsManager() => new RebarConstraintsManager(this);
+
+        private static Rebar Add(Document document, RebarBarType barType, Element host, XYZ normal, IList<Curve> curves, ElementId shapeId, bool freeForm)
+        {
+            RebarChecks.Host(document, host);
+            if (barType == null)
+                throw new Autodesk.Revit.Exceptions.ArgumentNullException("barType");
+            if (curves == null || curves.Count == 0)
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The bar needs curves.", "curves");
+            var rebar = new Rebar { TypeId = barType.Id, HostId = host.Id, Normal = normal, CenterlineCurves = curves.ToList(), RebarShapeId = shapeId, FreeForm = freeForm };
+            rebar.Category = document.GetCategory(BuiltInCategory.OST_Rebar);
+            rebar.Name = barType.Name;
+            return document.AddElement(rebar);
+        }
+
+        /// <summary>A bar along connected curves in a plane; the shape is the first one of its style (a new one when there is none and createNewShape).</summary>
+        public static Rebar CreateFromCurves(Document document, RebarStyle style, RebarBarType barType, Element host, XYZ norm, IList<Curve> curves, BarTerminationsData terminationsData, bool useExistingShapeIfPossible, bool createNewShape)
+        {
+            for (int i = 1; i < (curves?.Count ?? 0); i++)
+                if (!curves[i - 1].GetEndPoint(1).IsAlmostEqualTo(curves[i].GetEndPoint(0), 1e-6))
+                    throw new Autodesk.Revit.Exceptions.ArgumentException("The curves are not connected.", nameof(curves));
+            RebarShape shape = document.Elements.OfType<RebarShape>().FirstOrDefault(s => s.RebarStyle == style && useExistingShapeIfPossible);
+            if (shape == null && createNewShape)
+            {
+                RebarChecks.Host(document, host);
+                shape = document.AddElement(new RebarShape { RebarStyle = style, Name = "Shape " + (document.Elements.OfType<RebarShape>().Count() + 1) });
+            }
+            if (shape == null)
+                return null;
+            return Add(document, barType, host, norm, curves, shape.Id, false);
+        }
+
+        public static Rebar CreateFromCurves(Document document, RebarStyle style, RebarBarType barType, RebarHookType startHook, RebarHookType endHook, Element host, XYZ norm, IList<Curve> curves, RebarHookOrientation startHookOrient, RebarHookOrientation endHookOrient, bool useExistingShapeIfPossible, bool createNewShape) =>
+            CreateFromCurves(document, style, barType, host, norm, curves, new BarTerminationsData(document), useExistingShapeIfPossible, createNewShape);
+
+        /// <summary>A bar of the shape placed at origin with the shape's x and y along xVec and yVec.</summary>
+        public static Rebar CreateFromRebarShape(Document document, RebarShape rebarShape, RebarBarType barType, Element host, XYZ origin, XYZ xVec, XYZ yVec)
+        {
+            if (rebarShape == null)
+                throw new Autodesk.Revit.Exceptions.ArgumentNullException(nameof(rebarShape));
+            var place = Transform.Identity;
+            place.Origin = origin; place.BasisX = xVec.Normalize(); place.BasisY = yVec.Normalize(); place.BasisZ = place.BasisX.CrossProduct(place.BasisY);
+            return Add(document, barType, host, place.BasisZ, rebarShape.Curves.Select(c => c.CreateTransformed(place)).ToList(), rebarShape.Id, false);
+        }
+
+        /// <summary>A free-form bar set: one bar a curve list; fails validation when a bar lies outside the host's box.</summary>
+        public static RebarFreeFormCreationResult CreateFreeForm(Document document, RebarBarType barType, Element host, IList<IList<Curve>> curves, RebarStyle style)
+        {
+            RebarChecks.Host(document, host);
+            BoundingBoxXYZ box = host.get_BoundingBox(null);
+            bool inside(XYZ p) => box == null || (p.X >= box.Min.X - 1e-6 && p.Y >= box.Min.Y - 1e-6 && p.Z >= box.Min.Z - 1e-6 && p.X <= box.Max.X + 1e-6 && p.Y <= box.Max.Y + 1e-6 && p.Z <= box.Max.Z + 1e-6);
+            if (curves == null || curves.Count == 0 || curves.Any(l => l.Count == 0))
+                return new RebarFreeFormCreationResult(null, RebarFreeFormValidationResult.Failed);
+            if (curves.SelectMany(l => l).Any(c => !inside(c.GetEndPoint(0)) || !inside(c.GetEndPoint(1))))
+                return new RebarFreeFormCreationResult(null, RebarFreeFormValidationResult.CurvesNotInsideHost);
+            Rebar rebar = Add(document, barType, host, XYZ.BasisZ, curves[0], ElementId.InvalidElementId, true);
+            rebar.NumberOfBarPositions = curves.Count;
+            return new RebarFreeFormCreationResult(rebar, RebarFreeFormValidationResult.Success);
+        }
+    }
+
+    public class RebarHookType : ElementType { }
+
+    public class RebarShapeDrivenAccessor
+    {
+        private readonly Rebar m_rebar;
+        internal RebarShapeDrivenAccessor(Rebar rebar) { m_rebar = rebar; }
+
+        public XYZ Normal => m_rebar.Normal;
+        public Transform GetBarPositionTransform(int barPositionIndex) => m_rebar.GetBarPositionTransform(barPositionIndex);
+
+        /// <summary>The line the bars are spread along: from the first bar's start along the normal over the array length.</summary>
+        public Line GetDistributionPath()
+        {
+            XYZ start = m_rebar.CenterlineCurves.First().GetEndPoint(0);
+            double length = Math.Max(m_rebar.ArrayLength, 0.01);
+            return Line.CreateBound(start, start + m_rebar.Normal.Normalize() * ((m_rebar.BarsOnNormalSide ? 1 : -1) * length));
+        }
+
+        public void SetLayoutAsSingle()
+        {
+            m_rebar.Document.CheckModifiable();
+            m_rebar.LayoutRule = RebarLayoutRule.Single; m_rebar.NumberOfBarPositions = 1; m_rebar.ArrayLength = 0;
+            m_rebar.Document.NoteModified(m_rebar.Id);
+        }
+
+        public void SetLayoutAsFixedNumber(int numberOfBarPositions, double arrayLength, bool barsOnNormalSide, bool includeFirstBar, bool includeLastBar)
+        {
+            m_rebar.Document.CheckModifiable();
+            if (numberOfBarPositions < 1 || arrayLength < 0)
+                throw new Autodesk.Revit.Exceptions.ArgumentOutOfRangeException(nameof(numberOfBarPositions));
+            m_rebar.LayoutRule = RebarLayoutRule.FixedNumber; m_rebar.NumberOfBarPositions = numberOfBarPositions; m_rebar.ArrayLength = arrayLength;
+            m_rebar.BarsOnNormalSide = barsOnNormalSide; m_rebar.IncludeFirstBar = includeFirstBar; m_rebar.IncludeLastBar = includeLastBar;
+            m_rebar.Document.NoteModified(m_rebar.Id);
+        }
+    }
+
+    /// <summary>A handle of a bar that can be tied to a host face or another bar: its start, its end, or an edge (a straight segment).</summary>
+    public class RebarConstrainedHandle
+    {
+        internal RebarConstrainedHandle(Rebar rebar, RebarHandleType type, XYZ point) { Rebar = rebar; HandleType = type; Point = point; }
+        internal Rebar Rebar { get; }
+        internal RebarHandleType HandleType { get; }
+        internal XYZ Point { get; }
+        public RebarHandleType GetHandleType() => HandleType;
+        public bool IsEdgeHandle() => HandleType == RebarHandleType.Edge;
+    }
+
+    /// <summary>A handle tied at a distance to a face plane of a target element.</summary>
+    public class RebarConstraint
+    {
+        internal RebarConstraint(RebarConstrainedHandle handle, ElementId target, double distance) { Handle = handle; TargetId = target; Distance = distance; }
+        internal RebarConstrainedHandle Handle { get; }
+        internal ElementId TargetId { get; }
+        internal double Distance { get; }
+        public bool IsToCover() => true;
+        public double GetDistanceToTargetCover() => Distance;
+        public ElementId GetTargetElementId() => TargetId;
+    }
+
+    public class RebarConstraintsManager
+    {
+        private readonly Rebar m_rebar;
+        internal RebarConstraintsManager(Rebar rebar) { m_rebar = rebar; }
+        internal readonly List<RebarConstraint> Preferred = new List<RebarConstraint>();
+
+        public IList<RebarConstrainedHandle> GetAllHandles()
+        {
+            List<Curve> curves = m_rebar.CenterlineCurves;
+            var handles = new List<RebarConstrainedHandle>();
+            if (curves.Count == 0) return handles;
+            handles.Add(new RebarConstrainedHandle(m_rebar, RebarHandleType.StartOfBar, curves[0].GetEndPoint(0)));
+            handles.AddRange(curves.OfType<Line>().Select(l => new RebarConstrainedHandle(m_rebar, RebarHandleType.Edge, l.Evaluate(0.5, true))));
+            handles.Add(new RebarConstrainedHandle(m_rebar, RebarHandleType.EndOfBar, curves[curves.Count - 1].GetEndPoint(1)));
+            return handles;
+        }
+
+        /// <summary>A constraint to each face plane of the target's solids, at the handle's distance from it.</summary>
+        public IList<RebarConstraint> GetConstraintCandidatesForHandle(RebarConstrainedHandle handle, ElementId targetElement)
+        {
+            var result = new List<RebarConstraint>();
+            Element target = m_rebar.Document.GetElement(targetElement);
+            if (handle == null || target == null) return result;
+            foreach (Solid solid in target.GeometryObjects.OfType<Solid>())
+                foreach (PlanarFace face in solid.Faces)
+                    result.Add(new RebarConstraint(handle, targetElement, face.FaceNormal.DotProduct(handle.Point - face.Origin)));
+            return result;
+        }
+
+        public void SetPreferredConstraint(RebarConstraint constraint)
+        {
+            m_rebar.Document.CheckModifiable();
+            Preferred.RemoveAll(c => c.Handle.HandleType == constraint.Handle.HandleType && c.Handle.Point.IsAlmostEqualTo(constraint.Handle.Point));
+            Preferred.Add(constraint);
+        }
+    }
+
+    /// <summary>The reinforcement data of a host: its bars and the elements touching it.</summary>
+    public class RebarHostData
+    {
+        private readonly Element m_host;
+        private RebarHostData(Element host) { m_host = host; }
+        public static RebarHostData GetRebarHostData(Element host) => host == null ? null : new RebarHostData(host);
+        public bool IsValidHost() => m_host is Part || m_host is HostObject || m_host is FamilyInstance;
+        public IList<Rebar> GetRebarsInHost() => m_host.Document.Elements.OfType<Rebar>().Where(r => r.HostId == m_host.Id).ToList();
+
+        /// <summary>The hosts whose boxes touch the host's box.</summary>
+        public static IList<ElementId> GetRebarHostDirectNeighbors(Element host)
+        {
+            BoundingBoxXYZ box = host?.get_BoundingBox(null);
+            if (box == null) return new List<ElementId>();
+            return host.Document.Elements.Where(e => e.Id != host.Id && GetRebarHostData(e).IsValidHost()).Where(e =>
+            {
+                BoundingBoxXYZ b = e.get_BoundingBox(null);
+                return b != null && b.Min.X <= box.Max.X + 1e-6 && b.Max.X >= box.Min.X - 1e-6 && b.Min.Y <= box.Max.Y + 1e-6 && b.Max.Y >= box.Min.Y - 1e-6 && b.Min.Z <= box.Max.Z + 1e-6 && b.Max.Z >= box.Min.Z - 1e-6;
+            }).Select(e => e.Id).ToList();
+        }
     }
 
     public class RebarInSystem : Element
     {
         public ElementId SystemId { get; internal set; } = ElementId.InvalidElementId;
-        public int Quantity { get; internal set; } = 1;
+        public int Quantity => NumberOfBarPositions;
+        public int NumberOfBarPositions { get; internal set; } = 1;
+        public RebarLayoutRule LayoutRule => RebarLayoutRule.MaximumSpacing;
         /// <summary>The centerline of the first bar and the path along which the bars are spread.</summary>
         internal List<Curve> CenterlineCurves { get; set; } = new List<Curve>();
         internal Line DistributionPath { get; set; }
+        internal ElementId HostId { get; set; } = ElementId.InvalidElementId;
         public IList<Curve> GetCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius) => new List<Curve>(CenterlineCurves);
         public Line GetDistributionPath() => DistributionPath;
+        public ElementId GetHostId() => HostId;
+        public bool DoesBarExistAtPosition(int barPosition) => barPosition >= 0 && barPosition < NumberOfBarPositions;
+
+        public Transform GetBarPositionTransform(int barPositionIndex)
+        {
+            if (!DoesBarExistAtPosition(barPositionIndex))
+                throw new Autodesk.Revit.Exceptions.ArgumentOutOfRangeException(nameof(barPositionIndex));
+            if (DistributionPath == null || NumberOfBarPositions < 2) return Transform.Identity;
+            return Transform.CreateTranslation(DistributionPath.Direction.Multiply(DistributionPath.Length * barPositionIndex / (NumberOfBarPositions - 1)));
+        }
+
+        public double Volume
+        {
+            get
+            {
+                double d = (Document?.GetElement(TypeId) as RebarBarType)?.BarModelDiameter ?? 0;
+                return Math.PI * d * d / 4 * RebarChecks.Length(CenterlineCurves) * NumberOfBarPositions;
+            }
+        }
     }
 
-    public class RebarShapeDrivenAccessor { }
-
-    public class AreaReinforcementType : ElementType { }
+    public class AreaReinforcementType : ElementType
+    {
+        public static ElementId CreateDefaultAreaReinforcementType(Document document)
+        {
+            document.CheckModifiable();
+            return document.AddElement(new AreaReinforcementType { Name = "Area Reinforcement " + (document.Elements.OfType<AreaReinforcementType>().Count() + 1) }).Id;
+        }
+    }
 
     public class AreaReinforcement : Element
     {
         public ElementId HostId { get; internal set; } = ElementId.InvalidElementId;
+        public double AdditionalTopCoverOffset { get; set; }
+        public double AdditionalBottomCoverOffset { get; set; }
+        /// <summary>The spacing of the bars of both directions.</summary>
+        internal double Spacing { get; set; } = 0.2 / 0.3048;
+
+        public IList<ElementId> GetRebarInSystemIds() => Document.Elements.OfType<RebarInSystem>().Where(r => r.SystemId == Id).Select(r => r.Id).ToList();
+
+        /// <summary>
+        /// Area reinforcement over the boundary in the host: a bar set in the major direction and one
+        /// across it, each spread over the boundary's extent at the spacing.
+        /// </summary>
+        public static AreaReinforcement Create(Document document, Element hostElement, IList<Curve> curveArray, XYZ majorDirection, ElementId areaReinforcementTypeId, ElementId rebarBarTypeId, ElementId rebarHookTypeId)
+        {
+            RebarChecks.Host(document, hostElement);
+            if (curveArray == null || curveArray.Count < 3)
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The boundary must be closed.", nameof(curveArray));
+            var area = new AreaReinforcement { HostId = hostElement.Id, TypeId = areaReinforcementTypeId, Category = document.GetCategory(BuiltInCategory.OST_AreaRein) };
+            document.AddElement(area);
+            List<XYZ> points = curveArray.SelectMany(c => c.Tessellate()).ToList();
+            XYZ major = majorDirection.Normalize();
+            XYZ normal = (curveArray[0].GetEndPoint(1) - curveArray[0].GetEndPoint(0)).CrossProduct(curveArray[1].GetEndPoint(1) - curveArray[1].GetEndPoint(0));
+            XYZ minor = normal.IsZeroLength() ? XYZ.BasisZ.CrossProduct(major) : normal.Normalize().CrossProduct(major).Normalize();
+            foreach ((XYZ along, XYZ across) in new[] { (major, minor), (minor, major) })
+            {
+                double a0 = points.Min(p => p.DotProduct(along)), a1 = points.Max(p => p.DotProduct(along));
+                double c0 = points.Min(p => p.DotProduct(across)), c1 = points.Max(p => p.DotProduct(across));
+                XYZ basePoint = points[0] - along * points[0].DotProduct(along) - across * points[0].DotProduct(across);
+                XYZ start = basePoint + along * a0 + across * c0;
+                if (a1 - a0 < 1e-6) continue;
+                var bars = new RebarInSystem
+                {
+                    SystemId = area.Id, HostId = hostElement.Id, TypeId = rebarBarTypeId, Category = area.Category,
+                    CenterlineCurves = new List<Curve> { Line.CreateBound(start, start + along * (a1 - a0)) },
+                    NumberOfBarPositions = (int)Math.Floor((c1 - c0) / area.Spacing + 1e-9) + 1,
+                    DistributionPath = c1 - c0 > 1e-6 ? Line.CreateBound(start, start + across * (c1 - c0)) : null,
+                };
+                document.AddElement(bars);
+            }
+            return area;
+        }
+
+        /// <summary>Replaces the area's bars in system by rebar sets and deletes the area; the ids of the new rebar.</summary>
+        public static IList<ElementId> RemoveAreaReinforcementSystem(Document document, AreaReinforcement areaReinforcement)
+        {
+            document.CheckModifiable();
+            var created = new List<ElementId>();
+            foreach (RebarInSystem ris in areaReinforcement.GetRebarInSystemIds().Select(document.GetElement).OfType<RebarInSystem>().ToList())
+            {
+                var rebar = new Rebar { TypeId = ris.TypeId, HostId = ris.HostId, CenterlineCurves = ris.CenterlineCurves.ToList(), Category = document.GetCategory(BuiltInCategory.OST_Rebar), NumberOfBarPositions = ris.NumberOfBarPositions };
+                if (ris.DistributionPath != null) { rebar.Normal = ris.DistributionPath.Direction; rebar.ArrayLength = ris.DistributionPath.Length; rebar.LayoutRule = RebarLayoutRule.FixedNumber; }
+                created.Add(document.AddElement(rebar).Id);
+            }
+            document.Delete(areaReinforcement.GetRebarInSystemIds());
+            document.Delete(areaReinforcement.Id);
+            return created;
+        }
     }
 
-    public class FabricSheetType : ElementType { }
-    public class FabricWireType : ElementType { }
-    public class FabricAreaType : ElementType { }
+    public class PathReinforcement : Element
+    {
+        public ElementId HostId { get; internal set; } = ElementId.InvalidElementId;
+        public IList<ElementId> GetRebarInSystemIds() => Document.Elements.OfType<RebarInSystem>().Where(r => r.SystemId == Id).Select(r => r.Id).ToList();
+    }
+
+    public class FabricWireType : ElementType
+    {
+        public double WireDiameter { get; set; } = 0.008 / 0.3048;
+
+        public static ElementId CreateDefaultFabricWireType(Document document)
+        {
+            document.CheckModifiable();
+            return document.AddElement(new FabricWireType { Name = "Wire " + (document.Elements.OfType<FabricWireType>().Count() + 1) }).Id;
+        }
+    }
 
     public class FabricWireItem
     {
         public double Distance { get; set; }
         public double WireLength { get; set; }
         public ElementId WireType { get; set; } = ElementId.InvalidElementId;
+        public double OffsetAlongWire { get; set; }
+
+        public static FabricWireItem Create(double distance, double wireLength, ElementId wireType, double wireOffset) =>
+            new FabricWireItem { Distance = distance, WireLength = wireLength, WireType = wireType, OffsetAlongWire = wireOffset };
+    }
+
+    /// <summary>
+    /// A fabric sheet type: major wires run along the sheet's length (its x), spread across its
+    /// width (y); minor wires the other way. Standard types spread wires at a spacing, custom ones
+    /// list each wire (distance from the previous one, length and offset along it).
+    /// </summary>
+    public class FabricSheetType : ElementType
+    {
+        private List<FabricWireItem> m_major = new List<FabricWireItem>(), m_minor = new List<FabricWireItem>();
+        private bool m_custom;
+
+        public ElementId MajorDirectionWireType { get; set; } = ElementId.InvalidElementId;
+        public ElementId MinorDirectionWireType { get; set; } = ElementId.InvalidElementId;
+        public double MajorSpacing { get; set; } = 0.15 / 0.3048;
+        public double MinorSpacing { get; set; } = 0.15 / 0.3048;
+        public double MajorStartOverhang { get; set; }
+        public double MinorStartOverhang { get; set; }
+        public double MajorEndOverhang { get; set; }
+        public double MinorEndOverhang { get; set; }
+        public ElementId Material { get; set; } = ElementId.InvalidElementId;
+        internal double Length { get; set; } = 6.0 / 0.3048;
+        internal double Width { get; set; } = 2.3 / 0.3048;
+
+        public bool IsCustom() => m_custom;
+        public int MajorNumberOfWires => m_custom ? m_major.Count : (int)Math.Floor((Width - MajorStartOverhang - MajorEndOverhang) / MajorSpacing + 1e-9) + 1;
+        public int MinorNumberOfWires => m_custom ? m_minor.Count : (int)Math.Floor((Length - MinorStartOverhang - MinorEndOverhang) / MinorSpacing + 1e-9) + 1;
+        public double OverallLength => m_custom ? Math.Max(m_major.Select(w => w.OffsetAlongWire + w.WireLength).DefaultIfEmpty(0).Max(), MinorStartOverhang + m_minor.Sum(w => w.Distance)) : Length;
+        public double OverallWidth => m_custom ? Math.Max(m_minor.Select(w => w.OffsetAlongWire + w.WireLength).DefaultIfEmpty(0).Max(), MajorStartOverhang + m_major.Sum(w => w.Distance)) : Width;
+
+        public FabricWireItem GetWireItem(int wireIndex, WireDistributionDirection direction)
+        {
+            if (!m_custom)
+                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The fabric sheet type has no custom wire pattern.");
+            List<FabricWireItem> wires = direction == WireDistributionDirection.Major ? m_major : m_minor;
+            if (wireIndex < 0 || wireIndex >= wires.Count)
+                throw new Autodesk.Revit.Exceptions.ArgumentOutOfRangeException(nameof(wireIndex));
+            return wires[wireIndex];
+        }
+
+        public void SetLayoutAsCustomPattern(double minorStartOverhang, double majorStartOverhang, IList<FabricWireItem> minorWireItems, IList<FabricWireItem> majorWireItems)
+        {
+            Document?.CheckModifiable();
+            MinorStartOverhang = minorStartOverhang; MajorStartOverhang = majorStartOverhang;
+            m_minor = minorWireItems.ToList(); m_major = majorWireItems.ToList(); m_custom = true;
+            Document?.NoteModified(Id);
+        }
+
+        /// <summary>The wire lines in the sheet's own coordinates: major wires along x, minor along y.</summary>
+        internal IList<Curve> WireLines(WireDistributionDirection direction)
+        {
+            var lines = new List<Curve>();
+            bool major = direction == WireDistributionDirection.Major;
+            if (m_custom)
+            {
+                double at = major ? MajorStartOverhang : MinorStartOverhang;
+                foreach (FabricWireItem w in major ? m_major : m_minor)
+                {
+                    at += w.Distance;
+                    XYZ s = major ? new XYZ(w.OffsetAlongWire, at, 0) : new XYZ(at, w.OffsetAlongWire, 0);
+                    lines.Add(Line.CreateBound(s, s + (major ? XYZ.BasisX : XYZ.BasisY) * w.WireLength));
+                }
+                return lines;
+            }
+            int n = major ? MajorNumberOfWires : MinorNumberOfWires;
+            for (int i = 0; i < n; i++)
+            {
+                double at = (major ? MajorStartOverhang : MinorStartOverhang) + i * (major ? MajorSpacing : MinorSpacing);
+                lines.Add(major ? Line.CreateBound(new XYZ(0, at, 0), new XYZ(Length, at, 0)) : Line.CreateBound(new XYZ(at, 0, 0), new XYZ(at, Width, 0)));
+            }
+            return lines;
+        }
+
+        public static ElementId CreateDefaultFabricSheetType(Document document)
+        {
+            document.CheckModifiable();
+            ElementId wire = document.Elements.OfType<FabricWireType>().FirstOrDefault()?.Id ?? FabricWireType.CreateDefaultFabricWireType(document);
+            return document.AddElement(new FabricSheetType { Name = "Fabric Sheet " + (document.Elements.OfType<FabricSheetType>().Count() + 1), MajorDirectionWireType = wire, MinorDirectionWireType = wire }).Id;
+        }
+    }
+
+    public class FabricAreaType : ElementType
+    {
+        public static ElementId CreateDefaultFabricAreaType(Document document)
+        {
+            document.CheckModifiable();
+            return document.AddElement(new FabricAreaType { Name = "Fabric Area " + (document.Elements.OfType<FabricAreaType>().Count() + 1) }).Id;
+        }
     }
 
     public class FabricSheet : Element
     {
         public ElementId HostId { get; internal set; } = ElementId.InvalidElementId;
         public ElementId FabricAreaOwnerId { get; internal set; } = ElementId.InvalidElementId;
+        public FabricLocation FabricLocation { get; set; }
+        public double CoverOffset { get; set; }
+        public WireDistributionDirection DistributionOfWiresAtCover { get; set; } = WireDistributionDirection.Major;
+        public bool IsBent { get; internal set; }
+        /// <summary>Where the sheet lies: its origin and axes (x along the major wires).</summary>
+        internal Transform Placement { get; set; } = Transform.Identity;
+        private FabricSheetType SheetType => Document?.GetElement(TypeId) as FabricSheetType;
+
+        public Transform GetSheetLocation() => Placement;
+        public IList<Curve> GetWireCenterlines(WireDistributionDirection direction) => (SheetType?.WireLines(direction) ?? new List<Curve>()).Select(c => c.CreateTransformed(Placement)).ToList();
+
+        /// <summary>The steel mass of the cut sheet: the wires' volume at 7850 kg/m³ (kilograms).</summary>
+        public double CutSheetMass =>
+            new[] { WireDistributionDirection.Major, WireDistributionDirection.Minor }.Sum(dir =>
+            {
+                double d = (Document?.GetElement(dir == WireDistributionDirection.Major ? SheetType?.MajorDirectionWireType : SheetType?.MinorDirectionWireType) as FabricWireType)?.WireDiameter ?? 0;
+                return GetWireCenterlines(dir).Sum(c => c.Length) * Math.PI * d * d / 4;
+            }) * 7850 * Math.Pow(0.3048, 3);
+
+        public static FabricSheet Create(Document document, Element hostElement, ElementId fabricSheetTypeId)
+        {
+            RebarChecks.Host(document, hostElement);
+            if (!(document.GetElement(fabricSheetTypeId) is FabricSheetType))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The id is no fabric sheet type.", nameof(fabricSheetTypeId));
+            return document.AddElement(new FabricSheet { HostId = hostElement.Id, TypeId = fabricSheetTypeId, Category = document.GetCategory(BuiltInCategory.OST_FabricReinforcement) });
+        }
+
+        /// <summary>Whether the sheet placed by the transform lies in the host's box.</summary>
+        public bool IsSingleFabricSheetWithinHost(Element hostElement, Transform transform)
+        {
+            BoundingBoxXYZ box = hostElement.get_BoundingBox(null);
+            if (box == null) return false;
+            FabricSheetType type = SheetType;
+            var corners = new[] { XYZ.Zero, new XYZ(type.OverallLength, 0, 0), new XYZ(0, type.OverallWidth, 0), new XYZ(type.OverallLength, type.OverallWidth, 0) };
+            return corners.Select(transform.OfPoint).All(p => p.X >= box.Min.X - 1e-6 && p.Y >= box.Min.Y - 1e-6 && p.Z >= box.Min.Z - 1e-6 && p.X <= box.Max.X + 1e-6 && p.Y <= box.Max.Y + 1e-6 && p.Z <= box.Max.Z + 1e-6);
+        }
+
+        public void PlaceInHost(Element hostElement, Transform transform)
+        {
+            Document.CheckModifiable();
+            HostId = hostElement.Id; Placement = transform;
+            Document.NoteModified(Id);
+        }
     }
 
     public class FabricArea : Element
     {
         public ElementId HostId { get; internal set; } = ElementId.InvalidElementId;
+        public ElementId FabricSheetTypeId { get; set; } = ElementId.InvalidElementId;
+        public FabricLocation FabricLocation { get; set; }
+        public double CoverOffset { get; set; }
+
+        public IList<ElementId> GetFabricSheetElementIds() => Document.Elements.OfType<FabricSheet>().Where(s => s.FabricAreaOwnerId == Id).Select(s => s.Id).ToList();
+
+        /// <summary>A fabric area over the loops, tiled with sheets of the type from the major direction origin along the major direction.</summary>
+        public static FabricArea Create(Document document, Element hostElement, IList<CurveLoop> curveLoops, XYZ majorDirection, XYZ majorDirectionOrigin, ElementId fabricAreaTypeId, ElementId fabricSheetTypeId)
+        {
+            RebarChecks.Host(document, hostElement);
+            if (!(document.GetElement(fabricSheetTypeId) is FabricSheetType sheetType))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The id is no fabric sheet type.", nameof(fabricSheetTypeId));
+            if (curveLoops == null || curveLoops.Count == 0)
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The area needs a boundary.", nameof(curveLoops));
+            var area = document.AddElement(new FabricArea { HostId = hostElement.Id, TypeId = fabricAreaTypeId, FabricSheetTypeId = fabricSheetTypeId, Category = document.GetCategory(BuiltInCategory.OST_FabricAreas) });
+            List<XYZ> points = curveLoops.SelectMany(l => l).SelectMany(c => c.Tessellate()).ToList();
+            XYZ x = majorDirection.Normalize();
+            XYZ normal = curveLoops[0].HasPlane() ? curveLoops[0].GetPlane().Normal : XYZ.BasisZ;
+            XYZ y = normal.CrossProduct(x).Normalize();
+            double x0 = points.Min(p => (p - majorDirectionOrigin).DotProduct(x)), x1 = points.Max(p => (p - majorDirectionOrigin).DotProduct(x));
+            double y0 = points.Min(p => (p - majorDirectionOrigin).DotProduct(y)), y1 = points.Max(p => (p - majorDirectionOrigin).DotProduct(y));
+            double z = (points[0] - majorDirectionOrigin).DotProduct(normal);
+            double length = Math.Max(sheetType.OverallLength, 1e-3), width = Math.Max(sheetType.OverallWidth, 1e-3);
+            for (double u = x0; u < x1 - 1e-6; u += length)
+                for (double v = y0; v < y1 - 1e-6; v += width)
+                {
+                    Transform t = Transform.Identity;
+                    t.Origin = majorDirectionOrigin + x * u + y * v + normal * z; t.BasisX = x; t.BasisY = y; t.BasisZ = normal;
+                    document.AddElement(new FabricSheet { HostId = hostElement.Id, TypeId = fabricSheetTypeId, FabricAreaOwnerId = area.Id, Placement = t, Category = document.GetCategory(BuiltInCategory.OST_FabricReinforcement) });
+                }
+            return area;
+        }
     }
 }

@@ -41,14 +41,22 @@ namespace Autodesk.Revit.Proxy.UI.Events
         internal ThemeChangedEventArgsProxy(Document document) : base(document, false) { }
     }
 
+    /// <summary>Project standards transferred from the source document into Document (the target), with the external items the user picked.</summary>
     internal class TransferredProjectStandardsEventArgsProxy : UIEventArgsProxy
     {
         internal TransferredProjectStandardsEventArgsProxy(Document document) : base(document, false) { }
+        internal TransferredProjectStandardsEventArgsProxy(Document source, Document target, System.Collections.Generic.IDictionary<System.Guid, string> selected) : base(target, false) { Source = source; Selected = selected; }
+        internal Document Source { get; }
+        internal System.Collections.Generic.IDictionary<System.Guid, string> Selected { get; }
     }
 
+    /// <summary>Project standards about to be transferred from the source document into Document (the target): the external items offered.</summary>
     internal class TransferringProjectStandardsEventArgsProxy : UIEventArgsProxy
     {
         internal TransferringProjectStandardsEventArgsProxy(Document document) : base(document, true) { }
+        internal TransferringProjectStandardsEventArgsProxy(Document source, Document target) : base(target, true) { Source = source; }
+        internal Document Source { get; }
+        internal System.Collections.Generic.IDictionary<System.Guid, string> Items { get; set; }
     }
 
     internal class UserInterfaceOptionsChangedEventArgsProxy : UIEventArgsProxy

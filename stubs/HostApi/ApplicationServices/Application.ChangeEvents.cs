@@ -1,0 +1,36 @@
+// Stand-in for the host API's application events around a document's changes
+// (Autodesk.Revit.ApplicationServices): DocumentChanged, raised by the stand-in after each committed
+// transaction with what it added, modified and deleted; DocumentCreated; reloading from and
+// synchronizing with a central model (the stand-in has no central models, so nothing raises those);
+// and the ControlledApplication's forwarding of them and of FailuresProcessing.
+using System;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Events;
+
+namespace Autodesk.Revit.ApplicationServices
+{
+    public partial class Application
+    {
+        public event EventHandler<DocumentChangedEventArgs> DocumentChanged;
+        public event EventHandler<DocumentCreatedEventArgs> DocumentCreated;
+        public event EventHandler<DocumentReloadingLatestEventArgs> DocumentReloadingLatest;
+        public event EventHandler<DocumentReloadedLatestEventArgs> DocumentReloadedLatest;
+        public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral;
+        public event EventHandler<DocumentSynchronizedWithCentralEventArgs> DocumentSynchronizedWithCentral;
+
+        internal void RaiseDocumentChanged(Document document, Document.ChangeLog log, string transactionName) =>
+            DocumentChanged?.Invoke(this, new DocumentChangedEventArgs(document, log.Added, log.Modified, log.Deleted, transactionName));
+        internal void RaiseDocumentCreated(Document document) => DocumentCreated?.Invoke(this, new DocumentCreatedEventArgs(document, RevitAPIEventStatus.Succeeded));
+    }
+
+    public partial class ControlledApplication
+    {
+        public event EventHandler<DocumentChangedEventArgs> DocumentChanged { add => Application.DocumentChanged += value; remove => Application.DocumentChanged -= value; }
+        public event EventHandler<DocumentCreatedEventArgs> DocumentCreated { add => Application.DocumentCreated += value; remove => Application.DocumentCreated -= value; }
+        public event EventHandler<DocumentReloadingLatestEventArgs> DocumentReloadingLatest { add => Application.DocumentReloadingLatest += value; remove => Application.DocumentReloadingLatest -= value; }
+        public event EventHandler<DocumentReloadedLatestEventArgs> DocumentReloadedLatest { add => Application.DocumentReloadedLatest += value; remove => Application.DocumentReloadedLatest -= value; }
+        public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral { add => Application.DocumentSynchronizingWithCentral += value; remove => Application.DocumentSynchronizingWithCentral -= value; }
+        public event EventHandler<DocumentSynchronizedWithCentralEventArgs> DocumentSynchronizedWithCentral { add => Application.DocumentSynchronizedWithCentral += value; remove => Application.DocumentSynchronizedWithCentral -= value; }
+        public event EventHandler<FailuresProcessingEventArgs> FailuresProcessing { add => Application.FailuresProcessing += value; remove => Application.FailuresProcessing -= value; }
+    }
+}
