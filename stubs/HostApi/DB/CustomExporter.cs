@@ -44,7 +44,6 @@ namespace Autodesk.Revit.DB
 
     public abstract class RenderNode : APIObject
     {
-        public string NodeName { get; internal set; } = string.Empty;
     }
 
     public class CameraInfo : APIObject
@@ -65,9 +64,8 @@ namespace Autodesk.Revit.DB
     public class ViewNode : RenderNode
     {
         private readonly View3D m_view;
-        internal ViewNode(View3D view) { m_view = view; ViewId = view.Id; NodeName = view.Name; }
+        internal ViewNode(View3D view) { m_view = view; ViewId = view.Id; }
         public ElementId ViewId { get; }
-        public int LevelOfDetail { get; internal set; } = 8;
         public CameraInfo GetCameraInfo() => new CameraInfo(m_view);
     }
 
@@ -111,13 +109,8 @@ namespace Autodesk.Revit.DB
 
     public class MaterialNode : RenderNode
     {
-        internal MaterialNode(ElementId materialId, Material material)
-        {
-            MaterialId = materialId;
-            NodeName = material?.Name ?? string.Empty;
-        }
+        internal MaterialNode(ElementId materialId) { MaterialId = materialId; }
         public ElementId MaterialId { get; }
-        public bool HasOverriddenAppearance => false;
     }
 
     public class PolymeshFacet : APIObject
@@ -128,16 +121,13 @@ namespace Autodesk.Revit.DB
         public int V3 { get; }
     }
 
-    public enum DistributionOfNormals { AtEachPoint, OnEachFacet, OnePerFace }
-
-    /// <summary>A face's triangulation: shared points, triangles indexing them, and one normal for the face.</summary>
+    /// <summary>A face's triangulation: shared points and the triangles indexing them.</summary>
     public class PolymeshTopology : APIObject
     {
         private readonly List<XYZ> m_points = new List<XYZ>();
         private readonly List<PolymeshFacet> m_facets = new List<PolymeshFacet>();
-        private readonly List<XYZ> m_normals = new List<XYZ>();
 
-        internal PolymeshTopology(Mesh mesh, XYZ normal)
+        internal PolymeshTopology(Mesh mesh)
         {
             var index = new Dictionary<string, int>();
             int Point(XYZ p)
@@ -155,19 +145,10 @@ namespace Autodesk.Revit.DB
                 MeshTriangle tri = mesh.get_Triangle(t);
                 m_facets.Add(new PolymeshFacet(Point(tri.get_Vertex(0)), Point(tri.get_Vertex(1)), Point(tri.get_Vertex(2))));
             }
-            if (normal != null)
-                m_normals.Add(normal);
         }
 
-        public int NumberOfPoints => m_points.Count;
-        public int NumberOfFacets => m_facets.Count;
-        public int NumberOfNormals => m_normals.Count;
-        public int NumberOfUVs => 0;
-        public DistributionOfNormals DistributionOfNormals => DistributionOfNormals.OnePerFace;
         public IList<XYZ> GetPoints() => m_points.ToList();
         public IList<PolymeshFacet> GetFacets() => m_facets.ToList();
-        public IList<XYZ> GetNormals() => m_normals.ToList();
-        public IList<UV> GetUVs() => new List<UV>();
     }
 
     public class CurveNode : RenderNode
@@ -195,9 +176,6 @@ namespace Autodesk.Revit.DB
             m_document = document ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException(nameof(document));
             m_context = context ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException(nameof(context));
         }
-
-        public bool IncludeGeometricObjects { get; set; } = true;
-        public bool ShouldStopOnError { get; set; } = true;
 
         /// <summary>Exports one 3-D view: the visible model elements of the view, each with its geometry.</summary>
         public void Export(View3D view)
@@ -236,7 +214,7 @@ namespace Autodesk.Revit.DB
                             ExportElements(linked, null);
                         m_context.OnLinkEnd(node);
                     }
-                    else if (IncludeGeometricObjects)
+                    else
                         ExportGeometry(element, element.get_Geometry(options));
                 }
                 m_context.OnElementEnd(element.Id);
@@ -280,9 +258,8 @@ namespace Autodesk.Revit.DB
                 var node = new FaceNode(face);
                 if (m_context.OnFaceBegin(node) == RenderNodeAction.Proceed)
                 {
-                    Document document = solid.Owner?.Document;
-                    m_context.OnMaterial(new MaterialNode(face.MaterialElementId, document?.GetElement(face.MaterialElementId) as Material));
-                    m_context.OnPolymesh(new PolymeshTopology(face.Triangulate(), (face as PlanarFace)?.FaceNormal));
+                    m_context.OnMaterial(new MaterialNode(face.MaterialElementId));
+                    m_context.OnPolymesh(new PolymeshTopology(face.Triangulate()));
                 }
                 m_context.OnFaceEnd(node);
             }

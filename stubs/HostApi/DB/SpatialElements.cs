@@ -4,8 +4,6 @@ namespace Autodesk.Revit.DB
 {
     public class SpatialElement : Element
     {
-        public double Area { get; internal set; }
-        public string Number { get; internal set; } = string.Empty;
     }
 }
 
