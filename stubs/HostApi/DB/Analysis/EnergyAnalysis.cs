@@ -80,6 +80,8 @@ namespace Autodesk.Revit.DB.Analysis
     {
         public string SurfaceName { get; set; } = string.Empty;
         public gbXMLSurfaceType Type { get; set; }
+        /// <summary>The type as the model file gives it ("surfaceType").</summary>
+        internal gbXMLSurfaceType SurfaceType { get => Type; set => Type = value; }
         public double Azimuth { get; set; }
         public double Tilt { get; set; }
         public double Width { get; set; }
@@ -101,6 +103,8 @@ namespace Autodesk.Revit.DB.Analysis
     {
         public string OpeningName { get; set; } = string.Empty;
         public gbXMLOpeningType Type { get; set; }
+        /// <summary>The type as the model file gives it ("openingType").</summary>
+        internal gbXMLOpeningType OpeningType { get => Type; set => Type = value; }
         public double Width { get; set; }
         public double Height { get; set; }
         internal ElementId Surface { get; set; } = ElementId.InvalidElementId;
