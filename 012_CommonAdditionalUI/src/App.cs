@@ -483,7 +483,7 @@ namespace CommonAdditionalUI
                     // Uses a synchronous .Result with the default 100-second HttpClient timeout,
                     // so a slow endpoint can stall the caller for that long. Any exception,
                     // including a timeout, means offline.
-                    using (var httpResponse = httpClient.GetAsync(ProfileMFEDlg.MfeOrigin).Result)
+                    using (var httpResponse = httpClient.GetAsync(ProfileMFEHelper.MfeOrigin).Result)
                     {
                         return httpResponse.IsSuccessStatusCode;
                     }

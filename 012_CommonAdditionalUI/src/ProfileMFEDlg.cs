@@ -17,11 +17,6 @@ namespace CommonAdditionalUI
         /// </summary>
         static ProfileMFEDlg m_instance;
 
-        /// <summary>
-        /// The address of the profile web page, from the setting HOST_PROFILE_MFE_URL.
-        /// </summary>
-        internal static string MfeOrigin => Environment.GetEnvironmentVariable("HOST_PROFILE_MFE_URL");
-
         private readonly WebBrowserControl m_browser;
         private bool m_saved;
 
@@ -34,7 +29,7 @@ namespace CommonAdditionalUI
             {
                 e.RegisterHostObject("ProfileHost", new ProfileHost(this));
             };
-            m_browser.Address = MfeOrigin + "?lang=" + ProfileMFEHelper.ConvertLanguageToMFE(App.Language);
+            m_browser.Address = ProfileMFEHelper.MfeOrigin + "?lang=" + ProfileMFEHelper.ConvertLanguageToMFE(App.Language);
             Content = m_browser;
             if (App.UIControlApp != null)
                 this.SetParent(App.UIControlApp.MainWindowHandle);

@@ -106,6 +106,11 @@ namespace CommonAdditionalUI
             }
         }
 
+        /// <summary>
+        /// The address of the profile web page, from the setting HOST_PROFILE_MFE_URL.
+        /// </summary>
+        internal static string MfeOrigin => Environment.GetEnvironmentVariable("HOST_PROFILE_MFE_URL");
+
         public static string GetProfileFilePath()
         {
             var appData = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);

@@ -11,7 +11,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         Any = 3,
         // How the results explorer tells measurements apart.
         Envelope = 4,
-        Overall = 5,
-        PerLoadCase = 6
+        Overall = LoadCaseIndependent,
+        PerLoadCase = LoadCaseDependent
     }
 }
