@@ -62,5 +62,6 @@ namespace Tests
                 observer.UnRegisterEventHandlers(session.UIControlledApplication);
             }
         }
+    
     }
 }

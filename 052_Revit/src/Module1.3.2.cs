@@ -388,7 +388,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static object InsertableObjectProxy_InsertableObj_Creator(InsertableObj* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
-		return new InsertableObjectProxy((ElementType*)pNativeObj, owned);
+		return new InsertableObjectProxy((global::Native.ElementType*)pNativeObj, owned);
 	}
 
 	internal unsafe static object InstanceProxy_Instance_Creator(global::Native.Instance* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)

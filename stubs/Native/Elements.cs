@@ -1,6 +1,12 @@
 // Stand-in for the native core's elements and element-like objects that 052 wraps.
 namespace Native
 {
+    /// <summary>Native element type; in this namespace so that it does not hide the host's ElementType.</summary>
+    internal struct ElementType
+    {
+        private long m_data;
+    }
+
     internal struct CopyPasteOptions
     {
         private long m_data;
@@ -47,11 +53,6 @@ internal struct ElementIntersectsElementFilter
 }
 
 internal struct ElementIntersectsFilter
-{
-    private long m_data;
-}
-
-internal struct ElementType
 {
     private long m_data;
 }

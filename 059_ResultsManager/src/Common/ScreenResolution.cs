@@ -18,7 +18,9 @@ namespace ResultsExploration.Common
 
 		public static float GetDpiFactor(DIR direction)
 		{
-			using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
+			// The graphics of a (never shown) control measure the screen the dialogs are shown on.
+			using (System.Windows.Forms.Control control = new System.Windows.Forms.Control())
+			using (Graphics graphics = control.CreateGraphics())
 			{
 				return (direction == DIR.DIR_X ? graphics.DpiX : graphics.DpiY) / DesignDpi;
 			}

@@ -82,9 +82,9 @@ namespace Autodesk.Revit.DB
 
     public class IndependentTag : Element
     {
-        public Reference TaggedReference { get; internal set; }
+        internal Reference TaggedReference { get; set; }
         public XYZ TagHeadPosition { get; set; } = XYZ.Zero;
-        public bool HasLeader { get; set; }
+        internal bool HasLeader { get; set; }
         public TagOrientation TagOrientation { get; set; }
 
         public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)

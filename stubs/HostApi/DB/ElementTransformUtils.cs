@@ -21,11 +21,6 @@ namespace Autodesk.Revit.DB
         public static void RotateElement(Document document, ElementId elementId, Line axis, double angle) =>
             TransformElement(document, elementId, Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin), e => e.Location.Rotate(axis, angle));
 
-        public static void RotateElements(Document document, ICollection<ElementId> elementIds, Line axis, double angle)
-        {
-            foreach (ElementId id in elementIds) RotateElement(document, id, axis, angle);
-        }
-
         private static void TransformElement(Document document, ElementId elementId, Transform transform, Func<Element, bool> byLocation)
         {
             document.CheckModifiable();
@@ -118,8 +113,6 @@ namespace Autodesk.Revit.DB
             return !wall.JoinDisallowed[end];
         }
 
-        public static void DisallowWallJoinAtEnd(Wall wall, int end) { wall.Document?.CheckModifiable(); wall.JoinDisallowed[end] = true; }
-        public static void AllowWallJoinAtEnd(Wall wall, int end) { wall.Document?.CheckModifiable(); wall.JoinDisallowed[end] = false; }
     }
 
     public partial class Wall

@@ -28,7 +28,7 @@ namespace Autodesk.Revit.DB
         }
 
         public FailureDefinitionId Id { get; }
-        public FailureSeverity Severity { get; }
+        internal FailureSeverity Severity { get; }
         public string Description { get; }
         internal List<FailureResolutionType> ResolutionTypes { get; } = new List<FailureResolutionType>();
 
@@ -39,7 +39,7 @@ namespace Autodesk.Revit.DB
             return Registry[id.Guid] = new FailureDefinition(id, severity, messageString);
         }
 
-        public void AddResolutionType(FailureResolutionType type, string caption, Type resolutionClass) { if (!ResolutionTypes.Contains(type)) ResolutionTypes.Add(type); }
+        internal void AddResolutionType(FailureResolutionType type, string caption, Type resolutionClass) { if (!ResolutionTypes.Contains(type)) ResolutionTypes.Add(type); }
 
         /// <summary>A new session: only the host's built-in failures are registered.</summary>
         internal static void Reset()
@@ -135,11 +135,9 @@ namespace Autodesk.Revit.DB
     {
         public FailureMessage(FailureDefinitionId id) { FailureDefinitionId = id; }
         public FailureDefinitionId FailureDefinitionId { get; }
-        public ICollection<ElementId> FailingElements { get; private set; } = new List<ElementId>();
-        public ICollection<ElementId> AdditionalElements { get; private set; } = new List<ElementId>();
-        public FailureMessage SetFailingElement(ElementId id) { FailingElements = new List<ElementId> { id }; return this; }
+        internal ICollection<ElementId> FailingElements { get; private set; } = new List<ElementId>();
+        internal ICollection<ElementId> AdditionalElements { get; private set; } = new List<ElementId>();
         public FailureMessage SetFailingElements(ICollection<ElementId> ids) { FailingElements = ids.ToList(); return this; }
-        public FailureMessage SetAdditionalElements(ICollection<ElementId> ids) { AdditionalElements = ids.ToList(); return this; }
     }
 
     public class FailureMessageKey
@@ -163,7 +161,7 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> GetAdditionalElementIds() => Message.AdditionalElements.ToList();
         public bool HasResolutions() => Definition != null && Definition.ResolutionTypes.Count > 0;
         public bool HasResolutionOfType(FailureResolutionType type) => Definition != null && Definition.ResolutionTypes.Contains(type);
-        public FailureResolutionType GetCurrentResolutionType() => CurrentResolutionType != FailureResolutionType.Invalid || !HasResolutions() ? CurrentResolutionType : Definition.ResolutionTypes[0];
+        internal FailureResolutionType GetCurrentResolutionType() => CurrentResolutionType != FailureResolutionType.Invalid || !HasResolutions() ? CurrentResolutionType : Definition.ResolutionTypes[0];
         public void SetCurrentResolutionType(FailureResolutionType type)
         {
             if (!HasResolutionOfType(type))
@@ -224,11 +222,7 @@ namespace Autodesk.Revit.DB
     public class FailureHandlingOptions
     {
         internal IFailuresPreprocessor Preprocessor { get; private set; }
-        internal bool ClearAfterRollback { get; private set; }
         public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { Preprocessor = preprocessor; return this; }
-        public FailureHandlingOptions SetClearAfterRollback(bool clear) { ClearAfterRollback = clear; return this; }
-        public IFailuresPreprocessor GetFailuresPreprocessor() => Preprocessor;
-        public bool GetClearAfterRollback() => ClearAfterRollback;
     }
 
     public partial class Document

@@ -7,14 +7,11 @@ namespace Autodesk.Revit.DB
 {
     public class HostObject : Element
     {
-        public IList<ElementId> FindInserts(bool addRectOpenings, bool includeShadows, bool includeEmbeddedWalls, bool includeSharedEmbeddedInserts)
-            => Document.Elements.Where(e => (e is FamilyInstance fi && fi.HostId == Id) || (addRectOpenings && e is Opening o && o.HostId == Id)).Select(e => e.Id).ToList();
     }
 
     public class HostObjAttributes : ElementType
     {
         public CompoundStructure GetCompoundStructure() => m_structure;
-        public void SetCompoundStructure(CompoundStructure structure) { m_structure = structure; }
         private CompoundStructure m_structure = new CompoundStructure();
 
         /// <summary>The model file's "layers": [ { "width": w, "function": "Structure", "material": id } ], exterior (top) first.</summary>
@@ -54,7 +51,6 @@ namespace Autodesk.Revit.DB
         public double Height { get; internal set; } = 10.0;
         /// <summary>The elements that made the face of the wall (the wall itself for its own faces).</summary>
         public ICollection<ElementId> GetGeneratingElementIds(GeometryObject geometryObject) => new List<ElementId> { Id };
-        public bool Flip() { Flipped = !Flipped; Orientation = Orientation.Negate(); Document?.NoteModified(Id); return true; }
     }
 
     public class Floor : HostObject
@@ -104,7 +100,6 @@ namespace Autodesk.Revit.DB
         public int LayerCount => m_layers.Count;
         public IList<CompoundStructureLayer> GetLayers() => m_layers.ToList();
         public void SetLayers(IList<CompoundStructureLayer> layers) { m_layers = layers.ToList(); for (int i = 0; i < m_layers.Count; i++) m_layers[i].LayerId = i; }
-        public double GetWidth() => m_layers.Sum(l => l.Width);
         public double GetLayerWidth(int layerIdx) => m_layers[layerIdx].Width;
         public ElementId GetMaterialId(int layerIdx) => m_layers[layerIdx].MaterialId;
         public MaterialFunctionAssignment GetLayerFunction(int layerIdx) => m_layers[layerIdx].Function;

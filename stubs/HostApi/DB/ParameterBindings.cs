@@ -119,10 +119,8 @@ namespace Autodesk.Revit.DB
     public class GraphicsStyle : Element
     {
         public Category GraphicsStyleCategory { get; internal set; }
-        public GraphicsStyleType GraphicsStyleType { get; internal set; }
     }
 
-    public enum GraphicsStyleType { Projection, Cut }
 }
 
 namespace Autodesk.Revit.Creation

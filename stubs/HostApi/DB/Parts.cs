@@ -23,8 +23,6 @@ namespace Autodesk.Revit.DB
     {
         public LinkElementId(ElementId hostElementId) { HostElementId = hostElementId; }
         public ElementId HostElementId { get; }
-        public ElementId LinkInstanceId => ElementId.InvalidElementId;
-        public ElementId LinkedElementId => ElementId.InvalidElementId;
     }
 
     public class PartMakerMethodToDivideVolumes
@@ -32,9 +30,6 @@ namespace Autodesk.Revit.DB
         public double DivisionGap { get; set; }
         public ElementId ProfileType { get; set; } = ElementId.InvalidElementId;
         public PartEdgeConditionOrientation ProfileMatch { get; set; }
-        public double ProfileOffset { get; set; }
-        public bool ProfileFlipAcross { get; set; }
-        public bool ProfileFlipAlong { get; set; }
     }
 
     /// <summary>The element that made parts: from an element (creation) or from parts (division).</summary>
@@ -217,15 +212,6 @@ namespace Autodesk.Revit.DB
                 MemberIds.Add(id);
                 Document.GetElement(id).AssemblyInstanceId = Id;
             }
-            Document.NoteModified(Id);
-        }
-
-        public void RemoveMemberIds(ICollection<ElementId> memberIds)
-        {
-            Document.CheckModifiable();
-            foreach (ElementId id in memberIds)
-                if (MemberIds.Remove(id) && Document.GetElement(id) is Element e)
-                    e.AssemblyInstanceId = ElementId.InvalidElementId;
             Document.NoteModified(Id);
         }
 

@@ -27,7 +27,7 @@ namespace Autodesk.Revit.DB
 
     public class ScheduleSheetInstance : Element
     {
-        public ElementId ScheduleId { get; internal set; } = ElementId.InvalidElementId;
+        internal ElementId ScheduleId { get; set; } = ElementId.InvalidElementId;
         public XYZ Point { get; set; } = XYZ.Zero;
 
         public static ScheduleSheetInstance Create(Document document, ElementId viewSheetId, ElementId scheduleId, XYZ origin)
@@ -96,9 +96,6 @@ namespace Autodesk.Revit.DB
         private List<ElementId> m_categories = new List<ElementId>();
         private ElementFilter m_filter;
 
-        public ICollection<ElementId> GetCategories() => m_categories.ToList();
-        public bool SetCategories(ICollection<ElementId> categories) { Document.CheckModifiable(); m_categories = categories.ToList(); return true; }
-        public ElementFilter GetElementFilter() => m_filter;
         public bool SetElementFilter(ElementFilter elementFilter) { Document.CheckModifiable(); m_filter = elementFilter; Document.NoteModified(Id); return true; }
 
         public static bool IsNameUnique(Document document, string name) => !document.Elements.OfType<ParameterFilterElement>().Any(f => f.Name == name);
@@ -118,7 +115,6 @@ namespace Autodesk.Revit.DB
     {
         internal DuplicateTypeNamesHandlerArgs(IList<ElementId> typeIds) { m_typeIds = typeIds; }
         private readonly IList<ElementId> m_typeIds;
-        public ICollection<ElementId> GetTypeIds() => m_typeIds.ToList();
     }
 
     public interface IDuplicateTypeNamesHandler

@@ -41,14 +41,12 @@ namespace Autodesk.Revit.DB
 
     public class Viewport : Element
     {
-        public ElementId SheetId { get; internal set; } = ElementId.InvalidElementId;
+        internal ElementId SheetId { get; set; } = ElementId.InvalidElementId;
         public ElementId ViewId { get; internal set; } = ElementId.InvalidElementId;
         /// <summary>The centre of the viewport on its sheet.</summary>
         internal XYZ Center { get; set; } = XYZ.Zero;
-        public XYZ GetBoxCenter() => Center;
-        public void SetBoxCenter(XYZ point) { Location.Move(point - Center); }
 
-        public static bool CanAddViewToSheet(Document document, ElementId viewSheetId, ElementId viewId) =>
+        private static bool CanAddViewToSheet(Document document, ElementId viewSheetId, ElementId viewId) =>
             document.GetElement(viewSheetId) is ViewSheet && document.GetElement(viewId) is View
             && !document.Elements.OfType<Viewport>().Any(v => v.ViewId == viewId);
 
@@ -123,16 +121,11 @@ namespace Autodesk.Revit.DB
         public ElementId CategoryId { get; internal set; } = ElementId.InvalidElementId;
         public bool IsItemized { get; set; } = true;
         public bool ShowGrandTotal { get; set; }
-        public int GetFieldCount() => m_fields.Count;
-        public ScheduleField GetField(int index) => m_fields[index];
         public ScheduleField GetField(ScheduleFieldId fieldId) => m_fields.FirstOrDefault(f => f.FieldId.Equals(fieldId));
         public IList<ScheduleFieldId> GetFieldOrder() => m_fields.Select(f => f.FieldId).ToList();
         public ScheduleField AddField(SchedulableField schedulableField) { var f = new ScheduleField(new ScheduleFieldId(m_nextId++), schedulableField); m_fields.Add(f); return f; }
         public ScheduleField AddField(ScheduleFieldType fieldType, ElementId parameterId) => AddField(new SchedulableField(fieldType, parameterId));
-        public void RemoveField(ScheduleFieldId fieldId) { m_fields.RemoveAll(f => f.FieldId.Equals(fieldId)); m_filters.RemoveAll(f => f.FieldId.Equals(fieldId)); m_sortGroupFields.RemoveAll(f => f.FieldId.Equals(fieldId)); }
         public void ClearFields() { m_fields.Clear(); m_filters.Clear(); m_sortGroupFields.Clear(); }
-        public int GetFilterCount() => m_filters.Count;
-        public ScheduleFilter GetFilter(int index) => m_filters[index];
         public IList<ScheduleFilter> GetFilters() => m_filters.ToList();
         public void AddFilter(ScheduleFilter filter)
         {
@@ -141,7 +134,6 @@ namespace Autodesk.Revit.DB
             m_filters.Add(filter);
         }
         public void ClearFilters() => m_filters.Clear();
-        public int GetSortGroupFieldCount() => m_sortGroupFields.Count;
         public void AddSortGroupField(ScheduleSortGroupField field) => m_sortGroupFields.Add(field);
         public void ClearSortGroupFields() => m_sortGroupFields.Clear();
     }
@@ -158,14 +150,6 @@ namespace Autodesk.Revit.DB
                     throw new Autodesk.Revit.Exceptions.ArgumentException("The name is already in use.", nameof(value));
                 base.Name = value;
             }
-        }
-
-        public static ViewSchedule CreateSchedule(Document document, ElementId categoryId)
-        {
-            document.CheckModifiable();
-            var schedule = new ViewSchedule { ViewType = ViewType.Schedule, Name = "Schedule " + categoryId };
-            schedule.Definition.CategoryId = categoryId;
-            return document.AddElement(schedule);
         }
     }
 

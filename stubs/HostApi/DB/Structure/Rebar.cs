@@ -16,7 +16,6 @@ namespace Autodesk.Revit.DB.Structure
     public enum WireDistributionDirection { Major, Minor }
     public enum FabricLocation { TopOrExterior, BottomOrInterior }
     public enum RebarTerminationOrientation { Left, Right }
-    public enum RebarHookOrientation { Right = -1, Left = 1 }
     public enum RebarHandleType { RebarPlane, StartOfBar, EndOfBar, Edge, OutOfPlaneExtent, Solver }
     public enum RebarFreeFormValidationResult { Success, CurvesNotInsideHost, CurveAtBarEndsNotStraight, BarsTooClose, Failed }
 
@@ -88,8 +87,6 @@ namespace Autodesk.Revit.DB.Structure
         internal Document Document { get; }
         public RebarTerminationOrientation TerminationOrientationAtStart { get; set; } = RebarTerminationOrientation.Left;
         public RebarTerminationOrientation TerminationOrientationAtEnd { get; set; } = RebarTerminationOrientation.Left;
-        public ElementId HookTypeIdAtStart { get; set; } = ElementId.InvalidElementId;
-        public ElementId HookTypeIdAtEnd { get; set; } = ElementId.InvalidElementId;
     }
 
     public class RebarFreeFormCreationResult
@@ -102,7 +99,7 @@ namespace Autodesk.Revit.DB.Structure
     public partial class Rebar : Element
     {
         public ElementId HostId { get; internal set; } = ElementId.InvalidElementId;
-        public ElementId RebarShapeId { get; internal set; } = ElementId.InvalidElementId;
+        internal ElementId RebarShapeId { get; set; } = ElementId.InvalidElementId;
         public int NumberOfBarPositions { get; internal set; } = 1;
         public int Quantity => Enumerable.Range(0, NumberOfBarPositions).Count(DoesBarExistAtPosition);
         public RebarLayoutRule LayoutRule { get; internal set; } = RebarLayoutRule.Single;
@@ -163,7 +160,6 @@ namespace Autodesk.Revit.DB.Structure
         {
             if (unobscured) UnobscuredViews.Add(view.Id); else UnobscuredViews.Remove(view.Id);
         }
-        public bool IsUnobscuredInView(View view) => UnobscuredViews.Contains(view.Id);
 
         public RebarConstraintsManager GetRebarConstraintsManager() => new RebarConstraintsManager(this);
 
@@ -196,9 +192,6 @@ namespace Autodesk.Revit.DB.Structure
                 return null;
             return Add(document, barType, host, norm, curves, shape.Id, false);
         }
-
-        public static Rebar CreateFromCurves(Document document, RebarStyle style, RebarBarType barType, RebarHookType startHook, RebarHookType endHook, Element host, XYZ norm, IList<Curve> curves, RebarHookOrientation startHookOrient, RebarHookOrientation endHookOrient, bool useExistingShapeIfPossible, bool createNewShape) =>
-            CreateFromCurves(document, style, barType, host, norm, curves, new BarTerminationsData(document), useExistingShapeIfPossible, createNewShape);
 
         /// <summary>A bar of the shape placed at origin with the shape's x and y along xVec and yVec.</summary>
         public static Rebar CreateFromRebarShape(Document document, RebarShape rebarShape, RebarBarType barType, Element host, XYZ origin, XYZ xVec, XYZ yVec)
@@ -282,7 +275,6 @@ namespace Autodesk.Revit.DB.Structure
         internal double Distance { get; }
         public bool IsToCover() => true;
         public double GetDistanceToTargetCover() => Distance;
-        public ElementId GetTargetElementId() => TargetId;
     }
 
     public class RebarConstraintsManager
@@ -491,8 +483,8 @@ namespace Autodesk.Revit.DB.Structure
         public double MinorSpacing { get; set; } = 0.15 / 0.3048;
         public double MajorStartOverhang { get; set; }
         public double MinorStartOverhang { get; set; }
-        public double MajorEndOverhang { get; set; }
-        public double MinorEndOverhang { get; set; }
+        internal double MajorEndOverhang { get; set; }
+        internal double MinorEndOverhang { get; set; }
         public ElementId Material { get; set; } = ElementId.InvalidElementId;
         internal double Length { get; set; } = 6.0 / 0.3048;
         internal double Width { get; set; } = 2.3 / 0.3048;
