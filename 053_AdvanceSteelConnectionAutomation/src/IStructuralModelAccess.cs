@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using CADLink = Autodesk.AdvanceSteel.CADLink;
-using ObjectServices = Autodesk.AdvanceSteel.ObjectServices;
 using Autodesk.DesignScript.Runtime;
 
 using AdvanceSteel.ConnectionAutomation.Nodes;

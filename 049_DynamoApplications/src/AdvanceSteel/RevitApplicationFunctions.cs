@@ -10,8 +10,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Steel;
 using Autodesk.Revit.UI.Selection;
 using Document = Autodesk.Revit.DB.Document;
-using Point = Autodesk.AdvanceSteel.Geometry.Point;
-using Vector = Autodesk.AdvanceSteel.Geometry.Vector;
 using Autodesk.SteelConnectionsUI;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.SteelConnectionsDB;

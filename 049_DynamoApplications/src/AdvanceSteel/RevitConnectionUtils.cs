@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using DSCore;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
@@ -208,7 +207,7 @@ namespace Dynamo.Applications.AdvanceSteel
           return false;
         }
 
-        // Zone types other than Start, End and Middle add no end entry, which would put ends out
+        // Zone types other than Start, End and Body add no end entry, which would put ends out
         // of step with descs.
         switch (zone.Type)
         {
@@ -218,7 +217,7 @@ namespace Dynamo.Applications.AdvanceSteel
           case Zone.Zone_Type.End:
             ends.Add(RuleApplicabilityPropertyId.eLocation.eLocSolverEnd);
             break;
-          case Zone.Zone_Type.Middle:
+          case Zone.Zone_Type.Body:
             ends.Add(RuleApplicabilityPropertyId.eLocation.eLocSolverAny);
             break;
         }

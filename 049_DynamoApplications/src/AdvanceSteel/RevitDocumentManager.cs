@@ -1,4 +1,3 @@
-using Autodesk.AdvanceSteel.Runtime;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 

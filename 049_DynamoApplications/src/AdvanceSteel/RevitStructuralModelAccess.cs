@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using DesignScript.Builtin;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -49,7 +48,7 @@ namespace Dynamo.Applications.AdvanceSteel
         return false;
       }
 
-      // Middle zones are read as end values, since only Start sets bAtStart.
+      // Body zones are read as end values, since only Start sets bAtStart.
       bool bAtStart = (zone.Type == Zone.Zone_Type.Start);
 
 
@@ -189,18 +188,18 @@ namespace Dynamo.Applications.AdvanceSteel
     {
       switch (resType)
       {
-        case ResultType.NormalForceFx:
+        case ResultType.FX:
           // The _I ids belong to the start end and the _E ids to the end end of the member.
           return atStart ? ForceId.eForceX_I : ForceId.eForceX_E;
-        case ResultType.NormalForceFy:
+        case ResultType.FY:
           return atStart ? ForceId.eForceY_I : ForceId.eForceY_E;
-        case ResultType.NormalForceFz:
+        case ResultType.FZ:
           return atStart ? ForceId.eForceZ_I : ForceId.eForceZ_E;
-        case ResultType.MomentMx:
+        case ResultType.MX:
           return atStart ? ForceId.eMomentX_I : ForceId.eMomentX_E;
-        case ResultType.MomentMy:
+        case ResultType.MY:
           return atStart ? ForceId.eMomentY_I : ForceId.eMomentY_E;
-        case ResultType.MomentMz:
+        case ResultType.MZ:
           return atStart ? ForceId.eMomentZ_I : ForceId.eMomentZ_E;
         default:
           throw new Exception("unsupported");

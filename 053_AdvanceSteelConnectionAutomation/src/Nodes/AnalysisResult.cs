@@ -96,7 +96,7 @@ namespace AdvanceSteel.ConnectionAutomation.Nodes
             {
                 // The fixed "Min"/"Max" text is kept out of InternalName so it stays parseable;
                 // RunName uses localized text that may not parse back.
-                string type = EnvType == EnvelopeType.Min ? "Min" : "Max";
+                string type = EnvType == EnvelopeType.MIN ? "Min" : "Max";
                 // Four parts, for example "M|P|L|Max"; Build upper-cases the fourth part before
                 // Enum.TryParse.
                 return String.Join(separator, new[] { ModelName, PackageName, LoadName, type });
@@ -107,7 +107,7 @@ namespace AdvanceSteel.ConnectionAutomation.Nodes
         {
             get
             {
-                string type = EnvType == EnvelopeType.Min ? Resources.Envelope_Min : Resources.Envelope_Max;
+                string type = EnvType == EnvelopeType.MIN ? Resources.Envelope_Min : Resources.Envelope_Max;
                 return String.Join(separator, new[] { ModelName, PackageName, LoadName, type });
             }
         }

@@ -14,7 +14,6 @@ using Autodesk.DesignScript.Runtime;
 using Dynamo.Applications.AdvanceSteel.Services;
 using AdvanceSteel.ConnectionAutomation.Nodes.Properties;
 using AdvanceSteel.Nodes;
-using ASMatH = Autodesk.AdvanceSteel.Mathematics;
 using AstModelling = Autodesk.AdvanceSteel.Modelling;
 
 namespace AdvanceSteel.ConnectionAutomation.Nodes
@@ -325,7 +324,7 @@ namespace AdvanceSteel.ConnectionAutomation.Nodes
 
                     string fileName = "", connTypeName = "";
                     // Throws rather than returning a connection that has no type.
-                    if (AppResolver.Resolve<IAppInteraction>().GetObjectNames(connection.Handle, ref fileName, ref connTypeName) == false)
+                    if (AppResolver.Resolve<IAppInteraction>().GetObjectNames(connection.Handle, out fileName, out connTypeName) == false)
                     {
                         throw new System.Exception(string.Format(Resources.NamesNotFoundForConnection_Exception, connection.Handle));
                     }

@@ -5,7 +5,6 @@ using System.Linq;
 using AdvanceSteel.ConnectionAutomation.Nodes.Properties;
 using Autodesk.DesignScript.Geometry;
 using Autodesk.DesignScript.Runtime;
-using ASMatH = Autodesk.AdvanceSteel.Mathematics;
 using AstModelling = Autodesk.AdvanceSteel.Modelling;
 using Point = Autodesk.DesignScript.Geometry.Point;
 using Vector = Autodesk.DesignScript.Geometry.Vector;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Autodesk.AdvanceSteel.CrossSections;
 using Autodesk.DesignScript.Runtime;
 
 using AdvanceSteel.ConnectionAutomation.Nodes;
