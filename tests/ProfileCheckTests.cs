@@ -89,5 +89,24 @@ namespace Tests
             Assert.Contains(session.Application.JournalLines, l => l == "Error: NotFound");
             Assert.DoesNotContain(session.Application.JournalLines, l => l.StartsWith("Exception in RunProfileFetch"));
         }
+    
+        /// <summary>A dismissed dialog stays away for its 60 days: after them the server's dates decide again.</summary>
+        [Theory]
+        [InlineData(59, false)]
+        [InlineData(61, true)]
+        public void ADismissalHoldsTheServerCheckBackForItsPeriod(int daysSinceDismissed, bool asked)
+        {
+            UserProfileMFE cached = ProfileMFEHelper.Instance.Profile;
+            cached.IndustryLastModifiedDate = cached.RoleLastModifiedDate = DateTime.MinValue;
+            cached.DismissDuration = TimeSpan.FromDays(ProfileMFEHelper.dismissDuration60Days);
+            cached.LastDismissedDate = DateTime.UtcNow.AddDays(-daysSinceDismissed);
+            ProfileMFEHelper.Instance.SaveProfile();
+
+            ExampleHost.Session session = StartSignedIn("fresh.user");
+
+            Assert.Equal(asked, session.Application.JournalLines.Any(l => l.StartsWith("roleLastModified: ")));
+            Assert.Equal(asked, cached.RoleLastModifiedDate != DateTime.MinValue);
+            Assert.DoesNotContain(session.Application.JournalLines, l => l.StartsWith("Exception in RunProfileFetch"));
+        }
     }
 }

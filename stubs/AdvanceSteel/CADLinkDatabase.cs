@@ -13,6 +13,12 @@ namespace Autodesk.AdvanceSteel.CADLink.Database
         public long AsOldId() => long.TryParse(Handle, System.Globalization.NumberStyles.HexNumber, null, out long v) ? v : 0;
         public bool IsNull() => AsOldId() == 0;
         public override string ToString() => Handle;
+
+        public static ObjectId kNull => new ObjectId("0");
+        public static bool operator ==(ObjectId a, ObjectId b) => ReferenceEquals(a, b) || (!ReferenceEquals(a, null) && !ReferenceEquals(b, null) && a.AsOldId() == b.AsOldId());
+        public static bool operator !=(ObjectId a, ObjectId b) => !(a == b);
+        public override bool Equals(object obj) => obj is ObjectId o && this == o;
+        public override int GetHashCode() => AsOldId().GetHashCode();
     }
 
     /// <summary>The steel model's database over a drawing database (Internal).</summary>

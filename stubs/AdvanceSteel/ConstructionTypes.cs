@@ -54,6 +54,16 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
         /// <summary>The handles of the elements the joint connects (its input).</summary>
         public List<string> InputHandles = new List<string>();
 
+        /// <summary>The ids of the elements the joint connects.</summary>
+        public IEnumerable<ObjectId> Drivers => InputHandles.Select(h => new ObjectId(h)).ToList();
+
+        /// <summary>The box the joint's geometry takes (a copy; set when the joint is made).</summary>
+        public Geometry.Extents GeomExtents
+        {
+            get => new Geometry.Extents(GetData("ExtentsMin", new Geometry.Point3d()), GetData("ExtentsMax", new Geometry.Point3d()));
+            set { SetData("ExtentsMin", value.MinPoint); SetData("ExtentsMax", value.MaxPoint); }
+        }
+
         public override eObjectType Type() => eObjectType.kAutoConstr;
     }
 

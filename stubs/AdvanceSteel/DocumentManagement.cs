@@ -22,6 +22,10 @@ namespace Autodesk.AdvanceSteel.DocumentManagement
 
         public UidDictionary getUidDictionary() => new UidDictionary(CADDatabase);
 
+        /// <summary>The id of the object with the handle (kNull when the database holds none).</summary>
+        public CADLink.Database.ObjectId getObjectIdFromHandle(string handle) =>
+            getUidDictionary().ContainsKey(handle ?? "") ? new CADLink.Database.ObjectId(handle) : CADLink.Database.ObjectId.kNull;
+
         /// <summary>Raised when objects were copied into the database, with their old and new unique ids.</summary>
         public event EventHandler<IdMappingEventArgs> ObjectsInserted
         {

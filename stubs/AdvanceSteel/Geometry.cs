@@ -30,6 +30,9 @@ namespace Autodesk.AdvanceSteel.Geometry
         public Point3d Add(Vector3d v) => new Point3d(x + v.x, y + v.y, z + v.z);
         public bool IsEqualTo(Point3d other, double tolerance = 1e-9) => DistanceTo(other) <= tolerance;
 
+        public static Vector3d operator -(Point3d a, Point3d b) => a.Subtract(b);
+        public static Point3d operator +(Point3d p, Vector3d v) => p.Add(v);
+
         public override string ToString() => $"({x}, {y}, {z})";
     }
 
@@ -50,6 +53,7 @@ namespace Autodesk.AdvanceSteel.Geometry
         public Vector3d CrossProduct(Vector3d v) => new Vector3d(y * v.z - z * v.y, z * v.x - x * v.z, x * v.y - y * v.x);
         public Vector3d Normalize() { double l = GetLength(); if (l > 0) { x /= l; y /= l; z /= l; } return this; }
         public Vector3d Multiply(double f) => new Vector3d(x * f, y * f, z * f);
+        public static Vector3d operator *(Vector3d v, double f) => v.Multiply(f);
         public static Vector3d operator -(Vector3d v) => new Vector3d(-v.x, -v.y, -v.z);
     }
 
@@ -180,10 +184,17 @@ namespace Autodesk.AdvanceSteel.Geometry
             return this;
         }
 
-        public bool Contains(Point3d p)
+        public Extents Extend(Point3d p) => Add(p);
+
+        /// <summary>Whether the point lies inside the box, on its boundary (within 1e-9) or outside.</summary>
+        public ContainsType Contains(Point3d p)
         {
             Point3d min = MinPoint, max = MaxPoint;
-            return p.x >= min.x && p.y >= min.y && p.z >= min.z && p.x <= max.x && p.y <= max.y && p.z <= max.z;
+            const double tol = 1e-9;
+            if (p.x < min.x - tol || p.y < min.y - tol || p.z < min.z - tol || p.x > max.x + tol || p.y > max.y + tol || p.z > max.z + tol)
+                return ContainsType.kOutside;
+            bool inside = p.x > min.x + tol && p.y > min.y + tol && p.z > min.z + tol && p.x < max.x - tol && p.y < max.y - tol && p.z < max.z - tol;
+            return inside ? ContainsType.kInside : ContainsType.kOnBoundary;
         }
     }
 }

@@ -38,6 +38,16 @@ namespace Autodesk.AdvanceSteel.Modelling
         public ProfileType GetProfType() => m_profile;
         public void SetProfType(ProfileType profile) { m_profile = profile; OwnerDatabase?.NoteChanged(this); }
         public Point3d GetPointAtStart() => m_start;
+
+        /// <summary>The system-line coordinate system at the start (the system line runs along the beam).</summary>
+        public Matrix3d SysCSStart => PhysCSStart;
+
+        /// <summary>The joints that take the beam as input.</summary>
+        private List<ConstructionTypes.AutoConstructionObject> DrivenJoints =>
+            OwnerDatabase?.Objects.OfType<ConstructionTypes.AutoConstructionObject>().Where(j => j.InputHandles.Contains(Handle)).ToList() ?? new List<ConstructionTypes.AutoConstructionObject>();
+
+        public int NumberOfDrivenConObj => DrivenJoints.Count;
+        public ConstructionTypes.PassiveConstructionObject GetDrivenConObj(int index) => DrivenJoints[index];
         public Point3d GetPointAtEnd() => m_end;
 
         public void SetSysStart(Point3d p) { m_start = p; OwnerDatabase?.NoteChanged(this); }

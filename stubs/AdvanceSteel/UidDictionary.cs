@@ -21,6 +21,7 @@ namespace Autodesk.AdvanceSteel.DocumentManagement
         private Dictionary<string, Guid> Map => Objects.ToDictionary(o => o.Handle, o => o.GetUniqueId());
 
         public string GetHandle(Guid uid) => Objects.FirstOrDefault(o => o.GetUniqueId() == uid)?.Handle;
+        public Guid GetUid(string handle) => TryGetValue(handle ?? "", out Guid uid) ? uid : Guid.Empty;
         public void SetDirty() => IsDirty = true;
 
         public Guid this[string key] { get => Map[key]; set => throw new NotSupportedException(); }

@@ -74,6 +74,10 @@ namespace ResultsExplorer.Explorer
             // Dialog Events 
             eventHighPriorityQueue = new Queue<InternalEvent>();
             eventLowPriorityQueue = new Queue<InternalEvent>();
+            signalInternalEventFinished = new ManualResetEvent(false);
+            QueueTimer = new System.Timers.Timer(100);
+            QueueTimer.Elapsed += InternalTimer_Elapsed;
+            QueueTimer.Start();
 
             // Dialog Views
             Dialog_ResultsForm = new AvfSelectResultForm();            
