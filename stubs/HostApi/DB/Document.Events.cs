@@ -24,6 +24,23 @@ namespace Autodesk.Revit.DB
             m_storageChanges.Add(id);
         }
 
+        /// <summary>The parameters changed on each element since the last call (by parameter id).</summary>
+        private Dictionary<ElementId, HashSet<ElementId>> m_parameterChanges = new Dictionary<ElementId, HashSet<ElementId>>();
+
+        internal void NoteParameterChanged(ElementId elementId, ElementId parameterId)
+        {
+            if (!m_parameterChanges.TryGetValue(elementId, out HashSet<ElementId> changed))
+                m_parameterChanges[elementId] = changed = new HashSet<ElementId>();
+            changed.Add(parameterId);
+        }
+
+        internal Dictionary<ElementId, HashSet<ElementId>> TakeParameterChanges()
+        {
+            Dictionary<ElementId, HashSet<ElementId>> changes = m_parameterChanges;
+            m_parameterChanges = new Dictionary<ElementId, HashSet<ElementId>>();
+            return changes;
+        }
+
         /// <summary>The ids changed only through extensible storage since the last call.</summary>
         internal HashSet<ElementId> TakeStorageOnlyChanges()
         {

@@ -145,6 +145,7 @@ namespace Autodesk.Revit.DB
             if (document != null && !document.IsModifiable)
                 throw new Autodesk.Revit.Exceptions.ModificationOutsideTransactionException();
             m_value = type == StorageType.Integer && StorageType == StorageType.Double ? (object)(double)(int)value : value;
+            document?.NoteParameterChanged(Element.Id, Id);
             document?.NoteModified(Element.Id);
             return true;
         }

@@ -29,6 +29,7 @@ namespace Autodesk.Revit.UI.ResultsBuilder.Provider
             RemoteResultsAccess.InitializeExternalEvent();
             ResultsBuilderApplication.InitializeUpdaterExternalEvent();
             ResultsProviderService.RegisterService();
+            ResultsBuilderResolver.Initialize();
             return Result.Succeeded;
         }
     }
