@@ -427,7 +427,7 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.DB
 {
-    public static class LabelUtils
+    public static partial class LabelUtils
     {
         /// <summary>The text a unit symbol is shown as (the symbol id's name).</summary>
         public static string GetLabelForSymbol(ForgeTypeId symbolTypeId)

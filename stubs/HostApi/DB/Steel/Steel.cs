@@ -34,7 +34,7 @@ namespace Autodesk.Revit.DB.Steel
     }
 
     /// <summary>The fabrication data of a host element: the unique id of its steel object and the external ids it refers to.</summary>
-    public class SteelElementProperties
+    public partial class SteelElementProperties
     {
         private static readonly ConditionalWeakTable<Element, SteelElementProperties> s_props = new ConditionalWeakTable<Element, SteelElementProperties>();
         private static readonly ConditionalWeakTable<Document, Dictionary<string, ElementId>> s_materials = new ConditionalWeakTable<Document, Dictionary<string, ElementId>>();
