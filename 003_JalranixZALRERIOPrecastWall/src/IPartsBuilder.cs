@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Jalranix.ZALRERIO.Utils;
 using Autodesk.Revit.DB;
 
 namespace Jalranix.ZALRERIO.PrecastWall;

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Jalranix.ZALRERIO.Geometry;
 using Autodesk.Revit.DB;
 

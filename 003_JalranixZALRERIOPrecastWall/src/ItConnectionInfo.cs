@@ -1,9 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO.PrecastWall.DoubleWall;
-using Jalranix.ZALRERIO.Cad;
-using Jalranix.ZALRERIO.Workflow;
 using Jalranix.ZALRERIO.PrecastWall.SandwichWall;
 using Jalranix.ZALRERIO.Reinforcement;
 using Jalranix.ZALRERIO.ProjectData;

@@ -9,7 +9,6 @@ using Jalranix.ZALRERIO.Geometry;
 
 using Jalranix.ZALRERIO.Events;
 
-using static Jalranix.ZALRERIO.RevitBase.Utility.ItRevitBaseExtensions;
 
 namespace Jalranix.ZALRERIO.PrecastWall
 {

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Exceptions;
-using Jalranix.ZALRERIO.PrecastBase;
-using Jalranix.ZALRERIO.PrecastBase.Reinforcement;
 using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.Events;
 using RalraNia;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using MivoVel.ADP;
-using Jalranix.ZALRERIO.PrecastRevitBase;
 
 namespace Jalranix.ZALRERIO.PrecastWall
 {

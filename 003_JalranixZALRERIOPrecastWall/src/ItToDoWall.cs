@@ -10,8 +10,6 @@ using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.Exceptions;
 using Jalranix.ZALRERIO.Reinforcement;
-using Jalranix.ZALRERIO.Reinforcement.ReinforcementLayout;
-using Jalranix.ZALRERIO.User;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using System.Linq.Expressions;
 

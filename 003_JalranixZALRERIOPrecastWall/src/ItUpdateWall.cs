@@ -9,13 +9,12 @@ using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Exceptions;
 using Jalranix.ZALRERIO.FailureHandlers;
 using Jalranix.ZALRERIO.Geometry;
-using Jalranix.ZALRERIO.Parameters.Localization;
 using Jalranix.ZALRERIO.Reinforcement;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Structure;
 using static Jalranix.ZALRERIO.Reinforcement.ItReinfType;
-using static Jalranix.ZALRERIO.Reinforcement.ItReinforcement;
+using static Jalranix.ZALRERIO.ItReinforcement;
 using RevitApp = Autodesk.Revit.ApplicationServices.Application;
 using RevitView = Autodesk.Revit.DB.View;
 

@@ -1,8 +1,6 @@
 using Jalranix.ZALRERIO.Geometry;
 using Autodesk.Revit.DB;
 using System.Runtime.Serialization;
-using Jalranix.ZALRERIO.Cad;
-using Jalranix.ZALRERIO.PrecastArch;
 using Jalranix.ZALRERIO.Reinforcement;
 using Jalranix.ZALRERIO.ProjectData;
 

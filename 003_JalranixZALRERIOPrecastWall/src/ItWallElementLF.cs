@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Jalranix.ZALRERIO.Cad;
 
 namespace Jalranix.ZALRERIO.PrecastWall
 {

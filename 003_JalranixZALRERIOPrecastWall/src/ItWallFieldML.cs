@@ -4,7 +4,6 @@ using Jalranix.ZALRERIO.Reinforcement;
 using Jalranix.ZALRERIO.ProjectData;
 using Autodesk.Revit.DB.Structure;
 using Jalranix.ZALRERIO.Geometry;
-using Jalranix.ZALRERIO.Output;
 
 namespace Jalranix.ZALRERIO.PrecastWall
 {

@@ -1,11 +1,9 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using Jalranix.ZALRERIO.Cad;
 using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.Reinforcement;
 using System.Runtime.Serialization;
 using Jalranix.ZALRERIO.Exceptions;
-using Jalranix.ZALRERIO.Output;
 
 namespace Jalranix.ZALRERIO.PrecastWall
 {

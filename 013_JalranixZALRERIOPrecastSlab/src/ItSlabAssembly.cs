@@ -1,6 +1,5 @@
 using RalraNia;
 using Jalranix.ZALRERIO.Exceptions;
-using Autodesk.Precast.Base;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using RalraNia;
-using Autodesk.Precast.Base;
 using Autodesk.Revit.DB;
 
 using System.Runtime.Serialization;

@@ -1,11 +1,9 @@
 using RalraNia;
 using Jalranix.ZALRERIO.Exceptions;
 using Jalranix.ZALRERIO.Geometry;
-using Autodesk.Precast.Base;
 using Autodesk.Revit.DB;
 using System;
 using System.Runtime.Serialization;
-using static Autodesk.Precast.Base.PrecastField;
 
 namespace Jalranix.ZALRERIO.PrecastSlab
 {

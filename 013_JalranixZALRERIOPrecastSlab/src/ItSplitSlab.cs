@@ -3,14 +3,12 @@ using Jalranix.ZALRERIO.Events;
 using Jalranix.ZALRERIO.Exceptions;
 using Jalranix.ZALRERIO.Geometry;
 using MivoVel;
-using Autodesk.Precast.Base;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Autodesk.Precast.Base.PrecastField;
 
 namespace Jalranix.ZALRERIO.PrecastSlab
 {

@@ -2,11 +2,9 @@ namespace Jalranix.ZALRERIO.PrecastSlab
 {
     using Autodesk.Revit.DB;
 
-    using Autodesk.Precast.Base;
     using Autodesk.Revit.DB.Structure;
 
     using Jalranix.ZALRERIO.Geometry;
-    using Jalranix.ZALRERIO.Gui;
     using Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab;
     using Jalranix.ZALRERIO.Reinforcement;
 

@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
 using Jalranix.ZALRERIO.Events;
-using Jalranix.ZALRERIO.MicroStation;
 using Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab;
-using Jalranix.ZALRERIO.PropellerBlade2;
 using Jalranix.ZALRERIO.Reinforcement;
-using Jalranix.ZALRERIO.Variants;
 using RalraNia;
-using JalranixLogger;
 using Autodesk.Revit.DB;
 using GData = Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab.ItGlobalData;
 

@@ -1,8 +1,5 @@
 using Jalranix.ZALRERIO.Events;
-using Jalranix.ZALRERIO.PropellerBlade2;
-using Jalranix.ZALRERIO.Variants;
 using RalraNia;
-using JalranixLogger;
 using Autodesk.Revit.DB;
 using GData = Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab.ItGlobalData;
 

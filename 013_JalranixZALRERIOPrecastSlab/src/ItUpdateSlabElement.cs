@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Jalranix.ZALRERIO.Events;
-using Jalranix.ZALRERIO.PropellerBlade2;
 using Jalranix.ZALRERIO.Reinforcement;
-using Jalranix.ZALRERIO.Reinforcement.DataBase;
 using Jalranix.ZALRERIO.Reinforcement.Events;
-using Jalranix.ZALRERIO.Variants;
 using RalraNia;
-using JalranixLogger;
 using Autodesk.Revit.DB;
 
 namespace Jalranix.ZALRERIO.PrecastSlab

@@ -1,7 +1,5 @@
 using Jalranix.ZALRERIO.Events;
-using Jalranix.ZALRERIO.PropellerBlade2;
 using RalraNia;
-using JalranixLogger;
 using Autodesk.Revit.DB;
 
 namespace Jalranix.ZALRERIO.PrecastSlab

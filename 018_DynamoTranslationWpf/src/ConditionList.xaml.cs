@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Dynamo.Proxy;
 using Dynamo.Translation.Base;
+using Condition = Dynamo.Translation.Base.Condition;
 
 namespace Dynamo.Translation.Wpf
 {

@@ -92,10 +92,10 @@ namespace Dynamo.Translation.Wpf
                 }
             }
 
-            Dictionary<PropertyName, IEnumerable<string>> propertyLists = new Dictionary<PropertyName, IEnumerable<string>>(propertyValueSets.Select((kvp) =>
+            Dictionary<PropertyName, IEnumerable<string>> propertyLists = propertyValueSets.Select((kvp) =>
             {
                 return new KeyValuePair<PropertyName, IEnumerable<string>>(kvp.Key, kvp.Value);
-            }));
+            }).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
             // The event may arrive off the UI thread, so the control is updated through its
             // dispatcher.
             conditionList.Dispatcher.BeginInvoke(() =>

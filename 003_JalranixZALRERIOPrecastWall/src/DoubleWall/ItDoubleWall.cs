@@ -4,8 +4,7 @@ using RalraNia;
 using Jalranix.ZALRERIO.FailureHandlers;
 using Jalranix.ZALRERIO.Exceptions;
 using Jalranix.ZALRERIO.Geometry;
-using Autodesk.Precast.Geometry;
-using Autodesk.Precast.Geometry.Serialization;
+using Jalranix.ZALRERIO.Geometry;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -13,8 +12,6 @@ using Autodesk.Revit.Exceptions;
 using Jalranix.ZALRERIO.ProjectData;
 using Jalranix.ZALRERIO.Reinforcement;
 using Jalranix.ZALRERIO.Reinforcement.Events;
-using Jalranix.ZALRERIO.Utils;
-using Jalranix.ZALRERIO.Warnings;
 
 namespace Jalranix.ZALRERIO.PrecastWall.DoubleWall;
 

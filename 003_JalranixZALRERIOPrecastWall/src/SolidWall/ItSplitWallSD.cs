@@ -2,15 +2,10 @@ using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using System.Collections.Generic;
-using Jalranix.ZALRERIO.Cad;
-using Jalranix.ZALRERIO.ModelValueCalc;
-using Jalranix.ZALRERIO.Workflow;
 using Jalranix.ZALRERIO.Exceptions;
 using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.ProjectData;
-using Jalranix.ZALRERIO.Diagnostics;
 using RalraNia;
-using Jalranix.ZALRERIO.Output;
 
 namespace Jalranix.ZALRERIO.PrecastWall.SolidWall
 {

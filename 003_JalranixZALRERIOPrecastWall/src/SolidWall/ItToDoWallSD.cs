@@ -1,4 +1,3 @@
-using Autodesk.Precast.Geometry.Revit.DataModel;
 using Autodesk.Revit.DB;
 using System.Runtime.Serialization.Json;
 

@@ -1,8 +1,6 @@
-using Autodesk.Precast.Geometry.Revit.DataModel;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Jalranix.ZALRERIO.Reinforcement;
-using Jalranix.ZALRERIO.Cad;
 
 namespace Jalranix.ZALRERIO.PrecastWall.SolidWall
 {

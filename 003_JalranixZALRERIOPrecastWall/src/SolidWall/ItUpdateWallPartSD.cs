@@ -4,10 +4,7 @@ using Jalranix.ZALRERIO.Reinforcement;
 using RalraNia;
 using Jalranix.ZALRERIO.Exceptions;
 using Jalranix.ZALRERIO.ProjectData;
-using Jalranix.ZALRERIO.Cad;
 using Jalranix.ZALRERIO.Geometry;
-using Jalranix.ZALRERIO.Diagnostics;
-using Jalranix.ZALRERIO.Output;
 
 namespace Jalranix.ZALRERIO.PrecastWall.SolidWall
 {

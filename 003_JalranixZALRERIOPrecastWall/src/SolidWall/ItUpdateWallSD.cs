@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Jalranix.ZALRERIO.Reinforcement;
 using Jalranix.ZALRERIO.Exceptions;
-using Jalranix.ZALRERIO.Cad;
 using Jalranix.ZALRERIO.ProjectData;
 using RalraNia;
 

@@ -1,12 +1,10 @@
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using Jalranix.ZALRERIO.Cad;
 using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.Reinforcement;
 using System.Runtime.Serialization;
 using Jalranix.ZALRERIO.Exceptions;
-using Jalranix.ZALRERIO.Output;
 
 namespace Jalranix.ZALRERIO.PrecastWall.SolidWall
 {

@@ -1,5 +1,4 @@
 using Jalranix.ZALRERIO.Reinforcement;
-using Jalranix.ZALRERIO.Utility;
 using Autodesk.Revit.DB;
 
 using System;

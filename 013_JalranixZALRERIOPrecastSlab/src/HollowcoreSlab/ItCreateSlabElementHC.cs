@@ -1,13 +1,8 @@
-using Jalranix.ZALRERIO.Base;
-using Jalranix.ZALRERIO.Base.Utils;
 using RalraNia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Jalranix.ZALRERIO.AssemblyData;
-using Jalranix.ZALRERIO.ElementData;
 using Jalranix.ZALRERIO.Geometry;
-using Jalranix.ZALRERIO.Process;
 using Autodesk.Revit.DB;
 using Jalranix.ZALRERIO.Serializable;
 using Autodesk.Revit.Exceptions;
@@ -16,12 +11,7 @@ using InvalidOperationException = Autodesk.Revit.Exceptions.InvalidOperationExce
 using Line = Autodesk.Revit.DB.Line;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Reinforcement;
-using Jalranix.ZALRERIO.RevitBase;
-using Jalranix.ZALRERIO.RevitGeometry;
-using Jalranix.ZALRERIO.LogFile;
-using Jalranix.ZALRERIO.PrecastInterfaces;
 using Jalranix.ZALRERIO.ProjectData;
-using Jalranix.ZALRERIO.ExtendedData;
 using Jalranix.ZALRERIO.Exceptions;
 using System.Windows.Forms;
 

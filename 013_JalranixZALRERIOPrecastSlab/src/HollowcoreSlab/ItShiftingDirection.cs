@@ -1,4 +1,3 @@
-using Jalranix.ZALRERIO.Util;
 
 using System.Runtime.Serialization;
 

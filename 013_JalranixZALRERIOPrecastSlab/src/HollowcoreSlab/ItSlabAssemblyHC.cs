@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using System.Runtime.CompilerServices;
 
-using Jalranix.ZALRERIO.Base.Exceptions;
 using Jalranix.ZALRERIO.FileIO;
 using Jalranix.ZALRERIO.Geometry;
 
@@ -11,7 +10,6 @@ using Autodesk.Revit.DB;
 using System.Runtime.Serialization;
 using Autodesk.Revit.DB.Structure;
 
-using Jalranix.ZALRERIO.Util.Logging;
 
 namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 {

@@ -9,7 +9,6 @@ using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.Exceptions;
 using Jalranix.ZALRERIO.FileIO;
 using Autodesk.Revit.DB.Structure;
-using Jalranix.ZALRERIO.Util.Logging;
 
 namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 {

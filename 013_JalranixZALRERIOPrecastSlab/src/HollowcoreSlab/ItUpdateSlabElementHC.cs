@@ -5,7 +5,6 @@ using Jalranix.ZALRERIO.Geometry;
 using Jalranix.ZALRERIO.ProjectData;
 using Autodesk.Revit.DB;
 using RalraNia;
-using JalranixFamilies;
 
 namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 {

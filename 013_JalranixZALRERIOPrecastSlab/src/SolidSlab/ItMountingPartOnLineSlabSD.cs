@@ -1,6 +1,5 @@
 using System.Security.Policy;
 using RalraNia;
-using JalranixLogger;
 using Autodesk.Revit.DB;
 using static Autodesk.Revit.DB.SpecTypeId;
 

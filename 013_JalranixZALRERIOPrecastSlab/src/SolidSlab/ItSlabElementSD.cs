@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using System.Security.Policy;
 using RalraNia;
-using JalranixLogger;
 using Autodesk.Revit.DB;
 
 namespace Jalranix.ZALRERIO.PrecastSlab.SolidSlab

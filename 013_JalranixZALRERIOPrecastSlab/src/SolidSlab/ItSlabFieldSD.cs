@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using RalraNia;
-using JalranixLogger;
 
 namespace Jalranix.ZALRERIO.PrecastSlab.SolidSlab
 {

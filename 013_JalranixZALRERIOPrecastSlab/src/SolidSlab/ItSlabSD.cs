@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
-using Jalranix.ZALRERIO.PropellerBlade2;
 using RalraNia;
-using JalranixLogger;
 using Autodesk.Revit.DB;
 using static Autodesk.Revit.DB.SpecTypeId;
 

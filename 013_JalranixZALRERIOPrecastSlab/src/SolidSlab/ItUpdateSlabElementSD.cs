@@ -1,7 +1,6 @@
 using Jalranix.ZALRERIO.Events;
 using Jalranix.ZALRERIO.ProjectData;
 using Jalranix.ZALRERIO.Reinforcement;
-using Jalranix.ZALRERIO.ReinforcementData;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;

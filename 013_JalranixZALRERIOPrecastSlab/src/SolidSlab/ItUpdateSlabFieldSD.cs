@@ -1,4 +1,3 @@
-using Jalranix.ZALRERIO.ReinforcementData;
 using Autodesk.Revit.DB;
 
 namespace Jalranix.ZALRERIO.PrecastSlab.SolidSlab

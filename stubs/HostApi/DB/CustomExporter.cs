@@ -317,6 +317,18 @@ namespace Autodesk.Revit.DB
     public static class InstanceVoidCutUtils
     {
         public static ICollection<ElementId> GetCuttingVoidInstances(Element element) => element.CuttingIds(element.CuttingVoids);
+
+        /// <summary>Lets the instance's voids cut the element (its id joins the element's cutting voids).</summary>
+        public static void AddInstanceVoidCut(Document document, Element element, ElementId cuttingInstanceId)
+        {
+            document.CheckModifiable();
+            if (!(document.GetElement(cuttingInstanceId) is FamilyInstance))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The cutting element is no family instance.", nameof(cuttingInstanceId));
+            element.CuttingVoids = element.CuttingVoids ?? new List<long>();
+            if (!element.CuttingVoids.Contains(cuttingInstanceId.Value))
+                element.CuttingVoids.Add(cuttingInstanceId.Value);
+            document.NoteModified(element.Id);
+        }
     }
 
     public partial class Element

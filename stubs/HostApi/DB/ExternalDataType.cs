@@ -27,7 +27,7 @@ namespace Autodesk.Revit.DB
     public enum ExternalDataTypeStatus { }
 
     /// <summary>The members are the values the native side gives (none is named by the callers).</summary>
-    public enum DisplayStyle { }
+    public enum DisplayStyle { Undefined = -1, Wireframe = 0, HLR = 1, Shading = 2, ShadingWithEdges = 3, Rendering = 4, Realistic = 5, FlatColors = 6, RealisticWithEdges = 7 }
 
     public interface IExternalDataTypeServer : IExternalServer
     {

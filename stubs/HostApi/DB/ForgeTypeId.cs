@@ -53,6 +53,12 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Reference { get; } = new ForgeTypeId("autodesk.spec:reference-1.0.0");
         public static ForgeTypeId Number { get; } = Spec("number");
         public static ForgeTypeId MassDensity { get; } = Spec("structural.massDensity");
+        public static ForgeTypeId Mass { get; } = Spec("structural.mass");
+        public static ForgeTypeId Weight { get; } = Spec("structural.weight");
+        public static ForgeTypeId BarDiameter { get; } = Spec("structural.barDiameter");
+        public static ForgeTypeId ReinforcementCover { get; } = Spec("structural.reinforcementCover");
+        public static ForgeTypeId ReinforcementLength { get; } = Spec("structural.reinforcementLength");
+        public static ForgeTypeId ReinforcementSpacing { get; } = Spec("structural.reinforcementSpacing");
 
         public static class String
         {

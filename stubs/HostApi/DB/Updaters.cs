@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ChangePriority { Views, FloorsRoofsStructuralWalls, GridsLevelsReferencePlanes, DoorsWindows, Structure, Annotations, MEPAccessoriesFittingsSegmentsWires, MEPCalculations, MEPFixtures, MEPSystems, RoomsSpacesZones, Connections, FreeStandingComponents, Rebar }
+    public enum ChangePriority { Views, FloorsRoofsStructuralWalls, GridsLevelsReferencePlanes, DoorsWindows, Structure, Annotations, MEPAccessoriesFittingsSegmentsWires, MEPCalculations, MEPFixtures, MEPSystems, RoomsSpacesZones, Connections, FreeStandingComponents, Rebar, Floors = FloorsRoofsStructuralWalls }
 
     public interface IUpdater
     {

@@ -17,6 +17,8 @@ namespace Autodesk.Revit.DB
 
         public ViewDetailLevel DetailLevel { get => m_detailLevel; set { Changed(); m_detailLevel = value; } }
         private ViewDetailLevel m_detailLevel = ViewDetailLevel.Coarse;
+        public DisplayStyle DisplayStyle { get => m_displayStyle; set { Changed(); m_displayStyle = value; } }
+        private DisplayStyle m_displayStyle = DisplayStyle.Wireframe;
         public PartsVisibility PartsVisibility { get => m_partsVisibility; set { Changed(); m_partsVisibility = value; } }
         private PartsVisibility m_partsVisibility = PartsVisibility.ShowPartsAndOriginal;
 
@@ -61,13 +63,14 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum ScheduleFieldType { Instance, ElementType, Count, ViewBased, Room, FromRoom, ToRoom, ProjectInfo, Material, MaterialQuantity, RevitLinkInstance, RevitLinkType, StructuralMaterial, Space, Analytical, Formula, Percentage }
+    public enum ScheduleFieldType { Instance, ElementType, Count, ViewBased, Room, FromRoom, ToRoom, ProjectInfo, Material, MaterialQuantity, RevitLinkInstance, RevitLinkType, StructuralMaterial, Space, Analytical, Formula, Percentage, CustomField }
     public enum ScheduleFieldDisplayType { Standard, Totals, MinMax, Max, Min }
     public enum ScheduleFilterType { Equal, NotEqual, GreaterThan, GreaterThanOrEqual, LessThan, LessThanOrEqual, Contains, NotContains, BeginsWith, NotBeginsWith, EndsWith, NotEndsWith, HasParameter, HasValue, HasNoValue }
 
     public class ScheduleFieldId
     {
         internal ScheduleFieldId(int value) { IntegerValue = value; }
+        public static ScheduleFieldId InvalidScheduleFieldId { get; } = new ScheduleFieldId(-1);
         public int IntegerValue { get; }
         public override bool Equals(object obj) => obj is ScheduleFieldId o && o.IntegerValue == IntegerValue;
         public override int GetHashCode() => IntegerValue;

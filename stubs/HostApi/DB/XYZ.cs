@@ -75,6 +75,16 @@ namespace Autodesk.Revit.DB
         public bool IsIdentity => Origin.IsZeroLength() && BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
         public double Scale => BasisX.GetLength();
         public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
+        /// <summary>Whether the basis is orthogonal with equal lengths (angles are kept).</summary>
+        public bool IsConformal
+        {
+            get
+            {
+                double x = BasisX.GetLength(), y = BasisY.GetLength(), z = BasisZ.GetLength();
+                return x > 1e-9 && System.Math.Abs(x - y) < 1e-9 && System.Math.Abs(x - z) < 1e-9
+                    && System.Math.Abs(BasisX.DotProduct(BasisY)) < 1e-9 && System.Math.Abs(BasisY.DotProduct(BasisZ)) < 1e-9 && System.Math.Abs(BasisZ.DotProduct(BasisX)) < 1e-9;
+            }
+        }
 
         public static Transform CreateTranslation(XYZ vector) => new Transform { Origin = vector };
         public static Transform CreateRotation(XYZ axis, double angle) => CreateRotationAtPoint(axis, angle, XYZ.Zero);
