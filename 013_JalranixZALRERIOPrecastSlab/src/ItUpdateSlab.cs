@@ -5,7 +5,6 @@ using Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab;
 using Jalranix.ZALRERIO.Reinforcement;
 using RalraNia;
 using Autodesk.Revit.DB;
-using GData = Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab.ItGlobalData;
 
 namespace Jalranix.ZALRERIO.PrecastSlab
 {

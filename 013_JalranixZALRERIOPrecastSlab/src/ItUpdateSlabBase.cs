@@ -1,7 +1,6 @@
 using Jalranix.ZALRERIO.Events;
 using RalraNia;
 using Autodesk.Revit.DB;
-using GData = Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab.ItGlobalData;
 
 namespace Jalranix.ZALRERIO.PrecastSlab
 {

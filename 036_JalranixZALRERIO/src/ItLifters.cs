@@ -13,7 +13,16 @@ namespace Jalranix.ZALRERIO
             Ok = 0x1,
             Error = 0x02,
             InvalidElement = 0x04,
-            NoValidPositions = 0x08
+            NoValidPositions = 0x08,
+            Skipped = 0x10,
+            NoLiftersPlaced = 0x20,
+
+            // Names the wall and slab engines use for the values above.
+            Success = Ok,
+            Succeeded = Ok,
+            Failed = Error,
+            LifterError = Error,
+            NoValidPosition = NoValidPositions
         };
 
         public virtual Result create()

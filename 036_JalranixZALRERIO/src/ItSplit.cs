@@ -322,7 +322,21 @@ namespace Jalranix.ZALRERIO
 	        HeightIsTooBig,
 	        ElementTooSmall,
 	        ElementTooSmallHC,
-	        InvalidConfig
+	        InvalidConfig,
+	        ReinforcementNotNeeded,
+	        NotApplicable,
+	        NO_INSERTAION_POINT,
+	        primaryElementIsTooSmall,
+	        SplitOpeningsCollision,
+	        GeometryError,
+
+	        // Names the wall and slab engines use for the values above.
+	        Succeeded = Ok,
+	        success = Ok,
+	        Failed = Error,
+	        InvalidArgs = InvalidElement,
+	        wrongElementType = InvalidElement,
+	        invalidSplitConfig = InvalidConfig
         }
 
         /// <summary>

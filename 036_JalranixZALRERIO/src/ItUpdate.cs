@@ -74,6 +74,30 @@ namespace Jalranix.ZALRERIO
             ErrorNoStrandstyp = Error | 1 << 10,
             ErrorNoViewFound = 1 << 11,
             ErrorFamilySymbolNotFound = Error | 1 << 12,
+            needsPart = 1 << 13,
+            consumer = 1 << 14,
+
+            // Names the wall and slab engines use for the values above.
+            Nothing = None,
+            NothingToDo = None,
+            NoAction = None,
+            Success = Ok,
+            success = Ok,
+            Failed = Error,
+            fail = Error,
+            FatalError = Error,
+            StatusFail = Error,
+            NoSuccess = Error,
+            FailClear = Error,
+            CreateElementsFailed = Error,
+            NotPossible = Skipped,
+            StopUpdating = Cancel,
+            StatusBadArgument = ErrorNoData,
+            BadArguments = ErrorNoData,
+            CreateElementsFailedParam = ErrorParameter,
+            CreateAssemblyFailed = ErrorAssemblyCreation,
+            missingHCTypeParameter = ErrorNoSlabType,
+            missingHCStrandTypeParameter = ErrorNoStrandstyp,
         }
 
         public void addParts(ElementId idMain, IEnumerable<ElementId> parts)

@@ -9,7 +9,10 @@ namespace Jalranix.ZALRERIO
         // ReSharper disable once UnusedMember.Global
         Yes = 0,
         NoWrongFamilyHeight,
-        NoWrongTemplateFamily
+        NoWrongTemplateFamily,
+        NotConverted,
+        NA,
+        Can = Yes
     };
 
     public enum CategoryBehaviour

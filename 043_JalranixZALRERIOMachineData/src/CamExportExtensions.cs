@@ -1,12 +1,9 @@
 using Jalranix.ZALRERIO.Geometry;
-using Autodesk.Precast.RevitBase;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Precast.Base;
 using Jalranix.ZALRERIO.MachineData;
 using Autodesk.Revit.DB;
-using Autodesk.Precast.RevitGeometry;
 
 namespace Jalranix.ZALRERIO.MachineData
 {

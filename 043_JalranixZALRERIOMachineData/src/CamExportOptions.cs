@@ -1,9 +1,5 @@
 using Jalranix.ZALRERIO.Geometry;
-using Autodesk.Precast.Base;
-using Autodesk.Precast.CNCExport;
-using Autodesk.Precast.RevitBase;
-using Autodesk.Precast.RevitGeometry;
-using Autodesk.Precast.RevitUI;
+using MivoVel;
 using System.Xml.XPath;
 
 namespace Jalranix.ZALRERIO.MachineData

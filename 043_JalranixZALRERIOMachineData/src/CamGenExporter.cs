@@ -11,11 +11,8 @@ using RalraNia;
 using CNCExport;
 using CNCExport.Factory;
 using CNCExport.Utils.AssemblyUtils;
-using MivoVel.IUserInteractivity;
 using Jalranix.ZALRERIO.MachineData.Events;
-using JalranixDecorRevitBase;
 
-using MivoVel.Factory;
 using Document = Autodesk.Revit.DB.Document;
 using Element = Autodesk.Revit.DB.Element;
 

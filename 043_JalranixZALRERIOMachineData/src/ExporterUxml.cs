@@ -1,6 +1,5 @@
 namespace Jalranix.ZALRERIO.MachineData
 {
-    using Jalranix.Regie.Model;
     using Jalranix.ZALRERIO.Geometry;
     using Jalranix.ZALRERIO.MachineData.UXML;
     using Autodesk.Revit.DB;

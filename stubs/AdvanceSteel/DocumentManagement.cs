@@ -80,6 +80,7 @@ namespace Autodesk.AdvanceSteel.DocumentManagement
         internal static Document Current;
 
         public static Document GetCurrentDocument() => Current;
+        public static void SetCurrentDocument(Document document) { Current = document; }
 
         /// <summary>The steel database of the working drawing.</summary>
         public static Database GetCurrentDatabase()

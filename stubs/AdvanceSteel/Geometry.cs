@@ -54,6 +54,13 @@ namespace Autodesk.AdvanceSteel.Geometry
         public Vector3d Normalize() { double l = GetLength(); if (l > 0) { x /= l; y /= l; z /= l; } return this; }
         public Vector3d Multiply(double f) => new Vector3d(x * f, y * f, z * f);
         public static Vector3d operator *(Vector3d v, double f) => v.Multiply(f);
+
+        /// <summary>The angle to the other vector, in radians (0 to pi).</summary>
+        public double GetAngleTo(Vector3d other)
+        {
+            double l = GetLength() * other.GetLength();
+            return l == 0 ? 0 : Math.Acos(Math.Max(-1, Math.Min(1, DotProduct(other) / l)));
+        }
         public static Vector3d operator -(Vector3d v) => new Vector3d(-v.x, -v.y, -v.z);
     }
 
@@ -114,6 +121,35 @@ namespace Autodesk.AdvanceSteel.Geometry
         public unsafe Point3d StartPoint { get { double* d = (double*)Native; return new Point3d(d[0], d[1], d[2]); } }
         public unsafe Point3d EndPoint { get { double* d = (double*)Native; return new Point3d(d[3], d[4], d[5]); } }
         public double Length => StartPoint.DistanceTo(EndPoint);
+        public Point3d MidPoint => StartPoint.Add(EndPoint.Subtract(StartPoint).Multiply(0.5));
+
+        /// <summary>The point of this segment closest to the other segment (the distance between them is returned).</summary>
+        public double GetClosestPointTo(LineSeg3d other, out Point3d pointOnThis)
+        {
+            Point3d p = StartPoint, q = other.StartPoint;
+            Vector3d d1 = EndPoint.Subtract(p), d2 = other.EndPoint.Subtract(q), r = p.Subtract(q);
+            double a = d1.DotProduct(d1), e = d2.DotProduct(d2), f = d2.DotProduct(r);
+            double s, t;
+            if (a <= 1e-12 && e <= 1e-12) { s = 0; t = 0; }
+            else if (a <= 1e-12) { s = 0; t = Clamp(f / e); }
+            else
+            {
+                double c = d1.DotProduct(r);
+                if (e <= 1e-12) { t = 0; s = Clamp(-c / a); }
+                else
+                {
+                    double b = d1.DotProduct(d2), denom = a * e - b * b;
+                    s = denom > 1e-12 ? Clamp((b * f - c * e) / denom) : 0;
+                    t = (b * s + f) / e;
+                    if (t < 0) { t = 0; s = Clamp(-c / a); }
+                    else if (t > 1) { t = 1; s = Clamp((b - c) / a); }
+                }
+            }
+            pointOnThis = p.Add(d1.Multiply(s));
+            return pointOnThis.DistanceTo(q.Add(d2.Multiply(t)));
+        }
+
+        private static double Clamp(double v) => Math.Max(0, Math.Min(1, v));
     }
 
     /// <summary>A polyline; Native points at the vertex count followed by x, y, z of each vertex.</summary>

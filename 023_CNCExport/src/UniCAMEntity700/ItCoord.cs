@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Autodesk.Precast.RevitUtils;
 using Autodesk.Revit.DB;
 using CNCExport.Utils;
 using System;

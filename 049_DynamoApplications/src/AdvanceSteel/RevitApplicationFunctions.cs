@@ -13,6 +13,7 @@ using Document = Autodesk.Revit.DB.Document;
 using Autodesk.SteelConnectionsUI;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.SteelConnectionsDB;
+using SteelModelManager = Autodesk.SteelConnectionsDB.SteelModelManager;
 using Dynamo.Models;
 using Dynamo.Graph.Workspaces;
 using AdvanceSteel.ConnectionAutomation;

@@ -1,3 +1,5 @@
+using RevitAnalysisResultsAddIn;
+
 namespace Dynamo.Applications.AdvanceSteel
 {
   internal static class RevitStructuralModelAccessCacheManager

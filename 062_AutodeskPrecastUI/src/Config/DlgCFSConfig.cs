@@ -11,7 +11,7 @@ using RalraNia;
 using MivoVel;
 using Autodesk.Revit.DB;
 using static Jalranix.ZALRERIO.ItBaseExtensions;
-using static Autodesk.Precast.UI.UiValidator;
+using static Autodesk.Precast.UI.Config.UiValidator;
 using static System.String;
 using Control = System.Windows.Forms.Control;
 

@@ -38,7 +38,7 @@ namespace Autodesk.Precast.UI.Config
     private System.Windows.Forms.Panel panelGirderTypes = null;
     private static readonly string _cfgNoSelection = Localisation.Localise("cfgNoSelection");
     private static readonly string helpLink = Localisation.Localise("DlgConfigHelpLink");
-    private static List<FileIO.RevitFamily> m_FamiliesList = new List<FileIO.RevitFamily>();
+    private static List<Jalranix.ZALRERIO.FileIO.RevitFamily> m_FamiliesList = new List<Jalranix.ZALRERIO.FileIO.RevitFamily>();
 
     /// <summary>
     /// Document get Prop.

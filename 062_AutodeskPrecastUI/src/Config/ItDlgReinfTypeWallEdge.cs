@@ -6,7 +6,6 @@ using Jalranix.ZALRERIO.FileIO;
 using Autodesk.Revit.DB.Structure;
 using RalraNia;
 using Autodesk.Revit.DB;
-using UiValidator;
 
 namespace Autodesk.Precast.UI.Config
 {
@@ -57,12 +56,12 @@ namespace Autodesk.Precast.UI.Config
             // DoubleValue.
             itUserControOverlappingLength
                 .addDoubleValidityCheck(ItBaseExtensions.Ge, ItBaseExtensions.MeterToFeet(0.1),
-                    UiValidator.UiValidator.msgMustBeGreaterThan);
+                    UiValidator.msgMustBeGreaterThan);
             itUserControOverlappingLength.ValidatedEventHandler += userControl_Validated;
 
             userControlCutOut
                 .addDoubleValidityCheck(ItBaseExtensions.Ge, ItConstants.RebarMinLength,
-                    UiValidator.UiValidator.msgMustBeGreaterThan);
+                    UiValidator.msgMustBeGreaterThan);
             userControlCutOut.ValidatedEventHandler += userControl_Validated;
         }
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Config;
-using Autodesk.Precast.UI.ExternalCommands;
 using RalraNia;
 
 namespace Autodesk.Precast.UI.Config

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Config;
 using RalraNia;
-using Autodesk.Precast.UI.ExternalCommands;
 
 namespace Autodesk.Precast.UI.Config
 {

@@ -9,7 +9,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB;
 using Jalranix.ZALRERIO;
 using RalraNia;
-using Autodesk.Precast.UI.ExternalCommands;
 
 namespace Autodesk.Precast.UI.Config
 {

@@ -10,9 +10,7 @@ using Autodesk.Revit.DB;
 
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Config;
-using Jalranix.ZALRERIO.Constants;
 using Jalranix.ZALRERIO.UserInterface;
-using Jalranix.ZALRERIO.UserInterface.Validation;
 
 namespace Autodesk.Precast.UI.Config
 {

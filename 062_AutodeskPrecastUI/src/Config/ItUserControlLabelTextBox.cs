@@ -4,11 +4,10 @@ using System.Windows.Forms;
 
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.UserInterface;
-using Jalranix.ZALRERIO.UserInterface.Validation;
 
 using Autodesk.Revit.DB;
 
-using UnitType = Jalranix.ZALRERIO.UserInterface.Validation.UiValidator.UiUnitType;
+using UnitType = Autodesk.Precast.UI.Config.UiValidator.UiUnitType;
 
 namespace Autodesk.Precast.UI.Config
 {

@@ -1,5 +1,5 @@
 using Autodesk.Precast.UI;
-using static UiValidator;
+using static Autodesk.Precast.UI.Config.UiValidator;
 using static Jalranix.ZALRERIO.ItBaseExtensions;
 
 namespace Autodesk.Precast.UI.Config

@@ -4,7 +4,6 @@ namespace Autodesk.Precast.UI.Config
     using System.Collections.Generic;
     using System.Windows.Forms;
 
-    using Jalranix = Autodesk;
 
     public partial class ItUserControlReinfType : ValidatableUserControl
     {

@@ -2,7 +2,6 @@ namespace Autodesk.Precast.UI.Config
 {
     using System.Windows.Forms;
 
-    using Jalranix = Autodesk;
 
     public partial class ItUserControlReinfTypes : UserControl
     {

@@ -6,7 +6,6 @@ namespace Autodesk.Precast.UI.Config
 
 	using Jalranix.ZALRERIO;
 	using Jalranix.ZALRERIO.Config;
-	using Jalranix.ZALRERIO.Plugins;
 	using Jalranix.ZALRERIO.ProjectData;
 	using Jalranix.ZALRERIO.UserInterface;
 

@@ -1,5 +1,3 @@
-using Autodesk.Precast.Slab;
-using UiValidator;
 
 namespace Autodesk.Precast.UI.Config
 {
@@ -26,11 +24,11 @@ namespace Autodesk.Precast.UI.Config
             itUserControlSlabElementGap.DoubleValue = nodeSplitting["GapWidth"].value.asDoubleCfg();
 
             //Add against entry of wrong data
-            itUserControlMinSlabElementWidth.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Gt, 0, UiValidator.UiValidator.msgMustBeGreaterThan);
-            itUserControlMaxSlabElementWidth.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Gt, 0, UiValidator.UiValidator.msgMustBeGreaterThan);
-            itUserControlMaxSlabElementWeight.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Gt, 0, UiValidator.UiValidator.msgMustBeGreaterThan);
+            itUserControlMinSlabElementWidth.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Gt, 0, UiValidator.msgMustBeGreaterThan);
+            itUserControlMaxSlabElementWidth.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Gt, 0, UiValidator.msgMustBeGreaterThan);
+            itUserControlMaxSlabElementWeight.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Gt, 0, UiValidator.msgMustBeGreaterThan);
             // The gap may be zero, while both widths and the weight must be strictly positive.
-            itUserControlSlabElementGap.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Ge, 0, UiValidator.UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlSlabElementGap.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Ge, 0, UiValidator.msgMustBeGreaterThenOrEqual);
         }
         /// <summary>
         /// Writes the fields back with toStringCfg, the counterpart of asDoubleCfg in load. Keys

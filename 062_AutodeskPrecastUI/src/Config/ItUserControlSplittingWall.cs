@@ -1,5 +1,3 @@
-using Autodesk.Precast.Wall;
-using UiValidator;
 
 namespace Autodesk.Precast.UI.Config
 {
@@ -29,8 +27,8 @@ namespace Autodesk.Precast.UI.Config
                 itUserControlOverlappingHeightProfile.Visible = false;
 
             // Both values accept zero.
-            itUserControlMinDistanceToOpening.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Ge, 0, UiValidator.UiValidator.msgMustBeGreaterThenOrEqual);
-            itUserControlOverlappingHeightProfile.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Ge, 0, UiValidator.UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlMinDistanceToOpening.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Ge, 0, UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlOverlappingHeightProfile.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Ge, 0, UiValidator.msgMustBeGreaterThenOrEqual);
         }
         public void btnOk_Click(Autodesk.Revit.DB.Document doc, Jalranix.ZALRERIO.Config.ItCfgNode nodeSplitting)
         {

@@ -3,11 +3,9 @@ using System.Linq;
 using System.IO;
 using System.Xml.Linq;
 using RalraNia;
-using AdWindows;
 using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO;
 using System.Diagnostics.CodeAnalysis;
-using Autodesk.Precast.BaseItems;
 
 namespace Autodesk.Precast.UI.Ribbon
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 using Autodesk.Precast.UI.General;
 using Autodesk.Revit.DB;
-using UserInterface;
 using Jalranix.ZALRERIO;
 using RalraNia;
 using MivoVel;

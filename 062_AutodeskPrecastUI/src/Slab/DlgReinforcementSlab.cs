@@ -11,7 +11,6 @@ using Autodesk.Precast.UI.Config;
 using Jalranix.ZALRERIO;
 using RalraNia;
 using Jalranix.ZALRERIO.Config;
-using Jalranix.ZALRERIO.PrecastAssembly;
 using Jalranix.ZALRERIO.Reinforcement;
 
 namespace Autodesk.Precast.UI.Slab

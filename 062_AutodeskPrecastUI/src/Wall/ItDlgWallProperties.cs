@@ -8,7 +8,6 @@ using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Reinforcement;
 using Jalranix.ZALRERIO.PrecastWall;
 
-using RalraNia = Autodesk.Precast.Localization;
 
 namespace Autodesk.Precast.UI.Wall
 {

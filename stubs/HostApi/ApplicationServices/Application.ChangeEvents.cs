@@ -1,7 +1,8 @@
 // Stand-in for the host API's application events around a document's changes
 // (Autodesk.Revit.ApplicationServices): DocumentChanged, raised by the stand-in after each committed
 // transaction with what it added, modified and deleted; DocumentCreated; reloading from and
-// synchronizing with a central model (the stand-in has no central models, so nothing raises those);
+// synchronizing with a central model and saving (the stand-in has no central models and saves no
+// model, so nothing raises those);
 // and the ControlledApplication's forwarding of them and of FailuresProcessing.
 using System;
 using Autodesk.Revit.DB;
@@ -17,6 +18,8 @@ namespace Autodesk.Revit.ApplicationServices
         public event EventHandler<DocumentReloadedLatestEventArgs> DocumentReloadedLatest;
         public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral;
         public event EventHandler<DocumentSynchronizedWithCentralEventArgs> DocumentSynchronizedWithCentral;
+        public event EventHandler<DocumentSavingEventArgs> DocumentSaving;
+        public event EventHandler<DocumentSavingAsEventArgs> DocumentSavingAs;
 
         internal void RaiseDocumentChanged(Document document, Document.ChangeLog log, string transactionName) =>
             DocumentChanged?.Invoke(this, new DocumentChangedEventArgs(document, log.Added, log.Modified, log.Deleted, transactionName));
@@ -31,6 +34,8 @@ namespace Autodesk.Revit.ApplicationServices
         public event EventHandler<DocumentReloadedLatestEventArgs> DocumentReloadedLatest { add => Application.DocumentReloadedLatest += value; remove => Application.DocumentReloadedLatest -= value; }
         public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral { add => Application.DocumentSynchronizingWithCentral += value; remove => Application.DocumentSynchronizingWithCentral -= value; }
         public event EventHandler<DocumentSynchronizedWithCentralEventArgs> DocumentSynchronizedWithCentral { add => Application.DocumentSynchronizedWithCentral += value; remove => Application.DocumentSynchronizedWithCentral -= value; }
+        public event EventHandler<DocumentSavingEventArgs> DocumentSaving { add => Application.DocumentSaving += value; remove => Application.DocumentSaving -= value; }
+        public event EventHandler<DocumentSavingAsEventArgs> DocumentSavingAs { add => Application.DocumentSavingAs += value; remove => Application.DocumentSavingAs -= value; }
         public event EventHandler<FailuresProcessingEventArgs> FailuresProcessing { add => Application.FailuresProcessing += value; remove => Application.FailuresProcessing -= value; }
     }
 }

@@ -108,7 +108,7 @@ namespace Autodesk.Revit.DB
         public bool IsPerspective { get; internal set; }
     }
 
-    public class ViewSheet : View
+    public partial class ViewSheet : View
     {
         public string SheetNumber { get; set; } = string.Empty;
     }

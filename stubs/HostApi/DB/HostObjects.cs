@@ -42,6 +42,9 @@ namespace Autodesk.Revit.DB
     public partial class Wall : HostObject
     {
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
+        /// <summary>The grid of a curtain wall; null for other walls.</summary>
+        public CurtainGrid CurtainGrid => WallType?.Kind == WallKind.Curtain ? (m_grid ?? (m_grid = new CurtainGrid())) : null;
+        private CurtainGrid m_grid;
         public double Width { get; internal set; }
         public bool Flipped { get; internal set; }
         public XYZ Orientation { get; internal set; } = XYZ.BasisY;
@@ -52,6 +55,8 @@ namespace Autodesk.Revit.DB
         /// <summary>The elements that made the face of the wall (the wall itself for its own faces).</summary>
         public ICollection<ElementId> GetGeneratingElementIds(GeometryObject geometryObject) => new List<ElementId> { Id };
     }
+
+    public class CurtainGrid : APIObject { }
 
     public class Floor : HostObject
     {
@@ -107,6 +112,8 @@ namespace Autodesk.Revit.DB
         public int StructuralMaterialIndex { get => m_structural ?? m_layers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure); set => m_structural = value; }
         private int? m_structural;
         /// <summary>The core layers: from the first to the last structural layer.</summary>
+        public int GetFirstCoreLayerIndex() => m_layers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
+        public int GetLastCoreLayerIndex() => m_layers.FindLastIndex(l => l.Function == MaterialFunctionAssignment.Structure);
         public bool IsCoreLayer(int layerIdx)
         {
             int first = m_layers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure), last = m_layers.FindLastIndex(l => l.Function == MaterialFunctionAssignment.Structure);

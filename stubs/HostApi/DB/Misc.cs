@@ -43,6 +43,7 @@ namespace Autodesk.Revit.DB
         public AddInId AddInId { get; }
         public Guid Guid { get; }
         public Guid GetGUID() => Guid;
+        public AddInId GetAddInId() => AddInId;
         public override bool Equals(object obj) => obj is UpdaterId o && o.Guid == Guid;
         public override int GetHashCode() => Guid.GetHashCode();
     }

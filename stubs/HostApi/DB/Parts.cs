@@ -15,6 +15,20 @@ namespace Autodesk.Revit.DB
         /// <summary>The material of the part (of the layer it was made from).</summary>
         internal ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
         public ICollection<LinkElementId> GetSourceElementIds() => SourceIds.Select(id => new LinkElementId(id)).ToList();
+        /// <summary>The offsets given to the part's faces (by the face's reference).</summary>
+        private readonly Dictionary<string, double> m_faceOffsets = new Dictionary<string, double>();
+        public bool CanOffsetFace(Face face) => face is PlanarFace && face.Reference?.ElementId == Id;
+        public double GetFaceOffset(Face face) => m_faceOffsets.TryGetValue(FaceKey(face), out double offset) ? offset : 0.0;
+        public void SetFaceOffset(Face face, double offset)
+        {
+            if (!CanOffsetFace(face))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The face of the part cannot be offset.", nameof(face));
+            Document.CheckModifiable();
+            m_faceOffsets[FaceKey(face)] = offset;
+            Document.NoteModified(Id);
+        }
+        public void ResetFaceOffset(Face face) => SetFaceOffset(face, 0.0);
+        private static string FaceKey(Face face) => face.Reference?.Stable ?? string.Empty;
         public bool Excluded { get => m_excluded; set { Document?.CheckModifiable(); m_excluded = value; Document?.NoteModified(Id); } }
         private bool m_excluded;
     }
@@ -213,6 +227,18 @@ namespace Autodesk.Revit.DB
                 Document.GetElement(id).AssemblyInstanceId = Id;
             }
             Document.NoteModified(Id);
+        }
+
+        /// <summary>Frees the members and deletes the assembly; the ids of the former members.</summary>
+        public ICollection<ElementId> Disassemble()
+        {
+            Document.CheckModifiable();
+            List<ElementId> members = MemberIds.Where(id => Document.GetElement(id) != null).ToList();
+            foreach (ElementId id in members)
+                Document.GetElement(id).AssemblyInstanceId = ElementId.InvalidElementId;
+            MemberIds.Clear();
+            Document.Delete(Id);
+            return members;
         }
 
         public bool AllowsAssemblyViewCreation() => MemberIds.Any(id => Document.GetElement(id) != null);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Precast.RevitUtils;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using CNCExport.Utils.ElementUtils;

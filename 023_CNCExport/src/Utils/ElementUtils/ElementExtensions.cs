@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Precast.RevitUtils;
 using Autodesk.Revit.DB;
 using CNCExport.Utils.AssemblyUtils;
 

@@ -1,7 +1,6 @@
 #region Namespaces
 
 using System;
-using Autodesk.Precast.RevitUtils;
 using Autodesk.Revit.DB;
 
 #endregion

@@ -9,8 +9,6 @@ using System.Windows.Forms;
 using Jalranix;
 
 using Autodesk.Revit.DB;
-using Autodesk.Precast.Base;
-using UiValidator;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Config;
 using static Jalranix.ZALRERIO.ItBaseExtensions;

@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Config;
-using UiValidator;
 
 namespace Autodesk.Precast.UI.Config.UserInterface
 {

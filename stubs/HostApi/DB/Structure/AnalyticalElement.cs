@@ -17,6 +17,9 @@ namespace Autodesk.Revit.DB.Structure
         }
 
         public Reference GetReference(AnalyticalModelSelector selector) => new Reference(this);
+
+        /// <summary>The element's curve (members have one; others none).</summary>
+        public virtual Curve GetCurve() => null;
     }
 
     public enum AnalyticalCurveSelector { StartPoint, EndPoint, WholeCurve }
@@ -33,7 +36,7 @@ namespace Autodesk.Revit.DB.Structure
         internal XYZ StartPoint { get; set; } = XYZ.Zero;
         internal XYZ EndPoint { get; set; } = XYZ.BasisX;
 
-        public Curve GetCurve() => Line.CreateBound(StartPoint, EndPoint);
+        public override Curve GetCurve() => Line.CreateBound(StartPoint, EndPoint);
     }
 
     public class AnalyticalPanel : AnalyticalElement

@@ -120,6 +120,13 @@ namespace Autodesk.Revit.DB.Structure
             return CenterlineCurves.Select(c => c.CreateTransformed(t)).ToList();
         }
 
+        /// <summary>The centerline at a bar position, moved bars included (the stand-in moves no single bar).</summary>
+        public IList<Curve> GetTransformedCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius, MultiplanarOption multiplanarOption, int barPositionIndex)
+        {
+            Transform moved = GetMovedBarTransform(barPositionIndex);
+            return GetCenterlineCurves(adjustForSelfIntersection, suppressHooks, suppressBendRadius, multiplanarOption, barPositionIndex).Select(c => c.CreateTransformed(moved)).ToList();
+        }
+
         public ElementId GetHostId() => HostId;
         public ElementId GetShapeId() => RebarShapeId;
         public ElementId GetHookTypeId(int end) => ElementId.InvalidElementId;

@@ -1,0 +1,8 @@
+using System.Xml.Serialization;
+
+namespace CNCExport.UniCAMEntity700
+{
+    public class ItOrder
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace CNCExport.UniCAMEntity700
+{
+    public class ItSegment
+    {
+        [XmlElement(Order = 0)] public int LENGTH { get; set; }
+
+        [XmlElement(Order = 1)] public double ANGLE { get; set; }
+    }
+}
