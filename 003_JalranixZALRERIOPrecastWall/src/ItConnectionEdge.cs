@@ -271,5 +271,13 @@ namespace Jalranix.ZALRERIO.PrecastWall
 
             return ids;
         }
+
+        /// <summary>
+        /// The other segment lies on this one, both its end points within this segment.
+        /// </summary>
+        public bool contains(ItGeLineSeg2d other)
+        {
+            return isOn(other.startPoint) && isOn(other.endPoint);
+        }
     }
 }

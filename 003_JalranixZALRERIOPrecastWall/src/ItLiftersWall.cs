@@ -148,7 +148,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
 
     private void getGeometry()
     {
-      m_ecsToWcs = m_part.ecs(lookInFamilyDefinition: true);
+      m_ecsToWcs = m_part.ecs(true);
       m_wcsToEcs = m_ecsToWcs.inverse();
 
       var solid = ItSolid.getSolid(m_part, m_ecsToWcs);
@@ -158,7 +158,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
         return;
       }
 
-      var extents = m_part.getLocalExtents(lookInFamilyDefinition: true);
+      var extents = m_part.getLocalExtents(true);
       m_minX = Math.Min(extents.minPoint.x, extents.maxPoint.x);
       m_maxX = Math.Max(extents.minPoint.x, extents.maxPoint.x);
       m_minY = Math.Min(extents.minPoint.y, extents.maxPoint.y);
@@ -169,16 +169,16 @@ namespace Jalranix.ZALRERIO.PrecastWall
       var wideSide = ItGeVector3d.kYAxis.transformBy(m_ecsToWcs);
 
       m_topViewContour = m_part.getContours(ItGeVector3d.kZAxis,
-                                            isPlan: true,
-                                            forceFullScan: false,
-                                            reverseNormalDirection: false,
-                                            m_wcsToEcs, localContour: false);
+                                            true,
+                                            false,
+                                            false,
+                                            m_wcsToEcs, false);
 
       var polylines = m_part.getContours(wideSide,
-                                         isPlan: true,
-                                         forceFullScan: false,
-                                         reverseNormalDirection: true,
-                                         m_wcsToEcs, localContour: false);
+                                         true,
+                                         false,
+                                         true,
+                                         m_wcsToEcs, false);
 
       ItGeometryExtensions.markHoles(polylines);
 
@@ -189,10 +189,10 @@ namespace Jalranix.ZALRERIO.PrecastWall
       m_frontalOpeningsContour = polyOpenings.ToList();
 
       polylines = m_part.getContours(-1 * wideSide,
-                                     isPlan: true,
-                                     forceFullScan: false,
-                                     reverseNormalDirection: true,
-                                     m_wcsToEcs, localContour: false);
+                                     true,
+                                     false,
+                                     true,
+                                     m_wcsToEcs, false);
 
       ItGeometryExtensions.markHoles(polylines);
 
@@ -279,7 +279,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
     private Result createLiftersAtPosition(Position position) 
     {
       //----place----
-      ItSolid partSolid = m_part.getSolid(excludeOpenings: false, null,includeParts: true, transformToEcs: true);
+      ItSolid partSolid = m_part.getSolid(false, null, true, true);
       var startPositions = getStartPositions(partSolid, position);
 
       Tuple<ItGePoint3d, ItGePoint3d>[] validPositions;
@@ -289,8 +289,8 @@ namespace Jalranix.ZALRERIO.PrecastWall
       {
         // Lifters are invisible if we try to place them in the current view.
         //  --> We use an other view to place lifters. 
-        m_3dView = m_doc.find3DView();
-        m_3dView.setPartsVisible(CategoryExtensions.getCategory(BuiltInCategory.OST_Parts, m_doc), _bVisible: true);
+        m_3dView = m_doc.find3DView(true);
+        m_3dView.setPartsVisible(CategoryExtensions.getCategory(BuiltInCategory.OST_Parts, m_doc), visible: true);
 
         // Find FamilySymbol and place lifters 
 
@@ -566,7 +566,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
       var point = pointIn + (planeNormal * 0.01);
       var line = new ItGeLine3d(point, -planeNormal);
 
-      if (!line.intersectWith(contours, out var intersectoins))
+      if (!line.intersectWith(contours, out List<Tuple<ItGePoint3d, ItGePolyline2d>> intersectoins))
       {
         result = Result.LifterError;
         return null;
@@ -698,7 +698,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
     {
       //----place----
       direction = direction.normal();
-      ItSolid solid = m_part.getSolid(excludeOpenings: false, null, includeParts: true, transformToEcs: true);
+      ItSolid solid = m_part.getSolid(false, null, true, true);
       Result result;
 
       Reference? reference = null;
@@ -737,7 +737,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
 
         ItLiftersWallData lifterData = new ItLiftersWallData();
         lifterData.hostMayNotBeNull = true;
-        lifterData.isNorvidorCreated = true;
+        lifterData.isIdatCreated = true;
 
         // A lifter may now be resetted, if his part 
         // was resetted.
@@ -780,7 +780,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
       //get all vertexpoints from planarface           
       ItGeTol tol = new ItGeTol { equalPoint = ItConstants.EpsilonForEdgeArray };
 
-      ItSolid solid = m_part.getSolid(excludeOpenings: false, null, includeParts: true, transformToEcs: true);
+      ItSolid solid = m_part.getSolid(false, null, true, true);
       var face = solid.findFace(reference.ConvertToStableRepresentation(m_doc));
       var contour = face.asPolyList(m_doc, tol);
 
@@ -973,7 +973,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
 
     private List<ItGePoint3d> getIntersectionsOnFace(bool bFront, ItGeLine3d line, IComparer<ItGePoint3d> comparer, Position position = Position.Center)
     {
-      var hitsFront = bFront ? line.intersectWith(m_frontalContour, out var intersections) : line.intersectWith(m_backContour, out intersections);
+      var hitsFront = bFront ? line.intersectWith(m_frontalContour, out List<ItGePoint3d> intersections) : line.intersectWith(m_backContour, out intersections);
       var result = new List<ItGePoint3d>();
 
       if (!hitsFront)
@@ -993,7 +993,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
       intersectionsFace.Sort(comparer);
 
       //can intersection lead to ambigous results because of non coplanar contours or wall-openings
-      var hitsOpen = bFront ? line.intersectWith(m_frontalOpeningsContour, out var intersectionsOpen) : line.intersectWith(m_backOpeningsContour, out intersectionsOpen);
+      var hitsOpen = bFront ? line.intersectWith(m_frontalOpeningsContour, out List<ItGePoint3d> intersectionsOpen) : line.intersectWith(m_backOpeningsContour, out intersectionsOpen);
 
       if (hitsOpen) // filter outside of contour
       {

@@ -237,7 +237,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
                     // An unknown cross section is only logged and splitting goes on.
                     default:
                         ItDebug.assert(false, _debugWarnUnknownCrossSection);
-                        ItGlobals.WriteToJournal(_debugWarnUnknownCrossSection, null);
+                        ItGlobals.WriteToJournal(_debugWarnUnknownCrossSection, (Document)null);
                         break;
                 }
             }

@@ -3533,7 +3533,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
             {
                 // A face counts as an opening face when its world centre and normal equal those of
                 // an opening face of the part property.
-                if (planarFace.center().Equals(partFace.WorldCenter, null, false) && planarFace.normal().asVector().Equals(partFace.WorldNormal, null))
+                if (planarFace.center().Equals(partFace.WorldCenter, null) && planarFace.normal().asVector().Equals(partFace.WorldNormal, null))
                 {
                     return true;
                 }

@@ -148,7 +148,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
 			ItGeVector3d topDir = (ItGeVector3d.kZAxis * -1).transformBy(m_ecsToWcs);
 
 			List<ItGePolyline2d> contours = m_part.getContours(topDir, true, false, true, m_ecsToWcs.inverse());
-			_ = contours.markHoles();
+			contours.markHoles();
 			m_contourTop = contours.Where(polyline => !polyline.isHole).ToList();
 			if (m_contourTop.none())
 			{
@@ -158,7 +158,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
 
 			// The second contour pass overwrites the first, so only the -topDir contours are kept.
 			contours = m_part.getContours(-1 * topDir, true, false, true, m_ecsToWcs.inverse());
-			_ = contours.markHoles();
+			contours.markHoles();
 			m_contourTop = contours.Where(polyline => !polyline.isHole).ToList();
 			m_contourHolesTop = contours.Where(polyline => polyline.isHole).ToList();
 		}
@@ -228,7 +228,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
 			}
 			if (numLifters > 4)
 			{
-				_ = ItFailures.PostFailure(ItFailures.WeightSupportsMoreThan4Lifters, m_part.Id);
+				ItFailures.PostFailure(ItFailures.WeightSupportsMoreThan4Lifters, m_part.Id);
 			}
 		}
 		/// <summary>
@@ -282,7 +282,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
 			var point3d = new ItGePoint3d(virtualPos.x, virtualPos.y, mainContourTop.origin.z);
 			// A point lying on a hole edge is accepted; a point inside a hole is rejected.
 			bool isOnWell = m_contourHolesTop.isOn(point3d);
-			bool isInsideWell = m_contourHolesTop.isInside(point3d) > -1;
+			bool isInsideWell = m_contourHolesTop.isInside(point3d, false) > -1;
 			bool isOnFloor = mainContourTop.isOn(point3d);
 			if (isOnWell || (isOnFloor && !isInsideWell))
 			{
@@ -372,7 +372,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
 			var itData = new ItLifterSlabData
 			{
 				hostMayNotBeNull = true,
-				isNorvidorCreated = true,
+				isIdatCreated = true,
 				resetWithPart = true,
 				insertPoint = point3d.transformBy(m_part.ecsInverse()),
 				uniqueOwner = m_part.UniqueId

@@ -286,7 +286,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
             double hLoadBearingLayer = slab.heightLoadBearingLayer();
 
             // get the height (the smallest dimension) of the slab part
-            var extent = part.getLocalExtents(withThickness: false);
+            var extent = part.getLocalExtents(false);
             if (extent.isNull())
             {
                 return false;

@@ -287,7 +287,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
             var assembliesToUpdate = todo.assembliesContainer.AssembliesToUpdate;
             // Position numbers are created outside this method's transaction; only the tag
             // creation below is wrapped in one.
-            ItPosNrCreator posNrCreator = new ItPosNrCreator(this.doc, VariantsHelper.ElementType.ElementSet);
+            ItPosNrCreator posNrCreator = new ItPosNrCreator(this.doc, ElementType.Slab);
             nResult |= posNrCreator.createPosNumbers(assembliesToUpdate);
 
             // Tags are created only when the AssemblyNumbering debug mode is on; otherwise the

@@ -108,7 +108,7 @@ namespace Revit.PrintHarness
             try
             {
                 System.Diagnostics.Process parent = System.Diagnostics.Process.GetProcessById(PrintUtility.GetParentProcessId(currentId));
-                if (parent.ProcessName.StartsWith(PHAppInfo.ControllerName))
+                if (PrintUtility.GetProcessName(parent).StartsWith(PHAppInfo.ControllerName))
                 {
                     return true;
                 }

@@ -63,7 +63,13 @@ namespace Jalranix.ZALRERIO
         OverwriteUnused,
         OverwriteWithParam,
         OverwriteWithParamUnused,
-        KeepExisting
+        KeepExisting,
+
+        // Names the wall and slab engines use for the behaviours above.
+        ForceLoad = Overwrite,
+        CastImport = OverwriteWithParam,
+        CreateIfNourExists = KeepExisting,
+        Ignore = KeepExisting
     }
 
     // ENUM
@@ -75,7 +81,15 @@ namespace Jalranix.ZALRERIO
         TitleBlocks,
         Profils,
         Symbols,
-        CustomSlab
+        CustomSlab,
+        PrecastParts,
+        ELEMENT,
+        profile,
+        armatures,
+        Slab,
+        Double,
+        Connections,
+        Cast
     }
 
     public enum PrecastElementType
@@ -86,7 +100,10 @@ namespace Jalranix.ZALRERIO
         Connection,
         AreaReinforcement,
         Rebar,
-        FabricSheet
+        FabricSheet,
+        BracingInsert,
+        LifterBracing,
+        connection_element = Connection
     }
 
     /// <summary>

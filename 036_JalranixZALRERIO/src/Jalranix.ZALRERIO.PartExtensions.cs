@@ -978,7 +978,13 @@ namespace Jalranix.ZALRERIO
             None = 0,
             HostedObjects = 1,
             Recursive = 2,
-            InsideAssembly = 4
+            InsideAssembly = 4,
+
+            // Names the wall and slab engines use.
+            External = HostedObjects,
+            OnlyConnected = HostedObjects,
+            OtherShellLayers = HostedObjects | Recursive,
+            IncludeAll = HostedObjects | Recursive
         };
 
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -26,6 +27,12 @@ namespace Revit.PrintHarness.PHUtility
         public static int GetParentProcessId(int processId)
         {
             return WindowsStandIn.Processes.GetParentProcessId(processId);
+        }
+
+        /// <summary>The process's name as the system gives it: its program's file name without extension.</summary>
+        public static string GetProcessName(Process process)
+        {
+            return WindowsStandIn.Processes.GetProcessName(process.Id);
         }
 
         /// <summary>

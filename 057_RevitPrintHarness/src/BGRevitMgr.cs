@@ -125,8 +125,8 @@ namespace Revit.PrintHarness
 
             //set the process information of revit
             ProcessStartInfo PreviewRevitInfo = new ProcessStartInfo();
-            // Quoted so that a path containing spaces stays one file name.
-            PreviewRevitInfo.FileName = "\"" + this.m_viewInfo.RevitPath + "\"";
+            // The path is given as it is: a file name with spaces is still one name (quotes would be taken as part of it).
+            PreviewRevitInfo.FileName = this.m_viewInfo.RevitPath;
             PreviewRevitInfo.Arguments += " -runhidden -novsta -nosplash";
             PreviewRevitInfo.WindowStyle = ProcessWindowStyle.Hidden;
             PreviewRevitInfo.CreateNoWindow = true;

@@ -45,7 +45,7 @@ public class ItDowelsAndTubes
 
         // Position numbers are refreshed for all given assemblies, including ones where placement
         // failed.
-        var posNrCreator = new ItPosNrCreator(mDocument, ElementType.Assembly);
+        var posNrCreator = new ItPosNrCreator(mDocument, ElementType.Wall);
         var assembliesContainer = new AssembliesContainer(mDocument);
         mAssemblies.ForEach(assembly => assembliesContainer.checkPositionNumber(assembly.Id));
         posNrCreator.createPosNumbers(assembliesContainer.AssembliesToUpdate);

@@ -36,7 +36,7 @@ namespace Jalranix.ZALRERIO.PrecastWall.SolidWall
       ItUpdate.Result retVal = ItUpdate.Result.NoSuccess;
       var asni = todo.assembliesContainer.AssembliesToUpdate;
 
-      ItPosNrCreator pn = new ItPosNrCreator(doc, ElementType.Assembly);
+      ItPosNrCreator pn = new ItPosNrCreator(doc, ElementType.Wall);
       // Results are combined with OR, so one success marks the whole run successful.
       retVal |= pn.createPosNumbers(asni);
 

@@ -18,7 +18,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
         public ItSlabFieldHC()
         {
             // needed to serialize to xml file
-            this.productType = Autodesk.Revit.DB.ProductType.PRECAST_SLAB_TYPE;
+            this.productType = ProductType.PRECAST_SLAB_TYPE;
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 
         public ItSlabHC()
         {
-            this.productType = Autodesk.Revit.DB.ProductType.PRECAST_SLAB_TYPE;
+            this.productType = ProductType.PRECAST_SLAB_TYPE;
             this.slabTypeName = null;
             m_sStrandsTyp = null;
         }

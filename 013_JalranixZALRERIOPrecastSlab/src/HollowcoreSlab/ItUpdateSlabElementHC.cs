@@ -383,13 +383,13 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
             // so the type can still be null.
             if (shiftingDirectionFamType.isNull())
             {
-                var path = JalranixFamilies.FamiliesProvider.GetFamiliesPath(JalranixFamilies.FamilyGroup.COMMON_FAMILY);
+                var path = FamiliesProvider.GetFamiliesPath(FamilyGroup.COMMON_FAMILY);
                 shiftingDirectionFamType = ItCreateSlabElementHC.getSymbol(
                     doc, Localisation.Localise(_shiftDirectionFamName), Localisation.Localise( _shiftDirectionFamType), path, createIfNeeded: false);
             }
 
             ItGeVector3d vec = part.shiftingDirection(data);
-            var y = ItSolid.getSolid(part, part.ecs(), true).findFace(normal, processDepth: false, allOutsides: false);
+            var y = ItSolid.getSolid(part, part.ecs(), true).findFace(normal, false, false);
             if (y.isNull())
                 return ItUpdate.Result.needsPart;
             var instance = doc.createNewFamilyInstance(y.FaceForRevitFunctions, ptLoc.asXYZ(), vec.asXYZ(), shiftingDirectionFamType);
@@ -419,7 +419,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
         private List<ItPartdata> findPartThatWasSplit(Floor floor)
         {
             var foundNewPart = new List<ItPartdata>();
-            var associatedPartIds = PartUtils.GetAssociatedParts(doc, floor.Id, includeAssemblies: true);
+            var associatedPartIds = PartUtils.GetAssociatedParts(doc, floor.Id, true, true);
 
             var associatedPartIdSet = associatedPartIds.
                 Select(n => (Part)doc.GetElement(n)).
@@ -455,7 +455,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
         {
             var foundNewPart = new List<ItPartdata>();
 
-            var associatedPartIds = PartUtils.GetAssociatedParts(doc, part.Id, includeAssemblies: true);
+            var associatedPartIds = PartUtils.GetAssociatedParts(doc, part.Id, true, true);
             foreach (var partId in associatedPartIds)
             {
                 RevitElement<Part> currentPart = doc.GetElement(partId) as Part;

@@ -4,5 +4,15 @@ namespace CNCExport.UniCAMEntity700
 {
     public class ItDocument
     {
+        [XmlElement(Order = 0)] public string VERSION { get; set; }
+
+        public ItDocument(string version)
+        {
+            VERSION = version;
+        }
+
+        public ItDocument()
+        {
+        }
     }
 }

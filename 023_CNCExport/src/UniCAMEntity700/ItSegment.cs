@@ -4,7 +4,7 @@ namespace CNCExport.UniCAMEntity700
 {
     public class ItSegment
     {
-        [XmlElement(Order = 0)] public int LENGTH { get; set; }
+        [XmlElement(Order = 0)] public double LENGTH { get; set; }
 
         [XmlElement(Order = 1)] public double ANGLE { get; set; }
     }

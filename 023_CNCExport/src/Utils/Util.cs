@@ -115,7 +115,7 @@ namespace CNCExport.Utils
             return IsZero(a, _eps);
         }
 
-        public static bool IsEqual(double a, double b)
+        public static bool IsEqual(this double a, double b)
         {
             return IsZero(b - a);
         }
@@ -653,7 +653,7 @@ namespace CNCExport.Utils
         /// <summary>
         /// Check whether two vectors are perpendicular.
         /// </summary>
-        public static bool IsPerpendicular(XYZ v, XYZ w)
+        public static bool IsPerpendicular(this XYZ v, XYZ w)
         {
             double lv = v.GetLength();
 
@@ -671,7 +671,7 @@ namespace CNCExport.Utils
         /// <summary>
         /// Check whether two vectors are parallel.
         /// </summary>
-        public static bool IsParallel(XYZ p, XYZ q)
+        public static bool IsParallel(this XYZ p, XYZ q)
         {
             // The cross-product length scales with both magnitudes, so long vectors need a smaller
             // angle to pass. The lower bound is always met because a length is never negative.

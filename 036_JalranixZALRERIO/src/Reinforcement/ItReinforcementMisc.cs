@@ -12,7 +12,14 @@ namespace Jalranix.ZALRERIO.Reinforcement
     public enum ReinforcementMode
     {
         CreateReinforcement,
-        UpdateReinforcement
+        UpdateReinforcement,
+
+        // Names the callers use for the modes above.
+        Create = CreateReinforcement,
+        CreateNormal = CreateReinforcement,
+        New = CreateReinforcement,
+        Update = UpdateReinforcement,
+        UpdateModified = UpdateReinforcement
     }
 
     /// <summary>
@@ -27,7 +34,13 @@ namespace Jalranix.ZALRERIO.Reinforcement
         Rebar,
         SlipInBracket,
         RectStirrup,
-        BendingMold
+        BendingMold,
+
+        // Names the wall and slab engines use for the kinds above.
+        Area = RebarArea,
+        PanelArea = RebarArea,
+        PanelEdge = Rebar,
+        PanelEdgeWindow = Rebar
     }
 
     public enum LocationReinfLayer
@@ -68,7 +81,8 @@ namespace Jalranix.ZALRERIO.Reinforcement
         End,
         Bottom,
         Top,
-        Side
+        Side,
+        Up = Top
     }
 
     // V1.5

@@ -15,5 +15,15 @@ namespace Jalranix.ZALRERIO.Reinforcement
         OpeningReinf,
         LintelReinf,
         AreaReinfSlab,
+        Longitudinal,
+
+        // Names the wall and slab engines use for the types above.
+        Default = NotDefined,
+        Main = AreaReinfWall,
+        PanelArea = AreaReinfWall,
+        reinforcementGrid = AreaReinfWall,
+        Edge = EdgeReinfWall,
+        wallEdge = EdgeReinfWall,
+        EdgeWindow = OpeningReinf,
     }
 }

@@ -17,8 +17,8 @@ namespace Autodesk.SteelConnectionsDB
 
         /// <summary>
         /// Creates a connection of the given type on the steel objects (by unique id) at their
-        /// points: the steel joint with its connection plate, and the host connection element
-        /// linked to it. Returns the joint's unique id; Guid.Empty when the document has no such
+        /// points, in one fabrication transaction: the steel joint with its connection plate, and
+        /// the host connection element linked to it. Returns the joint's unique id; Guid.Empty when the document has no such
         /// type or steel model, or an input is no object of the steel model.
         /// </summary>
         internal static Guid CreateConnectionByType(Document doc, string connectionName, string typeName, List<Tuple<string, Point3d>> input)
@@ -39,22 +39,26 @@ namespace Autodesk.SteelConnectionsDB
                 extents.Add(i.Item2);
             extents.Inflate(ConnectionExtentsMargin);
 
-            var joint = new AutoConstructionObject();
-            joint.AddToDb();
-            joint.InputHandles.AddRange(drivers);
-            joint.SetData("ConnectionName", type.FamilyName);
-            joint.SetData("TypeName", type.Name);
-            joint.GeomExtents = extents;
+            using (var t = new FabricationTransaction(doc, false, "Create connection"))
+            {
+                var joint = new AutoConstructionObject();
+                joint.AddToDb();
+                joint.InputHandles.AddRange(drivers);
+                joint.SetData("ConnectionName", type.FamilyName);
+                joint.SetData("TypeName", type.Name);
+                joint.GeomExtents = extents;
 
-            var plate = new Plate();
-            plate.AddToDb();
-            plate.DrivingHandle = joint.Handle;
-            joint.DrivenHandles.Add(plate.Handle);
+                var plate = new Plate();
+                plate.AddToDb();
+                plate.DrivingHandle = joint.Handle;
+                joint.DrivenHandles.Add(plate.Handle);
 
-            var handler = doc.AddElement(new StructuralConnectionHandler { Name = type.Name, TypeId = type.Id, Custom = type.IsCustom() });
-            handler.Category = doc.GetCategory(BuiltInCategory.OST_StructConnections);
-            att.RevitLink.Link(handler.Id, joint.GetUniqueId());
-            return joint.GetUniqueId();
+                var handler = doc.AddElement(new StructuralConnectionHandler { Name = type.Name, TypeId = type.Id, Custom = type.IsCustom() });
+                handler.Category = doc.GetCategory(BuiltInCategory.OST_StructConnections);
+                att.RevitLink.Link(handler.Id, joint.GetUniqueId());
+                t.Commit();
+                return joint.GetUniqueId();
+            }
         }
     }
 }

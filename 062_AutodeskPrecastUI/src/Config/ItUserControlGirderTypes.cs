@@ -78,7 +78,7 @@ namespace Autodesk.Precast.UI.Config
 				prodMain: ProductType.Girder, prodSub: FamilyGroup.Concrete);
 			this.girderTypesGridView.Columns.Add(famType);
 
-			IList<ItCfgNode> girderTypes = node.getNamedChildren(Names.girderType);
+			IList<ItCfgNode> girderTypes = node.getNamedChildren(ItConfig._NodeEntryGirder);
 			if (girderTypes.Any())
 			{
 				foreach (ItCfgNode girderType in girderTypes)
@@ -89,18 +89,18 @@ namespace Autodesk.Precast.UI.Config
 					int heightIdx = girderTypesGridView.Rows.Add(new DataGridViewRow());
 					DataGridViewComboBoxCell famCell = new DataGridViewComboBoxCell();
 					famCell.DataSource = this.famColumn.DataSource;
-					famCell.Value = girderType[Names.girderFamily].value;
+					famCell.Value = girderType[ItConfig._NodeEntryGirderFamily].value;
 
 					girderTypesGridView.Rows[heightIdx].Cells[this.familyColumn] = famCell;
 
 					DataGridViewButtonCell typeCell = new DataGridViewButtonCell();
-					typeCell.Value = girderType[Names.girderFamilyType].value;
+					typeCell.Value = girderType[ItConfig._NodeEntryGirderFamilyType].value;
 					girderTypesGridView.Rows[heightIdx].Cells[this.familyTypeColumn] = typeCell;
 
 					DataGridViewTextBoxCell heightCell = new DataGridViewTextBoxCell();
 					// The stored height is a plain double, and it is shown in the document's
 					// display units.
-					heightCell.Value = doc.doubleToDisplayUnitString(girderType[Names.girderHeight].valueAsDouble,
+					heightCell.Value = doc.doubleToDisplayUnitString(girderType[ItConfig._NodeEntryGirderHeight].valueAsDouble,
 						SpecTypeId.Length);
 					girderTypesGridView.Rows[heightIdx].Cells[this.girderHeightColumn] = heightCell;
 				}
@@ -171,17 +171,17 @@ namespace Autodesk.Precast.UI.Config
 			// disappear from the configuration.
 			this.node.removeChildren();
 
-			this.node.panelName = Names.panelGirderTypes;
+			this.node.panelName = ItConfig._PanelGirderTypes;
 
 			foreach (DataGridViewRow row in this.girderTypesGridView.Rows)
 			{
 				// Skips the grid's empty placeholder row for new entries.
 				if (row.IsNewRow) continue;
 
-				ItCfgNode girderType = this.node.appendChild(Names.girderType);
+				ItCfgNode girderType = this.node.appendChild(ItConfig._NodeEntryGirder);
 				girderType.hideThisAndChildren = true;
 				{
-					ItCfgNode nType = girderType.appendChild(Names.girderFamily);
+					ItCfgNode nType = girderType.appendChild(ItConfig._NodeEntryGirderFamily);
 					nType.hideThisAndChildren = true;
 					string val = row.Cells[this.familyColumn].Value.isNotNull() ?
 						row.Cells[this.familyColumn].Value.ToString() : string.Empty;
@@ -195,13 +195,13 @@ namespace Autodesk.Precast.UI.Config
 					nType.value = val;
 				}
 				{
-					ItCfgNode nType = girderType.appendChild(Names.girderFamilyType);
+					ItCfgNode nType = girderType.appendChild(ItConfig._NodeEntryGirderFamilyType);
 					nType.hideThisAndChildren = true;
 					nType.value = row.Cells[this.familyTypeColumn].Value.isNotNull() ?
 						row.Cells[this.familyTypeColumn].Value.ToString() : string.Empty;
 				}
 				{
-					ItCfgNode nType = girderType.appendChild(Names.girderHeight);
+					ItCfgNode nType = girderType.appendChild(ItConfig._NodeEntryGirderHeight);
 					nType.hideThisAndChildren = true;
 					// An empty height cell is saved as 0.0.
 					nType.valueAsDouble = row.Cells[this.girderHeightColumn].Value.isNotNull() ?

@@ -13,5 +13,8 @@ namespace Autodesk.Revit.DB
 
     public class ProjectInfo : Element
     {
+        public string Address { get; set; } = string.Empty;
+        public string OrganizationName { get; set; } = string.Empty;
+        public string ClientName { get; set; } = string.Empty;
     }
 }

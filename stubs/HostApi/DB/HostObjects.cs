@@ -97,6 +97,7 @@ namespace Autodesk.Revit.DB
         public MaterialFunctionAssignment Function { get; set; }
         public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
         public int LayerId { get; internal set; }
+        public bool LayerCapFlag { get; set; }
     }
 
     public class CompoundStructure

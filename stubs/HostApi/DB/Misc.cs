@@ -53,5 +53,8 @@ namespace Autodesk.Revit.DB
         public AddInId(Guid guid) { Guid = guid; }
         public Guid Guid { get; }
         public Guid GetGUID() => Guid;
+        /// <summary>The name the add-in was registered under.</summary>
+        internal string Name { get; set; }
+        public string GetAddInNameFromDocument(Document aDocument) => Name ?? string.Empty;
     }
 }

@@ -190,6 +190,8 @@ namespace Autodesk.Revit.DB
         /// <summary>The origin of the assembly (its location point).</summary>
         internal XYZ Origin { get; set; } = XYZ.Zero;
         public ICollection<ElementId> GetMemberIds() => MemberIds.ToList();
+        /// <summary>The assembly's coordinate system: axes of the model, origin at the assembly's origin.</summary>
+        public Transform GetTransform() => Transform.CreateTranslation(Origin);
 
         /// <summary>Whether the elements may go into the assembly (or a new one): model elements of the document in no other assembly.</summary>
         public static bool AreElementsValidForAssembly(Document document, ICollection<ElementId> elementIds, ElementId assemblyInstanceId) =>

@@ -18,7 +18,11 @@ namespace Autodesk.Revit.DB
         PrecastDetailViewOrientationFacing, PrecastDetailViewOrientationCross, PrecastDetailViewOrientationTopPlan, PrecastDetailViewOrientationBotttomPlan,
     }
 
-    public class ViewPlan : View { }
+    public class ViewPlan : View
+    {
+        /// <summary>The level the plan is made for.</summary>
+        public Level GenLevel => Document?.GetElement(LevelId) as Level;
+    }
 
     public class ViewSection : View
     {

@@ -22,6 +22,35 @@ namespace Autodesk.Revit.DB
         public PartsVisibility PartsVisibility { get => m_partsVisibility; set { Changed(); m_partsVisibility = value; } }
         private PartsVisibility m_partsVisibility = PartsVisibility.ShowPartsAndOriginal;
 
+        /// <summary>The view template applied to the view (invalid when none).</summary>
+        public ElementId ViewTemplateId
+        {
+            get => m_templateId;
+            set
+            {
+                if (value != ElementId.InvalidElementId && !(Document?.GetElement(value) is View template && template.IsTemplate))
+                    throw new Autodesk.Revit.Exceptions.ArgumentException("The id is not a view template.", nameof(value));
+                Changed(); m_templateId = value;
+            }
+        }
+        private ElementId m_templateId = ElementId.InvalidElementId;
+        private HashSet<ElementId> m_nonControlled = new HashSet<ElementId>();
+        private readonly HashSet<ElementId> m_hiddenFilters = new HashSet<ElementId>();
+
+        public bool CanModifyDisplayStyle() => ViewType != ViewType.Schedule && ViewType != ViewType.DrawingSheet;
+        /// <summary>The parameters a template controls: the view's own parameters.</summary>
+        public ICollection<ElementId> GetTemplateParameterIds() => Parameters.Select(p => p.Id).ToList();
+        public ICollection<ElementId> GetNonControlledTemplateParameterIds() => m_nonControlled.ToList();
+        public void SetNonControlledTemplateParameterIds(ICollection<ElementId> newSet) { Changed(); m_nonControlled = new HashSet<ElementId>(newSet); }
+        public bool GetFilterVisibility(ElementId filterElementId) => !m_hiddenFilters.Contains(filterElementId);
+        public void SetFilterVisibility(ElementId filterElementId, bool visibility)
+        {
+            if (!(Document?.GetElement(filterElementId) is ParameterFilterElement))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The id is not a filter.", nameof(filterElementId));
+            Changed();
+            if (visibility) m_hiddenFilters.Remove(filterElementId); else m_hiddenFilters.Add(filterElementId);
+        }
+
         public bool CanCategoryBeHidden(ElementId categoryId) => !IsTemplate && categoryId != null && categoryId != ElementId.InvalidElementId;
         public bool GetCategoryHidden(ElementId categoryId) => m_hiddenCategories.Contains(categoryId);
 
@@ -65,7 +94,20 @@ namespace Autodesk.Revit.DB
 
     public enum ScheduleFieldType { Instance, ElementType, Count, ViewBased, Room, FromRoom, ToRoom, ProjectInfo, Material, MaterialQuantity, RevitLinkInstance, RevitLinkType, StructuralMaterial, Space, Analytical, Formula, Percentage, CustomField }
     public enum ScheduleFieldDisplayType { Standard, Totals, MinMax, Max, Min }
+    public enum ScheduleHeadingOrientation { Horizontal, Vertical }
+    public enum ScheduleHorizontalAlignment { Left, Center, Right }
+    public enum ScheduleSortOrder { Ascending, Descending }
     public enum ScheduleFilterType { Equal, NotEqual, GreaterThan, GreaterThanOrEqual, LessThan, LessThanOrEqual, Contains, NotContains, BeginsWith, NotBeginsWith, EndsWith, NotEndsWith, HasParameter, HasValue, HasNoValue }
+
+    /// <summary>The look of schedule cells: font, size and text styles.</summary>
+    public class TableCellStyle
+    {
+        public string FontName { get; set; } = "Arial";
+        public double TextSize { get; set; } = 0.0082;
+        public bool IsFontBold { get; set; }
+        public bool IsFontItalic { get; set; }
+        public bool IsFontUnderline { get; set; }
+    }
 
     public class ScheduleFieldId
     {
@@ -95,6 +137,21 @@ namespace Autodesk.Revit.DB
         public bool TotalByAssemblyType { get; set; }
         public bool IsHidden { get; set; }
         public string ColumnHeading { get; set; } = string.Empty;
+        public double GridColumnWidth { get; set; } = 0.1;
+        public double SheetColumnWidth { get; set; } = 0.1;
+        public ScheduleHeadingOrientation HeadingOrientation { get; set; }
+        public ScheduleHorizontalAlignment HorizontalAlignment { get; set; }
+        public ScheduleFieldId PercentageBy { get; set; } = ScheduleFieldId.InvalidScheduleFieldId;
+        public ScheduleFieldId PercentageOf { get; set; } = ScheduleFieldId.InvalidScheduleFieldId;
+        private FormatOptions m_format = new FormatOptions();
+        private TableCellStyle m_style = new TableCellStyle();
+        public FormatOptions GetFormatOptions() => m_format;
+        public void SetFormatOptions(FormatOptions formatOptions) => m_format = formatOptions ?? new FormatOptions();
+        public TableCellStyle GetStyle() => m_style;
+        public void SetStyle(TableCellStyle style) => m_style = style ?? new TableCellStyle();
+        public bool IsCalculatedField => FieldType == ScheduleFieldType.Formula || FieldType == ScheduleFieldType.Percentage;
+        public bool HasSchedulableField => !IsCalculatedField;
+        public SchedulableField GetSchedulableField() => HasSchedulableField ? new SchedulableField(FieldType, ParameterId) : throw new Autodesk.Revit.Exceptions.InvalidOperationException("A calculated field has no schedulable field.");
     }
 
     public class ScheduleFilter
@@ -103,15 +160,32 @@ namespace Autodesk.Revit.DB
         public ScheduleFilter(ScheduleFieldId fieldId, ScheduleFilterType filterType, ElementId value) : this(fieldId, filterType) { Value = value; }
         public ScheduleFilter(ScheduleFieldId fieldId, ScheduleFilterType filterType, string value) : this(fieldId, filterType) { Value = value; }
         public ScheduleFilter(ScheduleFieldId fieldId, ScheduleFilterType filterType, double value) : this(fieldId, filterType) { Value = value; }
+        public ScheduleFilter(ScheduleFieldId fieldId, ScheduleFilterType filterType, int value) : this(fieldId, filterType) { Value = value; }
         public ScheduleFieldId FieldId { get; set; }
         public ScheduleFilterType FilterType { get; set; }
         internal object Value { get; set; }
+        public bool IsNullValue => Value == null;
+        public bool IsDoubleValue => Value is double;
+        public bool IsElementIdValue => Value is ElementId;
+        public bool IsStringValue => Value is string;
+        public bool IsIntegerValue => Value is int;
+        public double GetDoubleValue() => Value is double d ? d : throw new Autodesk.Revit.Exceptions.InvalidOperationException("The filter value is no number.");
+        public ElementId GetElementIdValue() => Value as ElementId ?? throw new Autodesk.Revit.Exceptions.InvalidOperationException("The filter value is no id.");
+        public string GetStringValue() => Value as string ?? throw new Autodesk.Revit.Exceptions.InvalidOperationException("The filter value is no text.");
+        public int GetIntegerValue() => Value is int i ? i : throw new Autodesk.Revit.Exceptions.InvalidOperationException("The filter value is no integer.");
     }
 
     public class ScheduleSortGroupField
     {
         public ScheduleSortGroupField(ScheduleFieldId fieldId) { FieldId = fieldId; }
+        public ScheduleSortGroupField(ScheduleFieldId fieldId, ScheduleSortOrder sortOrder) { FieldId = fieldId; SortOrder = sortOrder; }
         public ScheduleFieldId FieldId { get; set; }
+        public ScheduleSortOrder SortOrder { get; set; }
+        public bool ShowHeader { get; set; }
+        public bool ShowFooter { get; set; }
+        public bool ShowFooterCount { get; set; }
+        public bool ShowFooterTitle { get; set; }
+        public bool ShowBlankLine { get; set; }
     }
 
     public class ScheduleDefinition
@@ -124,6 +198,11 @@ namespace Autodesk.Revit.DB
         public ElementId CategoryId { get; internal set; } = ElementId.InvalidElementId;
         public bool IsItemized { get; set; } = true;
         public bool ShowGrandTotal { get; set; }
+        public bool ShowGrandTotalCount { get; set; }
+        public bool ShowGrandTotalTitle { get; set; }
+        public bool ShowHeaders { get; set; } = true;
+        public bool IsMaterialTakeoff { get; internal set; }
+        public IList<ScheduleSortGroupField> GetSortGroupFields() => m_sortGroupFields.ToList();
         public ScheduleField GetField(ScheduleFieldId fieldId) => m_fields.FirstOrDefault(f => f.FieldId.Equals(fieldId));
         public IList<ScheduleFieldId> GetFieldOrder() => m_fields.Select(f => f.FieldId).ToList();
         public ScheduleField AddField(SchedulableField schedulableField) { var f = new ScheduleField(new ScheduleFieldId(m_nextId++), schedulableField); m_fields.Add(f); return f; }
@@ -144,6 +223,9 @@ namespace Autodesk.Revit.DB
     public class ViewSchedule : View
     {
         public ScheduleDefinition Definition { get; } = new ScheduleDefinition();
+        public ElementId BodyTextTypeId { get; set; } = ElementId.InvalidElementId;
+        public ElementId HeaderTextTypeId { get; set; } = ElementId.InvalidElementId;
+        public ElementId TitleTextTypeId { get; set; } = ElementId.InvalidElementId;
         public override string Name
         {
             get => base.Name;
@@ -181,7 +263,12 @@ namespace Autodesk.Revit.DB
         public static ViewSchedule CreatePartList(Document document, ElementId assemblyInstanceId) => CreatePartList(document, assemblyInstanceId, ElementId.InvalidElementId, true);
         public static ViewSchedule CreatePartList(Document document, ElementId assemblyInstanceId, ElementId viewTemplateId, bool isAssigned) => Schedule(document, assemblyInstanceId, ElementId.InvalidElementId, "Parts List");
         public static ViewSchedule CreateMaterialTakeoff(Document document, ElementId assemblyInstanceId) => CreateMaterialTakeoff(document, assemblyInstanceId, ElementId.InvalidElementId, true);
-        public static ViewSchedule CreateMaterialTakeoff(Document document, ElementId assemblyInstanceId, ElementId viewTemplateId, bool isAssigned) => Schedule(document, assemblyInstanceId, ElementId.InvalidElementId, "Material Takeoff");
+        public static ViewSchedule CreateMaterialTakeoff(Document document, ElementId assemblyInstanceId, ElementId viewTemplateId, bool isAssigned)
+        {
+            ViewSchedule takeoff = Schedule(document, assemblyInstanceId, ElementId.InvalidElementId, "Material Takeoff");
+            takeoff.Definition.IsMaterialTakeoff = true;
+            return takeoff;
+        }
         public static ViewSchedule CreateSingleCategorySchedule(Document document, ElementId assemblyInstanceId, ElementId scheduleCategoryId) => CreateSingleCategorySchedule(document, assemblyInstanceId, scheduleCategoryId, ElementId.InvalidElementId, true);
         public static ViewSchedule CreateSingleCategorySchedule(Document document, ElementId assemblyInstanceId, ElementId scheduleCategoryId, ElementId viewTemplateId, bool isAssigned) => Schedule(document, assemblyInstanceId, scheduleCategoryId, "Schedule");
 

@@ -22,6 +22,7 @@ namespace Autodesk.Revit.DB
     {
         public string RevisionDate { get; set; } = string.Empty;
         public string Description { get; set; } = string.Empty;
+        public string RevisionNumber { get; set; } = string.Empty;
         /// <summary>The order of the revision in the project (1 for the first).</summary>
         public int SequenceNumber { get; internal set; }
     }

@@ -12,7 +12,7 @@ namespace CNCExport.Utils.AssemblyUtils
         /// Returns the first sheet linked to this assembly, or null when none is linked. When
         /// several sheets are linked, which one comes first depends on collector order.
         /// </summary>
-        public static ViewSheet GetAssociatedAssemblyViewSheets(AssemblyInstance assembly)
+        public static ViewSheet GetAssociatedAssemblyViewSheets(this AssemblyInstance assembly)
         {
             List<ViewSheet> listViewSheet =
                 new FilteredElementCollector(assembly.Document).OfClass(typeof(ViewSheet))
@@ -64,7 +64,7 @@ namespace CNCExport.Utils.AssemblyUtils
         /// Rebar that belongs to an area or path system is replaced by its owning system, and each
         /// system is added only once. Other kinds of element are dropped.
         /// </summary>
-        public static List<Element> GetAssemblySteel(AssemblyInstance assembly)
+        public static List<Element> GetAssemblySteel(this AssemblyInstance assembly)
         {
             Document doc = assembly.Document;
 
@@ -136,7 +136,7 @@ namespace CNCExport.Utils.AssemblyUtils
         /// Members in embedded or mount categories, returned in collector order with no
         /// deduplication.
         /// </summary>
-        public static List<Element> GetAssemblyMountPart(AssemblyInstance assembly)
+        public static List<Element> GetAssemblyMountPart(this AssemblyInstance assembly)
         {
             Document doc = assembly.Document;
 
@@ -160,7 +160,7 @@ namespace CNCExport.Utils.AssemblyUtils
         }
 
         //GetAssemblyTransform
-        public static Transform GetAssemblyTransform(AssemblyInstance assembly, Element element)
+        public static Transform GetAssemblyTransform(this AssemblyInstance assembly, Element element)
         {
             Document doc = assembly.Document;
             Transform myTransform = null;
@@ -313,7 +313,7 @@ namespace CNCExport.Utils.AssemblyUtils
         /// Counts the assemblies that share this assembly's name, which is taken as the number of
         /// identical pieces.
         /// </summary>
-        public static int GetAssemblyPieceCount(AssemblyInstance assembly)
+        public static int GetAssemblyPieceCount(this AssemblyInstance assembly)
         {
             var allAssemblyInstances = new FilteredElementCollector(assembly.Document)
                 .OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>();

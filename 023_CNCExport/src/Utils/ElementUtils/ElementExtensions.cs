@@ -81,5 +81,21 @@ namespace CNCExport.Utils.ElementUtils
 
             return false;
         }
-    }
+    
+
+        /// <summary>
+        /// The element's level: its own level, or else the level of its host. Null when it has
+        /// neither.
+        /// </summary>
+        public static Element Level2(this Element element)
+        {
+            var doc = element.Document;
+            var level = doc.GetElement(element.LevelId);
+            if (level == null && element is FamilyInstance instance && instance.Host != null)
+            {
+                level = doc.GetElement(instance.Host.LevelId);
+            }
+            return level;
+        }
+}
 }

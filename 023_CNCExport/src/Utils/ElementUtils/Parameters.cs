@@ -7,7 +7,7 @@ using Autodesk.Revit.DB;
 
 namespace CNCExport.Utils.ElementUtils
 {
-    public class Parameters
+    public static class Parameters
     {
         /// <summary>
         ///     Looks up the parameter with the given name on the element, falling back to its type.
@@ -56,7 +56,7 @@ namespace CNCExport.Utils.ElementUtils
         ///     This function builds and returns a String from the given Element and Parameter Name,
         ///     if value is not valid, return empty string.
         /// </summary>
-        public static string GetParameterAsString(Element elem, String paramName)
+        public static string GetParameterAsString(this Element elem, String paramName)
         {
             var param = LookupParameter(elem, paramName);
             var paramValue = "";

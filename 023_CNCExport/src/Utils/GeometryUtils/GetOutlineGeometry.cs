@@ -12,6 +12,7 @@ using CNCExport.UniCAMEntity700;
 using CNCExport.UniCAMEntity700.Countour;
 using CNCExport.UniCAMEntity700.Information;
 using MessageBox = System.Windows.Forms.MessageBox;
+using ElementType = Autodesk.Revit.DB.ElementType;
 
 
 //support for creating outlines 

@@ -15,6 +15,7 @@ namespace Autodesk.Revit.DB.Structure
     public enum MultiplanarOption { IncludeOnlyPlanarCurves, IncludeAllMultiplanarCurves }
     public enum WireDistributionDirection { Major, Minor }
     public enum FabricLocation { TopOrExterior, BottomOrInterior }
+    public enum BentFabricBendDirection { Major, Minor }
     public enum RebarTerminationOrientation { Left, Right }
     public enum RebarHandleType { RebarPlane, StartOfBar, EndOfBar, Edge, OutOfPlaneExtent, Solver }
     public enum RebarFreeFormValidationResult { Success, CurvesNotInsideHost, CurveAtBarEndsNotStraight, BarsTooClose, Failed }
@@ -358,6 +359,12 @@ namespace Autodesk.Revit.DB.Structure
         public ElementId GetHostId() => HostId;
         public bool DoesBarExistAtPosition(int barPosition) => barPosition >= 0 && barPosition < NumberOfBarPositions;
 
+        public RebarBendData GetBendData()
+        {
+            var type = Document?.GetElement(TypeId) as RebarBarType;
+            return new RebarBendData { BarModelDiameter = type?.BarModelDiameter ?? 0, BendRadius = (type?.StandardBendDiameter ?? 0) / 2, HookBendRadius = (type?.StandardHookBendDiameter ?? 0) / 2 };
+        }
+
         public Transform GetBarPositionTransform(int barPositionIndex)
         {
             if (!DoesBarExistAtPosition(barPositionIndex))
@@ -570,11 +577,14 @@ namespace Autodesk.Revit.DB.Structure
         public double CoverOffset { get; set; }
         public WireDistributionDirection DistributionOfWiresAtCover { get; set; } = WireDistributionDirection.Major;
         public bool IsBent { get; internal set; }
+        public BentFabricBendDirection BentFabricBendDirection { get; set; } = BentFabricBendDirection.Major;
         /// <summary>Where the sheet lies: its origin and axes (x along the major wires).</summary>
         internal Transform Placement { get; set; } = Transform.Identity;
         private FabricSheetType SheetType => Document?.GetElement(TypeId) as FabricSheetType;
 
         public Transform GetSheetLocation() => Placement;
+        /// <summary>The wires of both directions, major first.</summary>
+        public IList<Curve> GetWireCenterlines() => GetWireCenterlines(WireDistributionDirection.Major).Concat(GetWireCenterlines(WireDistributionDirection.Minor)).ToList();
         public IList<Curve> GetWireCenterlines(WireDistributionDirection direction) => (SheetType?.WireLines(direction) ?? new List<Curve>()).Select(c => c.CreateTransformed(Placement)).ToList();
 
         /// <summary>The steel mass of the cut sheet: the wires' volume at 7850 kg/m³ (kilograms).</summary>
