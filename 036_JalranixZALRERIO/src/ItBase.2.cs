@@ -89,7 +89,8 @@ namespace Jalranix.ZALRERIO
         Slab,
         Double,
         Connections,
-        Cast
+        Cast,
+        COMMON_FAMILY
     }
 
     public enum PrecastElementType

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using Jalranix.ZALRERIO.Config;
 
 namespace Jalranix.ZALRERIO.PrecastWall.DoubleWall;
 

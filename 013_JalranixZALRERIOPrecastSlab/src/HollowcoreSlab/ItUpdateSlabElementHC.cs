@@ -385,7 +385,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
             {
                 var path = FamiliesProvider.GetFamiliesPath(FamilyGroup.COMMON_FAMILY);
                 shiftingDirectionFamType = ItCreateSlabElementHC.getSymbol(
-                    doc, Localisation.Localise(_shiftDirectionFamName), Localisation.Localise( _shiftDirectionFamType), path, createIfNeeded: false);
+                    doc, Localisation.Localise(_shiftDirectionFamName), Localisation.Localise( _shiftDirectionFamType), path, allowNull: true);
             }
 
             ItGeVector3d vec = part.shiftingDirection(data);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Jalranix.ZALRERIO;
+using ElementType = Autodesk.Revit.DB.ElementType;
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Precast.UI.Config

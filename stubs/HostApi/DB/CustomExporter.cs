@@ -319,6 +319,8 @@ namespace Autodesk.Revit.DB
         public static ICollection<ElementId> GetCuttingVoidInstances(Element element) => element.CuttingIds(element.CuttingVoids);
 
         /// <summary>Lets the instance's voids cut the element (its id joins the element's cutting voids).</summary>
+        public static void AddInstanceVoidCut(Document document, Element element, Element cuttingInstance) => AddInstanceVoidCut(document, element, cuttingInstance.Id);
+
         public static void AddInstanceVoidCut(Document document, Element element, ElementId cuttingInstanceId)
         {
             document.CheckModifiable();

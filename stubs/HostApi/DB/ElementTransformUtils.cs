@@ -40,12 +40,16 @@ namespace Autodesk.Revit.DB
                     dimension.Curve = dimension.Curve.CreateTransformed(transform);
                     break;
                 default:
-                    if (!byLocation(element))
-                        for (int i = 0; i < element.GeometryObjects.Count; i++)
-                            if (element.GeometryObjects[i] is Solid solid)
-                                element.GeometryObjects[i] = solid.Transformed(transform);
-                            else if (element.GeometryObjects[i] is Curve curve)
-                                element.GeometryObjects[i] = curve.CreateTransformed(transform);
+                    // A family instance's geometry follows its placement; any other element's own
+                    // solids and curves move with it.
+                    if (!byLocation(element) || !(element is FamilyInstance))
+                    {
+                        // Re-added in order, so the moved faces and edges keep their references.
+                        List<GeometryObject> moved = element.GeometryObjects.Select(g => g is Solid solid ? solid.Transformed(transform) : g is Curve curve ? curve.CreateTransformed(transform) : g).ToList();
+                        element.GeometryObjects.Clear();
+                        foreach (GeometryObject g in moved)
+                            if (g is Solid solid) element.AddSolid(solid); else element.GeometryObjects.Add(g);
+                    }
                     break;
             }
             document.NoteModified(elementId);
@@ -79,7 +83,9 @@ namespace Autodesk.Revit.DB
                 else
                     copy.AddParameter(p.Definition.Name, p.StorageType, p.IsReadOnly);
             foreach (GeometryObject g in source.GeometryObjects)
-                if (g is Solid s) copy.AddSolid(s.Transformed(Transform.Identity)); else copy.GeometryObjects.Add(g);
+                if (g is Solid s) copy.AddSolid(s.Transformed(Transform.Identity));
+                else if (g is GeometryInstance gi) foreach (Solid symbolSolid in gi.GetSymbolGeometry().OfType<Solid>()) copy.AddSolid(symbolSolid.Transformed(Transform.Identity));
+                else copy.GeometryObjects.Add(g);
             return copy;
         }
 

@@ -139,6 +139,10 @@ namespace Autodesk.Revit.DB
     {
         public XYZ BubbleEnd { get; internal set; } = XYZ.Zero;
         public XYZ FreeEnd { get; internal set; } = XYZ.BasisX;
+        private XYZ m_normal;
+        /// <summary>The plane's normal; unless set, the plane stands vertically on its line from the bubble end to the free end.</summary>
+        public XYZ Normal { get => m_normal ?? (FreeEnd - BubbleEnd).CrossProduct(XYZ.BasisZ).Normalize(); internal set => m_normal = value; }
+        public Plane GetPlane() => Plane.CreateByNormalAndOrigin(Normal, BubbleEnd);
         public Reference GetReference() => new Reference(Id);
     }
 
