@@ -8,5 +8,7 @@ namespace CNCExport
         Success,
         Failed,
         InvalidDirectory,
+        // The name the machine-data exporter (043) uses for a save that threw.
+        Exception = InvalidDirectory,
     }
 }

@@ -32,7 +32,12 @@ namespace CNCExport
             TooManyDigits,
             NegativeZ,
             InvalidDirectory,
-            Failed
+            Failed,
+            // The names the machine-data exporter (043) uses for the same outcomes.
+            Success = Succeeded,
+            UXML52rejected = Negative52,
+            UXMLTooManyDigits = TooManyDigits,
+            Exception = InvalidDirectory
 
         };
 

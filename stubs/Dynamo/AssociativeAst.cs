@@ -15,25 +15,11 @@ namespace ProtoCore.AST.AssociativeAST
         public override string ToString() => Value.ToString();
     }
 
-    public class DoubleNode : AssociativeNode
-    {
-        public DoubleNode(double value) { Value = value; }
-        public double Value { get; set; }
-    }
-
-    public class BooleanNode : AssociativeNode
-    {
-        public BooleanNode(bool value) { Value = value; }
-        public bool Value { get; set; }
-    }
-
     public class StringNode : AssociativeNode
     {
         public string Value { get; set; }
         public override string ToString() => "\"" + Value + "\"";
     }
-
-    public class NullNode : AssociativeNode { }
 
     public class IdentifierNode : AssociativeNode
     {
@@ -82,10 +68,6 @@ namespace ProtoCore.AST.AssociativeAST
 
         public static AssociativeNode BuildExprList(List<AssociativeNode> nodes) => new ExprListNode { Exprs = nodes.ToList() };
 
-        public static AssociativeNode BuildNullNode() => new NullNode();
-
-        public static AssociativeNode BuildStringNode(string value) => new StringNode { Value = value };
-
         public static AssociativeNode BuildFunctionCall(string className, string functionName, List<AssociativeNode> arguments)
         {
             return new IdentifierListNode
@@ -102,5 +84,5 @@ namespace ProtoCore.AST.AssociativeAST
 
 namespace ProtoCore.DSASM
 {
-    public enum Operator { assign, add, sub, mul, div, eq, nq }
+    public enum Operator { assign }
 }

@@ -50,11 +50,8 @@ namespace Dynamo.Engine
             switch (node)
             {
                 case null:
-                case NullNode _:
                     return null;
                 case IntNode i: return i.Value;
-                case DoubleNode d: return d.Value;
-                case BooleanNode b: return b.Value;
                 case StringNode s: return s.Value;
                 case IdentifierNode id:
                     return values.TryGetValue(id.Name, out object value) ? value : throw new InvalidOperationException("Unknown variable " + id.Name);

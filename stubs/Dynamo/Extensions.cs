@@ -28,7 +28,5 @@ namespace Dynamo.Extensions
         {
             this.dynamoModel = dynamoModel;
         }
-
-        public Dynamo.Graph.Workspaces.WorkspaceModel CurrentWorkspaceModel => dynamoModel?.CurrentWorkspace;
     }
 }

@@ -32,7 +32,6 @@ namespace Dynamo.Graph.Nodes
         public string Name { get; }
         public string TypeName { get; }
         public string ToolTip { get; }
-        public int Index => PortType == PortType.Input ? Owner.InPorts.IndexOf(this) : Owner.OutPorts.IndexOf(this);
     }
 
     /// <summary>A value sent to a node by name (from its view, through a command).</summary>
@@ -59,8 +58,6 @@ namespace Dynamo.Graph.Nodes
             OutPorts = new ObservableCollection<PortModel>();
             var type = GetType();
             Name = type.GetCustomAttribute<NodeNameAttribute>()?.Name ?? type.Name;
-            Description = type.GetCustomAttribute<NodeDescriptionAttribute>()?.ElementDescription;
-            Category = type.GetCustomAttribute<NodeCategoryAttribute>()?.ElementCategory;
         }
 
         /// <summary>A node read from a saved graph: its ports come from the file.</summary>
@@ -72,8 +69,6 @@ namespace Dynamo.Graph.Nodes
 
         public Guid GUID { get; set; } = Guid.NewGuid();
         public string Name { get; set; }
-        public string Description { get; }
-        public string Category { get; }
         public ObservableCollection<PortModel> InPorts { get; }
         public ObservableCollection<PortModel> OutPorts { get; }
         /// <summary>Whether the node is to run again even when its inputs did not change.</summary>

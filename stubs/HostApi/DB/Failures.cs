@@ -22,6 +22,9 @@ namespace Autodesk.Revit.DB
     {
         internal static readonly Dictionary<Guid, FailureDefinition> Registry = new Dictionary<Guid, FailureDefinition>();
 
+        /// <summary>The host's own failures are known from the start.</summary>
+        static FailureDefinition() { BuiltInFailures.Register(); }
+
         private FailureDefinition(FailureDefinitionId id, FailureSeverity severity, string description)
         {
             Id = id; Severity = severity; Description = description;
