@@ -16,6 +16,12 @@ namespace Jalranix.ZALRERIO {
         private static Thread _thread;
         private static bool _aborted = false;
 
+        /// <summary>
+        /// The dispatcher of the window's thread; null while no window thread runs (Mono's
+        /// Dispatcher.FromThread does not take a null thread).
+        /// </summary>
+        private static Dispatcher ProgressDispatcher => _thread == null ? null : Dispatcher.FromThread(_thread);
+
         private static void CreateProgressWindow(string command, int maxValue) {
             _commandProgressWindow = new CommandProgressWindow();
             _commandProgressWindow?.Initialise(command, maxValue);
@@ -59,7 +65,7 @@ namespace Jalranix.ZALRERIO {
         }
 
         public static void SetMaximum(int maxValue) {
-            Dispatcher.FromThread(_thread)?.BeginInvoke(new Action(() => {
+            ProgressDispatcher?.BeginInvoke(new Action(() => {
                 _commandProgressWindow?.SetMaximum(maxValue);
             }));
         }
@@ -71,7 +77,7 @@ namespace Jalranix.ZALRERIO {
                 throw new OperationCanceledException();
             }
 
-            Dispatcher.FromThread(_thread)?.BeginInvoke(new Action(() => {
+            ProgressDispatcher?.BeginInvoke(new Action(() => {
                 // The window is shown lazily on the first progress step.
                 if (!_commandProgressWindow.Visible) {
                     _commandProgressWindow.Show();
@@ -84,10 +90,10 @@ namespace Jalranix.ZALRERIO {
         public static void Finish() {
             // Close is run synchronously at top priority so it completes before the dispatcher is
             // shut down.
-            Dispatcher.FromThread(_thread)?.Invoke(DispatcherPriority.Send, new ThreadStart(() => {
+            ProgressDispatcher?.Invoke(DispatcherPriority.Send, new ThreadStart(() => {
                 _commandProgressWindow?.Close();
             }));
-            Dispatcher.FromThread(_thread)?.InvokeShutdown();
+            ProgressDispatcher?.InvokeShutdown();
 
             _commandProgressWindow = null;
             _thread = null;
@@ -99,7 +105,7 @@ namespace Jalranix.ZALRERIO {
             int? result = 0;
             // Invoke is synchronous, so the result is set before it is returned; with no thread it
             // stays 0.
-            Dispatcher.FromThread(_thread)?.Invoke(new Action(() => {
+            ProgressDispatcher?.Invoke(new Action(() => {
                 result = _commandProgressWindow?.GetMaximum();
             }));
             return result.GetValueOrDefault();
@@ -107,7 +113,7 @@ namespace Jalranix.ZALRERIO {
 
         public static int GetCurrentValue() {
             int? result = 0;
-            Dispatcher.FromThread(_thread)?.Invoke(new Action(() => {
+            ProgressDispatcher?.Invoke(new Action(() => {
                 result = _commandProgressWindow?.GetCurrentValue();
             }));
             return result.GetValueOrDefault();

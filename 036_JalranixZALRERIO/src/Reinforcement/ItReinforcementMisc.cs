@@ -47,7 +47,12 @@ namespace Jalranix.ZALRERIO.Reinforcement
     {
         Undefined = 0,
         FirstShell = 1,
-        SecondShell = 2
+        SecondShell = 2,
+
+        // Names the precast UI (062) uses for no shell.
+        LR_NotDefined = Undefined,
+        none = Undefined,
+        Null = Undefined
     }
 
     /// <summary>
@@ -82,7 +87,15 @@ namespace Jalranix.ZALRERIO.Reinforcement
         Bottom,
         Top,
         Side,
-        Up = Top
+        Up = Top,
+
+        // Names the precast UI (062) uses: bar cover and fabric offsets.
+        OA_Cover = Side,
+        sideways = Side,
+        longitudinalStart = Start,
+        longitudinalEnd = End,
+        transverseBottom = Bottom,
+        transverseTop = Top
     }
 
     // V1.5
@@ -90,7 +103,12 @@ namespace Jalranix.ZALRERIO.Reinforcement
     {
         Number,
         Distance,
-        MaxDistance
+        MaxDistance,
+
+        // Names the precast UI (062) uses.
+        reinfCountCount = Number,
+        reinfCountDistance = Distance,
+        reinfCountMaxDistance = MaxDistance
     }
 
     public enum IronDirection
@@ -110,6 +128,20 @@ namespace Jalranix.ZALRERIO.Reinforcement
         Outside = 1,
         Center = 2,
         Bottom = 3,
-        Top = 4
+        Top = 4,
+
+        // Names the precast UI (062) uses: wall bar layers (outside, inside, both sides), wall
+        // fabric layers (as listed: continuous outside, outside, inside) and the single-face
+        // slab layers.
+        PR_Inside = Inside,
+        PR_Outside = Outside,
+        PR_BothSidesSameNumberOfIrons = Center,
+        PR_OnlyExternalLayer = Bottom,
+        PR_OnlyInternalLayer = Top,
+        exteriorCentre = Inside,
+        exteriorAll = Outside,
+        exteriorEnd = Center,
+        extr = Bottom,
+        intr = Top
     }
 }

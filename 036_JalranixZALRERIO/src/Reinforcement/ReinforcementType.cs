@@ -25,5 +25,19 @@ namespace Jalranix.ZALRERIO.Reinforcement
         Edge = EdgeReinfWall,
         wallEdge = EdgeReinfWall,
         EdgeWindow = OpeningReinf,
+
+        // Names the precast UI (062) uses for the types above.
+        AREA = AreaReinfWall,
+        Area = AreaReinfWall,
+        ReinforcementArea = AreaReinfWall,
+        AREA_SLAB = AreaReinfSlab,
+        PERIMETER = EdgeReinfWall,
+        EDGE = EdgeReinfWall,
+        DOOR = DoorReinf,
+        ReinfTypeOpeningDoor = DoorReinf,
+        OPENING = OpeningReinf,
+        ReinfTypeOpeningWindow = OpeningReinf,
+        LINTEL = LintelReinf,
+        ReinfTypeOpeningLintel = LintelReinf,
     }
 }

@@ -321,7 +321,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Lets the instance's voids cut the element (its id joins the element's cutting voids).</summary>
         public static void AddInstanceVoidCut(Document document, Element element, Element cuttingInstance) => AddInstanceVoidCut(document, element, cuttingInstance.Id);
 
-        public static void AddInstanceVoidCut(Document document, Element element, ElementId cuttingInstanceId)
+        private static void AddInstanceVoidCut(Document document, Element element, ElementId cuttingInstanceId)
         {
             document.CheckModifiable();
             if (!(document.GetElement(cuttingInstanceId) is FamilyInstance))
