@@ -76,15 +76,18 @@ namespace Tests
                 using (var http = new HttpClient())
                     Assert.Contains("\"host\":\"Revit\"", http.GetStringAsync($"http://127.0.0.1:{port}/v1/status").Result);
 
-                Thread.Sleep(1500);
-                Assert.True(bindings[ExploreOutcomes].Invoke(session.UIApplication, document));
+                // Once the client has ended, the next run starts it again.
+                for (int i = 0; i < 50 && !File.Exists(arguments); i++)
+                {
+                    Thread.Sleep(200);
+                    Assert.True(bindings[ExploreOutcomes].Invoke(session.UIApplication, document));
+                }
                 Assert.Contains("--startMode=exploreResults", WaitForArguments(arguments));
             }
             finally
             {
                 Environment.SetEnvironmentVariable("ProgramW6432", before);
                 PlayerServer.Dismiss(PlayerServer.Stored);
-                Thread.Sleep(1200);
                 Directory.Delete(root, true);
             }
         }

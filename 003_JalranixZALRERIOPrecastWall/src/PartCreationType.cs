@@ -11,5 +11,12 @@ public enum PartCreationType {
     /// <summary>
     /// Only the first single-layered formwork gets parts.
     /// </summary>
-    OneLayer     //one layer of first singleLayered formwork 
+    OneLayer,    //one layer of first singleLayered formwork 
+
+    // Names the split commands use: a part with its neighbouring layers, a whole wall, a single part.
+    ALLLAYERS = ML_Manually,
+    SerialNumbers = ML_Manually,
+    ONLYOUTERLAYER = ML_Command,
+    UniqueIdentifier = ML_Command,
+    SIMPLEPARTCREATION = OneLayer
 }

@@ -173,5 +173,9 @@ namespace Jalranix.ZALRERIO
     None,
     Slab,
     Wall,
+
+    // Names the precast UI (062) uses.
+    ET_Slab = Slab,
+    ET_Wall = Wall,
   }
 }

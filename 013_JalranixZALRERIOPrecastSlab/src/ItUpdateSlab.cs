@@ -39,7 +39,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
         /// </summary>
         /// <param name="doc">The Revit document.</param>
         /// <param name="productType">Product type of floor</param>
-        public ItUpdateSlab(Document doc, ProductType productType)
+        public ItUpdateSlab(Document doc, ProductType productType = ProductType.Slab)
             : base(doc, productType)
         {
         }

@@ -82,5 +82,45 @@ namespace Jalranix.ZALRERIO
             }
             return result;
         }
+
+        /// <summary>
+        /// The names of the family files in a group's folder (with or without the extension),
+        /// sorted; sError tells when the folder holds none.
+        /// </summary>
+        public static List<string> GetFamilyNames(ProductType productType, FamilyGroup group, out string sError, bool bWithExtension)
+        {
+            string folder = GetFamiliesPath(group);
+            var names = FileIO.RevitFamilies.GetFamiliesInFolder(folder)
+                .Select(file => bWithExtension ? Path.GetFileName(file) : Path.GetFileNameWithoutExtension(file))
+                .Distinct().OrderBy(name => name).ToList();
+            sError = names.Count == 0 ? string.Format(RalraNia.Localisation.Localise("errorNoFamiliesInFolder"), folder) : null;
+            return names;
+        }
+
+        /// <summary>
+        /// The type names of a family: from the synchronised family files of the content folder,
+        /// else from the family loaded in the document. sError tells when the family is found in
+        /// neither.
+        /// </summary>
+        public static List<string> GetFamilyTypes(Document doc, List<FileIO.RevitFamily> families, string familyName, FamilyGroup group,
+                                                  out FamilyHostingBehavior hostingBehavior, out string sError)
+        {
+            hostingBehavior = FamilyHostingBehavior.None;
+            sError = null;
+            var file = families?.FirstOrDefault(f => f != null && f.Valid && f.Name == familyName);
+            if (file != null)
+            {
+                hostingBehavior = file.HostingBehavior;
+                return file.ElementTypes.Select(t => t.Name).ToList();
+            }
+            var family = doc == null ? null : new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>()
+                                                                                .FirstOrDefault(f => f.Name == familyName);
+            if (family == null)
+            {
+                sError = string.Format(RalraNia.Localisation.Localise("errorFamilyNotFound"), familyName, GetFamiliesPath(group));
+                return new List<string>();
+            }
+            return family.GetFamilySymbolIds().Select(id => doc.GetElement(id).Name).OrderBy(name => name).ToList();
+        }
     }
 }

@@ -90,7 +90,28 @@ namespace Jalranix.ZALRERIO
         Double,
         Connections,
         Cast,
-        COMMON_FAMILY
+        COMMON_FAMILY,
+
+        // Groups the precast UI (062) names; each is a folder of the same name, MAIN_FOLDER the
+        // content folder itself.
+        MAIN_FOLDER = None,
+        Girder = COMMON_FAMILY + 1,
+        URD,
+        Rebar,
+        Reinforcement,
+        fgUserDefinedView,
+        WallAccesory,
+        TempleteSheet,
+        Profile,
+        PROFILE,
+        PlatesConnection,
+        MiscFamilies,
+        Lifter,
+        GENERIC,
+        Concrete,
+        CenterOfGravity,
+        CastElements,
+        Beam
     }
 
     public enum PrecastElementType

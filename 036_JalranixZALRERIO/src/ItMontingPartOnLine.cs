@@ -21,7 +21,13 @@ namespace Jalranix.ZALRERIO
             ResultCancelled,
             ResultFamilyLoadError,
             ResultNoIntersections,
-            ResultFamilyFileNotFoundError
+            ResultFamilyFileNotFoundError,
+
+            // Names the placing command uses for the values above.
+            Ok = ResultSuccess,
+            Cancelled = ResultCancelled,
+            MountingPartNotFound = ResultFamilyFileNotFoundError,
+            NoPartsSelected = ResultNoIntersections
         }
 
         protected Document m_doc;

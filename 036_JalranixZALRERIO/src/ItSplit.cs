@@ -323,17 +323,26 @@ namespace Jalranix.ZALRERIO
 	        ElementTooSmall,
 	        ElementTooSmallHC,
 	        InvalidConfig,
-	        ReinforcementNotNeeded,
-	        NotApplicable,
+	        /// <summary>The element stays unsplit (too small or nothing to split) and the command goes on.</summary>
+	        NOTVALIDSPLIT,
 	        NO_INSERTAION_POINT,
 	        primaryElementIsTooSmall,
 	        SplitOpeningsCollision,
 	        GeometryError,
 
-	        // Names the wall and slab engines use for the values above.
+	        // Names the wall and slab engines and their callers use for the values above.
+	        OK = Ok,
+	        Success = Ok,
 	        Succeeded = Ok,
 	        success = Ok,
+	        ERROR = Error,
 	        Failed = Error,
+	        CANCEL = Cancel,
+	        HCTOOTHICK = HeightIsTooBig,
+	        HCTOOSHORT = ElementTooSmallHC,
+	        ReinforcementNotNeeded = NOTVALIDSPLIT,
+	        NotApplicable = NOTVALIDSPLIT,
+	        Skip = NOTVALIDSPLIT,
 	        InvalidArgs = InvalidElement,
 	        wrongElementType = InvalidElement,
 	        invalidSplitConfig = InvalidConfig

@@ -77,14 +77,21 @@ namespace Jalranix.ZALRERIO
             needsPart = 1 << 13,
             consumer = 1 << 14,
 
-            // Names the wall and slab engines use for the values above.
+            // Names the wall and slab engines and their callers use for the values above.
             Nothing = None,
             NothingToDo = None,
+            NothingDone = None,
             NoAction = None,
             Success = Ok,
             success = Ok,
+            successful = Ok,
+            Succeeded = Ok,
             Failed = Error,
+            failed = Error,
             fail = Error,
+            Cancelled = Cancel,
+            cancelled = Cancel,
+            CommandParametersNotFullfilled = ErrorNoData,
             FatalError = Error,
             StatusFail = Error,
             NoSuccess = Error,

@@ -10,9 +10,14 @@ namespace Jalranix.ZALRERIO
         Yes = 0,
         NoWrongFamilyHeight,
         NoWrongTemplateFamily,
-        NotConverted,
-        NA,
-        Can = Yes
+
+        // Names the slab engine and its callers use for the values above.
+        Ok = Yes,
+        Can = Yes,
+        WrongElementHeight = NoWrongFamilyHeight,
+        NotConverted = NoWrongFamilyHeight,
+        WrongSideSizes = NoWrongTemplateFamily,
+        NA = NoWrongTemplateFamily
     };
 
     public enum CategoryBehaviour

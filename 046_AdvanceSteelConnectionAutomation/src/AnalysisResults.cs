@@ -61,7 +61,7 @@ namespace AdvanceSteel.ConnectionAutomation
         {
             var sModel = AppResolver.Resolve<IStructuralModelAccess>();
             // If no model service is registered, the cached list stays as it is.
-            sModel?.GetAnalysisResults(ref results);
+            sModel?.GetAnalysisResults(out results);
 
             UpdateFromList(results, currentSelection);
         }

@@ -62,7 +62,7 @@ namespace ProtoCore.AST.AssociativeAST
         public override string ToString() => LeftNode + " = " + RightNode;
     }
 
-    public static class AstFactory
+    public static partial class AstFactory
     {
         public static IdentifierNode BuildIdentifier(string name) => new IdentifierNode(name);
 

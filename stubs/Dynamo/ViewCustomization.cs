@@ -34,6 +34,7 @@ namespace Dynamo.ViewModels
         public NodeViewModel(WorkspaceViewModel workspaceViewModel, NodeModel model) { WorkspaceViewModel = workspaceViewModel; NodeModel = model; }
         public WorkspaceViewModel WorkspaceViewModel { get; }
         public NodeModel NodeModel { get; }
+        public DynamoViewModel DynamoViewModel => WorkspaceViewModel?.DynamoViewModel;
     }
 }
 

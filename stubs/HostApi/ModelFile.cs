@@ -9,6 +9,8 @@
 // "entities": [ { "schema": "<guid>", "name": "SchemaName", "fields": { "Field": value } } ] stores
 // extensible-storage entities on the element (simple text, real, integer or boolean fields; an object
 // value is stored as its JSON text); a schema not yet known is built from the fields given.
+// A wall without "solidMin"/"solidMax" gets a solid from its start, end, orientation, width (or its
+// type's) and height; a wall or floor type's "layers" give its compound structure.
 using System;
 using System.IO;
 using System.Linq;
@@ -35,6 +37,16 @@ namespace Autodesk.Revit.DB
             // Every document has its project information element; a model that lists none gets one.
             document.ProjectInformation = document.Elements.OfType<ProjectInfo>().FirstOrDefault() ?? document.AddElement(new ProjectInfo { Name = "Project Information" });
             document.IsWorkshared = (bool?)model["workshared"] ?? false;
+            // A wall the model gives no solid gets the box along its location line: its width
+            // (of the wall or its type) across, its height up.
+            foreach (Wall wall in document.Elements.OfType<Wall>().Where(w => !w.HasGeometry && w.Start.DistanceTo(w.End) > 1e-9).ToList())
+            {
+                double width = wall.Width > 0 ? wall.Width : wall.WallType?.Width > 0 ? wall.WallType.Width : wall.WallType?.GetCompoundStructure()?.GetLayers().Sum(l => l.Width) ?? 0;
+                if (width <= 0 || wall.Height <= 0) continue;
+                XYZ side = wall.Orientation.Normalize() * (width / 2);
+                var loop = new System.Collections.Generic.List<XYZ> { wall.Start - side, wall.End - side, wall.End + side, wall.Start + side };
+                wall.AddSolid(GeometryCreationUtilities.Extrude(new System.Collections.Generic.List<System.Collections.Generic.List<XYZ>> { loop }, XYZ.BasisZ, wall.Height));
+            }
             document.RunLog.Added.Clear();
             return document;
         }

@@ -21,5 +21,7 @@ public enum ItResult {
 public enum ZalrerioLayoutRule {
     None,
     FixedNumber,
-    MaxDistance
+    MaxDistance,
+    // The name the dowels-and-tubes dialog (062) uses.
+    Number = FixedNumber
 }

@@ -32,7 +32,11 @@ namespace Jalranix.ZALRERIO.Reinforcement
         {
             ParallelEdgeIron,
             DiagonalEdgeIron,
-            TransportIron
+            TransportIron,
+
+            // Names the precast UI (062) uses.
+            SystemOne = ParallelEdgeIron,
+            SystemTwo = DiagonalEdgeIron
         }
 
         /// <summary>

@@ -113,16 +113,16 @@ namespace Autodesk.Precast.UI.Config
     {
       // Every value must be greater than zero, except the two spacing increments, which may also
       // be zero.
-      ucMaxCFSLength.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
-      ucMinCFSLength.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
-      ucMaxCFSWidth.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
-      ucMinCFSWidth.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
-      ucMinOverlapping.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
-      ucMaxDiamAtWelding.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
-      ucYDirIncrement.addDoubleValidityCheck(Ge, 0.0, msgMustBeGreaterThenOrEqual);
-      ucXDirIncrement.addDoubleValidityCheck(Ge, 0.0, msgMustBeGreaterThenOrEqual);
-      ucMinWireLength.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
-      ucMaxWireLength.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
+      ucMaxCFSLength.addDoubleValidityCheck(ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
+      ucMinCFSLength.addDoubleValidityCheck(ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
+      ucMaxCFSWidth.addDoubleValidityCheck(ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
+      ucMinCFSWidth.addDoubleValidityCheck(ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
+      ucMinOverlapping.addDoubleValidityCheck(ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
+      ucMaxDiamAtWelding.addDoubleValidityCheck(ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
+      ucYDirIncrement.addDoubleValidityCheck(ItBaseExtensions.Ge, 0.0, msgMustBeGreaterThenOrEqual);
+      ucXDirIncrement.addDoubleValidityCheck(ItBaseExtensions.Ge, 0.0, msgMustBeGreaterThenOrEqual);
+      ucMinWireLength.addDoubleValidityCheck(ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
+      ucMaxWireLength.addDoubleValidityCheck(ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
     }
 
     private void cmdCancel_Click(object sender, EventArgs e)
@@ -225,7 +225,7 @@ namespace Autodesk.Precast.UI.Config
         formattedValue = UnitFormatUtils.Format(Doc.GetUnits(), spec, spaceDiameter, false, foptions);
       }
 
-      if (isNotNull(formattedValue))
+      if (ItBaseExtensions.isNotNull(formattedValue))
         dataGridValidDiameters.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = formattedValue;
     }
     #endregion
@@ -241,7 +241,7 @@ namespace Autodesk.Precast.UI.Config
                                      ItConfig.formatConfigNodePath(@"CFSTypesParameters"));
 
       // Provide default config if we can't read the data properly
-      if (isNull(cfgNode) || (cfgNode.childCount == 0))
+      if (ItBaseExtensions.isNull(cfgNode) || (cfgNode.childCount == 0))
       {
         ItDebug.assert(false, "Configuration update failed! Using default Config.");
         var cfsType = ItConfigCFSDefaults.GetCFSType1();

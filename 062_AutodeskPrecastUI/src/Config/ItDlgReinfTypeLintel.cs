@@ -203,13 +203,13 @@ namespace Autodesk.Precast.UI.Config
         /// </summary>
         private void setValidityChecks()
         {
-            itUserControlSupport.addDoubleValidityCheck(Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
-            itUserControlLintelHeight.addDoubleValidityCheck(Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
-            itUserControlNumberIronTop.addIntValidityCheck(Ge, 0, UiValidator.msgMustBeGreaterThenOrEqual);
-            itUserControlIronExcessTop.addDoubleValidityCheck(Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
-            itUserControlNumberIronBottom.addIntValidityCheck(Ge, 0, UiValidator.msgMustBeGreaterThenOrEqual);
-            itUserControlIronExcessBottom.addDoubleValidityCheck(Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
-            itUserControlDistanceStirrups.addDoubleValidityCheck(Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlSupport.addDoubleValidityCheck(ItBaseExtensions.Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlLintelHeight.addDoubleValidityCheck(ItBaseExtensions.Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlNumberIronTop.addIntValidityCheck(ItBaseExtensions.Ge, 0, UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlIronExcessTop.addDoubleValidityCheck(ItBaseExtensions.Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlNumberIronBottom.addIntValidityCheck(ItBaseExtensions.Ge, 0, UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlIronExcessBottom.addDoubleValidityCheck(ItBaseExtensions.Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
+            itUserControlDistanceStirrups.addDoubleValidityCheck(ItBaseExtensions.Ge, 0.0, UiValidator.msgMustBeGreaterThenOrEqual);
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace Autodesk.Precast.UI.Config
             string param1, param2, param3, param4;
             // This branch runs at most once, and only while the shape box shows no text. It takes
             // the shape name from the stored reinforcement type instead of the box.
-            if (!m_bProfileParamInitialised && (!isNotNull(cboRebarShape.Text) || cboRebarShape.Text.Length <= 0))
+            if (!m_bProfileParamInitialised && (!ItBaseExtensions.isNotNull(cboRebarShape.Text) || cboRebarShape.Text.Length <= 0))
             {
                 m_bProfileParamInitialised = true;
                 source = reinfTypeLintel.rebarRectStirrups.stirrupProfile;

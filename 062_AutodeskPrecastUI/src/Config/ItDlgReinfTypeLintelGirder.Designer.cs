@@ -36,10 +36,10 @@ namespace Autodesk.Precast.UI.Config
             this.cmdCancel = new System.Windows.Forms.Button();
             this.cmdOk = new System.Windows.Forms.Button();
             this.groupBoxGirderType = new System.Windows.Forms.GroupBox();
-            this.cboGirderType = new Autodesk.Precast.UI.CustomComboBox();
+            this.cboGirderType = new Autodesk.Precast.UI.Config.CustomComboBox();
             this.lblGdsFamilyType = new System.Windows.Forms.Label();
             this.lblFamilyName = new System.Windows.Forms.Label();
-            this.cboGirder = new Autodesk.Precast.UI.CustomComboBox();
+            this.cboGirder = new Autodesk.Precast.UI.Config.CustomComboBox();
             this.picRebarShape = new System.Windows.Forms.PictureBox();
             this.itUserControlDistToOpen = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
             this.groupBoxGirderType.SuspendLayout();

@@ -31,15 +31,15 @@ namespace Autodesk.Precast.UI.Config
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ItDlgReinfTypeWallEdge));
-            this.cboEdgeIronType = new Autodesk.Precast.UI.CustomComboBox();
+            this.cboEdgeIronType = new Autodesk.Precast.UI.Config.CustomComboBox();
             this.lblEdgeIronType = new System.Windows.Forms.Label();
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.cmdCancel = new System.Windows.Forms.Button();
             this.cmdOk = new System.Windows.Forms.Button();
-            this.cboNumberLayers = new Autodesk.Precast.UI.CustomComboBox();
+            this.cboNumberLayers = new Autodesk.Precast.UI.Config.CustomComboBox();
             this.lblNumberLayers = new System.Windows.Forms.Label();
             this.lblRebarTypeStirrup = new System.Windows.Forms.Label();
-            this.cboIronType = new Autodesk.Precast.UI.CustomComboBox();
+            this.cboIronType = new Autodesk.Precast.UI.Config.CustomComboBox();
             this.groupBoxWallEdgeReinf = new System.Windows.Forms.GroupBox();
             this.userControlCutOut = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
             this.itUserControOverlappingLength = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();

@@ -36,8 +36,8 @@ namespace Autodesk.Precast.UI.Config
             this.userControlRebarArea_Inside = new Autodesk.Precast.UI.Config.ItUserControlRebarArea();
             this.lblShell = new System.Windows.Forms.Label();
             this.lblPosition = new System.Windows.Forms.Label();
-            this.cboShell = new Autodesk.Precast.UI.CustomComboBox();
-            this.cboPosition = new Autodesk.Precast.UI.CustomComboBox();
+            this.cboShell = new Autodesk.Precast.UI.Config.CustomComboBox();
+            this.cboPosition = new Autodesk.Precast.UI.Config.CustomComboBox();
             this.panelRebarLayer.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -63,7 +63,7 @@ namespace Autodesk.Precast.UI.Config
             // itUserControlOffsetSide
             // 
             resources.ApplyResources(this.itUserControlOffsetSide, "itUserControlOffsetSide");
-            this.itUserControlOffsetSide._ValueUnitType = Autodesk.Precast.UI.UiValidator.UiUnitType.UT_Reinforcement_Cover;
+            this.itUserControlOffsetSide._ValueUnitType = Autodesk.Precast.UI.Config.UiValidator.UiUnitType.UT_Reinforcement_Cover;
             this.itUserControlOffsetSide.EnabledTextBox = true;
             this.itUserControlOffsetSide.ErrorBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(247)))), ((int)(((byte)(130)))), ((int)(((byte)(132))))); 
             this.itUserControlOffsetSide.ErrorForeColor = System.Drawing.Color.Black;

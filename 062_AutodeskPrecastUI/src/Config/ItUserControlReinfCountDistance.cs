@@ -43,12 +43,12 @@ namespace Autodesk.Precast.UI.Config
             chkMaxDistance.Checked = numberOrDistance == Jalranix.ZALRERIO.Reinforcement.NumberOrDistance.MaxDistance;
             resetCountDistanceVisibility();
 
-            itUserControlNumber.addIntValidityCheck(Gt, 0, msgMustBeGreaterThan);
+            itUserControlNumber.addIntValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Gt, 0, msgMustBeGreaterThan);
             // With Gt 0 and Lt 1002, the accepted bar count is 1 to 1001.
-            itUserControlNumber.addIntValidityCheck(Lt, 1002, msgMustBeLessThan);
+            itUserControlNumber.addIntValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Lt, 1002, msgMustBeLessThan);
 
-            itUserControlDistance.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
-            itUserControlMaxDistance.addDoubleValidityCheck(Gt, 0.0, msgMustBeGreaterThan);
+            itUserControlDistance.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
+            itUserControlMaxDistance.addDoubleValidityCheck(Jalranix.ZALRERIO.ItBaseExtensions.Gt, 0.0, msgMustBeGreaterThan);
         }
 
         private void chkCount_CheckedChanged(object sender, System.EventArgs e)

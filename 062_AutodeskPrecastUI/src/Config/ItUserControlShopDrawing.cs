@@ -232,15 +232,15 @@ namespace Autodesk.Precast.UI.Config
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ItUserControlShopDrawing));
 			this.lblCenterofGravity = new System.Windows.Forms.Label();
-			this.cboCenterOfGravity = new Autodesk.Precast.UI.CustomComboBox();
+			this.cboCenterOfGravity = new Autodesk.Precast.UI.Config.CustomComboBox();
 			this.lblTemplate = new System.Windows.Forms.Label();
-			this.cboTemplateSheet = new Autodesk.Precast.UI.CustomComboBox();
-			this.cboDimensionTypes = new Autodesk.Precast.UI.CustomComboBox();
+			this.cboTemplateSheet = new Autodesk.Precast.UI.Config.CustomComboBox();
+			this.cboDimensionTypes = new Autodesk.Precast.UI.Config.CustomComboBox();
 			this.lblDimensionType = new System.Windows.Forms.Label();
 			this.itUserControlDimLineDescription = new Autodesk.Precast.UI.Config.ItUserControlDimLineDescription();
 			this.itUserControlDimLinesDistances = new Autodesk.Precast.UI.Config.ItUserControlDimLinesDistances();
-			this.cboTemplateSheetType = new Autodesk.Precast.UI.CustomComboBox();
-			this.cboCenterOfGravityType = new Autodesk.Precast.UI.CustomComboBox();
+			this.cboTemplateSheetType = new Autodesk.Precast.UI.Config.CustomComboBox();
+			this.cboCenterOfGravityType = new Autodesk.Precast.UI.Config.CustomComboBox();
 			this.SuspendLayout();
 			// 
 			// lblCenterofGravity

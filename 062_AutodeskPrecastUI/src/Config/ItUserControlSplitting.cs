@@ -164,7 +164,7 @@ namespace Autodesk.Precast.UI.Config
             // itUserControlMinWallLength
             //
             resources.ApplyResources(this.itUserControlMinWallLength, "itUserControlMinWallLength");
-            this.itUserControlMinWallLength._ValueUnitType = Autodesk.Precast.UI.UiValidator.UiUnitType.UT_Length;
+            this.itUserControlMinWallLength._ValueUnitType = Autodesk.Precast.UI.Config.UiValidator.UiUnitType.UT_Length;
             this.itUserControlMinWallLength.EnabledTextBox = true;
             this.itUserControlMinWallLength.ErrorBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(247)))), ((int)(((byte)(130)))), ((int)(((byte)(132)))));
             this.itUserControlMinWallLength.ErrorForeColor = System.Drawing.Color.Black;
@@ -178,7 +178,7 @@ namespace Autodesk.Precast.UI.Config
             // itUserControlMaxWallLength
             //
             resources.ApplyResources(this.itUserControlMaxWallLength, "itUserControlMaxWallLength");
-            this.itUserControlMaxWallLength._ValueUnitType = Autodesk.Precast.UI.UiValidator.UiUnitType.UT_Length;
+            this.itUserControlMaxWallLength._ValueUnitType = Autodesk.Precast.UI.Config.UiValidator.UiUnitType.UT_Length;
             this.itUserControlMaxWallLength.EnabledTextBox = true;
             this.itUserControlMaxWallLength.ErrorBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(247)))), ((int)(((byte)(130)))), ((int)(((byte)(132)))));
             this.itUserControlMaxWallLength.ErrorForeColor = System.Drawing.Color.Black;
@@ -192,7 +192,7 @@ namespace Autodesk.Precast.UI.Config
             // itUserControlMinWallHeight
             //
             resources.ApplyResources(this.itUserControlMinWallHeight, "itUserControlMinWallHeight");
-            this.itUserControlMinWallHeight._ValueUnitType = Autodesk.Precast.UI.UiValidator.UiUnitType.UT_Length;
+            this.itUserControlMinWallHeight._ValueUnitType = Autodesk.Precast.UI.Config.UiValidator.UiUnitType.UT_Length;
             this.itUserControlMinWallHeight.EnabledTextBox = true;
             this.itUserControlMinWallHeight.ErrorBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(247)))), ((int)(((byte)(130)))), ((int)(((byte)(132)))));
             this.itUserControlMinWallHeight.ErrorForeColor = System.Drawing.Color.Black;
@@ -206,7 +206,7 @@ namespace Autodesk.Precast.UI.Config
             // itUserControlMaxWallHeight
             //
             resources.ApplyResources(this.itUserControlMaxWallHeight, "itUserControlMaxWallHeight");
-            this.itUserControlMaxWallHeight._ValueUnitType = Autodesk.Precast.UI.UiValidator.UiUnitType.UT_Length;
+            this.itUserControlMaxWallHeight._ValueUnitType = Autodesk.Precast.UI.Config.UiValidator.UiUnitType.UT_Length;
             this.itUserControlMaxWallHeight.EnabledTextBox = true;
             this.itUserControlMaxWallHeight.ErrorBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(247)))), ((int)(((byte)(130)))), ((int)(((byte)(132)))));
             this.itUserControlMaxWallHeight.ErrorForeColor = System.Drawing.Color.Black;
@@ -220,7 +220,7 @@ namespace Autodesk.Precast.UI.Config
             // itUserControlMaxWeight
             //
             resources.ApplyResources(this.itUserControlMaxWeight, "itUserControlMaxWeight");
-            this.itUserControlMaxWeight._ValueUnitType = Autodesk.Precast.UI.UiValidator.UiUnitType.UT_Mass;
+            this.itUserControlMaxWeight._ValueUnitType = Autodesk.Precast.UI.Config.UiValidator.UiUnitType.UT_Mass;
             this.itUserControlMaxWeight.EnabledTextBox = true;
             this.itUserControlMaxWeight.ErrorBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(247)))), ((int)(((byte)(130)))), ((int)(((byte)(132)))));
             this.itUserControlMaxWeight.ErrorForeColor = System.Drawing.Color.Black;
@@ -234,7 +234,7 @@ namespace Autodesk.Precast.UI.Config
             // itUserControlGapHeight
             //
             resources.ApplyResources(this.itUserControlGapHeight, "itUserControlGapHeight");
-            this.itUserControlGapHeight._ValueUnitType = Autodesk.Precast.UI.UiValidator.UiUnitType.UT_Length;
+            this.itUserControlGapHeight._ValueUnitType = Autodesk.Precast.UI.Config.UiValidator.UiUnitType.UT_Length;
             this.itUserControlGapHeight.EnabledTextBox = true;
             this.itUserControlGapHeight.ErrorBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(247)))), ((int)(((byte)(130)))), ((int)(((byte)(132)))));
             this.itUserControlGapHeight.ErrorForeColor = System.Drawing.Color.Black;
@@ -248,7 +248,7 @@ namespace Autodesk.Precast.UI.Config
             // itUserControlGapWidth
             //
             resources.ApplyResources(this.itUserControlGapWidth, "itUserControlGapWidth");
-            this.itUserControlGapWidth._ValueUnitType = Autodesk.Precast.UI.UiValidator.UiUnitType.UT_Length;
+            this.itUserControlGapWidth._ValueUnitType = Autodesk.Precast.UI.Config.UiValidator.UiUnitType.UT_Length;
             this.itUserControlGapWidth.EnabledTextBox = true;
             this.itUserControlGapWidth.ErrorBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(247)))), ((int)(((byte)(130)))), ((int)(((byte)(132)))));
             this.itUserControlGapWidth.ErrorForeColor = System.Drawing.Color.Black;

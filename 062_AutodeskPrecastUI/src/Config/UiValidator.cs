@@ -353,7 +353,7 @@ namespace Autodesk.Precast.UI.Config
 
                 var max = ItGlobals.GetMaxAccuracy(fordatOptions.GetUnitTypeId());
                 var current = fordatOptions.Accuracy;
-                fordatOptions.Accuracy = Le(max, current, -1.0) ? max : current;
+                fordatOptions.Accuracy = ItBaseExtensions.Le(max, current, -1.0) ? max : current;
                 formatValueOptions.SetFormatOptions(fordatOptions);
 
                 _control.Text = UnitFormatUtils.Format(units,

@@ -42,10 +42,10 @@ namespace Autodesk.Precast.UI.Config
         /// </summary>
         private void RegisterControlValidations()
         {
-            userControlGap.addDoubleValidityCheck(Ge, 0.0, UiValidator.msgMustBeGreaterThan);
-            userControlMinWidth.addDoubleValidityCheck(Gt, 0.0, UiValidator.msgMustBeGreaterThan);
-            userControlStrandsDiameter.addDoubleValidityCheck(Ge, 0.005.MeterToFeet(), UiValidator.msgMustBeGreaterThan);
-            userControlStrandsDiameter.addDoubleValidityCheck(Le, 0.02.MeterToFeet(), UiValidator.msgMustBeLessThenOrEqual);
+            userControlGap.addDoubleValidityCheck(ItBaseExtensions.Ge, 0.0, UiValidator.msgMustBeGreaterThan);
+            userControlMinWidth.addDoubleValidityCheck(ItBaseExtensions.Gt, 0.0, UiValidator.msgMustBeGreaterThan);
+            userControlStrandsDiameter.addDoubleValidityCheck(ItBaseExtensions.Ge, 0.005.MeterToFeet(), UiValidator.msgMustBeGreaterThan);
+            userControlStrandsDiameter.addDoubleValidityCheck(ItBaseExtensions.Le, 0.02.MeterToFeet(), UiValidator.msgMustBeLessThenOrEqual);
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace Autodesk.Precast.UI.Config.UserInterface
         {
             _doc = doc;
             this._node = node;
-            if (isNull(node)) return;
+            if (ItBaseExtensions.isNull(node)) return;
 
             txtOrderNumber.StringValue = node["OrderNumber"].value;
             txtStorey.StringValue = node["Storey"].value;
@@ -117,7 +117,7 @@ namespace Autodesk.Precast.UI.Config.UserInterface
         /// </summary>
         public void getDataFromDlg()
         {
-            if (isNull(this._node)) return;
+            if (ItBaseExtensions.isNull(this._node)) return;
             this._node["OrderNumber"].value = this.txtOrderNumber.StringValue;
             this._node["Storey"].value = this.txtStorey.StringValue;
             this._node["Component"].value = this.txtComponent.StringValue;

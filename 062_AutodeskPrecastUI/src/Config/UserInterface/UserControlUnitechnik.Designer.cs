@@ -29,24 +29,24 @@ namespace Autodesk.Precast.UI.Config.UserInterface
         private void InitializeComponent()
         {
             this.grpCAMGeneral = new System.Windows.Forms.GroupBox();
-            this.txtDrawingNumber = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
-            this.txtComponent = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
-            this.txtStorey = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
-            this.txtOrderNumber = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
+            this.txtDrawingNumber = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
+            this.txtComponent = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
+            this.txtStorey = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
+            this.txtOrderNumber = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
             this.grpCAMProjectDescription = new System.Windows.Forms.GroupBox();
-            this.txtProjectLine4 = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
-            this.txtProjectLine2 = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
-            this.txtProjectLine3 = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
-            this.txtProjectLine1 = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
+            this.txtProjectLine4 = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
+            this.txtProjectLine2 = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
+            this.txtProjectLine3 = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
+            this.txtProjectLine1 = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
             this.grpCAMDrawing = new System.Windows.Forms.GroupBox();
             this.lblDrawingDate = new System.Windows.Forms.Label();
             this.dateTimePickerDrawingDate = new System.Windows.Forms.DateTimePicker();
-            this.txtDrawingRevision = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
-            this.txtDrawingAuthor = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
+            this.txtDrawingRevision = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
+            this.txtDrawingAuthor = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
             this.grpCAMOutputFilename = new System.Windows.Forms.GroupBox();
             this.txtFilenamePreview = new System.Windows.Forms.TextBox();
             this.lblFilenamePreview = new System.Windows.Forms.Label();
-            this.txtFilenameRule = new Autodesk.Precast.UI.Config.UserInterface.ItUserControlLabelTextBox();
+            this.txtFilenameRule = new Autodesk.Precast.UI.Config.ItUserControlLabelTextBox();
             this.btnFilenameSettings = new System.Windows.Forms.Button();
             this.userControlBuildingOwner = new Autodesk.Precast.UI.Config.UserInterface.UserControlCAMAddress();
             this.userControlBuildingSite = new Autodesk.Precast.UI.Config.UserInterface.UserControlCAMAddress();
