@@ -24,7 +24,7 @@ namespace Tests
         /// Starts the host (the visual-programming application registers the node services), opens
         /// the frame in the user interface and gives it a steel model holding its columns and beams.
         /// </summary>
-        private static (ExampleHost.Session session, Document doc) OpenFrame()
+        internal static (ExampleHost.Session session, Document doc) OpenFrame()
         {
             var session = ExampleHost.Program.Start(TextWriter.Null);
             Document doc = session.Application.OpenDocumentFile(Frame);
@@ -50,7 +50,7 @@ namespace Tests
         }
 
         /// <summary>Runs node work as one graph run (its transactions and opened files end with the run).</summary>
-        private static T RunGraph<T>(Func<T> graph)
+        internal static T RunGraph<T>(Func<T> graph)
         {
             T result = default(T);
             DynamoRevit.RevitDynamoModel.Run(() => result = graph());

@@ -13,6 +13,7 @@ namespace Jalranix.ZALRERIO
     public static class FamiliesProvider
     {
         public const string RevitFamilyExtension = ".rfa";
+        public const string RevitTemplateExtension = ".rte";
         public const string DirectoryPrecastFamilies = "Precast";
         private const string DirectoryConfig = "Config";
 

@@ -69,7 +69,8 @@ namespace Jalranix.ZALRERIO
         ForceLoad = Overwrite,
         CastImport = OverwriteWithParam,
         CreateIfNourExists = KeepExisting,
-        Ignore = KeepExisting
+        Ignore = KeepExisting,
+        AttemptLoadIfNotFound = KeepExisting
     }
 
     // ENUM
@@ -111,7 +112,12 @@ namespace Jalranix.ZALRERIO
         Concrete,
         CenterOfGravity,
         CastElements,
-        Beam
+        Beam,
+
+        // Names the shop-drawing generators (066) use.
+        TitleBlockFamilyGroup = TitleBlocks,
+        AnnotationFamilyGroup = Annotations,
+        CommonFamilyGroup = COMMON_FAMILY
     }
 
     public enum PrecastElementType

@@ -28,9 +28,15 @@ public class ItShopDrawing : ItBase
         ErrorNoSheet = 16,
         ErrorParameter = 32,
         ErrorNoTemplate = 64,
+
+        // Names the shop-drawing generators (066) use for the results above.
+        Succeeded = Ok,
+        Cancelled = Cancel,
+        InvalidElements = InvalidElement,
+        NoTemplate = ErrorNoTemplate,
     };
 
-    public enum SheetType { Unknown, Standard }
+    public enum SheetType { Unknown, Standard, Generic, Layout, Deep }
 
     private string m_shopDwgId;
     [DataMember]

@@ -91,7 +91,7 @@ namespace Jalranix.ZALRERIO.MachineData
           // duplicates would otherwise target the same path.
           assemblyToProcess = filteredSelectedAssemblies.GroupBy( x => x.Name ).Select( x => x.First() );
           // pass element ids of the rejected assemblies further
-          excludedAssemblies = AssemblyExtensions.CheckAssemblyInstance( revitDocument, selectedIds );
+          excludedAssemblies = CNCExport.Utils.AssemblyUtils.AssemblyExtensions.CheckAssemblyInstance( revitDocument, selectedIds );
         }
       }
       else

@@ -5,7 +5,7 @@ namespace Jalranix.ZALRERIO.MachineData
     using System.Xml.Serialization;
 
     using Jalranix.ZALRERIO.Geometry;
-    using Precast.Geometry.Rebar;
+
 
     public class SteelGroupElementPathReinf : SteelGroupElementRebarInSystem
     {

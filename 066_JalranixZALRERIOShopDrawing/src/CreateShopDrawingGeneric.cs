@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Jalranix.Localization.API;
 using Jalranix.ZALRERIO.Dimensioning;
 using Jalranix.ZALRERIO.Extensions;
 using Jalranix.ZALRERIO.Geometry;

@@ -41,6 +41,7 @@ public enum OverwriteMode {
     /// behaviour.
     /// </summary>
     Undefined,
+    Default = Undefined,
     Ask,
     Overwrite,
     CreateAdditional 

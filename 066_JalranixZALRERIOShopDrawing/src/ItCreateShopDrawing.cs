@@ -96,7 +96,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing
                 return result;
             }
 
-            CommandProgressScope.NotifyProgress(indeterminate: true, assembly.Name, total: 1);
+            CommandProgressScope.NotifyProgress(true, assembly.Name, 1);
             List<ItSolid> solids;
             // Dimensions and tags are created here only to measure how far they grow each
             // viewport. The solids and mounting-part data are reused by the final pass.
@@ -117,7 +117,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing
                 // Regenerates so viewport bounding boxes reflect the final dimensions and tags
                 // before the viewports are moved.
                 doc.Regenerate();
-                CommandProgressScope.NotifyProgress(indeterminate: true, assembly.Name, total: 1);
+                CommandProgressScope.NotifyProgress(true, assembly.Name, 1);
                 // translate our viewports to the final destination
                 TranslateViewportsAndScheduleInstancesWithEvents(options);
 
@@ -2000,7 +2000,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing
             // A viewport type with the no-title name is reused if one exists. Otherwise the
             // current type is duplicated once with title and extension line turned off, and later
             // viewports then find it by name.
-            foreach (ElementType element in elements)
+            foreach (Autodesk.Revit.DB.ElementType element in elements)
             {
                 if (element.Name == _ZalrerioViewportNoTitleNoLine)
                 {
@@ -2012,7 +2012,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing
 
             if (!found)
             {
-                if (vp.Document.GetElement(vp.GetTypeId()) is ElementType currentViewportType)
+                if (vp.Document.GetElement(vp.GetTypeId()) is Autodesk.Revit.DB.ElementType currentViewportType)
                 {
                     var viewportType = currentViewportType.Duplicate(_ZalrerioViewportNoTitleNoLine);
                     var titleParam = viewportType.get_Parameter(BuiltInParameter.VIEWPORT_ATTR_SHOW_TITLE);

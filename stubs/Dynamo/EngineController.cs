@@ -51,6 +51,7 @@ namespace Dynamo.Engine
             {
                 case null:
                     return null;
+                case NullNode _: return null;
                 case IntNode i: return i.Value;
                 case StringNode s: return s.Value;
                 case IdentifierNode id:

@@ -7,6 +7,11 @@ namespace Autodesk.Windows
 {
     public class RibbonTextBox : RibbonCommandItem
     {
+        public string PromptText { get; set; }
+        public bool SelectTextOnFocus { get; set; }
+        public bool ShowImageAsButton { get; set; }
+        public object Value { get; set; }
+        public double Width { get; set; } = 200;
     }
 
     public class RibbonCombo : RibbonItem

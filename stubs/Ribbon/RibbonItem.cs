@@ -23,6 +23,7 @@ namespace Autodesk.Windows
         public string Name { get; set; }
         public string Text { get; set; }
         public string GroupName { get; set; }
+        public string KeyTip { get; set; }
         public object ToolTip { get; set; }
         public bool IsEnabled { get; set; } = true;
         public bool IsVisible { get; set; } = true;

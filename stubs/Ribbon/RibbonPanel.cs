@@ -9,6 +9,7 @@ namespace Autodesk.Windows
         public string Id { get; set; }
         public string Name { get; set; }
         public string Title { get; set; }
+        public string Description { get; set; }
         public RibbonItemCollection Items { get; } = new RibbonItemCollection();
     }
 
@@ -28,11 +29,33 @@ namespace Autodesk.Windows
         }
     }
 
-    public class RibbonTab
+    public class RibbonTab : System.ComponentModel.INotifyPropertyChanged
     {
+        private bool m_isVisible = true;
+
         public string Id { get; set; }
         public string Name { get; set; }
         public string Title { get; set; }
+        public string KeyTip { get; set; }
+        public object Tag { get; set; }
+        public bool IsContextualTab { get; set; }
+        public bool IsMergedContextualTab { get; set; }
         public ObservableCollection<RibbonPanel> Panels { get; } = new ObservableCollection<RibbonPanel>();
+
+        public bool IsVisible
+        {
+            get => m_isVisible;
+            set
+            {
+                if (m_isVisible == value)
+                    return;
+                m_isVisible = value;
+                PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(nameof(IsVisible)));
+            }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        public event System.EventHandler Activated;
+        public event System.EventHandler Deactivated;
     }
 }

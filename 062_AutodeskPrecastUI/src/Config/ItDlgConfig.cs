@@ -91,7 +91,7 @@ namespace Autodesk.Precast.UI.Config
       m_FamiliesList.Clear();
       // The list is static, so it is shared by every dialog and by the static getFamilyTypes.
       // Clearing it empties the old list for anyone still holding it.
-      m_FamiliesList = FileIO.RevitFamilies.SynchroniseContent(FamiliesProvider.GetFamiliesPath(Jalranix.ZALRERIO.FamilyGroup.MAIN_FOLDER));
+      m_FamiliesList = Jalranix.ZALRERIO.FileIO.RevitFamilies.SynchroniseContent(FamiliesProvider.GetFamiliesPath(Jalranix.ZALRERIO.FamilyGroup.MAIN_FOLDER));
     }
 
     public ItDlgConfig(Jalranix.ZALRERIO.UserInterface.DocumentWrapper doc, ItConfig config, ref ItXmlConfig xCfg):this()
@@ -1989,7 +1989,7 @@ namespace Autodesk.Precast.UI.Config
       // The working configuration is rebuilt from the new folder, so unsaved edits in the dialog
       // are dropped. It is null until createConfigData fills it.
       m_xConfig = null;
-      m_FamiliesList = FileIO.RevitFamilies.SynchroniseContent(lblDataFolder.Text);
+      m_FamiliesList = Jalranix.ZALRERIO.FileIO.RevitFamilies.SynchroniseContent(lblDataFolder.Text);
 
       using (ItTransaction t = ItTransactionManager.Instance.start(m_doc, Localisation.Localise("transactionNameZALRERIOUpdateConfig")))
       {

@@ -24,7 +24,7 @@ namespace Autodesk.Precast.UI.Config
             get
             {
                 // The level is looked up by name on each read. An unknown name gives elevation 0.
-                Autodesk.Revit.DB.Level levelRevit = this.levelName.getLevel(doc);
+                Autodesk.Revit.DB.Level levelRevit = LevelExtensions.getLevel(this.levelName, doc);
                 return levelRevit?.Elevation ?? 0;
             }
         }

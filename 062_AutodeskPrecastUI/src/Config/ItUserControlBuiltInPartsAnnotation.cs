@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 // PCA
 using Jalranix.ZALRERIO;
+using ElementType = Autodesk.Revit.DB.ElementType;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.UserInterface;
 

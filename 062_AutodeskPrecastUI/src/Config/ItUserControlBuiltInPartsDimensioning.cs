@@ -1,6 +1,8 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO;
+using ComboBox = System.Windows.Forms.ComboBox;
+using ElementType = Autodesk.Revit.DB.ElementType;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.UserInterface;
 using Autodesk.Revit.DB.Structure;

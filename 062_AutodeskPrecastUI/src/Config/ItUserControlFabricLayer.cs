@@ -8,6 +8,8 @@ using Autodesk.Revit.DB.Structure;
 
 using Autodesk.Revit.DB;
 using Jalranix.ZALRERIO;
+using ElementType = Jalranix.ZALRERIO.ElementType;
+using ComboEnumeration = Jalranix.ZALRERIO.ComboEnumeration;
 using RalraNia;
 
 namespace Autodesk.Precast.UI.Config

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB.Structure;
 
 using Jalranix.ZALRERIO;
+using ComboEnumeration = Jalranix.ZALRERIO.ComboEnumeration;
 using ElementType = Jalranix.ZALRERIO.ElementType;
 using Jalranix.ZALRERIO.Reinforcement;
 

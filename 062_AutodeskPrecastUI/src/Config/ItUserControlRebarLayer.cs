@@ -37,7 +37,7 @@ namespace Autodesk.Precast.UI.Config
             // index.
             int posReinfLayer = (int)reinfLayer.posReinfLayer;
 
-            var cbo = cboPosition;
+            ComboBox cbo = cboPosition;
             if (elementType == ElementType.ET_Slab)
             {
                 ListItemHelper<RebarSlabPosition>.setItems(ref cbo);
@@ -76,7 +76,7 @@ namespace Autodesk.Precast.UI.Config
             }
             cboPosition.SelectedIndex = selectedIndex;
 
-            var cbo2 = cboShell;
+            ComboBox cbo2 = cboShell;
             reinfLayer.PopulatePosLayerCombo(elementType == ElementType.ET_Wall, ref cbo2);
             
             userControlRebarArea_Outside.groupBoxRebarArea.Text = Localisation.Localise("cfgRebarAreaOutside");

@@ -1,6 +1,7 @@
 namespace Autodesk.Precast.UI.Config
 {
     using System;
+    using Jalranix.ZALRERIO;
     using System.Collections.Generic;
     using System.Windows.Forms;
 

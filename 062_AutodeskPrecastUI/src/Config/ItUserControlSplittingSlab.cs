@@ -1,3 +1,4 @@
+using Jalranix.ZALRERIO;
 
 namespace Autodesk.Precast.UI.Config
 {

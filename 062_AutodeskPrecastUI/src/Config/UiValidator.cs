@@ -76,10 +76,10 @@ namespace Autodesk.Precast.UI.Config
         /// falls back to ItGlobals.ActiveDocument; if that is null too, the document is looked up
         /// later from the control's parents.
         /// </summary>
-        public UiValidator(Func<ForgeTypeId> unitType, TextBox control, Document doc = null)
+        public UiValidator(Func<ForgeTypeId> unitType, TextBox textBox, Document doc = null)
         {
 
-            _control = control;
+            _control = textBox;
             _doc = doc ?? ItGlobals.ActiveDocument;
 
             ValueUnitType = unitType;
@@ -94,7 +94,7 @@ namespace Autodesk.Precast.UI.Config
 
             _doc = null;
 
-            var ctl = _control.isNotNull() ? _control : null;
+            Control ctl = _control.isNotNull() ? _control : null;
             // Before the handle exists nothing is searched and _doc stays null, so a later call
             // can try again.
             if (ctl.isNull() || !ctl.IsHandleCreated) return;

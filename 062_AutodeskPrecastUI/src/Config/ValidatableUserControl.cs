@@ -17,15 +17,45 @@ namespace Autodesk.Precast.UI.Config
 
         public event EventHandler ValidatedEventHandler;
 
+        /// <summary>Grid cells that failed their column's validator.</summary>
+        private readonly System.Collections.Generic.HashSet<DataGridViewCell> invalidCells = new System.Collections.Generic.HashSet<DataGridViewCell>();
+
         public virtual bool IsInvalid
         {
             get
             {
+                if (invalidCells.Count > 0)
+                    return true;
                 foreach (IValidatable child in ValidatableChildren(this))
                     if (child.IsInvalid)
                         return true;
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Checks the cells of a grid column with a validator as they are edited: a failing cell is
+        /// shown in the error colours with the validator's message and makes the control invalid.
+        /// </summary>
+        protected void RegisterGridViewColumnToValidator(DataGridViewColumn column, UiValidator validator)
+        {
+            DataGridView grid = column.DataGridView;
+            grid.CellValidating += (sender, e) =>
+            {
+                if (e.ColumnIndex != column.Index)
+                    return;
+                DataGridViewCell cell = grid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+                bool valid = validator.Validate(Convert.ToString(e.FormattedValue));
+                if (valid)
+                    invalidCells.Remove(cell);
+                else
+                    invalidCells.Add(cell);
+                cell.Style.BackColor = valid ? grid.DefaultCellStyle.BackColor : ErrorBackColor;
+                cell.Style.ForeColor = valid ? grid.DefaultCellStyle.ForeColor : ErrorForeColor;
+                cell.ErrorText = valid ? string.Empty : validator.Message;
+                RaiseValidatedEvent(sender, e);
+            };
+            grid.RowsRemoved += (sender, e) => invalidCells.RemoveWhere(c => c.RowIndex < 0);
         }
 
         /// <summary>

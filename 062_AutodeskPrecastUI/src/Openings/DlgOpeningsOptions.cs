@@ -117,7 +117,7 @@ namespace Autodesk.Precast.UI.Openings
 
       if (openingData == null)
       {
-        openingData = elem.getOpeningDataInstance(m_InputElemType);
+        openingData = m_InputElemType.getOpeningDataInstance();
         if (openingData == null) return false;
         openingData.addExtensionData(elem);
       }

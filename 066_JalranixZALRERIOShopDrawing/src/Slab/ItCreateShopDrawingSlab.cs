@@ -1,6 +1,5 @@
 using Jalranix.ZALRERIO.Extensions;
 using Jalranix.ZALRERIO.Geometry;
-using Jalranix.ZALRERIO.Logging;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using System;

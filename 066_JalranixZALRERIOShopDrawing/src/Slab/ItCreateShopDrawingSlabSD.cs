@@ -1,4 +1,3 @@
-using Jalranix.ZALRERIO.Logging;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 

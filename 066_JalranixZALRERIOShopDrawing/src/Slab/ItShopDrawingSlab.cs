@@ -1,5 +1,4 @@
 using Jalranix.ZALRERIO.Events;
-using Jalranix.ZALRERIO.Logging;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using System.Runtime.Serialization;

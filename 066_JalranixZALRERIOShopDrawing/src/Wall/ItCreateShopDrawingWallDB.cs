@@ -9,7 +9,6 @@ using RalraNia;
 namespace Jalranix.ZALRERIO.ShopDrawing.Wall
 {
   using Autodesk.Revit.DB.Structure;
-  using Rendering;
 
   /// <summary>
   /// Shop drawing generator for double walls; adds second-shell and top-view handling, template

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Jalranix.ZALRERIO.Dimensioning;
 using Jalranix.ZALRERIO.Extensions;
 using Jalranix.ZALRERIO.Geometry;
 

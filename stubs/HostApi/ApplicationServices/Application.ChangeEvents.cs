@@ -1,8 +1,8 @@
 // Stand-in for the host API's application events around a document's changes
 // (Autodesk.Revit.ApplicationServices): DocumentChanged, raised by the stand-in after each committed
-// transaction with what it added, modified and deleted; DocumentCreated; reloading from and
-// synchronizing with a central model and saving (the stand-in has no central models and saves no
-// model, so nothing raises those);
+// transaction with what it added, modified and deleted (a handler's exception is journaled);
+// DocumentCreated, reloading from and synchronizing with a central model, and saving (the stand-in
+// creates no new models, has no central models and saves none, so nothing raises those);
 // and the ControlledApplication's forwarding of them and of FailuresProcessing.
 using System;
 using Autodesk.Revit.DB;
@@ -22,8 +22,7 @@ namespace Autodesk.Revit.ApplicationServices
         public event EventHandler<DocumentSavingAsEventArgs> DocumentSavingAs;
 
         internal void RaiseDocumentChanged(Document document, Document.ChangeLog log, string transactionName) =>
-            DocumentChanged?.Invoke(this, new DocumentChangedEventArgs(document, log.Added, log.Modified, log.Deleted, transactionName));
-        internal void RaiseDocumentCreated(Document document) => DocumentCreated?.Invoke(this, new DocumentCreatedEventArgs(document, RevitAPIEventStatus.Succeeded));
+            Raise(DocumentChanged, new DocumentChangedEventArgs(document, log.Added, log.Modified, log.Deleted, transactionName));
     }
 
     public partial class ControlledApplication

@@ -111,6 +111,27 @@ namespace Autodesk.Revit.DB
     public partial class ViewSheet : View
     {
         public string SheetNumber { get; set; } = string.Empty;
+
+        /// <summary>Places an instance of the title block symbol on the sheet (none for an invalid id).</summary>
+        internal void PlaceTitleBlock(ElementId titleBlockId)
+        {
+            if (!(Document.GetElement(titleBlockId) is FamilySymbol symbol)) return;
+            Document.AddElement(new FamilyInstance { TypeId = symbol.Id, OwnerViewId = Id, Category = symbol.Category, Name = symbol.Name });
+        }
+
+        /// <summary>The sheet's extents: from the origin, the width and height of its title block's type
+        /// (parameters SHEET_WIDTH and SHEET_HEIGHT); an empty box on a sheet without title block.</summary>
+        public BoundingBoxUV Outline
+        {
+            get
+            {
+                FamilySymbol titleBlock = Document.Elements.OfType<FamilyInstance>()
+                    .FirstOrDefault(i => i.OwnerViewId == Id && i.Category?.Id == new ElementId(BuiltInCategory.OST_TitleBlocks))?.Symbol;
+                if (titleBlock == null) return new BoundingBoxUV();
+                return new BoundingBoxUV(0, 0, titleBlock.get_Parameter(BuiltInParameter.SHEET_WIDTH)?.AsDouble() ?? 0,
+                                         titleBlock.get_Parameter(BuiltInParameter.SHEET_HEIGHT)?.AsDouble() ?? 0);
+            }
+        }
     }
 }
 

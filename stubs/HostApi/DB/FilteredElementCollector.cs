@@ -38,6 +38,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly HashSet<ElementId> m_categories;
         public ElementMulticategoryFilter(ICollection<BuiltInCategory> categories) : this(categories, false) { }
+        public ElementMulticategoryFilter(ICollection<ElementId> categoryIds) { m_categories = new HashSet<ElementId>(categoryIds); }
         public ElementMulticategoryFilter(ICollection<BuiltInCategory> categories, bool inverted)
         {
             m_categories = new HashSet<ElementId>(categories.Select(c => new ElementId(c))); Inverted = inverted;

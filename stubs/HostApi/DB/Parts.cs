@@ -191,7 +191,18 @@ namespace Autodesk.Revit.DB
         internal XYZ Origin { get; set; } = XYZ.Zero;
         public ICollection<ElementId> GetMemberIds() => MemberIds.ToList();
         /// <summary>The assembly's coordinate system: axes of the model, origin at the assembly's origin.</summary>
-        public Transform GetTransform() => Transform.CreateTranslation(Origin);
+        public Transform GetTransform() => m_transform ?? Transform.CreateTranslation(Origin);
+        private Transform m_transform;
+        /// <summary>Sets the assembly's coordinate system (its origin and axes); the members stay where they are.</summary>
+        public void SetTransform(Transform transform)
+        {
+            Document.CheckModifiable();
+            if (transform == null || !transform.IsConformal)
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The transform must be conformal.", nameof(transform));
+            m_transform = transform;
+            Origin = transform.Origin;
+            Document.NoteModified(Id);
+        }
 
         /// <summary>Whether the elements may go into the assembly (or a new one): model elements of the document in no other assembly.</summary>
         public static bool AreElementsValidForAssembly(Document document, ICollection<ElementId> elementIds, ElementId assemblyInstanceId) =>

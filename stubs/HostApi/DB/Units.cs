@@ -28,6 +28,15 @@ namespace Autodesk.Revit.DB
             [SpecTypeId.Stationing] = new FormatOptions(UnitTypeId.StationingFeet),
         };
 
+        public Units() { }
+
+        /// <summary>The default units of a unit system: lengths in feet (imperial) or millimetres (metric).</summary>
+        public Units(UnitSystem unitSystem)
+        {
+            if (unitSystem == UnitSystem.Metric)
+                m_options[SpecTypeId.Length] = new FormatOptions(UnitTypeId.Millimeters);
+        }
+
         public FormatOptions GetFormatOptions(ForgeTypeId specTypeId) =>
             m_options.TryGetValue(specTypeId, out FormatOptions o) ? new FormatOptions(o.GetUnitTypeId()) { Accuracy = o.Accuracy } : new FormatOptions();
 
@@ -35,6 +44,8 @@ namespace Autodesk.Revit.DB
     }
 
     public enum DisplayUnit { IMPERIAL = 1, METRIC = 2 }
+
+    public enum UnitSystem { Metric = 0, Imperial = 1 }
 
     public class FormatValueOptions
     {
@@ -69,6 +80,14 @@ namespace Autodesk.Revit.DB
             ForgeTypeId unit = units.GetFormatOptions(specTypeId).GetUnitTypeId();
             value = UnitUtils.IsUnit(unit) ? UnitUtils.ConvertToInternalUnits(parsed, unit) : parsed;
             return true;
+        }
+
+        /// <summary>As TryParse; message says why the text is no value (empty when it is one).</summary>
+        public static bool TryParse(Units units, ForgeTypeId specTypeId, string stringToParse, out double value, out string message)
+        {
+            bool parsed = TryParse(units, specTypeId, stringToParse, out value);
+            message = parsed ? string.Empty : "The value \"" + stringToParse + "\" is not a valid number.";
+            return parsed;
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the host API's view settings and view elements the precast add-in uses: category
 // visibility, parts visibility and detail level of a view; viewports on sheets; schedules with
 // their definition, fields and filters; and AssemblyViewUtils, which makes the views of an assembly.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -42,6 +43,15 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> GetTemplateParameterIds() => Parameters.Select(p => p.Id).ToList();
         public ICollection<ElementId> GetNonControlledTemplateParameterIds() => m_nonControlled.ToList();
         public void SetNonControlledTemplateParameterIds(ICollection<ElementId> newSet) { Changed(); m_nonControlled = new HashSet<ElementId>(newSet); }
+        private readonly List<ElementId> m_filters = new List<ElementId>();
+        /// <summary>Applies the filter to the view (its graphics are set by SetFilterVisibility).</summary>
+        public void AddFilter(ElementId filterElementId)
+        {
+            if (!(Document?.GetElement(filterElementId) is ParameterFilterElement) || m_filters.Contains(filterElementId))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The id is no filter or is applied already.", nameof(filterElementId));
+            Changed(); m_filters.Add(filterElementId);
+        }
+        public ICollection<ElementId> GetFilters() => m_filters.ToList();
         public bool GetFilterVisibility(ElementId filterElementId) => !m_hiddenFilters.Contains(filterElementId);
         public void SetFilterVisibility(ElementId filterElementId, bool visibility)
         {
@@ -123,13 +133,27 @@ namespace Autodesk.Revit.DB
         public SchedulableField() : this(ScheduleFieldType.Instance, ElementId.InvalidElementId) { }
         public SchedulableField(ScheduleFieldType fieldType) : this(fieldType, ElementId.InvalidElementId) { }
         public SchedulableField(ScheduleFieldType fieldType, ElementId parameterId) { FieldType = fieldType; ParameterId = parameterId; }
+        /// <summary>A custom field, named by the id of its custom field.</summary>
+        public SchedulableField(Guid customFieldId) : this(ScheduleFieldType.CustomField, ElementId.InvalidElementId) { CustomFieldId = customFieldId; }
         public ScheduleFieldType FieldType { get; set; }
         public ElementId ParameterId { get; set; }
+        internal Guid CustomFieldId { get; set; }
+    }
+
+    /// <summary>The data of a custom schedule field: the id of its custom field.</summary>
+    public class ScheduleCustomFieldData
+    {
+        internal ScheduleCustomFieldData(Guid customFieldId) { m_customFieldId = customFieldId; }
+        private readonly Guid m_customFieldId;
+        public Guid GetCustomFieldId() => m_customFieldId;
     }
 
     public class ScheduleField
     {
-        internal ScheduleField(ScheduleFieldId id, SchedulableField field) { FieldId = id; FieldType = field.FieldType; ParameterId = field.ParameterId; }
+        internal ScheduleField(ScheduleFieldId id, SchedulableField field) { FieldId = id; FieldType = field.FieldType; ParameterId = field.ParameterId; m_customFieldId = field.CustomFieldId; }
+        private readonly Guid m_customFieldId;
+        /// <summary>The custom field's data; null for a field of another type.</summary>
+        public ScheduleCustomFieldData GetCustomFieldData() => FieldType == ScheduleFieldType.CustomField ? new ScheduleCustomFieldData(m_customFieldId) : null;
         public ScheduleFieldId FieldId { get; }
         public ScheduleFieldType FieldType { get; }
         public ElementId ParameterId { get; }
@@ -201,6 +225,8 @@ namespace Autodesk.Revit.DB
         public bool ShowGrandTotalCount { get; set; }
         public bool ShowGrandTotalTitle { get; set; }
         public bool ShowHeaders { get; set; } = true;
+        public bool ShowTitle { get; set; } = true;
+        public bool ShowGridLines { get; set; } = true;
         public bool IsMaterialTakeoff { get; internal set; }
         public IList<ScheduleSortGroupField> GetSortGroupFields() => m_sortGroupFields.ToList();
         public ScheduleField GetField(ScheduleFieldId fieldId) => m_fields.FirstOrDefault(f => f.FieldId.Equals(fieldId));
@@ -272,13 +298,19 @@ namespace Autodesk.Revit.DB
         public static ViewSchedule CreateSingleCategorySchedule(Document document, ElementId assemblyInstanceId, ElementId scheduleCategoryId) => CreateSingleCategorySchedule(document, assemblyInstanceId, scheduleCategoryId, ElementId.InvalidElementId, true);
         public static ViewSchedule CreateSingleCategorySchedule(Document document, ElementId assemblyInstanceId, ElementId scheduleCategoryId, ElementId viewTemplateId, bool isAssigned) => Schedule(document, assemblyInstanceId, scheduleCategoryId, "Schedule");
 
-        public static ViewSheet CreateSheet(Document document, ElementId assemblyInstanceId, ElementId titleBlockId) =>
-            Add(document, assemblyInstanceId, new ViewSheet { ViewType = ViewType.DrawingSheet }, "Sheet");
+        public static ViewSheet CreateSheet(Document document, ElementId assemblyInstanceId, ElementId titleBlockId)
+        {
+            ViewSheet sheet = Add(document, assemblyInstanceId, new ViewSheet { ViewType = ViewType.DrawingSheet }, "Sheet");
+            sheet.PlaceTitleBlock(titleBlockId);
+            return sheet;
+        }
 
         public static ViewSection CreateDetailSection(Document document, ElementId assemblyInstanceId, AssemblyDetailViewOrientation viewOrientation, ElementId viewTemplateId, bool isAssigned) =>
             Add(document, assemblyInstanceId, new ViewSection { ViewType = ViewType.Section, Orientation = viewOrientation }, viewOrientation.ToString());
 
         public static View3D Create3DOrthographic(Document document, ElementId assemblyInstanceId) =>
             Add(document, assemblyInstanceId, new View3D { ViewType = ViewType.ThreeD }, "3D View");
+        public static View3D Create3DOrthographic(Document document, ElementId assemblyInstanceId, ElementId viewTemplateId, bool isAssigned) =>
+            Create3DOrthographic(document, assemblyInstanceId);
     }
 }

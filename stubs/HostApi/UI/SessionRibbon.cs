@@ -1,6 +1,6 @@
 // Stand-in for the host's main-window ribbon as the add-in API builds on it: each session has its
 // own ribbon (the ribbon library's RibbonControl, made ComponentManager.Ribbon when the session
-// builds on it), with the built-in tabs and the tabs and panels add-ins create. A panel an add-in
+// builds on it), with the built-in tabs (Add-Ins, Analyze, Steel) and the tabs and panels add-ins create. A panel an add-in
 // creates gets 042's RibbonPanel over the ribbon library's panel.
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +18,7 @@ namespace Autodesk.Revit.UI
         /// <summary>How many tabs add-ins may create in one session.</summary>
         internal const int MaxCustomTabs = 20;
 
-        internal readonly AW.RibbonControl Ribbon = new AW.RibbonControl();
+        internal readonly AW.RibbonControl Ribbon = new UIFramework.RevitRibbonControl();
         private readonly List<AW.RibbonTab> m_customTabs = new List<AW.RibbonTab>();
         private readonly Dictionary<AW.RibbonPanel, RibbonPanel> m_apiPanels = new Dictionary<AW.RibbonPanel, RibbonPanel>();
 
@@ -26,6 +26,7 @@ namespace Autodesk.Revit.UI
         {
             Ribbon.Tabs.Add(new AW.RibbonTab { Id = BuiltInTabId(Tab.AddIns), Name = BuiltInTabId(Tab.AddIns), Title = BuiltInTabId(Tab.AddIns) });
             Ribbon.Tabs.Add(new AW.RibbonTab { Id = BuiltInTabId(Tab.Analyze), Name = BuiltInTabId(Tab.Analyze), Title = BuiltInTabId(Tab.Analyze) });
+            Ribbon.Tabs.Add(new AW.RibbonTab { Id = "steel", Name = "Steel", Title = "Steel" });
         }
 
         internal static SessionRibbon Of(Application application)

@@ -22,6 +22,13 @@ namespace Autodesk.Revit.UI
 
         public ImageSource Image { get => getRibbonItem().Image; set => getRibbonItem().Image = value; }
 
+        private Autodesk.Windows.RibbonTextBox Box => (Autodesk.Windows.RibbonTextBox)getRibbonItem();
+        public string PromptText { get => Box.PromptText; set => Box.PromptText = value; }
+        public bool SelectTextOnFocus { get => Box.SelectTextOnFocus; set => Box.SelectTextOnFocus = value; }
+        public bool ShowImageAsButton { get => Box.ShowImageAsButton; set => Box.ShowImageAsButton = value; }
+        public object Value { get => Box.Value; set => Box.Value = value; }
+        public double Width { get => Box.Width; set => Box.Width = value; }
+
         public event EventHandler<TextBoxEnterPressedEventArgs> EnterPressed;
 
         internal static TextBox getAPIWrapperOfRibbonTextBox(Autodesk.Windows.RibbonTextBox textBox) =>
@@ -42,12 +49,15 @@ namespace Autodesk.Revit.UI.Events
         internal ComboBoxCurrentChangedEventArgs(ComboBox comboBox, Autodesk.Windows.RibbonPropertyChangedEventArgs e)
         {
             ComboBox = comboBox;
-            OldValue = e.OldValue;
-            NewValue = e.NewValue;
+            OldValue = Member(comboBox, e.OldValue);
+            NewValue = Member(comboBox, e.NewValue);
         }
 
         public ComboBox ComboBox { get; }
-        internal object OldValue { get; }
-        internal object NewValue { get; }
+        public ComboBoxMember OldValue { get; }
+        public ComboBoxMember NewValue { get; }
+
+        private static ComboBoxMember Member(ComboBox comboBox, object item) =>
+            item == null ? null : System.Linq.Enumerable.FirstOrDefault(comboBox.GetItems(), m => ReferenceEquals(m.getRibbonItem(), item));
     }
 }

@@ -177,7 +177,7 @@ namespace Autodesk.Precast.UI.Config.UserInterface
             }
             catch (Exception ex)
             {
-                unused(ex);
+                ex.unused();
                 return defaultValue;
             }
         }

@@ -358,6 +358,11 @@ namespace Autodesk.Revit.DB.Structure
         public Line GetDistributionPath() => DistributionPath;
         public ElementId GetHostId() => HostId;
         public bool DoesBarExistAtPosition(int barPosition) => barPosition >= 0 && barPosition < NumberOfBarPositions;
+        internal readonly HashSet<ElementId> UnobscuredViews = new HashSet<ElementId>();
+        public void SetUnobscuredInView(View view, bool unobscured)
+        {
+            if (unobscured) UnobscuredViews.Add(view.Id); else UnobscuredViews.Remove(view.Id);
+        }
 
         public RebarBendData GetBendData()
         {
