@@ -34,6 +34,7 @@ public class ItShopDrawing : ItBase
         Cancelled = Cancel,
         InvalidElements = InvalidElement,
         NoTemplate = ErrorNoTemplate,
+        EXCEPTION = Error,
     };
 
     public enum SheetType { Unknown, Standard, Generic, Layout, Deep }

@@ -21,8 +21,8 @@ namespace RalraNia
             if (!typeof(T).IsEnum) { throw new ArgumentException("T must be an enumerated type"); }
 
             // Each item's Text is translated here, once, so a later language change does not
-            // update items already built.
-            return Enum.GetValues(typeof(T)).Cast<T>().Select(v => new EnumItem(v as Enum)).ToList();
+            // update items already built. A value with several names (aliases) is listed once.
+            return Enum.GetValues(typeof(T)).Cast<T>().Distinct().Select(v => new EnumItem(v as Enum)).ToList();
         }
 
         public static T getValue(object selectedItem)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Jalranix.ZALRERIO.UserInterface;
-using JalranixDotNet;
 using RalraNia;
 using MivoVel;
 using MivoVel.ADP;

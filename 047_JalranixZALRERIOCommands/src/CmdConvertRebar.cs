@@ -1,4 +1,3 @@
-using JalranixDotNet;
 using RalraNia;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.RebarConversion;

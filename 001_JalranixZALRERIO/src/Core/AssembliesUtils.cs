@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Autodesk.Precast.Base;
-using Autodesk.Precast.Localization;
-using Autodesk.Precast.RevitUI.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 

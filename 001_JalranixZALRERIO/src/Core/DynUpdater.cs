@@ -9,10 +9,6 @@ using Jalranix.ZALRERIO.PrecastSlab;
 using RalraNia;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Precast.PrecastReinforcement;
-using Autodesk.Precast.PrecastSlab;
-using Autodesk.Precast.Geometry;
-using Autodesk.Precast.RevitGeometry;
 
 namespace Jalranix.ZALRERIO.Core
 {

@@ -6,18 +6,6 @@ using MivoVel;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
-using ItAssembly;
-using ItGeometry;
-using ItGlobal;
-using ItMath;
-using ItObjectModel;
-using ItPart;
-using ItReinforcement;
-using ItReinforcementPrecast;
-using ItTruss;
-using ItTypes;
-using ItUpdate;
-using PrecastSlab;
 using Jalranix.ZALRERIO.PrecastWall;
 
 namespace Jalranix.ZALRERIO.Core

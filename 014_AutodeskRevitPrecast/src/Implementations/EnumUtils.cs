@@ -206,7 +206,7 @@ internal static class EnumUtils
     /// <summary>
     /// Unknown engine statuses are reported as None.
     /// </summary>
-    public static CamExportStatus CamExportStatusToApi(Jalranix.ZALRERIO.MachineData.CamIntExportStatus status)
+    public static CamExportStatus CamExportStatusToApi(Jalranix.ZALRERIO.MachineData.Events.CamIntExportStatus status)
     {
         var exportStatus = (CamExportStatus)status;
         if (!Enum.IsDefined(typeof(CamExportStatus), exportStatus))

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Autodesk.RevitPrecast.Core;
-using Autodesk.RevitPrecast.Design;
 using Autodesk.RevitPrecast.Reinforcement;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Config;

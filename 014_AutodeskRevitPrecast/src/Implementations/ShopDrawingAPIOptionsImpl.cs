@@ -1,4 +1,3 @@
-using Autodesk.RevitPrecast.Core;
 using Autodesk.RevitPrecast.ShopDrawing;
 using System;
 using System.Collections.Generic;

@@ -46,7 +46,7 @@ namespace Autodesk.RevitPrecast.Implementations
         /// Each getter asks the source again on every read; nothing is cached, so repeated reads
         /// can differ if the source changes.
         /// </summary>
-        public (bool success, ElementId elementId) TemplateId
+        public (bool isDefined, ElementId value) TemplateId
         {
             get
             {
@@ -57,7 +57,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, ElementId elementId) CenterOfGravitySymbolId
+        public (bool isDefined, ElementId value) CenterOfGravitySymbolId
         {
             get
             {
@@ -66,7 +66,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, IEnumerable<ITagFamilySymbolOption>  option) TagSymbols
+        public (bool isDefined, IEnumerable<ITagFamilySymbolOption>  value) TagSymbols
         {
             get
             {
@@ -85,7 +85,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, string name) ShopDrawingName
+        public (bool isDefined, string value) ShopDrawingName
         {
             get
             {
@@ -95,7 +95,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, Transform transform) AssemblyEcs
+        public (bool isDefined, Transform value) AssemblyEcs
         {
             get
             {
@@ -115,7 +115,7 @@ namespace Autodesk.RevitPrecast.Implementations
 
         #region IDimensioningOptions
 
-        public (bool success, ElementId elementId) DimensionTypeId
+        public (bool isDefined, ElementId value) DimensionTypeId
         {
             get
             {
@@ -124,7 +124,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, double distance) DimensionToDimensionDistance
+        public (bool isDefined, double value) DimensionToDimensionDistance
         {
             get
             {
@@ -133,7 +133,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, double distance) DimensionToElementDistance
+        public (bool isDefined, double value) DimensionToElementDistance
         {
             get
             {
@@ -142,7 +142,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, string name) OutlineName
+        public (bool isDefined, string value) OutlineName
         {
             get
             {
@@ -151,7 +151,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, string name) ExtentsName
+        public (bool isDefined, string value) ExtentsName
         {
             get
             {
@@ -160,7 +160,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, ElementId elementId) TextNoteTypeId
+        public (bool isDefined, ElementId value) TextNoteTypeId
         {
             get
             {
@@ -169,7 +169,7 @@ namespace Autodesk.RevitPrecast.Implementations
             }
         }
 
-        public (bool success, IEnumerable<IDimensionLineNameOption> option) DimLineNames
+        public (bool isDefined, IEnumerable<IDimensionLineNameOption> value) DimLineNames
         {
             get
             {

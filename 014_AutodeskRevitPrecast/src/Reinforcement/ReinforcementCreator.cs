@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Jalranix.ZALRERIO;
-using Jalranix.ZALRERIO.AsmTreeWrapper;
 using Jalranix.ZALRERIO.Core;
 using Autodesk.Revit.DB;
 using Autodesk.RevitPrecast.Implementations;

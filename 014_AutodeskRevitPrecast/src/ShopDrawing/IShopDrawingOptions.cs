@@ -11,27 +11,27 @@ public interface IShopDrawingOptions
     /// <summary>
     /// Flag, template id to use.
     /// </summary>
-    (bool UseTemplateId, ElementId? TemplateId) TemplateId { get; }
+    (bool isDefined, ElementId? value) TemplateId { get; }
 
     /// <summary>
     /// Flag, center of gravity symbol id to use.
     /// </summary>
-    (bool UseCenterOfGravitySymbolId, ElementId? CenterOfGravitySymbolId) CenterOfGravitySymbolId { get; }
+    (bool isDefined, ElementId? value) CenterOfGravitySymbolId { get; }
 
     /// <summary>
     /// Flag, tag family symbols to use.
     /// </summary>
-    (bool UseTagSymbols, IEnumerable<ITagFamilySymbolOption>? TagSymbols) TagSymbols { get; }
+    (bool isDefined, IEnumerable<ITagFamilySymbolOption>? value) TagSymbols { get; }
 
     /// <summary>
     /// Flag, shop drawing name.
     /// </summary>
-    (bool UseShopDrawingName, string? ShopDrawingName) ShopDrawingName { get; }
+    (bool isDefined, string? value) ShopDrawingName { get; }
 
     /// <summary>
     /// Flag, generic assembly ecs to use.
     /// </summary>
-    (bool UseAssemblyEcs, Transform? AssemblyEcs) AssemblyEcs { get; }
+    (bool isDefined, Transform? value) AssemblyEcs { get; }
 
     /// <summary>
     /// Gets the overwrite mode.
@@ -41,35 +41,35 @@ public interface IShopDrawingOptions
     /// <summary>
     /// Flag, dimensioning type id to use.
     /// </summary>
-    (bool UseDimensionTypeId, ElementId? DimensionTypeId) DimensionTypeId { get; }
+    (bool isDefined, ElementId? value) DimensionTypeId { get; }
 
     /// <summary>
     /// Flag, the distance from dimension to dimension.
     /// </summary>
-    (bool UseDimensionToDimensionDistance, double Distance) DimensionToDimensionDistance { get; }
+    (bool isDefined, double value) DimensionToDimensionDistance { get; }
 
     /// <summary>
     /// Flag, the distance from dimension to elements.
     /// </summary>
-    (bool UseDimensionToElementDistance, double Distance) DimensionToElementDistance { get; }
+    (bool isDefined, double value) DimensionToElementDistance { get; }
 
     /// <summary>
     /// Flag, outline dimension name to use.
     /// </summary>
-    (bool UseOutlineName, string? OutlineName) OutlineName { get; }
+    (bool isDefined, string? value) OutlineName { get; }
 
     /// <summary>
     /// Flag, extents dimension name to use.
     /// </summary>
-    (bool UseExtentsName, string? ExtentsName) ExtentsName { get; }
+    (bool isDefined, string? value) ExtentsName { get; }
 
     /// <summary>
     /// Flag, text note type name to use.
     /// </summary>
-    (bool UseTextNoteTypeId, ElementId? TextNoteTypeId) TextNoteTypeId { get; }
+    (bool isDefined, ElementId? value) TextNoteTypeId { get; }
 
     /// <summary>
     /// Flag, dimension line names to use.
     /// </summary>
-    (bool UseDimLineNames, IEnumerable<IDimensionLineNameOption>? DimLineNames) DimLineNames { get; }
+    (bool isDefined, IEnumerable<IDimensionLineNameOption>? value) DimLineNames { get; }
 }

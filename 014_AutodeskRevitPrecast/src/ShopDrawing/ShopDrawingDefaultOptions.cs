@@ -11,41 +11,41 @@ using Autodesk.Revit.DB;
 public class ShopDrawingDefaultOptions : IShopDrawingOptions
 {
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, ElementId Value) TemplateId => (false, null);
+	public virtual (bool isDefined, ElementId value) TemplateId => (false, null);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, ElementId Value) CenterOfGravitySymbolId => (false, null);
+	public virtual (bool isDefined, ElementId value) CenterOfGravitySymbolId => (false, null);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, IEnumerable<ITagFamilySymbolOption> Value) TagSymbols => (false, null);
+	public virtual (bool isDefined, IEnumerable<ITagFamilySymbolOption> value) TagSymbols => (false, null);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, string Value) ShopDrawingName => (false, null);
+	public virtual (bool isDefined, string value) ShopDrawingName => (false, null);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, Transform Value) AssemblyEcs => (false, null);
+	public virtual (bool isDefined, Transform value) AssemblyEcs => (false, null);
 
 	/// <inheritdoc />
 	public virtual ShopDrawingOverwriteMode OverwriteMode => ShopDrawingOverwriteMode.Ask;
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, ElementId Value) DimensionTypeId => (false, null);
+	public virtual (bool isDefined, ElementId value) DimensionTypeId => (false, null);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, double Value) DimensionToDimensionDistance => (false, 0);
+	public virtual (bool isDefined, double value) DimensionToDimensionDistance => (false, 0);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, double Value) DimensionToElementDistance => (false, 0);
+	public virtual (bool isDefined, double value) DimensionToElementDistance => (false, 0);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, string Value) OutlineName => (false, null);
+	public virtual (bool isDefined, string value) OutlineName => (false, null);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, string Value) ExtentsName => (false, null);
+	public virtual (bool isDefined, string value) ExtentsName => (false, null);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, ElementId Value) TextNoteTypeId => (false, null);
+	public virtual (bool isDefined, ElementId value) TextNoteTypeId => (false, null);
 
 	/// <inheritdoc />
-	public virtual (bool IsOverridden, IEnumerable<IDimensionLineNameOption> Value) DimLineNames => (false, null);
+	public virtual (bool isDefined, IEnumerable<IDimensionLineNameOption> value) DimLineNames => (false, null);
 }

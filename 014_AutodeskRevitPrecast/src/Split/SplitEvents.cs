@@ -3,6 +3,7 @@ namespace Autodesk.RevitPrecast.Split;
 using Jalranix.ZALRERIO.Events;
 using System;
 using Implementations;
+using EventHelper = Autodesk.RevitPrecast.Implementations.EventHelper;
 
 using SplittingInternal = Jalranix.ZALRERIO.Events.SplittingIntEventArgs;
 

@@ -48,6 +48,19 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Events
 
 
     /// <summary>
+    /// Arguments provided after a view is created
+    /// </summary>
+    class CreatedViewIntEventArgs : CreatingViewIntEventArgs
+    {
+        internal CreatedViewIntEventArgs(AssemblyInstance assembly, IShopDrawingAPIOptions options,
+            ElementId viewSheetId, TemplateData templateData, ViewportData data, bool isCancelable = false, bool cancel = false)
+            : base(assembly, options, viewSheetId, templateData, data, isCancelable, cancel)
+        {
+        }
+    }
+
+
+    /// <summary>
     /// Typed argument for breaking up selection
     /// </summary>
     class DetailingViewsIntEventArgs : IShopDrawingIntEventArgs

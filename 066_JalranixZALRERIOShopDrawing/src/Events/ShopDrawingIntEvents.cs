@@ -11,9 +11,9 @@ internal static class ShopDrawingIntEvents {
     // Creating view (Element will be NULL)
     internal static event EventHandler<CreatingViewIntEventArgs> CreatingView;
     /// <summary>
-    /// Raised after the view exists, with the same arguments as CreatingView.
+    /// Raised after the view exists.
     /// </summary>
-    internal static event EventHandler<CreatingViewIntEventArgs> CreatedView;
+    internal static event EventHandler<CreatedViewIntEventArgs> CreatedView;
 
     // Detailing view (Element will be NULL)
     internal static event EventHandler<DetailingViewsIntEventArgs> DetailingViews;
@@ -68,7 +68,7 @@ internal static class ShopDrawingIntEvents {
     internal static void OnCreatedView(AssemblyInstance assembly, ViewportData viewportData, IShopDrawingAPIOptions options, ElementId sheetId, TemplateData templateData) {
         // Post-step args are built with the trailing false, unlike the pre-step args, and their
         // cancel result is discarded.
-        CreatingViewIntEventArgs arg = new(assembly, options, sheetId, templateData, viewportData, false);
+        CreatedViewIntEventArgs arg = new(assembly, options, sheetId, templateData, viewportData, false);
         EventHelper.Invoke(CreatedView, arg, TrueCondition, out bool _);
     }
 

@@ -28,6 +28,8 @@ namespace Autodesk.Revit.DB
             Document.NoteModified(Id);
         }
         public void ResetFaceOffset(Face face) => SetFaceOffset(face, 0.0);
+        /// <summary>Takes back the changes made to the part's shape (its face offsets).</summary>
+        public void ResetPartShape() { Document.CheckModifiable(); m_faceOffsets.Clear(); Document.NoteModified(Id); }
         private static string FaceKey(Face face) => face.Reference?.Stable ?? string.Empty;
         public bool Excluded { get => m_excluded; set { Document?.CheckModifiable(); m_excluded = value; Document?.NoteModified(Id); } }
         private bool m_excluded;

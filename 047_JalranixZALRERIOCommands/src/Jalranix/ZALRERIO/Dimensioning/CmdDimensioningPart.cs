@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JalranixDotNet;
 using RalraNia;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
