@@ -71,7 +71,7 @@ namespace ExampleHost
         public static Session Start(TextWriter output)
         {
             var session = new Session();
-            foreach (Type type in AddinTypes.Where(t => t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).OrderBy(t => t.FullName))
+            foreach (Type type in AddinTypes.Where(t => t.IsClass && !t.IsAbstract && (typeof(IExternalApplication).IsAssignableFrom(t) || typeof(IExternalDBApplication).IsAssignableFrom(t)) && t.GetConstructor(Type.EmptyTypes) != null).OrderBy(t => t.FullName))
             {
                 string result = null;
                 try

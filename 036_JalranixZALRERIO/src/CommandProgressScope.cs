@@ -18,8 +18,7 @@ namespace Jalranix.ZALRERIO {
 
         /// <summary>
         /// The dispatcher of the window's thread; null while no window thread runs (Mono's
-        /// Dispatcher.FromThread does not take a null thread, and its Invoke takes the action as
-        /// a Delegate).
+        /// Dispatcher.FromThread does not take a null thread).
         /// </summary>
         private static Dispatcher ProgressDispatcher => _thread == null ? null : Dispatcher.FromThread(_thread);
 
@@ -106,7 +105,7 @@ namespace Jalranix.ZALRERIO {
             int? result = 0;
             // Invoke is synchronous, so the result is set before it is returned; with no thread it
             // stays 0.
-            ProgressDispatcher?.Invoke((Delegate)new Action(() => {
+            ProgressDispatcher?.Invoke(new Action(() => {
                 result = _commandProgressWindow?.GetMaximum();
             }));
             return result.GetValueOrDefault();
@@ -114,7 +113,7 @@ namespace Jalranix.ZALRERIO {
 
         public static int GetCurrentValue() {
             int? result = 0;
-            ProgressDispatcher?.Invoke((Delegate)new Action(() => {
+            ProgressDispatcher?.Invoke(new Action(() => {
                 result = _commandProgressWindow?.GetCurrentValue();
             }));
             return result.GetValueOrDefault();

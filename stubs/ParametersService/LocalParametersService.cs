@@ -5,62 +5,31 @@
 // header; anything unknown is answered 404 with an error body. Clients reach it through the setting
 // HOST_API_BASE_URL, which Start sets to its address.
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
 namespace Autodesk.Http.LocalServices
 {
-    public sealed class LocalParametersService : IDisposable
+    public sealed class LocalParametersService : LocalService
     {
-        private readonly HttpListener m_listener = new HttpListener();
-        private readonly JObject m_data;
-
-        private LocalParametersService(string dataFile, int port)
-        {
-            m_data = JObject.Parse(File.ReadAllText(dataFile));
-            BaseUrl = $"http://127.0.0.1:{port}/";
-            m_listener.Prefixes.Add(BaseUrl);
-        }
-
-        public string BaseUrl { get; }
+        private LocalParametersService(string dataFile) : base(dataFile) { }
 
         /// <summary>Starts the service on a free loopback port and points the clients at it.</summary>
         public static LocalParametersService Start(string dataFile)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var service = new LocalParametersService(dataFile, port);
-            service.m_listener.Start();
-            Task.Run(service.Serve);
+            var service = new LocalParametersService(dataFile);
             Environment.SetEnvironmentVariable("HOST_API_BASE_URL", service.BaseUrl);
             return service;
         }
 
-        private async Task Serve()
+        protected override (HttpStatusCode, string, string) Answer(HttpListenerRequest request)
         {
-            while (m_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = await m_listener.GetContextAsync().ConfigureAwait(false); }
-                catch (Exception) { return; }
-                var (status, body) = Answer(context.Request);
-                byte[] bytes = Encoding.UTF8.GetBytes(body.ToString(Newtonsoft.Json.Formatting.None));
-                context.Response.StatusCode = (int)status;
-                context.Response.ContentType = "application/json";
-                context.Response.ContentLength64 = bytes.Length;
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
-            }
+            var (status, body) = AnswerJson(request);
+            return (status, "application/json", body.ToString(Newtonsoft.Json.Formatting.None));
         }
 
-        private (HttpStatusCode, JToken) Answer(HttpListenerRequest request)
+        private (HttpStatusCode, JToken) AnswerJson(HttpListenerRequest request)
         {
             if (!(request.Headers["Authorization"] ?? string.Empty).StartsWith("Bearer ", StringComparison.Ordinal))
                 return (HttpStatusCode.Unauthorized, new JObject { ["developerMessage"] = "The request carries no token." });
@@ -69,11 +38,11 @@ namespace Autodesk.Http.LocalServices
             string[] path = request.Url.AbsolutePath.Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
             string joined = string.Join("/", path);
             // parameters/v1/schemas/{typeId}
-            if (joined.StartsWith("parameters/v1/schemas/", StringComparison.Ordinal) && path.Length == 4 && m_data["schemas"]?[path[3]] is JToken schema)
+            if (joined.StartsWith("parameters/v1/schemas/", StringComparison.Ordinal) && path.Length == 4 && Data["schemas"]?[path[3]] is JToken schema)
                 return (HttpStatusCode.OK, schema);
             // parameters/v1/accounts/{account}/collections/{collection}/parameters
             if (path.Length == 7 && path[0] == "parameters" && path[2] == "accounts" && path[4] == "collections" && path[6] == "parameters"
-                && m_data["parameters"]?[path[3] + "/" + path[5]] is JArray all)
+                && Data["parameters"]?[path[3] + "/" + path[5]] is JArray all)
             {
                 string ids = request.QueryString["ids"];
                 var wanted = string.IsNullOrEmpty(ids) ? null : ids.Split(',');
@@ -88,15 +57,14 @@ namespace Autodesk.Http.LocalServices
                 });
             }
             // bim360/admin/v1/accounts/{account}
-            if (path.Length == 5 && joined.StartsWith("bim360/admin/v1/accounts/", StringComparison.Ordinal) && m_data["accounts"]?[path[4]] is JToken account)
+            if (path.Length == 5 && joined.StartsWith("bim360/admin/v1/accounts/", StringComparison.Ordinal) && Data["accounts"]?[path[4]] is JToken account)
                 return (HttpStatusCode.OK, account);
             return (HttpStatusCode.NotFound, new JObject { ["detail"] = "Not found: " + joined });
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            m_listener.Stop();
-            m_listener.Close();
+            base.Dispose();
             Environment.SetEnvironmentVariable("HOST_API_BASE_URL", null);
         }
     }

@@ -7,60 +7,25 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
 namespace Autodesk.Http.LocalServices
 {
-    public sealed class LocalProfileService : IDisposable
+    public sealed class LocalProfileService : LocalService
     {
-        private readonly HttpListener m_listener = new HttpListener();
-        private readonly JObject m_data;
-
-        private LocalProfileService(string dataFile, int port)
-        {
-            m_data = JObject.Parse(File.ReadAllText(dataFile));
-            BaseUrl = $"http://127.0.0.1:{port}/";
-            m_listener.Prefixes.Add(BaseUrl);
-        }
-
-        public string BaseUrl { get; }
+        private LocalProfileService(string dataFile) : base(dataFile) { }
 
         /// <summary>Starts the service on a free loopback port and points the clients at it.</summary>
         public static LocalProfileService Start(string dataFile)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var service = new LocalProfileService(dataFile, port);
-            service.m_listener.Start();
-            Task.Run(service.Serve);
+            var service = new LocalProfileService(dataFile);
             Environment.SetEnvironmentVariable("HOST_PROFILE_URL", service.BaseUrl + "unifieduserprofile");
             Environment.SetEnvironmentVariable("HOST_PROFILE_MFE_URL", service.BaseUrl + "mfe/");
             return service;
         }
 
-        private async Task Serve()
-        {
-            while (m_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = await m_listener.GetContextAsync().ConfigureAwait(false); }
-                catch (Exception) { return; }
-                var (status, type, body) = Answer(context.Request);
-                byte[] bytes = Encoding.UTF8.GetBytes(body);
-                context.Response.StatusCode = (int)status;
-                context.Response.ContentType = type;
-                context.Response.ContentLength64 = bytes.Length;
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
-            }
-        }
-
-        private (HttpStatusCode, string, string) Answer(HttpListenerRequest request)
+        protected override (HttpStatusCode, string, string) Answer(HttpListenerRequest request)
         {
             string path = request.Url.AbsolutePath.TrimEnd('/');
             if (request.HttpMethod == "GET" && (path == "" || path == "/mfe"))
@@ -74,7 +39,7 @@ namespace Autodesk.Http.LocalServices
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
                 query = JObject.Parse(reader.ReadToEnd());
             string userId = (string)query.SelectToken("variables.filter.userId");
-            if (!(m_data["users"]?[userId ?? string.Empty] is JObject user))
+            if (!(Data["users"]?[userId ?? string.Empty] is JObject user))
                 return (HttpStatusCode.NotFound, "application/json", "{\"errors\":[{\"message\":\"no such user\"}]}");
             var info = new JObject
             {
@@ -95,12 +60,6 @@ namespace Autodesk.Http.LocalServices
                 }
             };
             return (HttpStatusCode.OK, "application/json", answer.ToString(Newtonsoft.Json.Formatting.None));
-        }
-
-        public void Dispose()
-        {
-            m_listener.Stop();
-            m_listener.Close();
         }
     }
 }

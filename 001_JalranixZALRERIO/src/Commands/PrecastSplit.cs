@@ -27,7 +27,7 @@ namespace Jalranix.ZALRERIO.Commands {
     /// </summary>
     public class PrecastSplit {
 
-        private static readonly string _lclTransactionSplit = Localise("transactionNameSplit");
+        private static readonly string _lclTransactionSplit = RalraNia.Localisation.Localise("transactionNameSplit");
 
         /// <summary>
         /// Execute the splitting functionality.
@@ -368,10 +368,10 @@ namespace Jalranix.ZALRERIO.Commands {
             if (1 != floor.get_Parameter(BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL).AsInteger()) {
                 // A non-structural floor is never split. Answering Yes skips it with OK; any other
                 // answer cancels the whole command.
-                if (new ModalDialog(Localise("msgTitleFloorNotStructural")) {
-                        MainInstruction = Localise("msgTextFloorNotStructural"),
+                if (new ModalDialog(RalraNia.Localisation.Localise("msgTitleFloorNotStructural")) {
+                        MainInstruction = RalraNia.Localisation.Localise("msgTextFloorNotStructural"),
                         CommonButtons = ModalDialogButtons.YesNo,
-                        MainContent = Localise("msgQuestionFloorNotStructural")
+                        MainContent = RalraNia.Localisation.Localise("msgQuestionFloorNotStructural")
                     }.Show() is not ModalDialogResult.Yes) {
                     return ItSplit.Result.CANCEL;
                 } else {
@@ -422,10 +422,10 @@ namespace Jalranix.ZALRERIO.Commands {
             SplitElementType splitType = splitInfo.SplitType;
 
             if (!wall.isStructural()) {
-                if (new ModalDialog(Localise("msgTitleWallNotStructural")) {
-                        MainInstruction = Localise("msgTextWallNotStructural"),
+                if (new ModalDialog(RalraNia.Localisation.Localise("msgTitleWallNotStructural")) {
+                        MainInstruction = RalraNia.Localisation.Localise("msgTextWallNotStructural"),
                         CommonButtons = ModalDialogButtons.YesNo,
-                        MainContent = Localise("msgQuestionWallNotStructural")
+                        MainContent = RalraNia.Localisation.Localise("msgQuestionWallNotStructural")
                     }.Show() is not ModalDialogResult.Yes) {
                     return ItSplit.Result.CANCEL;
                 } else {

@@ -116,7 +116,7 @@ namespace Autodesk.Revit.DB
         internal void PlaceTitleBlock(ElementId titleBlockId)
         {
             if (!(Document.GetElement(titleBlockId) is FamilySymbol symbol)) return;
-            Document.AddElement(new FamilyInstance { TypeId = symbol.Id, OwnerViewId = Id, Category = symbol.Category, Name = symbol.Name });
+            Document.AddElement(new FamilyInstance { TypeId = symbol.Id, OwnerViewId = Id, Category = symbol.Category, Name = symbol.Name }).PlaceNestedComponents();
         }
 
         /// <summary>The sheet's extents: from the origin, the width and height of its title block's type
