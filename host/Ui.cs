@@ -21,7 +21,8 @@ namespace ExampleHost
             var ribbon = SessionRibbon.Of(session.Application);
             foreach (AW.RibbonTab tab in ribbon.Ribbon.Tabs)
             {
-                var panels = tab.Panels.Where(p => ribbon.ApiPanel(p) != null).ToList();
+                // Panels made through the API and those an add-in put on the ribbon library's tab itself.
+                var panels = tab.Panels.Where(p => ribbon.ApiPanel(p) != null || p.Source != null).ToList();
                 if (panels.Count == 0 && !ribbon.CustomTabs.Contains(tab))
                     continue;
                 output.WriteLine($"  ribbon tab {tab.Title}");

@@ -177,5 +177,7 @@ namespace Jalranix.ZALRERIO
     // Names the precast UI (062) uses.
     ET_Slab = Slab,
     ET_Wall = Wall,
+    kSlab = Slab,
+    kWall = Wall,
   }
 }

@@ -85,6 +85,19 @@ namespace Jalranix.ZALRERIO
         }
 
         /// <summary>
+        /// The content folder of a developer's working copy (named by the setting
+        /// PRECAST_DEV_CONTENT_DIR), or null outside such an environment; with bExisting only a
+        /// folder that exists.
+        /// </summary>
+        public static string FindContentDirsInDevEnv(bool bExisting)
+        {
+            string dir = Environment.GetEnvironmentVariable("PRECAST_DEV_CONTENT_DIR");
+            if (string.IsNullOrEmpty(dir) || (bExisting && !Directory.Exists(dir)))
+                return null;
+            return dir;
+        }
+
+        /// <summary>
         /// The names of the family files in a group's folder (with or without the extension),
         /// sorted; sError tells when the folder holds none.
         /// </summary>

@@ -162,6 +162,9 @@ namespace Jalranix.ZALRERIO
         Committed,
         RolledBack,
         Invalid,
-        CommittedWithErrors
+        CommittedWithErrors,
+
+        // The name 001's split uses for a commit that ended with errors.
+        Error = CommittedWithErrors
     }
 }

@@ -75,6 +75,12 @@ namespace Autodesk.Revit.Exceptions
         public OperationCanceledException() { }
         public OperationCanceledException(string message) : base(message) { }
     }
+
+    /// <summary>The document may not be changed now (e.g. in a read-only state).</summary>
+    public class ModificationForbiddenException : ApplicationException
+    {
+        public ModificationForbiddenException(string message) : base(message) { }
+    }
 }
 
 namespace Autodesk.Revit.Exceptions

@@ -87,7 +87,7 @@ namespace Jalranix.ZALRERIO.Core
         public CreatorToDoList(Document doc)
         {
             this.doc = doc;
-            updaterBase = new ItUpdate(doc);
+            updaterBase = new ItUpdate(doc, ProductType.None);
             updaterWallSolid = new ItUpdateWallSD(doc);
             updaterWallSandwich = new ItUpdateWallSW(doc);
             updaterWallDouble = new ItUpdateWallDB(doc);
@@ -274,7 +274,7 @@ namespace Jalranix.ZALRERIO.Core
 
                 #endregion run commands
             }
-            catch (OperationCanceledException)
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
             {
                 // Cancellation is rethrown without the warning dialog; the finally block still
                 // re-registers the updater.
@@ -1287,7 +1287,7 @@ namespace Jalranix.ZALRERIO.Core
                 }
                 else if (elem is Part part)
                 {
-                    var mainElem = part.getMainElement();
+                    var mainElem = ((RevitElement<Part>)part).getMainElement();
                     if ((mainElem != null) && ((prodType.isWall() && mainElem is Wall) || (prodType.isFloor() && mainElem is Floor)))
                         parentElem = mainElem;
                 }
@@ -1419,7 +1419,7 @@ namespace Jalranix.ZALRERIO.Core
                 }
                 else if (host is Part part)
                 {
-                    var mainElem = part.getMainElement();
+                    var mainElem = ((RevitElement<Part>)part).getMainElement();
                     if ((mainElem != null) && ((prodType.isWall() && mainElem is Wall) || (prodType.isFloor() && mainElem is Floor)))
                         parentElem = mainElem;
                 }

@@ -239,7 +239,7 @@ public class RegisterUpdater : ItRegisterUpdaterBase
                     }
                 }
 
-                cfg.update(xConfig, writeOrUpdateDocument: true);
+                cfg.update(xConfig, saveOnSuccess: true);
 
                 tx.commit();
             }
@@ -311,7 +311,7 @@ public class RegisterUpdater : ItRegisterUpdaterBase
             // Passing false here asks for a config without the default fallback used elsewhere.
             var xCfg = cfg.GetOrCreate(false);
 
-            cfg.update(xCfg, writeOrUpdateDocument: true);
+            cfg.update(xCfg, saveOnSuccess: true);
             tx.commit();
         }
     }

@@ -52,6 +52,7 @@ namespace Autodesk.Revit.DB
             if (e == null)
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The element does not exist in the document.", "elementId");
             m_elements.Remove(id.Value);
+            NoteRemovedForUndo(e);
             deleted.Add(id);
             // Elements that depend on the deleted one (owned by it as their view or type) go with it.
             foreach (Element dependent in m_elements.Values.Where(x => x.OwnerViewId == id || x.TypeId == id).ToList())
@@ -92,6 +93,7 @@ namespace Autodesk.Revit.DB
             element.Document = this;
             element.Id = new ElementId(id);
             m_elements[id] = element;
+            NoteAddedForUndo(id);
             Note(log => log.Added, element.Id);
             return element;
         }

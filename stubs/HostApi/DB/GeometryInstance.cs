@@ -101,6 +101,8 @@ namespace Autodesk.Revit.DB
 
         public BoundingBoxXYZ get_BoundingBox(View view)
         {
+            if (this is Viewport viewport)
+                return viewport.GetBoxOnSheet();
             var solids = m_geometry.OfType<Solid>().Concat(m_geometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry().OfType<Solid>()));
             var boxes = solids.Select(s => s.GetBoundingBox()).Where(b => b != null).ToList();
             if (boxes.Count == 0) return null;

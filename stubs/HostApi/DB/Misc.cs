@@ -12,12 +12,12 @@ namespace Autodesk.Revit.DB
         private TransactionStatus m_status = TransactionStatus.Uninitialized;
         public SubTransaction(Document document) { Document = document; }
         public Document Document { get; }
-        public TransactionStatus Start() { Document.CheckModifiable(); return m_status = TransactionStatus.Started; }
-        public TransactionStatus Commit() => m_status = TransactionStatus.Committed;
-        public TransactionStatus RollBack() => m_status = TransactionStatus.RolledBack;
+        public TransactionStatus Start() { Document.CheckModifiable(); Document.BeginUndoScope(); return m_status = TransactionStatus.Started; }
+        public TransactionStatus Commit() { Document.EndUndoScope(false); return m_status = TransactionStatus.Committed; }
+        public TransactionStatus RollBack() { Document.EndUndoScope(true); return m_status = TransactionStatus.RolledBack; }
         public TransactionStatus GetStatus() => m_status;
         public bool HasStarted() => m_status == TransactionStatus.Started;
-        public void Dispose() { }
+        public void Dispose() { if (m_status == TransactionStatus.Started) RollBack(); }
     }
 
     public class TransactionGroup : IDisposable

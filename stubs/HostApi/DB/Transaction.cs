@@ -46,6 +46,7 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException("The document is read-only.");
             Document.OpenTransaction = this;
             Document.TransactionLog = new Document.ChangeLog();
+            Document.BeginUndoScope();
             m_status = TransactionStatus.Started;
             return m_status;
         }
@@ -63,6 +64,7 @@ namespace Autodesk.Revit.DB
                 return RollBack();
             Document.OpenTransaction = null;
             Document.TransactionLog = null;
+            Document.EndUndoScope(false);
             m_status = TransactionStatus.Committed;
             Document.Application?.OnTransactionCommitted(Document, log, m_name);
             return m_status;
@@ -76,6 +78,7 @@ namespace Autodesk.Revit.DB
             CheckStarted();
             Document.ChangeLog log = Document.TransactionLog;
             Document.PostedFailures.Clear();
+            Document.EndUndoScope(true);
             foreach (ElementId id in log.Added)
                 Document.RemoveElement(id);
             foreach (ElementId id in log.Added)

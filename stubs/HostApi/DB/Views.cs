@@ -87,6 +87,31 @@ namespace Autodesk.Revit.DB
         /// <summary>The centre of the viewport on its sheet.</summary>
         internal XYZ Center { get; set; } = XYZ.Zero;
 
+        /// <summary>
+        /// The viewport's box on its sheet: around its centre, the box of the elements its view shows
+        /// (the members of the view's assembly) as seen along the view, at the view's scale.
+        /// </summary>
+        internal BoundingBoxXYZ GetBoxOnSheet()
+        {
+            var view = Document.GetElement(ViewId) as View;
+            var assembly = view == null ? null : Document.GetElement(view.AssociatedAssemblyInstanceId) as AssemblyInstance;
+            List<BoundingBoxXYZ> boxes = assembly?.GetMemberIds().Select(id => Document.GetElement(id)?.get_BoundingBox(null)).Where(b => b != null).ToList() ?? new List<BoundingBoxXYZ>();
+            double dx = boxes.Count == 0 ? 0 : boxes.Max(b => b.Max.X) - boxes.Min(b => b.Min.X);
+            double dy = boxes.Count == 0 ? 0 : boxes.Max(b => b.Max.Y) - boxes.Min(b => b.Min.Y);
+            double dz = boxes.Count == 0 ? 0 : boxes.Max(b => b.Max.Z) - boxes.Min(b => b.Min.Z);
+            double width, height;
+            switch ((view as ViewSection)?.Orientation.ToString() ?? (view is View3D ? "3D" : "Plan"))
+            {
+                case var o when o.Contains("Left") || o.Contains("Right") || o.Contains("Cross"): width = dy; height = dz; break;
+                case var o when o.Contains("Top") || o.Contains("Bot") || o.Contains("Horizontal") || o == "Plan": width = dx; height = dy; break;
+                case "3D": width = System.Math.Sqrt(dx * dx + dy * dy); height = dz + System.Math.Min(dx, dy); break;
+                default: width = dx; height = dz; break;
+            }
+            double scale = System.Math.Max(1, view?.Scale ?? 1);
+            var half = new XYZ(width / scale / 2, height / scale / 2, 0);
+            return new BoundingBoxXYZ { Min = Center - half, Max = Center + half };
+        }
+
         private static bool CanAddViewToSheet(Document document, ElementId viewSheetId, ElementId viewId) =>
             document.GetElement(viewSheetId) is ViewSheet && document.GetElement(viewId) is View
             && !document.Elements.OfType<Viewport>().Any(v => v.ViewId == viewId);
@@ -276,6 +301,7 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException("The assembly does not allow views.");
             view.Name = assembly.AssemblyTypeName + " - " + kind + " " + (document.Elements.OfType<View>().Count(v => v.Name.StartsWith(assembly.AssemblyTypeName + " - " + kind)) + 1);
             view.AssociatedAssemblyInstanceId = assemblyInstanceId;
+            view.AddParameter(BuiltInParameter.VIEW_DETAIL_LEVEL.ToString(), StorageType.Integer).Init((int)view.DetailLevel);
             return document.AddElement(view);
         }
 

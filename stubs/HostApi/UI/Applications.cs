@@ -21,7 +21,13 @@ namespace Autodesk.Revit.UI
 
     public partial class UIControlledApplication
     {
-        internal UIControlledApplication(ControlledApplication application) { ControlledApplication = application; }
+        internal UIControlledApplication(ControlledApplication application)
+        {
+            ControlledApplication = application;
+            // The session's main-window ribbon exists (and is the ribbon library's current one)
+            // before the add-ins start.
+            SessionRibbon.Of(application.Application);
+        }
 
         public ControlledApplication ControlledApplication { get; }
     }

@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.ExtensibleStorage;
+using Autodesk.Revit.UI;
+using Jalranix.ZALRERIO;
+using Jalranix.ZALRERIO.Commands;
+using Jalranix.ZALRERIO.Config;
+using Jalranix.ZALRERIO.FailureHandlers;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The precast core (036): commands behind the expiry check, configuration, storage, failures, progress.</summary>
+    [Collection("precast core")]
+    public class PrecastCoreTests
+    {
+        /// <summary>A command on the precast command base; it records that its body ran.</summary>
+        private class ProbeCommand : IItExternalCommand
+        {
+            public bool Ran;
+            public override ExecutingCommand ExecutingCmd => ExecutingCommand.ItemProperties;
+            public override string TransactionName => "Probe";
+
+            public override MivoVel.CmdResult execute(MivoVel.CommandData commandData, ref string message, ElementSet elements)
+            {
+                Ran = true;
+                return MivoVel.CmdResult.Succeeded;
+            }
+        }
+
+        private static Document Open(ExampleHost.Session session)
+        {
+            Document document = session.Application.OpenDocumentFile(HostStartTests.Data(Path.Combine("precast", "walls.json")));
+            ExampleHost.Program.ShowInUI(session, document);
+            return document;
+        }
+
+        private static ExternalCommandData CommandData(ExampleHost.Session session, Document document) =>
+            new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
+
+        [Fact]
+        public void ExpiredReleaseRefusesEveryCommand()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var command = new ProbeCommand();
+            string message = string.Empty;
+
+            Result result = ((IExternalCommand)command).Execute(CommandData(session, document), ref message, new ElementSet());
+
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            Assert.Equal(Result.Cancelled, result);
+            Assert.False(command.Ran);
+        }
+
+        [Fact]
+        public void AfterTheCheckACommandSetsUpItsDocumentAndIgnoresTheAssemblyWarnings()
+        {
+            // The code right after the expiry check: initInstance, then the failure handler run
+            // attaches to the application. (run itself opens CommandProgressScope, whose
+            // dispatcher thread does not run under Mono.)
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var command = new ProbeCommand();
+            command.initInstance(new MivoVel.CommandData(CommandData(session, document)));
+
+            Assert.Same(document, ItGlobals.ActiveDocument);
+            Assert.Contains(BuiltInFailures.AssemblyFailures.AssemblyNewTypeWarn, IItExternalCommand.ignoreList, new FailureDefinitionIdComparer());
+
+            var handler = (EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>)Delegate.CreateDelegate(
+                typeof(EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>), command, "failureIgnoreStatusMessages");
+            session.Application.FailuresProcessing += handler;
+            var left = new List<FailureDefinitionId>();
+            session.Application.FailuresProcessing += (s, e) => left.AddRange(e.GetFailuresAccessor().GetFailureMessages().Select(m => m.GetFailureDefinitionId()));
+            using (var t = new Transaction(document, "Assemble"))
+            {
+                t.Start();
+                document.PostFailure(new FailureMessage(BuiltInFailures.AssemblyFailures.AssemblyNewTypeWarn));
+                document.PostFailure(new FailureMessage(BuiltInFailures.GeneralFailures.DuplicateValue));
+                t.Commit();
+            }
+            session.Application.FailuresProcessing -= handler;
+
+            // The ignored assembly warning is gone before the next handler looks; others stay.
+            Assert.Equal(new[] { BuiltInFailures.GeneralFailures.DuplicateValue }, left);
+            Assert.False(command.Ran);
+        }
+
+        [Fact]
+        public void ElementDataIsStoredInExtensibleStorageAndReadBack()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            Element wall = document.GetElement(new ElementId(30L));
+            Element other = document.GetElement(new ElementId(31L));
+
+            using (var t = new Transaction(document, "Store"))
+            {
+                t.Start();
+                wall.save(new ItIdentityData { elementUid = "W1-identity" }, ItBase.guid);
+                t.Commit();
+            }
+
+            Schema schema = Schema.Lookup(ItBase.guid);
+            Assert.NotNull(schema);
+            Assert.True(wall.GetEntity(schema).IsValid());
+            Assert.Equal("W1-identity", wall.load<ItIdentityData>(ItBase.guid, ignoreCache: true).elementUid);
+            Assert.Null(other.load<ItIdentityData>(ItBase.guid, ignoreCache: true));
+
+            // Deleting the data removes the entity; a later load finds nothing.
+            using (var t = new Transaction(document, "Delete"))
+            {
+                t.Start();
+                wall.deleteData(ItBase.guid);
+                t.Commit();
+            }
+            Assert.Null(wall.load<ItIdentityData>(ItBase.guid, ignoreCache: true));
+        }
+
+        [Fact]
+        public void FailurePreprocessorDeletesTheWarningItWatchesAndLeavesOthers()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var seen = new List<FailureDefinitionId>();
+            session.Application.FailuresProcessing += (s, e) => seen.AddRange(e.GetFailuresAccessor().GetFailureMessages().Select(m => m.GetFailureDefinitionId()));
+
+            using (var t = ItTransactionManager.Instance.start(document, "Sketch", new InnacurateSketchLineHandler()))
+            {
+                document.PostFailure(new FailureMessage(BuiltInFailures.InaccurateFailures.InaccurateSketchLine));
+                document.PostFailure(new FailureMessage(BuiltInFailures.GeneralFailures.DuplicateValue));
+                t.commit();
+                Assert.Equal(ItTransactionStatus.Committed, t.Status);
+            }
+
+            // Only the warning the handler does not watch reaches the application.
+            Assert.Equal(new[] { BuiltInFailures.GeneralFailures.DuplicateValue }, seen);
+        }
+
+        [Fact]
+        public void ProgressWindowOpensCountsStepsWithinItsMaximumAbortsOnceAndCloses()
+        {
+            // The window itself, on the UI thread (the dispatcher thread CommandProgressScope puts
+            // it on is WPF's and does not run under Mono).
+            var session = new ExampleHost.Session();
+            Open(session);
+            using (var window = new Jalranix.ZALRERIO.UserInterface.CommandProgressWindow())
+            {
+                int aborts = 0;
+                window.Aborted += (s, e) => aborts++;
+                window.Initialise("Split", 10);
+                window.Show();
+                System.Windows.Forms.Application.DoEvents();
+                Assert.True(window.Visible);
+
+                window.Step(true, "first", 1);
+                window.Step(true, "second", 8);
+                // A jump past the maximum is dropped, not clamped.
+                window.Step(true, "too far", 3);
+                window.Step(false, "label only", 1);
+                Assert.Equal(10, window.GetMaximum());
+                Assert.Equal(9, window.GetCurrentValue());
+
+                var abort = (System.Windows.Forms.Button)window.Controls.Find("bnAbort", true).Single();
+                abort.PerformClick();
+                abort.PerformClick();
+                Assert.Equal(1, aborts);
+                Assert.False(abort.Enabled);
+
+                window.Close();
+                System.Windows.Forms.Application.DoEvents();
+                Assert.False(window.Visible);
+            }
+        }
+
+        [Fact]
+        public void ConfigurationFromAnOlderFileIsUpgradedSavedInTheModelAndReadBack()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            string content = Path.Combine(Path.GetTempPath(), "precast-content-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(content, "Config"));
+            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(content));
+            try
+            {
+                // Created: the defaults built in code, then made into a file of an older version
+                // whose shop-drawing template was a single value.
+                var config = new ItConfig(document);
+                var older = new ItXmlConfig();
+                older.newXml(ItConfig._NodePrecast);
+                Assert.True(config.createConfigData(older.rootNode));
+                Assert.Equal(ItCfgVersion.currentVersion.ToString(), older.rootNode.getAttribute(ItConfig._NodeVersion));
+                ItCfgNode template = older.rootNode[".//SolidWall/ShopDrawing/Template"];
+                Assert.NotNull(template);
+                older.rootNode.setAttribute(ItConfig._NodeVersion, "3.16");
+                template = ReplaceWithValue(older, template, "Wall template");
+                Directory.CreateDirectory(Path.GetDirectoryName(ItGlobals.configFileNameWithPath));
+                older.save(ItGlobals.configFileNameWithPath);
+
+                // Read back and upgraded; the upgrade writes the result into the model.
+                ItXmlConfig loaded;
+                using (var t = new Transaction(document, "Config"))
+                {
+                    t.Start();
+                    Assert.True(config.createConfigData(out loaded));
+                    t.Commit();
+                }
+                Assert.Equal(ItCfgVersion.currentVersion.ToString(), loaded.rootNode.getAttribute(ItConfig._NodeVersion));
+                Assert.Equal("Wall template", loaded.rootNode[".//SolidWall/ShopDrawing/Template/" + ItConfig._NodeFamilyName].value);
+                Assert.Equal("Wall template", loaded.rootNode[".//SolidWall/ShopDrawing/Template/" + ItConfig._NodeFamilyType].value);
+
+                // Saved in the model: a fresh read (cache dropped) gives the same tree.
+                ItConfig.ResetCfgMapFor(document);
+                ItXmlConfig stored = new ItConfig(document).GetOrCreate(getOnly: true);
+                Assert.NotNull(stored);
+                Assert.Equal(loaded.saveToString(), stored.saveToString());
+            }
+            finally
+            {
+                ItConfig.ResetCfgMapFor(document);
+                Directory.Delete(content, true);
+            }
+        }
+
+        /// <summary>Turns a node into the older form: its children dropped, one text value.</summary>
+        private static ItCfgNode ReplaceWithValue(ItXmlConfig config, ItCfgNode node, string value)
+        {
+            node.removeChildren();
+            node.value = value;
+            return node;
+        }
+    }
+}
