@@ -29,6 +29,7 @@ namespace Jalranix.ZALRERIO.MachineData
         {
             Ok = 0,
             Overwrite = 0,
+            Normal = 0,
             Skip = 1,
             Cancel = 2
         }

@@ -20,6 +20,7 @@ namespace Jalranix.ZALRERIO.MachineData.Events
     {
         None,
         Success,
+        Completed = Success,
         Skipped,
         Failed,
         UserCanceled,

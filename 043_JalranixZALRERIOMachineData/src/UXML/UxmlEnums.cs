@@ -11,6 +11,7 @@ namespace Jalranix.ZALRERIO.MachineData.UXML
     {
         Unset,
         StandardCage = 0,
+        Normal = StandardCage,
         IndividualCage = 1,
     }
 
@@ -53,6 +54,7 @@ namespace Jalranix.ZALRERIO.MachineData.UXML
     public enum UxmlMeansOfTransport
     {
         NotSet = 0,
+        NotDefined = NotSet,
         Pallets = 0,
         ABock = 1,
         InsideLoader = 2,
@@ -120,6 +122,7 @@ namespace Jalranix.ZALRERIO.MachineData.UXML
     public enum UxmlProductAdditionType : byte
     {
         Unset = 0,
+        Undefined = Unset,
 
         StandardElementPart = 0,
         Balcony = 1,
@@ -217,6 +220,7 @@ namespace Jalranix.ZALRERIO.MachineData.UXML
     public enum UxmlUnloadingType
     {
         NoStatement = 0,
+        NotDefined = NoStatement,
         Lying = 1,
         TiltingTable = 2,
     }
