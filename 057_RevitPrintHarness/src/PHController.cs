@@ -338,6 +338,8 @@ namespace Revit.PrintHarness
                         }
                     }
 
+                    // The failure monitor records the print or the crash that follows against this view.
+                    m_printMonitor.BeginPrint(m_viewMgr.CurrentView.m_name, m_idOfCurrentView, m_bgRvtMgr.RevitProcess);
                     return m_idOfCurrentView;
 
 

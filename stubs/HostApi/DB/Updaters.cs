@@ -103,7 +103,7 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.ArgumentNullException("updater");
             Registration r = s_updaters.FirstOrDefault(x => x.Updater.GetUpdaterId().Equals(updater.GetUpdaterId()));
             if (r == null)
-                s_updaters.Add(r = new Registration { Updater = updater, IsOptional = isOptional, Documents = new HashSet<Document>() });
+                s_updaters.Add(r = new Registration { Updater = updater, IsOptional = isOptional, Documents = new HashSet<Document> { document } });
             else if (r.Documents == null || !r.Documents.Add(document))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The updater is registered for this document already.", "updater");
         }
