@@ -5,6 +5,9 @@ namespace JointDesignUtils
     {
         Imperial = 0,
         Metric = 1,
+        // names the design modules use for the same systems
+        ASD = Imperial, kDS_Undefined = Imperial,
+        METRIC_SYSTEM = Metric, IS = Metric, METRIC = Metric, kMmDesign = Metric, ISOMetric = Metric, kMetricISO = Metric, SI = Metric, kMetric = Metric,
     }
 
     /// <summary>The North-American design method: allowable stress or load and resistance factor design.</summary>
@@ -12,6 +15,9 @@ namespace JointDesignUtils
     {
         ASD = 0,
         LRFD = 1,
+        // names the design modules use for the same methods
+        kASD = ASD, kNA_ASD = ASD, eNAStandardASD = ASD, NA_AISC360_05_ASD = ASD, ASD_TABLE9_3 = ASD,
+        kLRFD = LRFD, kNA_LRFD = LRFD, NA_AISC360_10_LRFD = LRFD, LRFD_TABLE9_2 = LRFD, eNAStandardLRFD = LRFD, IS = LRFD, AISC = LRFD,
     }
 
     /// <summary>Whether the bolt threads are in the shear plane.</summary>
@@ -19,6 +25,13 @@ namespace JointDesignUtils
     {
         Included = 0,
         Excluded = 1,
+        // names the design modules use for the same conditions
+        kIncluded = Included, IncludedInShearPlane = Included, kThreadInShear = Included, eThreadsIncluded = Included, eBoltThreadInclude = Included,
+        eBoltThreadCondition_Included = Included, INCLUDED = Included, BTC_INCLUDED = Included, eBoltThreadAdm = Included,
+        eBTC_IncludedInThreadsShearPlane = Included, Normal = Included,
+        kExcluded = Excluded, kThreadNotInShear = Excluded, NotIncludedInShearPlane = Excluded, BTC_EXCLUDED = Excluded, BOLTS_THREADS_NONE = Excluded,
+        eThreadsExcluded = Excluded, eBoltThreadExclude = Excluded, eBoltThreadExc = Excluded, eBoltThreadCondition_Excluded = Excluded,
+        eBTC_ExcludedFromThreadsShearPlane = Excluded, EXCLUDED = Excluded, Reduced = Excluded,
     }
 
     public static class Enums

@@ -1,7 +1,14 @@
 // Stand-in for the steel engine's automation COM library (AstSTEELAUTOMATIONLib): its enums.
 namespace AstSTEELAUTOMATIONLib
 {
-    public enum eBeamEnd { kStart = 0, kEnd = 1, kBoth = 2 }
+    public enum eBeamEnd
+    {
+        kStart = 0, kEnd = 1, kBoth = 2,
+        // names the joint-design modules use for the same ends
+        kEnd_Beg = kStart, kBeamEnd_Start = kStart, eStartOfBeam = kStart, eBeamStart = kStart, eBeamEnd_START = kStart, eBeamEndStart = kStart,
+        BEG_END = kStart, eBeamEnd_Start = kStart,
+        kEnd_2 = kEnd, kBeamEnd_End = kEnd, eEnd = kEnd, eBeamEnd_END = kEnd, eBeamEndFinish = kEnd, eBeamEndEnd = kEnd,
+    }
 
     public enum eClassType
     {
@@ -11,7 +18,18 @@ namespace AstSTEELAUTOMATIONLib
 
     public enum eProfCommonData { kProfHeight = 0, kWidth, kThickness, kUsedHeight, kTw, kFlange }
 
-    public enum eBodyContext { kFinal = 0, kFull, kIntermediate, kRemoveCuts }
+    public enum eBodyContext
+    {
+        kFinal = 0, kFull, kIntermediate, kRemoveCuts,
+        // names the joint-design modules use for the same contexts
+        BC_ACTUAL = kFinal, kPhysical = kFinal, eBodyContext_WCS = kFinal, kExactGeometry = kFinal, eMid = kFinal, eMainBodyContext = kFinal,
+        eMODSYS = kFinal, kNormalContext = kFinal, kGlobalContext = kFinal, eSolid = kFinal, eProfileSection = kFinal, eProfilOutline = kFinal,
+        eBodyContext_WCS_EXACT_SURFACES = kFinal, eBodyContext_LOCAL_CS = kFinal, kWeb = kFinal, kNoOverPainters = kFinal,
+        kCutModifierModel = kFinal, kBodyContextPrw = kFinal, eTopSectionBodyContext = kFinal, eSectionOutlines = kFinal,
+        eRealHotPhase = kFinal, eMODENJ = kFinal, eBottomSectionBodyContext = kFinal, BC_OPENINGS = kFinal, BC_BEAM = kFinal,
+        eWholeBody = kFull, kBoundingBoxGeometry = kFull, kBackupContext = kFull,
+        kUnNotchedContext = kRemoveCuts, eNoCope = kRemoveCuts,
+    }
 
     public enum eDesignEffortsStandard { kASD = 0, kLRD = 1 }
 

@@ -14,8 +14,9 @@ namespace Autodesk.Revit.ApplicationServices
         public event EventHandler<DocumentClosedEventArgs> DocumentClosed;
         public event EventHandler<DocumentSavedAsEventArgs> DocumentSavedAs;
 
-        internal void RaiseDocumentClosing(Document document, DocumentClosingEventArgs args) => DocumentClosing?.Invoke(this, args);
-        internal void RaiseDocumentClosed(DocumentClosedEventArgs args) => DocumentClosed?.Invoke(this, args);
+        // A failing add-in handler is journaled and does not stop the closing (as for the opening events).
+        internal void RaiseDocumentClosing(Document document, DocumentClosingEventArgs args) => Raise(DocumentClosing, args);
+        internal void RaiseDocumentClosed(DocumentClosedEventArgs args) => Raise(DocumentClosed, args);
     }
 
     public partial class ControlledApplication
