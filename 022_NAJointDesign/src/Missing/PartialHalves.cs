@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using AstSTEELAUTOMATIONLib;
+using AstDocReport;
+using JointDesignUtils;
+
+namespace NAJointDesign
+{
+    // PROBE HALF (not final): the fields the fragment uses and the Joint property. The module's
+    // entry points (CheckJoint, PresizeJoint, pages...) are still to be written from the other modules.
+    public partial class DoubleGussetDesign
+    {
+        private StressModuleJoint m_joint;
+        public StressModuleJoint Joint { get { return m_joint; } set { m_joint = value; } }
+        NAStandard m_NAStandard = NAStandard.LRFD;
+        DesignSystem m_DesignSystem = DesignSystem.Metric;
+        ProfileData[] m_ProfilesData = new ProfileData[2];
+        Material m_PlateMaterial;
+        double m_dfFEXX;
+        List<WeldInfo> m_WeldsThickness = new List<WeldInfo>();
+        double m_dGussetLengthAtColumn;
+        double[] m_dfH, m_dfV, m_dfM;
+        public void ShowAutoConnectionSituationPages(bool bReadOnly) { }
+    }
+    // PROBE HALF (not final): the fields the fragment uses and the Joint property. The module's
+    // entry points (CheckJoint, PresizeJoint, pages...) are still to be written from the other modules.
+    public partial class MomentEndPlateDesign
+    {
+        private StressModuleJoint m_joint;
+        public StressModuleJoint Joint { get { return m_joint; } set { m_joint = value; } }
+        NAStandard m_NAStandard = NAStandard.LRFD;
+        DesignSystem m_DesignSystem = DesignSystem.Metric;
+        ProfileData[] m_ProfilesData = new ProfileData[2];
+        Material m_PlateMaterial;
+        double m_dfFEXX;
+        eBoltThreadCondition m_BoltThreadCondition = eBoltThreadCondition.Excluded;
+        eDetailedReportFormat m_DetailedReportFormat = eDetailedReportFormat.RTF;
+        eTextReportFormat m_ConclusionReportFormat = eTextReportFormat.TXT;
+        eDisplayOptions m_DisplayOptions = eDisplayOptions.dispPicturesForEquations;
+        Material m_TraStiffMaterial, m_WebDblMaterial;
+        double m_dfDefaultWeldThickness, m_dfHoleTolerance, m_dfPlateThickness;
+        double m_dfMElastic, m_dfMPlastic, m_dfTRElastic, m_dfTRPlastic, m_dfVR;
+        double[] m_dfM, m_dfP, m_dfP_proj, m_dfV, m_dfV_proj;
+        string[] m_sCaseName;
+        int m_nBoltCheckMethod, m_nDefaultUniformLoad;
+        public void ShowAutoConnectionSituationPages(bool bReadOnly) { }
+    }
+    // PROBE HALF (not final): the fields the fragment uses and the Joint property. The module's
+    // entry points (CheckJoint, PresizeJoint, pages...) are still to be written from the other modules.
+    public partial class TripleGussetDesign
+    {
+        private StressModuleJoint m_joint;
+        public StressModuleJoint Joint { get { return m_joint; } set { m_joint = value; } }
+        NAStandard m_NAStandard = NAStandard.LRFD;
+        DesignSystem m_DesignSystem = DesignSystem.Metric;
+        ProfileData[] m_ProfilesData = new ProfileData[2];
+        Material m_PlateMaterial;
+        double m_dfFEXX;
+        eBoltThreadCondition m_BoltThreadCondition = eBoltThreadCondition.Excluded;
+        eDetailedReportFormat m_DetailedReportFormat = eDetailedReportFormat.RTF;
+        eTextReportFormat m_ConclusionReportFormat = eTextReportFormat.TXT;
+        eDisplayOptions m_DisplayOptions = eDisplayOptions.dispPicturesForEquations;
+        double m_dfTRElastic, m_dfTRPlastic, m_dfVR;
+        double[] m_dfP1, m_dfP2, m_dfP3, m_dfV1, m_dfV2, m_dfV3;
+        string[] m_sCaseName1, m_sCaseName2, m_sCaseName3;
+        int m_nBoltCheckMethod, m_nDefaultUniformLoad;
+        public void ShowAutoConnectionSituationPages(bool bReadOnly) { }
+    }
+}
