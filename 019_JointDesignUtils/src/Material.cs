@@ -17,6 +17,24 @@ namespace JointDesignUtils
         public double Fy { get; set; }
         public double Fu { get; set; }
 
+        public Material()
+        {
+        }
+
+        /// <summary>The material of the given name, with the strengths of the database's material of that name.</summary>
+        public Material(string name)
+        {
+            MaterialName = name ?? "";
+            Material known = Find(MaterialName);
+            if (known != null)
+            {
+                MaterialRunName = known.MaterialRunName;
+                Kind = known.Kind;
+                Fy = known.Fy;
+                Fu = known.Fu;
+            }
+        }
+
         public static void Add(Material material) => s_materials.Add(material);
 
         /// <summary>The names of the materials of one kind, in the order added, each with its shown name.</summary>

@@ -28,7 +28,7 @@ namespace JointDesignUtils
                 Utilsx64.SortPoints(ref points, vector);
         }
 
-        public static void GetGaugeLinesDist(AstSTEELAUTOMATIONLib.IBeam beam, out Double gaugeDist, bool bLargestDist)
+        public static void GetGaugeLinesDist(AstSTEELAUTOMATIONLib.IBeam beam, out Double gaugeDist, bool bLargestDist = false)
         {
             if (IntPtr.Size == 4)
                 Utilsx86.GetGaugeLinesDist(beam, out gaugeDist, bLargestDist);
@@ -52,7 +52,7 @@ namespace JointDesignUtils
                 Utilsx64.checkIfAutocopeIsEnabled(ref isTop, ref isBottom, nConnType, mainBeam, secBeam);
         }
 
-        public static void getIntersectionPoint(AstSTEELAUTOMATIONLib.IAstObjectsArr inputObjects, out AstSTEELAUTOMATIONLib.IPoint3d intersectionPoint, AstSTEELAUTOMATIONLib.IPoint3d ucsOrigin)
+        public static void getIntersectionPoint(AstSTEELAUTOMATIONLib.IAstObjectsArr inputObjects, out AstSTEELAUTOMATIONLib.IPoint3d intersectionPoint, AstSTEELAUTOMATIONLib.IPoint3d ucsOrigin = null)
         {
             if (IntPtr.Size == 4)
                 Utilsx86.getIntersectionPoint(inputObjects, out intersectionPoint, ucsOrigin);
@@ -216,6 +216,12 @@ namespace JointDesignUtils
         /// If reading the parameter throws, the default is written to the joint and returned. A
         /// failure to write is ignored. keyExists is not consulted.
         /// </summary>
+        /// <summary>The joint parameter converted to the type of its default value.</summary>
+        public static T getJointParameter<T>(AstSTEELAUTOMATIONLib.StressModuleJoint pCurJoint, string sKey, T defaultValue)
+        {
+            return (T)Convert.ChangeType(getJointParameter(pCurJoint, sKey, (object)defaultValue), typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public static object getJointParameter(AstSTEELAUTOMATIONLib.StressModuleJoint pCurJoint, string sKey, object defaultValue)
         {
             object parToReturn = defaultValue;
@@ -357,7 +363,7 @@ namespace JointDesignUtils
         public static void isMainBeamRotated(AstSTEELAUTOMATIONLib.IBeam mainBeam
                                             , AstSTEELAUTOMATIONLib.IBeam secBeam
                                             , out bool bSecBeamFacesMainsWeb
-                                            , bool bOnMinAngleSide)
+                                            , bool bOnMinAngleSide = false)
         {
 
 

@@ -2,6 +2,7 @@ using System;
 using AstSTEELAUTOMATIONLib;
 using DSCGEOMCOMLib;
 using JointDesignUtils;
+using CheckState = JointDesignUtils.CheckState;
 using System.Windows.Forms;
 
 

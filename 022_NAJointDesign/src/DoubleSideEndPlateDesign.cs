@@ -322,20 +322,20 @@ namespace NAJointDesign
             double[] dfP2_proj = new double[m_sCaseName2.Length];
             var Report = GenerateReportDescription();
 
-            Utils.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string> { Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(130001 /*Beam*/), Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(96842 /*Secondary beam*/) + " 1", Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(96842 /*Secondary beam*/) + " 2" });
-            Utils.addForcesAtEdges();
+            UtilsBase.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string> { Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(130001 /*Beam*/), Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(96842 /*Secondary beam*/) + " 1", Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(96842 /*Secondary beam*/) + " 2" });
+            UtilsBase.addForcesAtEdges();
 
-            Utils.addLoadingCases(Report, GenericString, dfP1_proj, m_dfP1, m_dfV1, m_sCaseName1);
-            if (!Utils.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName1))
+            UtilsBase.addLoadingCases(Report, GenericString, dfP1_proj, m_dfP1, m_dfV1, m_sCaseName1);
+            if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName1))
                 return eJointStatus.NOT_AVAILABLE;
 
-            Utils.addLoadingCases(Report, GenericString, dfP2_proj, m_dfP2, m_dfV2, m_sCaseName2);
-            if (!Utils.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName2))
+            UtilsBase.addLoadingCases(Report, GenericString, dfP2_proj, m_dfP2, m_dfV2, m_sCaseName2);
+            if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName2))
                 return eJointStatus.NOT_AVAILABLE;
 
-            Utils.addJointDescription(Report, this, GenericString);
+            UtilsBase.addJointDescription(Report, this, GenericString);
 
-            Utils.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NADoubleSideEndPlate_NSAModule");
+            UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NADoubleSideEndPlate_NSAModule");
 
             RectangularBoltPattern BoltPattern1, BoltPattern2;
             getBoltPattern(out BoltPattern1, false, 1);
@@ -416,12 +416,12 @@ namespace NAJointDesign
                 }
             }
 
-            Utils.SetParametersConnectionCapacity(m_joint, this, Report);
+            UtilsBase.SetParametersConnectionCapacity(m_joint, this, Report);
 
             NAUtils.setConnectionCappacity(Report, GenericString);
             NAUtils.addWeldsThickness(Report, m_UnitFormattableString, m_WeldsThickness);
 
-            Utils.addConclusion(Report, JStatus);
+            UtilsBase.addConclusion(Report, JStatus);
 
             Report.SetDisplayFormula(m_DisplayOptions);
             if (m_ConclusionReportFormat == eTextReportFormat.Long)
@@ -451,7 +451,7 @@ namespace NAJointDesign
             {
                 // An empty case list is passed only so the shared check writes its missing-forces
                 // error to the report.
-                Utils.checkInputForces(GenerateReportDescription(), m_joint, this, m_DetailedReportFormat, new string[] { }); // just to display an error, since there are no loading cases
+                UtilsBase.checkInputForces(GenerateReportDescription(), m_joint, this, m_DetailedReportFormat, new string[] { }); // just to display an error, since there are no loading cases
                 return eJointStatus.NOT_AVAILABLE;
             }
             else
@@ -490,15 +490,15 @@ namespace NAJointDesign
                     double[] dfP2_proj = new double[m_sCaseName2.Length];
                     var Report = GenerateReportDescription();
 
-                    Utils.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string> { Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(130001 /*Beam*/), Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(96842 /*Secondary beam*/) + " 1", Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(96842 /*Secondary beam*/) + " 2" });
-                    Utils.addForcesAtEdges();
+                    UtilsBase.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string> { Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(130001 /*Beam*/), Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(96842 /*Secondary beam*/) + " 1", Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb.Instance.readUPS_PRP(96842 /*Secondary beam*/) + " 2" });
+                    UtilsBase.addForcesAtEdges();
 
-                    Utils.addLoadingCases(Report, GenericString, dfP1_proj, m_dfP1, m_dfV1, m_sCaseName1);
-                    Utils.addLoadingCases(Report, GenericString, dfP2_proj, m_dfP2, m_dfV2, m_sCaseName2);
+                    UtilsBase.addLoadingCases(Report, GenericString, dfP1_proj, m_dfP1, m_dfV1, m_sCaseName1);
+                    UtilsBase.addLoadingCases(Report, GenericString, dfP2_proj, m_dfP2, m_dfV2, m_sCaseName2);
 
-                    Utils.addJointDescription(Report, this, GenericString);
+                    UtilsBase.addJointDescription(Report, this, GenericString);
 
-                    Utils.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NADoubleSideEndPlate_NSAModule");
+                    UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NADoubleSideEndPlate_NSAModule");
 
                     RectangularBoltPattern BoltPattern1, BoltPattern2;
                     SetPresizeValues(out BoltPattern1, 1);
@@ -543,12 +543,12 @@ namespace NAJointDesign
                         }
                     }
 
-                    Utils.SetParametersConnectionCapacity(m_joint, this, Report);
+                    UtilsBase.SetParametersConnectionCapacity(m_joint, this, Report);
 
                     NAUtils.setConnectionCappacity(Report, GenericString);
                     NAUtils.addWeldsThickness(Report, m_UnitFormattableString, m_WeldsThickness);
 
-                    Utils.addConclusion(Report, JStatus);
+                    UtilsBase.addConclusion(Report, JStatus);
 
                     Report.SetDisplayFormula(m_DisplayOptions);
                     if (m_ConclusionReportFormat == eTextReportFormat.Long)

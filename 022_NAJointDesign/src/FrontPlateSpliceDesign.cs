@@ -6,6 +6,7 @@ using AstDocReport;
 using AstSTEELAUTOMATIONLib;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using JointDesignUtils;
+using CheckState = JointDesignUtils.CheckState;
 
 namespace NAJointDesign
 {

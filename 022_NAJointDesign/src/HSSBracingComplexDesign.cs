@@ -11,6 +11,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using JointDesignUtils;
+using CheckState = JointDesignUtils.CheckState;
 using AstDocReport;
 namespace NAJointDesign
 {

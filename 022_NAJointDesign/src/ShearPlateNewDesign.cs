@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using JointDesignUtils;
+using CheckState = JointDesignUtils.CheckState;
 using NAJointDesign;
 using AstDocReport;
 using AstSTEELAUTOMATIONLib;
@@ -298,22 +299,22 @@ namespace NAJointDesign
 
             // add connected elements description
 
-            Utils.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string>() { AstCrtlDb.Instance.readUPS_PRP(130001), AstCrtlDb.Instance.readUPS_PRP(96842) });
+            UtilsBase.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string>() { AstCrtlDb.Instance.readUPS_PRP(130001), AstCrtlDb.Instance.readUPS_PRP(96842) });
 
-            Utils.addForcesAtEdges();
+            UtilsBase.addForcesAtEdges();
 
             // add applied loads
 
-            Utils.addLoadingCases(Report, GenericString, dfV_local, m_dfP, m_dfV, m_sCaseName);
+            UtilsBase.addLoadingCases(Report, GenericString, dfV_local, m_dfP, m_dfV, m_sCaseName);
 
             // check if input forces were computed or not
 
-            if (!Utils.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName)) { return eJointStatus.STATUS_NOT_DONE; }
+            if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName)) { return eJointStatus.STATUS_NOT_DONE; }
 
             // Add Project data & piturre at the beginning of the report
-            Utils.addJointDescription(Report, this, m_UnitFormattableString);
+            UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
 
-            Utils.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NAShearPlateNew_NSAModule");
+            UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NAShearPlateNew_NSAModule");
 
             RectangularBoltPattern BoltPattern;
 
@@ -383,7 +384,7 @@ namespace NAJointDesign
             NAUtils.setConnectionCappacity(Report, GenericString);
             NAUtils.addWeldsThickness(Report, m_UnitFormattableString, m_WeldsThickness);
             // Add connection summary
-            Utils.addConclusion(Report, nJointStatus);
+            UtilsBase.addConclusion(Report, nJointStatus);
 
             Report.SetDisplayFormula(m_DisplayOptions);
             // Generate check results
@@ -420,7 +421,7 @@ namespace NAJointDesign
             // report why.
             if (m_sCaseName.Length == 0)
             {
-                Utils.checkInputForces(GenerateReportDescription(), m_joint, this, m_DetailedReportFormat, m_sCaseName);
+                UtilsBase.checkInputForces(GenerateReportDescription(), m_joint, this, m_DetailedReportFormat, m_sCaseName);
                 return eJointStatus.STATUS_NOT_DONE;
             }
 
@@ -441,18 +442,18 @@ namespace NAJointDesign
 
                 // add connected elements description
 
-                Utils.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string>() { AstCrtlDb.Instance.readUPS_PRP(130001), AstCrtlDb.Instance.readUPS_PRP(96842) });
+                UtilsBase.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string>() { AstCrtlDb.Instance.readUPS_PRP(130001), AstCrtlDb.Instance.readUPS_PRP(96842) });
 
-                Utils.addForcesAtEdges();
+                UtilsBase.addForcesAtEdges();
 
                 // add applied loads
 
-                Utils.addLoadingCases(Report, GenericString, dfV_local, m_dfP, m_dfV, m_sCaseName);
+                UtilsBase.addLoadingCases(Report, GenericString, dfV_local, m_dfP, m_dfV, m_sCaseName);
 
                 // Add Project data & piturre at the beginning of the report
-                Utils.addJointDescription(Report, this, m_UnitFormattableString);
+                UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
 
-                Utils.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NAShearPlateNew_NSAModule");
+                UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NAShearPlateNew_NSAModule");
 
                 int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", (int)2);
                 int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", (int)2);
@@ -495,7 +496,7 @@ namespace NAJointDesign
                 NAUtils.setConnectionCappacity(Report, GenericString);
                 NAUtils.addWeldsThickness(Report, m_UnitFormattableString, m_WeldsThickness);
                 // Add connection summary
-                Utils.addConclusion(Report, nJointStatus);
+                UtilsBase.addConclusion(Report, nJointStatus);
 
                 Report.SetDisplayFormula(m_DisplayOptions);
                 // Generate check results

@@ -20,6 +20,7 @@ using Point3d = DSCGEOMCOMLib.Point3d;
 using Line3d = DSCGEOMCOMLib.Line3d;
 using plane = DSCGEOMCOMLib.plane;
 using JointDesignUtils;
+using CheckState = JointDesignUtils.CheckState;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 
 namespace NAJointDesign

@@ -9,6 +9,7 @@ using System.Linq;
 using AstSTEELAUTOMATIONLib;
 using AstDocReport;
 using JointDesignUtils;
+using CheckState = JointDesignUtils.CheckState;
 
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using static Autodesk.AdvanceSteel.DotNetRoots.Utility.Utility;

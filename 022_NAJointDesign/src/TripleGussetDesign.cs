@@ -1,6 +1,7 @@
 using System;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using JointDesignUtils;
+using CheckState = JointDesignUtils.CheckState;
 using System.Windows.Forms;
 using static JointDesignUtils.Utils;
 using Autodesk.AdvanceSteel.Geometry;

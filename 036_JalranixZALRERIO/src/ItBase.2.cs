@@ -113,6 +113,7 @@ namespace Jalranix.ZALRERIO
         CenterOfGravity,
         CastElements,
         Beam,
+        IfcMountingPart,
 
         // Names the shop-drawing generators (066) use.
         TitleBlockFamilyGroup = TitleBlocks,

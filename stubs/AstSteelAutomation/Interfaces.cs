@@ -270,6 +270,9 @@ namespace AstSTEELAUTOMATIONLib
     public interface IStressModuleJoint
     {
         IUnits Units { get; }
+        IAstObjectsArr InputObjects { get; }
+        IAstObjectsArr CreatedObjects { get; }
+        bool UseDetailedTorsors { get; }
         IJointCreator GetCreator();
         IJointEffort CreateJointEffort();
         IJointEfforts CreateJointEfforts();

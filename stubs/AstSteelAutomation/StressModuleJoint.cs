@@ -84,6 +84,13 @@ namespace AstSTEELAUTOMATIONLib
         public IAstObjectsArr CreatedObjects { get; } = new AstObjectsArr();
         public IUnits Units { get; set; } = new Units();
         public JointCreator Creator { get; } = new JointCreator();
+        /// <summary>The folder the design modules write their reports to.</summary>
+        public string OutputFolder { get; set; } = System.IO.Path.GetTempPath();
+
+        /// <summary>The report file of a design module, without extension: the joint's name and the module's.</summary>
+        public string GetModuleOutputFileName(INodeStressAppModule module) => System.IO.Path.Combine(OutputFolder, (JointName == "" ? "Joint" : JointName) + "_" + module.GetType().Name);
+
+        public RulePage CreateRulePage() => new RulePage();
 
         public IJointCreator GetCreator() => Creator;
         public IAstObjectsArr CreateObjectsArray() => new AstObjectsArr();

@@ -9,6 +9,53 @@ namespace NAJointDesign
     // entry points (CheckJoint, PresizeJoint, pages...) are still to be written from the other modules.
     public partial class DoubleGussetDesign
     {
+        private struct JointFillerData
+        {
+            public double dBGDiameter;
+            public double dBeamGussetWeldTh;
+            public double dBoltsDiameter;
+            public double dDist2Diag1;
+            public double dDist2Diag2;
+            public double dDist4Gr1;
+            public double dDist4Gr2;
+            public double dDistBtwBoltsAcross;
+            public double dDistBtwGroups;
+            public double dDistGussetBoltAlong;
+            public double dEdgeDistance1;
+            public double dEdgeDistance2;
+            public double dEdgeDistance3;
+            public double dEdgeDistance4;
+            public double dGDDiameter;
+            public double dGauge;
+            public double dHeightOffset1Pg9;
+            public double dHeightOffset2Pg9;
+            public double dHeightPg9;
+            public double dIntermediateDistance;
+            public double dOffset1;
+            public double dOffset2;
+            public double dPlateThickness;
+            public double dSlotLength;
+            public double dSlotOffset;
+            public double dThicknessPg9;
+            public double dTrusquinage;
+            public double dWidthOffset1Pg9;
+            public double dWidthOffset2Pg9;
+            public double dWidthPg9;
+            public int nBoltLayout;
+            public int nBoltsInGroup1Along;
+            public int nBoltsInGroup2Along;
+            public int nBoltsOnGaugeLine;
+            public int nBoltsPositionAlong;
+            public int nCreateBoltsInside;
+            public int nCreateEndPlatePg9;
+            public int nGussetPlCentered;
+            public int nHeightLayoutPg9;
+            public int nNoBoltsAcross;
+            public int nNumberOfBolts;
+            public int nSlotDirection;
+            public int nSlottedParts;
+            public int nWidthLayoutPg9;
+        }
         private StressModuleJoint m_joint;
         public StressModuleJoint Joint { get { return m_joint; } set { m_joint = value; } }
         NAStandard m_NAStandard = NAStandard.LRFD;
@@ -48,6 +95,16 @@ namespace NAJointDesign
     // entry points (CheckJoint, PresizeJoint, pages...) are still to be written from the other modules.
     public partial class TripleGussetDesign
     {
+        private struct JointFillerData
+        {
+            public double dDist2Diag1;
+            public double dDist2Diag2;
+            public double dDist2Diag3;
+            public double dProjection1;
+            public double dProjection4;
+            public double dWeldLength1;
+            public int nShape;
+        }
         private StressModuleJoint m_joint;
         public StressModuleJoint Joint { get { return m_joint; } set { m_joint = value; } }
         NAStandard m_NAStandard = NAStandard.LRFD;
