@@ -183,5 +183,7 @@ namespace Jalranix.ZALRERIO
     ET_Wall = Wall,
     kSlab = Slab,
     kWall = Wall,
+    SlabOrFloorInFacility = Slab,
+    WallInFacility = Wall,
   }
 }

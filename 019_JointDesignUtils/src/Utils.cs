@@ -216,6 +216,9 @@ namespace JointDesignUtils
         /// If reading the parameter throws, the default is written to the joint and returned. A
         /// failure to write is ignored. keyExists is not consulted.
         /// </summary>
+        /// <summary>How formulas are shown in the reports unless the module's data says otherwise.</summary>
+        public static AstDocReport.eDisplayOptions DefaultDisplayOptions => AstDocReport.eDisplayOptions.dispPicturesForEquations;
+
         /// <summary>The joint parameter converted to the type of its default value.</summary>
         public static T getJointParameter<T>(AstSTEELAUTOMATIONLib.StressModuleJoint pCurJoint, string sKey, T defaultValue)
         {
@@ -2029,7 +2032,7 @@ namespace JointDesignUtils
 
         public static void computeTheEfforts(AstSTEELAUTOMATIONLib.StressModuleJoint pCurJoint,
             AstSTEELAUTOMATIONLib.IJointLoadingCases spJointLoadingCases,
-            bool bUseDetailedTorsors, out double[] dfEffM, out double[] dfEffN, out double[] dfEffT, out string[] sCaseName, int nBeamIndex)
+            bool bUseDetailedTorsors, out double[] dfEffM, out double[] dfEffN, out double[] dfEffT, out string[] sCaseName, int nBeamIndex = 1)
 
         {
             string rowsKey = "";

@@ -4,6 +4,8 @@ using System.Runtime.InteropServices;
 
 using AstSTEELAUTOMATIONLib;
 using JointDesignUtils;
+using ILine3d = AstSTEELAUTOMATIONLib.ILine3d;
+using EBodyContext = AstSTEELAUTOMATIONLib.eBodyContext;
 using DSCGEOMCOMLib;
 using AstDocReport;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using AstSTEELAUTOMATIONLib;
 using JointDesignUtils;
+using eAstCrtlObjType = AstSTEELAUTOMATIONLib.eFeatureType;
 using Line3d = DSCGEOMCOMLib.Line3d;
 using Line3dClass = DSCGEOMCOMLib.Line3dClass;
 using Point3d = DSCGEOMCOMLib.Point3d;

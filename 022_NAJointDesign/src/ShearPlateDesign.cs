@@ -6,6 +6,7 @@ using NAJointDesign;
 
 using AstSTEELAUTOMATIONLib;
 using JointDesignUtils;
+using AstFeatureType = AstSTEELAUTOMATIONLib.eFeatureType;
 using CheckState = JointDesignUtils.CheckState;
 using System.Linq;
 using System.Runtime.InteropServices;

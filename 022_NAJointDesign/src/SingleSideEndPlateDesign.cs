@@ -20,6 +20,7 @@ using Point3d = DSCGEOMCOMLib.Point3d;
 using Line3d = DSCGEOMCOMLib.Line3d;
 using plane = DSCGEOMCOMLib.plane;
 using JointDesignUtils;
+using eAstType = AstSTEELAUTOMATIONLib.eFeatureType;
 using CheckState = JointDesignUtils.CheckState;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 
@@ -831,7 +832,7 @@ namespace NAJointDesign
             int index = 0;
             for (index = 0; index < SecBeam1.getFeatures().Count; index++)
             {
-                if (SecBeam1.getFeatures()[index].Type == (int)eAstType.AST_SHORTEN)
+                if ((int)SecBeam1.getFeatures()[index].Type == (int)eAstType.AST_SHORTEN)
                 {
                     if (((IBeamShortening)SecBeam1.getFeatures()[index]).BeamEnd == csCutOutEnd)
                     {

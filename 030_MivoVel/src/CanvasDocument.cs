@@ -55,7 +55,7 @@ namespace MivoVel
         /// <summary>
         /// Lets the user pick elements of the allowed types; empty when the pick is cancelled.
         /// </summary>
-        public IList<Element> RequestSelection(string message, IEnumerable<Type> allowedElements, CheckFor checkFor = CheckFor.kElementsOnly)
+        public List<Element> RequestSelection(string message, IEnumerable<Type> allowedElements, CheckFor checkFor = CheckFor.kElementsOnly)
         {
             new Selection(mUIDocument).getElements(message, allowedElements, out List<Element> selected, checkFor);
             return selected;

@@ -35,6 +35,14 @@ public class ItShopDrawing : ItBase
         InvalidElements = InvalidElement,
         NoTemplate = ErrorNoTemplate,
         EXCEPTION = Error,
+
+        // Names and flags the shop-drawing command (047) uses.
+        Success = Ok,
+        ErrorSeriousError = Error,
+        UserErrorManuallyCreatedAssembly = 128,
+        UserErrorNoWallsSelected = 256,
+        ErrorCreateViews = 512,
+        ErrorIncorrectView = 1024,
     };
 
     public enum SheetType { Unknown, Standard, Generic, Layout, Deep }

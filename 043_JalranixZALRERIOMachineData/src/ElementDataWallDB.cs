@@ -49,7 +49,7 @@ namespace Jalranix.ZALRERIO.MachineData
         private bool IsCorrectShell(Element element, ShellType shellType)
         {
             var part = element.getHostingPart();
-            return part.shellType() == shellType;
+            return ((RevitElement<Part>)part).shellType() == shellType;
         }
 
         #endregion ctor

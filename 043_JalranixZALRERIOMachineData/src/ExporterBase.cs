@@ -4,7 +4,6 @@ using Jalranix.ZALRERIO.Geometry;
 using Autodesk.Revit.DB;
 using System.IO;
 using System.Linq;
-using static Jalranix.ZALRERIO.MachineData.WallCutData;
 using static Jalranix.ZALRERIO.Geometry.XYZExtension;
 
 namespace Jalranix.ZALRERIO.MachineData
@@ -335,7 +334,7 @@ namespace Jalranix.ZALRERIO.MachineData
             ItGeMatrix3d transform = ItGeMatrix3d.kIdentity;
             var contours = parts.SelectMany(part => part.getContours(viewDirection, forceCalculate: true, openingIsPositive: true, combineTrimOpenings: false, transform: transform)).ToList();
 
-            var firstPointOnBaseElevation = elementData.AssemblyInstance.getLocation().asPoint();
+            var firstPointOnBaseElevation = elementData.AssemblyInstance.getLocation();
             var baseElevationPlane = new ItGePlane(firstPointOnBaseElevation, viewDirection);
             contours = contours.merge(baseElevationPlane);
             if (contours.none())
@@ -554,7 +553,7 @@ namespace Jalranix.ZALRERIO.MachineData
             return pos;
         }
 
-        protected static int TrimValueToMaxAllowed(int valueInMM, int maxAllowedValue, ElementId id, bool withSign)
+        protected static int TrimValueToMaxAllowed(int valueInMM, int maxAllowedValue, ElementId id, bool withSign = false)
         {
             // Without a sign, a negative value becomes 0. Otherwise the value is clamped to ±max
             // and a failure is posted. Example with max 500: 620 gives 500, and with a sign -620

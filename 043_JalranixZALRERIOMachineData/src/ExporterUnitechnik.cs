@@ -154,7 +154,7 @@ namespace Jalranix.ZALRERIO.MachineData
             double dAreaOverall = GetTotalArea(elementData, parts);
             // The area is in square feet, so the feet-to-meter factor is applied twice; for
             // example 100 ft² becomes about 9.290 m² after rounding to three decimals.
-            double dTotalArea = Math.Round(ItGlobals.FeetToMeter(ItGlobals.FeetToMeter(dAreaOverall)), 3);
+            double dTotalArea = Math.Round(dAreaOverall.FeetToMeter().FeetToMeter(), 3);
             // Areas above 99.999 m² post a failure and are capped at that value instead of
             // aborting the export.
             const double maxTotalArea = 99.999;

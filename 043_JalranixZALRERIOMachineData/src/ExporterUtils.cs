@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Jalranix.ZALRERIO.Extensions;
 using Jalranix.ZALRERIO.MachineData.Events;
+using RalraNia;
 
 namespace Jalranix.ZALRERIO.MachineData
 {

@@ -52,7 +52,7 @@ namespace Jalranix.ZALRERIO.Commands
                 }
                 // Several selected members of one assembly map to the same instance, so duplicates
                 // are removed before processing.
-                currentAssemblies = currentAssemblies.Distinct(RvtComparer.ElementEqualityComparer);
+                currentAssemblies = currentAssemblies.Distinct<AssemblyInstance>(RvtComparer.ElementEqualityComparer);
 
                 // Only assemblies that carry ItAssembly data under ItBase.guid are processed; the
                 // others are silently ignored.
@@ -172,7 +172,7 @@ namespace Jalranix.ZALRERIO.Commands
             {
                 foreach (AssemblyInstance instance in instances)
                 {
-                    int numberOfNewParametersOnInstanceLevel = instance.setShellAndSideParameters();
+                    int numberOfNewParametersOnInstanceLevel = ItUpdate.setShellAndSideParameters(instance);
 
                     if (numberOfNewParametersOnInstanceLevel > 0)
                     {

@@ -78,7 +78,7 @@ namespace Jalranix.ZALRERIO.Commands
                                 }
                             }
 
-                            if(element.getLocalExtentsEx(out minX, out minY, out minZ, out maxX, out maxY, out maxZ))
+                            if(element.getLocalExtents(xMin: out minX, yMin: out minY, zMin: out minZ, xMax: out maxX, yMax: out maxY, zMax: out maxZ))
                             {
                                 ItGeBoundBlock3d bBlockEx = new ItGeBoundBlock3d(minX, minY, minZ, maxX, maxY, maxZ);
 
@@ -91,7 +91,7 @@ namespace Jalranix.ZALRERIO.Commands
                                 }
                             }
 
-                            if(element.getLocalExtentsEx(out minX, out minY, out minZ, out maxX, out maxY, out maxZ))
+                            if(element.getLocalExtents(xMin: out minX, yMin: out minY, zMin: out minZ, xMax: out maxX, yMax: out maxY, zMax: out maxZ))
                             {
                                 ItGeBoundBlock3d bBlockTransformed = new ItGeBoundBlock3d(minX, minY, minZ, maxX, maxY, maxZ);
 

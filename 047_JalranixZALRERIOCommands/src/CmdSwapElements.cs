@@ -122,7 +122,7 @@ namespace Jalranix.ZALRERIO.Commands
                         .Select(part => part.AssemblyInstanceId)
                         .Select(Document.GetElement)
                         .OfType<AssemblyInstance>()
-                        .Distinct(RvtComparer.ElementEqualityComparer);
+                        .Distinct<AssemblyInstance>(RvtComparer.ElementEqualityComparer);
 
                     foreach (AssemblyInstance inst in assemblyInstancesSplit)
                     {

@@ -277,7 +277,8 @@ namespace Jalranix.ZALRERIO.Geometry
 
         /// <summary>
         /// Where the line passes through the planar regions (each polyline with its plane and
-        /// holes left to isInside), with the region hit.
+        /// holes left to isInside), with the region hit. A line lying in a region's plane meets
+        /// the region where it crosses the outline's edges.
         /// </summary>
         public bool intersectWith(List<ItGePolyline2d> polylines, out List<Tuple<ItGePoint3d, ItGePolyline2d>> hits, ItGeTol tol = null)
         {
@@ -287,6 +288,18 @@ namespace Jalranix.ZALRERIO.Geometry
                 ItGePoint3d pnt;
                 if (intersectWith(poly.plane, out pnt, tol) && poly.isInside(pnt, true))
                     hits.Add(Tuple.Create(pnt, poly));
+                else if (isParallelTo(poly.plane, tol) && poly.plane.distanceTo(pointOnLine()) <= (tol ?? ItGeContext.Tol).equalPoint)
+                {
+                    List<ItGePoint3d> vertices;
+                    poly.getPoints(out vertices);
+                    int edges = poly.isClosed ? vertices.Count : vertices.Count - 1;
+                    for (int i = 0; i < edges; i++)
+                    {
+                        ItGeLineSeg3d edge = new ItGeLineSeg3d(vertices[i], vertices[(i + 1) % vertices.Count]);
+                        if (intersectWith(edge, out pnt, tol) && !hits.Any(hit => hit.Item2 == poly && hit.Item1.isEqualTo(pnt)))
+                            hits.Add(Tuple.Create(pnt, poly));
+                    }
+                }
             }
             return hits.Count > 0;
         }

@@ -28,6 +28,16 @@ namespace AstSTEELAUTOMATIONLib
         public double TorsionConstant => (2 * Width * Math.Pow(FlangeThickness, 3) + (Height - 2 * FlangeThickness) * Math.Pow(WebThickness, 3)) / 3;
 
         public string getSectionName() => SectionName;
+        public void getSectionShape(out string shape) => shape = SectionGroup;
+        /// <summary>The draft lines' points (y across the section, z along it), as set.</summary>
+        public readonly List<double[]> DraftLines = new List<double[]>();
+        public IPoint3dArray getDraftLines()
+        {
+            var points = new Point3dArray();
+            foreach (double[] d in DraftLines)
+                points.Add(new Point3d(0, d[0], d[1]));
+            return points;
+        }
         public void getSectionClass(out string sectionClass, out string sectionGroup, out string internalName) { sectionClass = SectionClass; sectionGroup = SectionGroup; internalName = InternalName; }
         public IProfTypeDSTVValues getDSTVValues() => this;
         public IProfCalcVal getStructuralDataInfo() => this;
@@ -81,6 +91,60 @@ namespace AstSTEELAUTOMATIONLib
         }
 
         public object Id { get; }
+        public IRole RoleObject { get; set; }
+        /// <summary>The beam's features (shortenings...), in the order added.</summary>
+        public readonly Features Features = new Features();
+        public IFeatures getFeatures() => Features;
+
+        public void getCutMiterCS(int index, IBeam other, ref ICS3d cs, ref ICS3d cutCS, ref eBeamEnd end, ref eBeamEnd otherEnd)
+        {
+            var o = (Beam)other;
+            // the two ends that meet: the pair of end points closest together
+            IPoint3d[] mine = { StartPoint, EndPoint }, theirs = { o.StartPoint, o.EndPoint };
+            int bi = 0, bj = 0;
+            for (int i = 0; i < 2; i++)
+                for (int j = 0; j < 2; j++)
+                    if (mine[i].DistanceTo(theirs[j]) < mine[bi].DistanceTo(theirs[bj])) { bi = i; bj = j; }
+            end = bi == 0 ? eBeamEnd.kStart : eBeamEnd.kEnd;
+            otherEnd = bj == 0 ? eBeamEnd.kStart : eBeamEnd.kEnd;
+            cs = get_PhysicalCSAt(end);
+            // directions pointing into each beam from the joint; the cut plane's normal is their difference
+            IVector3d a = mine[1 - bi].Subtract(mine[bi]).Normalize();
+            IVector3d b = theirs[1 - bj].Subtract(theirs[bj]).Normalize();
+            IVector3d normal = new Vector3d(b.x - a.x, b.y - a.y, b.z - a.z);
+            if (normal.Length < 1e-12)
+                normal = a.Multiply(-1);
+            normal.Normalize();
+            IVector3d x = a.CrossProduct(b);
+            if (x.Length < 1e-12)
+                x = cs.YAxis;
+            x.Normalize();
+            var result = new CS3d();
+            IPoint3d origin = Copy(mine[bi]);
+            origin.Add(theirs[bj].Subtract(mine[bi]).Multiply(0.5));
+            result.Origin = origin; result.ZAxis = normal; result.XAxis = x; result.YAxis = normal.CrossProduct(x).Normalize();
+            cutCS = result;
+        }
+
+        public void getRefAxisWCS(eProfRefAxis axis, out IPoint3d point, out IVector3d direction)
+        {
+            double h = Profile.Height / 2, w = Profile.Width / 2;
+            double y = 0, z = 0;
+            switch (axis)
+            {
+                case eProfRefAxis.kTopMiddle: y = h; break;
+                case eProfRefAxis.kTopLeft: y = h; z = -w; break;
+                case eProfRefAxis.kTopRight: y = h; z = w; break;
+                case eProfRefAxis.kBottomLeft: y = -h; z = -w; break;
+                case eProfRefAxis.kBottomRight: y = -h; z = w; break;
+                case eProfRefAxis.kWebRight: z = Profile.WebThickness / 2; break;
+                case eProfRefAxis.kWebLeft: z = -Profile.WebThickness / 2; break;
+                case eProfRefAxis.kTopFlangeInside: y = h - Profile.FlangeThickness; break;
+            }
+            ICS3d cs = PhysicalCSStart;
+            point = Copy(cs.Origin).Add(cs.YAxis.Multiply(y)).Add(cs.ZAxis.Multiply(z));
+            direction = cs.XAxis;
+        }
         public IPoint3d StartPoint { get; }
         public IPoint3d EndPoint { get; }
         public ProfType Profile { get; }

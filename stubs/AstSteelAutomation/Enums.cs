@@ -10,10 +10,35 @@ namespace AstSTEELAUTOMATIONLib
         kEnd_2 = kEnd, kBeamEnd_End = kEnd, eEnd = kEnd, eBeamEnd_END = kEnd, eBeamEndFinish = kEnd, eBeamEndEnd = kEnd,
     }
 
+    /// <summary>The reference axes of a section, by their place in the section.</summary>
+    public enum eProfRefAxis
+    {
+        kCenter = 0, kTopMiddle = 1, kTopLeft = 2, kTopRight = 3, kBottomLeft = 4, kBottomRight = 5, kWebRight = 6, kWebLeft = 7,
+        kTopFlangeInside = 8,
+        // names the joint-design modules use for the same axes
+        kAxisYY = kCenter, kAxisConnection = kCenter, eRefAxis_x = kCenter, PROF_MESH = kCenter, kProfRefAxis_WebMid = kCenter,
+        eProfWeldLineRef = kCenter,
+        ProfRefAxisTopMiddle = kTopMiddle, kTopFlangeCenter = kTopMiddle, kTopFlangeMax = kTopMiddle, eProfJalranix_TopRef = kTopMiddle,
+        ePROF_HFlangeReference = kTopMiddle, eProfOutSteelEdge = kTopMiddle,
+        ePROF_RefAxisUpperL = kTopLeft, ePROF_RefAxisStartUL = kTopLeft,
+        ePROF_RefAxisUpperR = kTopRight, ePROF_RefAxisStartUR = kTopRight, eProfOutFlangeSteelEdge = kTopRight,
+        ePROF_RefAxisStartLL = kBottomLeft, ePROF_RefAxisStartLR = kBottomRight,
+        kWebMax = kWebRight, kWebMin = kWebLeft, eProfInsideFlangeEdge = kTopFlangeInside,
+    }
+
+    public enum eFeatureType
+    {
+        kBeamShortening = 0, kBeamCope = 1, kBeamNotch = 2,
+        // names the joint-design modules use for the same features
+        eBeamShorteningType = kBeamShortening, eBeamShorteningFt = kBeamShortening, AC_OBJ_BEAMSHORTENING = kBeamShortening, AST_SHORTEN = kBeamShortening,
+    }
+
     public enum eClassType
     {
         kUnknownClass = 0, kBeamClass, kStraightBeamClass, kBentBeamClass, kCompoundBeamClass, kPlateClass, kBowWallClass,
         kStraightWallClass, kConcreteColumnClass, kFoundationClass, kHoledClass, kLedgerBeamClass, kBoltClass, kWeldClass,
+        // names the joint-design modules use for the same classes
+        kBeamEntity = kBeamClass, kPlateEntity = kPlateClass,
     }
 
     public enum eProfCommonData { kProfHeight = 0, kWidth, kThickness, kUsedHeight, kTw, kFlange }

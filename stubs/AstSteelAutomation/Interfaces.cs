@@ -19,6 +19,7 @@ namespace AstSTEELAUTOMATIONLib
         void Project(IPlane plane, IVector3d direction);
         void orthoProject(IPlane plane);
         void TransformBy(IMatrix3d matrix);
+        bool IsEqualTo(IPoint3d other, double tolerance);
     }
 
     public interface IVector3d
@@ -37,6 +38,8 @@ namespace AstSTEELAUTOMATIONLib
         double GetAngle(IVector3d other);
         bool IsParallelTo(IVector3d other, double tolerance);
         bool IsCodirectionalWithTol(IVector3d other, double tolerance);
+        bool IsCodirectionalWith(IVector3d other);
+        IVector3d ProjectByDir(IPlane plane, IVector3d direction);
         bool IsParallelWith(IVector3d other);
         bool IsPerpendicularTo(IVector3d other);
         void Project(IPlane plane);
@@ -55,6 +58,10 @@ namespace AstSTEELAUTOMATIONLib
         void CreateFromPointAndNormal(IPoint3d point, IVector3d normal);
         double get_DistanceTo(IPoint3d point);
         bool intersectWithArc(IArc3d arc, out int nNoSolution, out IPoint3d sol1, out IPoint3d sol2);
+        void CreateFromPoints(IPoint3d p1, IPoint3d p2, IPoint3d p3);
+        void Translate(double distance);
+        bool intersectWithLine(ILine3d line, out IPoint3d point);
+        bool intersectWithPlanes(IPlane plane1, IPlane plane2, ref IPoint3d point);
     }
 
     public interface ICS3d
@@ -65,7 +72,10 @@ namespace AstSTEELAUTOMATIONLib
         IVector3d ZAxis { get; set; }
         void setFrom(ICS3d other);
         void RotateCSAroundZ(double angle);
+        void RotateCSAroundY(double angle);
         IMatrix3d SetToAlignCS(ICS3d target);
+        /// <summary>The matrix from this system to the world.</summary>
+        IMatrix3d Matrix3d { get; }
     }
 
     public interface ICurve3d { }
@@ -88,8 +98,10 @@ namespace AstSTEELAUTOMATIONLib
     public interface IPoint3dArray : IEnumerable
     {
         int Count { get; }
-        IPoint3d this[int index] { get; }
+        /// <summary>The point at the index (a COM variant: any integral value).</summary>
+        IPoint3d this[object index] { get; }
         void Add(IPoint3d point);
+        void Clear();
     }
 
     public interface IAugPolygon3d
@@ -105,12 +117,16 @@ namespace AstSTEELAUTOMATIONLib
         void GetMomentsOfInertia(out double moment1, out double moment2, out double moment3, out DSCGEOMCOMLib.Point3d centroid);
         bool IsPointInside(IPoint3d point, bool onBoundaryIsInside, double tolerance);
         IPoint3dArray IntersectWithCurve(ICurve3d curve);
+        void AppendVertex(IPoint3d point);
+        double Perimeter { get; }
+        void orthoProject(IPlane plane);
+        void Project(IPlane plane, IVector3d direction);
     }
 
     public interface IAugPolygonsArray
     {
         int Count { get; }
-        IAugPolygon3d this[int index] { get; }
+        IAugPolygon3d this[object index] { get; }
     }
 
     public interface IUnit
@@ -127,12 +143,74 @@ namespace AstSTEELAUTOMATIONLib
     {
         object Id { get; }
         bool IsKindOf(eClassType classType);
+        /// <summary>The role the object plays in its joint (null when it has none).</summary>
+        IRole RoleObject { get; }
+    }
+
+    public interface IRole
+    {
+        object Name { get; }
+    }
+
+    /// <summary>A feature of a beam (shortening, cope...).</summary>
+    public interface IFeature
+    {
+        eFeatureType Type { get; }
+    }
+
+    public interface IBeamShortening : IFeature
+    {
+        eBeamEnd BeamEnd { get; }
+        /// <summary>The cut's system (origin on the cut plane) and the cut plane's normal (out of the beam).</summary>
+        ICS3d cs { get; }
+        IVector3d Normal { get; }
+    }
+
+    public interface ILineSeg3d
+    {
+        IPoint3d Origin { get; }
+        IVector3d Direction { get; }
+        double Length { get; }
+        IPoint3d StartPoint { get; }
+        IPoint3d EndPoint { get; }
+    }
+
+    public interface ILineSeg3dArray
+    {
+        int Count { get; }
+        ILineSeg3d this[int index] { get; }
+    }
+
+    /// <summary>A plate's body: crossed by lines and cut by planes.</summary>
+    public interface IPlateModeler : IAstModeler
+    {
+        ILineSeg3dArray intersectWithPlane(IPlane plane);
+    }
+
+    public interface IPlate : IAstObject
+    {
+        double Thickness { get; }
+        IPlateModeler getAstModeler(eBodyContext context);
+        ICS3d getDefinitionPlaneCS();
+        void getUpperAndLowerPlane(out IPlane upper, out IPlane lower);
+    }
+
+    public interface IWeld : IAstObject
+    {
+        /// <summary>-1 for a plain weld, otherwise the combined weld's kind.</summary>
+        int IsCombiWelding();
+    }
+
+    public interface IFeatures
+    {
+        int Count { get; }
+        IFeature this[int index] { get; }
     }
 
     public interface IAstObjectsArr : IEnumerable
     {
         int Count { get; }
-        IAstObject this[int index] { get; }
+        IAstObject this[object index] { get; }
         void Add(IAstObject obj);
     }
 
@@ -151,6 +229,10 @@ namespace AstSTEELAUTOMATIONLib
     public interface IProfType
     {
         string getSectionName();
+        /// <summary>The section's shape letters (W, C, L, HSS...).</summary>
+        void getSectionShape(out string shape);
+        /// <summary>Points on the section's draft (gauge) lines, in the section's plane.</summary>
+        IPoint3dArray getDraftLines();
         void getSectionClass(out string sectionClass, out string sectionGroup, out string internalName);
         IProfTypeDSTVValues getDSTVValues();
         IProfCalcVal getStructuralDataInfo();
@@ -173,6 +255,14 @@ namespace AstSTEELAUTOMATIONLib
 
     public interface IBeam : IAstObject
     {
+        IFeatures getFeatures();
+        /// <summary>
+        /// The mitre cut with the other beam: this beam's system at its end, the cut plane's system
+        /// (origin where the axes meet, Z along the bisector), and which end of each beam is cut.
+        /// </summary>
+        void getCutMiterCS(int index, IBeam other, ref ICS3d cs, ref ICS3d cutCS, ref eBeamEnd end, ref eBeamEnd otherEnd);
+        /// <summary>A point of the reference axis at the beam's start and the axis direction, in world coordinates.</summary>
+        void getRefAxisWCS(eProfRefAxis axis, out IPoint3d point, out IVector3d direction);
         IPoint3d StartPoint { get; }
         IPoint3d EndPoint { get; }
         ICS3d PhysicalCSStart { get; }

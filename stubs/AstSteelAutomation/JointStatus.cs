@@ -25,7 +25,7 @@ namespace AstSTEELAUTOMATIONLib
     public class RulePage
     {
         public int title;
-        public int hWnd;
+        public long hWnd;
     }
 
     public interface IRulePageArray

@@ -12,7 +12,7 @@ namespace AstSTEELAUTOMATIONLib
     {
         private readonly List<IAstObject> m_items = new List<IAstObject>();
         public int Count => m_items.Count;
-        public IAstObject this[int index] => m_items[index];
+        public IAstObject this[object index] => m_items[System.Convert.ToInt32(index)];
         public void Add(IAstObject obj) => m_items.Add(obj);
         public IEnumerator GetEnumerator() => m_items.GetEnumerator();
     }

@@ -36,6 +36,7 @@ namespace DSCGEOMCOMLib
         }
 
         public void orthoProject(IPlane plane) => Project(plane, plane.Normal);
+        public bool IsEqualTo(IPoint3d other, double tolerance) => DistanceTo(other) <= tolerance;
 
         public void TransformBy(IMatrix3d matrix)
         {
@@ -86,6 +87,17 @@ namespace DSCGEOMCOMLib
         }
 
         public bool IsCodirectionalWithTol(IVector3d other, double tolerance) => GetAngle(other) <= tolerance;
+        public bool IsCodirectionalWith(IVector3d other) => IsCodirectionalWithTol(other, 1e-6);
+
+        /// <summary>This vector moved along the direction onto the plane through the origin.</summary>
+        public IVector3d ProjectByDir(IPlane plane, IVector3d direction)
+        {
+            var p = new Point3d(x, y, z);
+            var through = new plane();
+            through.CreateFromPointAndNormal(new Point3d(0, 0, 0), plane.Normal);
+            p.Project(through, direction);
+            return new Vector3d(p.x, p.y, p.z);
+        }
         public bool IsParallelWith(IVector3d other) { double a = GetAngle(other); return a < Geom.AngleTolerance || Math.PI - a < Geom.AngleTolerance; }
         public bool IsPerpendicularTo(IVector3d other) => Math.Abs(GetAngle(other) - Math.PI / 2) < Geom.AngleTolerance;
 
@@ -200,6 +212,45 @@ namespace DSCGEOMCOMLib
             m_normal.Normalize();
         }
 
+        public void CreateFromPoints(IPoint3d p1, IPoint3d p2, IPoint3d p3)
+        {
+            CreateFromPointAndNormal(p1, p2.Subtract(p1).CrossProduct(p3.Subtract(p1)));
+        }
+
+        /// <summary>Moves the plane along its normal.</summary>
+        public void Translate(double distance)
+        {
+            m_point.setFrom(new Point3d(m_point.x + m_normal.x * distance, m_point.y + m_normal.y * distance, m_point.z + m_normal.z * distance));
+        }
+
+        /// <summary>Where the line crosses the plane (false when parallel).</summary>
+        public bool intersectWithLine(AstSTEELAUTOMATIONLib.ILine3d line, out IPoint3d point)
+        {
+            point = null;
+            double den = Geom.Dot(line.Direction, m_normal);
+            if (Math.Abs(den) < 1e-12)
+                return false;
+            var p = new Point3d(line.Origin.x, line.Origin.y, line.Origin.z);
+            p.Project(this, line.Direction);
+            point = p;
+            return true;
+        }
+
+        /// <summary>The point common to the three planes (false when two are parallel).</summary>
+        public bool intersectWithPlanes(IPlane plane1, IPlane plane2, ref IPoint3d point)
+        {
+            IVector3d n1 = Normal, n2 = plane1.Normal, n3 = plane2.Normal;
+            double det = Geom.Dot(n1, n2.CrossProduct(n3));
+            if (Math.Abs(det) < 1e-12)
+                return false;
+            double d1 = Geom.Dot(new Vector3d(m_point.x, m_point.y, m_point.z), n1);
+            double d2 = Geom.Dot(new Vector3d(plane1.PointOnPlane.x, plane1.PointOnPlane.y, plane1.PointOnPlane.z), n2);
+            double d3 = Geom.Dot(new Vector3d(plane2.PointOnPlane.x, plane2.PointOnPlane.y, plane2.PointOnPlane.z), n3);
+            IVector3d a = n2.CrossProduct(n3).Multiply(d1), b = n3.CrossProduct(n1).Multiply(d2), c = n1.CrossProduct(n2).Multiply(d3);
+            point = new Point3d((a.x + b.x + c.x) / det, (a.y + b.y + c.y) / det, (a.z + b.z + c.z) / det);
+            return true;
+        }
+
         /// <summary>The signed distance of the point from the plane (positive on the normal's side).</summary>
         public double get_DistanceTo(IPoint3d point) => Geom.Dot(point.Subtract(m_point), m_normal);
 
@@ -233,6 +284,9 @@ namespace DSCGEOMCOMLib
     }
 
     public class planeClass : plane { }
+
+    /// <summary>The geometry library's name of a line.</summary>
+    public interface ILine3d : AstSTEELAUTOMATIONLib.ILine3d { }
 
     public class Line3d : ILine3d
     {
@@ -290,7 +344,17 @@ namespace DSCGEOMCOMLib
             YAxis = new Vector3d(-x.x * s + y.x * c, -x.y * s + y.y * c, -x.z * s + y.z * c);
         }
 
-        internal Matrix3d ToWorld() => Matrix3d.FromCS(Origin, XAxis, YAxis, ZAxis);
+        internal Matrix3d ToWorld() => DSCGEOMCOMLib.Matrix3d.FromCS(Origin, XAxis, YAxis, ZAxis);
+
+        IMatrix3d ICS3d.Matrix3d => ToWorld();
+
+        public void RotateCSAroundY(double angle)
+        {
+            double c = Math.Cos(angle), s = Math.Sin(angle);
+            IVector3d z = ZAxis, x = XAxis;
+            ZAxis = new Vector3d(z.x * c + x.x * s, z.y * c + x.y * s, z.z * c + x.z * s);
+            XAxis = new Vector3d(-z.x * s + x.x * c, -z.y * s + x.y * c, -z.z * s + x.z * c);
+        }
 
         /// <summary>The matrix that moves this system onto the target one (and sets this to it).</summary>
         public IMatrix3d SetToAlignCS(ICS3d target)
@@ -309,7 +373,8 @@ namespace DSCGEOMCOMLib
         private readonly List<IPoint3d> m_points = new List<IPoint3d>();
 
         public int Count => m_points.Count;
-        public IPoint3d this[int index] => m_points[index];
+        public IPoint3d this[object index] => m_points[System.Convert.ToInt32(index)];
+        public void Clear() => m_points.Clear();
         public void Add(IPoint3d point) => m_points.Add(point);
         public IEnumerator GetEnumerator() => m_points.GetEnumerator();
     }
@@ -333,6 +398,28 @@ namespace DSCGEOMCOMLib
         }
 
         public void AppendNewVertex(IPoint3d point, object bulge, bool closed) => m_vertices.Add(new Point3d(point.x, point.y, point.z));
+        public void AppendVertex(IPoint3d point) => AppendNewVertex(point, null, false);
+
+        /// <summary>The length of the closed outline.</summary>
+        public double Perimeter
+        {
+            get
+            {
+                double length = 0;
+                for (int i = 0; i < m_vertices.Count; i++)
+                    length += m_vertices[i].DistanceTo(m_vertices[(i + 1) % m_vertices.Count]);
+                return length;
+            }
+        }
+
+        public void orthoProject(IPlane plane) => Project(plane, plane.Normal);
+
+        /// <summary>Moves each vertex along the direction onto the plane.</summary>
+        public void Project(IPlane plane, IVector3d direction)
+        {
+            foreach (Point3d p in m_vertices)
+                p.Project(plane, direction);
+        }
         public void Reinitialize(bool keepNormal) => m_vertices.Clear();
 
         public void setFrom(IAugPolygon3d other)
@@ -482,7 +569,7 @@ namespace DSCGEOMCOMLib
     {
         private readonly List<IAugPolygon3d> m_items = new List<IAugPolygon3d>();
         public int Count => m_items.Count;
-        public IAugPolygon3d this[int index] => m_items[index];
+        public IAugPolygon3d this[object index] => m_items[System.Convert.ToInt32(index)];
         public void Add(IAugPolygon3d polygon) => m_items.Add(polygon);
     }
 

@@ -75,6 +75,34 @@ internal static class EnumUtils
     }
 
     /// <summary>
+    /// The engine's layer positions, distributions and bar directions have the same values as the
+    /// public ones; an engine value without a public member throws.
+    /// </summary>
+    internal static ReinforcementLayerPosition ReinforcementLayerPositionToApi(Jalranix.ZALRERIO.Reinforcement.PosReinfLayer layerPosition)
+    {
+        var position = (ReinforcementLayerPosition)layerPosition;
+        if (!Enum.IsDefined(typeof(ReinforcementLayerPosition), position))
+            throw new InvalidOperationException("Unknown internal layer position");
+        return position;
+    }
+
+    internal static DistributionType DistributionTypeToApi(Jalranix.ZALRERIO.Reinforcement.NumberOrDistance numberOrDistance)
+    {
+        var distributionType = (DistributionType)numberOrDistance;
+        if (!Enum.IsDefined(typeof(DistributionType), distributionType))
+            throw new InvalidOperationException("Unknown internal distribution type");
+        return distributionType;
+    }
+
+    internal static RebarDirection RebarDirectionToApi(Jalranix.ZALRERIO.Reinforcement.IronDirection ironDirection)
+    {
+        var rebarDirection = (RebarDirection)ironDirection;
+        if (!Enum.IsDefined(typeof(RebarDirection), rebarDirection))
+            throw new InvalidOperationException("Unknown internal rebar direction");
+        return rebarDirection;
+    }
+
+    /// <summary>
     /// Engine results with no public member at the same value are reported as Error.
     /// </summary>
     internal static ReinforcementResult ReinforcementResultToApi(Jalranix.ZALRERIO.ItUpdate.Result internalResult)
@@ -141,7 +169,7 @@ internal static class EnumUtils
     /// Unlike the overwrite modes, a public format with no engine member throws, because there is
     /// no fallback format.
     /// </summary>
-    internal static Jalranix.ZALRERIO.MachineData.CamFileFormat CamFileFormatToJalranix(CamFileFormat fileFormat)
+    internal static Jalranix.ZALRERIO.MachineData.CamFileFormat CamFileFormatToJalranix(this CamFileFormat fileFormat)
     {
         if (!Enum.IsDefined(typeof(CamFileFormat), fileFormat))
             throw new System.ComponentModel.InvalidEnumArgumentException(nameof(fileFormat), (int)fileFormat, typeof(CamFileFormat));
@@ -156,7 +184,7 @@ internal static class EnumUtils
     /// <summary>
     /// Unknown engine formats are reported as None.
     /// </summary>
-    internal static CamFileFormat CamFileFormatToApi(Jalranix.ZALRERIO.MachineData.CamFileFormat internalFileFormat)
+    internal static CamFileFormat CamFileFormatToApi(this Jalranix.ZALRERIO.MachineData.CamFileFormat internalFileFormat)
     {
         var format = (CamFileFormat)internalFileFormat;
         if (!Enum.IsDefined(typeof(CamFileFormat), format))
@@ -179,7 +207,7 @@ internal static class EnumUtils
     /// A defined public mode with no engine member at the same value falls back to
     /// AlwaysCreateNewFile.
     /// </summary>
-    public static Jalranix.ZALRERIO.MachineData.CamIntOverwriteMode CamOverwriteModeToJalranix(CamOverwriteMode overwriteMode)
+    public static Jalranix.ZALRERIO.MachineData.CamIntOverwriteMode CamOverwriteModeToJalranix(this CamOverwriteMode overwriteMode)
     {
         if (!Enum.IsDefined(typeof(CamOverwriteMode), overwriteMode))
             throw new System.ComponentModel.InvalidEnumArgumentException(nameof(overwriteMode), (int)overwriteMode, typeof(CamOverwriteMode));
@@ -194,7 +222,7 @@ internal static class EnumUtils
     /// <summary>
     /// This direction throws on unknown engine modes, so the two enums must stay aligned.
     /// </summary>
-    public static CamOverwriteMode CamOverwriteModeToApi(Jalranix.ZALRERIO.MachineData.CamIntOverwriteMode internalOverwriteMode)
+    public static CamOverwriteMode CamOverwriteModeToApi(this Jalranix.ZALRERIO.MachineData.CamIntOverwriteMode internalOverwriteMode)
     {
         var overwriteMode = (CamOverwriteMode)internalOverwriteMode;
         if (!Enum.IsDefined(typeof(CamOverwriteMode), overwriteMode))

@@ -1,47 +1,14 @@
-using System.Collections.Generic;
+using System;
 
 namespace JointDesignUtils
 {
-    /// <summary>A list of distances indexed like an array that grows when a value is set past its end.</summary>
-    public class DistanceList
-    {
-        private readonly List<double> m_values = new List<double>();
-
-        public DistanceList(int count = 0)
-        {
-            for (int i = 0; i < count; i++)
-                m_values.Add(0);
-        }
-
-        public int Length => m_values.Count;
-
-        public double this[int index]
-        {
-            get { return index < m_values.Count ? m_values[index] : 0; }
-            set
-            {
-                while (m_values.Count <= index)
-                    m_values.Add(0);
-                m_values[index] = value;
-            }
-        }
-
-        public double Sum(int from, int count)
-        {
-            double sum = 0;
-            for (int i = from; i < from + count; i++)
-                sum += this[i];
-            return sum;
-        }
-    }
-
     /// <summary>The hole of each connected part of a bolt pattern: slot lengths and offsets (0 = round hole).</summary>
     public class BoltHoles
     {
-        public DistanceList HorizLength = new DistanceList(2);
-        public DistanceList HorizOffset = new DistanceList(2);
-        public DistanceList VertLength = new DistanceList(2);
-        public DistanceList VertOffset = new DistanceList(2);
+        public double[] HorizLength = new double[2];
+        public double[] HorizOffset = new double[2];
+        public double[] VertLength = new double[2];
+        public double[] VertOffset = new double[2];
     }
 
     /// <summary>
@@ -60,8 +27,12 @@ namespace JointDesignUtils
         /// <summary>Vertical edge distances (top, bottom) and horizontal ones (left, right).</summary>
         public double evT, evB, ehL, ehR;
         public double MinSpacing, MaxSpacing;
-        public DistanceList IntermedDistRows;
-        public DistanceList IntermedDistCols;
+        /// <summary>
+        /// The distances along the rows (columns): slot 0 the first edge distance, slots 1 to n-1
+        /// the spacings, slot n the last edge distance.
+        /// </summary>
+        public double[] IntermedDistRows;
+        public double[] IntermedDistCols;
         public BoltHoles Hole = new BoltHoles();
 
         public RectangularBoltPattern(DesignSystem designSystem, int rows, int columns, double boltDiameter, int boltShape)
@@ -78,14 +49,22 @@ namespace JointDesignUtils
             BoltShape = boltShape;
             WasherUnderHead = washerUnderHead;
             WasherUnderNut = washerUnderNut;
-            IntermedDistRows = new DistanceList(rows);
-            IntermedDistCols = new DistanceList(columns);
+            IntermedDistRows = new double[Math.Max(rows, 0) + 1];
+            IntermedDistCols = new double[Math.Max(columns, 0) + 1];
         }
 
         /// <summary>The distance between the first and last rows.</summary>
-        public double VertLength => nv > 1 ? IntermedDistRows.Sum(0, nv - 1) : 0;
+        public double VertLength => Spacings(IntermedDistRows, nv);
         /// <summary>The distance between the first and last columns.</summary>
-        public double HorizLength => nh > 1 ? IntermedDistCols.Sum(0, nh - 1) : 0;
+        public double HorizLength => Spacings(IntermedDistCols, nh);
+
+        private static double Spacings(double[] distances, int count)
+        {
+            double sum = 0;
+            for (int i = 1; i < count && i < distances.Length; i++)
+                sum += distances[i];
+            return sum;
+        }
         /// <summary>The mean row spacing.</summary>
         public double sv => nv > 1 ? VertLength / (nv - 1) : 0;
         /// <summary>The mean column spacing.</summary>

@@ -5,8 +5,8 @@ using JointDesignUtils;
 
 namespace NAJointDesign
 {
-    // PROBE HALF (not final): the fields the fragment uses and the Joint property. The module's
-    // entry points (CheckJoint, PresizeJoint, pages...) are still to be written from the other modules.
+    // The other half of the fragment: the fields its methods use and the Joint property. The module's
+    // design entry points (CheckJoint, PresizeJoint, pages) are not in this version of the files.
     public partial class DoubleGussetDesign
     {
         private struct JointFillerData
@@ -65,11 +65,13 @@ namespace NAJointDesign
         double m_dfFEXX;
         List<WeldInfo> m_WeldsThickness = new List<WeldInfo>();
         double m_dGussetLengthAtColumn;
+        /// <summary>The bolts' distance from the gusset's centre along the column (set with the bolt layout).</summary>
+        double dDistanceBoltsFromCenter;
         double[] m_dfH, m_dfV, m_dfM;
         public void ShowAutoConnectionSituationPages(bool bReadOnly) { }
     }
-    // PROBE HALF (not final): the fields the fragment uses and the Joint property. The module's
-    // entry points (CheckJoint, PresizeJoint, pages...) are still to be written from the other modules.
+    // The other half of the fragment: the fields its methods use and the Joint property. The module's
+    // design entry points (CheckJoint, PresizeJoint, pages) are not in this version of the files.
     public partial class MomentEndPlateDesign
     {
         private StressModuleJoint m_joint;
@@ -89,10 +91,33 @@ namespace NAJointDesign
         double[] m_dfM, m_dfP, m_dfP_proj, m_dfV, m_dfV_proj;
         string[] m_sCaseName;
         int m_nBoltCheckMethod, m_nDefaultUniformLoad;
+        /// <summary>The secondary beam's height where the plate meets it, and the plate's height and width.</summary>
+        double m_dfSecBeamHeight, m_dfPlateHeight, m_dfPlateWidth;
+
+        /// <summary>The plate's extension above the secondary beam's top: the plate clearance.</summary>
+        private double getDistBtwPlateAndSecBeamTop(RectangularBoltPattern BoltPattern)
+        {
+            return (double)Utils.getJointParameter(m_joint, "PlateClearance", 0.0);
+        }
+
+        /// <summary>The secondary beam's section height on the plate's plane.</summary>
+        private void getSecBeamHeightAtShortening(IPlane pl)
+        {
+            IBeam secBeam = (IBeam)m_joint.InputObjects[1];
+            m_dfSecBeamHeight = secBeam.getProfType().getGeometricalDataAtPoint(eProfCommonData.kProfHeight, pl.PointOnPlane);
+        }
+
+        /// <summary>The plate covers the secondary beam's section: its height plus the clearance above, its flange width.</summary>
+        private void getPlateDimensions4Presize()
+        {
+            double dfHeight = m_dfSecBeamHeight > 0 ? m_dfSecBeamHeight : (m_ProfilesData[1] != null ? m_ProfilesData[1].H : 0);
+            m_dfPlateHeight = dfHeight + getDistBtwPlateAndSecBeamTop(null);
+            m_dfPlateWidth = m_ProfilesData[1] != null ? m_ProfilesData[1].W : 0;
+        }
         public void ShowAutoConnectionSituationPages(bool bReadOnly) { }
     }
-    // PROBE HALF (not final): the fields the fragment uses and the Joint property. The module's
-    // entry points (CheckJoint, PresizeJoint, pages...) are still to be written from the other modules.
+    // The other half of the fragment: the fields its methods use and the Joint property. The module's
+    // design entry points (CheckJoint, PresizeJoint, pages) are not in this version of the files.
     public partial class TripleGussetDesign
     {
         private struct JointFillerData

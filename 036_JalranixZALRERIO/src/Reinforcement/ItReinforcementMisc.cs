@@ -40,7 +40,12 @@ namespace Jalranix.ZALRERIO.Reinforcement
         Area = RebarArea,
         PanelArea = RebarArea,
         PanelEdge = Rebar,
-        PanelEdgeWindow = Rebar
+        PanelEdgeWindow = Rebar,
+
+        // Names the reinforcement command (047) uses for the layers of an area type.
+        MainLayer = RebarArea,
+        TrussLayer = Girder,
+        TopMeshLayer = Mesh,
     }
 
     public enum LocationReinfLayer
@@ -64,7 +69,10 @@ namespace Jalranix.ZALRERIO.Reinforcement
         BendingShapeAngle = 1,
         BendingShapeSlipIn = 2,
         BendingShapeLForm = 3,
-        RebarStraight = 4
+        RebarStraight = 4,
+
+        // The name the reinforcement command (047) uses for straight edge bars.
+        EdgeRebar = RebarStraight,
     }
 
     /// <summary>
@@ -142,6 +150,12 @@ namespace Jalranix.ZALRERIO.Reinforcement
         exteriorAll = Outside,
         exteriorEnd = Center,
         extr = Bottom,
-        intr = Top
+        intr = Top,
+
+        // Names the CAM export (043) uses: slab bar layers counted bottom-up or top-down, and
+        // the center position.
+        rlpBottomAndTop = 5,
+        rlpTopAndBottom = 6,
+        rlpCenter = Center,
     }
 }

@@ -39,5 +39,9 @@ namespace Jalranix.ZALRERIO.Reinforcement
         ReinfTypeOpeningWindow = OpeningReinf,
         LINTEL = LintelReinf,
         ReinfTypeOpeningLintel = LintelReinf,
+        // Names the opening reinforcement command (047) uses.
+        DoorOpening = DoorReinf,
+        WindowOpening = OpeningReinf,
+        Lintel = LintelReinf,
     }
 }

@@ -329,6 +329,7 @@ namespace Autodesk.Revit.DB.Structure
         private RebarHostData(Element host) { m_host = host; }
         public static RebarHostData GetRebarHostData(Element host) => host == null ? null : new RebarHostData(host);
         public bool IsValidHost() => m_host is Part || m_host is HostObject || m_host is FamilyInstance;
+        public static bool IsValidHost(Element element) => element != null && new RebarHostData(element).IsValidHost();
         public IList<Rebar> GetRebarsInHost() => m_host.Document.Elements.OfType<Rebar>().Where(r => r.HostId == m_host.Id).ToList();
 
         /// <summary>The hosts whose boxes touch the host's box.</summary>
@@ -353,6 +354,8 @@ namespace Autodesk.Revit.DB.Structure
         /// <summary>The centerline of the first bar and the path along which the bars are spread.</summary>
         internal List<Curve> CenterlineCurves { get; set; } = new List<Curve>();
         internal Line DistributionPath { get; set; }
+        /// <summary>The normal of the bar plane: the direction the bars are spread along.</summary>
+        public XYZ Normal => DistributionPath?.Direction ?? XYZ.BasisZ;
         internal ElementId HostId { get; set; } = ElementId.InvalidElementId;
         public IList<Curve> GetCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius) => new List<Curve>(CenterlineCurves);
         public Line GetDistributionPath() => DistributionPath;
