@@ -22,6 +22,12 @@ namespace Jalranix.ZALRERIO.MachineData
 
         PXML13 = 3,
         UXML701 = 4,
+
+        // The names the CAM export command uses for the same formats.
+        UniCam52 = Unitechnik52,
+        UniCam6 = Unitechnik60,
+        Pxml13 = PXML13,
+        Uxml = UXML701,
     }
 
 
@@ -51,6 +57,10 @@ namespace Jalranix.ZALRERIO.MachineData
         /// Cancel the export.
         /// </summary>
         Cancel = 4,
+
+        // The names the CAM export command uses: existing files replaced, or left alone.
+        Force = Overwrite,
+        Reject = Skip,
     }
 
 
