@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using AstSTEELAUTOMATIONLib;
+using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
+using JointDesignUtils;
+using NAJointDesign;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The joint-design modules as the engine drives them: a module created on a joint of a girder
+    /// and a beam with given forces, then check or presize, reading the status and the report.
+    /// </summary>
+    public class NAJointDesignKindsTests
+    {
+        private static IPoint3d P(double x, double y, double z) { var p = new DSCGEOMCOMLib.Point3d(); p.Create(x, y, z); return p; }
+
+        private static ProfType W410() => new ProfType { Height = 407, Width = 178, WebThickness = 7.7, FlangeThickness = 12.8, W1 = 90, W2 = 140, SectionName = "W410x60", SectionGroup = "W" };
+
+        private static StressModuleJoint Joint(string folder)
+        {
+            Material.Add(new Material { MaterialName = "A992", Fy = 345, Fu = 450 });
+            ASDefaultsProvider.Instance.SetDefault(300, "Material", "A992");
+            ASDefaultsProvider.Instance.SetDefault(200, "Material", "A992");
+            ASDefaultsProvider.Instance.SetDefault(300, "Thickness", 10.0);
+            ASDefaultsProvider.Instance.SetDefault(401, "Norm", "A325");
+            AstorJointsCalculation.Instance.NominalShearStresses["A325|N"] = 372000;
+            AstorJointsCalculation.Instance.NominalShearStresses["A325|X"] = 469000;
+            AstorJointsCalculation.Instance.ElectrodeStrengths["E70"] = 482;
+            var joint = new StressModuleJoint { JointName = "J1", OutputFolder = folder };
+            var girder = new Beam(P(0, -3000, 0), P(0, 3000, 0), W410(), 345) { Material = "A992" };
+            var beam = new Beam(P(0, 0, 0), P(6000, 0, 0), W410(), 345) { Material = "A992" };
+            joint.InputObjects.Add(girder);
+            joint.InputObjects.Add(beam);
+            return joint;
+        }
+
+        private static string Folder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "najd_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        private static void Forces(INodeStressAppModule module, double shear)
+        {
+            Utils.writeJointSimpleMaxTorsorValues(module, 0, 0, shear, "SimpleMaxTorsor");
+        }
+
+        [Theory]
+        [InlineData("clip")]
+        [InlineData("endplate")]
+        public void ClipAngleAndEndPlateChecksWriteAStatusAndReports(string kind)
+        {
+            string folder = Folder();
+            INodeStressAppModule module;
+            Func<eJointStatus> check;
+            if (kind == "clip")
+            {
+                var m = new ClipAngleDesign();
+                m.Joint = Joint(folder);
+                module = m;
+                check = m.CheckJoint;
+            }
+            else
+            {
+                var m = new SingleSideEndPlateDesign();
+                m.Joint = Joint(folder);
+                module = m;
+                check = m.CheckJoint;
+            }
+            Forces(module, 50000);
+            eJointStatus status = check();
+            // Without bolt or weld data on the joint the connection is rejected; the report holds
+            // the beam web's shear strength 0.6 Fy H tw = 0.6 * 345 * 407 * 7.7.
+            Assert.Equal(eJointStatus.kJointStatusRejected, status);
+            string name = Path.Combine(folder, "J1_" + module.GetType().Name);
+            Assert.Contains("JCheck_ProfileShear: 0 <= 648717.3 : JCheck_Passed", File.ReadAllText(name + ".rtf"));
+            Assert.EndsWith("JCheck_Failed", File.ReadAllText(name + ".txt").Trim());
+        }
+
+    }
+}
