@@ -95,6 +95,7 @@ namespace Jalranix.ZALRERIO
     Void,
     ptBeam,
     ptColumn,
+    trim,
 
     // Other names of the six precast products stand for the same values.
     SL = Hollowcore,
@@ -185,5 +186,12 @@ namespace Jalranix.ZALRERIO
     kWall = Wall,
     SlabOrFloorInFacility = Slab,
     WallInFacility = Wall,
+
+    // Names the public precast API (014) uses.
+    wall = Wall,
+    PrecastSlab = Slab,
+    PrecastWall = Wall,
+    kProductPrecastDetailSlab = Slab,
+    kProductPrecastDetailWall = Wall,
   }
 }

@@ -9,6 +9,7 @@ public enum PrecastProductType
     /// Underlying values follow declaration order: None is 0, DoubleWall is 5.
     /// </summary>
     None,
+    NONE = None,
     SolidWall,
     SolidSlab,
     GirderSlab,

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.MachineData.Events;
@@ -112,6 +114,70 @@ namespace Jalranix.ZALRERIO.MachineData
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The reinforcement of one assembly as the chosen format writes it (records for the
+        /// Unitechnik formats, steel and slab part nodes for PXML and UXML), limited to the
+        /// elements the filter accepts. Each exported element is added to exportedData.
+        /// </summary>
+        internal static string ExportReinforcementSnippet(AssemblyInstance assembly, CamFileFormat format, ICollection<ExportReinfData> exportedData, System.Func<Element, bool> reinforcementFilter)
+        {
+            var elementData = ElementDataFactory.Get(assembly);
+            var shells = CamShellData.Create(elementData);
+            if (shells == null)
+            {
+                return string.Empty;
+            }
+
+            var snippet = new StringBuilder();
+            foreach (var shell in new[] { shells.FirstShell, shells.SecondShell }.Where(s => s != null))
+            {
+                var shellFilter = elementData.GetReinforcementFilter(shell.ShellType);
+                var sorter = new ReinfSorter(assembly, shell.GeomData, shell.MatWcsToPaletteThisShell,
+                    element => (shellFilter == null || shellFilter(element)) && (reinforcementFilter == null || reinforcementFilter(element)));
+                sorter.SortElements(shell.ShellType);
+
+                switch (format)
+                {
+                    case CamFileFormat.Unitechnik52:
+                    case CamFileFormat.Unitechnik60:
+                        var start = ItUniWrapperImpl.RecordCount;
+                        foreach (var group in sorter.GetSteelGroups())
+                        {
+                            group.Key.WriteUnitechnik(exportedData);
+                        }
+                        snippet.Append(ItUniWrapperImpl.TakeRecordsFrom(start));
+                        break;
+
+                    case CamFileFormat.PXML13:
+                        foreach (var group in sorter.GetSteelGroups())
+                        {
+                            snippet.Append(Serialize(group.Key.ToPXML(exportedData, shell.ShellType, shell.MatWcsToPaletteThisShell)));
+                        }
+                        break;
+
+                    case CamFileFormat.UXML701:
+                        var exporter = new ExporterUxml();
+                        var slabDatePart = new UXML.UxmlSlabDatePart();
+                        exporter.AddRodstocks(slabDatePart, sorter, shell.GeomData, exportedData);
+                        exporter.AddCFSReinforcement(slabDatePart, sorter, exportedData);
+                        exporter.AddExtIron(slabDatePart, sorter, exportedData);
+                        snippet.Append(Serialize(slabDatePart));
+                        break;
+
+                    default:
+                        throw new System.ArgumentOutOfRangeException(nameof(format), format, null);
+                }
+            }
+            return snippet.ToString();
+        }
+
+        private static string Serialize<T>(T node)
+        {
+            using var writer = new StringWriter();
+            new XmlSerializer(typeof(T)).Serialize(writer, node);
+            return writer.ToString() + System.Environment.NewLine;
         }
 
         /// <summary>

@@ -61,6 +61,8 @@ namespace Jalranix.ZALRERIO.MachineData
         // The names the CAM export command uses: existing files replaced, or left alone.
         Force = Overwrite,
         Reject = Skip,
+        // The name the public precast API (014) falls back to: the file is always written.
+        AlwaysCreateNewFile = Overwrite,
     }
 
 

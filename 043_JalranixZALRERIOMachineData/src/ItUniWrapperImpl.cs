@@ -92,6 +92,23 @@ namespace Jalranix.ZALRERIO.MachineData
             Lines.Add(Field(keyword, 8) + string.Concat(fields));
         }
 
+        public static int RecordCount => Lines.Count;
+
+        /// <summary>
+        /// The records added since the given count, one per line; they are taken out of the
+        /// document being collected.
+        /// </summary>
+        public static string TakeRecordsFrom(int start)
+        {
+            var text = new StringBuilder();
+            foreach (var line in Lines.Skip(start))
+            {
+                text.Append(line).Append("\r\n");
+            }
+            Lines.RemoveRange(start, Lines.Count - start);
+            return text.ToString();
+        }
+
         public static void StartDocument(int productType, int productionNumber, ProjectCoordinates coordinates, short version, string name, double totalAreaM2, bool reset)
         {
             if (reset)

@@ -105,7 +105,7 @@ internal static class EnumUtils
     /// <summary>
     /// Engine results with no public member at the same value are reported as Error.
     /// </summary>
-    internal static ReinforcementResult ReinforcementResultToApi(Jalranix.ZALRERIO.ItUpdate.Result internalResult)
+    internal static ReinforcementResult ReinforcementResultToApi(this Jalranix.ZALRERIO.ItUpdate.Result internalResult)
     {
         var result = (ReinforcementResult)internalResult;
         if (!Enum.IsDefined(typeof(ReinforcementResult), result))

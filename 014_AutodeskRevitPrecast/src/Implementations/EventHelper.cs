@@ -86,6 +86,15 @@ internal static class EventHelper
         Invoke(document, handlers, eventName, handlerRemover, sender, eventArgs, postConditionOnCancel, (TEventArgs _) => { }, callerName);
     }
 
+    /// <summary>
+    /// Overload for the shop drawing events, whose shared TrueCondition takes any argument.
+    /// </summary>
+    internal static void Invoke<TEventArgs>(Document document, EventHandler<TEventArgs>? handlers, string eventName, Action<EventHandler<TEventArgs>> handlerRemover, object sender, TEventArgs eventArgs, Func<object, bool> postConditionOnCancel, [CallerMemberName] string callerName = "")
+        where TEventArgs : PrecastEventArgs
+    {
+        Invoke<TEventArgs, IInternalEventArgs>(document, handlers, eventName, handlerRemover, sender, eventArgs, postConditionOnCancel, callerName);
+    }
+
     private static bool IsTransactionException(Exception e) =>
         e is ItTransactionException or ItTransactionRollbackException or ItTransactionCommitException;
 

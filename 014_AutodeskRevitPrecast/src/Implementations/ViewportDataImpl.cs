@@ -19,7 +19,11 @@ namespace Autodesk.RevitPrecast.Implementations
         internal enum ViewportDataStatus
         {
             None,
-            CreatingView
+            CreatingView,
+
+            // Names the shop drawing event args use: creating events give Init, the created event Complete.
+            Init = CreatingView,
+            Complete = None
         }
 
         /// <summary>

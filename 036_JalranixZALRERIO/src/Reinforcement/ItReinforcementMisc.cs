@@ -73,6 +73,9 @@ namespace Jalranix.ZALRERIO.Reinforcement
 
         // The name the reinforcement command (047) uses for straight edge bars.
         EdgeRebar = RebarStraight,
+
+        // The name the public precast API (014) uses for no edge reinforcement.
+        CPEdgesReinfTypeNone = NotDefined,
     }
 
     /// <summary>
@@ -103,7 +106,18 @@ namespace Jalranix.ZALRERIO.Reinforcement
         longitudinalStart = Start,
         longitudinalEnd = End,
         transverseBottom = Bottom,
-        transverseTop = Top
+        transverseTop = Top,
+
+        // Names the public precast API (014) uses.
+        Cover = Side,
+        LongitudinalStart = Start,
+        LongitudinalEnd = End,
+        TransversalStart = Bottom,
+        TransversalEnd = Top,
+        OffsetDistributionStart = Start,
+        OffsetDistributionEnd = End,
+        OffsetLengthStart = Bottom,
+        OffsetLengthEnd = Top
     }
 
     // V1.5
@@ -116,14 +130,22 @@ namespace Jalranix.ZALRERIO.Reinforcement
         // Names the precast UI (062) uses.
         reinfCountCount = Number,
         reinfCountDistance = Distance,
-        reinfCountMaxDistance = MaxDistance
+        reinfCountMaxDistance = MaxDistance,
+
+        // Names the public precast API (014) uses.
+        Quantity = Number,
+        Spacing = Distance,
+        MaxSpacing = MaxDistance
     }
 
     public enum IronDirection
     {
         Horizontal,
         Vertical,
-        Central
+        Central,
+
+        // The name the public precast API (014) uses, at the same value as its RebarDirection.
+        Transverse = Horizontal
     }
 
     public enum PosReinfLayer

@@ -43,5 +43,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
         DoorOpening = DoorReinf,
         WindowOpening = OpeningReinf,
         Lintel = LintelReinf,
+        // The name the public precast API (014) uses for slab area reinforcement.
+        AreaExtended = AreaReinfSlab,
     }
 }

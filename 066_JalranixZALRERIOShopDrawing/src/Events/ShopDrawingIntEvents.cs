@@ -45,7 +45,7 @@ internal static class ShopDrawingIntEvents {
     /// Cached once so each raise passes the same delegate instead of wrapping ViewPostCondition
     /// again.
     /// </summary>
-    static readonly Func<CreatingViewIntEventArgs, bool> CreatingViewPostCondition = new(ViewPostCondition);
+    internal static readonly Func<CreatingViewIntEventArgs, bool> CreatingViewPostCondition = new(ViewPostCondition);
     internal static bool ViewPostCondition(CreatingViewIntEventArgs arg) {
         // A handler cancelling creation must leave a usable view in Data: null, a template or a
         // blank description fails the check.
