@@ -4,14 +4,18 @@ using Autodesk.Revit.DB;
 namespace Autodesk.RevitPrecast.Implementations
 {
   /// <summary>
-  /// The type checks of the shop drawing options: a defined type id must name a type of the
-  /// right kind in the document.
+  /// The type checks of the shop drawing options: a defined type id other than InvalidElementId
+  /// must name a type of the right kind in the document.
   /// </summary>
   internal sealed partial class ShopDrawingAPIOptionsImpl
   {
     private static void ValidateDimensionTypeId(bool isDefined, ElementId dimensionTypeId, Document document)
     {
       if (!isDefined)
+        return;
+
+      // InvalidElementId is accepted as a defined value, as for the center of gravity symbol.
+      if (dimensionTypeId == ElementId.InvalidElementId)
         return;
 
       if (dimensionTypeId == null)
@@ -24,6 +28,10 @@ namespace Autodesk.RevitPrecast.Implementations
     private static void ValidateTextNoteTypeId(bool isDefined, ElementId textNoteTypeId, Document document)
     {
       if (!isDefined)
+        return;
+
+      // InvalidElementId is accepted as a defined value, as for the center of gravity symbol.
+      if (textNoteTypeId == ElementId.InvalidElementId)
         return;
 
       if (textNoteTypeId == null)

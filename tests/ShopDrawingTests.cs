@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Jalranix.ZALRERIO;
+using Jalranix.ZALRERIO.Dimensioning;
+using Jalranix.ZALRERIO.ShopDrawing;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Shop drawings (066): an assembly's sheet with its views, built behind the expiry check.</summary>
+    [Collection("precast core")]
+    public class ShopDrawingTests
+    {
+        /// <summary>The options an outside caller hands over: every option given.</summary>
+        private class Options : IShopDrawingAPIOptions
+        {
+            public ElementId TemplateId = ElementId.InvalidElementId;
+            public bool GetTemplateId(out ElementId templateId) { templateId = TemplateId; return TemplateId != ElementId.InvalidElementId; }
+            public bool GetCenterOfGravitySymbolId(out ElementId id) { id = ElementId.InvalidElementId; return true; }
+            public bool GetTagSymbols(out IEnumerable<ITagSymbolOption> tagSymbolOptions) { tagSymbolOptions = Enumerable.Empty<ITagSymbolOption>(); return true; }
+            public bool GetShopDrawingName(out string name) { name = "SD W1"; return true; }
+            public bool GetAssemblyEcs(out Transform ecs) { ecs = Transform.Identity; return true; }
+            public OverwriteMode OverwriteMode => OverwriteMode.Overwrite;
+            public bool GetDimensionTypeId(out ElementId dimensionTypeId) { dimensionTypeId = ElementId.InvalidElementId; return true; }
+            public bool GetDimensionToDimensionDistance(out double d) { d = 0.01; return true; }
+            public bool GetDimensionToElementDistance(out double d) { d = 0.01; return true; }
+            public bool GetOutlineName(out string outlineName) { outlineName = string.Empty; return true; }
+            public bool GetExtentsName(out string extentsName) { extentsName = string.Empty; return true; }
+            public bool GetTextNoteTypeId(out ElementId textNoteTypeId) { textNoteTypeId = ElementId.InvalidElementId; return true; }
+            public bool GetDimLineNames(out IEnumerable<IDimLineNameOption> names) { names = Enumerable.Empty<IDimLineNameOption>(); return true; }
+        }
+
+        private static (ExampleHost.Session, Document, AssemblyInstance) OpenWithAssembly()
+        {
+            // The content folder the precast add-in asks for at its first use (an earlier test may leave the setting on a removed folder).
+            string content = Path.Combine(Path.GetTempPath(), "precast-content");
+            Directory.CreateDirectory(Path.Combine(content, "Config"));
+            Assert.True(Jalranix.ZALRERIO.ItGlobals.setPrerequisitesPathToRegistry(content));
+            var session = new ExampleHost.Session();
+            Document document = session.Application.OpenDocumentFile(HostStartTests.Data(Path.Combine("precast", "shopdrawing.json")));
+            ExampleHost.Program.ShowInUI(session, document);
+            AssemblyInstance assembly;
+            using (var t = new Transaction(document, "Assembly"))
+            {
+                t.Start();
+                PartUtils.CreateParts(document, new List<ElementId> { new ElementId(30L) });
+                assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(30L), true, true), new ElementId(BuiltInCategory.OST_Parts));
+                t.Commit();
+            }
+            return (session, document, assembly);
+        }
+
+        [Fact]
+        public void ShopDrawingOfAnAssemblyPutsItsSheetAndViewsIntoTheDocument()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document, assembly) = OpenWithAssembly();
+            var creator = CreateShopDrawingFactory.GetForUserDefinedAssembly(assembly);
+
+            ItShopDrawing.Result result = creator.Create(new Options { TemplateId = new ElementId(61L) }, out ElementId sheetId);
+
+            Assert.Equal(ItShopDrawing.Result.Succeeded, result);
+            var sheet = Assert.IsType<ViewSheet>(document.GetElement(sheetId));
+            Assert.Equal(assembly.Id, sheet.AssociatedAssemblyInstanceId);
+            Assert.Contains(document.Elements.OfType<Viewport>(), v => v.SheetId == sheetId && document.GetElement(v.ViewId) is View view && view.AssociatedAssemblyInstanceId == assembly.Id);
+        }
+
+        [Fact]
+        public void ShopDrawingWithoutATitleBlockStopsAndLeavesNoSheetOrView()
+        {
+            var (session, document, assembly) = OpenWithAssembly();
+            var creator = CreateShopDrawingFactory.GetForUserDefinedAssembly(assembly);
+
+            // The template id names the wall, which is no title block.
+            ItShopDrawing.Result result = creator.Create(new Options { TemplateId = new ElementId(30L) }, out ElementId sheetId);
+
+            Assert.Equal(ItShopDrawing.Result.NoTemplate, result);
+            Assert.Equal(ElementId.InvalidElementId, sheetId);
+            Assert.Empty(document.Elements.OfType<View>().Where(v => v.AssociatedAssemblyInstanceId == assembly.Id));
+        }
+    }
+}
