@@ -183,6 +183,7 @@ namespace Tests
             Document document = Open(session);
             string content = Path.Combine(Path.GetTempPath(), "precast-content-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(content, "Config"));
+            string previous = ItGlobals.getPrerequisitesPathFromRegistry();
             Assert.True(ItGlobals.setPrerequisitesPathToRegistry(content));
             try
             {
@@ -221,6 +222,9 @@ namespace Tests
             finally
             {
                 ItConfig.ResetCfgMapFor(document);
+                // The content folder setting goes back, so that no later test is asked for a folder that is gone.
+                if (!string.IsNullOrEmpty(previous))
+                    ItGlobals.setPrerequisitesPathToRegistry(previous);
                 Directory.Delete(content, true);
             }
         }
