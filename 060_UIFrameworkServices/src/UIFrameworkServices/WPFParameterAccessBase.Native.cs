@@ -42,70 +42,42 @@ public partial class WPFParameterAccessBase
 
     public virtual unsafe string Text
     {
-        get
+        get => GetProviderValue()?.ToString();
+        set => SetProviderValue(value);
+    }
+
+    /// <summary>The parameter's value as its provider holds it, or null without a provider.</summary>
+    private unsafe object GetProviderValue()
+    {
+        ParametersProvider* provider = getProvider();
+        return provider == null ? null : Module1.providerGetValue(provider, m_paramId);
+    }
+
+    private unsafe void SetProviderValue(object value)
+    {
+        ParametersProvider* provider = getProvider();
+        if (provider != null)
         {
-            ParametersProvider* provider = getProvider();
-            return provider == null ? null : Module1.providerGetValue(provider, m_paramId)?.ToString();
-        }
-        set
-        {
-            ParametersProvider* provider = getProvider();
-            if (provider != null)
-            {
-                Module1.providerSetValue(provider, m_paramId, value);
-            }
+            Module1.providerSetValue(provider, m_paramId, value);
         }
     }
 
     public virtual unsafe ValueType IntegerValue
     {
-        get
-        {
-            ParametersProvider* provider = getProvider();
-            return provider == null ? null : Module1.providerGetValue(provider, m_paramId) as ValueType;
-        }
-        set
-        {
-            ParametersProvider* provider = getProvider();
-            if (provider != null)
-            {
-                Module1.providerSetValue(provider, m_paramId, value);
-            }
-        }
+        get => GetProviderValue() as ValueType;
+        set => SetProviderValue(value);
     }
 
     public virtual unsafe ValueType DoubleValue
     {
-        get
-        {
-            ParametersProvider* provider = getProvider();
-            return provider == null ? null : Module1.providerGetValue(provider, m_paramId) as ValueType;
-        }
-        set
-        {
-            ParametersProvider* provider = getProvider();
-            if (provider != null)
-            {
-                Module1.providerSetValue(provider, m_paramId, value);
-            }
-        }
+        get => GetProviderValue() as ValueType;
+        set => SetProviderValue(value);
     }
 
     public virtual unsafe ValueType ElementIdValue
     {
-        get
-        {
-            ParametersProvider* provider = getProvider();
-            return provider == null ? null : Module1.providerGetValue(provider, m_paramId) as ValueType;
-        }
-        set
-        {
-            ParametersProvider* provider = getProvider();
-            if (provider != null)
-            {
-                Module1.providerSetValue(provider, m_paramId, value);
-            }
-        }
+        get => GetProviderValue() as ValueType;
+        set => SetProviderValue(value);
     }
 
     public virtual unsafe bool Enabled
