@@ -15,10 +15,10 @@ namespace Tests
     public class CamPrecastFormatTests
     {
         /// <summary>The stud wall of the shop-drawing model as a manufactured wall assembly.</summary>
-        private static AssemblyInstance StudWallAssembly()
+        private static AssemblyInstance StudWallAssembly(string model = "shopdrawing.json")
         {
             var session = new ExampleHost.Session();
-            Document document = session.Application.OpenDocumentFile(HostStartTests.Data(Path.Combine("precast", "shopdrawing.json")));
+            Document document = session.Application.OpenDocumentFile(HostStartTests.Data(Path.Combine("precast", model)));
             ExampleHost.Program.ShowInUI(session, document);
             session.Application.ActiveAddInId = new AddInId(Guid.NewGuid()) { Name = "Precast" };
             AssemblyInstance assembly;
@@ -28,10 +28,16 @@ namespace Tests
                 PartUtils.CreateParts(document, new List<ElementId> { new ElementId(30L) });
                 assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(30L), true, true), new ElementId(BuiltInCategory.OST_Parts));
                 assembly.save(new ItAssembly(ProductType.Wall_Manufactured_Single_Double));
+                // the precast part data with the layer each part is made of, as the precast update stores it
+                foreach (var part in assembly.getParts())
+                {
+                    part.save(new ItBasePart(ProductType.Wall_Manufactured_Single_Double));
+                    part.setPartIndex();
+                }
                 // the drawing date as the CAM settings panels store it
                 var config = new Jalranix.ZALRERIO.Config.ItConfig(document);
                 var settings = config.GetOrCreate();
-                foreach (var format in new[] { "UXML" })
+                foreach (var format in new[] { "UXML", "Unitechnik60" })
                 {
                     settings.rootNode["//CAMExport/" + format]["DrawingDate"].value = "14.12.2026";
                 }
@@ -76,6 +82,38 @@ namespace Tests
             var slabDate = order.SlabDates.Single();
             Assert.Equal(assembly.Name, slabDate.ElementName);
             Assert.Equal(new DateTime(2026, 12, 14), slabDate.SketchDate);
+        }
+
+        [Fact]
+        public void PrecastWallAssemblyIsExportedToTheFixedWidthFormatInItsFormatFolder()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var assembly = StudWallAssembly("cam-precast-wall.json");
+            var dir = NewDirectory();
+            var options = new CamExportOptions { TargetDirectory = dir, FileFormat = CamFileFormat.Unitechnik60, OverwriteMode = CamIntOverwriteMode.Overwrite };
+            string message = string.Empty;
+
+            Assert.Equal(MivoVel.CmdResult.Succeeded, ExporterUtils.DoExport(options, new[] { assembly }, ref message, out bool cancel, true));
+            Assert.False(cancel);
+
+            // read back by its records: a block is its keyword, the version, then its lines up to END
+            string[] lines = File.ReadAllLines(Path.Combine(dir.FullName, "Unitechnik V6", assembly.Name + ".uni"));
+            List<string> Block(string keyword) => lines.SkipWhile(l => l != keyword).Skip(2).TakeWhile(l => l != "END").ToList();
+            Assert.Equal(new[] { "HEADER__", "600" }, lines.Take(2));
+            var header = Block("HEADER__");
+            Assert.Equal("14.12.2026", header[13]);
+            // a solid wall (product 09): the concrete shell is a layer of type 00, the insulation one of type 02
+            Assert.Equal("09", header[0].Substring(21 + 6 + 5 + 9, 2));
+            var slab = Block("SLABDATE");
+            Assert.Equal("02", slab[2]);
+            Assert.StartsWith("01 00 150 Concrete C30/37", slab[3]);
+            Assert.StartsWith("02 02 050 Insulation EPS", slab[4]);
+            // 6 m x 3 m on the pallet: one contour of four edges
+            Assert.StartsWith("06000 03000 ", slab[5]);
+            var contour = Block("CONTOUR_");
+            Assert.Equal(new[] { "01", "01 00 04" }, contour.Take(2));
+            Assert.Equal(4, contour.Count(l => l.StartsWith("S ")));
+            Assert.Equal("END HEADER__", lines.Last(l => l.Length > 0));
         }
 
         [Fact]

@@ -27,7 +27,6 @@ namespace Jalranix.ZALRERIO
     GIRDER,
     Girder,
     GirderSlab,
-    PRECAST_SLAB_TYPE,
     Slab,
     Slabs,
     Slabs2,
@@ -61,9 +60,7 @@ namespace Jalranix.ZALRERIO
     Shell,
     SingleWall,
     SingleWallDoubleShell,
-    SingleWallPanel,
     SolidWall,
-    Wall,
     WallMultilayer,
     Wall_Manufactured_Single_Double,
     Wall_Manufactured_Single_Shell,
@@ -115,6 +112,7 @@ namespace Jalranix.ZALRERIO
     ItSlabHC = Hollowcore,
     Slab_Manufactured_HC = Hollowcore,
     kHCS = Hollowcore,
+    PRECAST_SLAB_TYPE = Hollowcore,
     SD = SolidSlab,
     SlabSD = SolidSlab,
     SDSlab = SolidSlab,
@@ -166,8 +164,10 @@ namespace Jalranix.ZALRERIO
     SD_Wall = SolidWall,
     SDW_Wall = SolidWall,
     SOLID_WALL = SolidWall,
+    SingleWallPanel = SolidWall,
     ProductTypeSolidWall = SolidWall,
     ProductType_Wall = SolidWall,
+    Wall = SolidWall,
   }
 
   /// <summary>

@@ -165,21 +165,29 @@ namespace Jalranix.ZALRERIO
         Realistic,
     }
 
-    /// <summary>The kind of layer a part is made from.</summary>
+    /// <summary>
+    /// The kind of layer a part is made from, as a part's getType() tells it from the layer's
+    /// function. The other names stand for the same kinds: the wall engine's structural and facing
+    /// layer; the CAM export's names by the layer it writes: the load-bearing (inside) and the
+    /// facing (outside) concrete shell as concealed layers of type 0, insulation as the precast
+    /// layer of type 2 (the insulation layer type of the CAM formats), an air layer as hybrid
+    /// (not written).
+    /// </summary>
     public enum PartType
     {
         None,
         LoadBearing,
-        StructuralLayer,
         Facing,
-        FacingLayer,
         Insulation,
         Air,
         Other,
-        Precast,
-        Hybrid,
-        InsideConcealed,
-        OutsideConcealed,
+
+        StructuralLayer = LoadBearing,
+        InsideConcealed = LoadBearing,
+        FacingLayer = Facing,
+        OutsideConcealed = Facing,
+        Precast = Insulation,
+        Hybrid = Air,
     }
 
     /// <summary>The kind of opening.</summary>
@@ -248,16 +256,17 @@ namespace Jalranix.ZALRERIO
         AddedByUser,
     }
 
-    /// <summary>The precast command that is running.</summary>
+    /// <summary>The precast command that is running. The split command generates the fields
+    /// (the to-do list reads it under that other name).</summary>
     public enum ExecutingCommand
     {
         Debug,
         Config,
         CFSConfig,
         Split,
+        GenerateField = Split,
         Update,
         UpdateFinish,
-        GenerateField,
         CreateReinforcement,
         CreateReinforcements,
         kCreateReinforcement,

@@ -142,12 +142,12 @@ namespace Jalranix.ZALRERIO.MachineData
                 {
                     case CamFileFormat.Unitechnik52:
                     case CamFileFormat.Unitechnik60:
-                        var start = ItUniWrapperImpl.RecordCount;
+                        var start = ItUniWrapperImpl.RodstockCount;
                         foreach (var group in sorter.GetSteelGroups())
                         {
                             group.Key.WriteUnitechnik(exportedData);
                         }
-                        snippet.Append(ItUniWrapperImpl.TakeRecordsFrom(start));
+                        snippet.Append(ItUniWrapperImpl.TakeRodstocksFrom(start, (short)(format == CamFileFormat.Unitechnik52 ? 502 : 600)));
                         break;
 
                     case CamFileFormat.PXML13:

@@ -115,17 +115,30 @@ namespace Jalranix.ZALRERIO.MachineData
 
             var matWcsToPalette = shellType == ShellType.SecondShell ? MatWcsToPalette2ndShell : MatWcsToPalette1stShell;
             data.Contour.Clear();
+            var contours = new List<ItGePolyline2d>();
             foreach (var part in parts)
             {
-                var contour = part.getSingleContour(viewDirection, false, true, matWcsToPalette * part.ecs());
-                if (contour == null)
+                // Unmerged, so the contour is moved into the palette by the transform.
+                var contour = part.getSingleContour(viewDirection, false, false, matWcsToPalette * part.ecs());
+                if (contour != null)
                 {
-                    continue;
+                    contours.Add(contour);
                 }
-
-                contour.getPoints(out List<ItGePoint3d> points);
-                data.Contour.AddRange(points);
             }
+            if (contours.none())
+            {
+                return false;
+            }
+
+            // The layers of a shell lie above each other on the palette: their outlines are united
+            // in the plane of the first one.
+            var outline = contours[0];
+            if (contours.Count > 1)
+            {
+                outline = contours.merge(new ItGePlane(contours[0].startPoint3d, ItGeVector3d.kZAxis)).OrderByDescending(c => c.area).First();
+            }
+            outline.getPoints(out List<ItGePoint3d> points);
+            data.Contour.AddRange(points);
             return data.Contour.Count >= 3;
         }
 

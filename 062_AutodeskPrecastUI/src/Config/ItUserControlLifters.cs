@@ -151,9 +151,9 @@ namespace Autodesk.Precast.UI.Config
          updDistanceBracingInserts.Value = Convert.ToDecimal(distancePercentageBracing);
          itUserControlDistBracingInserts.DoubleValue = distanceBracing;
 
-         ItDlgConfig.setComboBox(cboDistanceBracingInsertsTo, listDistanceBracingInsertsTo, node[ItConfig.formatConfigNodePath("BracingInserts", "DistanceBracingInsertsTo")], bSetData, tooltip);
+         ItDlgConfig.setComboBox(cboDistanceBracingInsertsTo, listDistanceBracingInsertsTo, node[ItConfig.formatConfigNodePath("BracingInserts", "DistanceBracingInsertsTo")], bSetData, tooltip, true);
 
-         ItDlgConfig.setComboBox(cboPositionBracingInserts, listPositionBracingInserts, node[ItConfig.formatConfigNodePath("BracingInserts", "PositionBracingInserts")], bSetData, tooltip);
+         ItDlgConfig.setComboBox(cboPositionBracingInserts, listPositionBracingInserts, node[ItConfig.formatConfigNodePath("BracingInserts", "PositionBracingInserts")], bSetData, tooltip, true);
 
          // This runs after the family combos are filled, so the enabled state matches the loaded
          // selection.

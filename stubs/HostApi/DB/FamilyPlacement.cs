@@ -1,6 +1,6 @@
 // Stand-in for the host API's placing and loading of family instances: Document.Create's
 // NewFamilyInstance (at a point, on a host, on a face or a face reference, along a line on a face,
-// in a view), Document.LoadFamily(path) and LoadFamilySymbol.
+// in a view; each instance gets its symbol's geometry), Document.LoadFamily(path) and LoadFamilySymbol.
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.Structure;
@@ -76,7 +76,11 @@ namespace Autodesk.Revit.Creation
             instance.LevelId = host?.LevelId ?? ElementId.InvalidElementId;
             if (viewId != null) instance.OwnerViewId = viewId;
             instance.StructuralMaterialType = symbol.StructuralMaterialType;
-            return m_document.AddElement(instance);
+            m_document.AddElement(instance);
+            // The symbol's own geometry (its box in the model file) is the instance's, placed by its transform.
+            foreach (Solid solid in symbol.GeometryObjects.OfType<Solid>())
+                instance.AddSolid(solid.Transformed(Transform.Identity));
+            return instance;
         }
 
         public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType)
