@@ -135,5 +135,44 @@ namespace Tests
             Assert.Equal("kept", File.ReadAllText(file));
             Assert.Single(dir.GetFiles());
         }
+
+        [Fact]
+        public void ExistingFileIsLeftAloneWhenTheOverwritePromptIsAnsweredNo()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var assembly = StudWallAssembly();
+            var dir = NewDirectory();
+            var file = Path.Combine(dir.FullName, assembly.Name + ".uxml");
+            File.WriteAllText(file, "kept");
+            var options = new CamExportOptions { TargetDirectory = dir, FileFormat = CamFileFormat.Uxml, OverwriteMode = CamIntOverwriteMode.Ask };
+            string message = string.Empty;
+
+            // the user answers the overwrite prompt (Yes, Cancel, yes to all) with Cancel
+            string prompt = null;
+            List<string> buttons = null;
+            var user = new System.Windows.Forms.Timer { Interval = 50 };
+            user.Tick += (s, e) =>
+            {
+                var form = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().LastOrDefault();
+                if (form == null || !form.Visible)
+                {
+                    return;
+                }
+                user.Stop();
+                prompt = form.Controls.Find("mainContent", true).FirstOrDefault()?.Text;
+                buttons = new[] { "CommandLink1", "Yes", "No", "Cancel" }.Where(name => form.Controls.Find(name, true).Any()).ToList();
+                (form.Controls.Find("Cancel", true).FirstOrDefault() as System.Windows.Forms.Button)?.PerformClick();
+            };
+            user.Start();
+            var result = ExporterUtils.DoExport(options, new[] { assembly }, ref message, out bool cancel);
+            user.Dispose();
+
+            Assert.Contains(assembly.Name + ".uxml", prompt);
+            Assert.Equal(new[] { "CommandLink1", "Yes", "Cancel" }, buttons);
+            Assert.Equal(MivoVel.CmdResult.Cancelled, result);
+            Assert.True(cancel);
+            Assert.Equal("kept", File.ReadAllText(file));
+            Assert.Single(dir.GetFiles());
+        }
     }
 }
