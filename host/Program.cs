@@ -74,6 +74,8 @@ namespace ExampleHost
             foreach (Type type in AddinTypes.Where(t => t.IsClass && !t.IsAbstract && (typeof(IExternalApplication).IsAssignableFrom(t) || typeof(IExternalDBApplication).IsAssignableFrom(t)) && t.GetConstructor(Type.EmptyTypes) != null).OrderBy(t => t.FullName))
             {
                 string result = null;
+                // While an add-in's code runs the host names it as the active add-in (an id of its own, from its class name).
+                session.Application.ActiveAddInId = new AddInId(new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(type.FullName)))) { Name = type.FullName };
                 try
                 {
                     if (typeof(IExternalApplication).IsAssignableFrom(type))
@@ -84,6 +86,10 @@ namespace ExampleHost
                 catch (Exception e)
                 {
                     result = "Failed: " + (e.InnerException ?? e).Message;
+                }
+                finally
+                {
+                    session.Application.ActiveAddInId = null;
                 }
                 if (result != null)
                     session.Started[type.FullName] = result;

@@ -81,6 +81,7 @@ namespace Jalranix.ZALRERIO.MachineData
                 CamIntEvents.OnExportingAssembly(doc, assembly.Id, options, productType, file.FullName, out var cancel);
                 if (cancel)
                 {
+                    CamIntEvents.OnExportedAssembly(doc, assembly.Id, options, productType, file.FullName, CamIntExportStatus.EventCanceled);
                     continue;
                 }
 

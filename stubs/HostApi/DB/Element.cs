@@ -32,7 +32,7 @@ namespace Autodesk.Revit.DB
         public ElementId ChangeTypeId(ElementId typeId) { TypeId = typeId; Document?.NoteModified(Id); return Id; }
 
         public Parameter LookupParameter(string name) => m_parameters.TryGetValue(name, out Parameter p) ? p : null;
-        public Parameter get_Parameter(BuiltInParameter parameterId) => LookupParameter(parameterId.ToString());
+        public Parameter get_Parameter(BuiltInParameter parameterId) => LookupParameter(parameterId.ToString()) ?? ComputedParameter(parameterId);
         public Parameter get_Parameter(Guid guid) => LookupParameter(guid.ToString());
         public IList<Parameter> GetParameters(string name) => m_parameters.Values.Where(p => p.Definition.Name == name).ToList();
         public ParameterSet Parameters { get { var set = new ParameterSet(); foreach (Parameter p in m_parameters.Values) set.Insert(p); return set; } }

@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Jalranix.ZALRERIO;
+using Jalranix.ZALRERIO.Commands;
+using Jalranix.ZALRERIO.Config;
+using Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The jobs of the precast ribbon's commands (047) behind the expiry check: IItExternalCommand.Execute
+    /// stops at TimeBomb.hasExploded(); the tests start with the code right after it (initInstance, then
+    /// the command's execute; run() in between opens CommandProgressScope, whose dispatcher thread does
+    /// not run under Mono).
+    /// </summary>
+    [Collection("precast core")]
+    public class PrecastCommandJobsTests
+    {
+        private static void UseContentFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "precast-content");
+            Directory.CreateDirectory(Path.Combine(folder, "Config"));
+            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(folder));
+        }
+
+        /// <summary>Starts the add-ins on the example host and opens the model in its UI with the elements selected, as before a button press.</summary>
+        private static (ExampleHost.Session, Document) Open(string name, params long[] selected)
+        {
+            UseContentFolder();
+            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
+            // Opened as the user opens it: the add-in registers its model updater for the document.
+            Document document = session.UIApplication.OpenAndActivateDocument(
+                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
+            document.SelectedIds.AddRange(selected.Select(id => new ElementId(id)));
+            return (session, document);
+        }
+
+        /// <summary>The command after its expiry check: set up on the host's command data, then its execute.</summary>
+        private static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, out string message)
+        {
+            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
+            var commandData = new MivoVel.CommandData(data);
+            // The command runs as the precast add-in's (the one whose start registered the model updater).
+            session.Application.ActiveAddInId = Jalranix.ZALRERIO.ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
+            command.initInstance(commandData);
+            command.TransactionManager.reset(document);
+            message = string.Empty;
+            return command.execute(commandData, ref message, new ElementSet());
+        }
+
+        /// <summary>Answers the first modal form of type T once it shows, by the given action.</summary>
+        private static Timer Answer<T>(Action<T> answer) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (form == null || !form.Visible)
+                    return;
+                timer.Stop();
+                answer(form);
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>Closes any other modal form that shows (an unexpected message), keeping its texts for the test's failure message.</summary>
+        private static Timer CloseUnexpected(List<string> shown, params Type[] expected)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !expected.Contains(f.GetType())).ToList())
+                {
+                    shown.Add(form.Text + ": " + string.Join(" | ", Texts(form)));
+                    form.Close();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static IEnumerable<string> Texts(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Texts(c))).Where(t => !string.IsNullOrEmpty(t));
+
+        private static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
+        [Fact]
+        public void SplitCutsTheWallIntoPanelsAndTheHollowCoreFloorIntoElementsOfItsTypeWidth()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("split-wall-floor.json", 30, 40);
+            using (var t = new Transaction(document, "Settings"))
+            {
+                t.Start();
+                // As the configuration dialog sets them: the wall panels' maximum width, the
+                // hollow-core family and type, the lifters' family and type.
+                ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").value = 12.0.toStringCfg();
+                ItCfgNode hc = ItConfig.getSplittingNode(document, ProductType.ProductType_PrecastElementHollowcoreSlab, "HCSlabFamily");
+                hc["FamilyName"].value = "Hollow core slab";
+                hc["FamilyType"].value = "HC 200";
+                ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
+                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
+                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                t.Commit();
+            }
+
+            var shown = new List<string>();
+            // The slab properties dialog asks for the split type of the floor: hollow core, OK.
+            using (Answer<Autodesk.Precast.UI.Slab.DlgSlabProperties>(dialog =>
+            {
+                Field<Autodesk.Precast.UI.Slab.UserControlSplitType>(dialog, "userControlSplitType1").IndexSelected = 0;
+                Field<Button>(dialog, "cmdOk").PerformClick();
+            }))
+            using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.Slab.DlgSlabProperties)))
+            {
+                MivoVel.CmdResult result = RunAfterTheCheck(new CmdSplit(), session, document, out string message);
+                Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+            }
+
+            Assert.Empty(shown);
+
+            // The wall: three panels of at most 12 ft (the last takes the rest), each in an assembly
+            // of its own, a solid-wall assembly that holds the panel and its two lifters.
+            List<Part> panels = PartUtils.GetAssociatedParts(document, new ElementId(30L), false, true).Select(document.GetElement).Cast<Part>()
+                .OrderBy(p => p.get_BoundingBox(null).Min.X).ToList();
+            Assert.Equal(3, panels.Count);
+            double gap = ItConfig.getSplittingNode(document, ProductType.SolidWall, "GapWidth").valueAsDouble;
+            Assert.Equal(12.0 + gap / 2, panels[0].get_BoundingBox(null).Max.X, 6);
+            Assert.Equal(32.808398950131235, panels[2].get_BoundingBox(null).Max.X, 6);
+            foreach (Part panel in panels)
+            {
+                var assembly = (AssemblyInstance)document.GetElement(panel.AssemblyInstanceId);
+                Assert.Equal(ProductType.SolidWall, assembly.productType());
+                List<Element> members = assembly.GetMemberIds().Select(document.GetElement).ToList();
+                Assert.Contains(panel, members);
+                Assert.Equal(2, members.OfType<FamilyInstance>().Count(f => f.Symbol.Name == "6000-2.5-0120"));
+            }
+
+            // The floor: its structural layer cut across the span into elements of the hollow-core
+            // type's width (1.2 m, the width of the family's box), each over the whole span and in
+            // a hollow-core assembly of its own.
+            List<Part> elements = PartUtils.GetAssociatedParts(document, new ElementId(40L), false, true).Select(document.GetElement).Cast<Part>()
+                .OrderBy(p => p.get_BoundingBox(null).Min.Y).ToList();
+            Assert.Equal(3, elements.Count);
+            Assert.Equal(1.2.MeterToFeet(), ItHCType.Instance.width, 6);
+            foreach (Part element in elements)
+            {
+                BoundingBoxXYZ box = element.get_BoundingBox(null);
+                Assert.Equal(1.2.MeterToFeet(), box.Max.Y - box.Min.Y, 6);
+                Assert.Equal(16.404199475065617, box.Max.X - box.Min.X, 6);
+                Assert.NotNull(element.load<ItSlabElementHC>());
+                var assembly = (AssemblyInstance)document.GetElement(element.AssemblyInstanceId);
+                Assert.Equal(ProductType.HollowCoreSlab, assembly.productType());
+            }
+            // The slab properties dialog stored the floor's hollow-core data (family and type).
+            ItSlabHC slab = document.GetElement(new ElementId(40L)).load<ItSlabHC>();
+            Assert.Equal("Hollow core slab", slab.slabTypeName);
+        }
+    }
+}
