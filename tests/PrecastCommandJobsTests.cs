@@ -165,5 +165,73 @@ namespace Tests
             ItSlabHC slab = document.GetElement(new ElementId(40L)).load<ItSlabHC>();
             Assert.Equal("Hollow core slab", slab.slabTypeName);
         }
+    
+
+        [Fact]
+        public void CreateMachineDataWritesTheChosenFormatForTheSelectedPrecastAssembly()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("shopdrawing.json");
+            // The stud wall as a manufactured wall assembly with its parts' precast data, as the
+            // precast update stores them; the assembly is selected.
+            AssemblyInstance assembly;
+            using (var t = new Transaction(document, "Assembly"))
+            {
+                t.Start();
+                PartUtils.CreateParts(document, new List<ElementId> { new ElementId(30L) });
+                assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(30L), true, true), new ElementId(BuiltInCategory.OST_Parts));
+                assembly.save(new ItAssembly(ProductType.Wall_Manufactured_Single_Double));
+                foreach (var part in assembly.getParts())
+                {
+                    part.save(new ItBasePart(ProductType.Wall_Manufactured_Single_Double));
+                    part.setPartIndex();
+                }
+                // The production number, a shared parameter the project binds to assemblies (the
+                // add-in's shared parameter file is not in the repository), still empty.
+                assembly.AddParameter(ItGlobals.PRODNUMBERPARAM.ToString(), StorageType.String);
+                t.Commit();
+            }
+            document.SelectedIds.Add(assembly.Id);
+
+            var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
+            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
+            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
+            var shown = new List<string>();
+            bool asked = false;
+            try
+            {
+                // The CAM settings dialog: the output folder and PXML 1.3 only, Generate.
+                using (Answer<Autodesk.Precast.UI.CNC.CNCSettingsForm>(form =>
+                {
+                    asked = true;
+                    form.OutputPath = dir.FullName;
+                    foreach (var box in new[] { "chkUniCAM52", "chkUniCAM60", "chkUXML701" })
+                        ((CheckBox)form.Controls.Find(box, true).Single()).Checked = false;
+                    ((CheckBox)form.Controls.Find("chkPXML13", true).Single()).Checked = true;
+                    ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
+                }))
+                using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.CNC.CNCSettingsForm)))
+                {
+                    MivoVel.CmdResult result = RunAfterTheCheck(new CmdCreateMachineData(), session, document, out string message);
+                    Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
+                File.Delete(recent);
+            }
+            Assert.Empty(shown);
+            Assert.True(asked, "the CAM settings dialog was not shown");
+
+            // The folder was made; the assembly's PXML file holds the stud wall (product code 9).
+            FileInfo file = dir.GetFiles("*.pxml", SearchOption.AllDirectories).Single();
+            Assert.Equal(assembly.Name + ".pxml", file.Name);
+            var product = System.Xml.Linq.XDocument.Load(file.FullName).Descendants().Single(e => e.Name.LocalName == "Product");
+            Assert.Equal("09", product.Elements().Single(e => e.Name.LocalName == "ProductType").Value);
+            // The selection got its production number.
+            Assert.Equal("1", assembly.getParameter(ItGlobals.PRODNUMBERPARAM).AsString());
+            dir.Delete(true);
+        }
     }
 }
