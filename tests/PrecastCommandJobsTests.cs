@@ -233,5 +233,52 @@ namespace Tests
             Assert.Equal("1", assembly.getParameter(ItGlobals.PRODNUMBERPARAM).AsString());
             dir.Delete(true);
         }
+    
+
+        [Fact]
+        public void ShopDrawingPutsTheSheetAndViewsOfTheSelectedAssemblyIntoTheDocument()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("shopdrawing.json");
+            AssemblyInstance assembly;
+            using (var t = new Transaction(document, "Assembly"))
+            {
+                t.Start();
+                PartUtils.CreateParts(document, new List<ElementId> { new ElementId(30L) });
+                assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(30L), true, true), new ElementId(BuiltInCategory.OST_Parts));
+                // A solid-wall assembly, as the precast update stores it.
+                assembly.save(new ItAssembly(ProductType.SolidWall));
+                // The sheet template of solid-wall shop drawings, as the configuration dialog sets it.
+                var config = new ItConfig(document);
+                var settings = config.GetOrCreate();
+                ItCfgNode template = settings.rootNode[ItConfig.getShopDrawingPathForProduct(ProductType.SolidWall)];
+                template[ItConfig.formatConfigNodePath("Template", "FamilyName")].value = "Precast Sheet";
+                template[ItConfig.formatConfigNodePath("Template", "FamilyType")].value = "A3";
+                // No centre-of-gravity symbol (the dialog's "no selection").
+                settings.rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("ShopDrawing", "CenterOfGravityDisplayFamily")]["FamilyName"].value = RalraNia.Localisation.Localise("cfgNoSelection");
+                config.setConfigData(settings);
+                t.Commit();
+            }
+            document.SelectedIds.Add(assembly.Id);
+
+            var shown = new List<string>();
+            MivoVel.CmdResult result;
+            string message;
+            using (CloseUnexpected(shown))
+            {
+                result = RunAfterTheCheck(new CmdShopDrawing(), session, document, out message);
+            }
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+            Assert.Empty(shown);
+
+            ViewSheet sheet = document.Elements.OfType<ViewSheet>().Single();
+            Assert.Equal(assembly.Id, sheet.AssociatedAssemblyInstanceId);
+            List<Autodesk.Revit.DB.View> views = document.Elements.OfType<Viewport>().Where(v => v.SheetId == sheet.Id).Select(v => (Autodesk.Revit.DB.View)document.GetElement(v.ViewId)).ToList();
+            Assert.NotEmpty(views);
+            Assert.All(views, v => Assert.Equal(assembly.Id, v.AssociatedAssemblyInstanceId));
+            // The sheet carries the configured title block, and the assembly type keeps the sheet.
+            Assert.Contains(document.Elements.OfType<FamilyInstance>(), f => f.OwnerViewId == sheet.Id && f.Symbol?.Name == "A3");
+            Assert.Equal(sheet.UniqueId, document.GetElement(assembly.GetTypeId()).load<ItAssembly>().sheetUid);
+        }
     }
 }

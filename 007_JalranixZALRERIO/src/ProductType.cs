@@ -22,7 +22,6 @@ namespace Jalranix.ZALRERIO
     pwtUndefined = None,
 
     Hollowcore,
-    Deck,
     Floor,
     GIRDER,
     Girder,
@@ -58,8 +57,6 @@ namespace Jalranix.ZALRERIO
     NestedWall,
     SandWalls,
     Shell,
-    SingleWall,
-    SingleWallDoubleShell,
     SolidWall,
     WallMultilayer,
     Wall_Manufactured_Single_Double,
@@ -141,6 +138,7 @@ namespace Jalranix.ZALRERIO
     GIRDER_SLAB = GirderSlab,
     SDS_GirderSlab = GirderSlab,
     Slab_Manufactured_Grd = GirderSlab,
+    Deck = GirderSlab,
     DoubleWall = WallDB,
     DW = WallDB,
     DB_Wall = WallDB,
@@ -158,6 +156,7 @@ namespace Jalranix.ZALRERIO
     Sandwich = WallSW,
     ProductTypeSandwichWall = WallSW,
     ptSandwichPanel = WallSW,
+    SingleWall = WallSW,
     WallSB = SolidWall,
     WallSD = SolidWall,
     WS = SolidWall,
@@ -168,6 +167,7 @@ namespace Jalranix.ZALRERIO
     ProductTypeSolidWall = SolidWall,
     ProductType_Wall = SolidWall,
     Wall = SolidWall,
+    SingleWallDoubleShell = SolidWall,
   }
 
   /// <summary>

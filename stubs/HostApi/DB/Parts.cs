@@ -225,6 +225,8 @@ namespace Autodesk.Revit.DB
             AssemblyType type = document.AddElement(new AssemblyType { Name = "Assembly " + number.ToString("000"), Category = document.GetCategory(BuiltInCategory.OST_Assemblies) });
             var assembly = new AssemblyInstance { NamingCategoryId = namingCategoryId, TypeId = type.Id, Category = document.GetCategory(BuiltInCategory.OST_Assemblies) };
             assembly.Name = type.Name;
+            // A new assembly is not locked (its built-in lock parameter reads 0).
+            assembly.AddParameter(BuiltInParameter.ASSEMBLY_VIEW_ASSEMBLY_LOCKED.ToString(), StorageType.Integer).Init(0);
             document.AddElement(assembly);
             assembly.AddMemberIds(assemblyMemberIds);
             assembly.Origin = assembly.GetCenter();

@@ -68,6 +68,7 @@ namespace Autodesk.Revit.UI
             binding.AssemblyName = data.AssemblyName;
             binding.ClassName = data.ClassName;
             binding.AvailabilityClassName = data.AvailabilityClassName;
+            ribbonButton.CommandHandler = new ExternalCommandHandler(button.getId());
             ribbonButton.Size = standardSize ? Autodesk.Windows.RibbonItemSize.Standard : Autodesk.Windows.RibbonItemSize.Large;
             ribbonButton.Orientation = standardSize ? System.Windows.Controls.Orientation.Horizontal : System.Windows.Controls.Orientation.Vertical;
             ribbonButton.ShowText = true;
