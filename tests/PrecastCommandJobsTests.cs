@@ -280,5 +280,71 @@ namespace Tests
             Assert.Contains(document.Elements.OfType<FamilyInstance>(), f => f.OwnerViewId == sheet.Id && f.Symbol?.Name == "A3");
             Assert.Equal(sheet.UniqueId, document.GetElement(assembly.GetTypeId()).load<ItAssembly>().sheetUid);
         }
+    
+
+        [Fact]
+        public void SplitCancelledInTheSlabDialogLeavesWallAndFloorUnsplit()
+        {
+            var (session, document) = Open("split-wall-floor.json", 30, 40);
+            var shown = new List<string>();
+            MivoVel.CmdResult result;
+            using (Answer<Autodesk.Precast.UI.Slab.DlgSlabProperties>(dialog => Field<Button>(dialog, "cmdCancel").PerformClick()))
+            using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.Slab.DlgSlabProperties)))
+            {
+                result = RunAfterTheCheck(new CmdSplit(), session, document, out string message);
+            }
+
+            // The dialog comes before any element is split; cancelling it rolls the whole command
+            // back: no parts, no assemblies, no slab data on the floor.
+            Assert.Equal(MivoVel.CmdResult.Cancelled, result);
+            Assert.Empty(shown);
+            Assert.Empty(document.Elements.OfType<Part>());
+            Assert.Empty(document.Elements.OfType<AssemblyInstance>());
+            Assert.Null(document.GetElement(new ElementId(40L)).load<ItSlabHC>());
+        }
+
+        [Fact]
+        public void CreateMachineDataCancelledInTheSettingsDialogWritesNothing()
+        {
+            var (session, document) = Open("shopdrawing.json");
+            AssemblyInstance assembly;
+            using (var t = new Transaction(document, "Assembly"))
+            {
+                t.Start();
+                PartUtils.CreateParts(document, new List<ElementId> { new ElementId(30L) });
+                assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(30L), true, true), new ElementId(BuiltInCategory.OST_Parts));
+                assembly.save(new ItAssembly(ProductType.Wall_Manufactured_Single_Double));
+                assembly.AddParameter(ItGlobals.PRODNUMBERPARAM.ToString(), StorageType.String);
+                t.Commit();
+            }
+            document.SelectedIds.Add(assembly.Id);
+            var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
+            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
+            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
+            var shown = new List<string>();
+            MivoVel.CmdResult result;
+            try
+            {
+                using (Answer<Autodesk.Precast.UI.CNC.CNCSettingsForm>(form =>
+                {
+                    form.OutputPath = dir.FullName;
+                    ((Button)form.Controls.Find("cmdCancel", true).Single()).PerformClick();
+                }))
+                using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.CNC.CNCSettingsForm)))
+                {
+                    result = RunAfterTheCheck(new CmdCreateMachineData(), session, document, out string message);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
+                File.Delete(recent);
+            }
+
+            // Only the settings dialog's Generate goes on: no folder is made, nothing is written.
+            Assert.Equal(MivoVel.CmdResult.Cancelled, result);
+            Assert.Empty(shown);
+            Assert.False(dir.Exists);
+        }
     }
 }
