@@ -154,7 +154,9 @@ namespace Jalranix.ZALRERIO.MachineData
                     case CamFileFormat.PXML13:
                         foreach (var group in sorter.GetSteelGroups())
                         {
-                            snippet.Append(Serialize(group.Key.ToPXML(exportedData, shell.ShellType, shell.MatWcsToPaletteThisShell)));
+                            var steel = group.Key.ToPXML(exportedData, shell.ShellType, shell.MatWcsToPaletteThisShell);
+                            steel.convertUnits();
+                            snippet.Append(Serialize(steel));
                         }
                         break;
 
