@@ -17,6 +17,10 @@ namespace Tests
         [InlineData("Jalranix.ZALRERIO.Dimensioning.CmdDimensioningPart")]
         [InlineData("Jalranix.ZALRERIO.Commands.CmdConfig")]
         [InlineData("Jalranix.ZALRERIO.Commands.CmdDowelsAndTubes")]
+        [InlineData("Jalranix.ZALRERIO.Commands.CmdShopDrawing")]
+        [InlineData("Jalranix.ZALRERIO.Commands.CmdCreateMachineData")]
+        [InlineData("Jalranix.ZALRERIO.Commands.DisableUpdater")]
+        [InlineData("Jalranix.ZALRERIO.Commands.EnableUpdater")]
         public void EachCommandStopsAtTheExpiryCheck(string command)
         {
             ExampleHost.Session session = ExampleHost.Program.Start(new StringWriter());

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Precast.UI.Config;
+using Autodesk.Precast.UI.Wall;
+using Autodesk.Precast.UI.General;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Jalranix.ZALRERIO;
+using Jalranix.ZALRERIO.Commands;
+using Jalranix.ZALRERIO.Config;
+using Jalranix.ZALRERIO.Core;
+using Xunit;
+using TextBox = System.Windows.Forms.TextBox;
+
+namespace Tests
+{
+    /// <summary>
+    /// 047's dialog commands run from the code right after their expiry check (the expired release
+    /// stops IItExternalCommand.Execute before it): the command's body opens its 062 dialog under
+    /// Xvfb, and the test works the dialog as a user would and closes it itself.
+    /// </summary>
+    [Collection("precast core")]
+    public class PrecastCommandDialogsTests
+    {
+        private static T Find<T>(Control parent, string name) where T : Control => parent.Controls.Find(name, true).OfType<T>().Single();
+
+        /// <summary>Opens the model in the user interface with the precast content folder set, as a command finds it.</summary>
+        private static (ExampleHost.Session, Document) Open(string model)
+        {
+            string content = Path.Combine(Path.GetTempPath(), "precast-content");
+            Directory.CreateDirectory(Path.Combine(content, "Config"));
+            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(content));
+            var session = new ExampleHost.Session();
+            Document document = session.Application.OpenDocumentFile(HostStartTests.Data("precast/" + model));
+            ExampleHost.Program.ShowInUI(session, document);
+            return (session, document);
+        }
+
+        /// <summary>The text box of the maximum panel length on the solid wall's splitting page.</summary>
+        private static TextBox MaxWallLengthBox(Form dialog) =>
+            Find<TextBox>(Find<ItUserControlLabelTextBox>(Find<Panel>(dialog, "panelSDWSplitting"), "itUserControlMaxWallLength"), "textBoxToValidate");
+
+        /// <summary>The solid wall's maximum panel length in the document's configuration (made with its defaults on first read).</summary>
+        private static double MaxWallLength(Document document)
+        {
+            using (var t = new Transaction(document, "Read configuration"))
+            {
+                t.Start();
+                double value = ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").valueAsDouble;
+                t.Commit();
+                return value;
+            }
+        }
+
+        /// <summary>Runs the command's body after its expiry check; when its modal dialog of type TForm is open, <paramref name="work"/> gets it, and the dialog is cancelled if that left it open.</summary>
+        private static MivoVel.CmdResult RunBody<TForm>(IItExternalCommand command, ExampleHost.Session session, Document document, Action<TForm> work) where TForm : Form
+        {
+            command.initInstance(new MivoVel.CommandData(new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() }));
+            Exception failure = null;
+            bool shown = false;
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    TForm form = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
+                    if (form == null)
+                        return;
+                    timer.Stop();
+                    shown = true;
+                    try { work(form); }
+                    catch (Exception ex) { failure = ex; }
+                    if (form.Visible && form.DialogResult == DialogResult.None)
+                        form.DialogResult = DialogResult.Cancel;
+                };
+                timer.Start();
+                string message = string.Empty;
+                MivoVel.CmdResult result = command.execute(command.CmdData, ref message, new ElementSet());
+                Assert.True(shown, typeof(TForm).Name + " was not shown");
+                if (failure != null)
+                    throw new Exception("while the dialog was open", failure);
+                return result;
+            }
+        }
+
+        [Fact]
+        public void ConfigCommandOpensTheConfigurationTreeAndOkStoresTheEditedPage()
+        {
+            string mru = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
+            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", mru);
+            try
+            {
+                var (session, document) = Open("walls.json");
+                double before = MaxWallLength(document);
+                string shownLength = null;
+                string[] roots = null;
+
+                MivoVel.CmdResult result = RunBody<ItDlgConfig>(new CmdConfig(), session, document, dialog =>
+                {
+                    var tree = Find<TreeView>(dialog, "TreeViewConfig");
+                    roots = tree.Nodes.Cast<TreeNode>().Select(n => ((ItCfgNode)n.Tag).name).ToArray();
+                    // The solid wall's splitting page: its maximum panel length is read from the configuration.
+                    TreeNode splitting = tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.Contains("SolidWall")).Nodes.Cast<TreeNode>()
+                        .Single(n => ((ItCfgNode)n.Tag).panelName == "panelSDWSplitting");
+                    tree.SelectedNode = splitting;
+                    Application.DoEvents();
+                    Assert.True(Find<Panel>(dialog, "panelSDWSplitting").Visible);
+                    TextBox length = MaxWallLengthBox(dialog);
+                    shownLength = length.Text;
+                    // Typed in as a user does: the box checks its text once it has had the focus.
+                    length.Focus();
+                    Application.DoEvents();
+                    length.Text = "12";
+                    Find<Button>(dialog, "cmdOk").PerformClick();
+                });
+
+                Assert.Equal(MivoVel.CmdResult.Succeeded, result);
+                Assert.Equal(new[] { "ElementTypes", "CAMExport" }, roots);
+                Assert.Equal(before, double.Parse(shownLength, System.Globalization.CultureInfo.InvariantCulture), 3);
+                // OK wrote the page back into the document's configuration, which the split reads.
+                Assert.Equal(12.0, MaxWallLength(document), 6);
+                Assert.True(File.Exists(mru));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
+                File.Delete(mru);
+            }
+        }
+
+        [Fact]
+        public void ConfigCommandCancelledKeepsTheConfigurationAndFails()
+        {
+            var (session, document) = Open("walls.json");
+            double before = MaxWallLength(document);
+
+            MivoVel.CmdResult result = RunBody<ItDlgConfig>(new CmdConfig(), session, document, dialog =>
+            {
+                var tree = Find<TreeView>(dialog, "TreeViewConfig");
+                tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Single(n => ((ItCfgNode)n.Tag).panelName == "panelSDWSplitting");
+                Application.DoEvents();
+                TextBox length = MaxWallLengthBox(dialog);
+                length.Focus();
+                Application.DoEvents();
+                length.Text = "3";
+                Find<Button>(dialog, "cmdCancel").PerformClick();
+            });
+
+            Assert.Equal(MivoVel.CmdResult.Failed, result);
+            Assert.Equal(before, MaxWallLength(document), 6);
+        }
+
+        [Fact]
+        public void DowelsCommandOpensItsDialogWithARowPerWallThicknessAndOkKeepsTheChoices()
+        {
+            string mru = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
+            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", mru);
+            try
+            {
+                // The wall split into panels, each in an assembly (the split command's work), then selected.
+                Open("walls.json");
+                ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
+                Document document = session.UIApplication.OpenAndActivateDocument(
+                    ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data("precast/updater-wall.json")), new OpenOptions(), false).Document;
+                session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
+                var wall = (Wall)document.GetElement(new ElementId(30L));
+                PrecastUpdaterTests.SplitWall(document, wall);
+                document.SelectedIds.Add(wall.Id);
+                string[] widths = null;
+                bool top = false, bottom = false;
+
+                MivoVel.CmdResult result = RunBody<ItDlgDowelsAndTubes>(new CmdDowelsAndTubes(), session, document, dialog =>
+                {
+                    var grid = Find<DataGridView>(dialog, "gridFamilies");
+                    widths = grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
+                    top = Find<CheckBox>(dialog, "chkCreateTop").Checked;
+                    bottom = Find<CheckBox>(dialog, "chkCreateBottom").Checked;
+                    Find<CheckBox>(dialog, "chkCreateBottom").Checked = false;
+                    Find<RadioButton>(dialog, "rbRuleNumber").Checked = true;
+                    Find<TextBox>(dialog, "txtNumber").Text = "3";
+                    Find<Button>(dialog, "cmdOk").PerformClick();
+                });
+
+                // One row for the panels' one thickness; top and bottom parts offered first.
+                Assert.Equal(new[] { document.doubleToDisplayUnitString(wall.Width, SpecTypeId.Length) }, widths);
+                Assert.True(top && bottom);
+                Assert.Equal(MivoVel.CmdResult.Succeeded, result);
+                // OK kept the choices for the next time.
+                Dictionary<string, string> kept = ItRecentlyUsed.getRecentlyUsedData().getLiveDict("DowelsAndTubes");
+                Assert.Equal("False", kept["CreateBottomParts"]);
+                Assert.Equal("True", kept["CreateTopParts"]);
+                Assert.Equal("3", kept["FixedNumberValue"]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
+                File.Delete(mru);
+            }
+        }
+    }
+}

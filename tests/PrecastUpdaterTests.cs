@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Jalranix.ZALRERIO;
+using Jalranix.ZALRERIO.Commands;
+using Jalranix.ZALRERIO.Config;
+using Jalranix.ZALRERIO.Core;
+using Jalranix.ZALRERIO.Serializable;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// 001's model updater on the example host: DynUpdater turns a changed precast wall into a to-do
+    /// list and raises its external event; the host runs the event when idle, which presses the
+    /// add-in's hidden update button, whose command (047 CmdPrecastUpdate) stops at the expiry
+    /// check. The list is then run from the code right after that check.
+    /// </summary>
+    [Collection("precast core")]
+    public class PrecastUpdaterTests
+    {
+        /// <summary>Splits the wall as the split command does after its check: panels of at most 12 ft with their lifters, each in an assembly.</summary>
+        internal static void SplitWall(Document doc, Wall wall)
+        {
+            using (var t = new Transaction(doc, "Configuration"))
+            {
+                t.Start();
+                ItConfig.getSplittingNode(doc, ProductType.SolidWall, "MaxWallLength").value = 12.0.toStringCfg();
+                ItCfgNode lifters = new ItConfig(doc).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
+                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
+                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                t.Commit();
+            }
+            Assert.Equal(MivoVel.CmdResult.Succeeded, PrecastSplit.DoSplit(doc, new List<Element> { wall }, new List<Element>()));
+        }
+
+        [Fact]
+        public void ChangedWallIsQueuedAndItsToDoListRunAfterTheUpdateCommandsExpiryCheck()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            string content = Path.Combine(Path.GetTempPath(), "precast-content");
+            Directory.CreateDirectory(Path.Combine(content, "Config"));
+            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(content));
+            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
+            // Opened as the user opens it: the add-in registers its updater for the document.
+            Document doc = session.UIApplication.OpenAndActivateDocument(
+                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data("precast/updater-wall.json")), new OpenOptions(), false).Document;
+            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
+            var shown = new List<string>();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                // A message box would stop the run: any that shows is closed and kept for the failure message.
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                    {
+                        shown.Add(form.GetType().Name + " " + form.Text);
+                        form.Close();
+                    }
+                };
+                timer.Start();
+
+                // The wall split into panels of at most 12 ft with their lifters, each panel in an assembly (the split command's work).
+                var wall = (Wall)doc.GetElement(new ElementId(30L));
+                SplitWall(doc, wall);
+                List<Part> panels = PartUtils.GetAssociatedParts(doc, wall.Id, true, true).Select(doc.GetElement).OfType<Part>()
+                    .Where(p => p.AssemblyInstanceId != ElementId.InvalidElementId).OrderBy(p => p.get_BoundingBox(null).Min.X).ToList();
+                Assert.Equal(3, panels.Count);
+                Assert.All(panels, p => Assert.Null(p.load<WallPartDescriptor>(WallPartDescriptor.guid)));
+
+                // The wall is moved; its panels and their lifters move with it, and the host reports them changed to the updater.
+                var changed = new List<ElementId> { wall.Id };
+                changed.AddRange(PartUtils.GetAssociatedParts(doc, wall.Id, true, true));
+                changed.AddRange(new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).ToElementIds());
+                using (var t = new Transaction(doc, "Move wall"))
+                {
+                    t.Start();
+                    ElementTransformUtils.MoveElements(doc, changed, new XYZ(0, 3, 0));
+                    RegisterUpdater.updater.Execute(new UpdaterData(doc, new List<ElementId>(), changed, new List<ElementId>()));
+                    t.Commit();
+                }
+                // Queued: the panels and lifters, which lie in (unlocked) assemblies; the wall, in none, counts as frozen.
+                Assert.True(RegisterUpdater.updater.ActionPending());
+                Assert.Equal(changed.Where(id => doc.GetElement(id).AssemblyInstanceId != ElementId.InvalidElementId).OrderBy(id => id.Value),
+                             RegisterUpdater.updater.ToDoList.modifiedElements.OrderBy(id => id.Value));
+
+                // Idle: the host runs the raised event once; its handler routes the work through the hidden
+                // update button, whose command stops at the expiry check, so the list stays unrun.
+                ExampleHost.Program.RunIdle(session);
+                Assert.True(RegisterUpdater.updater.ActionPending());
+                Assert.False(RegisterUpdater.updater.ToDoList.hasRun);
+
+                // The update command after its check runs the list through the external event's handler.
+                doc.RunLog.Added.Clear();
+                doc.RunLog.Modified.Clear();
+                doc.RunLog.Deleted.Clear();
+                var command = new CmdPrecastUpdate();
+                var commandData = new MivoVel.CommandData(new ExternalCommandData { Application = session.UIApplication, View = doc.ActiveView, JournalData = new Dictionary<string, string>() });
+                command.initInstance(commandData);
+                string message = string.Empty;
+                Assert.Equal(MivoVel.CmdResult.Succeeded, command.execute(commandData, ref message, new ElementSet()));
+                Assert.False(RegisterUpdater.updater.ActionPending());
+                Assert.False(RegisterUpdater.updater.CustomExternalEvent.Running);
+
+                // Each changed panel now holds the fingerprint of its geometry, against which later changes are told;
+                // the panels, their assemblies and lifters stay (nothing added or deleted).
+                Assert.All(panels, p => Assert.NotNull(p.load<WallPartDescriptor>(WallPartDescriptor.guid)));
+                Assert.Equal(panels.Select(p => p.Id.Value).OrderBy(v => v), doc.RunLog.Modified.Select(id => id.Value).OrderBy(v => v));
+                Assert.Empty(doc.RunLog.Added);
+                Assert.Empty(doc.RunLog.Deleted);
+                Assert.All(panels, p => Assert.Equal(3, ((AssemblyInstance)doc.GetElement(p.AssemblyInstanceId)).GetMemberIds().Count));
+                Assert.Empty(shown);
+            }
+        }
+    }
+}
