@@ -283,6 +283,42 @@ namespace Tests
     
 
         [Fact]
+        public void ShopDrawingOfAFloorAssemblyMadeByHandIsTheSolidSlabDrawing()
+        {
+            var (session, document) = Open("shopdrawing.json");
+            AssemblyInstance assembly;
+            using (var t = new Transaction(document, "Assembly"))
+            {
+                t.Start();
+                PartUtils.CreateParts(document, new List<ElementId> { new ElementId(40L) });
+                // Made by hand: the assembly carries no precast product.
+                assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(40L), true, true), new ElementId(BuiltInCategory.OST_Parts));
+                var config = new ItConfig(document);
+                var settings = config.GetOrCreate();
+                ItCfgNode template = settings.rootNode[ItConfig.getShopDrawingPathForProduct(ProductType.SolidSlab)];
+                template[ItConfig.formatConfigNodePath("Template", "FamilyName")].value = "Precast Sheet";
+                template[ItConfig.formatConfigNodePath("Template", "FamilyType")].value = "A3";
+                settings.rootNode[ItConfig.getBasePathForProduct(ProductType.SolidSlab) + ItConfig.formatConfigNodePath("ShopDrawing", "CenterOfGravityDisplayFamily")]["FamilyName"].value = RalraNia.Localisation.Localise("cfgNoSelection");
+                config.setConfigData(settings);
+                t.Commit();
+            }
+            document.SelectedIds.Add(assembly.Id);
+
+            var shown = new List<string>();
+            MivoVel.CmdResult result;
+            string message;
+            using (CloseUnexpected(shown))
+            {
+                result = RunAfterTheCheck(new CmdShopDrawing(), session, document, out message);
+            }
+            // A floor's hand-made assembly is drawn as a solid slab.
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+            ViewSheet sheet = document.Elements.OfType<ViewSheet>().Single();
+            Assert.Equal(assembly.Id, sheet.AssociatedAssemblyInstanceId);
+            Assert.Contains(document.Elements.OfType<FamilyInstance>(), f => f.OwnerViewId == sheet.Id && f.Symbol?.Name == "A3");
+        }
+
+        [Fact]
         public void SplitCancelledInTheSlabDialogLeavesWallAndFloorUnsplit()
         {
             var (session, document) = Open("split-wall-floor.json", 30, 40);
