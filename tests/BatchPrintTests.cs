@@ -284,7 +284,7 @@ namespace Tests
         }
 
         /// <summary>The user at the display (Xvfb): presses Enter in the window of that title once it shows.</summary>
-        private static class X11
+        internal static class X11
         {
             [StructLayout(LayoutKind.Sequential)]
             private struct XKeyEvent
