@@ -63,7 +63,16 @@ namespace ExampleHost
             Session session = Start(Console.Out);
             if (args[0] == "start")
                 return 0;
-            Result result = Run(session, args[1], args[2], args.Skip(3).Select(long.Parse), Console.Out);
+            Result result;
+            try
+            {
+                result = Run(session, args[1], args[2], args.Skip(3).Select(long.Parse), Console.Out);
+            }
+            catch (ArgumentException e) // no such command class
+            {
+                Console.Error.WriteLine(e.Message);
+                return 2;
+            }
             return result == Result.Failed ? 1 : 0;
         }
 
@@ -121,7 +130,16 @@ namespace ExampleHost
             string message = string.Empty;
             var elements = new ElementSet();
             var command = (IExternalCommand)Activator.CreateInstance(type);
-            Result result = command.Execute(data, ref message, elements);
+            Result result;
+            try
+            {
+                result = command.Execute(data, ref message, elements);
+            }
+            catch (Exception e) // the host reports a command that throws as failed
+            {
+                result = Result.Failed;
+                message = e.Message;
+            }
             Idle(session);
             output.WriteLine("result: " + result);
             if (!string.IsNullOrEmpty(message))
