@@ -34,7 +34,6 @@ internal unsafe partial class Module1
     internal static void srx<T>(T* p) where T : unmanaged { }
     internal static void sry<T>(T* p) where T : unmanaged { }
     internal static void srz<T>(T* p) where T : unmanaged { }
-    internal static void ssa<T>(T* p) where T : unmanaged { }
     internal static void ssb<T>(T* p) where T : unmanaged { }
     internal static void ssc<T>(T* p) where T : unmanaged { }
     internal static void ssq<T>(T* p) where T : unmanaged { }
@@ -70,6 +69,7 @@ internal unsafe partial class Module1
     internal static void LinkLoadResult_Free<T>(T* p) where T : unmanaged => NativeHeap.Free(p);
     internal static void OrdinateDimSetting_Free<T>(T* p) where T : unmanaged => NativeHeap.Free(p);
     internal static void PointLocationOnCurve_Free<T>(T* p) where T : unmanaged => NativeHeap.Free(p);
+    internal static void ssa<T>(T* p) where T : unmanaged => NativeHeap.Free(p);
     internal static void spz(void* p) => NativeHeap.Free(p);
     internal static void sqq(void* p) => NativeHeap.Free(p);
     internal static void srf(void* p) => NativeHeap.Free(p);

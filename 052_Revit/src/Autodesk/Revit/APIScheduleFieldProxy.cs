@@ -66,8 +66,7 @@ namespace Autodesk.Revit.Proxy.DB
         {
             if (owned)
                 m_pOwnedObject = @object;
-            else
-                m_wpRefObject = new Autodesk.Revit.ScheduleFieldWeakRef(@object);
+            m_wpRefObject = new Autodesk.Revit.ScheduleFieldWeakRef(@object);
         }
         protected readonly Autodesk.Revit.ScheduleFieldWeakRef m_wpRefObject;
         protected unsafe global::Native.ScheduleField* m_pOwnedObject;

@@ -10,8 +10,7 @@ namespace Autodesk.Revit.Proxy.DB
 		{
 		    if (owned)
 		        m_pOwnedObject = @object;
-		    else
-		        m_wpRefObject = new global::Autodesk.Revit.WeakObjectReference(@object);
+		    m_wpRefObject = new global::Autodesk.Revit.WeakObjectReference(@object);
 		}
 		/// <summary>
 		/// Weak reference used when this proxy only borrows the Leader; checked only while
