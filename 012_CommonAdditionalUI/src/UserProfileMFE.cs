@@ -22,9 +22,11 @@ namespace CommonAdditionalUI
         public DateTime LastDismissedDate { get; set; }
         /// <summary>
         /// Defaults to the 365-day dismissal, so a deserialized profile without this element takes
-        /// the 365-day branch.
+        /// the 365-day branch. The file keeps it in days (XmlSerializer writes a TimeSpan empty).
         /// </summary>
+        [XmlIgnore]
         public TimeSpan DismissDuration { get; set; } = TimeSpan.FromDays(ProfileMFEHelper.dismissDuration365Days);
+        public double DismissDurationDays { get => DismissDuration.TotalDays; set => DismissDuration = TimeSpan.FromDays(value); }
     }
 
     /// <summary>
