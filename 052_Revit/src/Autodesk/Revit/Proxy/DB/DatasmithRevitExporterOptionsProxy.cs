@@ -13,7 +13,7 @@ namespace Autodesk.Revit.Proxy.DB
 		    m_wpRefObject = new global::Autodesk.Revit.WeakObjectReference(@object);
 		}
 		/// <summary>
-		/// Weak reference used when this proxy does not own the native object; consulted only while
+		/// Weak reference to the native object (Dispose releases it whether owned or not); consulted only while
 		/// m_pOwnedObject is null.
 		/// </summary>
 		protected readonly global::Autodesk.Revit.WeakObjectReference m_wpRefObject;

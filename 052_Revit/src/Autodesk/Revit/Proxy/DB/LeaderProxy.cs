@@ -13,7 +13,7 @@ namespace Autodesk.Revit.Proxy.DB
 		    m_wpRefObject = new global::Autodesk.Revit.WeakObjectReference(@object);
 		}
 		/// <summary>
-		/// Weak reference used when this proxy only borrows the Leader; checked only while
+		/// Weak reference to the Leader (Dispose releases it whether owned or not); checked only while
 		/// m_pOwnedObject is null.
 		/// </summary>
 		protected readonly global::Autodesk.Revit.WeakObjectReference m_wpRefObject;
