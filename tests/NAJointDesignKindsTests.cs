@@ -72,11 +72,12 @@ namespace Tests
             }
             Forces(module, 50000);
             eJointStatus status = check();
-            // Without bolt or weld data on the joint the connection is rejected; the report holds
-            // the beam web's shear strength 0.6 Fy H tw = 0.6 * 345 * 407 * 7.7.
+            // Without bolt or weld data on the joint the connection is rejected; the report checks
+            // the case's shear (without detailed torsors, the beam's shear resistance) against the
+            // beam web's shear strength 0.6 Fy H tw = 0.6 * 345 * 407 * 7.7.
             Assert.Equal(eJointStatus.kJointStatusRejected, status);
             string name = Path.Combine(folder, "J1_" + module.GetType().Name);
-            Assert.Contains("JCheck_ProfileShear: 0 <= 648717.3 : JCheck_Passed", File.ReadAllText(name + ".rtf"));
+            Assert.Contains("JCheck_ProfileShear: 648717.3 <= 648717.3 : JCheck_Passed", File.ReadAllText(name + ".rtf"));
             Assert.EndsWith("JCheck_Failed", File.ReadAllText(name + ".txt").Trim());
         }
 

@@ -59,8 +59,9 @@ namespace Tests
             // No bolt diameter nor weld is set on the joint: the bolt and weld checks fail.
             Assert.Equal(eJointStatus.kJointStatusRejected, status);
             string rtf = File.ReadAllText(Path.Combine(folder, "J1_ShearPlateDesign.rtf"));
-            // The beam web's shear strength 0.6 Fy H tw = 0.6 * 345 * 407 * 7.7.
-            Assert.Contains("JCheck_ProfileShear: 0 <= 648717.3 : JCheck_Passed", rtf);
+            // Without detailed torsors the case is the beam's shear resistance, checked against the
+            // beam web's shear strength 0.6 Fy H tw = 0.6 * 345 * 407 * 7.7.
+            Assert.Contains("JCheck_ProfileShear: 648717.3 <= 648717.3 : JCheck_Passed", rtf);
             Assert.Contains("JointRejected", rtf);
             Assert.True(File.Exists(Path.Combine(folder, "J1_ShearPlateDesign.txt")));
         }
@@ -76,7 +77,9 @@ namespace Tests
             Forces(module, 50000);
             module.PresizeJoint();
             bool exists = false;
-            Assert.Equal(12.0, Convert.ToDouble(module.Joint.GetJointParam("PlateThickness", ref exists)));
+            // The table's 12 mm plate fails shear rupture under the case (the beam's shear
+            // resistance, 648.7 kN): presize thickens it by 1 mm.
+            Assert.Equal(13.0, Convert.ToDouble(module.Joint.GetJointParam("PlateThickness", ref exists)));
         }
 
         [Fact]

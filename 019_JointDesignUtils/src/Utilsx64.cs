@@ -39,7 +39,7 @@ namespace JointDesignUtils
         {
             AstSTEELAUTOMATIONLib.ICS3d cs = secBeam.PhysicalCSMid;
             double secTop = secBeam.getProfType().getGeometricalData(AstSTEELAUTOMATIONLib.eProfCommonData.kUsedHeight) / 2;
-            double mainTop = Dot(mainBeam.PhysicalCSMid.Origin.Subtract(cs.Origin), cs.YAxis)
+            double mainTop = Dot(mainBeam.PhysicalCSMid.Origin.Subtract(cs.Origin), cs.ZAxis)
                 + mainBeam.getProfType().getGeometricalData(AstSTEELAUTOMATIONLib.eProfCommonData.kUsedHeight) / 2;
             if (secTop - mainTop > Utils.Epsilon)
                 dDistPlFromUpperFl = secTop - mainTop;
@@ -57,7 +57,7 @@ namespace JointDesignUtils
             double mh = mp.getGeometricalData(AstSTEELAUTOMATIONLib.eProfCommonData.kUsedHeight) / 2;
             double mtf = mp.getGeometricalData(AstSTEELAUTOMATIONLib.eProfCommonData.kThickness);
             double sh = sp.getGeometricalData(AstSTEELAUTOMATIONLib.eProfCommonData.kUsedHeight) / 2;
-            double offset = Dot(secBeam.PhysicalCSMid.Origin.Subtract(mcs.Origin), mcs.YAxis);
+            double offset = Dot(secBeam.PhysicalCSMid.Origin.Subtract(mcs.Origin), mcs.ZAxis);
             isTop = offset + sh > mh - mtf + Utils.Epsilon ? 1 : 0;
             isBottom = offset - sh < -mh + mtf - Utils.Epsilon ? 1 : 0;
         }

@@ -1603,7 +1603,7 @@ namespace NAJointDesign
             else  // load detailed data or simplemax
             {
                 bShowLoadCaseName = true;
-                Utils.computeTheEfforts(m_joint, m_joint.GetJointNSAModuleLoadingCases(this), m_joint.UseDetailedTorsors, out double[] _, out m_dfP, out m_dfV, out m_sCaseName, nMomentType);
+                Utils.computeTheEfforts(m_joint, m_joint.GetJointNSAModuleLoadingCases(this), m_joint.UseDetailedTorsors, out double[] _, out m_dfP, out m_dfV, out m_sCaseName, 1);
 
                 m_dfP_proj = new double[m_sCaseName.Length];
                 m_dfV_proj = new double[m_sCaseName.Length];

@@ -132,14 +132,14 @@ namespace AstSTEELAUTOMATIONLib
             double y = 0, z = 0;
             switch (axis)
             {
-                case eProfRefAxis.kTopMiddle: y = h; break;
-                case eProfRefAxis.kTopLeft: y = h; z = -w; break;
-                case eProfRefAxis.kTopRight: y = h; z = w; break;
-                case eProfRefAxis.kBottomLeft: y = -h; z = -w; break;
-                case eProfRefAxis.kBottomRight: y = -h; z = w; break;
-                case eProfRefAxis.kWebRight: z = Profile.WebThickness / 2; break;
-                case eProfRefAxis.kWebLeft: z = -Profile.WebThickness / 2; break;
-                case eProfRefAxis.kTopFlangeInside: y = h - Profile.FlangeThickness; break;
+                case eProfRefAxis.kTopMiddle: z = h; break;
+                case eProfRefAxis.kTopLeft: z = h; y = w; break;
+                case eProfRefAxis.kTopRight: z = h; y = -w; break;
+                case eProfRefAxis.kBottomLeft: z = -h; y = w; break;
+                case eProfRefAxis.kBottomRight: z = -h; y = -w; break;
+                case eProfRefAxis.kWebRight: y = -Profile.WebThickness / 2; break;
+                case eProfRefAxis.kWebLeft: y = Profile.WebThickness / 2; break;
+                case eProfRefAxis.kTopFlangeInside: z = h - Profile.FlangeThickness; break;
             }
             ICS3d cs = PhysicalCSStart;
             point = Copy(cs.Origin).Add(cs.YAxis.Multiply(y)).Add(cs.ZAxis.Multiply(z));
@@ -165,13 +165,13 @@ namespace AstSTEELAUTOMATIONLib
         private IVector3d XDir => EndPoint.Subtract(StartPoint).Normalize();
         public double Length => StartPoint.DistanceTo(EndPoint);
 
-        /// <summary>The system at a point of the axis: X along the beam, Y up the web (towards global Z, or global X for a vertical member), Z = X x Y.</summary>
+        /// <summary>The system at a point of the axis: X along the beam, Z up the web (towards global Z, or global X for a vertical member), Y = Z x X across the flanges.</summary>
         private ICS3d CSAt(IPoint3d origin)
         {
             IVector3d x = XDir;
             IVector3d up = Math.Abs(x.z) > 0.999999 ? Vec(1, 0, 0) : Vec(0, 0, 1);
-            IVector3d z = x.CrossProduct(up).Normalize();
-            IVector3d y = z.CrossProduct(x).Normalize();
+            IVector3d y = up.CrossProduct(x).Normalize();
+            IVector3d z = x.CrossProduct(y).Normalize();
             var cs = new CS3d();
             cs.Origin = Copy(origin); cs.XAxis = x; cs.YAxis = y; cs.ZAxis = z;
             return cs;
@@ -207,7 +207,7 @@ namespace AstSTEELAUTOMATIONLib
         {
             ICS3d cs = PhysicalCSStart;
             var m = new Matrix3dClass();
-            IVector3d[] cols = { cs.ZAxis, cs.YAxis, cs.XAxis };
+            IVector3d[] cols = { cs.YAxis, cs.ZAxis, cs.XAxis };
             for (int c = 0; c < 3; c++)
             {
                 m.m[0, c] = cols[c].x; m.m[1, c] = cols[c].y; m.m[2, c] = cols[c].z;
@@ -223,7 +223,7 @@ namespace AstSTEELAUTOMATIONLib
         {
             ICS3d cs = PhysicalCSStart;
             IVector3d d = p.Subtract(StartPoint);
-            return new[] { Dot(d, cs.XAxis), Dot(d, cs.YAxis), Dot(d, cs.ZAxis) };
+            return new[] { Dot(d, cs.XAxis), Dot(d, cs.ZAxis), Dot(d, cs.YAxis) };
         }
 
         private static double Dot(IVector3d a, IVector3d b) => a.x * b.x + a.y * b.y + a.z * b.z;
@@ -269,8 +269,8 @@ namespace AstSTEELAUTOMATIONLib
             double[] l = o.Local(face);
             ICS3d ocs = o.PhysicalCSStart;
             IVector3d normal = Math.Abs(l[1]) / (o.Profile.Height / 2) >= Math.Abs(l[2]) / (o.Profile.Width / 2)
-                ? ocs.YAxis.Multiply(Math.Sign(l[1]) == 0 ? 1 : Math.Sign(l[1]))
-                : ocs.ZAxis.Multiply(Math.Sign(l[2]) == 0 ? 1 : Math.Sign(l[2]));
+                ? ocs.ZAxis.Multiply(Math.Sign(l[1]) == 0 ? 1 : Math.Sign(l[1]))
+                : ocs.YAxis.Multiply(Math.Sign(l[2]) == 0 ? 1 : Math.Sign(l[2]));
             IVector3d x = ocs.XAxis;
             var result = new CS3d();
             result.Origin = face; result.ZAxis = normal; result.XAxis = x; result.YAxis = normal.CrossProduct(x).Normalize();

@@ -97,7 +97,24 @@ namespace JointDesignUtils
 
         public void AddDescription(string text) => Descriptions.Add(text);
 
-        public void AddLoadCase(string name) => LoadCases.Add(name);
+        public void AddLoadCase(string name)
+        {
+            LoadCases.Add(name);
+            m_currentCase++;
+        }
+
+        /// <summary>The shears of the loading cases (one array a side of the joint) and the case checked: the one whose heading was added last since.</summary>
+        private readonly List<double[]> m_caseShears = new List<double[]>();
+        private int m_currentCase = -1;
+
+        public void SetCaseShears(double[] shears)
+        {
+            m_caseShears.Add(shears ?? new double[0]);
+            m_currentCase = -1;
+        }
+
+        /// <summary>The shear of the case being checked (the largest of the sides); 0 before the first case.</summary>
+        public double CurrentShear => m_caseShears.Select(v => m_currentCase >= 0 && m_currentCase < v.Length ? Math.Abs(v[m_currentCase]) : 0).DefaultIfEmpty(0).Max();
 
         public void AddText(string text) => CurrentChapter.Lines.Add(new ReportLine { Text = text });
 

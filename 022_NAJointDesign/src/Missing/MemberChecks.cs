@@ -28,7 +28,7 @@ namespace JointDesignUtils
         }
     }
 
-    /// <summary>The shear strength of a beam's web (G2.1 with Cv = 1): 0.6 Fy H tw.</summary>
+    /// <summary>The shear strength of a beam's web (G2.1 with Cv = 1): 0.6 Fy H tw, against the shear of the case being checked.</summary>
     public class ProfileStrengthCheck : StrengthCheckBase
     {
         private readonly ProfileData m_Profile;
@@ -41,11 +41,12 @@ namespace JointDesignUtils
             m_Profile = profile;
         }
 
-        public CheckState Check(double shear = 0)
+        /// <summary>The check under the shear of the report's current loading case.</summary>
+        public CheckState Check()
         {
             double Fy = m_Profile.Material != null ? m_Profile.Material.Fy : 0;
             string text = BeamSide > 0 ? "JCheck_ProfileShear" + BeamSide : "JCheck_ProfileShear";
-            return Result(text, shear, ElementShear.Yielding(Fy, m_Profile.H, m_Profile.tw));
+            return Result(text, m_Report.CurrentShear, ElementShear.Yielding(Fy, m_Profile.H, m_Profile.tw));
         }
     }
 

@@ -19,8 +19,8 @@ namespace NAJointDesign
         {
             m_bReadOnly = bReadOnly;
             Size = new System.Drawing.Size(360, 160);
-            AddChoice("DefaultNAStandard", "Standard", "ASD", "LRFD");
-            AddChoice("BoltThreadCondition", "Bolt threads", "Included", "Excluded");
+            AddChoice("DefaultNAStandard", "Standard", "LRFD", "ASD");
+            AddChoice("BoltThreadCondition", "Bolt threads", "Excluded", "Included");
             AddChoice("ReportFormat", "Detailed report", "RTF", "HTML");
             AddChoice("ConclusionReportFormat", "Conclusion report", "Text", "Short");
         }

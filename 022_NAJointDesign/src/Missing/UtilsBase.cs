@@ -47,6 +47,7 @@ namespace JointDesignUtils
         {
             for (int i = 0; i < names.Length; i++)
                 report.AddLoadCase(fmt.Format("{0}: {1:0.###} / P = {2:0.###} / V = {3:0.###}", names[i], At(first, i), At(P, i), At(V, i)));
+            report.SetCaseShears(V);
         }
 
         private static double At(double[] values, int i) => values != null && i < values.Length ? values[i] : 0;
