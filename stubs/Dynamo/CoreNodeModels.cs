@@ -1,6 +1,6 @@
 // Stand-in for the visual-programming core nodes' drop-down base (CoreNodeModels.DSDropDownBase,
-// DynamoDropDownItem): a node with one output whose items are filled by the subclass; the
-// selection is kept by name across refills.
+// DynamoDropDownItem): a node with the outputs of its class's OutPortNames (or one) whose items
+// are filled by the subclass; the selection is kept by name across refills.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Dynamo.Graph.Nodes;
@@ -24,15 +24,24 @@ namespace CoreNodeModels
 
         protected DSDropDownBase(string outputName)
         {
-            OutPorts.Add(new PortModel(PortType.Output, this, outputName));
+            AddOutPorts(outputName);
             PopulateItems();
         }
 
         protected DSDropDownBase(string outputName, IEnumerable<PortModel> inPorts, IEnumerable<PortModel> outPorts) : base(inPorts, outPorts)
         {
             if (OutPorts.Count == 0)
-                OutPorts.Add(new PortModel(PortType.Output, this, outputName));
+                AddOutPorts(outputName);
             PopulateItems();
+        }
+
+        /// <summary>The out ports of the class's OutPortNames, as RegisterAllPorts makes them; one named outputName when it has none.</summary>
+        private void AddOutPorts(string outputName)
+        {
+            if (GetType().GetCustomAttributes(typeof(OutPortNamesAttribute), true).Length > 0)
+                RegisterAllPorts();
+            if (OutPorts.Count == 0)
+                OutPorts.Add(new PortModel(PortType.Output, this, outputName));
         }
 
         public ObservableCollection<DynamoDropDownItem> Items { get; } = new ObservableCollection<DynamoDropDownItem>();
