@@ -185,11 +185,13 @@ namespace Jalranix.ZALRERIO.MachineData
 
         /// <summary>
         /// The project data of the format as set in the model's CAM settings; fields that are not
-        /// set stay empty.
+        /// set stay empty, but for the drawing date: none set is today's, as the settings panels
+        /// show it (dd.MM.yyyy).
         /// </summary>
         private static CamProjectData GetProjectData(Document doc, CamFileFormat format)
         {
             var data = new CamProjectData();
+            data.DrawingData.Date = System.DateTime.Today.ToString("dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture);
             // Read only: a model without CAM settings keeps none (no defaults are written).
             var node = new ItConfig(doc).GetOrCreate(true)?.rootNode?["//" + ItConfig._NodeCAMExport + "/" + ConfigNodes[format]];
             if (node == null)
@@ -203,7 +205,12 @@ namespace Jalranix.ZALRERIO.MachineData
             data.General.Component = Value(node, ItConfig._NodeCAMComponent);
             data.General.Storey = Value(node, ItConfig._NodeCAMStorey);
             data.General.DrawingNumber = Value(node, ItConfig._NodeCAMDrawingNumber);
-            data.DrawingData.Date = Value(node, ItConfig._NodeCAMDrawingDate);
+            string date = Value(node, ItConfig._NodeCAMDrawingDate);
+            if (!string.IsNullOrWhiteSpace(date))
+            {
+                data.DrawingData.Date = date;
+            }
+            data.DrawingData.Revision = Value(node, ItConfig._NodeCAMDrawingRevision);
             data.DrawingData.Author = Value(node, ItConfig._NodeCAMDrawingAuthor);
 
             var description = node[ItConfig._NodeCAMProjectDescription];

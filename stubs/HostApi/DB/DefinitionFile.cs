@@ -1,5 +1,6 @@
 // Stand-in for the host API's shared-parameter file: DefinitionFile read from the tab-separated
-// text file the application names (GROUP and PARAM lines), its groups and their definitions.
+// text file the application names (GROUP and PARAM lines), its groups and their definitions
+// (name, GUID and kind of value).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,13 +27,28 @@ namespace Autodesk.Revit.DB
             {
                 string[] cols = line.Split('\t');
                 if (cols.Length >= 6 && cols[0] == "PARAM" && ids.TryGetValue(cols[5], out string group))
-                    groups[group].Definitions.Add(new ExternalDefinition(cols[2], Guid.Parse(cols[1])));
+                    groups[group].Definitions.Add(new ExternalDefinition(cols[2], Guid.Parse(cols[1])) { DataType = SpecOf(cols[3]) });
             }
             Groups = new DefinitionGroups(groups.Values);
         }
 
         public string Filename { get; }
         public DefinitionGroups Groups { get; }
+
+        /// <summary>The kind of value a PARAM line's data type names.</summary>
+        private static ForgeTypeId SpecOf(string dataType)
+        {
+            switch (dataType)
+            {
+                case "TEXT": return SpecTypeId.String.Text;
+                case "INTEGER": return SpecTypeId.Int.Integer;
+                case "YESNO": return SpecTypeId.Boolean.YesNo;
+                case "LENGTH": return SpecTypeId.Length;
+                case "VOLUME": return SpecTypeId.Volume;
+                case "MASS": return SpecTypeId.Mass;
+                default: return SpecTypeId.Number;
+            }
+        }
     }
 
     public class DefinitionGroups : IEnumerable<DefinitionGroup>

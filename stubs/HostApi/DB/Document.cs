@@ -93,6 +93,7 @@ namespace Autodesk.Revit.DB
             element.Document = this;
             element.Id = new ElementId(id);
             m_elements[id] = element;
+            m_bindings?.AddTo(element);
             NoteAddedForUndo(id);
             Note(log => log.Added, element.Id);
             return element;

@@ -33,7 +33,8 @@ namespace Autodesk.Revit.DB
 
         public Parameter LookupParameter(string name) => m_parameters.TryGetValue(name, out Parameter p) ? p : null;
         public Parameter get_Parameter(BuiltInParameter parameterId) => LookupParameter(parameterId.ToString()) ?? ComputedParameter(parameterId);
-        public Parameter get_Parameter(Guid guid) => LookupParameter(guid.ToString());
+        /// <summary>The shared parameter of this GUID (bound from a shared-parameter file); a model file gives a family's shared parameter under its GUID as the name.</summary>
+        public Parameter get_Parameter(Guid guid) => m_parameters.Values.FirstOrDefault(p => p.GUID == guid) ?? LookupParameter(guid.ToString());
         public IList<Parameter> GetParameters(string name) => m_parameters.Values.Where(p => p.Definition.Name == name).ToList();
         public ParameterSet Parameters { get { var set = new ParameterSet(); foreach (Parameter p in m_parameters.Values) set.Insert(p); return set; } }
 
@@ -113,8 +114,8 @@ namespace Autodesk.Revit.DB
         public bool IsReadOnly { get; internal set; }
         public bool HasValue => m_value != null;
         public ElementId Id => new ElementId((long)Definition.Name.GetHashCode());
-        public bool IsShared => false;
-        public Guid GUID => Guid.Empty;
+        public bool IsShared => GUID != Guid.Empty;
+        public Guid GUID { get; internal set; }
         /// <summary>The unit the document shows this parameter's kind of value in.</summary>
         public ForgeTypeId GetUnitTypeId()
         {

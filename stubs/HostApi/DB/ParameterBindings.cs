@@ -73,12 +73,24 @@ namespace Autodesk.Revit.DB
             var categories = new HashSet<ElementId>((item as ElementBinding)?.Categories.Select(c => c.Id) ?? Enumerable.Empty<ElementId>());
             bool types = item is TypeBinding;
             foreach (Element e in m_document.Elements.Where(e => e.Category != null && categories.Contains(e.Category.Id) && (e is ElementType) == types).ToList())
-            {
-                bool isNew = e.LookupParameter(key.Name) == null;
-                Parameter p = e.AddParameter(key.Name, StorageTypeOf(key));
-                if (isNew) p.Definition.DataType = key.GetDataType();
-            }
+                Give(e, key);
             return true;
+        }
+
+        /// <summary>Gives a new element the parameters bound to its category (a shared one carries its GUID).</summary>
+        internal void AddTo(Element element)
+        {
+            foreach (var item in m_items.Values.Where(i => element.Category != null && (i.Binding is TypeBinding) == (element is ElementType)
+                && ((ElementBinding)i.Binding).Categories.Any(c => c.Id == element.Category.Id)))
+                Give(element, item.Definition);
+        }
+
+        private static void Give(Element e, Definition key)
+        {
+            bool isNew = e.LookupParameter(key.Name) == null;
+            Parameter p = e.AddParameter(key.Name, StorageTypeOf(key));
+            if (isNew) p.Definition.DataType = key.GetDataType();
+            if (key is ExternalDefinition shared) p.GUID = shared.GUID;
         }
 
         private static StorageType StorageTypeOf(Definition definition)
