@@ -1351,7 +1351,10 @@ namespace Jalranix.ZALRERIO.MachineData
             }
 
             result = new UxmlSlabDate();
-            result.ElementName = assemblyInstance.Name;
+            // The element is its production number, as in the fixed-width formats; without one,
+            // the assembly's name.
+            string productionNumber = assemblyInstance.prodNo();
+            result.ElementName = string.IsNullOrWhiteSpace(productionNumber) ? assemblyInstance.Name : productionNumber;
             result.ProductAddition = UxmlProductAdditionType.Unset;
 
             result.Component = projectData.General?.Component;
