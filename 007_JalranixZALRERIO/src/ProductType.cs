@@ -3,9 +3,10 @@ namespace Jalranix.ZALRERIO
   /// <summary>
   /// The precast product kinds. EnumExtensions relies on the order: floor types lie from
   /// Hollowcore up to, not including, WallDB; wall types from WallDB to WallPA; the
-  /// other kinds follow WallPA. The names of "no product" all stand for None, and the other names
-  /// of the six precast products (hollowcore, solid and girder slab; double, sandwich and solid
-  /// wall) for the same six values.
+  /// other kinds follow WallPA. The names of "no product" (General: an assembly of no precast
+  /// product, as one made by hand) all stand for None, and the other names of the six precast
+  /// products (hollowcore, solid and girder slab; double, sandwich and solid wall) for the same
+  /// six values.
   /// </summary>
   public enum ProductType
   {
@@ -20,49 +21,27 @@ namespace Jalranix.ZALRERIO
     eNotDefined = None,
     ptUnknown = None,
     pwtUndefined = None,
+    General = None,
 
     Hollowcore,
     Floor,
-    GIRDER,
     Girder,
     GirderSlab,
-    Slabs,
-    Slabs2,
-    Slabs3,
     SolidSlab,
     StructuralFloor,
-    TTypeSlab,
-    DoubleTee,
     kHCS_Extension,
-    kSlab,
     kTruss,
 
     WallDB,
     WallSW,
-    ProductType_WallML,
-    ProductType_WallMLSlice,
     CastInSituWall,
     Cladding,
     CompoundWall,
-    DW_SoundWallDB,
-    DW_SoundWallSD,
-    DW_SoundWallSW,
-    DoorDoubleWallPredalosa,
-    DoorSandwichPredalosa,
-    DoorSandwichTermoarce,
-    DoubleWalls,
     Lintel,
-    LintelGirder,
     NestedWall,
-    SandWalls,
     Shell,
     SolidWall,
-    WallMultilayer,
-    Wall_Manufactured_Single_Double,
-    Wall_Manufactured_Single_Shell,
-    Walls,
     kChimneyPanel_Extension,
-    ptGirderWall,
     ptHollowCoreWall,
     ptStandardWall,
     WallPA,
@@ -76,7 +55,6 @@ namespace Jalranix.ZALRERIO
     Common,
     Default,
     DowelsAndTubes,
-    General,
     LongitudinalCWMV,
     Niche,
     Other,
@@ -109,6 +87,7 @@ namespace Jalranix.ZALRERIO
     Slab_Manufactured_HC = Hollowcore,
     kHCS = Hollowcore,
     PRECAST_SLAB_TYPE = Hollowcore,
+    Slabs3 = Hollowcore,
     SD = SolidSlab,
     SlabSD = SolidSlab,
     SDSlab = SolidSlab,
@@ -122,6 +101,8 @@ namespace Jalranix.ZALRERIO
     ProductType_Slab = SolidSlab,
     Slab = SolidSlab,
     Slab_Manufactured_PC = SolidSlab,
+    kSlab = SolidSlab,
+    Slabs = SolidSlab,
     SlabFlg = GirderSlab,
     GDSlab = GirderSlab,
     GDS = GirderSlab,
@@ -139,6 +120,9 @@ namespace Jalranix.ZALRERIO
     SDS_GirderSlab = GirderSlab,
     Slab_Manufactured_Grd = GirderSlab,
     Deck = GirderSlab,
+    Slabs2 = GirderSlab,
+    TTypeSlab = GirderSlab,
+    GIRDER = GirderSlab,
     DoubleWall = WallDB,
     DW = WallDB,
     DB_Wall = WallDB,
@@ -148,6 +132,13 @@ namespace Jalranix.ZALRERIO
     ProductTypeDoubleWall = WallDB,
     Double = WallDB,
     Wall_Manufactured_Double = WallDB,
+    DoubleWalls = WallDB,
+    DoubleTee = WallDB,
+    DW_SoundWallDB = WallDB,
+    DoorDoubleWallPredalosa = WallDB,
+    LintelGirder = WallDB,
+    ptGirderWall = WallDB,
+    ProductType_WallMLSlice = WallDB,
     SandwichWall = WallSW,
     SW = WallSW,
     SW_Wall = WallSW,
@@ -157,6 +148,12 @@ namespace Jalranix.ZALRERIO
     ProductTypeSandwichWall = WallSW,
     ptSandwichPanel = WallSW,
     SingleWall = WallSW,
+    Wall_Manufactured_Single_Shell = WallSW,
+    SandWalls = WallSW,
+    DW_SoundWallSW = WallSW,
+    DoorSandwichTermoarce = WallSW,
+    ProductType_WallML = WallSW,
+    WallMultilayer = WallSW,
     WallSB = SolidWall,
     WallSD = SolidWall,
     WS = SolidWall,
@@ -168,6 +165,10 @@ namespace Jalranix.ZALRERIO
     ProductType_Wall = SolidWall,
     Wall = SolidWall,
     SingleWallDoubleShell = SolidWall,
+    Wall_Manufactured_Single_Double = SolidWall,
+    Walls = SolidWall,
+    DW_SoundWallSD = SolidWall,
+    DoorSandwichPredalosa = SolidWall,
   }
 
   /// <summary>

@@ -11,7 +11,7 @@ namespace Jalranix.ZALRERIO.MachineData
         #region ctor
 
         /// <summary>
-        /// Single-shell walls report product code 11 for every shell type.
+        /// Sandwich walls report product code 11 for every shell type.
         /// </summary>
         public override int GetProductType(ShellType shellType) => 11;
 
