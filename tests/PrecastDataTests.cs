@@ -109,10 +109,12 @@ namespace Tests
         public void MachineDataWritesTheSplitElementsInEveryFormatWithProductionNumberAndDate()
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
-            var (session, document) = Open("data-split-cam.json", 40);
+            var (session, document) = Open("data-split-cam.json", 30, 40);
             Split(session, document);
+            // The wall's panels (solid wall) and the floor's elements (hollow core), each in its assembly.
             List<AssemblyInstance> assemblies = document.Elements.OfType<AssemblyInstance>().ToList();
-            Assert.NotEmpty(assemblies);
+            Assert.Contains(assemblies, a => a.productType() == ProductType.SolidWall);
+            Assert.Contains(assemblies, a => a.productType() == ProductType.HollowCoreSlab);
             document.SelectedIds.Clear();
             document.SelectedIds.AddRange(assemblies.Select(a => a.Id));
 

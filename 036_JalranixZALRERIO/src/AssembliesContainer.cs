@@ -50,7 +50,8 @@ namespace Jalranix.ZALRERIO {
             }
 
             if (assemblyInstance == null) return;
-            Parameter positionParam = assemblyInstance.getParameter(ItGlobals.POSNUMBERPARAM);
+            // The position number is the assembly type's (as the numbering writes it).
+            Parameter positionParam = assemblyInstance.getParameter(ItGlobals.POSNUMBERPARAM, false, false);
 
             if (positionParam == null) return;
 

@@ -111,7 +111,7 @@ public class ItShopDrawing : ItBase
         }
 
         // get paramters from part
-        var posNrParameter = ItParameter.getParameter(m_assembly, ItGlobals.POSNUMBERPARAM, true);
+        var posNrParameter = ItParameter.getParameter(m_assembly, ItGlobals.POSNUMBERPARAM, true, false);
         var elementMassParam = ItParameter.getParameter(m_assembly, ItGlobals.ELEMENTMASSPARAM, true);
         var elementWeightParam = ItParameter.getParameter(m_assembly, ItGlobals.ELEMENTWEIGHTPARAM);
 

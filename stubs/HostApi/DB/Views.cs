@@ -326,7 +326,7 @@ namespace Autodesk.Revit.DB
 
         public static ViewSheet CreateSheet(Document document, ElementId assemblyInstanceId, ElementId titleBlockId)
         {
-            ViewSheet sheet = Add(document, assemblyInstanceId, new ViewSheet { ViewType = ViewType.DrawingSheet }, "Sheet");
+            ViewSheet sheet = Add(document, assemblyInstanceId, new ViewSheet { ViewType = ViewType.DrawingSheet, Category = document.GetCategory(BuiltInCategory.OST_Sheets) }, "Sheet");
             sheet.PlaceTitleBlock(titleBlockId);
             return sheet;
         }
