@@ -186,9 +186,6 @@ namespace Tests
                     part.save(new ItBasePart(ProductType.Wall_Manufactured_Single_Double));
                     part.setPartIndex();
                 }
-                // The production number, a shared parameter the project binds to assemblies (the
-                // add-in's shared parameter file is not in the repository), still empty.
-                assembly.AddParameter(ItGlobals.PRODNUMBERPARAM.ToString(), StorageType.String);
                 t.Commit();
             }
             document.SelectedIds.Add(assembly.Id);
@@ -350,7 +347,6 @@ namespace Tests
                 PartUtils.CreateParts(document, new List<ElementId> { new ElementId(30L) });
                 assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(30L), true, true), new ElementId(BuiltInCategory.OST_Parts));
                 assembly.save(new ItAssembly(ProductType.Wall_Manufactured_Single_Double));
-                assembly.AddParameter(ItGlobals.PRODNUMBERPARAM.ToString(), StorageType.String);
                 t.Commit();
             }
             document.SelectedIds.Add(assembly.Id);

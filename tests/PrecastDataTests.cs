@@ -149,13 +149,13 @@ namespace Tests
                 Assert.False(string.IsNullOrEmpty(number));
                 Assert.Equal(number, assembly.LookupParameter("ProdNo").AsString());
 
-                // Each format's file names the element by it and carries today's date (none is set).
+                // Each format's file names the element by it (UXML by the assembly's name) and carries today's date (none is set).
                 string Output(string format, string extension) => dir.GetFiles(assembly.Name + extension, SearchOption.AllDirectories).Single(f => f.Directory.Name.StartsWith(format)).FullName;
                 IEnumerable<XElement> pxml = XDocument.Load(Output("PXML V1.3", ".pxml")).Descendants();
                 Assert.Equal(number, pxml.Single(e => e.Name.LocalName == "ElementNo").Value);
                 Assert.Equal(today, pxml.Single(e => e.Name.LocalName == "DrawingDate").Value);
                 XElement slabDate = XDocument.Load(Output("UXML V7.0.1", ".uxml")).Descendants("SLABDATE").Single();
-                Assert.Equal(number, slabDate.Element("ELEMENT").Value);
+                Assert.Equal(assembly.Name, slabDate.Element("ELEMENT").Value); // the assembly's name, which its numbering gives it
                 Assert.Equal(today, slabDate.Element("SCETCH_DATE").Value);
                 foreach (string format in new[] { "Unitechnik V5.2", "Unitechnik V6" })
                 {

@@ -1351,10 +1351,7 @@ namespace Jalranix.ZALRERIO.MachineData
             }
 
             result = new UxmlSlabDate();
-            // The element is its production number, as in the fixed-width formats; without one,
-            // the assembly's name.
-            string productionNumber = assemblyInstance.prodNo();
-            result.ElementName = string.IsNullOrWhiteSpace(productionNumber) ? assemblyInstance.Name : productionNumber;
+            result.ElementName = assemblyInstance.Name;
             result.ProductAddition = UxmlProductAdditionType.Unset;
 
             result.Component = projectData.General?.Component;

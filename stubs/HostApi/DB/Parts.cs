@@ -187,6 +187,12 @@ namespace Autodesk.Revit.DB
     public class AssemblyInstance : Element
     {
         internal List<ElementId> MemberIds { get; set; } = new List<ElementId>();
+        /// <summary>An assembly is named by its type: renaming the type renames it.</summary>
+        public override string Name
+        {
+            get => (Document?.GetElement(TypeId) as AssemblyType)?.Name ?? base.Name;
+            set { if (Document?.GetElement(TypeId) is AssemblyType type) type.Name = value; base.Name = value; }
+        }
         public string AssemblyTypeName { get => Name; set { Name = value; Document?.NoteModified(Id); } }
         public ElementId NamingCategoryId { get; set; } = ElementId.InvalidElementId;
         /// <summary>The origin of the assembly (its location point).</summary>
