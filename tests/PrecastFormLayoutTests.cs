@@ -79,6 +79,8 @@ namespace Tests
             {
                 Assert.True(area.ClientRectangle.Contains(In(area, c)), c.Name + " " + In(area, c) + " is not inside " + area.Name + " " + area.ClientRectangle);
                 Assert.False(c.Width < 8 || c.Height < 8, c.Name + " is too small to be seen: " + c.Size);
+                // Not cut off by its own container either, unless that one scrolls.
+                Assert.True(root is ScrollableControl s && s.AutoScroll || root.ClientRectangle.Contains(c.Bounds), c.Name + " " + c.Bounds + " is cut off by " + root.Name + " " + root.ClientRectangle);
                 foreach (Control other in shown.Where(o => o != c && o.Dock != DockStyle.Fill && c.Dock != DockStyle.Fill))
                     Assert.False(c.Bounds.IntersectsWith(other.Bounds), c.Name + " " + c.Bounds + " overlaps " + other.Name + " " + other.Bounds);
                 if (c is Panel || c is GroupBox || c is UserControl || c is SplitContainer)
