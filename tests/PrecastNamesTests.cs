@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Jalranix.ZALRERIO;
+using Jalranix.ZALRERIO.Commands;
+using Jalranix.ZALRERIO.Config;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Precast jobs whose values are stored under one product name and read under another (007's
+    /// ProductType): the solid-slab split, the CAM export of split wall panels and of an assembly
+    /// made by hand; each command right after its expiry check, as PrecastCommandJobsTests runs them.
+    /// </summary>
+    [Collection("precast core")]
+    public class PrecastNamesTests
+    {
+        private static (ExampleHost.Session, Document) Open(string name, params long[] selected)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "precast-content");
+            Directory.CreateDirectory(Path.Combine(folder, "Config"));
+            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(folder));
+            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
+            Document document = session.UIApplication.OpenAndActivateDocument(
+                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
+            document.SelectedIds.AddRange(selected.Select(id => new ElementId(id)));
+            return (session, document);
+        }
+
+        /// <summary>The command after its expiry check, answering its dialog of type T by the given action and closing any other.</summary>
+        private static void Run<T>(IItExternalCommand command, ExampleHost.Session session, Document document, Action<T> answer) where T : Form
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
+            var commandData = new MivoVel.CommandData(data);
+            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
+            command.initInstance(commandData);
+            command.TransactionManager.reset(document);
+            string message = string.Empty;
+            var shown = new List<string>();
+            bool asked = false;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    if (form is T dialog && answer != null && !asked)
+                    {
+                        asked = true;
+                        answer(dialog);
+                        continue;
+                    }
+                    if (form is T && answer != null)
+                        continue;
+                    shown.Add(form.Text + ": " + string.Join(" | ", Texts(form).Concat(form.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(form)))));
+                    form.Close();
+                }
+            };
+            timer.Start();
+            MivoVel.CmdResult result;
+            using (timer)
+                result = command.execute(commandData, ref message, new ElementSet());
+            Assert.True(result == MivoVel.CmdResult.Succeeded && shown.Count == 0, result + ": " + message + " " + string.Join("; ", shown));
+            Assert.True(asked || answer == null, typeof(T).Name + " was not shown");
+        }
+
+        private static IEnumerable<string> Texts(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Texts(c))).Where(t => !string.IsNullOrEmpty(t));
+
+        private static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
+        private static List<Part> Parts(Document document, long host, Func<BoundingBoxXYZ, double> order) =>
+            PartUtils.GetAssociatedParts(document, new ElementId(host), false, true).Select(document.GetElement).Cast<Part>()
+                .OrderBy(p => order(p.get_BoundingBox(null))).ToList();
+
+        [Fact]
+        public void SplitCutsTheSolidFloorIntoElementsOfTheConfiguredWidthAndTheWallSelectedWithIt()
+        {
+            var (session, document) = Open("names-floor-wall.json", 30, 40);
+            using (var t = new Transaction(document, "Settings"))
+            {
+                t.Start();
+                // As the configuration dialog sets them: solid-slab elements of 1 m to 2.5 m, wall panels of at most 3.5 m.
+                ItConfig.getSplittingNode(document, ProductType.SolidSlab, "MinElementWidth").value = 1.0.MeterToFeet().toStringCfg();
+                ItConfig.getSplittingNode(document, ProductType.SolidSlab, "MaxElementWidth").value = 2.5.MeterToFeet().toStringCfg();
+                ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").value = 3.5.MeterToFeet().toStringCfg();
+                // The lifters of both products: the model's lifting anchor.
+                foreach (ProductType product in new[] { ProductType.SolidSlab, ProductType.SolidWall })
+                {
+                    ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(product) + ItConfig.formatConfigNodePath("Element", "Lifters", "Lifters")];
+                    lifters["FamilyName"].value = "Lifting anchor";
+                    lifters["FamilyType"].value = "RD 16";
+                }
+                t.Commit();
+            }
+
+            // The slab properties dialog: the floor is a solid slab, OK.
+            Run<Autodesk.Precast.UI.Slab.DlgSlabProperties>(new CmdSplit(), session, document, dialog =>
+            {
+                Field<Autodesk.Precast.UI.Slab.UserControlSplitType>(dialog, "userControlSplitType1").IndexSelected = 1;
+                Field<Button>(dialog, "cmdOk").PerformClick();
+            });
+
+            // The floor: elements across its 6 m, each over the whole 7 m span, between 1 m and
+            // 2.5 m wide, together the whole width, each in a solid-slab assembly of its own.
+            List<Part> elements = Parts(document, 40, b => b.Min.Y);
+            Assert.Equal(3, elements.Count);
+            Assert.Equal(6.0.MeterToFeet(), elements.Sum(e => e.get_BoundingBox(null).Max.Y - e.get_BoundingBox(null).Min.Y), 6);
+            foreach (Part element in elements)
+            {
+                BoundingBoxXYZ box = element.get_BoundingBox(null);
+                Assert.Equal(7.0.MeterToFeet(), box.Max.X - box.Min.X, 6);
+                Assert.InRange(box.Max.Y - box.Min.Y, 1.0.MeterToFeet() - 1e-6, 2.5.MeterToFeet() + 1e-6);
+                Assert.Equal(ProductType.SolidSlab, document.GetElement(element.AssemblyInstanceId).productType());
+            }
+            Assert.Equal(3, elements.Select(e => e.AssemblyInstanceId).Distinct().Count());
+
+            // The wall selected with it: panels of at most 3.5 m (and half the gap), each in a
+            // solid-wall assembly of its own.
+            List<Part> panels = Parts(document, 30, b => b.Min.X);
+            Assert.Equal(3, panels.Count);
+            double gap = ItConfig.getSplittingNode(document, ProductType.SolidWall, "GapWidth").valueAsDouble;
+            Assert.Equal(3.5.MeterToFeet() + gap / 2, panels[0].get_BoundingBox(null).Max.X, 6);
+            Assert.Equal(8.0.MeterToFeet(), panels[2].get_BoundingBox(null).Max.X, 6);
+            Assert.All(panels, p => Assert.Equal(ProductType.SolidWall, document.GetElement(p.AssemblyInstanceId).productType()));
+            Assert.Equal(3, panels.Select(p => p.AssemblyInstanceId).Distinct().Count());
+        }
+    
+        [Theory]
+        [InlineData("chkPXML13")]
+        [InlineData("chkUXML701")]
+        [InlineData("chkUniCAM60")]
+        public void SplitWallPanelsAreExportedToMachineData(string format)
+        {
+            var (session, document) = Open("names-wall-cam.json", 30);
+            using (var t = new Transaction(document, "Settings"))
+            {
+                t.Start();
+                ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").value = 2.5.MeterToFeet().toStringCfg();
+                ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters", "Lifters")];
+                lifters["FamilyName"].value = "Lifting anchor";
+                lifters["FamilyType"].value = "RD 16";
+                // The drawing date as the CAM settings panels store it.
+                var config = new ItConfig(document);
+                var settings = config.GetOrCreate();
+                foreach (string node in new[] { ItConfig._NodeCAMPxml, ItConfig._NodeCAMUxml, ItConfig._NodeCAMUni52, ItConfig._NodeCAMUni60 })
+                    settings.rootNode["//" + ItConfig._NodeCAMExport + "/" + node][ItConfig._NodeCAMDrawingDate].value = "14.12.2026";
+                config.setConfigData(settings);
+                t.Commit();
+            }
+            Run<Form>(new CmdSplit(), session, document, null);
+            List<AssemblyInstance> assemblies = Parts(document, 30, b => b.Min.X).Select(p => (AssemblyInstance)document.GetElement(p.AssemblyInstanceId)).ToList();
+            Assert.Equal(2, assemblies.Count);
+            using (var t = new Transaction(document, "Production numbers"))
+            {
+                t.Start();
+                // The production number, a shared parameter the project binds to assemblies.
+                foreach (AssemblyInstance assembly in assemblies)
+                    assembly.AddParameter(ItGlobals.PRODNUMBERPARAM.ToString(), StorageType.String);
+                t.Commit();
+            }
+            document.SelectedIds.Clear();
+            document.SelectedIds.AddRange(assemblies.Select(a => a.Id));
+
+            var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
+            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
+            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
+            try
+            {
+                Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form =>
+                {
+                    form.OutputPath = dir.FullName;
+                    foreach (var box in new[] { "chkPXML13", "chkUXML701", "chkUniCAM52", "chkUniCAM60" })
+                        ((CheckBox)form.Controls.Find(box, true).Single()).Checked = box == format;
+                    ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
+                File.Delete(recent);
+            }
+            // Each panel's file read back: its one concrete layer of 200 mm and its size, 2.51 m and
+            // 1.99 m (the split's gap of 20 mm between them) by 3 m.
+            var read = new List<(string Quality, int Thickness, int Length, int Width)>();
+            foreach (FileInfo file in dir.GetFiles("*", SearchOption.AllDirectories).OrderBy(f => f.Name))
+            {
+                if (format == "chkUniCAM60")
+                {
+                    List<string> slab = File.ReadAllLines(file.FullName).SkipWhile(l => l != "SLABDATE").ToList();
+                    Assert.Equal("600", slab[1]);
+                    Assert.Equal("01", slab[4]);
+                    string[] layer = slab[5].Split(' '), size = slab[6].Split(' ');
+                    read.Add((layer[3] + " " + layer[4], int.Parse(layer[2]), int.Parse(size[0]), int.Parse(size[1])));
+                    continue;
+                }
+                var xml = System.Xml.Linq.XDocument.Load(file.FullName).Descendants().ToList();
+                string Value(string name) => xml.First(e => e.Name.LocalName == name).Value;
+                int Number(string name) => (int)Math.Round(double.Parse(Value(name), System.Globalization.CultureInfo.InvariantCulture));
+                if (format == "chkPXML13")
+                    read.Add((Value("Material"), Number("ProductionThickness"), Number("MaxLength"), Number("MaxWidth")));
+                else
+                {
+                    Assert.Equal("701", Value("VERSION"));
+                    Assert.Single(xml, e => e.Name.LocalName == "LAYER");
+                    read.Add((Value("QUALITY"), Number("THICKNESS"), Number("MAX_LENGTH"), Number("MAX_WIDTH")));
+                }
+            }
+            Assert.Equal(new[] { ("Concrete C35/45", 200, 2510, 3000), ("Concrete C35/45", 200, 1990, 3000) }, read.OrderByDescending(r => r.Length));
+            dir.Delete(true);
+        }
+    }
+}
+
