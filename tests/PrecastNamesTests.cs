@@ -216,6 +216,51 @@ namespace Tests
             Assert.Equal(new[] { ("Concrete C35/45", 200, 2510, 3000), ("Concrete C35/45", 200, 1990, 3000) }, read.OrderByDescending(r => r.Length));
             dir.Delete(true);
         }
+    
+        [Fact]
+        public void AssemblyMadeByHandIsExportedThroughTheGeneralExporter()
+        {
+            var (session, document) = Open("names-handmade.json");
+            AssemblyInstance assembly;
+            using (var t = new Transaction(document, "Assembly"))
+            {
+                t.Start();
+                // Made by hand: the wall itself in an assembly that carries no precast product.
+                assembly = AssemblyInstance.Create(document, new List<ElementId> { new ElementId(30L) }, new ElementId(BuiltInCategory.OST_Walls));
+                assembly.AddParameter(ItGlobals.PRODNUMBERPARAM.ToString(), StorageType.String);
+                t.Commit();
+            }
+            document.SelectedIds.Add(assembly.Id);
+            var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
+            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
+            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
+            try
+            {
+                Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form =>
+                {
+                    form.OutputPath = dir.FullName;
+                    foreach (var box in new[] { "chkPXML13", "chkUXML701", "chkUniCAM52", "chkUniCAM60" })
+                        ((CheckBox)form.Controls.Find(box, true).Single()).Checked = box == "chkPXML13";
+                    ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
+                File.Delete(recent);
+            }
+            // The general exporter's PXML (023's document), read back: the wall of 5 m x 2.5 m, 250 mm.
+            CNCExport.PXML_Document read;
+            using (var reader = new StreamReader(dir.GetFiles("*.pxml", SearchOption.AllDirectories).Single().FullName))
+                read = (CNCExport.PXML_Document)new System.Xml.Serialization.XmlSerializer(typeof(CNCExport.PXML_Document)).Deserialize(reader);
+            Assert.Equal(assembly.Name, read.Order.Product.Slab.SlabNo);
+            var lot = read.Order.Product.Slab.Outline.Single(o => o.type == "lot");
+            var vertices = lot.Shape.Single().SVertex;
+            Assert.Equal(5000.0, vertices.Max(v => v.X) - vertices.Min(v => v.X), 3);
+            Assert.Equal(2500.0, vertices.Max(v => v.Y) - vertices.Min(v => v.Y), 3);
+            Assert.Equal(250.0, lot.Height, 3);
+            dir.Delete(true);
+        }
     }
 }
 
