@@ -2,7 +2,10 @@ namespace Jalranix.ZALRERIO
 {
   /// <summary>
   /// A side of an element or a place relative to it. The first six are the sides of an element's
-  /// local box: the negative and positive ends of each axis (TOP is the positive Y side).
+  /// local box: the negative and positive ends of each axis (TOP is the positive Y side). A wall's
+  /// exteriorSide() is Interior when its exterior face lies on the positive local Y side (Positive),
+  /// else Exterior; the readers' other names of the exterior side on negative Y (External,
+  /// OutSide, TurnedInside, Negativ) stand for Exterior.
   /// </summary>
   public enum Position
   {
@@ -25,12 +28,12 @@ namespace Jalranix.ZALRERIO
     End,
     Interior,
     Exterior,
-    External,
-    OutSide,
-    TurnedInside,
+    External = Exterior,
+    OutSide = Exterior,
+    TurnedInside = Exterior,
     Horizontal,
-    Positive,
+    Positive = Interior,
     Positiv,
-    Negativ,
+    Negativ = Exterior,
   }
 }

@@ -118,20 +118,25 @@ namespace Jalranix.ZALRERIO
         Cut_half_of_profil_with_wall_to_cut,
     }
 
-    /// <summary>The result of checking a part or assembly.</summary>
+    /// <summary>
+    /// The result of checking a part or assembly (flags: the checks add theirs to the base
+    /// result). Valid is no flag; Success and Ok are its other names. A width out of the type's
+    /// range is the invalid value (OutOfRange).
+    /// </summary>
+    [Flags]
     public enum ValidityResult
     {
-        None,
-        Valid,
-        Success,
-        Ok,
-        OutOfRange,
-        PartHasWrongDataType,
-        INVALID_ELEMENTTYPE,
-        INVALID_VALUE,
-        INVALID_VALUES_COUPLED,
-        INVALID_WEIGHT,
-        NON_PRODUCIBLE,
+        Valid = 0,
+        Success = Valid,
+        Ok = Valid,
+        None = 1,
+        OutOfRange = 1 << 1,
+        INVALID_VALUE = OutOfRange,
+        PartHasWrongDataType = 1 << 2,
+        INVALID_ELEMENTTYPE = 1 << 3,
+        INVALID_VALUES_COUPLED = 1 << 4,
+        INVALID_WEIGHT = 1 << 5,
+        NON_PRODUCIBLE = 1 << 6,
     }
 
     /// <summary>Where an annotation goes.</summary>
@@ -190,11 +195,11 @@ namespace Jalranix.ZALRERIO
         Hybrid = Air,
     }
 
-    /// <summary>The kind of opening.</summary>
+    /// <summary>The kind of opening; an element that is no opening is None (Undefined).</summary>
     public enum OpeningType
     {
         None,
-        Undefined,
+        Undefined = None,
         Door,
         Window,
         HoleRect,
@@ -230,12 +235,12 @@ namespace Jalranix.ZALRERIO
         Excluded = 1 << 6,
     }
 
-    /// <summary>The length unit system of a document.</summary>
+    /// <summary>The length unit system of a document (METER is the metric one).</summary>
     public enum UnitLengthType
     {
         Metric,
         Imperial,
-        METER,
+        METER = Metric,
     }
 
     /// <summary>The kind of element that is split.</summary>
@@ -257,7 +262,8 @@ namespace Jalranix.ZALRERIO
     }
 
     /// <summary>The precast command that is running. The split command generates the fields
-    /// (the to-do list reads it under that other name).</summary>
+    /// (the to-do list reads it under that other name); the reinforcement command and the
+    /// reinforcement creator's run are CreateReinforcement under their names.</summary>
     public enum ExecutingCommand
     {
         Debug,
@@ -268,8 +274,8 @@ namespace Jalranix.ZALRERIO
         Update,
         UpdateFinish,
         CreateReinforcement,
-        CreateReinforcements,
-        kCreateReinforcement,
+        CreateReinforcements = CreateReinforcement,
+        kCreateReinforcement = CreateReinforcement,
         CreateDowels,
         CreateMachineData,
         CmdOpeningReinforcement,
