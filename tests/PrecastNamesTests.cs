@@ -136,6 +136,7 @@ namespace Tests
         [Theory]
         [InlineData("chkPXML13")]
         [InlineData("chkUXML701")]
+        [InlineData("chkUniCAM52")]
         [InlineData("chkUniCAM60")]
         public void SplitWallPanelsAreExportedToMachineData(string format)
         {
@@ -192,13 +193,20 @@ namespace Tests
             var read = new List<(string Quality, int Thickness, int Length, int Width)>();
             foreach (FileInfo file in dir.GetFiles("*", SearchOption.AllDirectories).OrderBy(f => f.Name))
             {
-                if (format == "chkUniCAM60")
+                if (file.Extension == ".uni")
                 {
+                    // 5.2 has one more line before the layers, and an 8-character quality field.
                     List<string> slab = File.ReadAllLines(file.FullName).SkipWhile(l => l != "SLABDATE").ToList();
-                    Assert.Equal("600", slab[1]);
-                    Assert.Equal("01", slab[4]);
-                    string[] layer = slab[5].Split(' '), size = slab[6].Split(' ');
-                    read.Add((layer[3] + " " + layer[4], int.Parse(layer[2]), int.Parse(size[0]), int.Parse(size[1])));
+                    int v52 = format == "chkUniCAM52" ? 1 : 0;
+                    Assert.Equal(v52 == 1 ? "502" : "600", slab[1]);
+                    Assert.Equal("01", slab[4 + v52]);
+                    string[] layer = slab[5 + v52].Split(' '), size = slab[6 + v52].Split(' ');
+                    read.Add((v52 == 1 ? layer[3] : layer[3] + " " + layer[4], int.Parse(layer[2]), int.Parse(size[0]), int.Parse(size[1])));
+                    // the contour: from the panel's corner, inside its size
+                    List<string> contour = File.ReadAllLines(file.FullName).SkipWhile(l => l != "CONTOUR_").Skip(4).TakeWhile(l => l.StartsWith("S ")).ToList();
+                    Assert.Equal(4, contour.Count);
+                    Assert.All(contour.SelectMany(l => l.Substring(2).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).Select(int.Parse),
+                        c => Assert.InRange(c, 0, 3000));
                     continue;
                 }
                 var xml = System.Xml.Linq.XDocument.Load(file.FullName).Descendants().ToList();
@@ -213,7 +221,8 @@ namespace Tests
                     read.Add((Value("QUALITY"), Number("THICKNESS"), Number("MAX_LENGTH"), Number("MAX_WIDTH")));
                 }
             }
-            Assert.Equal(new[] { ("Concrete C35/45", 200, 2510, 3000), ("Concrete C35/45", 200, 1990, 3000) }, read.OrderByDescending(r => r.Length));
+            string quality = format == "chkUniCAM52" ? "Concrete" : "Concrete C35/45";
+            Assert.Equal(new[] { (quality, 200, 2510, 3000), (quality, 200, 1990, 3000) }, read.OrderByDescending(r => r.Length));
             dir.Delete(true);
         }
     

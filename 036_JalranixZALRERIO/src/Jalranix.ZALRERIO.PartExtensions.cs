@@ -755,8 +755,8 @@ namespace Jalranix.ZALRERIO
             Boolean bMerge = false,
             ItGeMatrix3d transform = null)
         {
-            // The solid is taken in the part's ECS, not world, so the contour is in part-local
-            // coordinates before the optional transform.
+            // The contour's points are the solid's edges in world coordinates (ItEdgeArray takes
+            // their WorldPoints), so the optional transform takes world coordinates to the target.
             ItSolid solid = ItSolid.getSolid(part, part.ecs());
             if (solid == null) return null;
             List<ItGePolyline2d> polyList = solid.asPolyList();

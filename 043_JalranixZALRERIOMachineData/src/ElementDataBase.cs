@@ -119,7 +119,7 @@ namespace Jalranix.ZALRERIO.MachineData
             foreach (var part in parts)
             {
                 // Unmerged, so the contour is moved into the palette by the transform.
-                var contour = part.getSingleContour(viewDirection, false, false, matWcsToPalette * part.ecs());
+                var contour = part.getSingleContour(viewDirection, false, false, matWcsToPalette);
                 if (contour != null)
                 {
                     contours.Add(contour);
