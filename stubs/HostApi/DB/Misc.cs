@@ -1,4 +1,5 @@
-// Stand-in for smaller host API types: sub-transactions and transaction groups, updater ids,
+// Stand-in for smaller host API types: sub-transactions and transaction groups (a rolled-back group
+// puts the document back as it was when the group started), updater ids,
 // references to geometry, shared-parameter definition files and family placement enums.
 using System;
 
@@ -27,11 +28,13 @@ namespace Autodesk.Revit.DB
         public TransactionGroup(Document document, string name) { Document = document; Name = name; }
         public Document Document { get; }
         public string Name { get; set; }
-        public TransactionStatus Start() => m_status = TransactionStatus.Started;
+        private Document.Snapshot m_start;
+        public TransactionStatus Start() { m_start = Document.TakeSnapshot(); return m_status = TransactionStatus.Started; }
         public TransactionStatus Start(string name) { Name = name; return Start(); }
         public TransactionStatus Commit() => m_status = TransactionStatus.Committed;
         public TransactionStatus Assimilate() => m_status = TransactionStatus.Committed;
-        public TransactionStatus RollBack() => m_status = TransactionStatus.RolledBack;
+        /// <summary>Takes back what the group's transactions committed.</summary>
+        public TransactionStatus RollBack() { if (m_start != null) Document.RestoreSnapshot(m_start); return m_status = TransactionStatus.RolledBack; }
         public TransactionStatus GetStatus() => m_status;
         public bool HasStarted() => m_status == TransactionStatus.Started;
         public void Dispose() { }
