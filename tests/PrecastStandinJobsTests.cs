@@ -31,8 +31,8 @@ namespace Tests
             return (session, document);
         }
 
-        /// <summary>The command after its expiry check, on the host's command data; modal forms that show are answered by the given button name, or closed and noted.</summary>
-        private static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, List<string> shown, string answer = null)
+        /// <summary>The command after its expiry check, on the host's command data; modal forms that show are noted and answered (or closed).</summary>
+        private static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, List<string> shown, Action<Form> answer = null)
         {
             var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
             var commandData = new MivoVel.CommandData(data);
@@ -43,9 +43,9 @@ namespace Tests
                 {
                     foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
                     {
-                        shown.Add(form.Text);
-                        if (answer != null && form.Controls.Find(answer, true).FirstOrDefault() is Button button)
-                            button.PerformClick();
+                        shown.Add(form.GetType().Name + ": " + form.Text + " " + form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(form));
+                        if (answer != null)
+                            answer(form);
                         else
                             form.Close();
                     }
@@ -67,15 +67,21 @@ namespace Tests
                 .Concat(e.GetEntitySchemaGuids().Select(Autodesk.Revit.DB.ExtensibleStorage.Schema.Lookup).SelectMany(schema => schema.ListFields().Where(f => f.ValueType == typeof(string))
                     .Select(f => schema.SchemaName + "." + f.FieldName + "=" + e.GetEntity(schema).Get<string>(f)))).OrderBy(v => v))).ToList();
 
+        private static void Click(Form form, string button) => ((Button)form.Controls.Find(button, true).Single()).PerformClick();
+
         private static void SplitSettings(Document document)
         {
             using (var t = new Transaction(document, "Settings"))
             {
                 t.Start();
                 ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").value = 12.0.toStringCfg();
-                ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                // The lifters of wall panels and of floor elements, as the configuration dialog sets them.
+                foreach (ProductType product in new[] { ProductType.SolidWall, ProductType.SolidSlab })
+                {
+                    ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(product) + ItConfig.formatConfigNodePath("Element", "Lifters")];
+                    lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
+                    lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                }
                 t.Commit();
             }
         }
@@ -96,10 +102,66 @@ namespace Tests
             // (its panels, assemblies and lifters made anew), then asked about the second one, No.
             document.SelectedIds.Clear();
             document.SelectedIds.AddRange(new[] { new ElementId(30L), new ElementId(31L) });
-            Assert.Equal(MivoVel.CmdResult.Cancelled, RunAfterTheCheck(new CmdSplit(), session, document, shown, "No"));
+            Assert.Equal(MivoVel.CmdResult.Cancelled, RunAfterTheCheck(new CmdSplit(), session, document, shown, f => Click(f, "No")));
             Assert.Single(shown);
 
             Assert.Equal(before, State(document));
+        }
+
+        /// <summary>The wall split into panels and the floor into solid-slab elements, each in its assembly, by the split command.</summary>
+        private static void SplitWallAndFloor(ExampleHost.Session session, Document document)
+        {
+            SplitSettings(document);
+            document.SelectedIds.AddRange(new[] { new ElementId(30L), new ElementId(40L) });
+            var shown = new List<string>();
+            // The slab properties dialog: solid slab, OK.
+            MivoVel.CmdResult result = RunAfterTheCheck(new CmdSplit(), session, document, shown, f =>
+            {
+                if (!(f is Autodesk.Precast.UI.Slab.DlgSlabProperties)) { f.Close(); return; }
+                ((Autodesk.Precast.UI.Slab.UserControlSplitType)f.Controls.Find("userControlSplitType1", true).Single()).IndexSelected = 1;
+                Click(f, "cmdOk");
+            });
+            Assert.True(result == MivoVel.CmdResult.Succeeded && shown.Count == 1, result + ": " + string.Join("; ", shown));
+            document.SelectedIds.Clear();
+        }
+
+        [Fact]
+        public void ShopDrawingOfTwoWallPanelsAndAFloorElementMakesASheetForEach()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("standin-b-walls.json");
+            SplitWallAndFloor(session, document);
+            using (var t = new Transaction(document, "Sheet templates"))
+            {
+                t.Start();
+                var config = new ItConfig(document);
+                var settings = config.GetOrCreate();
+                foreach (ProductType product in new[] { ProductType.SolidWall, ProductType.SolidSlab })
+                {
+                    ItCfgNode template = settings.rootNode[ItConfig.getShopDrawingPathForProduct(product)];
+                    template[ItConfig.formatConfigNodePath("Template", "FamilyName")].value = "Precast Sheet";
+                    template[ItConfig.formatConfigNodePath("Template", "FamilyType")].value = "A3";
+                    settings.rootNode[ItConfig.getBasePathForProduct(product) + ItConfig.formatConfigNodePath("ShopDrawing", "CenterOfGravityDisplayFamily")]["FamilyName"].value = RalraNia.Localisation.Localise("cfgNoSelection");
+                }
+                config.setConfigData(settings);
+                t.Commit();
+            }
+            List<Part> panels = PartUtils.GetAssociatedParts(document, new ElementId(30L), false, true).Select(document.GetElement).Cast<Part>()
+                .OrderBy(p => p.get_BoundingBox(null).Min.X).ToList();
+            Part slab = PartUtils.GetAssociatedParts(document, new ElementId(40L), false, true).Select(document.GetElement).Cast<Part>().First();
+            List<ElementId> assemblies = new[] { panels.First(), panels.Last(), slab }.Select(p => p.AssemblyInstanceId).ToList();
+            Assert.Equal(ProductType.SolidSlab, ((AssemblyInstance)document.GetElement(assemblies[2])).productType());
+            document.SelectedIds.AddRange(assemblies);
+
+            var shown = new List<string>();
+            MivoVel.CmdResult result = RunAfterTheCheck(new CmdShopDrawing(), session, document, shown);
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + string.Join("; ", shown));
+            Assert.Empty(shown.Where(s => !s.StartsWith("Form: ")));
+
+            // A sheet for each assembly, with its title block.
+            List<ViewSheet> sheets = document.Elements.OfType<ViewSheet>().ToList();
+            Assert.Equal(assemblies.OrderBy(id => id.Value), sheets.Select(s => s.AssociatedAssemblyInstanceId).OrderBy(id => id.Value));
+            Assert.All(sheets, sheet => Assert.Contains(document.Elements.OfType<FamilyInstance>(), f => f.OwnerViewId == sheet.Id && f.Symbol?.Name == "A3"));
         }
     }
 }

@@ -34,7 +34,6 @@ namespace Jalranix.ZALRERIO
     TTypeSlab,
     DoubleTee,
     kHCS_Extension,
-    kSlab,
     kTruss,
 
     WallDB,
@@ -122,6 +121,7 @@ namespace Jalranix.ZALRERIO
     ProductType_Slab = SolidSlab,
     Slab = SolidSlab,
     Slab_Manufactured_PC = SolidSlab,
+    kSlab = SolidSlab,
     SlabFlg = GirderSlab,
     GDSlab = GirderSlab,
     GDS = GirderSlab,

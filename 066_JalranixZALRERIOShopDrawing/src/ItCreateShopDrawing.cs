@@ -2215,7 +2215,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing
         /// </summary>
         private void hideViewportFrame(ViewSheet sheet)
         {
-            var fspe = new FilteredElementCollector(doc);
+            var fspe = new FilteredElementCollector(doc, sheet.Id);
             fspe.WhereElementIsNotElementType();
             fspe.OfClass(typeof(FamilyInstance));
             fspe.OfCategory(BuiltInCategory.OST_GenericAnnotation);
