@@ -163,5 +163,56 @@ namespace Tests
             Assert.Equal(assemblies.OrderBy(id => id.Value), sheets.Select(s => s.AssociatedAssemblyInstanceId).OrderBy(id => id.Value));
             Assert.All(sheets, sheet => Assert.Contains(document.Elements.OfType<FamilyInstance>(), f => f.OwnerViewId == sheet.Id && f.Symbol?.Name == "A3"));
         }
+
+        [Fact]
+        public void PlaceOnLineJoinsAConnectorAtEachCrossingOfTwoLinesWithThreePanelsToItsPanelsAssembly()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("standin-b-walls.json", 30);
+            SplitSettings(document);
+            var shown = new List<string>();
+            Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdSplit(), session, document, shown));
+            List<Part> panels = PartUtils.GetAssociatedParts(document, new ElementId(30L), false, true).Select(document.GetElement).Cast<Part>()
+                .OrderBy(p => p.get_BoundingBox(null).Min.X).ToList();
+            Assert.Equal(3, panels.Count);
+
+            // Two lines drawn on the wall's outer face, across the three panels, selected.
+            var lines = new List<ElementId>();
+            using (var t = new Transaction(document, "Lines"))
+            {
+                t.Start();
+                double y = -0.32808398950131235;
+                SketchPlane plane = SketchPlane.Create(document, Plane.CreateByNormalAndOrigin(new XYZ(0, -1, 0), new XYZ(0, y, 0)));
+                foreach (double z in new[] { 3.0, 6.5 })
+                    lines.Add(document.Create.NewModelCurve(Line.CreateBound(new XYZ(-1, y, z), new XYZ(34, y, z)), plane).Id);
+                t.Commit();
+            }
+            document.SelectedIds.Clear();
+            document.SelectedIds.AddRange(lines);
+
+            // The family type dialog: the wall connector, OK.
+            MivoVel.CmdResult result = RunAfterTheCheck(new CmdPlaceOnLine(), session, document, shown, f =>
+            {
+                ((System.Windows.Forms.ComboBox)f.Controls.Find("cboFamily", true).Single()).SelectedItem = "Wall connector";
+                Click(f, "cmdOk");
+            });
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + string.Join("; ", shown));
+
+            // Each line enters each panel at one joint from either end: a connector on each side of
+            // each panel, on each line, in the assembly of the panel it is on; the lines are used up.
+            List<FamilyInstance> connectors = document.Elements.OfType<FamilyInstance>().Where(f => f.Symbol?.Name == "WC 100").ToList();
+            Assert.Equal(12, connectors.Count);
+            foreach (Part panel in panels)
+            {
+                var assembly = (AssemblyInstance)document.GetElement(panel.AssemblyInstanceId);
+                List<FamilyInstance> onPanel = connectors.Where(c => c.HostId == panel.Id).ToList();
+                Assert.Equal(4, onPanel.Count);
+                Assert.All(onPanel, c => Assert.Equal(assembly.Id, c.AssemblyInstanceId));
+            }
+            Assert.All(lines, id => Assert.Null(document.GetElement(id)));
+            // The changed assemblies keep their position numbers (in their types' names), one each.
+            List<string> numbers = panels.Select(p => document.GetElement(document.GetElement(p.AssemblyInstanceId).GetTypeId()).Name).ToList();
+            Assert.Equal(new[] { "001", "002", "003" }, numbers.Select(n => n.Substring(n.Length - 3)).OrderBy(n => n));
+        }
     }
 }

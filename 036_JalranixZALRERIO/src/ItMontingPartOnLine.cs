@@ -70,7 +70,10 @@ namespace Jalranix.ZALRERIO
                 }
             }
 
-            // Assembly membership runs in its own transaction after all instances are committed.
+            // Assembly membership runs in its own transaction after all instances are committed;
+            // the container is created first, and the assembly step fills it with the assemblies
+            // it changes.
+            m_assemblyUpdater = new AssembliesContainer(m_doc);
             using (var trans =
               ItTransactionManager.Instance.start(m_doc, Localisation.Localise("transactionNameCreateMountingParts")))
             {
@@ -78,9 +81,6 @@ namespace Jalranix.ZALRERIO
                 trans.commit();
             }
 
-            // The container is created here, after the assembly step has already called
-            // addAssembly on the field, so that step relies on an earlier instance of it.
-            m_assemblyUpdater = new AssembliesContainer(m_doc);
             // Without any changed assembly, position numbering is skipped and the result is still
             // success.
             if (!m_assemblyUpdater.AssembliesToUpdate.Any())

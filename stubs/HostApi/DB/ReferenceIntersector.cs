@@ -1,7 +1,7 @@
 // Stand-in for the host API's ReferenceIntersector: casts a ray from a point and finds where it
 // meets the faces of the elements' solids (face references) and passes through their edges (edge
 // references), nearest first, each reference with the point hit; elements without solids are met
-// by their boxes.
+// by their boxes, parts that were divided again are passed by.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -25,7 +25,9 @@ namespace Autodesk.Revit.DB
             bool edges = TargetType == FindReferenceTarget.Edge || TargetType == FindReferenceTarget.Element || TargetType == FindReferenceTarget.All;
             foreach (Element element in View.Document.Elements)
             {
-                if (element is View || element is ElementType || (m_filter != null && !m_filter.PassesFilter(element))) continue;
+                // A part divided into parts of its own is not shown, only its parts are.
+                if (element is View || element is ElementType || (m_filter != null && !m_filter.PassesFilter(element))
+                    || (element is Part && PartUtils.HasAssociatedParts(View.Document, element.Id))) continue;
                 List<Solid> solids = element.GeometryObjects.OfType<Solid>().ToList();
                 if (solids.Count == 0)
                 {
