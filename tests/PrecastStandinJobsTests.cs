@@ -214,5 +214,48 @@ namespace Tests
             List<string> numbers = panels.Select(p => document.GetElement(document.GetElement(p.AssemblyInstanceId).GetTypeId()).Name).ToList();
             Assert.Equal(new[] { "001", "002", "003" }, numbers.Select(n => n.Substring(n.Length - 3)).OrderBy(n => n));
         }
+
+        [Fact]
+        public void SwapOfTheFirstAndLastPanelOfAWallSwapsTheirWidthsAndRebuildsTheirAssembliesWithLifters()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("standin-b-walls.json", 30);
+            SplitSettings(document);
+            var shown = new List<string>();
+            Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdSplit(), session, document, shown));
+            Func<List<Part>> panels = () => PartUtils.GetAssociatedParts(document, new ElementId(30L), false, true).Select(document.GetElement).Cast<Part>()
+                .OrderBy(p => p.get_BoundingBox(null).Min.X).ToList();
+            Func<Part, double> width = p => p.get_BoundingBox(null).Max.X - p.get_BoundingBox(null).Min.X;
+            List<double> widths = panels().Select(width).ToList();
+            Assert.Equal(3, widths.Count);
+
+            // The first and last panels' assemblies selected.
+            document.SelectedIds.Clear();
+            document.SelectedIds.AddRange(new[] { panels().First().AssemblyInstanceId, panels().Last().AssemblyInstanceId });
+            MivoVel.CmdResult result = RunAfterTheCheck(new CmdSwapElements(), session, document, shown);
+            Assert.True(result == MivoVel.CmdResult.Succeeded && shown.Count == 0, result + ": " + string.Join("; ", shown));
+
+            // The wall is divided anew with the two widths swapped; each new panel is in an
+            // assembly of its own that holds it and its two lifters, and no lifter or assembly of
+            // the old panels is left.
+            List<Part> swapped = panels();
+            Assert.Equal(new[] { widths[2], widths[1], widths[0] }, swapped.Select(width).ToArray(), new ToleranceComparer());
+            foreach (Part panel in swapped)
+            {
+                var assembly = (AssemblyInstance)document.GetElement(panel.AssemblyInstanceId);
+                Assert.Equal(ProductType.SolidWall, assembly.productType());
+                List<Element> members = assembly.GetMemberIds().Select(document.GetElement).ToList();
+                Assert.Contains(panel, members);
+                Assert.Equal(2, members.OfType<FamilyInstance>().Count(f => f.Symbol.Name == "6000-2.5-0120" && f.HostId == panel.Id));
+            }
+            Assert.Equal(3, document.Elements.OfType<AssemblyInstance>().Count());
+            Assert.Equal(6, document.Elements.OfType<FamilyInstance>().Count(f => f.Symbol?.Name == "6000-2.5-0120"));
+        }
+
+        private class ToleranceComparer : IEqualityComparer<double>
+        {
+            public bool Equals(double a, double b) => Math.Abs(a - b) < 1e-6;
+            public int GetHashCode(double value) => 0;
+        }
     }
 }

@@ -201,6 +201,9 @@ namespace Jalranix.ZALRERIO.Commands
                                 }
                             }
                             tr.commit();
+                            // As after a split: the new parts get their assemblies (with their
+                            // lifters) once the swap is committed.
+                            PrecastSplit.createAssemblies(Document, elements1, elements2);
                             break;
                         default:
                             tr.rollback();

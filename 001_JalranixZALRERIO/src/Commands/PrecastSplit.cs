@@ -333,7 +333,7 @@ namespace Jalranix.ZALRERIO.Commands {
         /// <param name="document">document in which we are doing the split</param>
         /// <param name="createdWallParts">list of Ids of the created parts after the split of a wall</param>
         /// <param name="createdFloorParts">list of Ids of the created parts after the split of a floor</param>
-        private static void createAssemblies(Document document, List<ElementId> createdWallParts, List<ElementId> createdFloorParts) {
+        internal static void createAssemblies(Document document, List<ElementId> createdWallParts, List<ElementId> createdFloorParts) {
             if (createdWallParts.Count > 0 || createdFloorParts.Count > 0) {
                 // Wall and floor part ids are merged into one sorted set, so one id is never
                 // listed twice.

@@ -54,9 +54,13 @@ namespace Autodesk.Revit.DB
             m_elements.Remove(id.Value);
             NoteRemovedForUndo(e);
             deleted.Add(id);
-            // Elements that depend on the deleted one (owned by it as their view or type) go with it.
-            foreach (Element dependent in m_elements.Values.Where(x => x.OwnerViewId == id || x.TypeId == id).ToList())
-                deleted.AddRange(Delete(dependent.Id));
+            // Elements that depend on the deleted one (owned by it as their view or type, or hosted by it) go with it.
+            foreach (Element dependent in m_elements.Values.Where(x => x.OwnerViewId == id || x.TypeId == id || (x as FamilyInstance)?.HostId == id).ToList())
+                if (GetElement(dependent.Id) != null)
+                    deleted.AddRange(Delete(dependent.Id));
+            // So does an assembly whose members are all deleted.
+            if (GetElement(e.AssemblyInstanceId) is AssemblyInstance assembly && assembly.GetMemberIds().All(m => GetElement(m) == null))
+                deleted.AddRange(Delete(assembly.Id));
             Note(log => log.Deleted, id);
             return deleted;
         }

@@ -92,9 +92,9 @@ namespace Autodesk.Revit.Creation
 
         public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType)
         {
-            // A wall hosts the instance along its line, facing its exterior.
+            // A wall hosts the instance along its line, facing its exterior, upright.
             XYZ facing = host is Wall wall ? wall.Orientation : XYZ.BasisY;
-            FamilyInstance fi = Place(symbol, location, facing.CrossProduct(XYZ.BasisZ).Negate(), facing, host);
+            FamilyInstance fi = Place(symbol, location, facing.CrossProduct(XYZ.BasisZ), facing, host);
             fi.StructuralType = structuralType;
             return fi;
         }
