@@ -37,7 +37,7 @@ namespace Autodesk.Revit.DB
         public TransactionStatus RollBack() { if (m_start != null) Document.RestoreSnapshot(m_start); return m_status = TransactionStatus.RolledBack; }
         public TransactionStatus GetStatus() => m_status;
         public bool HasStarted() => m_status == TransactionStatus.Started;
-        public void Dispose() { }
+        public void Dispose() { if (m_status == TransactionStatus.Started) RollBack(); }
     }
 
     public class UpdaterId
