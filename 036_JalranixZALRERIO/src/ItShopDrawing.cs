@@ -110,10 +110,10 @@ public class ItShopDrawing : ItBase
             return Result.InvalidElement;
         }
 
-        // get paramters from part
+        // get paramters from part (the assembly type's, as the numbering and setMassWidthLengthParameters write them)
         var posNrParameter = ItParameter.getParameter(m_assembly, ItGlobals.POSNUMBERPARAM, true, false);
-        var elementMassParam = ItParameter.getParameter(m_assembly, ItGlobals.ELEMENTMASSPARAM, true);
-        var elementWeightParam = ItParameter.getParameter(m_assembly, ItGlobals.ELEMENTWEIGHTPARAM);
+        var elementMassParam = ItParameter.getParameter(m_assembly, ItGlobals.ELEMENTMASSPARAM, true, false);
+        var elementWeightParam = ItParameter.getParameter(m_assembly, ItGlobals.ELEMENTWEIGHTPARAM, false, false);
 
         // get paramters from sheet
         var posNrSheetParam = ItParameter.getParameter(m_sheet, ItGlobals.POSNOSHEETPARAM, true);
