@@ -1,7 +1,7 @@
 // Stand-in for the host's native document-view classes: the MFC document of a view frame
 // (MFCDoc), the MFC dialog view a preview control shows (MFCDlgView), the modification scope of
-// a document in which picks run (ModScope), and the weak reference a managed wrapper may hold to
-// a native object (NativeWeakRef, a ProxyLink).
+// a document in which picks run (ModScope, answering the picks handed to it), and the weak
+// reference a managed wrapper may hold to a native object (NativeWeakRef, a ProxyLink).
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
@@ -37,9 +37,23 @@ internal unsafe struct ModScope
             throw new Autodesk.Revit.Exceptions.InvalidObjectException("The selection's document is not valid (" + functionName + ").");
     }
 
-    /// <summary>A pick waits for the user's clicks; the stand-in has no user, so the pick is cancelled.</summary>
-    internal static IList<Reference> pickObject(ModScope* scope, ObjectType objectType, bool multiple, ISelectionFilter filter, string statusPrompt, IList<Reference> preSelected) =>
-        throw new Autodesk.Revit.Exceptions.OperationCanceledException("The user aborted the pick operation.");
+    /// <summary>The elements the user is to pick, in order; handed in by the caller (a test or a try), as the stand-in has no user.</summary>
+    internal static readonly Queue<Element> Picks = new Queue<Element>();
+
+    /// <summary>A pick of elements takes the next one of Picks that the filter allows (a multiple pick all of them); with none left, or for a face, edge or point, the pick is cancelled.</summary>
+    internal static IList<Reference> pickObject(ModScope* scope, ObjectType objectType, bool multiple, ISelectionFilter filter, string statusPrompt, IList<Reference> preSelected)
+    {
+        var picked = new List<Reference>();
+        while (objectType == ObjectType.Element && Picks.Count > 0 && (multiple || picked.Count == 0))
+        {
+            Element element = Picks.Dequeue();
+            if (filter == null || filter.AllowElement(element))
+                picked.Add(new Reference(element));
+        }
+        if (picked.Count == 0)
+            throw new Autodesk.Revit.Exceptions.OperationCanceledException("The user aborted the pick operation.");
+        return picked;
+    }
 
     internal static IList<Element> pickElementsByRectangle(ModScope* scope, ISelectionFilter filter, string statusPrompt) =>
         throw new Autodesk.Revit.Exceptions.OperationCanceledException("The user aborted the pick operation.");

@@ -54,8 +54,9 @@ namespace Autodesk.Revit.DB
             m_elements.Remove(id.Value);
             NoteRemovedForUndo(e);
             deleted.Add(id);
-            // Elements that depend on the deleted one (owned by it as their view or type) go with it.
-            foreach (Element dependent in m_elements.Values.Where(x => x.OwnerViewId == id || x.TypeId == id).ToList())
+            // Elements that depend on the deleted one (owned by it as their view or type, members of
+            // the deleted assembly) go with it.
+            foreach (Element dependent in m_elements.Values.Where(x => x.OwnerViewId == id || x.TypeId == id || x.AssemblyInstanceId == id).ToList())
                 deleted.AddRange(Delete(dependent.Id));
             Note(log => log.Deleted, id);
             return deleted;

@@ -1,7 +1,7 @@
 // Stand-in for the host API's element geometry: BoundingBoxXYZ, the detail level of Options,
 // GeometryInstance (a symbol's geometry placed by a transform), ReferenceWithContext, an element's
-// own solids (Element.get_Geometry hands them out, get_BoundingBox bounds them), and the debug
-// drawing API: SketchPlane.Create, ModelCurve and Document.Create.NewModelCurve(Array).
+// own solids (Element.get_Geometry hands them out, get_BoundingBox bounds them; a bar's box holds
+// its bars), and the debug drawing API: SketchPlane.Create, ModelCurve and Document.Create.NewModelCurve(Array).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,6 +103,8 @@ namespace Autodesk.Revit.DB
         {
             if (this is Viewport viewport)
                 return viewport.GetBoxOnSheet();
+            if (this is Structure.Rebar rebar)
+                return rebar.GetBarsBox();
             var solids = m_geometry.OfType<Solid>().Concat(m_geometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry().OfType<Solid>()));
             var boxes = solids.Select(s => s.GetBoundingBox()).Where(b => b != null).ToList();
             if (boxes.Count == 0) return null;

@@ -14,8 +14,7 @@ namespace Autodesk.Revit.DB
         public static IList<Reference> GetSideFaces(HostObject hostObject, ShellLayerType shellLayerType)
         {
             XYZ outward = (hostObject as Wall)?.Orientation ?? XYZ.BasisY;
-            IList<Reference> faces = Facing(hostObject, shellLayerType == ShellLayerType.Exterior ? outward : outward.Negate());
-            return faces.Count > 0 ? faces : new List<Reference> { new Reference(hostObject.Id, shellLayerType == ShellLayerType.Exterior ? "EXTERIOR:SURFACE" : "INTERIOR:SURFACE") };
+            return Facing(hostObject, shellLayerType == ShellLayerType.Exterior ? outward : outward.Negate());
         }
 
         /// <summary>The upward faces of a floor's (or roof's) solids.</summary>

@@ -104,7 +104,8 @@ namespace Autodesk.Revit.DB
         /// <summary>The element's solid cut into its compound-structure layers (exterior first for walls, top first for floors).</summary>
         private static List<(Solid, ElementId)> LayerSolids(HostObject host)
         {
-            Solid solid = host.GeometryObjects.OfType<Solid>().FirstOrDefault();
+            // A copy: the parts get faces of their own, the host's faces keep their references to the host.
+            Solid solid = host.GeometryObjects.OfType<Solid>().Select(SolidUtils.Clone).FirstOrDefault();
             IList<CompoundStructureLayer> layers = (host.Document.GetElement(host.TypeId) as HostObjAttributes)?.GetCompoundStructure()?.GetLayers() ?? new List<CompoundStructureLayer>();
             if (layers.Count == 0)
                 return new List<(Solid, ElementId)> { (solid, ElementId.InvalidElementId) };
@@ -152,7 +153,8 @@ namespace Autodesk.Revit.DB
             {
                 var part = (Part)document.GetElement(id);
                 maker.SourceIds.Add(id);
-                List<Solid> pieces = part.GeometryObjects.OfType<Solid>().ToList();
+                // Copies, as for parts made from an element: a divided part keeps its own faces.
+                List<Solid> pieces = part.GeometryObjects.OfType<Solid>().Select(SolidUtils.Clone).ToList();
                 foreach (Plane plane in planes)
                     pieces = pieces.SelectMany(s => Split(s, plane)).ToList();
                 foreach (Solid piece in pieces.DefaultIfEmpty(null))
@@ -227,6 +229,10 @@ namespace Autodesk.Revit.DB
             assembly.Name = type.Name;
             // A new assembly is not locked (its built-in lock parameter reads 0).
             assembly.AddParameter(BuiltInParameter.ASSEMBLY_VIEW_ASSEMBLY_LOCKED.ToString(), StorageType.Integer).Init(0);
+            // Its built-in precast modeling property and the flag that freezes it for the precast
+            // updater (not frozen), both writable.
+            assembly.AddParameter(BuiltInParameter.ZALRERIO_ASSEMBLY_MODELING_PROPERTY.ToString(), StorageType.Integer).Init(0);
+            assembly.AddParameter(BuiltInParameter.DWG_FAMILY_IGNORED.ToString(), StorageType.Integer).Init(0);
             document.AddElement(assembly);
             assembly.AddMemberIds(assemblyMemberIds);
             assembly.Origin = assembly.GetCenter();

@@ -1,6 +1,7 @@
 // Stand-in for the host API's Selection, the half that the part 042 lacks: the selection of a
 // UIDocument (the ids selected in its document), read and set, and the picks that the other half
-// forwards to. Picks wait for the user; the stand-in has none, so they are cancelled.
+// forwards to. Picks wait for the user; the stand-in has none: element picks take the elements
+// handed to ModScope.Picks, the other picks are cancelled.
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;

@@ -155,6 +155,20 @@ namespace Autodesk.Revit.DB.Structure
 
         public Transform GetMovedBarTransform(int barPositionIndex) => Transform.Identity;
 
+        /// <summary>The box of the bars (their centerlines at every bar position, widened by the bar radius); null without curves.</summary>
+        internal BoundingBoxXYZ GetBarsBox()
+        {
+            List<XYZ> points = Enumerable.Range(0, NumberOfBarPositions).Where(DoesBarExistAtPosition)
+                .SelectMany(i => GetCenterlineCurves(false, false, false, MultiplanarOption.IncludeAllMultiplanarCurves, i)).SelectMany(c => c.Tessellate()).ToList();
+            if (points.Count == 0) return null;
+            double r = ((Document?.GetElement(TypeId) as RebarBarType)?.BarModelDiameter ?? 0) / 2;
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X) - r, points.Min(p => p.Y) - r, points.Min(p => p.Z) - r),
+                Max = new XYZ(points.Max(p => p.X) + r, points.Max(p => p.Y) + r, points.Max(p => p.Z) + r)
+            };
+        }
+
         public double Volume
         {
             get
