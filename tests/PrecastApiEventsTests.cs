@@ -97,6 +97,10 @@ namespace Tests
                             ItCfgNode lifterNode = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
                             lifterNode[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
                             lifterNode[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                            // The bracing inserts' family and type, which the split looks up for each panel (a solid panel has no shells and gets none).
+                            ItCfgNode bracing = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "BracingInserts", "BracingInserts")];
+                            bracing["FamilyName"].value = "Bracing insert";
+                            bracing["FamilyType"].value = "M20";
                             tr.commit();
                         }
                         result = PrecastSplit.DoSplit(document, new List<Element> { wall }, new List<Element>());

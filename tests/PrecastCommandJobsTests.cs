@@ -110,6 +110,10 @@ namespace Tests
                 ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
                 lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
                 lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                // The bracing inserts' family and type, which the split looks up for each panel (a solid panel has no shells and gets none).
+                ItCfgNode bracing = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "BracingInserts", "BracingInserts")];
+                bracing["FamilyName"].value = "Bracing insert";
+                bracing["FamilyType"].value = "M20";
                 t.Commit();
             }
 

@@ -32,6 +32,10 @@ namespace Tests
                 ItCfgNode lifters = new ItConfig(doc).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
                 lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
                 lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                // The bracing inserts' family and type, which the split looks up for each panel (a solid panel has no shells and gets none).
+                ItCfgNode bracing = new ItConfig(doc).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "BracingInserts", "BracingInserts")];
+                bracing["FamilyName"].value = "Bracing insert";
+                bracing["FamilyType"].value = "M20";
                 t.Commit();
             }
             Assert.Equal(MivoVel.CmdResult.Succeeded, PrecastSplit.DoSplit(doc, new List<Element> { wall }, new List<Element>()));

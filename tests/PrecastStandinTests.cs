@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using Jalranix.ZALRERIO;
+using Jalranix.ZALRERIO.Commands;
+using Jalranix.ZALRERIO.Config;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Precast commands (047) that the stand-in host stopped before (rebar to custom fabric sheets,
+    /// mounting parts, manual numbering, the updater switches), run after their expiry check on two
+    /// solid walls that the split command cut into five panel assemblies.
+    /// </summary>
+    [Collection("precast core")]
+    public class PrecastStandinTests
+    {
+        private static (ExampleHost.Session, Document) Open(string name)
+        {
+            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
+            Document document = session.UIApplication.OpenAndActivateDocument(
+                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
+            return (session, document);
+        }
+
+        private static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, out string message)
+        {
+            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
+            var commandData = new MivoVel.CommandData(data);
+            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
+            command.initInstance(commandData);
+            command.TransactionManager.reset(document);
+            message = string.Empty;
+            return command.execute(commandData, ref message, new ElementSet());
+        }
+
+        /// <summary>The message of the last command run.</summary>
+        private static string s_message;
+
+        /// <summary>Runs the command with the given elements selected; the modal forms that show are answered by answer (closed when it gives false), their texts kept in shown.</summary>
+        private static MivoVel.CmdResult Run(IItExternalCommand command, ExampleHost.Session session, Document document, IEnumerable<ElementId> selected, List<string> shown, Func<Form, bool> answer = null)
+        {
+            document.SelectedIds.Clear();
+            document.SelectedIds.AddRange(selected);
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                    if (answer == null || !answer(form))
+                    {
+                        shown.Add(form.Text + ": " + string.Join(" | ", Texts(form)));
+                        form.Close();
+                    }
+            };
+            timer.Start();
+            try { return RunAfterTheCheck(command, session, document, out s_message); }
+            finally { timer.Dispose(); }
+        }
+
+        private static IEnumerable<string> Texts(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Texts(c))).Where(t => !string.IsNullOrEmpty(t));
+
+        /// <summary>The two walls split as the split command runs it (the bracing inserts' family configured, which it looks up): panels of at most 12 ft with their lifters, each in an assembly; the panels in order along each wall.</summary>
+        private static (ExampleHost.Session, Document, List<Part>) SplitWalls()
+        {
+            var (session, document) = Open("standin-a-walls.json");
+            using (var t = new Transaction(document, "Settings"))
+            {
+                t.Start();
+                ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").value = 12.0.toStringCfg();
+                ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
+                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
+                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                ItCfgNode bracing = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "BracingInserts", "BracingInserts")];
+                bracing["FamilyName"].value = "Bracing insert";
+                bracing["FamilyType"].value = "M20";
+                t.Commit();
+            }
+            var shown = new List<string>();
+            MivoVel.CmdResult result = Run(new CmdSplit(), session, document, new[] { new ElementId(30L), new ElementId(31L) }, shown);
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + s_message);
+            Assert.True(shown.Count == 0, string.Join("\n", shown));
+            List<Part> panels = new[] { 30L, 31L }.SelectMany(w => PartUtils.GetAssociatedParts(document, new ElementId(w), false, true).Select(document.GetElement).Cast<Part>()
+                .OrderBy(p => p.get_BoundingBox(null).Min.X)).ToList();
+            Assert.Equal(5, panels.Count);
+            Assert.All(panels, p => Assert.IsType<AssemblyInstance>(document.GetElement(p.AssemblyInstanceId)));
+            document.SelectedIds.Clear();
+            return (session, document, panels);
+        }
+
+        /// <summary>A bar along the line from a to b, hosted by the panel.</summary>
+        private static Rebar Bar(Document document, Part panel, XYZ a, XYZ b) =>
+            Rebar.CreateFromCurves(document, RebarStyle.Standard, (RebarBarType)document.GetElement(new ElementId(80L)), panel, XYZ.BasisY,
+                new List<Curve> { Line.CreateBound(a, b) }, null, true, true);
+
+        /// <summary>A mesh of bars in the panel's middle plane: horizontal bars every 150 mm, vertical ones one bar diameter behind them.</summary>
+        private static List<ElementId> Mesh(Document document, Part panel)
+        {
+            BoundingBoxXYZ box = panel.get_BoundingBox(null);
+            double d = 0.032808398950131233, y = (box.Min.Y + box.Max.Y) / 2, step = 0.15.MeterToFeet();
+            var ids = new List<ElementId>();
+            for (double z = box.Min.Z + step; z < box.Max.Z - step / 2; z += step)
+                ids.Add(Bar(document, panel, new XYZ(box.Min.X + 0.2, y, z), new XYZ(box.Max.X - 0.2, y, z)).Id);
+            for (double x = box.Min.X + step; x < box.Max.X - step / 2; x += step)
+                ids.Add(Bar(document, panel, new XYZ(x, y + d, box.Min.Z + 0.2), new XYZ(x, y + d, box.Max.Z - 0.2)).Id);
+            return ids;
+        }
+
+        [Fact]
+        public void ConvertRebarTurnsAssembliesOfBarsIntoCustomFabricSheets()
+        {
+            var (session, document, panels) = SplitWalls();
+            var assemblies = new List<ElementId>();
+            using (var t = new Transaction(document, "Bars"))
+            {
+                t.Start();
+                foreach (Part panel in new[] { panels[0], panels[3] })
+                    assemblies.Add(AssemblyInstance.Create(document, Mesh(document, panel), new ElementId(BuiltInCategory.OST_Rebar)).Id);
+                t.Commit();
+            }
+
+            var shown = new List<string>();
+            MivoVel.CmdResult result = Run(new CmdConvertRebar(), session, document, assemblies, shown);
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + " " + string.Join("; ", shown) + " " + string.Join("; ", ItFailures.PostedWarnings.Keys.Select(k => k.Guid)));
+            Assert.Empty(shown);
+            // Each assembly became a custom fabric sheet in its panel; the assemblies and their bars are gone.
+            List<FabricSheet> sheets = document.Elements.OfType<FabricSheet>().ToList();
+            Assert.Equal(2, sheets.Count);
+            Assert.Equal(new[] { panels[0].Id, panels[3].Id }, sheets.Select(s => s.HostId).OrderBy(i => i.Value));
+            Assert.All(sheets, s => Assert.True(((FabricSheetType)document.GetElement(s.GetTypeId())).IsCustom()));
+            Assert.All(assemblies, id => Assert.Null(document.GetElement(id)));
+            Assert.Empty(document.Elements.OfType<Rebar>());
+        }
+
+        [Fact]
+        public void AddMountingPartsPutsAPanelsHostedBarIntoItsAssembly()
+        {
+            var (session, document, panels) = SplitWalls();
+            var assembly = (AssemblyInstance)document.GetElement(panels[1].AssemblyInstanceId);
+            Rebar bar;
+            using (var t = new Transaction(document, "Bar"))
+            {
+                t.Start();
+                BoundingBoxXYZ box = panels[1].get_BoundingBox(null);
+                double y = (box.Min.Y + box.Max.Y) / 2;
+                bar = Bar(document, panels[1], new XYZ(box.Min.X + 0.5, y, 1.0), new XYZ(box.Max.X - 0.5, y, 1.0));
+                t.Commit();
+            }
+
+            var shown = new List<string>();
+            Assert.Equal(MivoVel.CmdResult.Succeeded, Run(new CmdAddMountingPartsToAssembly(), session, document, new[] { assembly.Id }, shown));
+            // The bar joined the panel's assembly, and the summary said so.
+            Assert.Equal(assembly.Id, bar.AssemblyInstanceId);
+            Assert.Contains(bar.Id, assembly.GetMemberIds());
+            Assert.Contains("messageTextMountingPartsAddedToAssemblies", Assert.Single(shown));
+        }
+
+        /// <summary>Starts the precast debug modes anew with the given ones on (the debug file in the current folder, read at the modes' first use).</summary>
+        private static void DebugModes(params string[] modes)
+        {
+            string file = Environment.CurrentDirectory + "\\PrecastDebug.ini";
+            if (modes.Length > 0) File.WriteAllLines(file, modes); else File.Delete(file);
+            typeof(DbgModesContainer).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        [Fact]
+        public void PositioningNumbersThePickedAssembliesFromTheDialogsStartNumber()
+        {
+            var (session, document, panels) = SplitWalls();
+            // The positioning button shows in the assembly numbering mode only (the split ran without it).
+            DebugModes("AssemblyNumbering");
+            try { Positioning(session, document, panels); }
+            finally { DebugModes(); }
+        }
+
+        private static void Positioning(ExampleHost.Session session, Document document, List<Part> panels)
+        {
+            using (var t = new Transaction(document, "Position number"))
+            {
+                t.Start();
+                // The position number, a shared parameter the project binds to assembly types (the
+                // add-in's shared parameter file is not in the repository).
+                foreach (AssemblyType type in document.Elements.OfType<AssemblyType>())
+                    type.AddParameter(ItGlobals.POSNUMBERPARAM.ToString(), StorageType.String);
+                t.Commit();
+            }
+            List<AssemblyInstance> picked = new[] { panels[4], panels[0], panels[2] }.Select(p => (AssemblyInstance)document.GetElement(p.AssemblyInstanceId)).ToList();
+            picked.ForEach(ModScope.Picks.Enqueue);
+            var shown = new List<string>();
+            MivoVel.CmdResult result;
+            try
+            {
+                // The dialog: wall elements, start number 7, Start.
+                result = Run(new CmdPositioning(), session, document, new ElementId[0], shown, form =>
+                {
+                    if (!(form is ItDlgPositioning dialog))
+                        return false;
+                    var types = (System.Windows.Forms.ComboBox)dialog.Controls.Find("cboElementType", true).Single();
+                    types.SelectedItem = types.Items.Cast<object>().First(i => RalraNia.ListItemHelper<Jalranix.ZALRERIO.ElementType>.getValue(i) == ProductType.SolidWall.elementType());
+                    var start = (System.Windows.Forms.TextBox)dialog.Controls.Find("txtPosNo", true).Single();
+                    start.Text = "7";
+                    start.Tag = 1;
+                    ((Button)dialog.Controls.Find("cmdStart", true).Single()).PerformClick();
+                    return true;
+                });
+            }
+            finally { ModScope.Picks.Clear(); }
+
+            Assert.Equal(MivoVel.CmdResult.Succeeded, result);
+            Assert.Empty(shown);
+            // Numbered in the order picked; the two panels not picked got none of these numbers.
+            Assert.Equal(new[] { 7, 8, 9 }, picked.Select(a => ((AssemblyType)document.GetElement(a.GetTypeId())).posNo()));
+            Assert.All(new[] { panels[1], panels[3] }, p => Assert.True(((AssemblyInstance)document.GetElement(p.AssemblyInstanceId)).posNo() < 7));
+        }
+
+        [Fact]
+        public void DisableUpdaterFreezesTheSelectedAssembliesAndEnableUpdaterThawsThem()
+        {
+            var (session, document, panels) = SplitWalls();
+            List<AssemblyInstance> assemblies = panels.Select(p => (AssemblyInstance)document.GetElement(p.AssemblyInstanceId)).ToList();
+            ElementId[] selected = { assemblies[1].Id, assemblies[3].Id };
+            var shown = new List<string>();
+            int Flag(AssemblyInstance a) => a.get_Parameter(BuiltInParameter.DWG_FAMILY_IGNORED).AsInteger();
+
+            Assert.Equal(MivoVel.CmdResult.Succeeded, Run(new DisableUpdater(), session, document, selected, shown));
+            Assert.Equal(new[] { 0, 1, 0, 1, 0 }, assemblies.Select(Flag));
+            Assert.True(assemblies[1].frozenUpdaterStatus());
+
+            Assert.Equal(MivoVel.CmdResult.Succeeded, Run(new EnableUpdater(), session, document, selected, shown));
+            Assert.All(assemblies, a => Assert.Equal(0, Flag(a)));
+            Assert.Empty(shown);
+        }
+    }
+}
