@@ -54,8 +54,9 @@ namespace Autodesk.Revit.DB
             m_elements.Remove(id.Value);
             NoteRemovedForUndo(e);
             deleted.Add(id);
-            // Elements that depend on the deleted one (owned by it as their view or type, or hosted by it) go with it.
-            foreach (Element dependent in m_elements.Values.Where(x => x.OwnerViewId == id || x.TypeId == id || (x as FamilyInstance)?.HostId == id).ToList())
+            // Elements that depend on the deleted one (owned by it as their view or type, hosted by it,
+            // members of the deleted assembly) go with it.
+            foreach (Element dependent in m_elements.Values.Where(x => x.OwnerViewId == id || x.TypeId == id || (x as FamilyInstance)?.HostId == id || x.AssemblyInstanceId == id).ToList())
                 if (GetElement(dependent.Id) != null)
                     deleted.AddRange(Delete(dependent.Id));
             // So does an assembly whose members are all deleted.
