@@ -198,6 +198,7 @@ namespace Tests
             node.SelectedIndex = 2;
             object[] outputs = SteelAutomationTests.RunGraph(() => new EngineController().Execute(node));
             Assert.Equal(new object[] { "W-Wide Flange", "W360x45" }, outputs);
+            node.Dispose(); // as the graph closes it: it no longer refreshes when a later document opens
         }
     }
 }
