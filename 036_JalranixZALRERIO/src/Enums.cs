@@ -40,7 +40,12 @@ namespace Jalranix.ZALRERIO
     /// <summary>
     /// The shell (layer) of a precast wall or slab a part belongs to. A part's shellType() is None,
     /// Interior (the type's structural layer: the first shell) or Exterior (the other structural
-    /// layer: the second shell); the other names of these two shells stand for the same values.
+    /// layer: the second shell); the other names of these values stand for the same values: no
+    /// shell (undefined, invalid) is None. A part of any product but a sandwich wall is Interior:
+    /// the main shell, which the reinforcement (its dialogs, its rebar host, the update's reinforced
+    /// shell and structural layer), the split of niches and voids and the embedded parts' shell
+    /// annotation read under their own names. The extension part of an extended hollow-core slab
+    /// is a shell of its own.
     /// ReinfHost caches one rebar host for each of the first three values.
     /// </summary>
     public enum ShellType
@@ -49,12 +54,25 @@ namespace Jalranix.ZALRERIO
         Interior,
         Exterior,
 
+        Undefined = None,
+        Invalid = None,
+
         First = Interior,
         FirstShell = Interior,
         Inner = Interior,
         InnerShell = Interior,
         InSide = Interior,
         Wall1 = Interior,
+        kMain_Hold = Interior,
+        Shell = Interior,
+        Full = Interior,
+        Structured = Interior,
+        EdgeExterior = Interior,
+        _ShellMid = Interior,
+        SolidSplit = Interior,
+        ReinforcementHost = Interior,
+        Restricted = Interior,
+        ShellWall = Interior,
 
         Second = Exterior,
         SecondShell = Exterior,
@@ -65,18 +83,6 @@ namespace Jalranix.ZALRERIO
         OutSide = Exterior,
         Wall2 = Exterior,
 
-        Undefined,
-        Invalid,
-        EdgeExterior,
-        Full,
-        Shell,
-        ShellWall,
-        Structured,
-        Restricted,
-        SolidSplit,
-        ReinforcementHost,
-        _ShellMid,
-        kMain_Hold,
         kExtension_Hold,
     }
 
@@ -257,7 +263,9 @@ namespace Jalranix.ZALRERIO
     }
 
     /// <summary>The precast command that is running. The split command generates the fields
-    /// (the to-do list reads it under that other name).</summary>
+    /// (the to-do list reads it under that other name); the reinforcement command creates the
+    /// reinforcement, the stage its creator hands to the to-do list under another name and the
+    /// to-do list reads under a third.</summary>
     public enum ExecutingCommand
     {
         Debug,
@@ -268,8 +276,8 @@ namespace Jalranix.ZALRERIO
         Update,
         UpdateFinish,
         CreateReinforcement,
-        CreateReinforcements,
-        kCreateReinforcement,
+        CreateReinforcements = CreateReinforcement,
+        kCreateReinforcement = CreateReinforcement,
         CreateDowels,
         CreateMachineData,
         CmdOpeningReinforcement,

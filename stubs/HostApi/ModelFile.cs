@@ -3,7 +3,7 @@
 //     "category": "OST_Walls", "name": "W1", "type": 20, "ownerView": 10, "level": 5,
 //     "parameters": { "Comments": "text", "Length": 12.5, "Count": 3, "Host": { "id": 7 } },
 //     "<property>": <value>, ... } ] }
-// "class" names a class of Autodesk.Revit.DB (Element when absent); any other field sets the
+// "class" names a class of Autodesk.Revit.DB or of its Structure namespace (Element when absent); any other field sets the
 // element's property of that name (numbers, strings, booleans, [x, y, z] points, ids).
 // A parameter's storage type follows its JSON value: text, real number, integer, or { "id": n }.
 // "entities": [ { "schema": "<guid>", "name": "SchemaName", "fields": { "Field": value } } ] stores
@@ -55,6 +55,7 @@ namespace Autodesk.Revit.DB
         {
             string className = (string)item["class"] ?? "Element";
             Type type = typeof(Element).Assembly.GetType("Autodesk.Revit.DB." + className)
+                ?? typeof(Element).Assembly.GetType("Autodesk.Revit.DB.Structure." + className)
                 ?? throw new InvalidDataException("Unknown element class in the model: " + className);
             var element = (Element)Activator.CreateInstance(type, true);
             element.Document = document;

@@ -2,7 +2,8 @@
 // curves, from a shape, free form) with its layout, bar positions and constraints, its bar types,
 // shapes, cover types and terminations; area reinforcement with its bars in system; fabric sheets
 // (standard and custom wire patterns), their types and wire types, and fabric areas tiled with
-// sheets; path reinforcement and rebar host data. Bars and wires are real lines in the model.
+// sheets; path reinforcement and rebar host data. Bars and wires are real lines in the model; each
+// bar, area and sheet has its partition parameter.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +31,13 @@ namespace Autodesk.Revit.DB.Structure
         }
 
         internal static double Length(IEnumerable<Curve> curves) => curves.Sum(c => c.Length);
+
+        /// <summary>A reinforcement element as it is added: with its partition (a text the user or the add-in sets).</summary>
+        internal static T Partitioned<T>(T element) where T : Element
+        {
+            element.AddParameter(BuiltInParameter.NUMBER_PARTITION_PARAM.ToString(), StorageType.String);
+            return element;
+        }
     }
 
     public class RebarBarType : ElementType
@@ -181,7 +189,7 @@ namespace Autodesk.Revit.DB.Structure
             var rebar = new Rebar { TypeId = barType.Id, HostId = host.Id, Normal = normal, CenterlineCurves = curves.ToList(), RebarShapeId = shapeId, FreeForm = freeForm };
             rebar.Category = document.GetCategory(BuiltInCategory.OST_Rebar);
             rebar.Name = barType.Name;
-            return document.AddElement(rebar);
+            return document.AddElement(RebarChecks.Partitioned(rebar));
         }
 
         /// <summary>A bar along connected curves in a plane; the shape is the first one of its style (a new one when there is none and createNewShape).</summary>
@@ -420,7 +428,7 @@ namespace Autodesk.Revit.DB.Structure
             if (curveArray == null || curveArray.Count < 3)
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The boundary must be closed.", nameof(curveArray));
             var area = new AreaReinforcement { HostId = hostElement.Id, TypeId = areaReinforcementTypeId, Category = document.GetCategory(BuiltInCategory.OST_AreaRein) };
-            document.AddElement(area);
+            document.AddElement(RebarChecks.Partitioned(area));
             List<XYZ> points = curveArray.SelectMany(c => c.Tessellate()).ToList();
             XYZ major = majorDirection.Normalize();
             XYZ normal = (curveArray[0].GetEndPoint(1) - curveArray[0].GetEndPoint(0)).CrossProduct(curveArray[1].GetEndPoint(1) - curveArray[1].GetEndPoint(0));
@@ -453,7 +461,7 @@ namespace Autodesk.Revit.DB.Structure
             {
                 var rebar = new Rebar { TypeId = ris.TypeId, HostId = ris.HostId, CenterlineCurves = ris.CenterlineCurves.ToList(), Category = document.GetCategory(BuiltInCategory.OST_Rebar), NumberOfBarPositions = ris.NumberOfBarPositions };
                 if (ris.DistributionPath != null) { rebar.Normal = ris.DistributionPath.Direction; rebar.ArrayLength = ris.DistributionPath.Length; rebar.LayoutRule = RebarLayoutRule.FixedNumber; }
-                created.Add(document.AddElement(rebar).Id);
+                created.Add(document.AddElement(RebarChecks.Partitioned(rebar)).Id);
             }
             document.Delete(areaReinforcement.GetRebarInSystemIds());
             document.Delete(areaReinforcement.Id);
@@ -608,7 +616,7 @@ namespace Autodesk.Revit.DB.Structure
             RebarChecks.Host(document, hostElement);
             if (!(document.GetElement(fabricSheetTypeId) is FabricSheetType))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The id is no fabric sheet type.", nameof(fabricSheetTypeId));
-            return document.AddElement(new FabricSheet { HostId = hostElement.Id, TypeId = fabricSheetTypeId, Category = document.GetCategory(BuiltInCategory.OST_FabricReinforcement) });
+            return document.AddElement(RebarChecks.Partitioned(new FabricSheet { HostId = hostElement.Id, TypeId = fabricSheetTypeId, Category = document.GetCategory(BuiltInCategory.OST_FabricReinforcement) }));
         }
 
         /// <summary>Whether the sheet placed by the transform lies in the host's box.</summary>
@@ -646,7 +654,7 @@ namespace Autodesk.Revit.DB.Structure
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The id is no fabric sheet type.", nameof(fabricSheetTypeId));
             if (curveLoops == null || curveLoops.Count == 0)
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The area needs a boundary.", nameof(curveLoops));
-            var area = document.AddElement(new FabricArea { HostId = hostElement.Id, TypeId = fabricAreaTypeId, FabricSheetTypeId = fabricSheetTypeId, Category = document.GetCategory(BuiltInCategory.OST_FabricAreas) });
+            var area = document.AddElement(RebarChecks.Partitioned(new FabricArea { HostId = hostElement.Id, TypeId = fabricAreaTypeId, FabricSheetTypeId = fabricSheetTypeId, Category = document.GetCategory(BuiltInCategory.OST_FabricAreas) }));
             List<XYZ> points = curveLoops.SelectMany(l => l).SelectMany(c => c.Tessellate()).ToList();
             XYZ x = majorDirection.Normalize();
             XYZ normal = curveLoops[0].HasPlane() ? curveLoops[0].GetPlane().Normal : XYZ.BasisZ;
@@ -660,7 +668,7 @@ namespace Autodesk.Revit.DB.Structure
                 {
                     Transform t = Transform.Identity;
                     t.Origin = majorDirectionOrigin + x * u + y * v + normal * z; t.BasisX = x; t.BasisY = y; t.BasisZ = normal;
-                    document.AddElement(new FabricSheet { HostId = hostElement.Id, TypeId = fabricSheetTypeId, FabricAreaOwnerId = area.Id, Placement = t, Category = document.GetCategory(BuiltInCategory.OST_FabricReinforcement) });
+                    document.AddElement(RebarChecks.Partitioned(new FabricSheet { HostId = hostElement.Id, TypeId = fabricSheetTypeId, FabricAreaOwnerId = area.Id, Placement = t, Category = document.GetCategory(BuiltInCategory.OST_FabricReinforcement) }));
                 }
             return area;
         }

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using Jalranix.ZALRERIO;
+using Jalranix.ZALRERIO.Commands;
+using Jalranix.ZALRERIO.Config;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The reinforcement jobs of split solid walls (047's CmdCreateRebar and CmdOpeningReinforcement),
+    /// started as PrecastCommandJobsTests starts the precast commands: right after their expiry check.
+    /// A split wall's panel is its assembly's main shell, which the reinforcement reads under its own
+    /// names of the shell types.
+    /// </summary>
+    [Collection("precast core")]
+    public class PrecastShellTests
+    {
+        /// <summary>Opens the model on the started host, with the walls split into panels of at most 4 m by CmdSplit.</summary>
+        private static (ExampleHost.Session, Document) OpenSplit(string name, params long[] walls)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "precast-content");
+            Directory.CreateDirectory(Path.Combine(folder, "Config"));
+            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(folder));
+            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
+            Document document = session.UIApplication.OpenAndActivateDocument(
+                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
+            using (var t = new Transaction(document, "Settings"))
+            {
+                t.Start();
+                ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").value = 4.0.MeterToFeet().toStringCfg();
+                ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
+                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
+                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                t.Commit();
+            }
+            document.SelectedIds.AddRange(walls.Select(id => new ElementId(id)));
+            var shown = new List<string>();
+            using (CloseUnexpected(shown))
+            {
+                MivoVel.CmdResult result = RunAfterTheCheck(new CmdSplit(), session, document, out string message);
+                Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+            }
+            document.SelectedIds.Clear();
+            return (session, document);
+        }
+
+        /// <summary>The command after its expiry check, as PrecastCommandJobsTests runs it.</summary>
+        private static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, out string message)
+        {
+            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
+            var commandData = new MivoVel.CommandData(data);
+            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
+            command.initInstance(commandData);
+            command.TransactionManager.reset(document);
+            message = string.Empty;
+            return command.execute(commandData, ref message, new ElementSet());
+        }
+
+        /// <summary>Answers each modal form of type T that shows by the action, then OK, and keeps them.</summary>
+        private static Timer AnswerOk<T>(List<T> answered, Action<T> choose) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (T form in Application.OpenForms.OfType<T>().Where(f => f.Visible && !answered.Contains(f)).ToList())
+                {
+                    answered.Add(form);
+                    choose(form);
+                    ((Button)form.Controls.Find("cmdOk", true).First()).PerformClick();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>Closes any other modal form that shows, keeping its texts for the failure message.</summary>
+        private static Timer CloseUnexpected(List<string> shown, params Type[] expected)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !expected.Contains(f.GetType())).ToList())
+                {
+                    shown.Add(form.Text + ": " + string.Join(" | ", Texts(form)));
+                    form.Close();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static IEnumerable<string> Texts(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Texts(c))).Where(t => !string.IsNullOrEmpty(t));
+
+        private static List<Part> Panels(Document document, long wall) =>
+            PartUtils.GetAssociatedParts(document, new ElementId(wall), false, true).Select(document.GetElement).Cast<Part>().ToList();
+
+        private static List<Rebar> BarsOf(Document document, Element host) =>
+            new FilteredElementCollector(document).OfClass(typeof(Rebar)).Cast<Rebar>().Where(r => r.GetHostId() == host.Id).ToList();
+
+        [Fact]
+        public void CreateRebarOnSplitWallsAsksForTheWallReinforcementAndPlacesBarsInEachPanel()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = OpenSplit("shell-walls.json", 30, 31);
+            List<Part> panels = Panels(document, 30).Concat(Panels(document, 31)).ToList();
+            Assert.Equal(5, panels.Count);
+
+            document.SelectedIds.AddRange(new[] { new ElementId(30L), new ElementId(31L) });
+            var shown = new List<string>();
+            var answered = new List<Autodesk.Precast.UI.Wall.ItDlgWallProperties>();
+            using (AnswerOk(answered, dialog =>
+            {
+                // The wall's first area and edge types of the configuration are chosen.
+                Assert.Equal(1, ((System.Windows.Forms.ComboBox)dialog.Controls.Find("cboAreaReinfType", true).Single()).SelectedIndex);
+                Assert.Equal(1, ((System.Windows.Forms.ComboBox)dialog.Controls.Find("cboEdgeReinfType", true).Single()).SelectedIndex);
+            }))
+            using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.Wall.ItDlgWallProperties)))
+            {
+                MivoVel.CmdResult result = RunAfterTheCheck(new CmdCreateRebar(), session, document, out string message);
+                Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+            }
+            Assert.Empty(shown);
+            Assert.Single(answered);
+            foreach (Part panel in panels)
+                Assert.NotEmpty(BarsOf(document, panel));
+        }
+
+        [Fact]
+        public void OpeningReinforcementPlacesBarsAroundTheDoorAndTheWindowOfASplitWall()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = OpenSplit("shell-walls.json", 30, 31);
+
+            document.SelectedIds.AddRange(new[] { new ElementId(40L), new ElementId(41L) });
+            var shown = new List<string>();
+            var answered = new List<Autodesk.Precast.UI.Openings.DlgOpeningsOptions>();
+            using (AnswerOk(answered, dialog =>
+            {
+                var edge = (Jalranix.ZALRERIO.UserControlOpeningsReinf)dialog.Controls.Find("userControlOpeningsReinf1", true).Single();
+                edge.IndexSelected = 1;
+            }))
+            using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.Openings.DlgOpeningsOptions)))
+            {
+                MivoVel.CmdResult result = RunAfterTheCheck(new CmdOpeningReinforcement(), session, document, out string message);
+                Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+            }
+            Assert.Empty(shown);
+            Assert.Equal(2, answered.Count);
+            // Around each opening: bars in the panel that holds it, each within a metre of the opening.
+            foreach (long id in new[] { 40L, 41L })
+            {
+                BoundingBoxXYZ box = document.GetElement(new ElementId(id)).get_BoundingBox(null);
+                XYZ middle = (box.Min + box.Max) / 2;
+                Part panel = Panels(document, 30).Single(p => p.get_BoundingBox(null).Min.X < middle.X && middle.X < p.get_BoundingBox(null).Max.X);
+                double margin = 1.0.MeterToFeet();
+                List<Rebar> bars = BarsOf(document, panel);
+                Assert.NotEmpty(bars);
+                Assert.All(bars.SelectMany(r => r.GetCenterlineCurves(false, false, false, MultiplanarOption.IncludeOnlyPlanarCurves, 0)).SelectMany(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }),
+                    point => Assert.True(point.X > box.Min.X - margin && point.X < box.Max.X + margin && point.Z > box.Min.Z - margin && point.Z < box.Max.Z + margin, point + " " + id));
+            }
+        }
+    }
+}
