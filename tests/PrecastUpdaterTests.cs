@@ -32,6 +32,9 @@ namespace Tests
                 ItCfgNode lifters = new ItConfig(doc).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
                 lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
                 lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                ItCfgNode bracings = new ItConfig(doc).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "BracingInserts", "BracingInserts")];
+                bracings["FamilyName"].value = "Bracing insert";
+                bracings["FamilyType"].value = "M20";
                 t.Commit();
             }
             Assert.Equal(MivoVel.CmdResult.Succeeded, PrecastSplit.DoSplit(doc, new List<Element> { wall }, new List<Element>()));
@@ -94,6 +97,8 @@ namespace Tests
                 Assert.False(RegisterUpdater.updater.ToDoList.hasRun);
 
                 // The update command after its check runs the list through the external event's handler.
+                List<long> lifters = changed.Where(id => doc.GetElement(id) is FamilyInstance f && f.AssemblyInstanceId != ElementId.InvalidElementId).Select(id => id.Value).OrderBy(v => v).ToList();
+                Assert.Equal(6, lifters.Count);
                 doc.RunLog.Added.Clear();
                 doc.RunLog.Modified.Clear();
                 doc.RunLog.Deleted.Clear();
@@ -106,12 +111,14 @@ namespace Tests
                 Assert.False(RegisterUpdater.updater.CustomExternalEvent.Running);
 
                 // Each changed panel now holds the fingerprint of its geometry, against which later changes are told;
-                // the panels, their assemblies and lifters stay (nothing added or deleted).
+                // its geometry changed, so as the main shell it gets its lifters placed anew: the old ones go, two
+                // new ones (and its bracing inserts) join its assembly, which stores their data.
                 Assert.All(panels, p => Assert.NotNull(p.load<WallPartDescriptor>(WallPartDescriptor.guid)));
-                Assert.Equal(panels.Select(p => p.Id.Value).OrderBy(v => v), doc.RunLog.Modified.Select(id => id.Value).OrderBy(v => v));
-                Assert.Empty(doc.RunLog.Added);
-                Assert.Empty(doc.RunLog.Deleted);
-                Assert.All(panels, p => Assert.Equal(3, ((AssemblyInstance)doc.GetElement(p.AssemblyInstanceId)).GetMemberIds().Count));
+                Assert.Equal(lifters, doc.RunLog.Deleted.Select(id => id.Value).OrderBy(v => v));
+                Assert.Equal(panels.SelectMany(p => new[] { p.Id.Value, p.AssemblyInstanceId.Value }).OrderBy(v => v), doc.RunLog.Modified.Select(id => id.Value).OrderBy(v => v));
+                Assert.All(panels, p => Assert.Equal(new[] { p.Id }.Concat(doc.RunLog.Added.Where(id => doc.GetElement(id).AssemblyInstanceId == p.AssemblyInstanceId)).OrderBy(id => id.Value),
+                    ((AssemblyInstance)doc.GetElement(p.AssemblyInstanceId)).GetMemberIds().OrderBy(id => id.Value)));
+                Assert.All(panels, p => Assert.Equal(2, ((AssemblyInstance)doc.GetElement(p.AssemblyInstanceId)).GetMemberIds().Select(doc.GetElement).OfType<FamilyInstance>().Count(f => f.Symbol.Name == "6000-2.5-0120")));
                 Assert.Empty(shown);
             }
         }

@@ -96,14 +96,16 @@ namespace Jalranix.ZALRERIO
         Unset = -1,
     }
 
-    /// <summary>What an ElementsRemoval run removes and how it finds it.</summary>
+    /// <summary>What an ElementsRemoval run removes and how it finds it. Deleting an element's
+    /// precast objects (its panel's lifters and bracing inserts, a divided part's assembly
+    /// content) takes them from its assembly.</summary>
     public enum ProcessType
     {
         eRemove,
-        Delete,
         Search,
         Box,
         Assembly,
+        Delete = Assembly,
         Host,
         BottomUp,
         XData,

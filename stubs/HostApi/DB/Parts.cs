@@ -191,7 +191,8 @@ namespace Autodesk.Revit.DB
         public ElementId NamingCategoryId { get; set; } = ElementId.InvalidElementId;
         /// <summary>The origin of the assembly (its location point).</summary>
         internal XYZ Origin { get; set; } = XYZ.Zero;
-        public ICollection<ElementId> GetMemberIds() => MemberIds.ToList();
+        /// <summary>The members still in the document: a deleted element leaves its assembly (an undo brings it back).</summary>
+        public ICollection<ElementId> GetMemberIds() => MemberIds.Where(id => Document?.GetElement(id) != null).ToList();
         /// <summary>The assembly's coordinate system: axes of the model, origin at the assembly's origin.</summary>
         public Transform GetTransform() => m_transform ?? Transform.CreateTranslation(Origin);
         private Transform m_transform;
