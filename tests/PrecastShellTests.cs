@@ -48,6 +48,7 @@ namespace Tests
                 MivoVel.CmdResult result = RunAfterTheCheck(new CmdSplit(), session, document, out string message);
                 Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
             }
+            Assert.Empty(shown);
             document.SelectedIds.Clear();
             return (session, document);
         }
@@ -111,18 +112,16 @@ namespace Tests
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
             var (session, document) = OpenSplit("shell-walls.json", 30, 31);
+            // Three panels of the 8 m wall, two of the 4.5 m wall, each in its assembly.
             List<Part> panels = Panels(document, 30).Concat(Panels(document, 31)).ToList();
             Assert.Equal(5, panels.Count);
 
             document.SelectedIds.AddRange(new[] { new ElementId(30L), new ElementId(31L) });
             var shown = new List<string>();
             var answered = new List<Autodesk.Precast.UI.Wall.ItDlgWallProperties>();
-            using (AnswerOk(answered, dialog =>
-            {
-                // The wall's first area and edge types of the configuration are chosen.
-                Assert.Equal(1, ((System.Windows.Forms.ComboBox)dialog.Controls.Find("cboAreaReinfType", true).Single()).SelectedIndex);
-                Assert.Equal(1, ((System.Windows.Forms.ComboBox)dialog.Controls.Find("cboEdgeReinfType", true).Single()).SelectedIndex);
-            }))
+            var chosen = new List<int>();
+            using (AnswerOk(answered, dialog => chosen.AddRange(new[] { "cboAreaReinfType", "cboEdgeReinfType" }
+                .Select(name => ((System.Windows.Forms.ComboBox)dialog.Controls.Find(name, true).Single()).SelectedIndex))))
             using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.Wall.ItDlgWallProperties)))
             {
                 MivoVel.CmdResult result = RunAfterTheCheck(new CmdCreateRebar(), session, document, out string message);
@@ -130,8 +129,14 @@ namespace Tests
             }
             Assert.Empty(shown);
             Assert.Single(answered);
+            // The dialog offered the solid wall's area and edge types of the configuration, the first of each chosen.
+            Assert.Equal(new[] { 1, 1 }, chosen);
+            // Each panel holds its area reinforcement (bars in system) and its edge bars.
             foreach (Part panel in panels)
+            {
+                Assert.NotEmpty(new FilteredElementCollector(document).OfClass(typeof(AreaReinforcement)).Cast<AreaReinforcement>().Where(a => a.GetHostId() == panel.Id));
                 Assert.NotEmpty(BarsOf(document, panel));
+            }
         }
 
         [Fact]
