@@ -425,6 +425,7 @@ namespace Autodesk.Revit.DB.Structure
     public class AreaReinforcement : Element
     {
         public ElementId HostId { get; internal set; } = ElementId.InvalidElementId;
+        public ElementId GetHostId() => HostId;
         public double AdditionalTopCoverOffset { get; set; }
         public double AdditionalBottomCoverOffset { get; set; }
         /// <summary>The spacing of the bars of both directions.</summary>
