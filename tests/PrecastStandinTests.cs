@@ -173,24 +173,18 @@ namespace Tests
         [Fact]
         public void PositioningNumbersThePickedAssembliesFromTheDialogsStartNumber()
         {
-            var (session, document, panels) = SplitWalls();
-            // The positioning button shows in the assembly numbering mode only (the split ran without it).
+            // The positioning button shows in the assembly numbering mode only; the split numbers its assemblies in that mode too.
             DebugModes("AssemblyNumbering");
-            try { Positioning(session, document, panels); }
+            try
+            {
+                var (session, document, panels) = SplitWalls();
+                Positioning(session, document, panels);
+            }
             finally { DebugModes(); }
         }
 
         private static void Positioning(ExampleHost.Session session, Document document, List<Part> panels)
         {
-            using (var t = new Transaction(document, "Position number"))
-            {
-                t.Start();
-                // The position number, a shared parameter the project binds to assembly types (the
-                // add-in's shared parameter file is not in the repository).
-                foreach (AssemblyType type in document.Elements.OfType<AssemblyType>())
-                    type.AddParameter(ItGlobals.POSNUMBERPARAM.ToString(), StorageType.String);
-                t.Commit();
-            }
             List<AssemblyInstance> picked = new[] { panels[4], panels[0], panels[2] }.Select(p => (AssemblyInstance)document.GetElement(p.AssemblyInstanceId)).ToList();
             picked.ForEach(ModScope.Picks.Enqueue);
             var shown = new List<string>();
@@ -215,9 +209,9 @@ namespace Tests
 
             Assert.Equal(MivoVel.CmdResult.Succeeded, result);
             Assert.Empty(shown);
-            // Numbered in the order picked; the two panels not picked got none of these numbers.
-            Assert.Equal(new[] { 7, 8, 9 }, picked.Select(a => ((AssemblyType)document.GetElement(a.GetTypeId())).posNo()));
-            Assert.All(new[] { panels[1], panels[3] }, p => Assert.True(((AssemblyInstance)document.GetElement(p.AssemblyInstanceId)).posNo() < 7));
+            // The picked 5th, 1st and 3rd panels numbered 7, 8, 9 in that order, on the assembly type's position number
+            // that the shop drawing reads; the two not picked keep the split's numbers (1 to 5 along the walls).
+            Assert.Equal(new[] { "8", "2", "9", "4", "7" }, panels.Select(p => ItParameter.getParameter(document.GetElement(p.AssemblyInstanceId), ItGlobals.POSNUMBERPARAM, false, false).AsString()));
         }
 
         [Fact]
