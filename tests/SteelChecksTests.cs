@@ -24,7 +24,7 @@ namespace Tests
     {
         private static IPoint3d P(double x, double y, double z) { var p = new DSCGEOMCOMLib.Point3d(); p.Create(x, y, z); return p; }
 
-        private static StressModuleJoint Joint(double angleThickness = 9.5)
+        internal static StressModuleJoint Joint(double angleThickness = 9.5)
         {
             Material.Add(new Material { MaterialName = "A992", Fy = 345, Fu = 450 });
             Material.Add(new Material { MaterialName = "ASTMA36", Fy = 250, Fu = 400 });
@@ -64,7 +64,7 @@ namespace Tests
             return joint;
         }
 
-        private static string Report(StressModuleJoint joint, object module) => File.ReadAllText(joint.GetModuleOutputFileName((INodeStressAppModule)module) + ".rtf");
+        internal static string Report(StressModuleJoint joint, object module) => File.ReadAllText(joint.GetModuleOutputFileName((INodeStressAppModule)module) + ".rtf");
 
         /// <summary>The lines of a report's chapter (up to the next chapter).</summary>
         private static string Chapter(string rtf, string chapter)
@@ -76,7 +76,7 @@ namespace Tests
         }
 
         /// <summary>The available strength written on a check line: "text: required &lt;= available : verdict".</summary>
-        private static double Capacity(string rtf, string check) =>
+        internal static double Capacity(string rtf, string check) =>
             double.Parse(Regex.Match(rtf, Regex.Escape(check) + @": [-0-9.]+ <= ([-0-9.E+]+) :").Groups[1].Value, CultureInfo.InvariantCulture);
 
         // The job: the clip-angle check on the girder side (bolts and angles on the main beam)

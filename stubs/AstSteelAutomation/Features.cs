@@ -19,10 +19,13 @@ namespace AstSTEELAUTOMATIONLib
         public double Length { get; set; }
     }
 
+    /// <summary>A segment: its start, unit direction and length; Origin and Direction hand out copies, as the engine's geometry does.</summary>
     public class LineSeg3d : ILineSeg3d
     {
-        public IPoint3d Origin { get; set; }
-        public IVector3d Direction { get; set; }
+        private IPoint3d m_origin;
+        private IVector3d m_direction;
+        public IPoint3d Origin { get => new DSCGEOMCOMLib.Point3d(m_origin.x, m_origin.y, m_origin.z); set => m_origin = value; }
+        public IVector3d Direction { get => new DSCGEOMCOMLib.Vector3d(m_direction.x, m_direction.y, m_direction.z); set => m_direction = value; }
         public double Length { get; set; }
         public IPoint3d StartPoint => new DSCGEOMCOMLib.Point3d(Origin.x, Origin.y, Origin.z);
         public IPoint3d EndPoint => new DSCGEOMCOMLib.Point3d(Origin.x + Direction.x * Length, Origin.y + Direction.y * Length, Origin.z + Direction.z * Length);
@@ -130,9 +133,10 @@ namespace AstSTEELAUTOMATIONLib
         }
     }
 
-    /// <summary>A plate: its definition system (Z its normal, origin on its mid plane), size and thickness.</summary>
-    public class Plate : IPlate
+    /// <summary>A plate: its definition system (Z its normal, origin on its mid plane), size, thickness and material.</summary>
+    public class Plate : IPlate, IEqualPartObject
     {
+        public object Material { get; set; } = "";
         public double Length { get; set; }
         public double Width { get; set; }
         public IPlateModeler getAstModeler(eBodyContext context) => new PlateBody(this);

@@ -41,7 +41,9 @@ namespace Autodesk.Revit.DB
         internal Curve LocationLine { get; set; }
         /// <summary>The face the instance is placed on, else null.</summary>
         public Reference HostFace { get; internal set; }
-        public StructuralMaterialType StructuralMaterialType { get; internal set; } = StructuralMaterialType.Undefined;
+        private StructuralMaterialType m_structuralMaterialType = StructuralMaterialType.Undefined;
+        /// <summary>The instance's structural material: its own where set, else its type's, as the host takes it from the type.</summary>
+        public StructuralMaterialType StructuralMaterialType { get => m_structuralMaterialType != StructuralMaterialType.Undefined ? m_structuralMaterialType : Symbol?.StructuralMaterialType ?? StructuralMaterialType.Undefined; internal set => m_structuralMaterialType = value; }
         public StructuralType StructuralType { get; internal set; } = StructuralType.NonStructural;
     }
 
