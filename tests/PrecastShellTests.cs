@@ -101,6 +101,16 @@ namespace Tests
         private static IEnumerable<string> Texts(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Texts(c))).Where(t => !string.IsNullOrEmpty(t));
 
+        /// <summary>"name shown" when the form's button is visible, wholly inside its client area and under no other control beside it; else where it lies.</summary>
+        private static string Placement(Form form, string name)
+        {
+            Control button = form.Controls.Find(name, true).Single();
+            System.Drawing.Rectangle bounds = form.RectangleToClient(button.RectangleToScreen(button.ClientRectangle));
+            Control over = button.Parent.Controls.Cast<Control>().FirstOrDefault(c => c != button && c.Visible && c.Bounds.IntersectsWith(button.Bounds));
+            return button.Visible && form.ClientRectangle.Contains(bounds) && over == null ? name + " shown"
+                : name + " at " + bounds + " in " + form.ClientRectangle + (over == null ? "" : " under " + over.Name);
+        }
+
         private static List<Part> Panels(Document document, long wall) =>
             PartUtils.GetAssociatedParts(document, new ElementId(wall), false, true).Select(document.GetElement).Cast<Part>().ToList();
 
@@ -120,8 +130,13 @@ namespace Tests
             var shown = new List<string>();
             var answered = new List<Autodesk.Precast.UI.Wall.ItDlgWallProperties>();
             var chosen = new List<int>();
-            using (AnswerOk(answered, dialog => chosen.AddRange(new[] { "cboAreaReinfType", "cboEdgeReinfType" }
-                .Select(name => ((System.Windows.Forms.ComboBox)dialog.Controls.Find(name, true).Single()).SelectedIndex))))
+            var buttons = new List<string>();
+            using (AnswerOk(answered, dialog =>
+            {
+                chosen.AddRange(new[] { "cboAreaReinfType", "cboEdgeReinfType" }
+                    .Select(name => ((System.Windows.Forms.ComboBox)dialog.Controls.Find(name, true).Single()).SelectedIndex));
+                buttons.AddRange(new[] { "cmdOk", "cmdCancel" }.Select(name => Placement(dialog, name)));
+            }))
             using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.Wall.ItDlgWallProperties)))
             {
                 MivoVel.CmdResult result = RunAfterTheCheck(new CmdCreateRebar(), session, document, out string message);
@@ -131,6 +146,8 @@ namespace Tests
             Assert.Single(answered);
             // The dialog offered the solid wall's area and edge types of the configuration, the first of each chosen.
             Assert.Equal(new[] { 1, 1 }, chosen);
+            // Its OK (pressed with PerformClick above, as a click) and Cancel are in view inside the form.
+            Assert.Equal(new[] { "cmdOk shown", "cmdCancel shown" }, buttons);
             // Each panel holds its area reinforcement (bars in system) and its edge bars.
             foreach (Part panel in panels)
             {
