@@ -18,8 +18,7 @@ namespace Tests
     [Collection("precast core")]
     public class PrecastTryTests
     {
-        [Fact]
-        public void MachineDataLeavesOutAHandMadeAssemblyWithoutProductionNumber()
+        private static (ExampleHost.Session, Document) Open(string name)
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
             string folder = Path.Combine(Path.GetTempPath(), "precast-content");
@@ -27,7 +26,64 @@ namespace Tests
             Assert.True(ItGlobals.setPrerequisitesPathToRegistry(folder));
             ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
             Document document = session.UIApplication.OpenAndActivateDocument(
-                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", "try-handmade-floor.json"))), new OpenOptions(), false).Document;
+                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
+            return (session, document);
+        }
+
+        /// <summary>The command after its expiry check, answering the first form of type T by the action; any other modal form is closed and fails the run.</summary>
+        private static void Run<T>(IItExternalCommand command, ExampleHost.Session session, Document document, Action<T> answer) where T : Form
+        {
+            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
+            var commandData = new MivoVel.CommandData(data);
+            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
+            command.initInstance(commandData);
+            command.TransactionManager.reset(document);
+            var shown = new List<string>();
+            var answered = new List<Form>();
+            string message = string.Empty;
+            MivoVel.CmdResult result;
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !answered.Contains(f)).ToList())
+                    {
+                        answered.Add(form);
+                        if (form is T dialog && answer != null)
+                            answer(dialog);
+                        else
+                        {
+                            shown.Add(form.Text);
+                            form.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                result = command.execute(commandData, ref message, new ElementSet());
+            }
+            Assert.True(result == MivoVel.CmdResult.Succeeded && shown.Count == 0, result + ": " + message + " " + string.Join("; ", shown));
+        }
+
+        [Fact]
+        public void SplitCutsWallsWhoseThicknessTheirTypeGivesAndWhoseCoversAreSet()
+        {
+            // Two walls at right angles of a type of concrete and plaster, each with its covers
+            // (as every wall of the host has); the model gives their thickness by the type only.
+            var (session, document) = Open("try-walls.json");
+            document.SelectedIds.AddRange(new[] { new ElementId(30L), new ElementId(31L) });
+            Run<Form>(new CmdSplit(), session, document, null);
+
+            // The concrete layer of each is cut into panels, each in a solid-wall assembly of its own.
+            List<AssemblyInstance> assemblies = new[] { 30L, 31L }.SelectMany(wall => PartUtils.GetAssociatedParts(document, new ElementId(wall), false, true))
+                .Select(document.GetElement).Where(p => p.AssemblyInstanceId != ElementId.InvalidElementId).Select(p => (AssemblyInstance)document.GetElement(p.AssemblyInstanceId)).ToList();
+            Assert.Equal(3, assemblies.Select(a => a.Id).Distinct().Count());
+            Assert.All(assemblies, a => Assert.Equal(ProductType.SolidWall, a.productType()));
+        }
+
+        [Fact]
+        public void MachineDataLeavesOutAHandMadeAssemblyWithoutProductionNumber()
+        {
+            var (session, document) = Open("try-handmade-floor.json");
             AssemblyInstance assembly;
             using (var t = new Transaction(document, "Assembly"))
             {
@@ -37,53 +93,27 @@ namespace Tests
             }
             document.SelectedIds.Add(assembly.Id);
 
-            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
-            var commandData = new MivoVel.CommandData(data);
-            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
-            var command = new CmdCreateMachineData();
-            command.initInstance(commandData);
-            command.TransactionManager.reset(document);
             var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
             string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
             Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
-            var shown = new List<string>();
-            string message = string.Empty;
-            MivoVel.CmdResult result;
-            // The CAM settings dialog: PXML 1.3, Generate; any other form (the failure box) is closed and kept.
-            using (var timer = new Timer { Interval = 50 })
+            try
             {
-                timer.Tick += (s, e) =>
+                // The CAM settings dialog: PXML 1.3, Generate.
+                Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-                    {
-                        if (form is Autodesk.Precast.UI.CNC.CNCSettingsForm settings && settings.OutputPath != dir.FullName)
-                        {
-                            settings.OutputPath = dir.FullName;
-                            foreach (var box in new[] { "chkPXML13", "chkUXML701", "chkUniCAM52", "chkUniCAM60" })
-                                ((CheckBox)form.Controls.Find(box, true).Single()).Checked = box == "chkPXML13";
-                            ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
-                        }
-                        else if (!(form is Autodesk.Precast.UI.CNC.CNCSettingsForm))
-                        {
-                            shown.Add(form.Text);
-                            form.Close();
-                        }
-                    }
-                };
-                timer.Start();
-                try
-                {
-                    result = command.execute(commandData, ref message, new ElementSet());
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                    File.Delete(recent);
-                }
+                    form.OutputPath = dir.FullName;
+                    foreach (var box in new[] { "chkPXML13", "chkUXML701", "chkUniCAM52", "chkUniCAM60" })
+                        ((CheckBox)form.Controls.Find(box, true).Single()).Checked = box == "chkPXML13";
+                    ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
+                File.Delete(recent);
             }
             // Its number is left empty (a hand-made assembly gets none from the command): the
-            // general exporter leaves it out with its warning and the run succeeds, no file.
-            Assert.True(result == MivoVel.CmdResult.Succeeded && shown.Count == 0, result + ": " + message + " " + string.Join("; ", shown));
+            // general exporter leaves it out with its warning, and the run succeeds with no file.
             Assert.True(string.IsNullOrEmpty(assembly.LookupParameter("ProdNo")?.AsString()));
             Assert.False(dir.Exists && dir.GetFiles("*", SearchOption.AllDirectories).Any());
         }

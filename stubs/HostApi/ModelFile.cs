@@ -41,7 +41,7 @@ namespace Autodesk.Revit.DB
             // (of the wall or its type) across, its height up.
             foreach (Wall wall in document.Elements.OfType<Wall>().Where(w => !w.HasGeometry && w.Start.DistanceTo(w.End) > 1e-9).ToList())
             {
-                double width = wall.Width > 0 ? wall.Width : wall.WallType?.Width > 0 ? wall.WallType.Width : wall.WallType?.GetCompoundStructure()?.GetLayers().Sum(l => l.Width) ?? 0;
+                double width = wall.Width;
                 if (width <= 0 || wall.Height <= 0) continue;
                 XYZ side = wall.Orientation.Normalize() * (width / 2);
                 var loop = new System.Collections.Generic.List<XYZ> { wall.Start - side, wall.End - side, wall.End + side, wall.Start + side };

@@ -31,7 +31,9 @@ namespace Autodesk.Revit.DB
 
     public class WallType : HostObjAttributes
     {
-        public double Width { get; internal set; }
+        /// <summary>The type's thickness: the sum of its layers' widths, unless the model gives one.</summary>
+        public double Width { get => m_width > 0 ? m_width : GetCompoundStructure().GetLayers().Sum(l => l.Width); internal set => m_width = value; }
+        private double m_width;
         public WallKind Kind { get; internal set; } = WallKind.Basic;
     }
 
@@ -45,7 +47,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The grid of a curtain wall; null for other walls.</summary>
         public CurtainGrid CurtainGrid => WallType?.Kind == WallKind.Curtain ? (m_grid ?? (m_grid = new CurtainGrid())) : null;
         private CurtainGrid m_grid;
-        public double Width { get; internal set; }
+        /// <summary>The wall's thickness: its type's, unless the model gives one.</summary>
+        public double Width { get => m_width > 0 ? m_width : WallType?.Width ?? 0; internal set => m_width = value; }
+        private double m_width;
         public bool Flipped { get; internal set; }
         public XYZ Orientation { get; internal set; } = XYZ.BasisY;
         /// <summary>The wall's location line, start and end at its base.</summary>
