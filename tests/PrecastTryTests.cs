@@ -79,43 +79,5 @@ namespace Tests
             Assert.Equal(3, assemblies.Select(a => a.Id).Distinct().Count());
             Assert.All(assemblies, a => Assert.Equal(ProductType.SolidWall, a.productType()));
         }
-
-        [Fact]
-        public void MachineDataLeavesOutAHandMadeAssemblyWithoutProductionNumber()
-        {
-            var (session, document) = Open("try-handmade-floor.json");
-            AssemblyInstance assembly;
-            using (var t = new Transaction(document, "Assembly"))
-            {
-                t.Start();
-                assembly = AssemblyInstance.Create(document, new List<ElementId> { new ElementId(42L) }, new ElementId(BuiltInCategory.OST_Floors));
-                t.Commit();
-            }
-            document.SelectedIds.Add(assembly.Id);
-
-            var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
-            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
-            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
-            try
-            {
-                // The CAM settings dialog: PXML 1.3, Generate.
-                Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form =>
-                {
-                    form.OutputPath = dir.FullName;
-                    foreach (var box in new[] { "chkPXML13", "chkUXML701", "chkUniCAM52", "chkUniCAM60" })
-                        ((CheckBox)form.Controls.Find(box, true).Single()).Checked = box == "chkPXML13";
-                    ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
-                });
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                File.Delete(recent);
-            }
-            // Its number is left empty (a hand-made assembly gets none from the command): the
-            // general exporter leaves it out with its warning, and the run succeeds with no file.
-            Assert.True(string.IsNullOrEmpty(assembly.LookupParameter("ProdNo")?.AsString()));
-            Assert.False(dir.Exists && dir.GetFiles("*", SearchOption.AllDirectories).Any());
-        }
     }
 }

@@ -105,7 +105,7 @@ namespace Jalranix.ZALRERIO {
             int? result = 0;
             // Invoke is synchronous, so the result is set before it is returned; with no thread it
             // stays 0.
-            ProgressDispatcher?.Invoke(DispatcherPriority.Send, new Action(() => {
+            ProgressDispatcher?.Invoke(new Action(() => {
                 result = _commandProgressWindow?.GetMaximum();
             }));
             return result.GetValueOrDefault();
@@ -113,7 +113,7 @@ namespace Jalranix.ZALRERIO {
 
         public static int GetCurrentValue() {
             int? result = 0;
-            ProgressDispatcher?.Invoke(DispatcherPriority.Send, new Action(() => {
+            ProgressDispatcher?.Invoke(new Action(() => {
                 result = _commandProgressWindow?.GetCurrentValue();
             }));
             return result.GetValueOrDefault();
