@@ -13,6 +13,7 @@ using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Core;
 using Xunit;
+using static Tests.PrecastJobs;
 using TextBox = System.Windows.Forms.TextBox;
 
 namespace Tests
@@ -25,20 +26,6 @@ namespace Tests
     [Collection("precast core")]
     public class PrecastCommandDialogsTests
     {
-        private static T Find<T>(Control parent, string name) where T : Control => parent.Controls.Find(name, true).OfType<T>().Single();
-
-        /// <summary>Opens the model in the user interface with the precast content folder set, as a command finds it.</summary>
-        private static (ExampleHost.Session, Document) Open(string model)
-        {
-            string content = Path.Combine(Path.GetTempPath(), "precast-content");
-            Directory.CreateDirectory(Path.Combine(content, "Config"));
-            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(content));
-            var session = new ExampleHost.Session();
-            Document document = session.Application.OpenDocumentFile(HostStartTests.Data("precast/" + model));
-            ExampleHost.Program.ShowInUI(session, document);
-            return (session, document);
-        }
-
         /// <summary>The text box of the maximum panel length on the solid wall's splitting page.</summary>
         private static TextBox MaxWallLengthBox(Form dialog) =>
             Find<TextBox>(Find<ItUserControlLabelTextBox>(Find<Panel>(dialog, "panelSDWSplitting"), "itUserControlMaxWallLength"), "textBoxToValidate");
@@ -55,44 +42,12 @@ namespace Tests
             }
         }
 
-        /// <summary>Runs the command's body after its expiry check; when its modal dialog of type TForm is open, <paramref name="work"/> gets it, and the dialog is cancelled if that left it open.</summary>
-        private static MivoVel.CmdResult RunBody<TForm>(IItExternalCommand command, ExampleHost.Session session, Document document, Action<TForm> work) where TForm : Form
-        {
-            command.initInstance(new MivoVel.CommandData(new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() }));
-            Exception failure = null;
-            bool shown = false;
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    TForm form = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
-                    if (form == null)
-                        return;
-                    timer.Stop();
-                    shown = true;
-                    try { work(form); }
-                    catch (Exception ex) { failure = ex; }
-                    if (form.Visible && form.DialogResult == DialogResult.None)
-                        form.DialogResult = DialogResult.Cancel;
-                };
-                timer.Start();
-                string message = string.Empty;
-                MivoVel.CmdResult result = command.execute(command.CmdData, ref message, new ElementSet());
-                Assert.True(shown, typeof(TForm).Name + " was not shown");
-                if (failure != null)
-                    throw new Exception("while the dialog was open", failure);
-                return result;
-            }
-        }
-
         [Fact]
         public void ConfigCommandOpensTheConfigurationTreeAndOkStoresTheEditedPage()
         {
-            string mru = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
-            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", mru);
-            try
+            using (var mru = new RecentlyUsed())
             {
-                var (session, document) = Open("walls.json");
+                var (session, document) = OpenInUI("walls.json");
                 double before = MaxWallLength(document);
                 string shownLength = null;
                 string[] roots = null;
@@ -121,19 +76,14 @@ namespace Tests
                 Assert.Equal(before, double.Parse(shownLength, System.Globalization.CultureInfo.InvariantCulture), 3);
                 // OK wrote the page back into the document's configuration, which the split reads.
                 Assert.Equal(12.0, MaxWallLength(document), 6);
-                Assert.True(File.Exists(mru));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                File.Delete(mru);
+                Assert.True(File.Exists(mru.Path));
             }
         }
 
         [Fact]
         public void ConfigCommandCancelledKeepsTheConfigurationAndFails()
         {
-            var (session, document) = Open("walls.json");
+            var (session, document) = OpenInUI("walls.json");
             double before = MaxWallLength(document);
 
             MivoVel.CmdResult result = RunBody<ItDlgConfig>(new CmdConfig(), session, document, dialog =>
@@ -155,19 +105,10 @@ namespace Tests
         [Fact]
         public void DowelsCommandOpensItsDialogWithARowPerWallThicknessAndOkKeepsTheChoices()
         {
-            string mru = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
-            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", mru);
-            try
+            using (new RecentlyUsed())
             {
                 // The wall split into panels, each in an assembly (the split command's work), then selected.
-                Open("walls.json");
-                ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
-                Document document = session.UIApplication.OpenAndActivateDocument(
-                    ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data("precast/updater-wall.json")), new OpenOptions(), false).Document;
-                session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
-                var wall = (Wall)document.GetElement(new ElementId(30L));
-                PrecastUpdaterTests.SplitWall(document, wall);
-                document.SelectedIds.Add(wall.Id);
+                var (session, document, wall) = SplitWallSelected();
                 string[] widths = null;
                 bool top = false, bottom = false;
 
@@ -192,11 +133,6 @@ namespace Tests
                 Assert.Equal("False", kept["CreateBottomParts"]);
                 Assert.Equal("True", kept["CreateTopParts"]);
                 Assert.Equal("3", kept["FixedNumberValue"]);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                File.Delete(mru);
             }
         }
     }

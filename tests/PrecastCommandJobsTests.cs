@@ -11,6 +11,7 @@ using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab;
 using Xunit;
+using static Tests.PrecastJobs;
 
 namespace Tests
 {
@@ -23,97 +24,20 @@ namespace Tests
     [Collection("precast core")]
     public class PrecastCommandJobsTests
     {
-        private static void UseContentFolder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "precast-content");
-            Directory.CreateDirectory(Path.Combine(folder, "Config"));
-            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(folder));
-        }
-
-        /// <summary>Starts the add-ins on the example host and opens the model in its UI with the elements selected, as before a button press.</summary>
-        private static (ExampleHost.Session, Document) Open(string name, params long[] selected)
-        {
-            UseContentFolder();
-            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
-            // Opened as the user opens it: the add-in registers its model updater for the document.
-            Document document = session.UIApplication.OpenAndActivateDocument(
-                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
-            document.SelectedIds.AddRange(selected.Select(id => new ElementId(id)));
-            return (session, document);
-        }
-
-        /// <summary>The command after its expiry check: set up on the host's command data, then its execute.</summary>
-        private static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, out string message)
-        {
-            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
-            var commandData = new MivoVel.CommandData(data);
-            // The command runs as the precast add-in's (the one whose start registered the model updater).
-            session.Application.ActiveAddInId = Jalranix.ZALRERIO.ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
-            command.initInstance(commandData);
-            command.TransactionManager.reset(document);
-            message = string.Empty;
-            return command.execute(commandData, ref message, new ElementSet());
-        }
-
-        /// <summary>Answers the first modal form of type T once it shows, by the given action.</summary>
-        private static Timer Answer<T>(Action<T> answer) where T : Form
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
-                if (form == null || !form.Visible)
-                    return;
-                timer.Stop();
-                answer(form);
-            };
-            timer.Start();
-            return timer;
-        }
-
-        /// <summary>Closes any other modal form that shows (an unexpected message), keeping its texts for the test's failure message.</summary>
-        private static Timer CloseUnexpected(List<string> shown, params Type[] expected)
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !expected.Contains(f.GetType())).ToList())
-                {
-                    shown.Add(form.Text + ": " + string.Join(" | ", Texts(form)));
-                    form.Close();
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
-        private static IEnumerable<string> Texts(Control control) =>
-            control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Texts(c))).Where(t => !string.IsNullOrEmpty(t));
-
-        private static T Field<T>(object owner, string name) =>
-            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-
         [Fact]
         public void SplitCutsTheWallIntoPanelsAndTheHollowCoreFloorIntoElementsOfItsTypeWidth()
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
             var (session, document) = Open("split-wall-floor.json", 30, 40);
+            // As the configuration dialog sets them: the wall panels' maximum width, the lifters'
+            // and bracing inserts' family and type, the hollow-core family and type.
+            WallSplitSettings(document, 12.0);
             using (var t = new Transaction(document, "Settings"))
             {
                 t.Start();
-                // As the configuration dialog sets them: the wall panels' maximum width, the
-                // hollow-core family and type, the lifters' family and type.
-                ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").value = 12.0.toStringCfg();
                 ItCfgNode hc = ItConfig.getSplittingNode(document, ProductType.ProductType_PrecastElementHollowcoreSlab, "HCSlabFamily");
                 hc["FamilyName"].value = "Hollow core slab";
                 hc["FamilyType"].value = "HC 200";
-                ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
-                // The bracing inserts' family and type, which the split looks up for each panel (a solid panel has no shells and gets none).
-                ItCfgNode bracing = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "BracingInserts", "BracingInserts")];
-                bracing["FamilyName"].value = "Bracing insert";
-                bracing["FamilyType"].value = "M20";
                 t.Commit();
             }
 
@@ -195,11 +119,9 @@ namespace Tests
             document.SelectedIds.Add(assembly.Id);
 
             var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
-            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
-            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
             var shown = new List<string>();
             bool asked = false;
-            try
+            using (new RecentlyUsed())
             {
                 // The CAM settings dialog: the output folder and PXML 1.3 only, Generate.
                 using (Answer<Autodesk.Precast.UI.CNC.CNCSettingsForm>(form =>
@@ -216,11 +138,6 @@ namespace Tests
                     MivoVel.CmdResult result = RunAfterTheCheck(new CmdCreateMachineData(), session, document, out string message);
                     Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
                 }
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                File.Delete(recent);
             }
             Assert.Empty(shown);
             Assert.True(asked, "the CAM settings dialog was not shown");
@@ -355,11 +272,9 @@ namespace Tests
             }
             document.SelectedIds.Add(assembly.Id);
             var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
-            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
-            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
             var shown = new List<string>();
             MivoVel.CmdResult result;
-            try
+            using (new RecentlyUsed())
             {
                 using (Answer<Autodesk.Precast.UI.CNC.CNCSettingsForm>(form =>
                 {
@@ -370,11 +285,6 @@ namespace Tests
                 {
                     result = RunAfterTheCheck(new CmdCreateMachineData(), session, document, out string message);
                 }
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                File.Delete(recent);
             }
 
             // Only the settings dialog's Generate goes on: no folder is made, nothing is written.

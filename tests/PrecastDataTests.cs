@@ -11,6 +11,7 @@ using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab;
 using Xunit;
+using static Tests.PrecastJobs;
 
 namespace Tests
 {
@@ -22,56 +23,15 @@ namespace Tests
     [Collection("precast core")]
     public class PrecastDataTests
     {
-        private static (ExampleHost.Session, Document) Open(string name, params long[] selected)
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "precast-content");
-            Directory.CreateDirectory(Path.Combine(folder, "Config"));
-            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(folder));
-            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
-            Document document = session.UIApplication.OpenAndActivateDocument(
-                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
-            document.SelectedIds.AddRange(selected.Select(id => new ElementId(id)));
-            return (session, document);
-        }
-
         private static MivoVel.CmdResult Run(IItExternalCommand command, ExampleHost.Session session, Document document, List<string> shown, params Type[] dialogs)
         {
-            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
-            var commandData = new MivoVel.CommandData(data);
-            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
-            command.initInstance(commandData);
-            command.TransactionManager.reset(document);
-            string message = string.Empty;
+            MivoVel.CmdResult result;
+            string message;
             // Any other modal form (an unexpected message) is closed and kept for the failure message.
-            using var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !dialogs.Contains(f.GetType())).ToList())
-                {
-                    shown.Add(form.Text + ": " + string.Join(" | ", form.Controls.Cast<Control>().Select(c => c.Text)));
-                    form.Close();
-                }
-            };
-            timer.Start();
-            MivoVel.CmdResult result = command.execute(commandData, ref message, new ElementSet());
+            using (CloseUnexpected(shown, dialogs))
+                result = RunAfterTheCheck(command, session, document, out message);
             Assert.True(shown.Count == 0, result + ": " + message + " " + string.Join("; ", shown));
             return result;
-        }
-
-        /// <summary>Answers the first modal form of type T once it shows.</summary>
-        private static Timer Answer<T>(Action<T> answer) where T : Form
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
-                if (form == null || !form.Visible)
-                    return;
-                timer.Stop();
-                answer(form);
-            };
-            timer.Start();
-            return timer;
         }
 
         /// <summary>The split command on the selection, the slab dialog answered hollow core, OK.</summary>
@@ -119,9 +79,7 @@ namespace Tests
             document.SelectedIds.AddRange(assemblies.Select(a => a.Id));
 
             var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
-            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
-            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
-            try
+            using (new RecentlyUsed())
             {
                 // The CAM settings dialog: the output folder, every format, Generate.
                 using (Answer<Autodesk.Precast.UI.CNC.CNCSettingsForm>(form =>
@@ -134,11 +92,6 @@ namespace Tests
                 {
                     Assert.Equal(MivoVel.CmdResult.Succeeded, Run(new CmdCreateMachineData(), session, document, new List<string>(), typeof(Autodesk.Precast.UI.CNC.CNCSettingsForm)));
                 }
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                File.Delete(recent);
             }
 
             string today = DateTime.Today.ToString("dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture);

@@ -12,6 +12,7 @@ using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.Config;
 using Xunit;
+using static Tests.PrecastJobs;
 using Control = System.Windows.Forms.Control;
 using TextBox = System.Windows.Forms.TextBox;
 
@@ -25,49 +26,6 @@ namespace Tests
     [Collection("precast core")]
     public class PrecastFormLayoutTests
     {
-        private static T Find<T>(Control parent, string name) where T : Control => parent.Controls.Find(name, true).OfType<T>().Single();
-
-        private static (ExampleHost.Session, Document) Open(string model)
-        {
-            string content = Path.Combine(Path.GetTempPath(), "precast-content");
-            Directory.CreateDirectory(Path.Combine(content, "Config"));
-            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(content));
-            var session = new ExampleHost.Session();
-            Document document = session.Application.OpenDocumentFile(HostStartTests.Data("precast/" + model));
-            ExampleHost.Program.ShowInUI(session, document);
-            return (session, document);
-        }
-
-        /// <summary>Runs the command's body after its expiry check and hands its open modal dialog to <paramref name="work"/>; cancels it if left open.</summary>
-        private static MivoVel.CmdResult RunBody<TForm>(IItExternalCommand command, ExampleHost.Session session, Document document, Action<TForm> work) where TForm : Form
-        {
-            command.initInstance(new MivoVel.CommandData(new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() }));
-            Exception failure = null;
-            bool shown = false;
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    TForm form = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
-                    if (form == null)
-                        return;
-                    timer.Stop();
-                    shown = true;
-                    try { work(form); }
-                    catch (Exception ex) { failure = ex; }
-                    if (form.Visible && form.DialogResult == DialogResult.None)
-                        form.DialogResult = DialogResult.Cancel;
-                };
-                timer.Start();
-                string message = string.Empty;
-                MivoVel.CmdResult result = command.execute(command.CmdData, ref message, new ElementSet());
-                Assert.True(shown, typeof(TForm).Name + " was not shown");
-                if (failure != null)
-                    throw new Exception("while the dialog was open", failure);
-                return result;
-            }
-        }
-
         /// <summary>The control's bounds in the client coordinates of <paramref name="area"/>.</summary>
         private static Rectangle In(Control area, Control c) => area.RectangleToClient(c.RectangleToScreen(c.ClientRectangle));
 
@@ -97,7 +55,7 @@ namespace Tests
         [Fact]
         public void ConfigDialogShowsItsPagesAndOkInsideTheFormAndPressingOkSucceeds()
         {
-            var (session, document) = Open("walls.json");
+            var (session, document) = OpenInUI("walls.json");
             Rectangle ok = Rectangle.Empty;
             int reinforcementGrids = 0;
 
@@ -142,18 +100,9 @@ namespace Tests
         [Fact]
         public void DowelsDialogShowsEachControlInsideTheFormAndOkIsPressed()
         {
-            string mru = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
-            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", mru);
-            try
+            using (new RecentlyUsed())
             {
-                Open("walls.json");
-                ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
-                Document document = session.UIApplication.OpenAndActivateDocument(
-                    ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data("precast/updater-wall.json")), new OpenOptions(), false).Document;
-                session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
-                var wall = (Wall)document.GetElement(new ElementId(30L));
-                PrecastUpdaterTests.SplitWall(document, wall);
-                document.SelectedIds.Add(wall.Id);
+                var (session, document, wall) = SplitWallSelected();
                 DialogResult closed = DialogResult.None;
 
                 MivoVel.CmdResult result = RunBody<ItDlgDowelsAndTubes>(new CmdDowelsAndTubes(), session, document, dialog =>
@@ -171,11 +120,6 @@ namespace Tests
 
                 Assert.Equal(DialogResult.OK, closed);
                 Assert.Equal(MivoVel.CmdResult.Succeeded, result);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                File.Delete(mru);
             }
         }
     }

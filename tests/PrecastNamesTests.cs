@@ -10,6 +10,7 @@ using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.Config;
 using Xunit;
+using static Tests.PrecastJobs;
 
 namespace Tests
 {
@@ -21,60 +22,12 @@ namespace Tests
     [Collection("precast core")]
     public class PrecastNamesTests
     {
-        private static (ExampleHost.Session, Document) Open(string name, params long[] selected)
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "precast-content");
-            Directory.CreateDirectory(Path.Combine(folder, "Config"));
-            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(folder));
-            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
-            Document document = session.UIApplication.OpenAndActivateDocument(
-                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
-            document.SelectedIds.AddRange(selected.Select(id => new ElementId(id)));
-            return (session, document);
-        }
-
         /// <summary>The command after its expiry check, answering its dialog of type T by the given action and closing any other.</summary>
         private static void Run<T>(IItExternalCommand command, ExampleHost.Session session, Document document, Action<T> answer) where T : Form
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
-            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
-            var commandData = new MivoVel.CommandData(data);
-            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
-            command.initInstance(commandData);
-            command.TransactionManager.reset(document);
-            string message = string.Empty;
-            var shown = new List<string>();
-            bool asked = false;
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-                {
-                    if (form is T dialog && answer != null && !asked)
-                    {
-                        asked = true;
-                        answer(dialog);
-                        continue;
-                    }
-                    if (form is T && answer != null)
-                        continue;
-                    shown.Add(form.Text + ": " + string.Join(" | ", Texts(form).Concat(form.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(form)))));
-                    form.Close();
-                }
-            };
-            timer.Start();
-            MivoVel.CmdResult result;
-            using (timer)
-                result = command.execute(commandData, ref message, new ElementSet());
-            Assert.True(result == MivoVel.CmdResult.Succeeded && shown.Count == 0, result + ": " + message + " " + string.Join("; ", shown));
-            Assert.True(asked || answer == null, typeof(T).Name + " was not shown");
+            Succeeds(command, session, document, answer);
         }
-
-        private static IEnumerable<string> Texts(Control control) =>
-            control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Texts(c))).Where(t => !string.IsNullOrEmpty(t));
-
-        private static T Field<T>(object owner, string name) =>
-            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 
         private static List<Part> Parts(Document document, long host, Func<BoundingBoxXYZ, double> order) =>
             PartUtils.GetAssociatedParts(document, new ElementId(host), false, true).Select(document.GetElement).Cast<Part>()
@@ -171,9 +124,7 @@ namespace Tests
             document.SelectedIds.AddRange(assemblies.Select(a => a.Id));
 
             var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
-            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
-            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
-            try
+            using (new RecentlyUsed())
             {
                 Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form =>
                 {
@@ -182,11 +133,6 @@ namespace Tests
                         ((CheckBox)form.Controls.Find(box, true).Single()).Checked = box == format;
                     ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
                 });
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                File.Delete(recent);
             }
             // Each panel's file read back: its one concrete layer of 200 mm and its size, 2.51 m and
             // 1.99 m (the split's gap of 20 mm between them) by 3 m.
@@ -241,9 +187,7 @@ namespace Tests
             }
             document.SelectedIds.Add(assembly.Id);
             var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
-            string recent = Path.Combine(Path.GetTempPath(), "precast-mru-" + Guid.NewGuid() + ".json");
-            Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", recent);
-            try
+            using (new RecentlyUsed())
             {
                 Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form =>
                 {
@@ -252,11 +196,6 @@ namespace Tests
                         ((CheckBox)form.Controls.Find(box, true).Single()).Checked = box == "chkPXML13";
                     ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
                 });
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PRECAST_RECENTLY_USED_FILE", null);
-                File.Delete(recent);
             }
             // The general exporter's PXML (023's document), read back: the wall of 5 m x 2.5 m, 250 mm.
             CNCExport.PXML_Document read;

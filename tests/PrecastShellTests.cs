@@ -11,6 +11,7 @@ using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.Config;
 using Xunit;
+using static Tests.PrecastJobs;
 
 namespace Tests
 {
@@ -26,21 +27,8 @@ namespace Tests
         /// <summary>Opens the model on the started host, with the walls split into panels of at most 4 m by CmdSplit.</summary>
         private static (ExampleHost.Session, Document) OpenSplit(string name, params long[] walls)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "precast-content");
-            Directory.CreateDirectory(Path.Combine(folder, "Config"));
-            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(folder));
-            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
-            Document document = session.UIApplication.OpenAndActivateDocument(
-                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
-            using (var t = new Transaction(document, "Settings"))
-            {
-                t.Start();
-                ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").value = 4.0.MeterToFeet().toStringCfg();
-                ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
-                t.Commit();
-            }
+            var (session, document) = Open(name);
+            WallSplitSettings(document, 4.0.MeterToFeet(), bracing: false);
             document.SelectedIds.AddRange(walls.Select(id => new ElementId(id)));
             var shown = new List<string>();
             using (CloseUnexpected(shown))
@@ -51,18 +39,6 @@ namespace Tests
             Assert.Empty(shown);
             document.SelectedIds.Clear();
             return (session, document);
-        }
-
-        /// <summary>The command after its expiry check, as PrecastCommandJobsTests runs it.</summary>
-        private static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, out string message)
-        {
-            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
-            var commandData = new MivoVel.CommandData(data);
-            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
-            command.initInstance(commandData);
-            command.TransactionManager.reset(document);
-            message = string.Empty;
-            return command.execute(commandData, ref message, new ElementSet());
         }
 
         /// <summary>Answers each modal form of type T that shows by the action, then OK, and keeps them.</summary>
@@ -81,25 +57,6 @@ namespace Tests
             timer.Start();
             return timer;
         }
-
-        /// <summary>Closes any other modal form that shows, keeping its texts for the failure message.</summary>
-        private static Timer CloseUnexpected(List<string> shown, params Type[] expected)
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !expected.Contains(f.GetType())).ToList())
-                {
-                    shown.Add(form.Text + ": " + string.Join(" | ", Texts(form)));
-                    form.Close();
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
-        private static IEnumerable<string> Texts(Control control) =>
-            control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Texts(c))).Where(t => !string.IsNullOrEmpty(t));
 
         /// <summary>"name shown" when the form's button is visible, wholly inside its client area and under no other control beside it; else where it lies.</summary>
         private static string Placement(Form form, string name)

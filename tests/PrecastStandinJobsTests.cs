@@ -9,6 +9,7 @@ using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.Config;
 using Xunit;
+using static Tests.PrecastJobs;
 
 namespace Tests
 {
@@ -19,18 +20,6 @@ namespace Tests
     [Collection("precast core")]
     public class PrecastStandinJobsTests
     {
-        private static (ExampleHost.Session, Document) Open(string name, params long[] selected)
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "precast-content");
-            Directory.CreateDirectory(Path.Combine(folder, "Config"));
-            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(folder));
-            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
-            Document document = session.UIApplication.OpenAndActivateDocument(
-                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
-            document.SelectedIds.AddRange(selected.Select(id => new ElementId(id)));
-            return (session, document);
-        }
-
         /// <summary>The command after its expiry check, on the host's command data; modal forms that show are noted and answered (or closed).</summary>
         private static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, List<string> shown, Action<Form> answer = null)
         {

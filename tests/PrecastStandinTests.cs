@@ -11,6 +11,7 @@ using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.Config;
 using Xunit;
+using static Tests.PrecastJobs;
 
 namespace Tests
 {
@@ -22,25 +23,6 @@ namespace Tests
     [Collection("precast core")]
     public class PrecastStandinTests
     {
-        private static (ExampleHost.Session, Document) Open(string name)
-        {
-            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
-            Document document = session.UIApplication.OpenAndActivateDocument(
-                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", name))), new OpenOptions(), false).Document;
-            return (session, document);
-        }
-
-        private static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, out string message)
-        {
-            var data = new ExternalCommandData { Application = session.UIApplication, View = document.ActiveView, JournalData = new Dictionary<string, string>() };
-            var commandData = new MivoVel.CommandData(data);
-            session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
-            command.initInstance(commandData);
-            command.TransactionManager.reset(document);
-            message = string.Empty;
-            return command.execute(commandData, ref message, new ElementSet());
-        }
-
         /// <summary>The message of the last command run.</summary>
         private static string s_message;
 
@@ -49,40 +31,15 @@ namespace Tests
         {
             document.SelectedIds.Clear();
             document.SelectedIds.AddRange(selected);
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-                    if (answer == null || !answer(form))
-                    {
-                        shown.Add(form.Text + ": " + string.Join(" | ", Texts(form)));
-                        form.Close();
-                    }
-            };
-            timer.Start();
-            try { return RunAfterTheCheck(command, session, document, out s_message); }
-            finally { timer.Dispose(); }
+            using (CloseUnexpected(shown, answer ?? (form => false)))
+                return RunAfterTheCheck(command, session, document, out s_message);
         }
-
-        private static IEnumerable<string> Texts(Control control) =>
-            control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Texts(c))).Where(t => !string.IsNullOrEmpty(t));
 
         /// <summary>The two walls split as the split command runs it (the bracing inserts' family configured, which it looks up): panels of at most 12 ft with their lifters, each in an assembly; the panels in order along each wall.</summary>
         private static (ExampleHost.Session, Document, List<Part>) SplitWalls()
         {
-            var (session, document) = Open("standin-a-walls.json");
-            using (var t = new Transaction(document, "Settings"))
-            {
-                t.Start();
-                ItConfig.getSplittingNode(document, ProductType.SolidWall, "MaxWallLength").value = 12.0.toStringCfg();
-                ItCfgNode lifters = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
-                ItCfgNode bracing = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "BracingInserts", "BracingInserts")];
-                bracing["FamilyName"].value = "Bracing insert";
-                bracing["FamilyType"].value = "M20";
-                t.Commit();
-            }
+            var (session, document) = Start("standin-a-walls.json");
+            WallSplitSettings(document, 12.0);
             var shown = new List<string>();
             MivoVel.CmdResult result = Run(new CmdSplit(), session, document, new[] { new ElementId(30L), new ElementId(31L) }, shown);
             Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + s_message);

@@ -25,19 +25,7 @@ namespace Tests
         /// <summary>Splits the wall as the split command does after its check: panels of at most 12 ft with their lifters, each in an assembly.</summary>
         internal static void SplitWall(Document doc, Wall wall)
         {
-            using (var t = new Transaction(doc, "Configuration"))
-            {
-                t.Start();
-                ItConfig.getSplittingNode(doc, ProductType.SolidWall, "MaxWallLength").value = 12.0.toStringCfg();
-                ItCfgNode lifters = new ItConfig(doc).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
-                lifters[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
-                // The bracing inserts' family and type, which the split looks up for each panel (a solid panel has no shells and gets none).
-                ItCfgNode bracing = new ItConfig(doc).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "BracingInserts", "BracingInserts")];
-                bracing["FamilyName"].value = "Bracing insert";
-                bracing["FamilyType"].value = "M20";
-                t.Commit();
-            }
+            PrecastJobs.WallSplitSettings(doc, 12.0);
             Assert.Equal(MivoVel.CmdResult.Succeeded, PrecastSplit.DoSplit(doc, new List<Element> { wall }, new List<Element>()));
         }
 
@@ -45,28 +33,13 @@ namespace Tests
         public void ChangedWallIsQueuedAndItsToDoListRunAfterTheUpdateCommandsExpiryCheck()
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
-            string content = Path.Combine(Path.GetTempPath(), "precast-content");
-            Directory.CreateDirectory(Path.Combine(content, "Config"));
-            Assert.True(ItGlobals.setPrerequisitesPathToRegistry(content));
-            ExampleHost.Session session = ExampleHost.Program.Start(TextWriter.Null);
             // Opened as the user opens it: the add-in registers its updater for the document.
-            Document doc = session.UIApplication.OpenAndActivateDocument(
-                ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data("precast/updater-wall.json")), new OpenOptions(), false).Document;
+            var (session, doc) = PrecastJobs.Open("updater-wall.json");
             session.Application.ActiveAddInId = ItRegisterUpdaterBase.instance.getUpdaterId().GetAddInId();
             var shown = new List<string>();
-            using (var timer = new Timer { Interval = 100 })
+            // A message box would stop the run: any that shows is closed and kept for the failure message.
+            using (PrecastJobs.CloseUnexpected(shown))
             {
-                // A message box would stop the run: any that shows is closed and kept for the failure message.
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-                    {
-                        shown.Add(form.GetType().Name + " " + form.Text);
-                        form.Close();
-                    }
-                };
-                timer.Start();
-
                 // The wall split into panels of at most 12 ft with their lifters, each panel in an assembly (the split command's work).
                 var wall = (Wall)doc.GetElement(new ElementId(30L));
                 SplitWall(doc, wall);
