@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,11 +6,9 @@ using Autodesk.Precast.UI.Config;
 using Autodesk.Precast.UI.Wall;
 using Autodesk.Precast.UI.General;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.Config;
-using Jalranix.ZALRERIO.Core;
 using Xunit;
 using static Tests.PrecastJobs;
 using TextBox = System.Windows.Forms.TextBox;

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab;

@@ -1,12 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Precast.UI.Config;
 using Autodesk.Precast.UI.Wall;
-using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;

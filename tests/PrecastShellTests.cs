@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
-using Jalranix.ZALRERIO.Config;
 using Xunit;
 using static Tests.PrecastJobs;
 

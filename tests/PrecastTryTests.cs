@@ -1,10 +1,7 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Xunit;

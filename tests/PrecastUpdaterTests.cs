@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
-using Jalranix.ZALRERIO.Config;
 using Jalranix.ZALRERIO.Core;
 using Jalranix.ZALRERIO.Serializable;
 using Xunit;
