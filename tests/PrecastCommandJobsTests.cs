@@ -125,11 +125,7 @@ namespace Tests
                 using (Answer<Autodesk.Precast.UI.CNC.CNCSettingsForm>(form =>
                 {
                     asked = true;
-                    form.OutputPath = dir.FullName;
-                    foreach (var box in new[] { "chkUniCAM52", "chkUniCAM60", "chkUXML701" })
-                        ((CheckBox)form.Controls.Find(box, true).Single()).Checked = false;
-                    ((CheckBox)form.Controls.Find("chkPXML13", true).Single()).Checked = true;
-                    ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
+                    Generate(form, dir, "chkPXML13");
                 }))
                 using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.CNC.CNCSettingsForm)))
                 {

@@ -81,13 +81,7 @@ namespace Tests
             using (new RecentlyUsed())
             {
                 // The CAM settings dialog: the output folder, every format, Generate.
-                using (Answer<Autodesk.Precast.UI.CNC.CNCSettingsForm>(form =>
-                {
-                    form.OutputPath = dir.FullName;
-                    foreach (var box in new[] { "chkUniCAM52", "chkUniCAM60", "chkUXML701", "chkPXML13" })
-                        ((CheckBox)form.Controls.Find(box, true).Single()).Checked = true;
-                    ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
-                }))
+                using (Answer<Autodesk.Precast.UI.CNC.CNCSettingsForm>(form => Generate(form, dir, "chkUniCAM52", "chkUniCAM60", "chkUXML701", "chkPXML13")))
                 {
                     Assert.Equal(MivoVel.CmdResult.Succeeded, Run(new CmdCreateMachineData(), session, document, new List<string>(), typeof(Autodesk.Precast.UI.CNC.CNCSettingsForm)));
                 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Precast.UI.Config;
 using Autodesk.Precast.UI.Wall;
-using Autodesk.Revit.UI;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
 using Jalranix.ZALRERIO.Config;

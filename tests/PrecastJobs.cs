@@ -195,6 +195,15 @@ namespace Tests
             }
         }
 
+        /// <summary>The CAM settings dialog answered: the output folder, the given formats' boxes checked and the others not, Generate.</summary>
+        internal static void Generate(Autodesk.Precast.UI.CNC.CNCSettingsForm form, DirectoryInfo folder, params string[] formats)
+        {
+            form.OutputPath = folder.FullName;
+            foreach (var box in new[] { "chkPXML13", "chkUXML701", "chkUniCAM52", "chkUniCAM60" })
+                ((CheckBox)form.Controls.Find(box, true).Single()).Checked = formats.Contains(box);
+            ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
+        }
+
         /// <summary>Points the precast recently-used file at a new temporary file until disposed, then deletes it.</summary>
         internal sealed class RecentlyUsed : IDisposable
         {

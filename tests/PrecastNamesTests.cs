@@ -124,13 +124,7 @@ namespace Tests
             var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
             using (new RecentlyUsed())
             {
-                Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form =>
-                {
-                    form.OutputPath = dir.FullName;
-                    foreach (var box in new[] { "chkPXML13", "chkUXML701", "chkUniCAM52", "chkUniCAM60" })
-                        ((CheckBox)form.Controls.Find(box, true).Single()).Checked = box == format;
-                    ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
-                });
+                Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form => Generate(form, dir, format));
             }
             // Each panel's file read back: its one concrete layer of 200 mm and its size, 2.51 m and
             // 1.99 m (the split's gap of 20 mm between them) by 3 m.
@@ -187,13 +181,7 @@ namespace Tests
             var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
             using (new RecentlyUsed())
             {
-                Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form =>
-                {
-                    form.OutputPath = dir.FullName;
-                    foreach (var box in new[] { "chkPXML13", "chkUXML701", "chkUniCAM52", "chkUniCAM60" })
-                        ((CheckBox)form.Controls.Find(box, true).Single()).Checked = box == "chkPXML13";
-                    ((Button)form.Controls.Find("cmdCamGenerate", true).Single()).PerformClick();
-                });
+                Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form => Generate(form, dir, "chkPXML13"));
             }
             // The general exporter's PXML (023's document), read back: the wall of 5 m x 2.5 m, 250 mm.
             CNCExport.PXML_Document read;
