@@ -161,14 +161,7 @@ namespace Tests
                 // A solid-wall assembly, as the precast update stores it.
                 assembly.save(new ItAssembly(ProductType.SolidWall));
                 // The sheet template of solid-wall shop drawings, as the configuration dialog sets it.
-                var config = new ItConfig(document);
-                var settings = config.GetOrCreate();
-                ItCfgNode template = settings.rootNode[ItConfig.getShopDrawingPathForProduct(ProductType.SolidWall)];
-                template[ItConfig.formatConfigNodePath("Template", "FamilyName")].value = "Precast Sheet";
-                template[ItConfig.formatConfigNodePath("Template", "FamilyType")].value = "A3";
-                // No centre-of-gravity symbol (the dialog's "no selection").
-                settings.rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("ShopDrawing", "CenterOfGravityDisplayFamily")]["FamilyName"].value = RalraNia.Localisation.Localise("cfgNoSelection");
-                config.setConfigData(settings);
+                SheetTemplates(document, ProductType.SolidWall);
                 t.Commit();
             }
             document.SelectedIds.Add(assembly.Id);
@@ -205,13 +198,7 @@ namespace Tests
                 PartUtils.CreateParts(document, new List<ElementId> { new ElementId(40L) });
                 // Made by hand: the assembly carries no precast product.
                 assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(40L), true, true), new ElementId(BuiltInCategory.OST_Parts));
-                var config = new ItConfig(document);
-                var settings = config.GetOrCreate();
-                ItCfgNode template = settings.rootNode[ItConfig.getShopDrawingPathForProduct(ProductType.SolidSlab)];
-                template[ItConfig.formatConfigNodePath("Template", "FamilyName")].value = "Precast Sheet";
-                template[ItConfig.formatConfigNodePath("Template", "FamilyType")].value = "A3";
-                settings.rootNode[ItConfig.getBasePathForProduct(ProductType.SolidSlab) + ItConfig.formatConfigNodePath("ShopDrawing", "CenterOfGravityDisplayFamily")]["FamilyName"].value = RalraNia.Localisation.Localise("cfgNoSelection");
-                config.setConfigData(settings);
+                SheetTemplates(document, ProductType.SolidSlab);
                 t.Commit();
             }
             document.SelectedIds.Add(assembly.Id);

@@ -89,6 +89,21 @@ namespace Tests
             }
         }
 
+        /// <summary>The shop drawings' sheet template of each product and no centre-of-gravity symbol (the dialog's "no selection"), as the configuration dialog sets them; inside the caller's transaction.</summary>
+        internal static void SheetTemplates(Document document, params ProductType[] products)
+        {
+            var config = new ItConfig(document);
+            var settings = config.GetOrCreate();
+            foreach (ProductType product in products)
+            {
+                ItCfgNode template = settings.rootNode[ItConfig.getShopDrawingPathForProduct(product)];
+                template[ItConfig.formatConfigNodePath("Template", "FamilyName")].value = "Precast Sheet";
+                template[ItConfig.formatConfigNodePath("Template", "FamilyType")].value = "A3";
+                settings.rootNode[ItConfig.getBasePathForProduct(product) + ItConfig.formatConfigNodePath("ShopDrawing", "CenterOfGravityDisplayFamily")]["FamilyName"].value = RalraNia.Localisation.Localise("cfgNoSelection");
+            }
+            config.setConfigData(settings);
+        }
+
         /// <summary>The command after its expiry check: set up on the host's command data, then its execute.</summary>
         internal static MivoVel.CmdResult RunAfterTheCheck(IItExternalCommand command, ExampleHost.Session session, Document document, out string message)
         {

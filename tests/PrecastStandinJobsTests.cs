@@ -122,16 +122,7 @@ namespace Tests
             using (var t = new Transaction(document, "Sheet templates"))
             {
                 t.Start();
-                var config = new ItConfig(document);
-                var settings = config.GetOrCreate();
-                foreach (ProductType product in new[] { ProductType.SolidWall, ProductType.SolidSlab })
-                {
-                    ItCfgNode template = settings.rootNode[ItConfig.getShopDrawingPathForProduct(product)];
-                    template[ItConfig.formatConfigNodePath("Template", "FamilyName")].value = "Precast Sheet";
-                    template[ItConfig.formatConfigNodePath("Template", "FamilyType")].value = "A3";
-                    settings.rootNode[ItConfig.getBasePathForProduct(product) + ItConfig.formatConfigNodePath("ShopDrawing", "CenterOfGravityDisplayFamily")]["FamilyName"].value = RalraNia.Localisation.Localise("cfgNoSelection");
-                }
-                config.setConfigData(settings);
+                SheetTemplates(document, ProductType.SolidWall, ProductType.SolidSlab);
                 t.Commit();
             }
             List<Part> panels = PartUtils.GetAssociatedParts(document, new ElementId(30L), false, true).Select(document.GetElement).Cast<Part>()
