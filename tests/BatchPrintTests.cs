@@ -187,8 +187,8 @@ namespace Tests
                         if (!nodes.Any(n => n.Tag is View))
                             return;
                         user.Stop();
-                        nodes.First(n => (n.Tag as View)?.Name == "Level 2").Check(true);
-                        nodes.First(n => (n.Tag as View)?.Name == "Level 1").Check(true);
+                        Tick(tree, nodes.First(n => (n.Tag as View)?.Name == "Level 2"));
+                        Tick(tree, nodes.First(n => (n.Tag as View)?.Name == "Level 1"));
                         picked = true;
                         ((Button)typeof(PrintHarnessUIForm).GetField("btnPrint", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker)).PerformClick();
                     };
@@ -222,6 +222,147 @@ namespace Tests
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
             }
         }
+
+        [Fact]
+        public void PickerRemovesJustTheSelectedItemsAndResetListsTheLastRunOnce()
+        {
+            string folder = NewFolder();
+            string model = Path.Combine(folder, "Depot.json");
+            File.Copy(Path.Combine(Bin, "data", "print", "depot.json"), model);
+            string oldPrinter = Environment.GetEnvironmentVariable("PRINTER"), oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Func<ProcessStartInfo, Process> oldStarter = ProcessUtils.Starter;
+            var jobs = new List<List<ViewInfo>>();
+            var shown = new List<string[]>();
+            Exception failed = null;
+            Environment.SetEnvironmentVariable("PRINTER", Printer);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));
+            ProcessUtils.Starter = info =>
+            {
+                Storage job = Storage.Open(info.Arguments.Split('"')[1]);
+                jobs.Add(job.Data.Views);
+                job.Delete();
+                return null;
+            };
+            try
+            {
+                Session session = Program.Start(TextWriter.Null);
+                Program.ShowInUI(session, session.Application.OpenDocumentFile(model));
+                var firstRun = new ManualResetEventSlim();
+                var press = new Thread(() =>
+                {
+                    // The first run: the user ticks four views, removes two of four and one of two on
+                    // the order page, ticks the Tender set and a view, and prints.
+                    Pick(session, picker =>
+                    {
+                        var tree = Field<TreeView>(picker, "treeViewPH");
+                        var order = Field<RViewOrderList>(picker, "rViewOrderListPH");
+                        var list = Field<ListBox>(order, "listBoxOrder");
+                        var tabs = Field<TabControl>(picker, "tabControl");
+                        List<RViewNode> nodes = All(tree.Nodes).OfType<RViewNode>().ToList();
+                        RViewNode Node(string name) => nodes.First(n => n.Text == name);
+                        RViewNode mezzanine = Node("Mezzanine"), north = Node("North"), sectionA = Node("Section A"), ground = Node("Ground");
+                        foreach (RViewNode view in new[] { mezzanine, north, sectionA, ground })
+                            Tick(tree, view);
+                        Assert.Equal(new[] { mezzanine, north, sectionA, ground }, list.Items.Cast<RViewNode>());
+
+                        tabs.SelectedIndex = 1;
+                        void Remove(params int[] selected)
+                        {
+                            list.ClearSelected();
+                            foreach (int i in selected)
+                                list.SetSelected(i, true);
+                            Field<Button>(order, "btnDelete").PerformClick();
+                        }
+                        Remove(1, 3);
+                        Assert.Equal(new[] { mezzanine, sectionA }, list.Items.Cast<RViewNode>());
+                        Assert.Equal(new[] { true, false, true, false }, new[] { mezzanine, north, sectionA, ground }.Select(n => n.Checked));
+                        Remove(0);
+                        Assert.Equal(new[] { sectionA }, list.Items.Cast<RViewNode>());
+                        Assert.Equal(new[] { false, false, true, false }, new[] { mezzanine, north, sectionA, ground }.Select(n => n.Checked));
+
+                        tabs.SelectedIndex = 0;
+                        Tick(tree, nodes.First(n => n.Tag is ViewSheetSet));
+                        Tick(tree, Node("Axo"));
+                        shown.Add(list.Items.Cast<RViewNode>().Select(n => n.ToString()).ToArray());
+                        Field<Button>(picker, "btnPrint").PerformClick();
+                    }, e => failed = failed ?? e);
+                    firstRun.Set();
+                    if (failed != null)
+                        return;
+                    // A later run: the user presses Reset and prints what it lists.
+                    Pick(session, picker =>
+                    {
+                        var list = Field<ListBox>(Field<RViewOrderList>(picker, "rViewOrderListPH"), "listBoxOrder");
+                        Field<Button>(picker, "btnResetSelection").PerformClick();
+                        Assert.True(list.Items.Cast<RViewNode>().All(n => n.Checked));
+                        shown.Add(list.Items.Cast<RViewNode>().Select(n => n.ToString()).ToArray());
+                        Field<Button>(picker, "btnPrint").PerformClick();
+                    }, e => failed = failed ?? e);
+                });
+                press.SetApartmentState(ApartmentState.STA);
+                press.IsBackground = true;
+                press.Start();
+                Assert.True(X11.PressEnter("Batch Print", TimeSpan.FromSeconds(60)), "no language question");
+                Assert.True(firstRun.Wait(60000), "the picker did not close");
+                Assert.True(failed == null, failed?.ToString());
+                Assert.True(X11.PressEnter("Batch Print", TimeSpan.FromSeconds(60)), "no language question the second time");
+                Assert.True(press.Join(60000), "the second picker did not close");
+                Assert.True(failed == null, failed?.ToString());
+
+                Assert.Equal(new[] { "Sections - Section A", "Tender / S-002 - Mezzanine", "Tender / S-010 - Elevations", "3D Views - Axo" }, shown[0]);
+                Assert.Equal(shown[0], shown[1]);
+                Assert.Equal(2, jobs.Count);
+                foreach (List<ViewInfo> job in jobs)
+                {
+                    Assert.Equal(shown[0], job.Select(v => v.m_name));
+                    Assert.Equal(new[] { "2106", "2202", "2203", "2107" }, job.Select(v => v.m_guid.Substring(32)));
+                }
+            }
+            finally
+            {
+                ProcessUtils.Starter = oldStarter;
+                Environment.SetEnvironmentVariable("PRINTER", oldPrinter);
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
+            }
+        }
+
+        /// <summary>Runs the batch-print command; once the picker lists the model's views, the user does what is given.</summary>
+        private static void Pick(Session session, Action<PrintHarnessUIForm> user, Action<Exception> failed)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                PrintHarnessUIForm picker = Application.OpenForms.OfType<PrintHarnessUIForm>().FirstOrDefault();
+                if (picker == null || !All(Field<TreeView>(picker, "treeViewPH").Nodes).Any(n => n.Tag is View))
+                    return;
+                timer.Stop();
+                try
+                {
+                    user(picker);
+                }
+                catch (Exception x)
+                {
+                    failed(x);
+                    picker.Close();
+                }
+            };
+            timer.Start();
+            Program.RunCommand(session, 56308, TextWriter.Null);
+            timer.Dispose();
+        }
+
+        /// <summary>The user ticks (or unticks) the node's box at the keyboard: selects the node and presses Space in the tree.</summary>
+        internal static void Tick(TreeView tree, TreeNode node)
+        {
+            bool was = node.Checked;
+            tree.SelectedNode = node;
+            tree.Focus();
+            Assert.True(X11.Press(tree.FindForm().Text, 0x20, TimeSpan.FromSeconds(10), 0), "no picker window");
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return node.Checked != was; }, 10000), "Space did not tick " + node);
+        }
+
+        private static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 
         [Fact]
         public void FailureHistoryIsSavedAsGzipXmlAndReadBack()
@@ -314,7 +455,10 @@ namespace Tests
             [DllImport("libX11.so.6")] private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref XKeyEvent e);
             [DllImport("libX11.so.6")] private static extern int XFlush(IntPtr display);
 
-            public static bool PressEnter(string title, TimeSpan wait)
+            public static bool PressEnter(string title, TimeSpan wait) => Press(title, 0xff0d, wait, 1000);
+
+            /// <summary>Presses the key (an X keysym) in the window of that title once it shows, after waiting <paramref name="settle"/> ms; the control that has the focus takes it.</summary>
+            public static bool Press(string title, int keysym, TimeSpan wait, int settle)
             {
                 IntPtr display = XOpenDisplay(IntPtr.Zero);
                 Assert.NotEqual(IntPtr.Zero, display);
@@ -323,10 +467,10 @@ namespace Tests
                     IntPtr window = IntPtr.Zero;
                     if (!SpinWait.SpinUntil(() => (window = Find(display, XDefaultRootWindow(display), title, 2)) != IntPtr.Zero, wait))
                         return false;
-                    Thread.Sleep(1000); // the box takes the keyboard once it is shown
+                    Thread.Sleep(settle); // a box takes the keyboard once it is shown
                     foreach (int type in new[] { 2, 3 }) // KeyPress, KeyRelease
                     {
-                        var e = new XKeyEvent { type = type, display = display, window = window, root = XDefaultRootWindow(display), same_screen = 1, keycode = XKeysymToKeycode(display, new IntPtr(0xff0d)) };
+                        var e = new XKeyEvent { type = type, display = display, window = window, root = XDefaultRootWindow(display), same_screen = 1, keycode = XKeysymToKeycode(display, new IntPtr(keysym)) };
                         XSendEvent(display, window, true, new IntPtr(type == 2 ? 1 : 2), ref e);
                     }
                     XFlush(display);

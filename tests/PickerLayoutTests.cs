@@ -68,7 +68,7 @@ namespace Tests
                             var tabs = Field<TabControl>(picker, "tabControl");
                             AssertLaidOut(picker);
                             AssertLaidOut(tabs.TabPages[0]);
-                            tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.OfType<RViewNode>()).First(v => v.Tag is View).Check(true);
+                            BatchPrintTests.Tick(tree, tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.OfType<RViewNode>()).First(v => v.Tag is View));
                             tabs.SelectedIndex = 1;
                             AssertLaidOut(Field<RViewOrderList>(picker, "rViewOrderListPH"));
                             tabs.SelectedIndex = 0;

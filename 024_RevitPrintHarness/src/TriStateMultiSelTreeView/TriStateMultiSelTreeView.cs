@@ -17,9 +17,10 @@ namespace Revit.PrintHarness.TriStateMultiSelTreeView
 
     /// <summary>
     /// A tree of check boxes where checking a node checks its whole subtree and a parent shows
-    /// whether all, some or none of its leaves are checked. After each check it reports the view
-    /// leaves that changed: as a List&lt;TreeNode&gt; in change order when they were checked, as a
-    /// Hashtable keyed by node when they were unchecked.
+    /// whether all, some or none of its leaves are checked. After each check by the user (mouse or
+    /// Space key) it reports the view leaves that changed: as a List&lt;TreeNode&gt; in change order
+    /// when they were checked, as a Hashtable keyed by node when they were unchecked. A check made
+    /// by code through CheckNode reports nothing; its caller updates the order list itself.
     /// </summary>
     public class TriStateMultiSelTreeView : TreeView
     {
@@ -39,7 +40,7 @@ namespace Revit.PrintHarness.TriStateMultiSelTreeView
             return m_states.TryGetValue(node, out state) ? state : CheckState.Unchecked;
         }
 
-        /// <summary>Checks or unchecks the node with its subtree, updates its parents and reports the changed leaves.</summary>
+        /// <summary>Checks or unchecks the node with its subtree and updates its parents.</summary>
         public void CheckNode(TreeNode node, bool check)
         {
             m_changedNodes.Clear();
@@ -49,20 +50,22 @@ namespace Revit.PrintHarness.TriStateMultiSelTreeView
             {
                 SetState(parent, StateOfChildren(parent));
             }
-            if (OnMultiCheckStateChanged != null)
-            {
-                object leaves = check ? (object)m_changedNodes.ListStateChangedLeafNodes : m_changedNodes.DictStateChangeLeafNodes;
-                OnMultiCheckStateChanged(this, new MultiSelTreeViewCheckEventArgs(leaves, state));
-            }
         }
 
         protected override void OnAfterCheck(TreeViewEventArgs e)
         {
             base.OnAfterCheck(e);
-            // Only the user's clicks; the states set below come back here as TreeViewAction.Unknown.
+            // Only the user's clicks and Space key (ByMouse, ByKeyboard) are reported; ticks set
+            // by code, here and through CheckNode, come back as TreeViewAction.Unknown.
             if (e.Action != TreeViewAction.Unknown)
             {
                 CheckNode(e.Node, e.Node.Checked);
+                if (OnMultiCheckStateChanged != null)
+                {
+                    CheckState state = e.Node.Checked ? CheckState.Checked : CheckState.Unchecked;
+                    object leaves = e.Node.Checked ? (object)m_changedNodes.ListStateChangedLeafNodes : m_changedNodes.DictStateChangeLeafNodes;
+                    OnMultiCheckStateChanged(this, new MultiSelTreeViewCheckEventArgs(leaves, state));
+                }
             }
         }
 
