@@ -75,9 +75,9 @@ namespace Tests
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
             var (session, document) = OpenSplit("shell-walls.json", 30, 31);
-            // Three panels of the 8 m wall, two of the 4.5 m wall, each in its assembly.
+            // Two panels of the 8 m wall (its joint at 4 m, clear of the door and the window), two of the 4.5 m wall, each in its assembly.
             List<Part> panels = Panels(document, 30).Concat(Panels(document, 31)).ToList();
-            Assert.Equal(5, panels.Count);
+            Assert.Equal(4, panels.Count);
 
             document.SelectedIds.AddRange(new[] { new ElementId(30L), new ElementId(31L) });
             var shown = new List<string>();

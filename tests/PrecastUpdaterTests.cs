@@ -82,13 +82,12 @@ namespace Tests
                 Assert.False(RegisterUpdater.updater.CustomExternalEvent.Running);
 
                 // Each changed panel now holds the fingerprint of its geometry, against which later changes are told;
-                // its geometry changed, so as the main shell it gets its lifters placed anew: the old ones go, two
-                // new ones (and its bracing inserts) join its assembly, which stores their data.
+                // moved with its wall, it keeps its size and shape in the wall, so its lifters stay as they were:
+                // nothing is deleted or added, and only the panels (which store their data) change.
                 Assert.All(panels, p => Assert.NotNull(p.load<WallPartDescriptor>(WallPartDescriptor.guid)));
-                Assert.Equal(lifters, doc.RunLog.Deleted.Select(id => id.Value).OrderBy(v => v));
-                Assert.Equal(panels.SelectMany(p => new[] { p.Id.Value, p.AssemblyInstanceId.Value }).OrderBy(v => v), doc.RunLog.Modified.Select(id => id.Value).OrderBy(v => v));
-                Assert.All(panels, p => Assert.Equal(new[] { p.Id }.Concat(doc.RunLog.Added.Where(id => doc.GetElement(id).AssemblyInstanceId == p.AssemblyInstanceId)).OrderBy(id => id.Value),
-                    ((AssemblyInstance)doc.GetElement(p.AssemblyInstanceId)).GetMemberIds().OrderBy(id => id.Value)));
+                Assert.Empty(doc.RunLog.Deleted);
+                Assert.Empty(doc.RunLog.Added);
+                Assert.Equal(panels.Select(p => p.Id.Value).OrderBy(v => v), doc.RunLog.Modified.Select(id => id.Value).OrderBy(v => v));
                 Assert.All(panels, p => Assert.Equal(2, ((AssemblyInstance)doc.GetElement(p.AssemblyInstanceId)).GetMemberIds().Select(doc.GetElement).OfType<FamilyInstance>().Count(f => f.Symbol.Name == "6000-2.5-0120")));
                 Assert.Empty(shown);
             }

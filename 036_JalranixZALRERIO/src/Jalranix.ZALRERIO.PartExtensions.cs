@@ -2021,8 +2021,8 @@ namespace Jalranix.ZALRERIO
             }
 
             ItGeRectangle currentExtents = part.extentsInParent();
-            // The extents are compared with != on rectangles. What counts as changed depends on
-            // how ItGeRectangle defines that operator.
+            // The extents are compared by value: != on rectangles compares their corners within
+            // the tolerance of ItGeRectangle.Eq.
             return storedExtents != currentExtents;
         }
 

@@ -5,10 +5,11 @@ using System.Runtime.Serialization;
 namespace Jalranix.ZALRERIO.Geometry
 {
     /// <summary>
-    /// A 3d bounding block: the parallelepiped origin + a*xAxis + b*yAxis + c*zAxis (a, b, c in
-    /// [0, 1]). As a box (isBox) its edges stay parallel to the world axes, and a transformation
-    /// gives the box around the transformed corners; otherwise the block itself is transformed.
-    /// minPoint and maxPoint are the world-aligned extents of its corners.
+    /// A 3d bounding block: the parallelepiped origin + a*xAxis + b*yAxis + c*zAxis with a in
+    /// [0, length], b in [0, width], c in [0, height]. The axes are unit directions and the extents
+    /// along them are kept apart. As a box (isBox) its edges stay parallel to the world axes, and a
+    /// transformation gives the box around the transformed corners; otherwise the block itself is
+    /// transformed. minPoint and maxPoint are the world-aligned extents of its corners.
     /// </summary>
     [Serializable]
     [DataContract(IsReference = true)]
@@ -24,6 +25,24 @@ namespace Jalranix.ZALRERIO.Geometry
         public ItGeVector3d zAxis { get; set; }
         [DataMember]
         public bool isBox { get; set; }
+
+        /// <summary>
+        /// The extent along the block's x axis; setting it keeps the origin and the direction.
+        /// </summary>
+        [DataMember]
+        public double length { get; set; }
+
+        /// <summary>
+        /// The extent along the block's y axis.
+        /// </summary>
+        [DataMember]
+        public double width { get; private set; }
+
+        /// <summary>
+        /// The extent along the block's z axis.
+        /// </summary>
+        [DataMember]
+        public double height { get; private set; }
 
         public ItGeBoundBlock3d()
         {
@@ -66,21 +85,36 @@ namespace Jalranix.ZALRERIO.Geometry
         public ItGeBoundBlock3d set(ItGePoint3d point1, ItGePoint3d point2)
         {
             origin = new ItGePoint3d(Math.Min(point1.x, point2.x), Math.Min(point1.y, point2.y), Math.Min(point1.z, point2.z));
-            xAxis = new ItGeVector3d(Math.Abs(point2.x - point1.x), 0, 0);
-            yAxis = new ItGeVector3d(0, Math.Abs(point2.y - point1.y), 0);
-            zAxis = new ItGeVector3d(0, 0, Math.Abs(point2.z - point1.z));
+            xAxis = ItGeVector3d.kXAxis;
+            yAxis = ItGeVector3d.kYAxis;
+            zAxis = ItGeVector3d.kZAxis;
+            length = Math.Abs(point2.x - point1.x);
+            width = Math.Abs(point2.y - point1.y);
+            height = Math.Abs(point2.z - point1.z);
             isBox = true;
             return this;
         }
 
-        public ItGeBoundBlock3d set(ItGePoint3d origin, ItGeVector3d xAxis, ItGeVector3d yAxis, ItGeVector3d zAxis)
+        /// <summary>
+        /// The block with the three given edges from the origin; each edge gives an axis and the
+        /// extent along it.
+        /// </summary>
+        public ItGeBoundBlock3d set(ItGePoint3d origin, ItGeVector3d xEdge, ItGeVector3d yEdge, ItGeVector3d zEdge)
         {
             this.origin = new ItGePoint3d(origin);
-            this.xAxis = new ItGeVector3d(xAxis);
-            this.yAxis = new ItGeVector3d(yAxis);
-            this.zAxis = new ItGeVector3d(zAxis);
+            setEdges(xEdge, yEdge, zEdge);
             isBox = false;
             return this;
+        }
+
+        private void setEdges(ItGeVector3d xEdge, ItGeVector3d yEdge, ItGeVector3d zEdge)
+        {
+            length = xEdge.length();
+            width = yEdge.length();
+            height = zEdge.length();
+            xAxis = xEdge.isZeroLength() ? ItGeVector3d.kXAxis : xEdge.normal();
+            yAxis = yEdge.isZeroLength() ? ItGeVector3d.kYAxis : yEdge.normal();
+            zAxis = zEdge.isZeroLength() ? ItGeVector3d.kZAxis : zEdge.normal();
         }
 
         public void getMinMaxPoints(out ItGePoint3d point1, out ItGePoint3d point2)
@@ -98,7 +132,7 @@ namespace Jalranix.ZALRERIO.Geometry
             for (int k = 0; k < 2; k++)
                 for (int j = 0; j < 2; j++)
                     for (int i = 0; i < 2; i++)
-                        points.Add(origin + xAxis * i + yAxis * j + zAxis * k);
+                        points.Add(origin + xAxis * (length * i) + yAxis * (width * j) + zAxis * (height * k));
         }
 
         [IgnoreDataMember]
@@ -134,29 +168,7 @@ namespace Jalranix.ZALRERIO.Geometry
         [IgnoreDataMember]
         public ItGePoint3d midPoint
         {
-            get { return origin + (xAxis + yAxis + zAxis) * 0.5; }
-        }
-
-        /// <summary>
-        /// The extent along the block's x axis; setting it keeps the origin and the direction.
-        /// </summary>
-        [IgnoreDataMember]
-        public double length
-        {
-            get { return xAxis.length(); }
-            set { xAxis = (xAxis.isZeroLength() ? ItGeVector3d.kXAxis : xAxis.normal()) * value; }
-        }
-
-        [IgnoreDataMember]
-        public double width
-        {
-            get { return yAxis.length(); }
-        }
-
-        [IgnoreDataMember]
-        public double height
-        {
-            get { return zAxis.length(); }
+            get { return origin + (xAxis * length + yAxis * width + zAxis * height) * 0.5; }
         }
 
         /// <summary>
@@ -189,18 +201,10 @@ namespace Jalranix.ZALRERIO.Geometry
         /// </summary>
         public ItGeBoundBlock3d swell(double distance)
         {
-            ItGeVector3d[] axes = { xAxis, yAxis, zAxis };
-            ItGeVector3d shift = new ItGeVector3d();
-            for (int i = 0; i < 3; i++)
-            {
-                ItGeVector3d unit = axes[i].isZeroLength() ? (i == 0 ? ItGeVector3d.kXAxis : i == 1 ? ItGeVector3d.kYAxis : ItGeVector3d.kZAxis) : axes[i].normal();
-                shift = shift + unit * distance;
-                axes[i] = axes[i] + unit * (2 * distance);
-            }
-            origin = origin - shift;
-            xAxis = axes[0];
-            yAxis = axes[1];
-            zAxis = axes[2];
+            origin = origin - (xAxis + yAxis + zAxis) * distance;
+            length += 2 * distance;
+            width += 2 * distance;
+            height += 2 * distance;
             return this;
         }
 
@@ -208,11 +212,12 @@ namespace Jalranix.ZALRERIO.Geometry
         {
             tol = tol ?? ItGeContext.Tol;
             ItGeVector3d v = point - origin;
-            foreach (ItGeVector3d axis in new[] { xAxis, yAxis, zAxis })
+            double[] extents = { length, width, height };
+            ItGeVector3d[] axes = { xAxis, yAxis, zAxis };
+            for (int i = 0; i < 3; i++)
             {
-                double len = axis.length();
-                double proj = len > 0 ? v.dotProduct(axis) / len : v.dotProduct(axis);
-                if (proj < -tol.equalPoint || proj > len + tol.equalPoint)
+                double proj = v.dotProduct(axes[i]);
+                if (proj < -tol.equalPoint || proj > extents[i] + tol.equalPoint)
                     return false;
             }
             return true;
@@ -250,10 +255,14 @@ namespace Jalranix.ZALRERIO.Geometry
             }
             else
             {
+                // Each axis is carried as a direction and its extent scaled with it, so an axis
+                // with no extent keeps its direction.
+                double[] extents = { length, width, height };
                 origin = xfm * origin;
-                xAxis = xfm * xAxis;
-                yAxis = xfm * yAxis;
-                zAxis = xfm * zAxis;
+                setEdges(xfm * xAxis, xfm * yAxis, xfm * zAxis);
+                length *= extents[0];
+                width *= extents[1];
+                height *= extents[2];
             }
             return this;
         }
@@ -274,6 +283,9 @@ namespace Jalranix.ZALRERIO.Geometry
             xAxis = new ItGeVector3d(block.xAxis);
             yAxis = new ItGeVector3d(block.yAxis);
             zAxis = new ItGeVector3d(block.zAxis);
+            length = block.length;
+            width = block.width;
+            height = block.height;
             isBox = block.isBox;
             return true;
         }

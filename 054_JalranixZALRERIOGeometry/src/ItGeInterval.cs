@@ -61,7 +61,8 @@ namespace Jalranix.ZALRERIO.Geometry
     }
 
     /// <summary>
-    /// A rectangle parallel to the axes, from (startX, startY) to (endX, endY).
+    /// A rectangle parallel to the axes, from (startX, startY) to (endX, endY). Two rectangles are
+    /// equal (==, Equals) when their corners agree within the tolerance of Eq.
     /// </summary>
     [Serializable]
     [DataContract(IsReference = true)]
@@ -131,7 +132,33 @@ namespace Jalranix.ZALRERIO.Geometry
         /// </summary>
         public bool Eq(ItGeRectangle rect, double dEps = -1d)
         {
-            return rect != null && startX.Eq(rect.startX, dEps) && startY.Eq(rect.startY, dEps) && endX.Eq(rect.endX, dEps) && endY.Eq(rect.endY, dEps);
+            return !ReferenceEquals(rect, null) && startX.Eq(rect.startX, dEps) && startY.Eq(rect.startY, dEps) && endX.Eq(rect.endX, dEps) && endY.Eq(rect.endY, dEps);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Eq(obj as ItGeRectangle);
+        }
+
+        public override int GetHashCode()
+        {
+            // Equality is tolerance-based, so no coordinate-based hash is consistent with it.
+            return 0;
+        }
+
+        /// <summary>
+        /// Same corners within the tolerance of Eq; two nulls are equal.
+        /// </summary>
+        public static bool operator ==(ItGeRectangle rect1, ItGeRectangle rect2)
+        {
+            if (ReferenceEquals(rect1, null) || ReferenceEquals(rect2, null))
+                return ReferenceEquals(rect1, rect2);
+            return rect1.Eq(rect2);
+        }
+
+        public static bool operator !=(ItGeRectangle rect1, ItGeRectangle rect2)
+        {
+            return !(rect1 == rect2);
         }
 
         public ItGeRectangle extend(ItGePoint2d point)
