@@ -3,6 +3,7 @@ using System.Linq;
 using AdvanceSteel.ConnectionAutomation;
 using AdvanceSteel.ConnectionAutomation.Nodes;
 using Autodesk.Revit.DB;
+using Document = Autodesk.Revit.DB.Document;
 using Dynamo.Engine;
 using Xunit;
 
@@ -25,8 +26,8 @@ namespace Tests
             Assert.Equal(("Clip angle", "CA-Light", doc.PathName), (type.ConnectionName, type.TypeName, type.SourceFile));
         }
 
-        // The drop-down fills again when a document opens in the user interface (here after a
-        // type was loaded into the project).
+        // The drop-down fills again when a document opens in the user interface: with the opened
+        // document's types (here the library a type was loaded from).
         [Fact]
         public void ConnectionTypesDropDownRefreshesWhenADocumentOpensInTheUserInterface()
         {
@@ -38,7 +39,30 @@ namespace Tests
 
             session.UIApplication.OpenAndActivateDocument(ModelPathUtils.ConvertUserVisiblePathToModelPath(library), new OpenOptions(), false);
 
-            Assert.Equal(new[] { "Clip angle | CA-Heavy", "Clip angle | CA-Light", "Shear plate | SP-2" }, node.Items.Select(i => i.Name));
+            Assert.Equal(new[] { "Shear plate | SP-1", "Shear plate | SP-2" }, node.Items.Select(i => i.Name));
+            node.Dispose();
+        }
+
+        // The drop-downs list the families of the model opened in the user interface, also when
+        // the model active before it was closed first.
+        [Fact]
+        public void DropDownsListTheSecondModelsFamiliesAfterTheFirstWasClosed()
+        {
+            var session = ExampleHost.Program.Start(TextWriter.Null);
+            ModelPath Model(string name) => ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("steel", name)));
+            Document office = session.UIApplication.OpenAndActivateDocument(Model("rules-office.json"), new OpenOptions(), false).Document;
+            var types = new StructuralDataTypes();
+            var families = new StructuralDataFamilies();
+            var connections = new ConnectionTypes();
+            Assert.Equal(new[] { "Any | Any", "W Shapes-Column | W360x134", "W Shapes-Metric | W310x39", "W Shapes-Metric | W460x60" }, types.Items.Select(i => i.Name));
+
+            office.Close(false);
+            session.UIApplication.OpenAndActivateDocument(Model("rules-canopy.json"), new OpenOptions(), false);
+
+            Assert.Equal(new[] { "Any | Any", "C Channels | C200x17", "C Channels | C250x30", "HSS Round | HSS168x6.4" }, types.Items.Select(i => i.Name));
+            Assert.Equal(new[] { "Any", "C Channels", "HSS Round" }, families.Items.Select(i => i.Name));
+            Assert.Equal(new[] { "Base plate | BP-4", "Shear plate | SP-2x16" }, connections.Items.Select(i => i.Name));
+            types.Dispose(); families.Dispose(); connections.Dispose();
         }
 
         // The job: a structure-data selection saved in a graph gives the structure data of the

@@ -1,10 +1,10 @@
 namespace JointDesignUtils
 {
-    /// <summary>The unit system a joint is designed in.</summary>
+    /// <summary>The unit system a joint is designed in (0 is metric, as Utils.getUnitDependentValue and the presize steps read it).</summary>
     public enum DesignSystem
     {
-        Imperial = 0,
-        Metric = 1,
+        Metric = 0,
+        Imperial = 1,
         // names the design modules use for the same systems
         ASD = Imperial, kDS_Undefined = Imperial,
         METRIC_SYSTEM = Metric, IS = Metric, METRIC = Metric, kMmDesign = Metric, ISOMetric = Metric, kMetricISO = Metric, SI = Metric, kMetric = Metric,

@@ -55,10 +55,10 @@ namespace AstSTEELAUTOMATIONLib
         public double Mz { get; set; }
     }
 
-    /// <summary>The joint's units: the distance unit's keys (type 1 = millimetre, 7 = inch).</summary>
+    /// <summary>The joint's units: the distance unit's keys (type 3 = millimetre, 7 = inch; the design modules read types 1-2, 7-9 and 20 as imperial).</summary>
     public class Units : IUnits
     {
-        public int DistanceType = 1, DistanceTypeId1, DistanceTypeId2;
+        public int DistanceType = 3, DistanceTypeId1, DistanceTypeId2;
         public void getUnitOfDistance(IUnit unit) => ((DSCROOTSCOMLib.Unit)unit).setKeys(DistanceType, DistanceTypeId1, DistanceTypeId2);
     }
 

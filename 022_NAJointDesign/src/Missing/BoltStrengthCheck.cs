@@ -112,7 +112,9 @@ namespace JointDesignUtils
             int n = BoltCount * NumberOfIdenticalConnObjs;
             if (n == 0)
                 return CheckState.Failed;
-            double Fnt = AstorJointsCalculation.Instance.getBoltTensileStress(BoltStandard, BoltMaterial, m_Pattern.BoltDiameter) * 0.001;
+            // A caller that names no bolt material means the default bolt material, as the others pass it.
+            string material = string.IsNullOrEmpty(BoltMaterial) ? ASDefaultsProvider.Instance.GetDefaultString(401, "Material") : BoltMaterial;
+            double Fnt = AstorJointsCalculation.Instance.getBoltTensileStress(BoltStandard, material, m_Pattern.BoltDiameter) * 0.001;
             double Fnv = NominalShearStress();
             double frv = Math.Abs(shear) / (n * BoltArea * (m_bSingleShear ? 1 : 2));
             double factor = m_Standard == NAStandard.LRFD ? 0.75 : 1 / 2.0;

@@ -28,7 +28,11 @@ namespace JointDesignUtils
         }
     }
 
-    /// <summary>The shear strength of a beam's web (G2.1 with Cv = 1): 0.6 Fy H tw, against the shear of the case being checked.</summary>
+    /// <summary>
+    /// The shear strength of a beam's web (G2.1 with Cv = 1): 0.6 Fy H tw, phi 1.00 / Omega 1.50,
+    /// against the shear of the case being checked. The design method is the one the joint's
+    /// other checks use, which the module names in the report's subtitle.
+    /// </summary>
     public class ProfileStrengthCheck : StrengthCheckBase
     {
         private readonly ProfileData m_Profile;
@@ -36,7 +40,8 @@ namespace JointDesignUtils
         public int BeamSide;
 
         public ProfileStrengthCheck(UnitsManager units, JointDesignReport report, ProfileData profile)
-            : base(default(NAJoints), units, report, NAStandard.LRFD, units.IsImperial ? DesignSystem.Imperial : DesignSystem.Metric)
+            : base(default(NAJoints), units, report, report.SubTitle == Prompts.Instance["Standard_ASD"] ? NAStandard.ASD : NAStandard.LRFD,
+                units.IsImperial ? DesignSystem.Imperial : DesignSystem.Metric)
         {
             m_Profile = profile;
         }
@@ -46,7 +51,7 @@ namespace JointDesignUtils
         {
             double Fy = m_Profile.Material != null ? m_Profile.Material.Fy : 0;
             string text = BeamSide > 0 ? "JCheck_ProfileShear" + BeamSide : "JCheck_ProfileShear";
-            return Result(text, m_Report.CurrentShear, ElementShear.Yielding(Fy, m_Profile.H, m_Profile.tw));
+            return Result(text, m_Report.CurrentShear, Available(ElementShear.Yielding(Fy, m_Profile.H, m_Profile.tw), 1.0, 1.5));
         }
     }
 

@@ -12,15 +12,20 @@ namespace JointDesignUtils
     }
 
     /// <summary>
-    /// The joint's distance unit: millimetre for the metric unit keys, inch otherwise (the joint's
-    /// distance type 7 is the inch). Values are held in millimetre.
+    /// The joint's distance unit: inch for the imperial unit keys, millimetre otherwise. The keys
+    /// are read as Utils.getDesignSystem reads them (types 1-2, 7-9 and 20 imperial), so a report
+    /// is in the system its checks were made in. Values are held in millimetre.
     /// </summary>
     public class UnitsManager
     {
         public UnitsManager(IUnits units)
         {
-            Units units1 = units as Units;
-            IsImperial = units1 != null && units1.DistanceType == 7;
+            if (units == null)
+                return;
+            IUnit distance = new DSCROOTSCOMLib.Unit();
+            units.getUnitOfDistance(distance);
+            distance.getKeys(out int type, out _, out _);
+            IsImperial = type == 20 || (type >= 7 && type <= 9) || (type >= 1 && type <= 2);
         }
 
         public bool IsImperial { get; }

@@ -52,7 +52,19 @@ namespace Autodesk.Revit.ApplicationServices
         }
 
         internal void RaiseDocumentOpening(string pathName) => Raise(DocumentOpening, new DocumentOpeningEventArgs(pathName));
-        internal void RaiseDocumentOpened(Document document, RevitAPIEventStatus status) => Raise(DocumentOpened, new DocumentOpenedEventArgs(document, status));
+        /// <summary>Set while the user interface opens a model to activate: the host makes the opened model the active document before it raises DocumentOpened.</summary>
+        internal bool ActivatesOpenedModel { get; set; }
+
+        internal void RaiseDocumentOpened(Document document, RevitAPIEventStatus status)
+        {
+            if (ActivatesOpenedModel && document != null)
+            {
+                ActivatesOpenedModel = false;
+                ActiveUIDocumentOfSession = new Autodesk.Revit.UI.UIDocument(document);
+            }
+            Raise(DocumentOpened, new DocumentOpenedEventArgs(document, status));
+        }
+
         internal void RaiseLinkedResourceOpening(string pathName) => Raise(LinkedResourceOpening, new LinkedResourceOpeningEventArgs(pathName));
         internal void RaiseLinkedResourceOpened(string pathName, RevitAPIEventStatus status) => Raise(LinkedResourceOpened, new LinkedResourceOpenedEventArgs(pathName, status));
         internal void RaiseWorksharedOperationProgressChanged(WorksharedOperationProgressChangedEventArgs args) => Raise(WorksharedOperationProgressChanged, args);

@@ -1,5 +1,5 @@
 // Stand-in for the host API's UIApplication opening models (Autodesk.Revit.UI): opens a model and
-// makes it the active document of the user interface (a model open already is only activated). The stand-in host has no main window.
+// makes it the active document of the user interface, before DocumentOpened is raised (a model open already is only activated). The stand-in host has no main window.
 using System;
 using Autodesk.Revit.DB;
 
@@ -13,9 +13,15 @@ namespace Autodesk.Revit.UI
         {
             // A model that is open already is only activated.
             string visible = ModelPathUtils.ConvertModelPathToUserVisiblePath(modelPath);
-            Document document = System.Linq.Enumerable.FirstOrDefault(Application.Documents, d => string.Equals(d.PathName, visible, StringComparison.OrdinalIgnoreCase))
-                ?? Application.OpenModel(modelPath, openOptions ?? new OpenOptions());
-            var uiDocument = new UIDocument(document);
+            Document document = System.Linq.Enumerable.FirstOrDefault(Application.Documents, d => string.Equals(d.PathName, visible, StringComparison.OrdinalIgnoreCase));
+            if (document == null)
+            {
+                // The opened model is the active one when DocumentOpened is raised.
+                Application.ActivatesOpenedModel = true;
+                try { document = Application.OpenModel(modelPath, openOptions ?? new OpenOptions()); }
+                finally { Application.ActivatesOpenedModel = false; }
+            }
+            UIDocument uiDocument = ActiveUIDocument?.Document == document ? ActiveUIDocument : new UIDocument(document);
             ActiveUIDocument = uiDocument;
             return uiDocument;
         }

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using AstSTEELAUTOMATIONLib;
+using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
+using JointDesignUtils;
+using NAJointDesign;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The clip-angle module's rules on a joint in millimetres of a W460x60 girder and a W310x39
+    /// beam, two L89x89 angles with four A325 19 mm bolts a leg at 75 mm, and two load cases of
+    /// which one pulls the beam away from the girder.
+    /// </summary>
+    public class SteelRulesTests
+    {
+        private static IPoint3d P(double x, double y, double z) { var p = new DSCGEOMCOMLib.Point3d(); p.Create(x, y, z); return p; }
+
+        private static StressModuleJoint Joint()
+        {
+            Material.Add(new Material { MaterialName = "A572-50", Fy = 345, Fu = 450 });
+            Material.Add(new Material { MaterialName = "A36", Fy = 250, Fu = 400 });
+            ASDefaultsProvider.Instance.SetDefault(200, "Material", "A36");
+            ASDefaultsProvider.Instance.SetDefault(300, "Material", "A36");
+            ASDefaultsProvider.Instance.SetDefault(401, "Norm", "A325");
+            ASDefaultsProvider.Instance.SetDefault(401, "Material", "Black");
+            AstorJointsCalculation.Instance.NominalShearStresses["A325|N"] = 372000;
+            AstorJointsCalculation.Instance.NominalShearStresses["A325|X"] = 469000;
+            AstorJointsCalculation.Instance.BoltTensileStresses["A325|Black|19"] = 620000;
+            AstorJointsCalculation.Instance.ElectrodeStrengths["E70"] = 482000;
+            AstorJointsCalculation.Instance.Configurations[1] = new AstorJointsCalculation.Configuration { Fexx = "E70" };
+            // The presize's gauge situation: two L89x89, one bolt column a leg, 50 mm back marks.
+            AstorJointsCalculation.Instance.ClipAngleGauges[0] = new AstorJointsCalculation.ClipAngleGauge { AngleType = "L", AngleSize = "L89x89", BoltsMainH = 1, BoltsSecH = 1, LegCutbackMain = 105.8, LegCutbackSec = 50 };
+            DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L89x89"] = new ProfType { Height = 89, Width = 89, WebThickness = 7.9, FlangeThickness = 7.9 };
+
+            string folder = Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var joint = new StressModuleJoint { JointName = "G3-B4", OutputFolder = folder, UseDetailedTorsors = true };
+            var girder = new Beam(P(0, 5000, 0), P(0, -5000, 0), new ProfType { Height = 455, Width = 153, WebThickness = 8.0, FlangeThickness = 13.3, W1 = 90, SectionName = "W460x60", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            var beam = new Beam(P(0, 0, 0), P(-7500, 0, 0), new ProfType { Height = 310, Width = 165, WebThickness = 5.8, FlangeThickness = 9.7, W1 = 90, SectionName = "W310x39", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            joint.InputObjects.Add(girder);
+            joint.InputObjects.Add(beam);
+            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet>
+            {
+                new NodeEffortSet { LoadingCase = "D+L", Fx = 30000, Fz = -120000 },
+                new NodeEffortSet { LoadingCase = "0.9D+W", Fx = -12000, Fz = -64000 },
+            };
+            joint.SetJointParam(19.0, "BoltsDiameter");
+            joint.SetJointParam("A325", "BoltsStandard");
+            joint.SetJointParam("L", "AngleType");
+            joint.SetJointParam("L89x89", "AngleSize");
+            joint.SetJointParam(4, "VertNoBoltsGr1");
+            joint.SetJointParam(75.0, "VertSpacingGr1");
+            return joint;
+        }
+
+        // The job: the clip angle's presize under tension checks the bolts' tension with shear
+        // with the joint's default bolt material when the joint names none (J3.7: the 620 MPa
+        // tensile stress, phi 0.75, on the 8 bolts of the girder's legs).
+        [Fact]
+        public void ClipAnglePresizeUnderTensionChecksTheBoltsWithTheDefaultMaterial()
+        {
+            StressModuleJoint joint = Joint();
+            var module = new ClipAngleDesign { Joint = joint };
+            Assert.Equal(eJointStatus.JS_Ok, module.PresizeJoint());
+            Assert.Equal(0.75 * 620 * Math.PI * 19 * 19 / 4 * 8, SteelChecksTests.Capacity(SteelChecksTests.Report(joint, module), "JCheck_BoltTensionShear"), 3);
+        }
+
+        // The job: a joint in millimetres is checked by the metric rules: holes of d + 2 mm and
+        // the metric default distances (50 mm end and edge, so angles 50 + 3 x 75 + 50 long).
+        // Shear rupture of the two angles: 2 x 0.75 x 0.6 x 400 x (325 - 4 x 21) x 7.9.
+        [Fact]
+        public void MillimetreJointIsCheckedWithMetricHolesAndDistances()
+        {
+            StressModuleJoint joint = Joint();
+            var module = new ClipAngleDesign { Joint = joint };
+            module.CheckJoint();
+            Assert.Equal(685404, SteelChecksTests.Capacity(SteelChecksTests.Report(joint, module), "JCheck_AngleShearRupture"), 3);
+        }
+
+        // A joint in a unit the modules read as imperial (key 2, not the inch) is reported in
+        // inches as it is designed: the welds of the angles to the girder, 1/4 in.
+        [Fact]
+        public void JointInAnImperialUnitIsReportedInInches()
+        {
+            StressModuleJoint joint = Joint();
+            ((Units)joint.Units).DistanceType = 2;
+            joint.SetJointParam(1, "WeldedAt");
+            joint.SetJointParam(6.35, "WeldSizeMain");
+            var module = new ClipAngleDesign { Joint = joint };
+            module.CheckJoint();
+            Assert.Contains("JCheck_WeldCheckingOnMain: 0.25 in", SteelChecksTests.Report(joint, module));
+        }
+
+        // The job: with ASD chosen on the settings page, the beam's web shear line is ASD as the
+        // other lines are: 0.6 x 345 x 310 x 5.8 / 1.50, beside the angles' 2 x 0.6 x 250 x 325 x 7.9 / 1.50.
+        [Fact]
+        public void ProfileShearIsAsdWhenAsdIsChosen()
+        {
+            StressModuleJoint joint = Joint();
+            var module = new ClipAngleDesign { Joint = joint };
+            using (var page = new NAStandardDlg(false))
+            {
+                page.setJoint(module);
+                ((ComboBox)page.Controls["DefaultNAStandard"]).SelectedItem = "ASD";
+            }
+            module.CheckJoint();
+            string rtf = SteelChecksTests.Report(joint, module);
+            Assert.Equal(248124, SteelChecksTests.Capacity(rtf, "JCheck_ProfileShear"), 3);
+            Assert.Equal(513500, SteelChecksTests.Capacity(rtf, "JCheck_AngleShearYielding"), 3);
+        }
+    }
+}
