@@ -22,7 +22,8 @@ namespace Jalranix.ZALRERIO.MachineData
                 {
                     continue;
                 }
-                var curves = rebar.GetCenterlineCurves(false, !realistic, !realistic, MultiplanarOption.IncludeAllMultiplanarCurves, i);
+                // Placed at its position as 036 places each bar (the host gives a shape-driven set's centerline at its first bar).
+                var curves = rebar.GetWCSCurves(false, !realistic, !realistic, MultiplanarOption.IncludeAllMultiplanarCurves, i);
                 result.Add(curves.Select(c => c.ConvertToPrecastCurve()).Where(c => c != null).ToList());
             }
             return result;

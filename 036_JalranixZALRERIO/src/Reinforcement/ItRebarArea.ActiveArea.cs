@@ -9,8 +9,10 @@ namespace Jalranix.ZALRERIO.Reinforcement
     /// Switches on the one layer of the area reinforcement this bar layer stands for and switches
     /// the other three off. The face follows the laterality rule of setCoverOffset (a left-side
     /// part swaps to the interior face, but outside, top and center layers stay on the exterior
-    /// face); the direction follows ironDirection (horizontal bars are the major direction). Gives
-    /// the bar type parameter of that layer and its number or spacing parameter.
+    /// face); the direction follows ironDirection (the major direction's bars run along the area's
+    /// major direction, which createReinforcement gives as a wall's vertical and a slab's stressing
+    /// direction: vertical bars). Gives the bar type parameter of that layer and its number or
+    /// spacing parameter.
     /// </summary>
     private void setActivArea(AreaReinforcement reinf,
                               PosReinfLayer pos,
@@ -22,7 +24,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
                       pos == PosReinfLayer.Outside ||
                       pos == PosReinfLayer.Top ||
                       pos == PosReinfLayer.Center;
-      bool major = ironDirection != IronDirection.Vertical;
+      bool major = ironDirection == IronDirection.Vertical;
 
       var area = new AreaParameters { isNumber = numberOrDistance == NumberOrDistance.Number };
       if (exterior && major)

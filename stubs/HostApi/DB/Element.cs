@@ -46,6 +46,9 @@ namespace Autodesk.Revit.DB
             return p;
         }
 
+        /// <summary>What the element makes of a parameter set on it (the host regenerates what follows from it); nothing by default.</summary>
+        internal virtual void ParameterSet(Parameter parameter) { }
+
         public virtual void Dispose() { }
     }
 
@@ -148,6 +151,7 @@ namespace Autodesk.Revit.DB
             m_value = type == StorageType.Integer && StorageType == StorageType.Double ? (object)(double)(int)value : value;
             document?.NoteParameterChanged(Element.Id, Id);
             document?.NoteModified(Element.Id);
+            Element?.ParameterSet(this);
             return true;
         }
 

@@ -123,17 +123,22 @@ namespace Autodesk.Revit.DB.Structure
         internal bool FreeForm { get; set; }
         internal readonly HashSet<ElementId> UnobscuredViews = new HashSet<ElementId>();
 
+        /// <summary>Each bar's own centerline in a free-form set (its bars are not copies of one).</summary>
+        internal List<List<Curve>> FreeFormBars { get; set; }
+
+        /// <summary>The centerline of the bar at the position as the host gives it: a shape-driven set's is its first bar's (GetBarPositionTransform places the others), a free-form set's is that bar's own.</summary>
         public IList<Curve> GetCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius, MultiplanarOption multiplanarOption, int barPositionIndex)
         {
-            Transform t = GetBarPositionTransform(barPositionIndex);
-            return CenterlineCurves.Select(c => c.CreateTransformed(t)).ToList();
+            if (barPositionIndex < 0 || barPositionIndex >= NumberOfBarPositions)
+                throw new Autodesk.Revit.Exceptions.ArgumentOutOfRangeException(nameof(barPositionIndex));
+            return (FreeForm && FreeFormBars != null ? FreeFormBars[barPositionIndex] : CenterlineCurves).ToList();
         }
 
-        /// <summary>The centerline at a bar position, moved bars included (the stand-in moves no single bar).</summary>
+        /// <summary>The centerline where the bar at the position lies: moved to its position, then by its own move (the stand-in moves no single bar).</summary>
         public IList<Curve> GetTransformedCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius, MultiplanarOption multiplanarOption, int barPositionIndex)
         {
-            Transform moved = GetMovedBarTransform(barPositionIndex);
-            return GetCenterlineCurves(adjustForSelfIntersection, suppressHooks, suppressBendRadius, multiplanarOption, barPositionIndex).Select(c => c.CreateTransformed(moved)).ToList();
+            Transform t = GetMovedBarTransform(barPositionIndex) * GetBarPositionTransform(barPositionIndex);
+            return GetCenterlineCurves(adjustForSelfIntersection, suppressHooks, suppressBendRadius, multiplanarOption, barPositionIndex).Select(c => c.CreateTransformed(t)).ToList();
         }
 
         public ElementId GetHostId() => HostId;
@@ -167,7 +172,7 @@ namespace Autodesk.Revit.DB.Structure
         internal BoundingBoxXYZ GetBarsBox()
         {
             List<XYZ> points = Enumerable.Range(0, NumberOfBarPositions).Where(DoesBarExistAtPosition)
-                .SelectMany(i => GetCenterlineCurves(false, false, false, MultiplanarOption.IncludeAllMultiplanarCurves, i)).SelectMany(c => c.Tessellate()).ToList();
+                .SelectMany(i => GetTransformedCenterlineCurves(false, false, false, MultiplanarOption.IncludeAllMultiplanarCurves, i)).SelectMany(c => c.Tessellate()).ToList();
             if (points.Count == 0) return null;
             double r = ((Document?.GetElement(TypeId) as RebarBarType)?.BarModelDiameter ?? 0) / 2;
             return new BoundingBoxXYZ
@@ -182,7 +187,8 @@ namespace Autodesk.Revit.DB.Structure
             get
             {
                 double d = (Document?.GetElement(TypeId) as RebarBarType)?.BarModelDiameter ?? 0;
-                return Math.PI * d * d / 4 * RebarChecks.Length(CenterlineCurves) * Quantity;
+                return Math.PI * d * d / 4 * Enumerable.Range(0, NumberOfBarPositions).Where(DoesBarExistAtPosition)
+                    .Sum(i => RebarChecks.Length(GetCenterlineCurves(false, false, false, MultiplanarOption.IncludeAllMultiplanarCurves, i)));
             }
         }
 
@@ -245,6 +251,7 @@ namespace Autodesk.Revit.DB.Structure
                 return new RebarFreeFormCreationResult(null, RebarFreeFormValidationResult.CurvesNotInsideHost);
             Rebar rebar = Add(document, barType, host, XYZ.BasisZ, curves[0], ElementId.InvalidElementId, true);
             rebar.NumberOfBarPositions = curves.Count;
+            rebar.FreeFormBars = curves.Select(l => l.ToList()).ToList();
             return new RebarFreeFormCreationResult(rebar, RebarFreeFormValidationResult.Success);
         }
     }
@@ -372,7 +379,9 @@ namespace Autodesk.Revit.DB.Structure
         public ElementId SystemId { get; internal set; } = ElementId.InvalidElementId;
         public int Quantity => NumberOfBarPositions;
         public int NumberOfBarPositions { get; internal set; } = 1;
-        public RebarLayoutRule LayoutRule => RebarLayoutRule.MaximumSpacing;
+        public RebarLayoutRule LayoutRule { get; internal set; } = RebarLayoutRule.MaximumSpacing;
+        /// <summary>The layer of its area reinforcement the bars stand for (the index of its parameters there).</summary>
+        internal int Layer { get; set; }
         /// <summary>The centerline of the first bar and the path along which the bars are spread.</summary>
         internal List<Curve> CenterlineCurves { get; set; } = new List<Curve>();
         internal Line DistributionPath { get; set; }
@@ -428,43 +437,100 @@ namespace Autodesk.Revit.DB.Structure
         public ElementId GetHostId() => HostId;
         public double AdditionalTopCoverOffset { get; set; }
         public double AdditionalBottomCoverOffset { get; set; }
-        /// <summary>The spacing of the bars of both directions.</summary>
+        /// <summary>The spacing a new area gives the bars of its layers.</summary>
         internal double Spacing { get; set; } = 0.2 / 0.3048;
+        /// <summary>The boundary's points and the directions the bars of the major and minor layers run in.</summary>
+        internal List<XYZ> Boundary { get; set; } = new List<XYZ>();
+        internal XYZ Major { get; set; } = XYZ.BasisX;
+        internal XYZ Minor { get; set; } = XYZ.BasisY;
+
+        /// <summary>The host's four layers (exterior or top before interior or bottom, each major before minor): their active, bar type, number of lines and spacing parameters.</summary>
+        private static readonly BuiltInParameter[][] s_layers =
+        {
+            new[] { BuiltInParameter.REBAR_SYSTEM_ACTIVE_TOP_DIR_1, BuiltInParameter.REBAR_SYSTEM_BAR_TYPE_TOP_DIR_1, BuiltInParameter.REBAR_SYSTEM_NUMBER_OF_LINES_TOP_DIR_1, BuiltInParameter.REBAR_SYSTEM_SPACING_TOP_DIR_1 },
+            new[] { BuiltInParameter.REBAR_SYSTEM_ACTIVE_TOP_DIR_2, BuiltInParameter.REBAR_SYSTEM_BAR_TYPE_TOP_DIR_2, BuiltInParameter.REBAR_SYSTEM_NUMBER_OF_LINES_TOP_DIR_2, BuiltInParameter.REBAR_SYSTEM_SPACING_TOP_DIR_2 },
+            new[] { BuiltInParameter.REBAR_SYSTEM_ACTIVE_BOTTOM_DIR_1, BuiltInParameter.REBAR_SYSTEM_BAR_TYPE_BOTTOM_DIR_1, BuiltInParameter.REBAR_SYSTEM_NUMBER_OF_LINES_BOTTOM_DIR_1, BuiltInParameter.REBAR_SYSTEM_SPACING_BOTTOM_DIR_1 },
+            new[] { BuiltInParameter.REBAR_SYSTEM_ACTIVE_BOTTOM_DIR_2, BuiltInParameter.REBAR_SYSTEM_BAR_TYPE_BOTTOM_DIR_2, BuiltInParameter.REBAR_SYSTEM_NUMBER_OF_LINES_BOTTOM_DIR_2, BuiltInParameter.REBAR_SYSTEM_SPACING_BOTTOM_DIR_2 },
+        };
 
         public IList<ElementId> GetRebarInSystemIds() => Document.Elements.OfType<RebarInSystem>().Where(r => r.SystemId == Id).Select(r => r.Id).ToList();
 
         /// <summary>
-        /// Area reinforcement over the boundary in the host: a bar set in the major direction and one
-        /// across it, each spread over the boundary's extent at the spacing.
+        /// Area reinforcement over the boundary in the host, with its parameters as the host gives a
+        /// new one: the maximum-spacing layout, no additional cover offsets, all four layers active with
+        /// the bar type at the spacing.
         /// </summary>
         public static AreaReinforcement Create(Document document, Element hostElement, IList<Curve> curveArray, XYZ majorDirection, ElementId areaReinforcementTypeId, ElementId rebarBarTypeId, ElementId rebarHookTypeId)
         {
             RebarChecks.Host(document, hostElement);
             if (curveArray == null || curveArray.Count < 3)
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The boundary must be closed.", nameof(curveArray));
-            var area = new AreaReinforcement { HostId = hostElement.Id, TypeId = areaReinforcementTypeId, Category = document.GetCategory(BuiltInCategory.OST_AreaRein) };
-            document.AddElement(RebarChecks.Partitioned(area));
-            List<XYZ> points = curveArray.SelectMany(c => c.Tessellate()).ToList();
             XYZ major = majorDirection.Normalize();
             XYZ normal = (curveArray[0].GetEndPoint(1) - curveArray[0].GetEndPoint(0)).CrossProduct(curveArray[1].GetEndPoint(1) - curveArray[1].GetEndPoint(0));
-            XYZ minor = normal.IsZeroLength() ? XYZ.BasisZ.CrossProduct(major) : normal.Normalize().CrossProduct(major).Normalize();
-            foreach ((XYZ along, XYZ across) in new[] { (major, minor), (minor, major) })
+            var area = new AreaReinforcement
             {
-                double a0 = points.Min(p => p.DotProduct(along)), a1 = points.Max(p => p.DotProduct(along));
-                double c0 = points.Min(p => p.DotProduct(across)), c1 = points.Max(p => p.DotProduct(across));
-                XYZ basePoint = points[0] - along * points[0].DotProduct(along) - across * points[0].DotProduct(across);
-                XYZ start = basePoint + along * a0 + across * c0;
-                if (a1 - a0 < 1e-6) continue;
-                var bars = new RebarInSystem
-                {
-                    SystemId = area.Id, HostId = hostElement.Id, TypeId = rebarBarTypeId, Category = area.Category,
-                    CenterlineCurves = new List<Curve> { Line.CreateBound(start, start + along * (a1 - a0)) },
-                    NumberOfBarPositions = (int)Math.Floor((c1 - c0) / area.Spacing + 1e-9) + 1,
-                    DistributionPath = c1 - c0 > 1e-6 ? Line.CreateBound(start, start + across * (c1 - c0)) : null,
-                };
-                document.AddElement(bars);
+                HostId = hostElement.Id, TypeId = areaReinforcementTypeId, Category = document.GetCategory(BuiltInCategory.OST_AreaRein),
+                Boundary = curveArray.SelectMany(c => c.Tessellate()).ToList(), Major = major,
+                Minor = normal.IsZeroLength() ? XYZ.BasisZ.CrossProduct(major) : normal.Normalize().CrossProduct(major).Normalize(),
+            };
+            document.AddElement(RebarChecks.Partitioned(area));
+            area.AddParameter(BuiltInParameter.REBAR_SYSTEM_LAYOUT_RULE.ToString(), StorageType.Integer).Init((int)RebarLayoutRule.MaximumSpacing);
+            area.AddParameter(BuiltInParameter.REBAR_SYSTEM_ADDL_EXTERIOR_OFFSET.ToString(), StorageType.Double).Init(0.0);
+            area.AddParameter(BuiltInParameter.REBAR_SYSTEM_ADDL_INTERIOR_OFFSET.ToString(), StorageType.Double).Init(0.0);
+            foreach (BuiltInParameter[] layer in s_layers)
+            {
+                area.AddParameter(layer[0].ToString(), StorageType.Integer).Init(1);
+                area.AddParameter(layer[1].ToString(), StorageType.ElementId).Init(rebarBarTypeId);
+                area.AddParameter(layer[2].ToString(), StorageType.Integer).Init(0);
+                area.AddParameter(layer[3].ToString(), StorageType.Double).Init(area.Spacing);
             }
+            area.Regenerate();
             return area;
+        }
+
+        internal override void ParameterSet(Parameter parameter)
+        {
+            if (parameter.Definition.Name.StartsWith("REBAR_SYSTEM_"))
+                Regenerate();
+        }
+
+        /// <summary>
+        /// The bars in system made anew from the parameters, as the host regenerates the area: a bar
+        /// set for each active layer, of its bar type, its bars along the layer's direction over the
+        /// boundary's extent and spread across it, at most the spacing apart (maximum spacing) or as
+        /// many as the number of lines (fixed number); the value the layout does not give is derived.
+        /// The bars lie in the boundary's plane (the stand-in measures no cover from the host's faces;
+        /// the caller draws the boundary where the bars go).
+        /// </summary>
+        private void Regenerate()
+        {
+            if (Boundary.Count == 0)
+                return;
+            bool fixedNumber = get_Parameter(BuiltInParameter.REBAR_SYSTEM_LAYOUT_RULE).AsInteger() == (int)RebarLayoutRule.FixedNumber;
+            List<RebarInSystem> existing = Document.Elements.OfType<RebarInSystem>().Where(r => r.SystemId == Id).ToList();
+            for (int layer = 0; layer < s_layers.Length; layer++)
+            {
+                RebarInSystem bars = existing.FirstOrDefault(r => r.Layer == layer);
+                XYZ along = layer % 2 == 0 ? Major : Minor, across = layer % 2 == 0 ? Minor : Major;
+                double a0 = Boundary.Min(p => p.DotProduct(along)), a1 = Boundary.Max(p => p.DotProduct(along));
+                double c0 = Boundary.Min(p => p.DotProduct(across)), c1 = Boundary.Max(p => p.DotProduct(across));
+                if (get_Parameter(s_layers[layer][0]).AsInteger() == 0 || a1 - a0 < 1e-6)
+                {
+                    if (bars != null) Document.Delete(bars.Id);
+                    continue;
+                }
+                XYZ start = Boundary[0] + along * (a0 - Boundary[0].DotProduct(along)) + across * (c0 - Boundary[0].DotProduct(across));
+                Parameter number = get_Parameter(s_layers[layer][2]), spacing = get_Parameter(s_layers[layer][3]);
+                int n = fixedNumber ? Math.Max(1, number.AsInteger()) : (int)Math.Ceiling((c1 - c0) / spacing.AsDouble() - 1e-9) + 1;
+                if (fixedNumber) spacing.Init(n > 1 ? (c1 - c0) / (n - 1) : 0.0); else number.Init(n);
+                bars = bars ?? Document.AddElement(new RebarInSystem { SystemId = Id, HostId = HostId, Category = Category, Layer = layer });
+                bars.TypeId = get_Parameter(s_layers[layer][1]).AsElementId();
+                bars.CenterlineCurves = new List<Curve> { Line.CreateBound(start, start + along * (a1 - a0)) };
+                bars.NumberOfBarPositions = n;
+                bars.LayoutRule = fixedNumber ? RebarLayoutRule.FixedNumber : RebarLayoutRule.MaximumSpacing;
+                bars.DistributionPath = c1 - c0 > 1e-6 ? Line.CreateBound(start, start + across * (c1 - c0)) : null;
+                Document.NoteModified(bars.Id);
+            }
         }
 
         /// <summary>Replaces the area's bars in system by rebar sets and deletes the area; the ids of the new rebar.</summary>
@@ -514,8 +580,10 @@ namespace Autodesk.Revit.DB.Structure
 
     /// <summary>
     /// A fabric sheet type: major wires run along the sheet's length (its x), spread across its
-    /// width (y); minor wires the other way. Standard types spread wires at a spacing, custom ones
-    /// list each wire (distance from the previous one, length and offset along it).
+    /// width (y); minor wires the other way. A direction's start overhang is how far its wires run
+    /// past the first wire across them: the first major wire lies at the minor start overhang, the
+    /// first minor wire at the major start overhang. Standard types spread wires at a spacing,
+    /// custom ones list each wire (distance to the next one, length and offset along it).
     /// </summary>
     public class FabricSheetType : ElementType
     {
@@ -535,10 +603,10 @@ namespace Autodesk.Revit.DB.Structure
         internal double Width { get; set; } = 2.3 / 0.3048;
 
         public bool IsCustom() => m_custom;
-        public int MajorNumberOfWires => m_custom ? m_major.Count : (int)Math.Floor((Width - MajorStartOverhang - MajorEndOverhang) / MajorSpacing + 1e-9) + 1;
-        public int MinorNumberOfWires => m_custom ? m_minor.Count : (int)Math.Floor((Length - MinorStartOverhang - MinorEndOverhang) / MinorSpacing + 1e-9) + 1;
-        public double OverallLength => m_custom ? Math.Max(m_major.Select(w => w.OffsetAlongWire + w.WireLength).DefaultIfEmpty(0).Max(), MinorStartOverhang + m_minor.Sum(w => w.Distance)) : Length;
-        public double OverallWidth => m_custom ? Math.Max(m_minor.Select(w => w.OffsetAlongWire + w.WireLength).DefaultIfEmpty(0).Max(), MajorStartOverhang + m_major.Sum(w => w.Distance)) : Width;
+        public int MajorNumberOfWires => m_custom ? m_major.Count : (int)Math.Floor((Width - MinorStartOverhang - MinorEndOverhang) / MajorSpacing + 1e-9) + 1;
+        public int MinorNumberOfWires => m_custom ? m_minor.Count : (int)Math.Floor((Length - MajorStartOverhang - MajorEndOverhang) / MinorSpacing + 1e-9) + 1;
+        public double OverallLength => m_custom ? Math.Max(m_major.Select(w => w.OffsetAlongWire + w.WireLength).DefaultIfEmpty(0).Max(), MajorStartOverhang + m_minor.Take(m_minor.Count - 1).Sum(w => w.Distance)) : Length;
+        public double OverallWidth => m_custom ? Math.Max(m_minor.Select(w => w.OffsetAlongWire + w.WireLength).DefaultIfEmpty(0).Max(), MinorStartOverhang + m_major.Take(m_major.Count - 1).Sum(w => w.Distance)) : Width;
 
         public FabricWireItem GetWireItem(int wireIndex, WireDistributionDirection direction)
         {
@@ -565,19 +633,19 @@ namespace Autodesk.Revit.DB.Structure
             bool major = direction == WireDistributionDirection.Major;
             if (m_custom)
             {
-                double at = major ? MajorStartOverhang : MinorStartOverhang;
+                double at = major ? MinorStartOverhang : MajorStartOverhang;
                 foreach (FabricWireItem w in major ? m_major : m_minor)
                 {
-                    at += w.Distance;
                     XYZ s = major ? new XYZ(w.OffsetAlongWire, at, 0) : new XYZ(at, w.OffsetAlongWire, 0);
                     lines.Add(Line.CreateBound(s, s + (major ? XYZ.BasisX : XYZ.BasisY) * w.WireLength));
+                    at += w.Distance;
                 }
                 return lines;
             }
             int n = major ? MajorNumberOfWires : MinorNumberOfWires;
             for (int i = 0; i < n; i++)
             {
-                double at = (major ? MajorStartOverhang : MinorStartOverhang) + i * (major ? MajorSpacing : MinorSpacing);
+                double at = (major ? MinorStartOverhang : MajorStartOverhang) + i * (major ? MajorSpacing : MinorSpacing);
                 lines.Add(major ? Line.CreateBound(new XYZ(0, at, 0), new XYZ(Length, at, 0)) : Line.CreateBound(new XYZ(at, 0, 0), new XYZ(at, Width, 0)));
             }
             return lines;
