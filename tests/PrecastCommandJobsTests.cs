@@ -60,7 +60,8 @@ namespace Tests
                 .OrderBy(p => p.get_BoundingBox(null).Min.X).ToList();
             Assert.Equal(3, panels.Count);
             double gap = ItConfig.getSplittingNode(document, ProductType.SolidWall, "GapWidth").valueAsDouble;
-            Assert.Equal(12.0 + gap / 2, panels[0].get_BoundingBox(null).Max.X, 6);
+            Assert.Equal(12.0, panels[0].get_BoundingBox(null).Max.X, 6);
+            Assert.Equal(12.0 + gap, panels[1].get_BoundingBox(null).Min.X, 6);
             Assert.Equal(32.808398950131235, panels[2].get_BoundingBox(null).Max.X, 6);
             foreach (Part panel in panels)
             {

@@ -58,14 +58,14 @@ namespace Tests
             Assert.True(gap > 0);
 
             // Three panels along the 32.81 ft wall: the division lines lie half a joint gap past
-            // each 12 ft panel, so every panel but the last is 12 ft wide once its gap is taken off.
+            // each 12 ft panel, so every panel but the last is 12 ft wide, the gap between them.
             List<BoundingBoxXYZ> panels = createdParts.Select(id => doc.GetElement(id).get_BoundingBox(null)).OrderBy(b => b.Min.X).ToList();
             Assert.Equal(3, panels.Count);
             Assert.Equal(0.0, panels[0].Min.X, 6);
-            Assert.Equal(12.0 + gap / 2, panels[0].Max.X, 6);
-            Assert.Equal(12.0 + gap / 2 + 12.0 + gap, panels[1].Max.X, 6);
+            Assert.Equal(12.0, panels[0].Max.X, 6);
+            Assert.Equal(12.0 + gap + 12.0, panels[1].Max.X, 6);
             Assert.Equal(wall.End.X, panels[2].Max.X, 6);
-            double[] widths = { panels[0].Max.X - gap / 2, panels[1].Max.X - panels[1].Min.X - gap, panels[2].Max.X - panels[2].Min.X - gap / 2 };
+            double[] widths = { panels[0].Max.X, panels[1].Max.X - panels[1].Min.X, panels[2].Max.X - panels[2].Min.X };
             Assert.Equal(12.0, widths[0], 6);
             Assert.Equal(12.0, widths[1], 6);
             Assert.Equal(wall.End.X - 24.0 - 2 * gap, widths[2], 6);

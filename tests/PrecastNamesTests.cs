@@ -73,12 +73,13 @@ namespace Tests
             }
             Assert.Equal(3, elements.Select(e => e.AssemblyInstanceId).Distinct().Count());
 
-            // The wall selected with it: panels of at most 3.5 m (and half the gap), each in a
+            // The wall selected with it: panels of at most 3.5 m, the gap between them, each in a
             // solid-wall assembly of its own.
             List<Part> panels = Parts(document, 30, b => b.Min.X);
             Assert.Equal(3, panels.Count);
             double gap = ItConfig.getSplittingNode(document, ProductType.SolidWall, "GapWidth").valueAsDouble;
-            Assert.Equal(3.5.MeterToFeet() + gap / 2, panels[0].get_BoundingBox(null).Max.X, 6);
+            Assert.Equal(3.5.MeterToFeet(), panels[0].get_BoundingBox(null).Max.X, 6);
+            Assert.Equal(3.5.MeterToFeet() + gap, panels[1].get_BoundingBox(null).Min.X, 6);
             Assert.Equal(8.0.MeterToFeet(), panels[2].get_BoundingBox(null).Max.X, 6);
             Assert.All(panels, p => Assert.Equal(ProductType.SolidWall, document.GetElement(p.AssemblyInstanceId).productType()));
             Assert.Equal(3, panels.Select(p => p.AssemblyInstanceId).Distinct().Count());
@@ -126,8 +127,8 @@ namespace Tests
             {
                 Run<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form => Generate(form, dir, format));
             }
-            // Each panel's file read back: its one concrete layer of 200 mm and its size, 2.51 m and
-            // 1.99 m (the split's gap of 20 mm between them) by 3 m.
+            // Each panel's file read back: its one concrete layer of 200 mm and its size, 2.5 m and
+            // 1.98 m (the split's gap of 20 mm between them) by 3 m.
             var read = new List<(string Quality, int Thickness, int Length, int Width)>();
             foreach (FileInfo file in dir.GetFiles("*", SearchOption.AllDirectories).OrderBy(f => f.Name))
             {
@@ -160,7 +161,7 @@ namespace Tests
                 }
             }
             string quality = format == "chkUniCAM52" ? "Concrete" : "Concrete C35/45";
-            Assert.Equal(new[] { (quality, 200, 2510, 3000), (quality, 200, 1990, 3000) }, read.OrderByDescending(r => r.Length));
+            Assert.Equal(new[] { (quality, 200, 2500, 3000), (quality, 200, 1980, 3000) }, read.OrderByDescending(r => r.Length));
             dir.Delete(true);
         }
     

@@ -4,7 +4,7 @@ namespace Jalranix.ZALRERIO
   /// A side of an element or a place relative to it. The first six are the sides of an element's
   /// local box: the negative and positive ends of each axis (TOP is the positive Y side). A wall's
   /// exteriorSide() is Interior when its exterior face lies on the positive local Y side (Positive),
-  /// else Exterior; the readers' other names of the exterior side on negative Y (External,
+  /// else Exterior; the readers' other names of the exterior side on negative Y (External, Front,
   /// OutSide, TurnedInside, Negativ) stand for Exterior.
   /// </summary>
   public enum Position
@@ -23,12 +23,12 @@ namespace Jalranix.ZALRERIO
     Top,
     Bottom,
     Center,
-    Front,
     Start,
     End,
     Interior,
     Exterior,
     External = Exterior,
+    Front = Exterior,
     OutSide = Exterior,
     TurnedInside = Exterior,
     Horizontal,

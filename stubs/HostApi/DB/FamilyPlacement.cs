@@ -1,6 +1,7 @@
 // Stand-in for the host API's placing and loading of family instances: Document.Create's
 // NewFamilyInstance (at a point, on a host, on a face or a face reference, along a line on a face,
-// in a view; each instance gets its symbol's geometry), Document.LoadFamily(path) and LoadFamilySymbol.
+// in a view; each instance gets its symbol's geometry and its family's shared parameters), Document.LoadFamily(path)
+// and LoadFamilySymbol.
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.Structure;
@@ -79,6 +80,9 @@ namespace Autodesk.Revit.Creation
             if (viewId != null) instance.OwnerViewId = viewId;
             instance.StructuralMaterialType = symbol.StructuralMaterialType;
             m_document.AddElement(instance);
+            // The family's shared parameters (a model file gives them on the family under their GUIDs) with their values.
+            foreach (Parameter p in symbol.Family?.Parameters.Where(p => System.Guid.TryParse(p.Definition.Name, out _)) ?? Enumerable.Empty<Parameter>())
+                instance.AddParameter(p.Definition.Name, p.StorageType).Init(p.StorageType == StorageType.Double ? p.AsDouble() : p.StorageType == StorageType.Integer ? p.AsInteger() : p.StorageType == StorageType.String ? p.AsString() : (object)p.AsElementId());
             // The symbol's own geometry (its box in the model file) is the instance's, placed by its transform.
             foreach (Solid solid in symbol.GeometryObjects.OfType<Solid>())
                 instance.AddSolid(solid.Transformed(Transform.Identity));

@@ -1,7 +1,8 @@
 // Stand-in for the host API's parts and assemblies: Part (a piece of a divided element), PartMaker
 // and its division method, PartUtils (creating parts from walls and floors, one a layer of their
 // compound structure, and dividing parts by lines or reference planes: the part's solid is cut by
-// the vertical plane through each line), AssemblyInstance and AssemblyType.
+// the vertical plane through each line, the division gap left between the pieces), AssemblyInstance
+// and AssemblyType.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,7 +44,10 @@ namespace Autodesk.Revit.DB
 
     public class PartMakerMethodToDivideVolumes
     {
-        public double DivisionGap { get; set; }
+        private double m_gap;
+        /// <summary>The gap left between the divided parts, half of it on each side of each division plane: setting it cuts the parts anew.</summary>
+        public double DivisionGap { get => m_gap; set { Maker?.Document.CheckModifiable(); m_gap = value; Maker?.Divide(); } }
+        internal PartMaker Maker { get; set; }
         public ElementId ProfileType { get; set; } = ElementId.InvalidElementId;
         public PartEdgeConditionOrientation ProfileMatch { get; set; }
     }
@@ -55,7 +59,42 @@ namespace Autodesk.Revit.DB
         internal List<ElementId> MadeIds { get; } = new List<ElementId>();
         /// <summary>The division method; null for a maker that created parts from an element.</summary>
         internal PartMakerMethodToDivideVolumes Division { get; set; }
+        /// <summary>The planes the division cuts along.</summary>
+        internal List<Plane> Planes { get; } = new List<Plane>();
         public ICollection<LinkElementId> GetSourceElementIds() => SourceIds.Select(id => new LinkElementId(id)).ToList();
+
+        /// <summary>Cuts each source part along the planes into pieces the division gap apart: the made parts get the pieces in order (new parts at the first division).</summary>
+        internal void Divide()
+        {
+            int next = 0;
+            foreach (ElementId id in SourceIds)
+            {
+                var part = (Part)Document.GetElement(id);
+                // Copies, as for parts made from an element: a divided part keeps its own faces.
+                List<Solid> pieces = part.GeometryObjects.OfType<Solid>().Select(SolidUtils.Clone).ToList();
+                foreach (Plane plane in Planes)
+                    pieces = pieces.SelectMany(s => PartUtils.Split(s, plane, Division.DivisionGap)).ToList();
+                foreach (Solid piece in pieces.DefaultIfEmpty(null))
+                {
+                    Part child;
+                    if (next == MadeIds.Count)
+                    {
+                        child = Document.AddElement(new Part { Category = part.Category, SourceIds = new List<ElementId> { id }, MaterialId = part.MaterialId, LevelId = part.LevelId });
+                        MadeIds.Add(child.Id);
+                    }
+                    else if ((child = Document.GetElement(MadeIds[next]) as Part) != null)
+                    {
+                        child.GeometryObjects.Clear();
+                        Document.NoteModified(child.Id);
+                    }
+                    next++;
+                    if (piece != null) child?.AddSolid(piece);
+                    // A made part divided in its turn gives its own parts their pieces anew.
+                    if (child != null && PartUtils.GetAssociatedPartMaker(Document, child.Id)?.Division != null)
+                        PartUtils.GetAssociatedPartMaker(Document, child.Id).Divide();
+                }
+            }
+        }
     }
 
     public static class PartUtils
@@ -148,38 +187,29 @@ namespace Autodesk.Revit.DB
                 else if (document.GetElement(id) is Level level)
                     planes.Add(Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, level.Elevation)));
             }
-            var maker = document.AddElement(new PartMaker { Division = new PartMakerMethodToDivideVolumes() });
-            foreach (ElementId id in elementIdsToDivide)
-            {
-                var part = (Part)document.GetElement(id);
-                maker.SourceIds.Add(id);
-                // Copies, as for parts made from an element: a divided part keeps its own faces.
-                List<Solid> pieces = part.GeometryObjects.OfType<Solid>().Select(SolidUtils.Clone).ToList();
-                foreach (Plane plane in planes)
-                    pieces = pieces.SelectMany(s => Split(s, plane)).ToList();
-                foreach (Solid piece in pieces.DefaultIfEmpty(null))
-                {
-                    Part child = document.AddElement(new Part { Category = part.Category, SourceIds = new List<ElementId> { id }, MaterialId = part.MaterialId, LevelId = part.LevelId });
-                    if (piece != null) child.AddSolid(piece);
-                    maker.MadeIds.Add(child.Id);
-                }
-            }
+            var maker = document.AddElement(new PartMaker());
+            maker.Division = new PartMakerMethodToDivideVolumes { Maker = maker };
+            maker.Planes.AddRange(planes);
+            maker.SourceIds.AddRange(elementIdsToDivide);
+            maker.Divide();
             return maker;
         }
 
-        /// <summary>The pieces of a convex solid on both sides of the plane (the solid itself when the plane misses it).</summary>
-        private static IEnumerable<Solid> Split(Solid solid, Plane plane)
+        /// <summary>The pieces of a convex solid on both sides of the plane, the gap apart (the solid itself when the plane misses it).</summary>
+        internal static IEnumerable<Solid> Split(Solid solid, Plane plane, double gap)
         {
             if (!solid.IsConvex) return new[] { solid };
             List<XYZ> vertices = solid.FaceLoops.SelectMany(f => f.SelectMany(l => l)).ToList();
             IEnumerable<double> side = vertices.Select(v => plane.Normal.DotProduct(v - plane.Origin));
             if (side.Min() > -1e-9 || side.Max() < 1e-9) return new[] { solid };
-            Plane other = Plane.CreateByNormalAndOrigin(plane.Normal.Negate(), plane.Origin);
-            return new[] { BooleanOperationsUtils.CutWithHalfSpace(solid, plane), BooleanOperationsUtils.CutWithHalfSpace(solid, other) };
+            XYZ half = plane.Normal * (gap / 2);
+            return new[] { BooleanOperationsUtils.CutWithHalfSpace(solid, Plane.CreateByNormalAndOrigin(plane.Normal, plane.Origin + half)),
+                           BooleanOperationsUtils.CutWithHalfSpace(solid, Plane.CreateByNormalAndOrigin(plane.Normal.Negate(), plane.Origin - half)) };
         }
 
+        /// <summary>The maker of the parts made from the element (the division of a divided part), as GetAssociatedParts gives them; a maker whose parts are all deleted is gone.</summary>
         public static PartMaker GetAssociatedPartMaker(Document document, ElementId elementId) =>
-            document.Elements.OfType<PartMaker>().FirstOrDefault(m => m.MadeIds.Contains(elementId));
+            document.Elements.OfType<PartMaker>().FirstOrDefault(m => m.SourceIds.Contains(elementId) && m.MadeIds.Any(id => document.GetElement(id) != null));
 
         public static PartMakerMethodToDivideVolumes GetPartMakerMethodToDivideVolumeFW(PartMaker partMaker) => partMaker?.Division;
     }
