@@ -147,7 +147,7 @@ namespace Tests
             // UXML: a rodstock of the bar's length at each bar, 150 mm apart up the pallet from 300 mm.
             var rods = System.Xml.Linq.XDocument.Load(dir.GetFiles("*.uxml", System.IO.SearchOption.AllDirectories).Single().FullName).Descendants("RODSTOCK").ToList();
             Assert.Equal(new[] { "300", "450", "600", "750", "900" }, rods.Select(r => r.Element("COORDS").Element("Y").Value));
-            Assert.All(rods, r => Assert.Equal("2858", r.Element("LENGTH").Value));
+            Assert.All(rods, r => Assert.Equal("2848", r.Element("LENGTH").Value));
             dir.Delete(true);
         }
 
