@@ -13,13 +13,14 @@ namespace Tests
     /// <summary>
     /// The clip-angle module's rules on a joint in millimetres of a W460x60 girder and a W310x39
     /// beam, two L89x89 angles with four A325 19 mm bolts a leg at 75 mm, and two load cases of
-    /// which one pulls the beam away from the girder.
+    /// which one pulls the beam away from the girder; and on a joint in inches of its own.
     /// </summary>
     public class SteelRulesTests
     {
         private static IPoint3d P(double x, double y, double z) { var p = new DSCGEOMCOMLib.Point3d(); p.Create(x, y, z); return p; }
 
-        private static StressModuleJoint Joint()
+        /// <summary>The steel database's materials, defaults, bolt and weld stresses (kPa) and the presize's gauge situation.</summary>
+        private static void Tables()
         {
             Material.Add(new Material { MaterialName = "A572-50", Fy = 345, Fu = 450 });
             Material.Add(new Material { MaterialName = "A36", Fy = 250, Fu = 400 });
@@ -35,7 +36,11 @@ namespace Tests
             // The presize's gauge situation: two L89x89, one bolt column a leg, 50 mm back marks.
             AstorJointsCalculation.Instance.ClipAngleGauges[0] = new AstorJointsCalculation.ClipAngleGauge { AngleType = "L", AngleSize = "L89x89", BoltsMainH = 1, BoltsSecH = 1, LegCutbackMain = 105.8, LegCutbackSec = 50 };
             DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L89x89"] = new ProfType { Height = 89, Width = 89, WebThickness = 7.9, FlangeThickness = 7.9 };
+        }
 
+        private static StressModuleJoint Joint()
+        {
+            Tables();
             string folder = Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             var joint = new StressModuleJoint { JointName = "G3-B4", OutputFolder = folder, UseDetailedTorsors = true };
@@ -111,6 +116,51 @@ namespace Tests
             string rtf = SteelChecksTests.Report(joint, module);
             Assert.Equal(248124, SteelChecksTests.Capacity(rtf, "JCheck_ProfileShear"), 3);
             Assert.Equal(513500, SteelChecksTests.Capacity(rtf, "JCheck_AngleShearYielding"), 3);
+        }
+
+        // The job on a joint in inches (key 7), whose values are held in millimetre as the module
+        // passes them: a W18x35 girder, a W12x26 beam framing in level, two L4x3-1/2x5/16 and
+        // three A325 3/4 in bolts a leg at 3 in. The angles are 2 + 2 x 3 + 2 = 10 in long; their
+        // shear rupture with holes of d + 1/16 in: 2 x 0.6 x 399.9 x (254 - 3 x (19.05 + 1.5875))
+        // x 7.9375, by phi 0.75 after the presize (LRFD) and by Omega 2.00 in the check under ASD.
+        [Fact]
+        public void InchJointIsPresizedAndCheckedWithHolesOfASixteenthInch()
+        {
+            Tables();
+            Material.Add(new Material { MaterialName = "ASTM A992", Fy = 344.7, Fu = 448.2 });
+            Material.Add(new Material { MaterialName = "ASTM A36", Fy = 248.2, Fu = 399.9 });
+            ASDefaultsProvider.Instance.SetDefault(200, "Material", "ASTM A36");
+            AstorJointsCalculation.Instance.BoltTensileStresses["A325|Black|19.05"] = 620000;
+            AstorJointsCalculation.Instance.ClipAngleGauges[0] = new AstorJointsCalculation.ClipAngleGauge { AngleType = "L", AngleSize = "L4X3-1/2X5/16", LongLegSide = 1, BoltsMainH = 1, BoltsSecH = 1, LegCutbackMain = 132.842, LegCutbackSec = 50.8 };
+            DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L4X3-1/2X5/16"] = new ProfType { Height = 101.6, Width = 88.9, WebThickness = 7.9375, FlangeThickness = 7.9375 };
+            var joint = new StressModuleJoint { JointName = "B7-G2", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
+            ((Units)joint.Units).DistanceType = 7;
+            var girder = new Beam(P(0, -6096, 0), P(0, 6096, 0), new ProfType { Height = 449.58, Width = 152.4, WebThickness = 7.62, FlangeThickness = 10.795, W1 = 88.9, SectionName = "W18X35", SectionGroup = "W" }, 344.7) { Material = "ASTM A992" };
+            var beam = new Beam(P(0, 0, 0), P(9144, 0, 0), new ProfType { Height = 309.88, Width = 164.846, WebThickness = 5.842, FlangeThickness = 9.652, W1 = 88.9, SectionName = "W12X26", SectionGroup = "W" }, 344.7) { Material = "ASTM A992" };
+            joint.InputObjects.Add(girder);
+            joint.InputObjects.Add(beam);
+            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet>
+            {
+                new NodeEffortSet { LoadingCase = "1.2D+1.6L", Fz = -222400 },
+                new NodeEffortSet { LoadingCase = "0.9D+1.0W", Fx = 26700, Fz = -89000 },
+            };
+            joint.SetJointParam(19.05, "BoltsDiameter");
+            joint.SetJointParam("A325", "BoltsStandard");
+            joint.SetJointParam(3, "VertNoBoltsGr1");
+            joint.SetJointParam(76.2, "VertSpacingGr1");
+            var module = new ClipAngleDesign { Joint = joint };
+            double Anv = (254 - 3 * (19.05 + 1.5875)) * 7.9375;
+
+            Assert.Equal(eJointStatus.JS_Ok, module.PresizeJoint());
+            Assert.Equal(0.75 * 2 * 0.6 * 399.9 * Anv, SteelChecksTests.Capacity(SteelChecksTests.Report(joint, module), "JCheck_AngleShearRupture"), 3);
+
+            using (var page = new NAStandardDlg(false))
+            {
+                page.setJoint(module);
+                ((ComboBox)page.Controls["DefaultNAStandard"]).SelectedItem = "ASD";
+            }
+            module.CheckJoint();
+            Assert.Equal(2 * 0.6 * 399.9 * Anv / 2.0, SteelChecksTests.Capacity(SteelChecksTests.Report(joint, module), "JCheck_AngleShearRupture"), 3);
         }
     }
 }

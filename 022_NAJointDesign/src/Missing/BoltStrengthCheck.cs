@@ -51,7 +51,8 @@ namespace JointDesignUtils
 
         protected int BoltCount => NumberOfBolts > 0 ? NumberOfBolts : m_Pattern.nv * m_Pattern.nh;
         protected double BoltArea => Math.PI * m_Pattern.BoltDiameter * m_Pattern.BoltDiameter / 4;
-        protected double HoleDiameter => m_Pattern.BoltDiameter + (m_System == DesignSystem.Metric ? 2 : 0.0625);
+        /// <summary>The standard hole: d + 2 mm, or d + 1/16 in (1.5875 mm) in the imperial system; the joint's values are in millimetre in both.</summary>
+        protected double HoleDiameter => m_Pattern.BoltDiameter + (m_System == DesignSystem.Metric ? 2 : 1.5875);
 
         /// <summary>Fnv of the bolt standard (MPa: the database holds kPa).</summary>
         protected double NominalShearStress()

@@ -122,7 +122,7 @@ namespace JointDesignUtils
                 double I = Iy_Whitmore > 0 ? Iy_Whitmore : WhitmoreWidth * Math.Pow(m_Thickness, 3) / 12;
                 double r = area > 0 ? Math.Sqrt(I / area) : 0;
                 double L = (L1 + L2 + L3) / 3;
-                double E = m_System == DesignSystem.Metric ? 200000 : 29000;
+                double E = m_System == DesignSystem.Metric ? 200000 : 29000 * 6.894757; // MPa: 29000 ksi in the imperial system
                 double slenderness = r > 0 ? 0.65 * L / r : 0;
                 double Fe = slenderness > 0 ? Math.PI * Math.PI * E / (slenderness * slenderness) : double.MaxValue;
                 double Fcr = m_Material.Fy / Fe <= 2.25 ? Math.Pow(0.658, m_Material.Fy / Fe) * m_Material.Fy : 0.877 * Fe;

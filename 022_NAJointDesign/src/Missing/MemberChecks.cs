@@ -5,7 +5,8 @@ namespace JointDesignUtils
     /// <summary>Shear yielding, shear rupture and block shear of a connected element (AISC 360 J4).</summary>
     public static class ElementShear
     {
-        public static double HoleDiameter(RectangularBoltPattern pattern) => pattern.BoltDiameter + (pattern.DesignSystem == DesignSystem.Metric ? 2 : 0.0625);
+        /// <summary>The standard hole: d + 2 mm, or d + 1/16 in (1.5875 mm) in the imperial system; the joint's values are in millimetre in both.</summary>
+        public static double HoleDiameter(RectangularBoltPattern pattern) => pattern.BoltDiameter + (pattern.DesignSystem == DesignSystem.Metric ? 2 : 1.5875);
 
         /// <summary>J4.2(a): 0.6 Fy Agv (phi 1.00 / Omega 1.50 are applied by the caller).</summary>
         public static double Yielding(double Fy, double length, double thickness) => 0.6 * Fy * length * thickness;

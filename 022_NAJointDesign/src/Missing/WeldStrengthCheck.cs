@@ -107,15 +107,15 @@ namespace JointDesignUtils
             double t = ThinnerPart();
             double minimum = m_System == DesignSystem.Metric
                 ? (t <= 6 ? 3 : t <= 13 ? 5 : t <= 19 ? 6 : 8)
-                : (t <= 0.25 ? 0.125 : t <= 0.5 ? 0.1875 : t <= 0.75 ? 0.25 : 0.3125);
+                : (t <= 6.35 ? 3.175 : t <= 12.7 ? 4.7625 : t <= 19.05 ? 6.35 : 7.9375); // the inch table (1/4 in: 1/8 in...) in millimetre, as the joint holds it
             return m_Report.AddCheck(Prompts.Instance["JCheck_MinWeldSize"], minimum, m_Size) ? CheckState.OK : CheckState.Failed;
         }
 
         public CheckState CheckMaxWeldSize()
         {
             double t = ThinnerPart();
-            double limit = m_System == DesignSystem.Metric ? 6 : 0.25;
-            double maximum = t < limit ? t : t - (m_System == DesignSystem.Metric ? 2 : 0.0625);
+            double limit = m_System == DesignSystem.Metric ? 6 : 6.35;
+            double maximum = t < limit ? t : t - (m_System == DesignSystem.Metric ? 2 : 1.5875);
             return m_Report.AddCheck(Prompts.Instance["JCheck_MaxWeldSize"], m_Size, maximum) ? CheckState.OK : CheckState.Failed;
         }
 
