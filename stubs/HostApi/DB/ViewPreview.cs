@@ -80,7 +80,9 @@ namespace Autodesk.Revit.DB
         /// <summary>Whether the element has model geometry (set by the model file).</summary>
         internal bool HasGeometry { get; set; }
 
-        public GeometryElement get_Geometry(Options options) => HasGeometry ? new GeometryElement(GeometryObjects) : null;
+        public GeometryElement get_Geometry(Options options) => Geometry(options);
+        /// <summary>The geometry for the options: the element's own (set by the model or by code) unless its kind makes it otherwise (bars).</summary>
+        internal virtual GeometryElement Geometry(Options options) => HasGeometry ? new GeometryElement(GeometryObjects) : null;
         public bool CanBeHidden(View view) => !(this is View) && !(this is ElementType) && Category != null && (OwnerViewId == ElementId.InvalidElementId || OwnerViewId == view.Id);
         public bool IsHidden(View view) => view.m_hidden.Contains(Id);
     }

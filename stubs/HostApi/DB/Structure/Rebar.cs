@@ -2,8 +2,9 @@
 // curves, from a shape, free form) with its layout, bar positions and constraints, its bar types,
 // shapes, cover types and terminations; area reinforcement with its bars in system; fabric sheets
 // (standard and custom wire patterns), their types and wire types, and fabric areas tiled with
-// sheets; path reinforcement and rebar host data. Bars and wires are real lines in the model; each
-// bar, area and sheet has its partition parameter.
+// sheets; path reinforcement and rebar host data. Bars and wires are real lines in the model (a bar
+// set's geometry is its bars' centerlines, at fine detail their solids); each bar, area and sheet
+// has its partition parameter.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,6 +32,41 @@ namespace Autodesk.Revit.DB.Structure
         }
 
         internal static double Length(IEnumerable<Curve> curves) => curves.Sum(c => c.Length);
+
+        /// <summary>
+        /// The bars' geometry as the host gives it for the options: at fine detail (the options' or
+        /// their view's) a solid a bar, its round section (a 16-gon here, as the stand-in's solids
+        /// are polyhedra) swept along its centerline; else the bars' centerlines. Null without bars.
+        /// </summary>
+        internal static GeometryElement Bars(Options options, IEnumerable<IList<Curve>> bars, double diameter)
+        {
+            List<IList<Curve>> all = bars.Where(b => b.Count > 0).ToList();
+            if (all.Count == 0) return null;
+            if ((options.View?.DetailLevel ?? options.DetailLevel) != ViewDetailLevel.Fine)
+                return new GeometryElement(all.SelectMany(b => b));
+            return new GeometryElement(all.Select(b => Swept(b, diameter / 2)));
+        }
+
+        /// <summary>The section swept along the centerline (arcs by their tessellation): a ring of the section at each point, in the plane halving the bend there; capped at the ends.</summary>
+        private static Solid Swept(IList<Curve> centerline, double radius)
+        {
+            List<XYZ> path = centerline.SelectMany((c, i) => c.Tessellate().Skip(i == 0 ? 0 : 1)).ToList();
+            XYZ d = (path[1] - path[0]).Normalize();
+            XYZ u = d.CrossProduct(Math.Abs(d.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX).Normalize(), v = d.CrossProduct(u);
+            List<XYZ> ring = Enumerable.Range(0, 16).Select(k => path[0] + (u * Math.Cos(k * Math.PI / 8) + v * Math.Sin(k * Math.PI / 8)) * radius).ToList();
+            var faces = new List<List<List<XYZ>>> { new List<List<XYZ>> { Enumerable.Reverse(ring).ToList() } };
+            for (int i = 1; i < path.Count; i++)
+            {
+                d = (path[i] - path[i - 1]).Normalize();
+                XYZ mitre = i + 1 < path.Count ? (d + (path[i + 1] - path[i]).Normalize()).Normalize() : d;
+                List<XYZ> next = ring.Select(p => p + d * ((path[i] - p).DotProduct(mitre) / d.DotProduct(mitre))).ToList();
+                for (int k = 0; k < 16; k++)
+                    faces.Add(new List<List<XYZ>> { new List<XYZ> { ring[k], ring[(k + 1) % 16], next[(k + 1) % 16], next[k] } });
+                ring = next;
+            }
+            faces.Add(new List<List<XYZ>> { ring });
+            return new Solid(faces);
+        }
 
         /// <summary>A reinforcement element as it is added: with its partition (a text the user or the add-in sets).</summary>
         internal static T Partitioned<T>(T element) where T : Element
@@ -167,6 +203,10 @@ namespace Autodesk.Revit.DB.Structure
         }
 
         public Transform GetMovedBarTransform(int barPositionIndex) => Transform.Identity;
+
+        internal override GeometryElement Geometry(Options options) =>
+            RebarChecks.Bars(options, Enumerable.Range(0, NumberOfBarPositions).Where(DoesBarExistAtPosition).Select(i => GetTransformedCenterlineCurves(false, false, false, MultiplanarOption.IncludeAllMultiplanarCurves, i)),
+                (Document?.GetElement(TypeId) as RebarBarType)?.BarModelDiameter ?? 0);
 
         /// <summary>The box of the bars (their centerlines at every bar position, widened by the bar radius); null without curves.</summary>
         internal BoundingBoxXYZ GetBarsBox()
@@ -411,6 +451,10 @@ namespace Autodesk.Revit.DB.Structure
             if (DistributionPath == null || NumberOfBarPositions < 2) return Transform.Identity;
             return Transform.CreateTranslation(DistributionPath.Direction.Multiply(DistributionPath.Length * barPositionIndex / (NumberOfBarPositions - 1)));
         }
+
+        internal override GeometryElement Geometry(Options options) =>
+            RebarChecks.Bars(options, Enumerable.Range(0, NumberOfBarPositions).Select(i => (IList<Curve>)CenterlineCurves.Select(c => c.CreateTransformed(GetBarPositionTransform(i))).ToList()),
+                (Document?.GetElement(TypeId) as RebarBarType)?.BarModelDiameter ?? 0);
 
         public double Volume
         {
