@@ -13,7 +13,8 @@ namespace Tests
     /// <summary>
     /// The clip-angle module's rules on a joint in millimetres of a W460x60 girder and a W310x39
     /// beam, two L89x89 angles with four A325 19 mm bolts a leg at 75 mm, and two load cases of
-    /// which one pulls the beam away from the girder; and on a joint in inches of its own.
+    /// which one pulls the beam away from the girder; and on joints in inches and in millimetres
+    /// whose beams sit with their tops flush with the girder's.
     /// </summary>
     public class SteelRulesTests
     {
@@ -161,6 +162,93 @@ namespace Tests
             }
             module.CheckJoint();
             Assert.Equal(2 * 0.6 * 399.9 * Anv / 2.0, SteelChecksTests.Capacity(SteelChecksTests.Report(joint, module), "JCheck_AngleShearRupture"), 3);
+        }
+
+        /// <summary>A W610x101 girder along Y and a W410x46.1 beam on its -X side, tops flush (the beam's axis 100 mm up), two L102x102x9.5 with three A325 22 mm bolts a leg at 80 mm, V 150 kN.</summary>
+        private static StressModuleJoint FlushJoint()
+        {
+            Tables();
+            AstorJointsCalculation.Instance.BoltTensileStresses["A325|Black|22"] = 620000;
+            DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L102x102x9.5"] = new ProfType { Height = 102, Width = 102, WebThickness = 9.5, FlangeThickness = 9.5 };
+            var joint = new StressModuleJoint { JointName = "G1-B12", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
+            var girder = new Beam(P(0, 4500, 0), P(0, -4500, 0), new ProfType { Height = 603, Width = 228, WebThickness = 10.5, FlangeThickness = 14.9, W1 = 140, SectionName = "W610x101", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            var beam = new Beam(P(0, 0, 100), P(-6000, 0, 100), new ProfType { Height = 403, Width = 140, WebThickness = 7.0, FlangeThickness = 11.2, W1 = 90, SectionName = "W410x46.1", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            joint.InputObjects.Add(girder);
+            joint.InputObjects.Add(beam);
+            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "1.2D+1.6L", Fz = -150000 } };
+            joint.SetJointParam(22.0, "BoltsDiameter");
+            joint.SetJointParam("A325", "BoltsStandard");
+            joint.SetJointParam("L", "AngleType");
+            joint.SetJointParam("L102x102x9.5", "AngleSize");
+            joint.SetJointParam(3, "VertNoBoltsGr1");
+            joint.SetJointParam(80.0, "VertSpacingGr1");
+            return joint;
+        }
+
+        // A beam whose axis sits above the girder's (tops flush) meets the girder's web: its shear
+        // is taken on the girder's face as shear (the angles' lines 150 kN), none of it as tension.
+        [Fact]
+        public void FlushBeamsShearIsShearOnTheGirdersWeb()
+        {
+            StressModuleJoint joint = FlushJoint();
+            var module = new ClipAngleDesign { Joint = joint };
+            Assert.Equal(eJointStatus.JS_Ok, module.CheckJoint());
+            string rtf = SteelChecksTests.Report(joint, module);
+            Assert.Contains("JCheck_AngleShearYielding: 150000 <= ", rtf);
+            Assert.DoesNotContain("JCheck_BoltTensionShear", rtf);
+        }
+
+        // The bolts through the two angles and the beam's web (LRFD, threads excluded, holes of
+        // 24 mm, 50 mm to the edge): one shear plane an angle, 0.75 x 469 x pi 22^2 / 4 x 3 x 2,
+        // and bearing on each angle and on the web once, the web's 0.75 x 7 x 450 x (1.2 x 38 + 2 x 2.4 x 22).
+        [Fact]
+        public void BoltsThroughTheAnglesAndTheWebCountTheWebOnce()
+        {
+            StressModuleJoint joint = FlushJoint();
+            var module = new ClipAngleDesign { Joint = joint };
+            module.CheckJoint();
+            string rtf = SteelChecksTests.Report(joint, module);
+            string sec = rtf.Substring(rtf.IndexOf("{\\b JCheck_BoltCheckingOnSecondary}", StringComparison.Ordinal));
+            Assert.Equal(0.75 * 469 * Math.PI * 22 * 22 / 4 * 3 * 2, SteelChecksTests.Capacity(sec, "JCheck_BoltShear"), 3);
+            Assert.Equal(0.75 * 7 * 450 * (1.2 * 38 + 2 * 2.4 * 22), SteelChecksTests.Capacity(sec, "JCheck_BoltBearing"), 3);
+        }
+
+        // The job on a joint in inches (key 7) whose angles are welded to the girder, checked under
+        // ASD: a W21X44 girder and a W14X22 beam sloped 3:12, tops flush, two L4X4X3/8 with four
+        // A325 7/8 in bolts at 3 in on the beam. The beam's shear pulls on the girder's face,
+        // V x 3 / sqrt(153), and takes the girder's face V x 12 / sqrt(153); the welds, not bolts,
+        // carry that tension to the girder, so the joint passes.
+        [Fact]
+        public void AnglesWeldedToTheGirderTakeASlopedBeamsPullWithoutBolts()
+        {
+            Tables();
+            DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L4X4X3/8"] = new ProfType { Height = 101.6, Width = 101.6, WebThickness = 9.525, FlangeThickness = 9.525 };
+            var joint = new StressModuleJoint { JointName = "G5-B9", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
+            ((Units)joint.Units).DistanceType = 7;
+            var girder = new Beam(P(0, -6096, 0), P(0, 6096, 0), new ProfType { Height = 525.78, Width = 165.1, WebThickness = 8.89, FlangeThickness = 11.43, W1 = 88.9, SectionName = "W21X44", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            var beam = new Beam(P(0, 0, 88.9), P(9144, 0, 88.9 + 2286), new ProfType { Height = 347.98, Width = 127, WebThickness = 5.842, FlangeThickness = 8.509, W1 = 69.85, SectionName = "W14X22", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            joint.InputObjects.Add(girder);
+            joint.InputObjects.Add(beam);
+            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "D+L", Fz = -177900 } };
+            joint.SetJointParam(22.225, "BoltsDiameter");
+            joint.SetJointParam("A325", "BoltsStandard");
+            joint.SetJointParam("L", "AngleType");
+            joint.SetJointParam("L4X4X3/8", "AngleSize");
+            joint.SetJointParam(4, "VertNoBoltsGr1");
+            joint.SetJointParam(76.2, "VertSpacingGr1");
+            joint.SetJointParam(1, "WeldedAt");
+            joint.SetJointParam(6.35, "WeldSizeMain");
+            var module = new ClipAngleDesign { Joint = joint };
+            using (var page = new NAStandardDlg(false))
+            {
+                page.setJoint(module);
+                ((ComboBox)page.Controls["DefaultNAStandard"]).SelectedItem = "ASD";
+            }
+            Assert.Equal(eJointStatus.JS_Ok, module.CheckJoint());
+            string rtf = SteelChecksTests.Report(joint, module);
+            Assert.Contains("JCheck_ElementTensionYielding: " + Math.Round(177900 * 3 / Math.Sqrt(153), 3).ToString(System.Globalization.CultureInfo.InvariantCulture) + " <= ", rtf);
+            Assert.Contains("JCheck_AngleShearYielding: " + Math.Round(177900 * 12 / Math.Sqrt(153), 3).ToString(System.Globalization.CultureInfo.InvariantCulture) + " <= ", rtf);
+            Assert.DoesNotContain("JCheck_BoltTension: ", rtf);
         }
     }
 }

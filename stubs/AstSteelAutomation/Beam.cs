@@ -265,12 +265,15 @@ namespace AstSTEELAUTOMATIONLib
             line.CreateFromVectorAndPoint(far, near.Subtract(far));
             IPoint3dArray hits = o.getAstModeler(eBodyContext.kFinal).intersectWithLine(line);
             IPoint3d face = hits.Cast<IPoint3d>().OrderBy(h => h.DistanceTo(far)).FirstOrDefault() ?? Copy(near);
-            // The face normal: the local direction (web or flange) the face point sits out on.
+            // The face normal: the outward normal of the body's face the face point lies on (a side
+            // of the web or of a flange's tip, or a flange's outer or inner side).
             double[] l = o.Local(face);
+            ProfType p = o.Profile;
+            int sz = Math.Sign(l[1]) == 0 ? 1 : Math.Sign(l[1]), sy = Math.Sign(l[2]) == 0 ? 1 : Math.Sign(l[2]);
+            double side = Math.Min(Math.Abs(Math.Abs(l[2]) - p.WebThickness / 2), Math.Abs(Math.Abs(l[2]) - p.Width / 2));
+            double outer = Math.Abs(Math.Abs(l[1]) - p.Height / 2), under = Math.Abs(Math.Abs(l[1]) - p.Height / 2 + p.FlangeThickness);
             ICS3d ocs = o.PhysicalCSStart;
-            IVector3d normal = Math.Abs(l[1]) / (o.Profile.Height / 2) >= Math.Abs(l[2]) / (o.Profile.Width / 2)
-                ? ocs.ZAxis.Multiply(Math.Sign(l[1]) == 0 ? 1 : Math.Sign(l[1]))
-                : ocs.YAxis.Multiply(Math.Sign(l[2]) == 0 ? 1 : Math.Sign(l[2]));
+            IVector3d normal = side <= Math.Min(outer, under) ? ocs.YAxis.Multiply(sy) : ocs.ZAxis.Multiply(outer <= under ? sz : -sz);
             IVector3d x = ocs.XAxis;
             var result = new CS3d();
             result.Origin = face; result.ZAxis = normal; result.XAxis = x; result.YAxis = normal.CrossProduct(x).Normalize();

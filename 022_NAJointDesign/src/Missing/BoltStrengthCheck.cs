@@ -14,7 +14,11 @@ namespace JointDesignUtils
         protected readonly RectangularBoltPattern m_Pattern;
         /// <summary>Fu and thickness of each connected part.</summary>
         protected readonly double[] m_Fu, m_Thickness;
-        /// <summary>True when the bolts are in single shear (one shear plane), else double.</summary>
+        /// <summary>
+        /// True when each identical object has bolts of its own (the angles' legs on the girder),
+        /// else the bolts pass through the identical objects and the part between them (the angles
+        /// and the beam's web). Either way a bolt has one shear plane per identical object.
+        /// </summary>
         protected readonly bool m_bSingleShear;
         /// <summary>The angle (degrees) between the force and the bolt rows.</summary>
         protected readonly double m_Angle;
@@ -65,14 +69,16 @@ namespace JointDesignUtils
         /// <summary>The shear strength of all bolts of all identical objects.</summary>
         public double ShearStrength()
         {
-            int planes = m_bSingleShear ? 1 : 2;
-            return Available(NominalShearStress() * BoltArea * planes * BoltCount * NumberOfIdenticalConnObjs, 0.75, 2.0);
+            return Available(NominalShearStress() * BoltArea * BoltCount * NumberOfIdenticalConnObjs, 0.75, 2.0);
         }
 
-        /// <summary>The bearing and tear-out strength of the weakest part at its holes.</summary>
+        /// <summary>The bearing and tear-out strength of the weakest part at its holes (J3.10: each part once, each identical object's).</summary>
         public double BearingStrength()
         {
             double weakest = double.MaxValue;
+            // Bolts through the identical objects bear once on the part between them: the callers'
+            // second part (the beam's web), the first between an HSS joint's sandwich plates.
+            int shared = m_bSingleShear ? -1 : (HSSJointCheck & NAJointDesign.NAUtils.kSandwichPlate) != 0 ? 0 : 1;
             int parts = Math.Min(Math.Min(m_Fu.Length, m_Thickness.Length), NumberOfConnObjs);
             for (int i = 0; i < parts; i++)
             {
@@ -87,7 +93,7 @@ namespace JointDesignUtils
                 int columns = Math.Max(m_Pattern.nh, 1);
                 int rows = Math.Max(m_Pattern.nv, 1);
                 double part = columns * (perBoltEdge + (rows - 1) * perBoltInner);
-                weakest = Math.Min(weakest, part * NumberOfIdenticalConnObjs);
+                weakest = Math.Min(weakest, part * (i == shared ? 1 : NumberOfIdenticalConnObjs));
             }
             return weakest == double.MaxValue ? double.MaxValue : Available(weakest, 0.75, 2.0);
         }
@@ -117,7 +123,7 @@ namespace JointDesignUtils
             string material = string.IsNullOrEmpty(BoltMaterial) ? ASDefaultsProvider.Instance.GetDefaultString(401, "Material") : BoltMaterial;
             double Fnt = AstorJointsCalculation.Instance.getBoltTensileStress(BoltStandard, material, m_Pattern.BoltDiameter) * 0.001;
             double Fnv = NominalShearStress();
-            double frv = Math.Abs(shear) / (n * BoltArea * (m_bSingleShear ? 1 : 2));
+            double frv = Math.Abs(shear) / (n * BoltArea);
             double factor = m_Standard == NAStandard.LRFD ? 0.75 : 1 / 2.0;
             double Fnt1 = Fnv > 0 ? Math.Min(Fnt, 1.3 * Fnt - Fnt / (factor * Fnv) * frv) : Fnt;
             return Result("JCheck_BoltTensionShear", axial, Available(Math.Max(Fnt1, 0) * BoltArea * n, 0.75, 2.0), false);

@@ -20,9 +20,9 @@ namespace JointDesignUtils
     }
 
     /// <summary>
-    /// A connection under an axial force: the bolts on the support in tension (J3.6, Fnt Ab), the
-    /// connecting element's tension yielding on its gross section (J4.1, Fy Ag), and prying (the
-    /// element's thickness at least sqrt(4 T b' / (phi p Fu))).
+    /// A connection under an axial force: the bolts on the support in tension (J3.6, Fnt Ab; none
+    /// where the element is welded to it), the connecting element's tension yielding on its gross
+    /// section (J4.1, Fy Ag), and prying (the element's thickness at least sqrt(4 T b' / (phi p Fu))).
     /// </summary>
     public class AxialLoadCheck : StrengthCheckBase
     {
@@ -61,7 +61,7 @@ namespace JointDesignUtils
             double d = m_PatternOnMain.BoltDiameter;
             CheckState state = CheckState.OK;
             double boltTension = BoltStresses.Tensile(m_BoltStandard, m_BoltMaterial, d) * BoltStresses.Area(d) * bolts;
-            if (Result("JCheck_BoltTension", force, Available(boltTension, 0.75, 2.0), false) != CheckState.OK)
+            if (bolts > 0 && Result("JCheck_BoltTension", force, Available(boltTension, 0.75, 2.0), false) != CheckState.OK)
                 state = CheckState.Failed;
             if (ObjectStrengthOnAxialLoad)
             {
