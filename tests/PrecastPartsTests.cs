@@ -36,9 +36,9 @@ namespace Tests
         }
 
         /// <summary>The model opened as a millimetre project (its configuration, made on first read, takes the metric defaults).</summary>
-        private static (ExampleHost.Session, Document) OpenInMillimetres()
+        private static (ExampleHost.Session, Document) OpenInMillimetres(string model = "parts-walls.json")
         {
-            var (session, document) = Open("parts-walls.json");
+            var (session, document) = Open(model);
             using (var t = new Transaction(document, "Units"))
             {
                 t.Start();
@@ -57,14 +57,12 @@ namespace Tests
             return (Math.Min(a, b), Math.Max(a, b));
         }
 
-        private static string Mm(double feet) => Math.Round(feet.FeetToMeter() * 1000).ToString(System.Globalization.CultureInfo.InvariantCulture);
-
-        [Fact]
-        public void DowelsAndTubesArePlacedByTheRuleOnEachPanelOnItsViewSide()
+        /// <summary>
+        /// CmdDowelsAndTubes on the walls' panels, its dialog answered: tubes on top, dowels below,
+        /// by the number rule with the given number and edge distance (mm), OK.
+        /// </summary>
+        private static void PlaceDowelsAndTubes(ExampleHost.Session session, Document document, string number, string edge, params long[] walls)
         {
-            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
-            var (session, document) = OpenInMillimetres();
-            List<List<Part>> walls = Split(session, document, 3.0.MeterToFeet(), 30, 31);
             // A content folder of its own whose Rebar folder offers the families the model holds
             // (family files as the family editor saves them).
             string content = Path.Combine(Path.GetTempPath(), "precast-parts-" + Guid.NewGuid().ToString("N"));
@@ -85,9 +83,7 @@ namespace Tests
                     file.SaveAs(Path.Combine(content, "Rebar", family + ".rfa"), new SaveAsOptions { OverwriteExistingFile = true });
                     file.Close(false);
                 }
-                // Both walls selected; the dialog: tubes on top, dowels below, three on each edge
-                // 300 mm from the panel's ends, OK.
-                document.SelectedIds.AddRange(new[] { new ElementId(30L), new ElementId(31L) });
+                document.SelectedIds.AddRange(walls.Select(id => new ElementId(id)));
                 using (new RecentlyUsed())
                     Succeeds<ItDlgDowelsAndTubes>(new CmdDowelsAndTubes(), session, document, dialog =>
                     {
@@ -108,8 +104,8 @@ namespace Tests
                                 row.Cells[column + 1].Value = type;
                             }
                         Find<RadioButton>(dialog, "rbRuleNumber").Checked = true;
-                        Find<TextBox>(dialog, "txtNumber").Text = "3";
-                        Find<TextBox>(dialog, "txtEdgeDistance").Text = "300";
+                        Find<TextBox>(dialog, "txtNumber").Text = number;
+                        Find<TextBox>(dialog, "txtEdgeDistance").Text = edge;
                         Find<Button>(dialog, "cmdOk").PerformClick();
                     });
             }
@@ -118,6 +114,19 @@ namespace Tests
                 UseContentFolder();
                 Directory.Delete(content, true);
             }
+        }
+
+        private static string Mm(double feet) => Math.Round(feet.FeetToMeter() * 1000).ToString(System.Globalization.CultureInfo.InvariantCulture);
+
+        [Fact]
+        public void DowelsAndTubesArePlacedByTheRuleOnEachPanelOnItsViewSide()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = OpenInMillimetres();
+            List<List<Part>> walls = Split(session, document, 3.0.MeterToFeet(), 30, 31);
+            // Both walls selected; the dialog: tubes on top, dowels below, three on each edge 300 mm
+            // from the panel's ends, OK.
+            PlaceDowelsAndTubes(session, document, "3", "300", 30, 31);
 
             // On each panel, in its assembly: three tubes on its top and three dowels at its
             // bottom, 300 mm in from its ends and at its middle, on the wall's exterior face (the
@@ -140,6 +149,36 @@ namespace Tests
                         Assert.All(placed, f => Assert.Equal(wall.Width / 2, (f.Point - wall.Start).DotProduct(wall.Orientation), 6));
                         Assert.All(placed, f => Assert.True(f.FacingOrientation.IsAlmostEqualTo(wall.Orientation), f.FacingOrientation.ToString()));
                     }
+                }
+            }
+        }
+
+        [Fact]
+        public void DowelsAndTubesLieOnTheFaceThatHostsThemOnTheSideTheViewSideNames()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = OpenInMillimetres("faceplace-walls.json");
+            // The 4.2 m wall along +Y, its exterior (-X) on its positive local side, in panels of
+            // 2.5 m and the rest; four tubes on top and four dowels below, 250 mm in from the ends.
+            var wall = (Wall)document.GetElement(new ElementId(31L));
+            List<Part> panels = Split(session, document, 2.5.MeterToFeet(), 31)[0];
+            PlaceDowelsAndTubes(session, document, "4", "250", 31);
+
+            foreach (Part panel in panels)
+            {
+                var assembly = (AssemblyInstance)document.GetElement(panel.AssemblyInstanceId);
+                // The view side (no viewing-side symbol) is Interior: each lies on its host face, the
+                // wall's interior face, facing along its normal.
+                Assert.Equal(Position.Interior, assembly.getViewsidePosition());
+                List<FamilyInstance> placed = document.Elements.OfType<FamilyInstance>()
+                    .Where(f => f.AssemblyInstanceId == assembly.Id && f.Symbol.Name is "D 20" or "T 50").ToList();
+                Assert.Equal(8, placed.Count);
+                foreach (FamilyInstance f in placed)
+                {
+                    var face = (PlanarFace)document.GetElement(f.HostFace).GetGeometryObjectFromReference(f.HostFace);
+                    Assert.Equal(0.0, face.FaceNormal.DotProduct(((LocationPoint)f.Location).Point - face.Origin), 9);
+                    Assert.True(f.FacingOrientation.IsAlmostEqualTo(face.FaceNormal) && face.FaceNormal.IsAlmostEqualTo(wall.Orientation.Negate()), f.FacingOrientation.ToString());
+                    Assert.Equal(-wall.Width / 2, (f.Point - wall.Start).DotProduct(wall.Orientation), 9);
                 }
             }
         }

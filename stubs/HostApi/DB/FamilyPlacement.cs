@@ -1,5 +1,5 @@
 // Stand-in for the host API's placing and loading of family instances: Document.Create's
-// NewFamilyInstance (at a point, on a host, on a face or a face reference, along a line on a face,
+// NewFamilyInstance (at a point, on a host, on a face or a face reference (projected onto it), along a line on a face,
 // in a view; each instance gets its symbol's geometry and its family's shared parameters), Document.LoadFamily(path)
 // and LoadFamilySymbol.
 using System.Collections.Generic;
@@ -105,12 +105,12 @@ namespace Autodesk.Revit.Creation
             return fi;
         }
 
-        /// <summary>An instance on a face: its hand along the reference direction, facing along the face normal.</summary>
+        /// <summary>An instance on a face: at the location projected onto the face, its hand along the reference direction, facing along the face normal.</summary>
         public FamilyInstance NewFamilyInstance(Face face, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
         {
             XYZ normal = face.ComputeNormal(face.Project(location)?.UVPoint ?? new UV(0, 0));
             Element owner = face.Reference == null ? null : m_document.GetElement(face.Reference.ElementId);
-            return Place(symbol, location, referenceDirection, normal, owner, face.Reference);
+            return Place(symbol, OnFace(face, location), referenceDirection, normal, owner, face.Reference);
         }
 
         public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
@@ -118,15 +118,19 @@ namespace Autodesk.Revit.Creation
             Element owner = m_document.GetElement(reference.ElementId);
             Face face = owner?.GetGeometryObjectFromReference(reference) as Face;
             XYZ normal = face != null ? face.ComputeNormal(face.Project(location)?.UVPoint ?? new UV(0, 0)) : XYZ.BasisZ;
-            return Place(symbol, location, referenceDirection, normal, owner, reference);
+            return Place(symbol, OnFace(face, location), referenceDirection, normal, owner, reference);
         }
 
-        /// <summary>A line-based instance on a face, from the start of the line along it.</summary>
+        /// <summary>The point where the host puts an instance placed on a face: the location projected onto the face's plane.</summary>
+        private static XYZ OnFace(Face face, XYZ location) =>
+            face is PlanarFace plane ? location - plane.FaceNormal * plane.FaceNormal.DotProduct(location - plane.Origin) : face?.Project(location)?.XYZPoint ?? location;
+
+        /// <summary>A line-based instance on a face, from the start of the line along it (the line projected onto the face).</summary>
         public FamilyInstance NewFamilyInstance(Face face, Line position, FamilySymbol symbol)
         {
             XYZ start = position.GetEndPoint(0);
             FamilyInstance fi = NewFamilyInstance(face, start, position.Direction, symbol);
-            fi.LocationLine = position;
+            fi.LocationLine = Line.CreateBound(fi.Point, OnFace(face, position.GetEndPoint(1)));
             return fi;
         }
 
