@@ -75,10 +75,15 @@ namespace Tests
                 Assert.Single(dir.GetFiles(name + ".uxml", SearchOption.AllDirectories));
                 // The panel's edge bars of 10 mm, 5 mm in from its edges: along its length and height, and a
                 // leg of 595 mm of each corner bar (the formats write a bar by its first leg); 200 mm thick.
+                // The door (4600-5600 mm, 2100 mm high) cuts its panel's outline and the bars follow it: a foot bar on
+                // each side of the door, a bar up each jamb to 605 mm over the door's head, one over the head reaching
+                // 605 mm past each jamb, and corner bars at the door's feet too (none at the head's inner corners).
                 BoundingBoxXYZ box = panel.get_BoundingBox(null);
                 List<Rebar> bars = document.Elements.OfType<Rebar>().Where(r => r.GetHostId() == panel.Id).ToList();
-                Assert.Equal(8, bars.Count);
-                var expected = new[] { 595.0, 595, 595, 595, Mm(box.Max.X - box.Min.X) - 10, Mm(box.Max.X - box.Min.X) - 10, 2790, 2790 }.OrderBy(l => l);
+                bool door = Mm(box.Min.X) < 4600 && 5600 < Mm(box.Max.X);
+                var expected = (door ? new[] { 595.0, 595, 595, 595, 595, 595, Mm(box.Max.X - box.Min.X) - 10, 2790, 2790, 4600 - Mm(box.Min.X) - 10, Mm(box.Max.X) - 5600 - 10, 2100 + 605 - 10, 2100 + 605, 1000 + 2 * 605 }
+                    : new[] { 595.0, 595, 595, 595, Mm(box.Max.X - box.Min.X) - 10, Mm(box.Max.X - box.Min.X) - 10, 2790, 2790 }).OrderBy(l => l);
+                Assert.Equal(expected.Count(), bars.Count);
                 List<FileInfo> files = dir.GetFiles(name + ".uni", SearchOption.AllDirectories).ToList();
                 Assert.Equal(2, files.Count);
                 foreach (FileInfo file in files)
@@ -89,7 +94,7 @@ namespace Tests
                     List<string> Block(string keyword) => lines.SkipWhile(l => l != keyword).Skip(2).TakeWhile(l => l != "END").ToList();
                     Assert.Equal("0200", Block("SLABDATE")[1].Split(' ')[6]);
                     List<string> rods = Block("RODSTOCK");
-                    Assert.Equal("008", rods[0]);
+                    Assert.Equal(bars.Count.ToString("000"), rods[0]);
                     List<string[]> records = rods.Where(l => l.Contains(" 00001 ")).Select(l => l.Substring(l.IndexOf(" 00001 ") + 7).Split(' ')).ToList();
                     Assert.All(records, r => Assert.Equal("010", r[0]));
                     Assert.Equal(expected, records.Select(r => double.Parse(r[1])).OrderBy(l => l));

@@ -144,8 +144,9 @@ namespace Jalranix.ZALRERIO.MachineData
 
         /// <summary>
         /// Collects the assembly's family instances that pass the mounting part filter and the
-        /// openings, doors and windows of the shell's parts; their contours (in palette
-        /// coordinates) are added to the geometry data.
+        /// openings, doors and windows of the shell's parts (those their wall hosts where they cut
+        /// the parts, needing the shell's contour); their contours (in palette coordinates) are
+        /// added to the geometry data.
         /// </summary>
         public virtual VoidsAndMountParts GetAllMountingPartData(IEnumerable<RevitElement<Part>> parts, CamGeomData data, ShellType shellType)
         {
@@ -160,10 +161,14 @@ namespace Jalranix.ZALRERIO.MachineData
             var filter = GetFilterForValidMountingParts(shellType);
             var partList = parts.ToList();
 
-            foreach (var id in AssemblyInstance.getMountingParts() ?? new List<ElementId>())
+            // The assembly's family instances, and the doors and windows that the wall of the shell's parts hosts
+            // where they cut the parts: their box reaches over the shell's contour on the palette.
+            var members = AssemblyInstance.getMountingParts() ?? new List<ElementId>();
+            var hosted = partList.Select(part => part.getMainElement()).OfType<Wall>().Distinct().SelectMany(wall => wall.getOpenings(false)).OfType<FamilyInstance>().Select(instance => instance.Id);
+            foreach (var id in members.Union(hosted).ToList())
             {
                 var instance = doc.GetElement(id) as FamilyInstance;
-                if (instance == null || !filter(instance))
+                if (instance == null || !filter(instance) || !members.Contains(id) && !ReachesOver(instance, matWcsToPalette, data.Contour))
                 {
                     continue;
                 }
@@ -243,6 +248,20 @@ namespace Jalranix.ZALRERIO.MachineData
             }
 
             return result;
+        }
+
+        /// <summary>Whether the instance's box, on the palette, reaches over the contour.</summary>
+        private static bool ReachesOver(FamilyInstance instance, ItGeMatrix3d matWcsToPalette, List<ItGePoint3d> contour)
+        {
+            var box = instance.getLocalExtents();
+            if (box == null || contour.Count == 0)
+            {
+                return false;
+            }
+            box.transformBy(matWcsToPalette * instance.ecs());
+            var (min, max) = (box.minPoint, box.maxPoint);
+            return Math.Min(min.x, max.x).Lt(contour.Max(p => p.x)) && Math.Max(min.x, max.x).Gt(contour.Min(p => p.x))
+                && Math.Min(min.y, max.y).Lt(contour.Max(p => p.y)) && Math.Max(min.y, max.y).Gt(contour.Min(p => p.y));
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Autodesk.Revit.DB
             }
             if (parameterId != BuiltInParameter.HOST_VOLUME_COMPUTED || !HasGeometry)
                 return null;
-            double volume = m_geometry.OfType<Solid>().Concat(m_geometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry().OfType<Solid>())).Sum(s => s.Volume);
+            double volume = GeometryObjects.OfType<Solid>().Concat(m_geometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry().OfType<Solid>())).Sum(s => s.Volume);
             var parameter = new Parameter(this, parameterId.ToString(), StorageType.Double) { IsReadOnly = true };
             parameter.Init(volume);
             return parameter;

@@ -45,10 +45,10 @@ namespace Autodesk.Revit.DB
                     if (!byLocation(element) || !(element is FamilyInstance))
                     {
                         // Re-added in order, so the moved faces and edges keep their references.
-                        List<GeometryObject> moved = element.GeometryObjects.Select(g => g is Solid solid ? solid.Transformed(transform) : g is Curve curve ? curve.CreateTransformed(transform) : g).ToList();
-                        element.GeometryObjects.Clear();
+                        List<GeometryObject> moved = element.OwnGeometry.Select(g => g is Solid solid ? solid.Transformed(transform) : g is Curve curve ? curve.CreateTransformed(transform) : g).ToList();
+                        element.OwnGeometry.Clear();
                         foreach (GeometryObject g in moved)
-                            if (g is Solid solid) element.AddSolid(solid); else element.GeometryObjects.Add(g);
+                            if (g is Solid solid) element.AddSolid(solid); else element.OwnGeometry.Add(g);
                     }
                     break;
             }
@@ -82,10 +82,10 @@ namespace Autodesk.Revit.DB
                     copy.AddParameter(p.Definition.Name, p.StorageType, p.IsReadOnly).Init(p.StorageType == StorageType.Double ? (object)p.AsDouble() : p.StorageType == StorageType.Integer ? (object)p.AsInteger() : p.StorageType == StorageType.String ? (object)p.AsString() : p.AsElementId());
                 else
                     copy.AddParameter(p.Definition.Name, p.StorageType, p.IsReadOnly);
-            foreach (GeometryObject g in source.GeometryObjects)
+            foreach (GeometryObject g in source.OwnGeometry)
                 if (g is Solid s) copy.AddSolid(s.Transformed(Transform.Identity));
                 else if (g is GeometryInstance gi) foreach (Solid symbolSolid in gi.GetSymbolGeometry().OfType<Solid>()) copy.AddSolid(symbolSolid.Transformed(Transform.Identity));
-                else copy.GeometryObjects.Add(g);
+                else copy.OwnGeometry.Add(g);
             return copy;
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for the host API's element geometry: BoundingBoxXYZ, the detail level of Options,
 // GeometryInstance (a symbol's geometry placed by a transform), ReferenceWithContext, an element's
 // own solids (Element.get_Geometry hands them out, get_BoundingBox bounds them; a bar's box holds
-// its bars), and the debug drawing API: SketchPlane.Create, ModelCurve and Document.Create.NewModelCurve(Array).
+// its bars; a wall's solids, and its parts', are cut by the doors and windows the wall hosts), and
+// the debug drawing API: SketchPlane.Create, ModelCurve and Document.Create.NewModelCurve(Array).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,7 +66,22 @@ namespace Autodesk.Revit.DB
         private readonly List<GeometryObject> m_geometry = new List<GeometryObject>();
 
         /// <summary>The element's own geometry (solids and curves), given by the model or by code.</summary>
-        internal List<GeometryObject> GeometryObjects => m_geometry;
+        internal List<GeometryObject> OwnGeometry => m_geometry;
+
+        /// <summary>Its geometry as the host gives it: the solids of a wall, and of the parts made from it, cut by the doors and windows the wall hosts; its own otherwise.</summary>
+        internal List<GeometryObject> GeometryObjects
+        {
+            get
+            {
+                Element host = this;
+                while (host is Part part && part.SourceIds.Count > 0)
+                    host = Document?.GetElement(part.SourceIds[0]);
+                if (!(host is Wall wall) || !HasGeometry)
+                    return m_geometry;
+                (Transform frame, List<(XYZ Min, XYZ Max)> holes) = wall.Openings();
+                return holes.Count == 0 ? m_geometry : m_geometry.Select((g, i) => g is Solid s && s.Cut(frame, holes) is Solid cut && cut != s ? Refer(cut, i) : g).ToList();
+            }
+        }
 
         private XYZ m_solidMin;
 
@@ -85,8 +101,13 @@ namespace Autodesk.Revit.DB
                 m_geometry.Add(new GeometryInstance(new[] { solid }, instance.GetTransform));
             else
                 m_geometry.Add(solid);
+            Refer(solid, m_geometry.Count - 1);
+        }
+
+        /// <summary>The element's solid at the index: its faces and edges get references to the element.</summary>
+        private Solid Refer(Solid solid, int index)
+        {
             solid.Owner = this;
-            int index = m_geometry.Count - 1;
             foreach (PlanarFace face in solid.Faces)
             {
                 face.RefOwner = this;
@@ -97,6 +118,7 @@ namespace Autodesk.Revit.DB
                 edge.RefOwner = this;
                 edge.RefStable = $"{index}:{edge.Index}:LINEAR";
             }
+            return solid;
         }
 
         public BoundingBoxXYZ get_BoundingBox(View view)
@@ -105,7 +127,7 @@ namespace Autodesk.Revit.DB
                 return viewport.GetBoxOnSheet();
             if (this is Structure.Rebar rebar)
                 return rebar.GetBarsBox();
-            var solids = m_geometry.OfType<Solid>().Concat(m_geometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry().OfType<Solid>()));
+            var solids = GeometryObjects.OfType<Solid>().Concat(m_geometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry().OfType<Solid>()));
             var boxes = solids.Select(s => s.GetBoundingBox()).Where(b => b != null).ToList();
             if (boxes.Count == 0) return null;
             return new BoundingBoxXYZ
@@ -119,8 +141,9 @@ namespace Autodesk.Revit.DB
         {
             if (reference == null || reference.ElementId != Id || reference.Stable == null) return null;
             string[] parts = reference.Stable.Split(':');
-            if (parts.Length < 3 || !int.TryParse(parts[0], out int geom) || !int.TryParse(parts[1], out int index) || geom >= m_geometry.Count) return null;
-            Solid solid = m_geometry[geom] as Solid ?? (m_geometry[geom] as GeometryInstance)?.GetSymbolGeometry().OfType<Solid>().FirstOrDefault();
+            List<GeometryObject> geometry = GeometryObjects;
+            if (parts.Length < 3 || !int.TryParse(parts[0], out int geom) || !int.TryParse(parts[1], out int index) || geom >= geometry.Count) return null;
+            Solid solid = geometry[geom] as Solid ?? (geometry[geom] as GeometryInstance)?.GetSymbolGeometry().OfType<Solid>().FirstOrDefault();
             if (solid == null) return null;
             return parts[2] == "SURFACE" ? (index < solid.Faces.Size ? solid.Faces[index] : null)
                  : (GeometryObject)(index < solid.Edges.Size ? solid.Edges[index] : null);

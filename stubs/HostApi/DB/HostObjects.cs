@@ -1,5 +1,5 @@
-// Stand-in for the host API's host objects: HostObject, Wall, WallType, Floor, FloorType, their
-// compound structure layers, and Opening.
+// Stand-in for the host API's host objects: HostObject, Wall (with what its doors and windows cut
+// from it), WallType, Floor, FloorType, their compound structure layers, and Opening.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -56,6 +56,27 @@ namespace Autodesk.Revit.DB
         public XYZ Start { get; internal set; } = XYZ.Zero;
         public XYZ End { get; internal set; } = XYZ.BasisX;
         public double Height { get; internal set; } = 10.0;
+        /// <summary>
+        /// The wall's frame (from its start along its location line, across to its exterior, up) and, in it, the
+        /// boxes of the doors and windows it hosts, each through the wall: what they cut from its solids.
+        /// </summary>
+        internal (Transform, List<(XYZ Min, XYZ Max)>) Openings()
+        {
+            XYZ along = (End - Start).Normalize(), across = Orientation.Normalize();
+            Transform frame = Transform.Identity;
+            frame.Origin = Start; frame.BasisX = along; frame.BasisY = across; frame.BasisZ = along.CrossProduct(across);
+            var holes = new List<(XYZ Min, XYZ Max)>();
+            foreach (FamilyInstance insert in Document.Elements.OfType<FamilyInstance>().Where(f => f.HostId == Id
+                && (f.Category?.BuiltInCategory == BuiltInCategory.OST_Doors || f.Category?.BuiltInCategory == BuiltInCategory.OST_Windows)))
+            {
+                List<XYZ> points = insert.OwnGeometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry().OfType<Solid>())
+                    .SelectMany(s => s.FaceLoops.SelectMany(f => f[0])).Select(frame.Inverse.OfPoint).ToList();
+                if (points.Count > 0)
+                    holes.Add((new XYZ(points.Min(p => p.X), double.MinValue, points.Min(p => p.Z)), new XYZ(points.Max(p => p.X), double.MaxValue, points.Max(p => p.Z))));
+            }
+            return (frame, holes);
+        }
+
         /// <summary>The elements that made the face of the wall (the wall itself for its own faces).</summary>
         public ICollection<ElementId> GetGeneratingElementIds(GeometryObject geometryObject) => new List<ElementId> { Id };
     }

@@ -71,7 +71,7 @@ namespace Autodesk.Revit.DB
             {
                 var part = (Part)Document.GetElement(id);
                 // Copies, as for parts made from an element: a divided part keeps its own faces.
-                List<Solid> pieces = part.GeometryObjects.OfType<Solid>().Select(SolidUtils.Clone).ToList();
+                List<Solid> pieces = part.OwnGeometry.OfType<Solid>().Select(SolidUtils.Clone).ToList();
                 foreach (Plane plane in Planes)
                     pieces = pieces.SelectMany(s => PartUtils.Split(s, plane, Division.DivisionGap)).ToList();
                 foreach (Solid piece in pieces.DefaultIfEmpty(null))
@@ -84,7 +84,7 @@ namespace Autodesk.Revit.DB
                     }
                     else if ((child = Document.GetElement(MadeIds[next]) as Part) != null)
                     {
-                        child.GeometryObjects.Clear();
+                        child.OwnGeometry.Clear();
                         Document.NoteModified(child.Id);
                     }
                     next++;
@@ -144,7 +144,7 @@ namespace Autodesk.Revit.DB
         private static List<(Solid, ElementId)> LayerSolids(HostObject host)
         {
             // A copy: the parts get faces of their own, the host's faces keep their references to the host.
-            Solid solid = host.GeometryObjects.OfType<Solid>().Select(SolidUtils.Clone).FirstOrDefault();
+            Solid solid = host.OwnGeometry.OfType<Solid>().Select(SolidUtils.Clone).FirstOrDefault();
             IList<CompoundStructureLayer> layers = (host.Document.GetElement(host.TypeId) as HostObjAttributes)?.GetCompoundStructure()?.GetLayers() ?? new List<CompoundStructureLayer>();
             if (layers.Count == 0)
                 return new List<(Solid, ElementId)> { (solid, ElementId.InvalidElementId) };
