@@ -73,13 +73,14 @@ namespace Tests
             var module = new ShearPlateDesign();
             module.Joint = Joint(folder);
             AstorJointsCalculation.Instance.ShearPlatePresize.Clear();
-            AstorJointsCalculation.Instance.ShearPlatePresize.Add(new AstorJointsCalculation.PresizeRow { UpTo = 10000, BoltDiameter = 22, PlateThickness = 12, Rows = 4, Distance = 40 });
+            AstorJointsCalculation.Instance.ShearPlatePresize.Add(new AstorJointsCalculation.PresizeRow { UpTo = 10000, BoltDiameter = 22, PlateThickness = 10, Rows = 4, Distance = 40 });
             Forces(module, 50000);
             module.PresizeJoint();
             bool exists = false;
-            // The table's 12 mm plate fails shear rupture under the case (the beam's shear
-            // resistance, 648.7 kN): presize thickens it by 1 mm.
-            Assert.Equal(13.0, Convert.ToDouble(module.Joint.GetJointParam("PlateThickness", ref exists)));
+            // The table's 10 mm plate, 50 + 3 x 100 + 50 mm high, fails shear rupture under the
+            // case (the beam's shear resistance, 648.7 kN): 0.75 x 0.6 x 450 x (400 - 4 x 24) x 10
+            // = 615600; presize thickens it by 1 mm (677160).
+            Assert.Equal(11.0, Convert.ToDouble(module.Joint.GetJointParam("PlateThickness", ref exists)));
         }
 
         [Fact]

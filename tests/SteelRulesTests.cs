@@ -13,8 +13,9 @@ namespace Tests
     /// <summary>
     /// The clip-angle module's rules on a joint in millimetres of a W460x60 girder and a W310x39
     /// beam, two L89x89 angles with four A325 19 mm bolts a leg at 75 mm, and two load cases of
-    /// which one pulls the beam away from the girder; and on joints in inches and in millimetres
-    /// whose beams sit with their tops flush with the girder's.
+    /// which one pulls the beam away from the girder; on joints in inches and in millimetres
+    /// whose beams sit with their tops flush with the girder's; and on joints pulled by their
+    /// beam, in millimetres and in inches with the angles welded to the girder.
     /// </summary>
     public class SteelRulesTests
     {
@@ -199,8 +200,9 @@ namespace Tests
         }
 
         // The bolts through the two angles and the beam's web (LRFD, threads excluded, holes of
-        // 24 mm, 50 mm to the edge): one shear plane an angle, 0.75 x 469 x pi 22^2 / 4 x 3 x 2,
-        // and bearing on each angle and on the web once, the web's 0.75 x 7 x 450 x (1.2 x 38 + 2 x 2.4 x 22).
+        // 24 mm): one shear plane an angle, 0.75 x 469 x pi 22^2 / 4 x 3 x 2, and bearing on each
+        // angle and on the web once, the web's top 75 mm above the angles' (the set-out, no cope),
+        // 50 + 75 mm from the first row, so each bolt bears in full: 0.75 x 7 x 450 x 3 x 2.4 x 22.
         [Fact]
         public void BoltsThroughTheAnglesAndTheWebCountTheWebOnce()
         {
@@ -210,7 +212,91 @@ namespace Tests
             string rtf = SteelChecksTests.Report(joint, module);
             string sec = rtf.Substring(rtf.IndexOf("{\\b JCheck_BoltCheckingOnSecondary}", StringComparison.Ordinal));
             Assert.Equal(0.75 * 469 * Math.PI * 22 * 22 / 4 * 3 * 2, SteelChecksTests.Capacity(sec, "JCheck_BoltShear"), 3);
-            Assert.Equal(0.75 * 7 * 450 * (1.2 * 38 + 2 * 2.4 * 22), SteelChecksTests.Capacity(sec, "JCheck_BoltBearing"), 3);
+            Assert.Equal(0.75 * 7 * 450 * 3 * 2.4 * 22, SteelChecksTests.Capacity(sec, "JCheck_BoltBearing"), 3);
+        }
+
+        /// <summary>A W530x74 girder along Y and a W310x21 beam on its -X side, axes level, two L89x89x7.9 with three A325 20 mm bolts a leg at 80 mm, 40 mm to the angles' top and 60 mm to their bottom, a case pulling 40 kN.</summary>
+        private static StressModuleJoint TensionJoint()
+        {
+            Tables();
+            AstorJointsCalculation.Instance.BoltTensileStresses["A325|Black|20"] = 620000;
+            DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L89x89x7.9"] = new ProfType { Height = 89, Width = 89, WebThickness = 7.9, FlangeThickness = 7.9 };
+            var joint = new StressModuleJoint { JointName = "G8-B2", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
+            var girder = new Beam(P(0, 4000, 0), P(0, -4000, 0), new ProfType { Height = 529, Width = 166, WebThickness = 9.7, FlangeThickness = 13.6, W1 = 90, SectionName = "W530x74", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            var beam = new Beam(P(0, 0, 0), P(-5500, 0, 0), new ProfType { Height = 303, Width = 101, WebThickness = 5.1, FlangeThickness = 5.7, W1 = 55, SectionName = "W310x21", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            joint.InputObjects.Add(girder);
+            joint.InputObjects.Add(beam);
+            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "1.2D+1.6L+T", Fx = 40000, Fz = -90000 } };
+            joint.SetJointParam(20.0, "BoltsDiameter");
+            joint.SetJointParam("A325", "BoltsStandard");
+            joint.SetJointParam("L", "AngleType");
+            joint.SetJointParam("L89x89x7.9", "AngleSize");
+            joint.SetJointParam(3, "VertNoBoltsGr1");
+            joint.SetJointParam(80.0, "VertSpacingGr1");
+            joint.SetJointParam(40.0, "VertEdgeDist");
+            joint.SetJointParam(60.0, "VertEndDist");
+            return joint;
+        }
+
+        // Angles pulled by the beam yield on their whole length, top edge, spacings and bottom edge
+        // (J4.1, Fy Ag): 2 x 0.9 x 250 x (40 + 2 x 80 + 60) x 7.9 on the bolted joint; and on a
+        // joint in inches welded to the girder under ASD, whose girder leg has no bolt rows but
+        // keeps their distances: a W24X55 girder along X, a W16X26 beam on its -Y side, two
+        // L3-1/2X3-1/2X5/16 with three 3/4 in bolts at 3 in on the beam, 1 1/4 in to the top and
+        // 1 3/4 in to the bottom, 2 x 250 x (31.75 + 2 x 76.2 + 44.45) x 7.9375 / 1.67.
+        [Fact]
+        public void AnglesInTensionYieldOnTheirWholeLength()
+        {
+            StressModuleJoint joint = TensionJoint();
+            var module = new ClipAngleDesign { Joint = joint };
+            module.CheckJoint();
+            Assert.Equal(2 * 0.9 * 250 * 260 * 7.9, SteelChecksTests.Capacity(SteelChecksTests.Report(joint, module), "JCheck_ElementTensionYielding"), 3);
+
+            AstorJointsCalculation.Instance.BoltTensileStresses["A325|Black|19.05"] = 620000;
+            DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L3-1/2X3-1/2X5/16"] = new ProfType { Height = 88.9, Width = 88.9, WebThickness = 7.9375, FlangeThickness = 7.9375 };
+            joint = new StressModuleJoint { JointName = "G4-B6", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
+            ((Units)joint.Units).DistanceType = 7;
+            var girder = new Beam(P(-6096, 0, 0), P(6096, 0, 0), new ProfType { Height = 599.44, Width = 178.05, WebThickness = 10.03, FlangeThickness = 12.83, W1 = 88.9, SectionName = "W24X55", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            var beam = new Beam(P(0, 0, 0), P(0, -7315.2, 0), new ProfType { Height = 398.78, Width = 139.7, WebThickness = 6.35, FlangeThickness = 8.76, W1 = 76.2, SectionName = "W16X26", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            joint.InputObjects.Add(girder);
+            joint.InputObjects.Add(beam);
+            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "D+L+T", Fx = 44480, Fz = -133450 } };
+            joint.SetJointParam(19.05, "BoltsDiameter");
+            joint.SetJointParam("A325", "BoltsStandard");
+            joint.SetJointParam("L", "AngleType");
+            joint.SetJointParam("L3-1/2X3-1/2X5/16", "AngleSize");
+            joint.SetJointParam(3, "VertNoBoltsGr1");
+            joint.SetJointParam(76.2, "VertSpacingGr1");
+            joint.SetJointParam(31.75, "VertEdgeDist");
+            joint.SetJointParam(44.45, "VertEndDist");
+            joint.SetJointParam(1, "WeldedAt");
+            joint.SetJointParam(6.35, "WeldSizeMain");
+            module = new ClipAngleDesign { Joint = joint };
+            using (var page = new NAStandardDlg(false))
+            {
+                page.setJoint(module);
+                ((ComboBox)page.Controls["DefaultNAStandard"]).SelectedItem = "ASD";
+            }
+            Assert.Equal(eJointStatus.JS_Ok, module.CheckJoint());
+            Assert.Equal(2 * 250 * 228.6 * 7.9375 / 1.67, SteelChecksTests.Capacity(SteelChecksTests.Report(joint, module), "JCheck_ElementTensionYielding"), 3);
+        }
+
+        // The beam's web has its own top edge at the bolts, 40 mm to the angles' top plus the 75 mm
+        // set-out above them (no cope, no cut back): its tear-out leaves each bolt's full bearing,
+        // 0.75 x 5.1 x 450 x 3 x 2.4 x 20 (holes of 22 mm), the angles' 40 mm edge limiting only
+        // them; and its block shear runs from 115 mm over the rows: Agv (115 + 160) x 5.1, Ant
+        // (65 - 11) x 5.1, 0.75 x (0.6 x 345 x Agv + 450 x Ant), below rupture's 0.6 x 450 x Anv.
+        [Fact]
+        public void BeamsWebIsCheckedFromItsOwnTopEdge()
+        {
+            StressModuleJoint joint = TensionJoint();
+            joint.SetJointParam(0.0, "CutBack");
+            var module = new ClipAngleDesign { Joint = joint };
+            module.CheckJoint();
+            string rtf = SteelChecksTests.Report(joint, module);
+            string sec = rtf.Substring(rtf.IndexOf("{\\b JCheck_BoltCheckingOnSecondary}", StringComparison.Ordinal));
+            Assert.Equal(0.75 * 5.1 * 450 * 3 * 2.4 * 20, SteelChecksTests.Capacity(sec, "JCheck_BoltBearing"), 3);
+            Assert.Equal(0.75 * (0.6 * 345 * 275 * 5.1 + 450 * 54 * 5.1), SteelChecksTests.Capacity(rtf, "JCheck_BeamBlockShear"), 3);
         }
 
         // The job on a joint in inches (key 7) whose angles are welded to the girder, checked under

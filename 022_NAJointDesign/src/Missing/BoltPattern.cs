@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace JointDesignUtils
 {
@@ -24,14 +25,17 @@ namespace JointDesignUtils
         public int BoltShape;
         public bool WasherUnderHead;
         public bool WasherUnderNut;
-        /// <summary>Vertical edge distances (top, bottom) and horizontal ones (left, right).</summary>
-        public double evT, evB, ehL, ehR;
+        /// <summary>Horizontal edge distances (left, right).</summary>
+        public double ehL, ehR;
         public double MinSpacing, MaxSpacing;
         /// <summary>
         /// The distances along the rows (columns): slot 0 the first edge distance, slots 1 to n-1
         /// the spacings, slot n the last edge distance.
         /// </summary>
         public double[] IntermedDistRows;
+        /// <summary>The vertical edge distances, top and bottom: the first and last row slots, which the callers set under either name.</summary>
+        public double evT { get => IntermedDistRows[0]; set => IntermedDistRows[0] = value; }
+        public double evB { get => IntermedDistRows[IntermedDistRows.Length - 1]; set => IntermedDistRows[IntermedDistRows.Length - 1] = value; }
         public double[] IntermedDistCols;
         public BoltHoles Hole = new BoltHoles();
 
@@ -69,8 +73,8 @@ namespace JointDesignUtils
         public double sv => nv > 1 ? VertLength / (nv - 1) : 0;
         /// <summary>The mean column spacing.</summary>
         public double sh => nh > 1 ? HorizLength / (nh - 1) : 0;
-        /// <summary>The pattern's height with its vertical edge distances.</summary>
-        public double TotalVerticalLength => VertLength + evT + evB;
+        /// <summary>The pattern's height with its vertical edge distances: all the row slots, which a welded leg's pattern keeps when its rows are set to 0.</summary>
+        public double TotalVerticalLength => IntermedDistRows.Sum();
         /// <summary>The pattern's width with its horizontal edge distances.</summary>
         public double TotalHorizontalLength => HorizLength + ehL + ehR;
         public int BoltCount => nv * nh;

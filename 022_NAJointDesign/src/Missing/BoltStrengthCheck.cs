@@ -37,7 +37,11 @@ namespace JointDesignUtils
         public double Moment;
         public int NumberOfBolts;
         public bool BoltCheckingOnAdditionalObject;
-        /// <summary>Per part: the distance from the first row to the part's top, bottom and side edges.</summary>
+        /// <summary>
+        /// Per part, against the pattern's own edges: how far the part's top edge lies above the
+        /// pattern's (so its edge distance at the first row is evT plus this), its bottom edge
+        /// below the pattern's, and its side edge from the pattern's.
+        /// </summary>
         public double[] BoltVerticalTopOffset = new double[2];
         public double[] BoltVerticalBottomOffset = new double[2];
         public double[] BoltHorizontalLeftOffset = new double[2];
@@ -85,7 +89,7 @@ namespace JointDesignUtils
                 if (m_Thickness[i] <= 0)
                     continue;
                 double bearing = 2.4 * m_Pattern.BoltDiameter * m_Thickness[i] * m_Fu[i];
-                double edge = BoltVerticalBottomOffset[i] > 0 ? BoltVerticalBottomOffset[i] : m_Pattern.evT;
+                double edge = m_Pattern.evT + BoltVerticalTopOffset[i];
                 double lcEdge = edge - HoleDiameter / 2;
                 double lcInner = m_Pattern.sv - HoleDiameter;
                 double perBoltEdge = lcEdge > 0 && !(SkipBoltEdgeDistanceBearing4Beam && i == 1) ? Math.Min(1.2 * lcEdge * m_Thickness[i] * m_Fu[i], bearing) : bearing;

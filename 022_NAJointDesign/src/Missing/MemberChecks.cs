@@ -135,7 +135,7 @@ namespace JointDesignUtils
         private readonly double m_WebThickness, m_ConnThickness, m_MinHeight;
         private readonly Material m_Material;
         private readonly bool m_bCheckBlock;
-        /// <summary>The distance from the beam's top to the first row, and from the beam's end to the first column.</summary>
+        /// <summary>How far the beam's top lies above the pattern's top edge (so its distance to the first row is evT plus this), and the offset of its end from the pattern's side edge.</summary>
         public double BoltVerticalTopOffset, BoltHorizontalLeftOffset;
 
         public BeamStrengthCheck(NAJoints joint, UnitsManager units, JointDesignReport report, NAStandard standard, RectangularBoltPattern pattern, DesignSystem system,
@@ -153,7 +153,7 @@ namespace JointDesignUtils
         public CheckState Check_BlockTensionRuptureStrength(double shear)
         {
             double horizontal = Math.Abs(BoltHorizontalLeftOffset) + m_Pattern.ehL;
-            return Result("JCheck_BeamBlockShear", shear, Available(ElementShear.BlockShear(m_Material.Fy, m_Material.Fu, m_WebThickness, m_Pattern, BoltVerticalTopOffset, horizontal), 0.75, 2.0));
+            return Result("JCheck_BeamBlockShear", shear, Available(ElementShear.BlockShear(m_Material.Fy, m_Material.Fu, m_WebThickness, m_Pattern, m_Pattern.evT + BoltVerticalTopOffset, horizontal), 0.75, 2.0));
         }
 
         public CheckState Check(double shear)
