@@ -14,7 +14,8 @@ namespace Tests
     /// <summary>
     /// A wall's panels with the window and the door that cut them, run as the precast ribbon's commands right after
     /// their expiry check: CmdSplit keeps its joints clear of them, CmdCreateMachineData writes each panel with the
-    /// cutouts of what cuts it, and with the panel's outline and volume as they are cut.
+    /// cutouts of what cuts it, and with the panel's outline and volume as they are cut; PXML's lot lies on the pallet
+    /// with the panel's steel and cutouts, whichever way its wall runs.
     /// </summary>
     [Collection("precast core")]
     public class PrecastOpeningsExportTests
@@ -95,6 +96,68 @@ namespace Tests
                     .Select(s => s.Elements(ns + "SVertex").Select(v => ((double)v.Element(ns + "X"), (double)v.Element(ns + "Y"))).ToList())));
             }
             dir.Delete(true);
+        }
+
+        [Fact]
+        public void PxmlLotOfEachPanelOfWallsAlongMinusYAndAt30DegreesLiesOnThePalletWithItsSteelAndCutouts()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("pxml-walls-mm.json", 30, 31);
+            using (var t = new Transaction(document, "Project units"))
+            {
+                t.Start();
+                document.SetUnits(new Units(UnitSystem.Metric));
+                t.Commit();
+            }
+            WallSplitSettings(document, 3.0.MeterToFeet());
+            Succeeds<System.Windows.Forms.Form>(new CmdSplit(), session, document);
+            // The wall properties dialog: the configuration's first area and edge types, OK.
+            var shown = new List<string>();
+            using (CloseUnexpected(shown, form => form is Autodesk.Precast.UI.Wall.ItDlgWallProperties && Ok(form)))
+                Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdCreateRebar(), session, document, out string message));
+            Assert.Empty(shown);
+
+            // W1 (5.2 m along -y) and W2 (5.6 m at 30 degrees) in panels of 3000 mm from their starts and the rest, 20 mm apart,
+            // 2900 mm high. On the pallet a panel lies from its end (x = 0) and its foot (y = 0), as UXML puts it: W1's window
+            // (0.8-2.0 m along it, 0.8-1.9 m up) at 1000-2200 mm on its first panel, W2's (3.8-5.0 m) at 600-1800 mm on its second (3.02-5.6 m).
+            List<Part> Panels(long wall) => PartUtils.GetAssociatedParts(document, new ElementId(wall), false, true).Select(document.GetElement).Cast<Part>().ToList();
+            List<Part> panels = Panels(30).OrderByDescending(p => p.get_BoundingBox(null).Max.Y).Concat(Panels(31).OrderBy(p => p.get_BoundingBox(null).Min.X)).ToList();
+            var none = new (double, double, double, double)[0];
+            var expected = new[] { (3000.0, new[] { (1000.0, 800.0, 2200.0, 1900.0) }), (2180.0, none), (3000.0, none), (2580.0, new[] { (600.0, 800.0, 1800.0, 1900.0) }) };
+            Assert.Equal(expected.Length, panels.Count);
+            document.SelectedIds.Clear();
+            document.SelectedIds.AddRange(panels.Select(p => p.AssemblyInstanceId));
+            var dir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
+            using (new RecentlyUsed())
+                Succeeds<Autodesk.Precast.UI.CNC.CNCSettingsForm>(new CmdCreateMachineData(), session, document, form => Generate(form, dir, "chkPXML13", "chkUXML701"));
+
+            for (int i = 0; i < panels.Count; i++)
+            {
+                string name = document.GetElement(panels[i].AssemblyInstanceId).Name;
+                (double length, var cutouts) = expected[i];
+                XDocument pxml = XDocument.Load(dir.GetFiles(name + ".pxml", SearchOption.AllDirectories).Single().FullName);
+                XNamespace ns = pxml.Root.Name.Namespace;
+                List<(double X, double Y)> Vertices(XElement shape) => shape.Elements(ns + "SVertex").Select(v => ((double)v.Element(ns + "X"), (double)v.Element(ns + "Y"))).ToList();
+                List<XElement> shapes = pxml.Descendants(ns + "Outline").Single(o => (string)o.Element(ns + "Type") == "lot").Elements(ns + "Shape").ToList();
+                var lot = Boxes(shapes.Where(s => !(bool)s.Element(ns + "Cutout")).Select(Vertices));
+                Assert.Equal(new[] { (0.0, 0.0, length, 2900.0) }, lot);
+                Assert.Equal(cutouts, Boxes(shapes.Where(s => (bool)s.Element(ns + "Cutout")).Select(Vertices)));
+                // The steel (the panel's edge bars, 5 mm in from its edges) on the lot.
+                List<XElement> steel = pxml.Descendants(ns + "Steel").ToList();
+                Assert.NotEmpty(steel);
+                Assert.All(steel, s => Assert.True((double)s.Element(ns + "X") is double x && x > -0.1 && x < length && (double)s.Element(ns + "Y") is double y && y > -0.1 && y < 2900, s.ToString()));
+
+                XDocument uxml = XDocument.Load(dir.GetFiles(name + ".uxml", SearchOption.AllDirectories).Single().FullName);
+                Assert.Equal(lot, Boxes(uxml.Descendants("CONTOUR").Select(c => c.Descendants().Where(e => e.Name == "START" || e.Name == "END")
+                    .Select(p => ((double)p.Element("X"), (double)p.Element("Y"))).ToList())));
+            }
+            dir.Delete(true);
+        }
+
+        private static bool Ok(System.Windows.Forms.Form form)
+        {
+            form.Controls.Find("cmdOk", true).OfType<System.Windows.Forms.Button>().First().PerformClick();
+            return true;
         }
     }
 }

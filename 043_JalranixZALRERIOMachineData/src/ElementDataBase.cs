@@ -83,10 +83,10 @@ namespace Jalranix.ZALRERIO.MachineData
             return new ItGeVector3d(ItGeVector3d.kYAxis);
         }
 
-        /// <summary>Looking down onto the palette, in world coordinates.</summary>
+        /// <summary>Looking down onto the palette, in assembly coordinates (the assembly's ECS takes it into world coordinates).</summary>
         public virtual ItGeVector3d GetViewDirection(ShellType shellType)
         {
-            var mat = shellType == ShellType.SecondShell ? MatWcsToPalette2ndShell : MatWcsToPalette1stShell;
+            var mat = shellType == ShellType.SecondShell ? MatAssemblyToPalette2ndShell : MatAssemblyToPalette1stShell;
             var viewDirection = ItGeVector3d.kZAxis.negate();
             viewDirection.transformBy(mat.inverse());
             return viewDirection;
@@ -103,8 +103,8 @@ namespace Jalranix.ZALRERIO.MachineData
         }
 
         /// <summary>
-        /// Stores the outer contour of the shell's parts, seen along the view direction, in palette
-        /// coordinates. False when no part yields a contour.
+        /// Stores the outer contour of the shell's parts, seen along the view direction (in assembly
+        /// coordinates), in palette coordinates. False when no part yields a contour.
         /// </summary>
         public virtual bool GetPartData(IEnumerable<RevitElement<Part>> parts, ItGeVector3d viewDirection, CamGeomData data, ShellType shellType)
         {
@@ -119,7 +119,7 @@ namespace Jalranix.ZALRERIO.MachineData
             foreach (var part in parts)
             {
                 // Unmerged, so the contour is moved into the palette by the transform.
-                var contour = part.getSingleContour(viewDirection, false, false, matWcsToPalette);
+                var contour = part.getSingleContour(AssemblyInstance.ecs() * viewDirection, false, false, matWcsToPalette);
                 if (contour != null)
                 {
                     contours.Add(contour);
@@ -213,7 +213,7 @@ namespace Jalranix.ZALRERIO.MachineData
                 });
             }
 
-            var viewDirection = GetViewDirection(shellType);
+            var viewDirection = AssemblyInstance.ecs() * GetViewDirection(shellType);
             foreach (var opening in new FilteredElementCollector(doc).OfClass(typeof(Opening)).Cast<Opening>())
             {
                 var revitOpening = new RevitElement<Opening>(opening);

@@ -630,7 +630,7 @@ namespace Jalranix.ZALRERIO.MachineData
 
           // Polylines with fewer than three points are skipped silently rather than failing the
           // part.
-          if (contourel.getPoints(out List<ItGePoint2d> pnts) >= 3)
+          if (contourel.getPoints(out List<ItGePoint3d> pnts) >= 3)
           {
             foreach (var curpnt in pnts)
             {
