@@ -336,5 +336,41 @@ namespace Tests
             Assert.Contains("JCheck_AngleShearYielding: " + Math.Round(177900 * 12 / Math.Sqrt(153), 3).ToString(System.Globalization.CultureInfo.InvariantCulture) + " <= ", rtf);
             Assert.DoesNotContain("JCheck_BoltTension: ", rtf);
         }
+
+        // The jobs on a girder with a W310x39 beam on each side (120 and 90 kN): the double-sided
+        // clip angle's and end plate's presize, whose bolts pass through three parts (the two
+        // sides' angles or plates and the girder), end JS_Ok. The clip angles' bolts on the girder
+        // bear on the four L89x89 angles, 3 bolts each; the end plates' 12 bolts (3 rows, 2
+        // columns, 2 plates) shear at phi Fnv Ab.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void DoubleSidedJointsArePresizedWithBoltsThroughThreeParts(bool endPlate)
+        {
+            Tables();
+            // The end plates' two gauge types: 10 mm plates, one bolt a side, 90 mm apart.
+            for (int type = 0; type < 2; type++)
+                AstorJointsCalculation.Instance.EndPlateGauges[type] = new AstorJointsCalculation.EndPlateGauge { PlateThickness = 10, BoltsPerSide = 1, GaugeDistance = 90, Rows = 1, IntermediateDistance = 35 };
+            var joint = new StressModuleJoint { JointName = "G7", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
+            joint.InputObjects.Add(new Beam(P(0, 5000, 0), P(0, -5000, 0), new ProfType { Height = 455, Width = 153, WebThickness = 8.0, FlangeThickness = 13.3, W1 = 90, SectionName = "W460x60", SectionGroup = "W" }, 345) { Material = "A572-50" });
+            foreach (double x in new[] { -7500.0, 6000.0 })
+            {
+                var beam = new Beam(P(0, 0, 0), P(x, 0, 0), new ProfType { Height = 310, Width = 165, WebThickness = 5.8, FlangeThickness = 9.7, W1 = 90, SectionName = "W310x39", SectionGroup = "W" }, 345) { Material = "A572-50" };
+                joint.InputObjects.Add(beam);
+                joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "D+L", Fz = x < 0 ? -120000 : -90000 } };
+            }
+            joint.SetJointParam(19.0, "BoltsDiameter");
+            joint.SetJointParam("A325", "BoltsStandard");
+            joint.SetJointParam("L89x89", "AngleSize");
+            joint.SetJointParam(3, endPlate ? "NoBoltsGr1" : "NoBoltsGroup1");
+            joint.SetJointParam(75.0, endPlate ? "SpacingGr1" : "SpacingGroup1");
+            INodeStressAppModule module = endPlate ? new DoubleSideEndPlateDesign { Joint = joint } : (INodeStressAppModule)new DoubleSideClipAngleDesign { Joint = joint };
+            Assert.Equal(eJointStatus.JS_Ok, endPlate ? ((DoubleSideEndPlateDesign)module).PresizeJoint() : ((DoubleSideClipAngleDesign)module).PresizeJoint());
+            string rtf = SteelChecksTests.Report(joint, module);
+            if (endPlate)
+                Assert.Equal(0.75 * 372 * Math.PI * 19 * 19 / 4 * 12, SteelChecksTests.Capacity(rtf, "JCheck_BoltShear"), 3);
+            else
+                Assert.Equal(0.75 * 4 * 3 * 2.4 * 19 * 7.9 * 400, SteelChecksTests.Capacity(rtf, "JCheck_BoltBearing"), 3);
+        }
     }
 }

@@ -3,13 +3,13 @@ using System.Linq;
 
 namespace JointDesignUtils
 {
-    /// <summary>The hole of each connected part of a bolt pattern: slot lengths and offsets (0 = round hole).</summary>
+    /// <summary>The hole of each connected part (at most three layers) of a bolt pattern: slot lengths and offsets (0 = round hole).</summary>
     public class BoltHoles
     {
-        public double[] HorizLength = new double[2];
-        public double[] HorizOffset = new double[2];
-        public double[] VertLength = new double[2];
-        public double[] VertOffset = new double[2];
+        public double[] HorizLength = new double[3];
+        public double[] HorizOffset = new double[3];
+        public double[] VertLength = new double[3];
+        public double[] VertOffset = new double[3];
     }
 
     /// <summary>
@@ -25,8 +25,6 @@ namespace JointDesignUtils
         public int BoltShape;
         public bool WasherUnderHead;
         public bool WasherUnderNut;
-        /// <summary>Horizontal edge distances (left, right).</summary>
-        public double ehL, ehR;
         public double MinSpacing, MaxSpacing;
         /// <summary>
         /// The distances along the rows (columns): slot 0 the first edge distance, slots 1 to n-1
@@ -37,6 +35,9 @@ namespace JointDesignUtils
         public double evT { get => IntermedDistRows[0]; set => IntermedDistRows[0] = value; }
         public double evB { get => IntermedDistRows[IntermedDistRows.Length - 1]; set => IntermedDistRows[IntermedDistRows.Length - 1] = value; }
         public double[] IntermedDistCols;
+        /// <summary>The horizontal edge distances, left and right: the first and last column slots, which the callers set under either name.</summary>
+        public double ehL { get => IntermedDistCols[0]; set => IntermedDistCols[0] = value; }
+        public double ehR { get => IntermedDistCols[IntermedDistCols.Length - 1]; set => IntermedDistCols[IntermedDistCols.Length - 1] = value; }
         public BoltHoles Hole = new BoltHoles();
 
         public RectangularBoltPattern(DesignSystem designSystem, int rows, int columns, double boltDiameter, int boltShape)

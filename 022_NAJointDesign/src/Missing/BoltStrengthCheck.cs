@@ -33,7 +33,8 @@ namespace JointDesignUtils
         public double SecBeamWidth;
         public int HSSJointCheck;
         public bool SkipBoltEdgeDistanceBearing4Beam;
-        public int NumberOfConnObjs = 2;
+        /// <summary>The connected parts whose holes bear: all the parts handed (three where bolts pass through two plates and a web), fewer where the caller sets it.</summary>
+        public int NumberOfConnObjs;
         public double Moment;
         public int NumberOfBolts;
         public bool BoltCheckingOnAdditionalObject;
@@ -42,9 +43,9 @@ namespace JointDesignUtils
         /// pattern's (so its edge distance at the first row is evT plus this), its bottom edge
         /// below the pattern's, and its side edge from the pattern's.
         /// </summary>
-        public double[] BoltVerticalTopOffset = new double[2];
-        public double[] BoltVerticalBottomOffset = new double[2];
-        public double[] BoltHorizontalLeftOffset = new double[2];
+        public double[] BoltVerticalTopOffset = new double[3];
+        public double[] BoltVerticalBottomOffset = new double[3];
+        public double[] BoltHorizontalLeftOffset = new double[3];
 
         public BoltStrengthCheck(NAJoints joint, UnitsManager units, JointDesignReport report, NAStandard standard, DesignSystem system,
             RectangularBoltPattern pattern, double[] Fu, double[] thickness, bool bSingleShear, double angle = 0)
@@ -53,6 +54,7 @@ namespace JointDesignUtils
             m_Pattern = pattern;
             m_Fu = Fu;
             m_Thickness = thickness;
+            NumberOfConnObjs = Math.Min(Fu.Length, thickness.Length);
             m_bSingleShear = bSingleShear;
             m_Angle = angle;
         }
