@@ -52,12 +52,6 @@ namespace Tests
             return (along.Min(), along.Max());
         }
 
-        private static bool Ok(Form form)
-        {
-            form.Controls.Find("cmdOk", true).OfType<Button>().First().PerformClick();
-            return true;
-        }
-
         private static List<Part> Panels(Document document, Wall wall) =>
             PartUtils.GetAssociatedParts(document, wall.Id, false, true).Select(document.GetElement).Cast<Part>().OrderBy(p => Along(wall, p).Item1).ToList();
 
@@ -89,20 +83,8 @@ namespace Tests
             var (session, document) = OpenSplit();
             var wall = (Wall)document.GetElement(new ElementId(30L));
             document.SelectedIds.AddRange(new[] { new ElementId(40L), new ElementId(41L) });
-            var shown = new List<string>();
-            int answered = 0;
             // The options dialog of each opening: its edge reinforcement, OK.
-            using (CloseUnexpected(shown, form =>
-            {
-                if (!(form is Autodesk.Precast.UI.Openings.DlgOpeningsOptions))
-                    return false;
-                answered++;
-                Find<UserControlOpeningsReinf>(form, "userControlOpeningsReinf1").IndexSelected = 1;
-                return Ok(form);
-            }))
-                Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdOpeningReinforcement(), session, document, out string message));
-            Assert.Empty(shown);
-            Assert.Equal(2, answered);
+            Assert.Equal(2, ReinforceOpenings(session, document));
 
             List<Part> panels = Panels(document, wall);
             List<Rebar> bars = new FilteredElementCollector(document).OfClass(typeof(Rebar)).Cast<Rebar>().ToList();
@@ -133,10 +115,7 @@ namespace Tests
             // The 30-degree wall's panels get their wall reinforcement (the properties dialog's first types, OK).
             var wall = (Wall)document.GetElement(new ElementId(31L));
             document.SelectedIds.Add(wall.Id);
-            var shown = new List<string>();
-            using (CloseUnexpected(shown, form => form is Autodesk.Precast.UI.Wall.ItDlgWallProperties && Ok(form)))
-                Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdCreateRebar(), session, document, out string message));
-            Assert.Empty(shown);
+            Succeeds<Autodesk.Precast.UI.Wall.ItDlgWallProperties>(new CmdCreateRebar(), session, document, dialog => Ok(dialog));
             document.SelectedIds.Clear();
             List<AssemblyInstance> assemblies = Panels(document, wall).Select(p => (AssemblyInstance)document.GetElement(p.AssemblyInstanceId)).ToList();
             Dictionary<ElementId, List<ElementId>> members = assemblies.ToDictionary(a => a.Id, a => a.GetMemberIds().OrderBy(id => id.Value).ToList());

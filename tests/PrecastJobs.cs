@@ -131,6 +131,45 @@ namespace Tests
             Assert.True(asked || answer == null, typeof(T).Name + " was not shown");
         }
 
+        /// <summary>Answers each modal form of type T that shows by the action, then OK, and keeps them.</summary>
+        internal static Timer AnswerOk<T>(List<T> answered, Action<T> choose) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (T form in Application.OpenForms.OfType<T>().Where(f => f.Visible && !answered.Contains(f)).ToList())
+                {
+                    answered.Add(form);
+                    choose(form);
+                    ((Button)form.Controls.Find("cmdOk", true).First()).PerformClick();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>Clicks a dialog's OK.</summary>
+        internal static bool Ok(Form form)
+        {
+            form.Controls.Find("cmdOk", true).OfType<Button>().First().PerformClick();
+            return true;
+        }
+
+        /// <summary>CmdOpeningReinforcement after its check on the selected openings, each one's options dialog answered with its edge reinforcement and OK; it must succeed with no other form shown. Gives the number of dialogs answered.</summary>
+        internal static int ReinforceOpenings(ExampleHost.Session session, Document document)
+        {
+            var shown = new List<string>();
+            var answered = new List<Autodesk.Precast.UI.Openings.DlgOpeningsOptions>();
+            using (AnswerOk(answered, dialog => Find<UserControlOpeningsReinf>(dialog, "userControlOpeningsReinf1").IndexSelected = 1))
+            using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.Openings.DlgOpeningsOptions)))
+            {
+                MivoVel.CmdResult result = RunAfterTheCheck(new CmdOpeningReinforcement(), session, document, out string message);
+                Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+            }
+            Assert.Empty(shown);
+            return answered.Count;
+        }
+
         /// <summary>Answers the first modal form of type T once it shows, by the given action.</summary>
         internal static Timer Answer<T>(Action<T> answer) where T : Form
         {

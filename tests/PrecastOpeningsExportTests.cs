@@ -112,10 +112,7 @@ namespace Tests
             WallSplitSettings(document, 3.0.MeterToFeet());
             Succeeds<System.Windows.Forms.Form>(new CmdSplit(), session, document);
             // The wall properties dialog: the configuration's first area and edge types, OK.
-            var shown = new List<string>();
-            using (CloseUnexpected(shown, form => form is Autodesk.Precast.UI.Wall.ItDlgWallProperties && Ok(form)))
-                Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdCreateRebar(), session, document, out string message));
-            Assert.Empty(shown);
+            Succeeds<Autodesk.Precast.UI.Wall.ItDlgWallProperties>(new CmdCreateRebar(), session, document, dialog => Ok(dialog));
 
             // W1 (5.2 m along -y) and W2 (5.6 m at 30 degrees) in panels of 3000 mm from their starts and the rest, 20 mm apart,
             // 2900 mm high. On the pallet a panel lies from its end (x = 0) and its foot (y = 0), as UXML puts it: W1's window
@@ -152,12 +149,6 @@ namespace Tests
                     .Select(p => ((double)p.Element("X"), (double)p.Element("Y"))).ToList())));
             }
             dir.Delete(true);
-        }
-
-        private static bool Ok(System.Windows.Forms.Form form)
-        {
-            form.Controls.Find("cmdOk", true).OfType<System.Windows.Forms.Button>().First().PerformClick();
-            return true;
         }
     }
 }

@@ -41,12 +41,6 @@ namespace Tests
             return (session, document, PartUtils.GetAssociatedParts(document, new ElementId(30L), false, true).Select(document.GetElement).Cast<Part>().ToList());
         }
 
-        private static bool Ok(Form form)
-        {
-            form.Controls.Find("cmdOk", true).OfType<Button>().First().PerformClick();
-            return true;
-        }
-
         private static double Mm(double feet) => Math.Round(feet.FeetToMeter() * 1000, 1);
 
         [Fact]
@@ -55,11 +49,8 @@ namespace Tests
             var (session, document, panels) = SplitWall();
             Assert.Equal(3, panels.Count);
             document.SelectedIds.Add(new ElementId(30L));
-            var shown = new List<string>();
             // The wall properties dialog: the configuration's first area and edge types, OK.
-            using (CloseUnexpected(shown, form => form is Autodesk.Precast.UI.Wall.ItDlgWallProperties && Ok(form)))
-                Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdCreateRebar(), session, document, out string message));
-            Assert.Empty(shown);
+            Succeeds<Autodesk.Precast.UI.Wall.ItDlgWallProperties>(new CmdCreateRebar(), session, document, dialog => Ok(dialog));
             Assert.All(panels, panel => Assert.Contains(document.Elements.OfType<AreaReinforcement>(), a => a.GetHostId() == panel.Id));
 
             document.SelectedIds.Clear();
@@ -108,20 +99,8 @@ namespace Tests
         {
             var (session, document, panels) = SplitWall();
             document.SelectedIds.AddRange(new[] { new ElementId(40L), new ElementId(41L) });
-            var shown = new List<string>();
-            int answered = 0;
             // The options dialog of each opening: its edge reinforcement, OK (its lengths shown and read in millimetres).
-            using (CloseUnexpected(shown, form =>
-            {
-                if (!(form is Autodesk.Precast.UI.Openings.DlgOpeningsOptions))
-                    return false;
-                answered++;
-                Find<UserControlOpeningsReinf>(form, "userControlOpeningsReinf1").IndexSelected = 1;
-                return Ok(form);
-            }))
-                Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdOpeningReinforcement(), session, document, out string message));
-            Assert.Empty(shown);
-            Assert.Equal(2, answered);
+            Assert.Equal(2, ReinforceOpenings(session, document));
 
             // Around the door (4600-5600 mm, 2100 mm high) and the window (2150-3350 mm, 900-2100 mm up), in the
             // panel that holds each: upright and level bars of 8 mm in two layers, 50 mm from the opening

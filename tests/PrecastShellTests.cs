@@ -37,23 +37,6 @@ namespace Tests
             return (session, document);
         }
 
-        /// <summary>Answers each modal form of type T that shows by the action, then OK, and keeps them.</summary>
-        private static Timer AnswerOk<T>(List<T> answered, Action<T> choose) where T : Form
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (T form in Application.OpenForms.OfType<T>().Where(f => f.Visible && !answered.Contains(f)).ToList())
-                {
-                    answered.Add(form);
-                    choose(form);
-                    ((Button)form.Controls.Find("cmdOk", true).First()).PerformClick();
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
         /// <summary>"name shown" when the form's button is visible, wholly inside its client area and under no other control beside it; else where it lies.</summary>
         private static string Placement(Form form, string name)
         {
@@ -116,20 +99,7 @@ namespace Tests
             var (session, document) = OpenSplit("shell-walls.json", 30, 31);
 
             document.SelectedIds.AddRange(new[] { new ElementId(40L), new ElementId(41L) });
-            var shown = new List<string>();
-            var answered = new List<Autodesk.Precast.UI.Openings.DlgOpeningsOptions>();
-            using (AnswerOk(answered, dialog =>
-            {
-                var edge = (Jalranix.ZALRERIO.UserControlOpeningsReinf)dialog.Controls.Find("userControlOpeningsReinf1", true).Single();
-                edge.IndexSelected = 1;
-            }))
-            using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.Openings.DlgOpeningsOptions)))
-            {
-                MivoVel.CmdResult result = RunAfterTheCheck(new CmdOpeningReinforcement(), session, document, out string message);
-                Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
-            }
-            Assert.Empty(shown);
-            Assert.Equal(2, answered.Count);
+            Assert.Equal(2, ReinforceOpenings(session, document));
             // Around each opening: bars in the panel that holds it, each within a metre of the opening.
             foreach (long id in new[] { 40L, 41L })
             {

@@ -43,26 +43,31 @@ namespace Tests
         private static StressModuleJoint Joint()
         {
             Tables();
-            string folder = Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            var joint = new StressModuleJoint { JointName = "G3-B4", OutputFolder = folder, UseDetailedTorsors = true };
-            var girder = new Beam(P(0, 5000, 0), P(0, -5000, 0), new ProfType { Height = 455, Width = 153, WebThickness = 8.0, FlangeThickness = 13.3, W1 = 90, SectionName = "W460x60", SectionGroup = "W" }, 345) { Material = "A572-50" };
-            var beam = new Beam(P(0, 0, 0), P(-7500, 0, 0), new ProfType { Height = 310, Width = 165, WebThickness = 5.8, FlangeThickness = 9.7, W1 = 90, SectionName = "W310x39", SectionGroup = "W" }, 345) { Material = "A572-50" };
+            return ClipJoint("G3-B4", W("W460x60", 455, 153, 8.0, 13.3, 90, P(0, 5000, 0), P(0, -5000, 0)), W("W310x39", 310, 165, 5.8, 9.7, 90, P(0, 0, 0), P(-7500, 0, 0)), 19.0, "L89x89", 4, 75.0, new NodeEffortSet { LoadingCase = "D+L", Fx = 30000, Fz = -120000 }, new NodeEffortSet { LoadingCase = "0.9D+W", Fx = -12000, Fz = -64000 });
+        }
+
+        /// <summary>A joint (in millimetres unless set) of the girder and the beam with the beam's load cases, clip angles of the size given (the presize's when null) with rows of A325 bolts of the diameter at the spacing.</summary>
+        private static StressModuleJoint ClipJoint(string name, Beam girder, Beam beam, double diameter, string angle, int rows, double spacing, params NodeEffortSet[] cases)
+        {
+            var joint = new StressModuleJoint { JointName = name, OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
             joint.InputObjects.Add(girder);
             joint.InputObjects.Add(beam);
-            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet>
-            {
-                new NodeEffortSet { LoadingCase = "D+L", Fx = 30000, Fz = -120000 },
-                new NodeEffortSet { LoadingCase = "0.9D+W", Fx = -12000, Fz = -64000 },
-            };
-            joint.SetJointParam(19.0, "BoltsDiameter");
+            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet>(cases);
+            joint.SetJointParam(diameter, "BoltsDiameter");
             joint.SetJointParam("A325", "BoltsStandard");
-            joint.SetJointParam("L", "AngleType");
-            joint.SetJointParam("L89x89", "AngleSize");
-            joint.SetJointParam(4, "VertNoBoltsGr1");
-            joint.SetJointParam(75.0, "VertSpacingGr1");
+            if (angle != null)
+            {
+                joint.SetJointParam("L", "AngleType");
+                joint.SetJointParam(angle, "AngleSize");
+            }
+            joint.SetJointParam(rows, "VertNoBoltsGr1");
+            joint.SetJointParam(spacing, "VertSpacingGr1");
             return joint;
         }
+
+        /// <summary>A rolled W section of the given depth, width, web and flange thicknesses and gauge, from start to end.</summary>
+        private static Beam W(string name, double h, double w, double tw, double tf, double w1, IPoint3d start, IPoint3d end, double fy = 345, string material = "A572-50") =>
+            new Beam(start, end, new ProfType { Height = h, Width = w, WebThickness = tw, FlangeThickness = tf, W1 = w1, SectionName = name, SectionGroup = "W" }, fy) { Material = material };
 
         // The job: the clip angle's presize under tension checks the bolts' tension with shear
         // with the joint's default bolt material when the joint names none (J3.7: the 620 MPa
@@ -135,21 +140,8 @@ namespace Tests
             AstorJointsCalculation.Instance.BoltTensileStresses["A325|Black|19.05"] = 620000;
             AstorJointsCalculation.Instance.ClipAngleGauges[0] = new AstorJointsCalculation.ClipAngleGauge { AngleType = "L", AngleSize = "L4X3-1/2X5/16", LongLegSide = 1, BoltsMainH = 1, BoltsSecH = 1, LegCutbackMain = 132.842, LegCutbackSec = 50.8 };
             DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L4X3-1/2X5/16"] = new ProfType { Height = 101.6, Width = 88.9, WebThickness = 7.9375, FlangeThickness = 7.9375 };
-            var joint = new StressModuleJoint { JointName = "B7-G2", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
+            var joint = ClipJoint("B7-G2", W("W18X35", 449.58, 152.4, 7.62, 10.795, 88.9, P(0, -6096, 0), P(0, 6096, 0), 344.7, "ASTM A992"), W("W12X26", 309.88, 164.846, 5.842, 9.652, 88.9, P(0, 0, 0), P(9144, 0, 0), 344.7, "ASTM A992"), 19.05, null, 3, 76.2, new NodeEffortSet { LoadingCase = "1.2D+1.6L", Fz = -222400 }, new NodeEffortSet { LoadingCase = "0.9D+1.0W", Fx = 26700, Fz = -89000 });
             ((Units)joint.Units).DistanceType = 7;
-            var girder = new Beam(P(0, -6096, 0), P(0, 6096, 0), new ProfType { Height = 449.58, Width = 152.4, WebThickness = 7.62, FlangeThickness = 10.795, W1 = 88.9, SectionName = "W18X35", SectionGroup = "W" }, 344.7) { Material = "ASTM A992" };
-            var beam = new Beam(P(0, 0, 0), P(9144, 0, 0), new ProfType { Height = 309.88, Width = 164.846, WebThickness = 5.842, FlangeThickness = 9.652, W1 = 88.9, SectionName = "W12X26", SectionGroup = "W" }, 344.7) { Material = "ASTM A992" };
-            joint.InputObjects.Add(girder);
-            joint.InputObjects.Add(beam);
-            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet>
-            {
-                new NodeEffortSet { LoadingCase = "1.2D+1.6L", Fz = -222400 },
-                new NodeEffortSet { LoadingCase = "0.9D+1.0W", Fx = 26700, Fz = -89000 },
-            };
-            joint.SetJointParam(19.05, "BoltsDiameter");
-            joint.SetJointParam("A325", "BoltsStandard");
-            joint.SetJointParam(3, "VertNoBoltsGr1");
-            joint.SetJointParam(76.2, "VertSpacingGr1");
             var module = new ClipAngleDesign { Joint = joint };
             double Anv = (254 - 3 * (19.05 + 1.5875)) * 7.9375;
 
@@ -171,18 +163,7 @@ namespace Tests
             Tables();
             AstorJointsCalculation.Instance.BoltTensileStresses["A325|Black|22"] = 620000;
             DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L102x102x9.5"] = new ProfType { Height = 102, Width = 102, WebThickness = 9.5, FlangeThickness = 9.5 };
-            var joint = new StressModuleJoint { JointName = "G1-B12", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
-            var girder = new Beam(P(0, 4500, 0), P(0, -4500, 0), new ProfType { Height = 603, Width = 228, WebThickness = 10.5, FlangeThickness = 14.9, W1 = 140, SectionName = "W610x101", SectionGroup = "W" }, 345) { Material = "A572-50" };
-            var beam = new Beam(P(0, 0, 100), P(-6000, 0, 100), new ProfType { Height = 403, Width = 140, WebThickness = 7.0, FlangeThickness = 11.2, W1 = 90, SectionName = "W410x46.1", SectionGroup = "W" }, 345) { Material = "A572-50" };
-            joint.InputObjects.Add(girder);
-            joint.InputObjects.Add(beam);
-            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "1.2D+1.6L", Fz = -150000 } };
-            joint.SetJointParam(22.0, "BoltsDiameter");
-            joint.SetJointParam("A325", "BoltsStandard");
-            joint.SetJointParam("L", "AngleType");
-            joint.SetJointParam("L102x102x9.5", "AngleSize");
-            joint.SetJointParam(3, "VertNoBoltsGr1");
-            joint.SetJointParam(80.0, "VertSpacingGr1");
+            var joint = ClipJoint("G1-B12", W("W610x101", 603, 228, 10.5, 14.9, 140, P(0, 4500, 0), P(0, -4500, 0)), W("W410x46.1", 403, 140, 7.0, 11.2, 90, P(0, 0, 100), P(-6000, 0, 100)), 22.0, "L102x102x9.5", 3, 80.0, new NodeEffortSet { LoadingCase = "1.2D+1.6L", Fz = -150000 });
             return joint;
         }
 
@@ -221,18 +202,7 @@ namespace Tests
             Tables();
             AstorJointsCalculation.Instance.BoltTensileStresses["A325|Black|20"] = 620000;
             DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L89x89x7.9"] = new ProfType { Height = 89, Width = 89, WebThickness = 7.9, FlangeThickness = 7.9 };
-            var joint = new StressModuleJoint { JointName = "G8-B2", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
-            var girder = new Beam(P(0, 4000, 0), P(0, -4000, 0), new ProfType { Height = 529, Width = 166, WebThickness = 9.7, FlangeThickness = 13.6, W1 = 90, SectionName = "W530x74", SectionGroup = "W" }, 345) { Material = "A572-50" };
-            var beam = new Beam(P(0, 0, 0), P(-5500, 0, 0), new ProfType { Height = 303, Width = 101, WebThickness = 5.1, FlangeThickness = 5.7, W1 = 55, SectionName = "W310x21", SectionGroup = "W" }, 345) { Material = "A572-50" };
-            joint.InputObjects.Add(girder);
-            joint.InputObjects.Add(beam);
-            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "1.2D+1.6L+T", Fx = 40000, Fz = -90000 } };
-            joint.SetJointParam(20.0, "BoltsDiameter");
-            joint.SetJointParam("A325", "BoltsStandard");
-            joint.SetJointParam("L", "AngleType");
-            joint.SetJointParam("L89x89x7.9", "AngleSize");
-            joint.SetJointParam(3, "VertNoBoltsGr1");
-            joint.SetJointParam(80.0, "VertSpacingGr1");
+            var joint = ClipJoint("G8-B2", W("W530x74", 529, 166, 9.7, 13.6, 90, P(0, 4000, 0), P(0, -4000, 0)), W("W310x21", 303, 101, 5.1, 5.7, 55, P(0, 0, 0), P(-5500, 0, 0)), 20.0, "L89x89x7.9", 3, 80.0, new NodeEffortSet { LoadingCase = "1.2D+1.6L+T", Fx = 40000, Fz = -90000 });
             joint.SetJointParam(40.0, "VertEdgeDist");
             joint.SetJointParam(60.0, "VertEndDist");
             return joint;
@@ -254,19 +224,8 @@ namespace Tests
 
             AstorJointsCalculation.Instance.BoltTensileStresses["A325|Black|19.05"] = 620000;
             DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L3-1/2X3-1/2X5/16"] = new ProfType { Height = 88.9, Width = 88.9, WebThickness = 7.9375, FlangeThickness = 7.9375 };
-            joint = new StressModuleJoint { JointName = "G4-B6", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
+            joint = ClipJoint("G4-B6", W("W24X55", 599.44, 178.05, 10.03, 12.83, 88.9, P(-6096, 0, 0), P(6096, 0, 0)), W("W16X26", 398.78, 139.7, 6.35, 8.76, 76.2, P(0, 0, 0), P(0, -7315.2, 0)), 19.05, "L3-1/2X3-1/2X5/16", 3, 76.2, new NodeEffortSet { LoadingCase = "D+L+T", Fx = 44480, Fz = -133450 });
             ((Units)joint.Units).DistanceType = 7;
-            var girder = new Beam(P(-6096, 0, 0), P(6096, 0, 0), new ProfType { Height = 599.44, Width = 178.05, WebThickness = 10.03, FlangeThickness = 12.83, W1 = 88.9, SectionName = "W24X55", SectionGroup = "W" }, 345) { Material = "A572-50" };
-            var beam = new Beam(P(0, 0, 0), P(0, -7315.2, 0), new ProfType { Height = 398.78, Width = 139.7, WebThickness = 6.35, FlangeThickness = 8.76, W1 = 76.2, SectionName = "W16X26", SectionGroup = "W" }, 345) { Material = "A572-50" };
-            joint.InputObjects.Add(girder);
-            joint.InputObjects.Add(beam);
-            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "D+L+T", Fx = 44480, Fz = -133450 } };
-            joint.SetJointParam(19.05, "BoltsDiameter");
-            joint.SetJointParam("A325", "BoltsStandard");
-            joint.SetJointParam("L", "AngleType");
-            joint.SetJointParam("L3-1/2X3-1/2X5/16", "AngleSize");
-            joint.SetJointParam(3, "VertNoBoltsGr1");
-            joint.SetJointParam(76.2, "VertSpacingGr1");
             joint.SetJointParam(31.75, "VertEdgeDist");
             joint.SetJointParam(44.45, "VertEndDist");
             joint.SetJointParam(1, "WeldedAt");
@@ -309,19 +268,8 @@ namespace Tests
         {
             Tables();
             DSCPROFILESACCESSCOMLib.ProfType.Sections["L|L4X4X3/8"] = new ProfType { Height = 101.6, Width = 101.6, WebThickness = 9.525, FlangeThickness = 9.525 };
-            var joint = new StressModuleJoint { JointName = "G5-B9", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
+            var joint = ClipJoint("G5-B9", W("W21X44", 525.78, 165.1, 8.89, 11.43, 88.9, P(0, -6096, 0), P(0, 6096, 0)), W("W14X22", 347.98, 127, 5.842, 8.509, 69.85, P(0, 0, 88.9), P(9144, 0, 88.9 + 2286)), 22.225, "L4X4X3/8", 4, 76.2, new NodeEffortSet { LoadingCase = "D+L", Fz = -177900 });
             ((Units)joint.Units).DistanceType = 7;
-            var girder = new Beam(P(0, -6096, 0), P(0, 6096, 0), new ProfType { Height = 525.78, Width = 165.1, WebThickness = 8.89, FlangeThickness = 11.43, W1 = 88.9, SectionName = "W21X44", SectionGroup = "W" }, 345) { Material = "A572-50" };
-            var beam = new Beam(P(0, 0, 88.9), P(9144, 0, 88.9 + 2286), new ProfType { Height = 347.98, Width = 127, WebThickness = 5.842, FlangeThickness = 8.509, W1 = 69.85, SectionName = "W14X22", SectionGroup = "W" }, 345) { Material = "A572-50" };
-            joint.InputObjects.Add(girder);
-            joint.InputObjects.Add(beam);
-            joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "D+L", Fz = -177900 } };
-            joint.SetJointParam(22.225, "BoltsDiameter");
-            joint.SetJointParam("A325", "BoltsStandard");
-            joint.SetJointParam("L", "AngleType");
-            joint.SetJointParam("L4X4X3/8", "AngleSize");
-            joint.SetJointParam(4, "VertNoBoltsGr1");
-            joint.SetJointParam(76.2, "VertSpacingGr1");
             joint.SetJointParam(1, "WeldedAt");
             joint.SetJointParam(6.35, "WeldSizeMain");
             var module = new ClipAngleDesign { Joint = joint };
@@ -351,17 +299,10 @@ namespace Tests
             // The end plates' two gauge types: 10 mm plates, one bolt a side, 90 mm apart.
             for (int type = 0; type < 2; type++)
                 AstorJointsCalculation.Instance.EndPlateGauges[type] = new AstorJointsCalculation.EndPlateGauge { PlateThickness = 10, BoltsPerSide = 1, GaugeDistance = 90, Rows = 1, IntermediateDistance = 35 };
-            var joint = new StressModuleJoint { JointName = "G7", OutputFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "steelrules_" + Guid.NewGuid().ToString("N"))).FullName, UseDetailedTorsors = true };
-            joint.InputObjects.Add(new Beam(P(0, 5000, 0), P(0, -5000, 0), new ProfType { Height = 455, Width = 153, WebThickness = 8.0, FlangeThickness = 13.3, W1 = 90, SectionName = "W460x60", SectionGroup = "W" }, 345) { Material = "A572-50" });
-            foreach (double x in new[] { -7500.0, 6000.0 })
-            {
-                var beam = new Beam(P(0, 0, 0), P(x, 0, 0), new ProfType { Height = 310, Width = 165, WebThickness = 5.8, FlangeThickness = 9.7, W1 = 90, SectionName = "W310x39", SectionGroup = "W" }, 345) { Material = "A572-50" };
-                joint.InputObjects.Add(beam);
-                joint.NodeEffortSets[beam.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "D+L", Fz = x < 0 ? -120000 : -90000 } };
-            }
-            joint.SetJointParam(19.0, "BoltsDiameter");
-            joint.SetJointParam("A325", "BoltsStandard");
-            joint.SetJointParam("L89x89", "AngleSize");
+            var joint = ClipJoint("G7", W("W460x60", 455, 153, 8.0, 13.3, 90, P(0, 5000, 0), P(0, -5000, 0)), W("W310x39", 310, 165, 5.8, 9.7, 90, P(0, 0, 0), P(-7500, 0, 0)), 19.0, "L89x89", 3, 75.0, new NodeEffortSet { LoadingCase = "D+L", Fz = -120000 });
+            var second = W("W310x39", 310, 165, 5.8, 9.7, 90, P(0, 0, 0), P(6000, 0, 0));
+            joint.InputObjects.Add(second);
+            joint.NodeEffortSets[second.Id.ToString()] = new List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "D+L", Fz = -90000 } };
             joint.SetJointParam(3, endPlate ? "NoBoltsGr1" : "NoBoltsGroup1");
             joint.SetJointParam(75.0, endPlate ? "SpacingGr1" : "SpacingGroup1");
             INodeStressAppModule module = endPlate ? new DoubleSideEndPlateDesign { Joint = joint } : (INodeStressAppModule)new DoubleSideClipAngleDesign { Joint = joint };
