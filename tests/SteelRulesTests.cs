@@ -313,5 +313,24 @@ namespace Tests
             else
                 Assert.Equal(0.75 * 4 * 3 * 2.4 * 19 * 7.9 * 400, SteelChecksTests.Capacity(rtf, "JCheck_BoltBearing"), 3);
         }
+
+        // A joint without load cases is rejected by the check and by the presize, and its report,
+        // RTF and then HTML as the settings page chooses, ends failed.
+        [Fact]
+        public void JointWithoutLoadCasesIsRejectedAndItsReportEndsFailed()
+        {
+            StressModuleJoint joint = Joint();
+            joint.NodeEffortSets.Clear();
+            var module = new ClipAngleDesign { Joint = joint };
+            Assert.Equal(eJointStatus.kJointStatusRejected, module.CheckJoint());
+            Assert.EndsWith("{\\b JCheck_Failed}\\par\n}", SteelChecksTests.Report(joint, module));
+            using (var page = new NAStandardDlg(false))
+            {
+                page.setJoint(module);
+                ((ComboBox)page.Controls["ReportFormat"]).SelectedItem = "HTML";
+            }
+            Assert.Equal(eJointStatus.kJointStatusRejected, module.PresizeJoint());
+            Assert.EndsWith("<h3>JCheck_Failed</h3></body></html>", File.ReadAllText(joint.GetModuleOutputFileName(module) + ".html"));
+        }
     }
 }

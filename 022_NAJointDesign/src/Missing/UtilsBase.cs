@@ -53,14 +53,16 @@ namespace JointDesignUtils
         private static double At(double[] values, int i) => values != null && i < values.Length ? values[i] : 0;
 
         /// <summary>
-        /// True when there are load cases. Otherwise writes a report saying the forces are missing to
-        /// the module's output file in the given format and returns false.
+        /// True when there are load cases. Otherwise writes a report saying the forces are missing and
+        /// the joint rejected (a failed line, so the report ends failed) to the module's output file
+        /// in the given format and returns false.
         /// </summary>
         public static bool checkInputForces(JointDesignReport report, StressModuleJoint joint, INodeStressAppModule module, eDetailedReportFormat format, string[] names)
         {
             if (names != null && names.Length > 0)
                 return true;
             report.AddChapter(Prompts.Instance["JCheck_NoInputForces"]);
+            report.CurrentChapter.Lines.Add(new ReportLine { Text = Prompts.Instance["JointRejected"], Passed = false });
             string fileName = joint.GetModuleOutputFileName(module);
             if (format == eDetailedReportFormat.RTF)
                 report.GenerateDetailedRTFReport(fileName + ".rtf");
