@@ -214,13 +214,11 @@ namespace Tests
             MivoVel.CmdResult result = RunAfterTheCheck(new CmdSwapElements(), session, document, shown);
             Assert.True(result == MivoVel.CmdResult.Succeeded && shown.Count == 0, result + ": " + string.Join("; ", shown));
 
-            // The wall is divided anew with the two widths swapped (the new lines lie at the
-            // panels' starts, half the joint gap past the old lines); each new panel is in an
-            // assembly of its own that holds it and its two lifters, and no lifter or assembly of
-            // the old panels is left.
+            // The wall is divided anew with the two widths swapped, each panel keeping its own
+            // width and the joint gaps kept; each new panel is in an assembly of its own that
+            // holds it and its two lifters, and no lifter or assembly of the old panels is left.
             List<Part> swapped = panels();
-            double gap = ItConfig.getSplittingNode(document, ProductType.SolidWall, "GapWidth").valueAsDouble;
-            Assert.Equal(new[] { widths[2] + gap / 2, widths[1], widths[0] - gap / 2 }, swapped.Select(width).ToArray(), new ToleranceComparer());
+            Assert.Equal(new[] { widths[2], widths[1], widths[0] }, swapped.Select(width).ToArray(), new ToleranceComparer());
             foreach (Part panel in swapped)
             {
                 var assembly = (AssemblyInstance)document.GetElement(panel.AssemblyInstanceId);

@@ -842,11 +842,13 @@ namespace Jalranix.ZALRERIO.PrecastWall
                 }
                 else
                 {
-                    // create arrayDividerCurves from grid
+                    // create arrayDividerCurves from grid: each line lies in the middle of the joint
+                    // between two entries, as the division leaves the gap centred on it.
                     for (int i = 1 ; i < grid.Count ; i++)
                     {
-                        ItGePoint3d pt0 = new ItGePoint3d(grid[i].startsAt, wallExtents.minPoint.y - 1.0.MeterToFeet(), wallExtents.midPoint.z);
-                        ItGePoint3d pt1 = new ItGePoint3d(grid[i].startsAt, wallExtents.maxPoint.y + 1.0.MeterToFeet(), wallExtents.midPoint.z);
+                        double x = (grid[i - 1].endsAt + grid[i].startsAt) / 2;
+                        ItGePoint3d pt0 = new ItGePoint3d(x, wallExtents.minPoint.y - 1.0.MeterToFeet(), wallExtents.midPoint.z);
+                        ItGePoint3d pt1 = new ItGePoint3d(x, wallExtents.maxPoint.y + 1.0.MeterToFeet(), wallExtents.midPoint.z);
                         pt0.transformBy(partHorizontalLayer.ecs(false));
                         pt1.transformBy(partHorizontalLayer.ecs(false));
 
