@@ -233,6 +233,35 @@ namespace Tests
             Assert.Equal(6, document.Elements.OfType<FamilyInstance>().Count(f => f.Symbol?.Name == "6000-2.5-0120"));
         }
 
+        [Fact]
+        public void SwapOfTheTwoElementsOfASolidFloorWithAGapKeepsEachElementsWidth()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("standin-b-walls.json");
+            using (var t = new Transaction(document, "Slab settings"))
+            {
+                t.Start();
+                // Solid-slab elements of at most 1.5 m, 30 mm apart.
+                ItConfig.getSplittingNode(document, ProductType.SolidSlab, "MaxElementWidth").value = 1.5.MeterToFeet().toStringCfg();
+                ItConfig.getSplittingNode(document, ProductType.SolidSlab, "GapWidth").value = 0.03.MeterToFeet().toStringCfg();
+                t.Commit();
+            }
+            SplitWallAndFloor(session, document);
+            Func<List<Part>> elements = () => PartUtils.GetAssociatedParts(document, new ElementId(40L), false, true).Select(document.GetElement).Cast<Part>()
+                .OrderBy(p => p.get_BoundingBox(null).Min.Y).ToList();
+            Func<Part, double> width = p => p.get_BoundingBox(null).Max.Y - p.get_BoundingBox(null).Min.Y;
+            List<double> widths = elements().Select(width).ToList();
+            Assert.Equal(2, widths.Count);
+
+            document.SelectedIds.AddRange(elements().Select(p => p.AssemblyInstanceId));
+            var shown = new List<string>();
+            MivoVel.CmdResult result = RunAfterTheCheck(new CmdSwapElements(), session, document, shown);
+            Assert.True(result == MivoVel.CmdResult.Succeeded && shown.Count == 0, result + ": " + string.Join("; ", shown));
+
+            // The floor is divided anew in the middle of the joint: the two widths swapped, each as it was.
+            Assert.Equal(new[] { widths[1], widths[0] }, elements().Select(width).ToArray(), new ToleranceComparer());
+        }
+
         private class ToleranceComparer : IEqualityComparer<double>
         {
             public bool Equals(double a, double b) => Math.Abs(a - b) < 1e-6;

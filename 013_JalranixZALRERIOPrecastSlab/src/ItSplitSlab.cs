@@ -153,14 +153,17 @@ namespace Jalranix.ZALRERIO.PrecastSlab
                     // Split According to the Element Grid
                     for (int i = 0; i < grid.Count; ++i)
                     {
-                        var start = new ItGePoint3d(grid[i].startsAt, Extents.minPoint.y - ItBaseExtensions.MeterToFeet(0.5), Extents.maxPoint.z);
-                        var end = new ItGePoint3d(grid[i].startsAt, Extents.maxPoint.y + ItBaseExtensions.MeterToFeet(0.5), Extents.maxPoint.z);
+                        // A cut between two cells lies in the middle of their joint, as the gap is
+                        // left centred on it; the first cell's cut is at its start.
+                        double x = i == 0 ? grid[i].startsAt : (grid[i - 1].endsAt + grid[i].startsAt) / 2;
+                        var start = new ItGePoint3d(x, Extents.minPoint.y - ItBaseExtensions.MeterToFeet(0.5), Extents.maxPoint.z);
+                        var end = new ItGePoint3d(x, Extents.maxPoint.y + ItBaseExtensions.MeterToFeet(0.5), Extents.maxPoint.z);
 
                         start.transformBy(EcsToWcs);
                         end.transformBy(EcsToWcs);
                         Curve curve = Line.CreateBound(start, end);
                         curves.Add(curve);
-                        // Every grid cell adds a cut at its start; the last cell also adds its end
+                        // Every grid cell adds a cut before it; the last cell also adds its end
                         // so the final element is closed.
                         if (i == grid.Count - 1)
                         {
