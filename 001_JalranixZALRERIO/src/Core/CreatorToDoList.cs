@@ -1315,8 +1315,8 @@ namespace Jalranix.ZALRERIO.Core
         }
 
         /// <summary>
-        /// Returns stored data or creates it. Floor data is saved here, but for walls the created
-        /// data is neither saved nor returned, so ext stays null. Part data is returned without
+        /// Returns stored data or creates it. Floor data is saved here, wall data by the wall's
+        /// createExtendedData. Part data is returned without
         /// being saved. Other element types give null.
         /// </summary>
         private ItBase createExtendedData(Element elem)
@@ -1331,7 +1331,7 @@ namespace Jalranix.ZALRERIO.Core
                 }
                 else if (elem is Wall)
                 {
-                    (elem as Wall).createExtendedData();
+                    ext = (elem as Wall).createExtendedData();
                 }
                 else if (elem is Part)
                 {
@@ -1720,7 +1720,7 @@ namespace Jalranix.ZALRERIO.Core
                                 case ExecutingCommand.CreateReinforcement:
                                     setToDoObject(updater.createReinforcement, 1, elem, ref newToDo, assembliesContainerForFloor, annotatorForSlab);
                                     if (DbgModesContainer.Instance().AssemblyNumbering)
-                                        setToDoObject(updaterSlabGirder.updateNewElement, 1, elem, ref newToDo, assembliesContainerForFloor, annotatorForSlab);
+                                        setToDoObject(updater.updateNewElement, 1, elem, ref newToDo, assembliesContainerForFloor, annotatorForSlab);
                                     break;
 
                                 case ExecutingCommand.UpdateFinish:
