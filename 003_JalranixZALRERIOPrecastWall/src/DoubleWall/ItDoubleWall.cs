@@ -167,9 +167,9 @@ public class ItToDoWallDB : ItToDoWallML {
 
 public class ItUpdateWallDB : ItUpdateWallML {
     /// <summary>
-    /// The base receives ProductType.SandwichWall while the field and part updaters use DoubleWall.
+    /// The base, the field updater and the part updater all use ProductType.DoubleWall.
     /// </summary>
-    public ItUpdateWallDB( Document doc ) : base(doc, ProductType.SandwichWall) {
+    public ItUpdateWallDB( Document doc ) : base(doc, ProductType.DoubleWall) {
         updateWallFieldLF = new ItUpdateWallFieldDB(doc);
         updateWallPartLF = new ItUpdateWallPartDB(doc);
     }
@@ -547,7 +547,7 @@ public class ItUpdateWallPartDB : ItUpdateWallPartML {
         var itWallPartFirst = partFirst.load<ItWallElementLF>(ItBase.guid);
         var itWallPartSecond = partSecond.load<ItWallElementLF>(ItBase.guid);
 
-        if (itWallPartFirst == null)
+        if (itWallPartFirst == null || itWallPartSecond == null)
             return ItUpdate.Result.Error;
 
         Wall wall = todo.wall;
@@ -620,10 +620,10 @@ public class ItUpdateWallPartDB : ItUpdateWallPartML {
         var itWallPartFirst = partFirst.load<ItWallElementLF>(ItBase.guid);
         var itWallPartSecond = partSecond.load<ItWallElementLF>(ItBase.guid);
 
-        if (itWallPartFirst == null)
+        if (itWallPartFirst == null || itWallPartSecond == null)
             return ItUpdate.Result.Error;
 
-        // The second shell's data is saved without a null check, unlike the first.
+        // The second shell's data is saved with the same null check as the first.
         savePartGeometry(partFirst, itWallPartFirst);
         savePartGeometry(partSecond, itWallPartSecond);
 
