@@ -113,6 +113,7 @@ public class ItCreateDowelsAndTubes
     private ItResult create(Position position, FamilySymbol familySymbol, DowelOrTube type)
     {
         var insertionPoints = getInsertionPointsFromNeighbor(position);
+        revisePoints(insertionPoints);
         if (insertionPoints.none())
         {
             insertionPoints = getInsertionPointsRuleBased(position);
