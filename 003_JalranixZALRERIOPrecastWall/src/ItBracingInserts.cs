@@ -188,9 +188,17 @@ namespace Jalranix.ZALRERIO.PrecastWall
         {
             bool bRes = true;
 
+            if (part == null)
+            {
+                return false;
+            }
             RevitElement<Part> partEveryThingRevitElem = new RevitElement<Part>(part);
             viewSideNormal = partEveryThingRevitElem.GetFaceNormalForDBW(viewSideNormal, viewSideNormal == m_viewSideNormal);
             List<ItGePolyline2d> originalPartProfiles = getOriginalPartProfile(part, viewSideNormal);
+            if (originalPartProfiles == null)
+            {
+                return false;
+            }
             List<ItGePolyline2d> contoursToBeChecked = new List<ItGePolyline2d>();
 
             // With several loops, all holes are kept but only the largest outer contour is
