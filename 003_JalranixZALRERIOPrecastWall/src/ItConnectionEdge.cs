@@ -248,7 +248,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
             {
                 return ConnPartCompare.IdenticalParts;
             }
-            else if (part1Edge1 == part1Edge2 || part1Edge1 == part2Edge2 || part2Edge1 == part1Edge2 || part2Edge1 == part2Edge2)
+            else if ((part1Edge1 != ElementId.InvalidElementId && (part1Edge1 == part1Edge2 || part1Edge1 == part2Edge2)) || (part2Edge1 != ElementId.InvalidElementId && (part2Edge1 == part1Edge2 || part2Edge1 == part2Edge2)))
             {
                 return ConnPartCompare.OneCommonPart;
             }
