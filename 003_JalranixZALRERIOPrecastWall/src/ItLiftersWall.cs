@@ -408,7 +408,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
     private List<Tuple<double, double>> getStartPositions(ItSolid solid, Position position, Int32 minNo = -1)
     {
       if (minNo < 1)
-        minNo = (Int32)Math.Floor(m_weightTotal / m_maxWeightProLifter + 0.0000001) + 1;
+        minNo = m_numberOfLifters;
 
       List<Tuple<double, double>> result = new List<Tuple<double, double>>();
 
@@ -664,8 +664,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
       var p = point + (planeNormal * 0.01);
       var l = Line.CreateUnbound(p.asXYZ(), planeNormal.asXYZ());
       var solid = itSolid.Solid;
-      // XYZ.Zero in t.Point marks that no hit was recorded, so a true hit exactly at the origin
-      // would be treated as a miss.
+      // A null intersected face marks that no hit was recorded.
       var t = (Point: XYZ.Zero, Length: Double.MaxValue);
       Face? inteserctedFace = null;
       foreach (Face face in solid.Faces)
@@ -684,7 +683,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
           }
         }
       }
-      if (t.Point == XYZ.Zero)
+      if (inteserctedFace == null)
       {
         ItFailures.PostFailure(ItFailures.LiftersNoValidPositions, m_part.Id);
         result = Result.LifterError;
