@@ -145,6 +145,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
             profileOverlappingHeight = 0.1.MeterToFeet();
             profileOverlappingWidth = 0.0;
             arrayNeighbors = new List<KeyValuePair<ItGeLineSeg3d, bool>>();
+            createdParts = new List<ElementId>();
         }
 
         #endregion
@@ -418,7 +419,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
 
             //Initialize the begin au end horizontal coordinate of of a strip.
             //  0.5 * profileOverlappingHeight to get the right vertical position of the first split in z-direction.
-            double dPosVert = localExtentsWall.minPoint.z + maxWallHeight + 1.5 * gapInHeight - profileOverlappingHeight / 2.0;
+            double dPosVert = localExtentsWall.minPoint.z + maxWallHeight + 0.5 * gapInHeight - profileOverlappingHeight / 2.0;
             //  estimate value of the top strip position
             double dUpperStripPosVert = localExtentsWall.maxPoint.z - dPosVert;
             // The loop may run past the wall top by the overlap less the gap, so a cut that falls
