@@ -29,6 +29,11 @@ namespace Jalranix.ZALRERIO.PrecastWall
       }
       set
       {
+        if (value == null)
+        {
+          m_edgeReinforcementType = null;
+          return;
+        }
         m_edgeReinforcementType = new ItReinfTypeWallEdge();
         m_edgeReinforcementType.copyFrom(value);
       }
