@@ -65,6 +65,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             set
             {
                 ModuleFunctions.SetDescriptorNative(this.m_pNative, value);
+                this.m_pNative = value;
                 GC.KeepAlive(this);
             }
         }
