@@ -35,6 +35,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
                             groups[i] = newGroup; //store the joined group in the current place (i)
                             groups[j] = null; //remove the second item of the curent pair from the updated collection
                             iRemoved++; //count each removed element
+                            j = i; //test the joined group again against every later slot
                         }
                     }
                 }
