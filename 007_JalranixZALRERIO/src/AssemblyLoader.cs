@@ -66,7 +66,7 @@ public class AssemblyLoader
     {
         try
         {
-            var certificate = X509CertificateLoader.LoadCertificateFromFile(fileName);
+            var certificate = X509Certificate.CreateFromSignedFile(fileName);
             var serial = certificate.GetCertHashString();
             return serial;
         }
