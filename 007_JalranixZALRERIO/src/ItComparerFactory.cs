@@ -117,20 +117,20 @@ namespace Jalranix.ZALRERIO
       return new ItEqualityComparer<T>(comparer, hasher);
     }
     /// <summary>
-    /// The hash floors to tenths, so two values equal within epsilon can straddle a tenth boundary,
-    /// e.g. 0.0999 and 0.1001 hash to 0 and 1.
+    /// The hash is constant, since two values equal within epsilon can straddle any bucket boundary,
+    /// e.g. 0.0999 and 0.1001.
     /// </summary>
     public static readonly IEqualityComparer<double> doubleEqualityComparer = ItComparerFactory.getEqualComparer<double>((dbl1, dbl2) =>
     {
       return (dbl1.Eq(dbl2, -1));
     }, (dbl1) =>
     {
-      return (int)Math.Floor(dbl1 * 10);
+      return 0;
     });
 
     /// <summary>
-    /// Hash buckets are tenths regardless of epsilon; an epsilon of 0.1 or more lets equal values
-    /// land in different buckets more often.
+    /// All values share one hash bucket regardless of epsilon, so values equal within epsilon
+    /// always land in the same bucket.
     /// </summary>
     public static IEqualityComparer<double> getDoubleEqualityComparer(double epsilon)
     {
@@ -139,7 +139,7 @@ namespace Jalranix.ZALRERIO
         return (dbl1.Eq(dbl2, epsilon));
       }, (dbl1) =>
       {
-        return (int)Math.Floor(dbl1 * 10);
+        return 0;
       });
     }
 
