@@ -59,6 +59,7 @@ namespace Jalranix.ZALRERIO
       return input.Replace("JalranixBase", "Autodesk.Precast.Base")
         .Replace("JalranixCNC", "Autodesk.Precast.CNC")
         .Replace("CNCExport", "Autodesk.Precast.CNCExport")
+        .Replace("Autodesk.Precast.Autodesk.Precast.CNCExport", "Autodesk.Precast.CNCExport")
         .Replace("JalranixCommands", "Autodesk.Precast.Commands")
         .Replace("JalranixCore", "Autodesk.Precast.Application")
         .Replace("JalranixGe", "Autodesk.Precast.Geometry")
