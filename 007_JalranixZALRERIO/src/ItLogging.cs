@@ -8,7 +8,7 @@ using System          .Diagnostics;
 namespace Jalranix.ZALRERIO
 {
   /// <summary>
-  /// Static file logger; each print opens the log, writes and closes it again.
+  /// Static file logger; each print opens the default log, writes and closes it again.
   /// </summary>
   public class ItLogging
   {
@@ -93,8 +93,18 @@ namespace Jalranix.ZALRERIO
         panic(e);
       }
       logger.Indent = oldValue;
-      // The file is closed after every write, so the next call reopens it through checkLogger.
-      Close();
+      closeDefaultLog();
+    }
+
+    /// <summary>
+    /// The default log file is closed after every write, so the next call reopens it through
+    /// checkLogger; a writer assigned through Log stays open.
+    /// </summary>
+    private static void closeDefaultLog()
+    {
+      FileStream fs = log == null ? null : log.BaseStream as FileStream;
+      if (fs != null && Filename != null && fs.Name == Path.GetFullPath(Filename))
+        Close();
     }
 
     public static void printException( Exception exception )
@@ -117,9 +127,9 @@ namespace Jalranix.ZALRERIO
 
         if ( exception.InnerException != null )
         {
-          // The recursive call closes the log itself; checkLogger reopens it for the final Flush
-          // here.
-          Close();
+          // The recursive call closes the default log itself; checkLogger reopens it for the
+          // final Flush here.
+          closeDefaultLog();
           printException( exception.InnerException, indent + 1 );
           checkLogger();
         }
@@ -132,7 +142,7 @@ namespace Jalranix.ZALRERIO
       {
         panic( e );
       }
-      Close();
+      closeDefaultLog();
     }
 
     private static void checkLogger()
@@ -264,7 +274,7 @@ namespace Jalranix.ZALRERIO
     public static void flush()
     {
       // Throws NullReferenceException if nothing is open, as after any print, which closes the
-      // log.
+      // default log.
       logger.Flush();
     }
   }
