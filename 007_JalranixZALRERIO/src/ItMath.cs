@@ -78,10 +78,10 @@ namespace Jalranix.ZALRERIO
           double detA = yy * xx - yx * xy;
           if (detA.Eq(0, -1)) return false;
 
-          yv = (c2 * xx - yx * c1) / detA;
+          yv = (c2 * xx - xy * c1) / detA;
           // Divides by xx; reached only when no single coefficient is zero, so xx is non-zero
           // here.
-          xv = (c1 - xy * yv) / xx;
+          xv = (c1 - yx * yv) / xx;
 
           x[0] = xv;
           x[1] = yv;
