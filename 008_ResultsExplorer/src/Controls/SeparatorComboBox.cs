@@ -121,7 +121,7 @@ namespace ResultsExplorer.Controls
              {
                  // Uses <= because a separator at or before the target pushes the real item one
                  // row further down.
-                 if (index <= value)
+                 if (index <= value + offset)
                      offset++;
              }
 
@@ -133,9 +133,9 @@ namespace ResultsExplorer.Controls
      {
          get
          {
-             if (Items != null && Items.Count > SelectedIndex)
+             if (Items != null && base.SelectedIndex >= 0 && Items.Count > base.SelectedIndex)
              {
-                 return Items[SelectedIndex];
+                 return Items[base.SelectedIndex];
              }
 
              return null;
@@ -177,14 +177,14 @@ namespace ResultsExplorer.Controls
          string newItem = String.Empty;
          do
          {
-           item = item.Substring(0, item.Length - dif);
+           item = item.Substring(0, item.Length - Math.Max(0, Math.Min(dif, item.Length)));
            // When trying to fit the size we always use dif = 1 after the first iteration,
            // because we previously approximated dif to the original string (e.g. a name with 10 chars)
            dif = 1;
            newItem = item + ShortenerString;
            itemSize = TextRenderer.MeasureText(newItem, this.Font);          
          }
-         while (itemSize.Width > maxWidth);
+         while (itemSize.Width > maxWidth && item.Length > 0);
 
          item = newItem;
        }
