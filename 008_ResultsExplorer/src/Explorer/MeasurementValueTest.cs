@@ -49,7 +49,10 @@ namespace ResultsExplorer.Explorer
                 // If x and y have equal creation time second check for 
                 // if ResultsPackageTypes is Prepared, i.e. new version available after analysis finished
                 // download will happen for result file. 
-                if (x.ResultsPackageType == Autodesk.Revit.DB.ResultsBuilder.ResultsPackageTypes.Prepared) return -1;
+                bool xPrepared = x.ResultsPackageType == Autodesk.Revit.DB.ResultsBuilder.ResultsPackageTypes.Prepared;
+                bool yPrepared = y.ResultsPackageType == Autodesk.Revit.DB.ResultsBuilder.ResultsPackageTypes.Prepared;
+                if (xPrepared == yPrepared) return 0;
+                if (xPrepared) return -1;
 
                 else return 1;
 
