@@ -234,9 +234,9 @@ namespace ResultsExplorer.Explorer
                                             builtInCategory == BuiltInCategory.OST_LineLoads)
                                         {
                                             // For links and load categories the id is read from
-                                            // the cast result, which is null unless the element is
-                                            // an AnalyticalMember.
-                                            IdRevit = analMember.Id.Value;
+                                            // the cast result, or from the element when the cast
+                                            // is null.
+                                            IdRevit = analMember?.Id.Value ?? element.Id.Value;
                                         }
                                         else
                                         {
@@ -336,11 +336,12 @@ namespace ResultsExplorer.Explorer
                             }
                             // For the reduction-percentage view, a factor f is shown as (1 − f) ×
                             // 100. For example, 0.85 becomes 15. This makes the min and max swap
-                            // meaning, but they are stored as computed.
+                            // meaning, so they are exchanged when stored.
                             if ((int)ltypes[0] == (int)LinearResultType.RedFactorRobust && sdxPhysical.Id == SdxData.EPhysical.I_LTD_REDUCTION_PERCENTAGE)
                             {
-                                minValue = (1 - minValue) * 100;
-                                max = (1 - max) * 100;
+                                double rawMin = minValue;
+                                minValue = (1 - max) * 100;
+                                max = (1 - rawMin) * 100;
                             }
 
                             SdxResultInfo result = Project_Header.Result[idPhysical];
@@ -382,9 +383,9 @@ namespace ResultsExplorer.Explorer
                                            builtInCategory == BuiltInCategory.OST_AnalyticalSpringCurves)
                                         {
                                             // For links and spring curves the id comes from the
-                                            // AnalyticalMember cast, which is null when the
-                                            // element is not one.
-                                            IdRevit = analMember.Id.Value;
+                                            // AnalyticalMember cast, or from the element when
+                                            // the element is not one.
+                                            IdRevit = analMember?.Id.Value ?? element.Id.Value;
                                         }
                                         else
                                         {
@@ -879,10 +880,10 @@ namespace ResultsExplorer.Explorer
                                             newNode.Id = nCounter;
                                             newNode.IdRobot = 0;
                                             newNode.IdRelative = IdRevit;
-                                            // Unlike the bar-node case, the point here is already
-                                            // in feet, so the SdxNode receives feet and not
+                                            // The point here is in feet, so, as in the bar-node
+                                            // case, it is converted and the SdxNode receives
                                             // metres.
-                                            newNode.Set(point.X, point.Y, point.Z);
+                                            newNode.Set(point.X * 0.3048, point.Y * 0.3048, point.Z * 0.3048);
 
                                             Add(newNode);
                                         }
@@ -1223,6 +1224,7 @@ namespace ResultsExplorer.Explorer
                         case SdxData.EPhysical.I_RES_OTHER_NODE:
                         case SdxData.EPhysical.I_RES_OTHER_BAR:
                         case SdxData.EPhysical.I_RES_OTHER_SURF:
+                        case SdxData.EPhysical.I_RES_OTHER_SCALAR:
                             {
                                 Visualizer_ResultRegularData.Add(idPhysical, sdxPhysical);
                                 break;
