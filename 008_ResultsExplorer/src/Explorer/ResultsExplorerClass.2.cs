@@ -39,7 +39,7 @@ namespace ResultsExplorer.Explorer
             }
 
             // Models not yet known are copied whole from the external-event snapshot. For a model
-            // that already exists, new guids are not merged into its entry.
+            // that already exists, new guids are merged into its entry.
             foreach (var m in DataAnalysisExtEvent.Keys.ToList())
             {
                 if (!data.DataAnalysis.Keys.Contains(m))
@@ -50,6 +50,13 @@ namespace ResultsExplorer.Explorer
                         newDict.Add(key, DataAnalysisExtEvent[m][key]);
                     }
                     data.DataAnalysis.Add(m, newDict);
+                }
+                else
+                {
+                    foreach (var key in DataAnalysisExtEvent[m].Keys.ToList())
+                    {
+                        if (!data.DataAnalysis[m].ContainsKey(key)) data.DataAnalysis[m].Add(key, DataAnalysisExtEvent[m][key]);
+                    }
                 }
                 actualGuids.AddRange(DataAnalysisExtEvent[m].Keys.ToList());
             }
@@ -576,9 +583,9 @@ namespace ResultsExplorer.Explorer
                         // other element keeps false.
                         sdxlc.IsEnvelope = ((com as LoadCombination).Type == LoadCombinationType.Envelope);
                     }
-                    // One SdxLoadCase is added per analysis that is processed. With two such
-                    // analyses, each added combination ends up in Project_Header.LoadCase twice.
-                    Project_Header.LoadCase.Add(sdxlc);
+                    // An SdxLoadCase is added to Project_Header.LoadCase only once per id, even
+                    // when several analyses are processed.
+                    if (!Project_Header.LoadCase.Any(lc => lc.Id == id)) Project_Header.LoadCase.Add(sdxlc);
                 }
             }
             
