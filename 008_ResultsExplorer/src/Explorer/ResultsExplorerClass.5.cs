@@ -173,7 +173,8 @@ namespace ResultsExplorer.Explorer
         }
         /// <summary>
         /// Unlike the other handlers, this one raises no finished signal itself. The signal comes
-        /// from ResultsManager_Create when the external event runs.
+        /// from ResultsManager_Create when the external event runs, or from ResultsManager_Execution
+        /// when no external event exists.
         /// </summary>
         protected virtual void InternalEvent_Handle_OnResultsManagerClicked(object args)
         {
@@ -291,7 +292,7 @@ namespace ResultsExplorer.Explorer
         #region RESULTS MANAGER
 
         /// <summary>
-        /// Does nothing when no external event exists. Otherwise it stores the action and its
+        /// Only signals completion when no external event exists. Otherwise it stores the action and its
         /// callback, then raises the event, so ResultsManager_Create runs later inside Revit's API
         /// context.
         /// </summary>
@@ -299,6 +300,7 @@ namespace ResultsExplorer.Explorer
         {
             if (externalEvent == null)
             {
+                InternalEvent_SignalFinished();
                 return;
             }
 
