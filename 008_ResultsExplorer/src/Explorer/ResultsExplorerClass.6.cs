@@ -627,6 +627,10 @@ namespace ResultsExplorer.Explorer
         this.externalActionArgs = new ToHandleExternalAction(this.Visualizer_CheckAndRun);
         this.externalEvent.Raise();
       }
+      else
+      {
+        this.InternalEvent_SignalFinished();
+      }
     }
 
     #endregion
