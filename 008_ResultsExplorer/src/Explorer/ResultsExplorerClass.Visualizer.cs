@@ -53,8 +53,8 @@ public partial class ResultsExplorerClass
                 }
 
                 // Key and value are the same id so this map has the same shape as the
-                // element-to-analytical map. That lets the selection filter below compare whole
-                // pairs.
+                // element-to-analytical map. The selection filter below matches the value against
+                // the analytical ids of the selection.
                 elemAnalyticalId.Add(id.Value, id.Value);
             }
 
@@ -64,9 +64,9 @@ public partial class ResultsExplorerClass
                 var filtered = elemAnalyticalId.ToList();
                 if (!Visualizer_SelectedElementAnalyticalId.IsNullOrEmpty())
                 {
-                    // Contains on a dictionary of pairs matches key and value together, so a bar
-                    // is kept only when the selection holds the same id on both sides.
-                    filtered = filtered.Where(pair => Visualizer_SelectedElementAnalyticalId.Contains(pair)).ToList();
+                    // A bar is kept when its analytical id appears as a value in the selection
+                    // map.
+                    filtered = filtered.Where(pair => Visualizer_SelectedElementAnalyticalId.ContainsValue(pair.Value)).ToList();
                     if (filtered.Count() == 0)
                     {
                         HandleMessage(new(Properties.Resources.String_CaptionWarning, Properties.Resources.Dialog_Verification_NoResults_Part_Selection));
@@ -135,7 +135,7 @@ public partial class ResultsExplorerClass
                 var filtered = elemAnalyticalId.ToList();
                 if (!Visualizer_SelectedElementAnalyticalId.IsNullOrEmpty())
                 {
-                    filtered = filtered.Where(pair => Visualizer_SelectedElementAnalyticalId.Contains(pair)).ToList();
+                    filtered = filtered.Where(pair => Visualizer_SelectedElementAnalyticalId.ContainsValue(pair.Value)).ToList();
                     if (filtered.Count() == 0)
                     {
                         HandleMessage(new(Properties.Resources.String_CaptionWarning, Properties.Resources.Dialog_Verification_NoResults_Part_Selection));
