@@ -140,8 +140,6 @@ namespace ResultsExplorer.Explorer
                 return Result.Failed;
             }
 
-            RevitDocument = document;
-
             Dialog_ResultsForm.RevitDocument = document;
 
             this.GuidFromResultsManger = analysisFromManager;
@@ -151,6 +149,7 @@ namespace ResultsExplorer.Explorer
 
 
             Dialog_OnChangedDocumentView(document, view);
+            RevitDocument = document;
 
             return Result.Succeeded;
         }
@@ -537,9 +536,13 @@ namespace ResultsExplorer.Explorer
                 // The first model whose analyses contain the package wins; if none does,
                 // string.Empty is passed on.
                 string ModelTmp = string.Empty;
-                foreach (string model in Dialog_DataSet.Project.DataAnalysis.Keys)
+                DialogDataProject project = Dialog_DataSet.Project;
+                if (project != null)
                 {
-                    if (Dialog_DataSet.Project.DataAnalysis[model].Keys.Contains(guid)) { ModelTmp = model; break; }
+                    foreach (string model in project.DataAnalysis.Keys)
+                    {
+                        if (project.DataAnalysis[model].Keys.Contains(guid)) { ModelTmp = model; break; }
+                    }
                 }
                 OnEvent_Revit_AnalysisRemoved(e.Document, e.Document.PathName, ModelTmp, guid);
             }
