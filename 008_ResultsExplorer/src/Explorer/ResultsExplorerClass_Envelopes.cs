@@ -477,15 +477,16 @@ namespace ResultsExplorer.Explorer
 							case BuiltInCategory.OST_StructuralColumns:
 							case BuiltInCategory.OST_StructuralFraming:
 
-								// For analytical categories host_id is not reassigned here. It
-								// keeps the value set by an earlier element or section, and stays
-								// -1 if none set it.
+								// For analytical categories the host is the member itself.
 								if (bic != BuiltInCategory.OST_AnalyticalColumns 
 									&& bic != BuiltInCategory.OST_AnalyticalBraces
 									&& bic != BuiltInCategory.OST_AnalyticalBeams)
 								{
                                     host_id = el.Id.Value;
-                                }
+                                } else
+								{
+									host_id = el.Id.Value;
+								}
 
 								if (am != null)
 								{
@@ -627,8 +628,8 @@ namespace ResultsExplorer.Explorer
 								val.IdRevit = 0;
 
 								// Surface point coordinates are divided by feet_to_meter, not
-								// multiplied, and the result is used both as the display point and
-								// as the node position.
+								// multiplied, and the result is used as the display point. The
+								// node position is stored in meters.
 								var xx = pointEnv.X / feet_to_meter;
 								var yy = pointEnv.Y / feet_to_meter;
 								var zz = pointEnv.Z / feet_to_meter;
@@ -643,7 +644,7 @@ namespace ResultsExplorer.Explorer
 								node.Id = iNode;
 								node.IdRobot = 0;
 								node.IdRelative = host_id;
-								node.Set(p0.X, p0.Y, p0.Z);
+								node.Set(pointEnv.X, pointEnv.Y, pointEnv.Z);
 
 								this.Add(node);
 								break;
@@ -724,10 +725,9 @@ namespace ResultsExplorer.Explorer
 									|| bic == BuiltInCategory.OST_FoundationSlabAnalytical
 									|| bic == BuiltInCategory.OST_AreaLoad)
 								{
-									// These categories are cast to AnalyticalPanel to take their
-									// id. A category outside the switch keeps host_id from the
-									// previous surface.
-									host_id = (el as AnalyticalPanel).Id.Value;
+									// These categories take the element's own id. A category
+									// outside the switch keeps host_id from the previous surface.
+									host_id = el.Id.Value;
                                 } else
 								{
                                     host_id = el.Id.Value;
