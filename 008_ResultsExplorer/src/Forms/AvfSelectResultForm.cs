@@ -1776,7 +1776,7 @@ namespace ResultsExplorer.Forms
 
         private string[] GridGetUnits(int idMeasure, string unit)
         {
-            if (GridUnits.ContainsKey(idMeasure))
+            if (GridUnits != null && GridUnits.ContainsKey(idMeasure))
             {
                 return GridUnits[idMeasure].Keys.ToArray();
             }
