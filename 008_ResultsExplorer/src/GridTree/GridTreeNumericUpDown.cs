@@ -201,6 +201,16 @@ namespace ResultsExplorer.GridTree
         }
         protected override void OnMouseLeave(int rowIndex)
         {
+            if (IsTimerMouseSet)
+            {
+                if (this.TimerMouse != null)
+                {
+                    this.TimerMouse.Stop();
+                }
+                IsTimerMouseSet = false;
+            }
+            this.IsSpinDownClicked = false;
+            this.IsSpinUpClicked = false;
             IsSpinDownHot = false;
             IsSpinUpHot = false;
             base.OnMouseLeave(rowIndex);
