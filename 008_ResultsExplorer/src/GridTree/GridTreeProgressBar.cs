@@ -47,7 +47,7 @@ namespace ResultsExplorer.GridTree
             }
             else
             {
-                if (DataGridView.CurrentRow.Index == rowIndex)
+                if (DataGridView.CurrentRow != null && DataGridView.CurrentRow.Index == rowIndex)
                 {
                     graphics.DrawString(vString, cellStyle.Font, new SolidBrush(cellStyle.SelectionForeColor), x, y);
                 }
