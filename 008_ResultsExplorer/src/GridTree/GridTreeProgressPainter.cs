@@ -752,10 +752,9 @@ namespace ResultsExplorer.GridTree
 
         protected override void Dispose(bool disposing)
         {
-            // Passes the Disposing property rather than the disposing parameter, and removes the
-            // rows after the base Dispose has already run.
-            base.Dispose(Disposing);
+            // Removes the rows before the base Dispose runs.
             HideAllRows();
+            base.Dispose(disposing);
         }
 
         private void HideAllRows()
