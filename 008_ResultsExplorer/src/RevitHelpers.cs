@@ -953,7 +953,7 @@ internal static class RevitHelpers
                         //IsCompatibleUnitTypeId - старый метод, на данный момент не работает корректно
                         if (!field.CompatibleUnit(unitsAll_item)) { continue; }
                         //Кострыль для KIP/FT и KIP/IN
-                        if (unitsAll_item.ToString().Contains("_PER_"))
+                        if (unitsAll_item.TypeId.Contains("Per"))
                         {
                             //Кострыль для Force и Length
                             if (ut == SpecTypeId.Force || ut == SpecTypeId.Length || ut == SpecTypeId.Displacement) continue;
@@ -1085,12 +1085,6 @@ internal static class RevitHelpers
 
             if (unitType == SpecTypeId.Moment)
             {
-                unitTypeIds.Add(UnitTypeId.BritishThermalUnits);
-                unitTypeIds.Add(UnitTypeId.Calories);
-                unitTypeIds.Add(UnitTypeId.Kilocalories);
-                unitTypeIds.Add(UnitTypeId.Joules);
-                unitTypeIds.Add(UnitTypeId.KilowattHours);
-                unitTypeIds.Add(UnitTypeId.Therms);
                 unitTypeIds.Add(UnitTypeId.NewtonMeters);
                 unitTypeIds.Add(UnitTypeId.DekanewtonMeters);
                 unitTypeIds.Add(UnitTypeId.KilonewtonMeters);
