@@ -397,7 +397,7 @@ namespace ResultsExplorer.Sdx
                 // symbol is set, "?" is shown instead.
                 FormatOptions format = doc.GetUnits().GetFormatOptions(list.UnitType);
                 String symbol = "?";
-                if (format.GetSymbolTypeId() != null)
+                if (format.GetSymbolTypeId() != null && !format.GetSymbolTypeId().Empty())
                     symbol = LabelUtils.GetLabelForSymbol(format.GetSymbolTypeId());
                 double multToInternal = UnitUtils.ConvertToInternalUnits(1.0, list.DisplayUnitType);
                 double multFromInternal = UnitUtils.ConvertFromInternalUnits(1.0, list.DisplayUnitType);
