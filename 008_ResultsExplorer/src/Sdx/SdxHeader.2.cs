@@ -284,6 +284,10 @@ namespace ResultsExplorer.Sdx
                 {
                     barMeasurementList.Add(new KeyValuePair<SdxData.EMeasure, List<SdxData.EPhysical>>(SdxData.EMeasure.I_UT_STRESS, barResultListStrain));
                 }
+                if (barResultListSpringReaction.Count > 0)
+                {
+                    barMeasurementList.Add(new KeyValuePair<SdxData.EMeasure, List<SdxData.EPhysical>>(SdxData.EMeasure.I_UT_OTHER_BAR, barResultListSpringReaction));
+                }
 
                 // The bar group is appended after the reactions group, if that group was added.
                 data.Add(new KeyValuePair<SdxData.EGroup, List<KeyValuePair<SdxData.EMeasure, List<SdxData.EPhysical>>>>(SdxData.EGroup.I_VG_RESULT_BAR, barMeasurementList));
