@@ -152,6 +152,14 @@ public partial class SdxHeader : SdxMultiFormatItem
                 || categoryBuiltIn == Autodesk.Revit.DB.BuiltInCategory.OST_BraceAnalytical)//a structural beams
             {
                 Int64 id = idElement.Value;
+                // Analytical beam, column and brace items were registered without a Revit id, so
+                // they are looked up under id -1, as analytical surfaces are.
+                if (categoryBuiltIn == Autodesk.Revit.DB.BuiltInCategory.OST_BeamAnalytical
+                    || categoryBuiltIn == Autodesk.Revit.DB.BuiltInCategory.OST_ColumnAnalytical
+                    || categoryBuiltIn == Autodesk.Revit.DB.BuiltInCategory.OST_BraceAnalytical)
+                {
+                    id = -1;
+                }
                 
                 // Indexing by the Revit id expects the bar to be registered already. Bars added
                 // under a host id cannot be found under their own id.
