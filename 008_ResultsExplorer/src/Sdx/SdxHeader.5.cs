@@ -371,6 +371,7 @@ namespace ResultsExplorer.Sdx
                         modelItem.Lcs = SdxLcs.Global(modelItem);
                     }
 
+                    bool isNewItem = !Element.Keys.Contains(0L);
                     foreach (MeasurementDescription measurement in measurements)
                     {
                         // Measurements whose names are not in the bar map are skipped here, unlike
@@ -395,7 +396,9 @@ namespace ResultsExplorer.Sdx
                         }
                     }
 
-                    Element.Add(modelItem);
+                    if (isNewItem)
+                        Element.Add(modelItem);
+                    break;
 
                 }
             }
@@ -470,7 +473,9 @@ namespace ResultsExplorer.Sdx
                         }
                     }
 
-                    Element.Add(modelItem);
+                    if (!Element.Keys.Contains(0L))
+                        Element.Add(modelItem);
+                    break;
                 }
             }
             return true;
@@ -759,10 +764,14 @@ namespace ResultsExplorer.Sdx
                 builtIn_cat == BuiltInCategory.OST_BeamAnalytical)
             {
                 // Bar-like elements are handled as analytical members here, for both the curve and
-                // the transform.
-                Autodesk.Revit.DB.Curve curve = (elem as Autodesk.Revit.DB.Structure.AnalyticalMember).GetCurve();
+                // the transform; a physical element through its associated analytical member.
+                Autodesk.Revit.DB.Structure.AnalyticalMember member = elem as Autodesk.Revit.DB.Structure.AnalyticalMember
+                    ?? Autodesk.Revit.DB.Structure.AnalyticalToPhysicalRelationship.GetCounterpart(elem.Document, elem.Id) as Autodesk.Revit.DB.Structure.AnalyticalMember;
+                if (member == null)
+                    return;
+                Autodesk.Revit.DB.Curve curve = member.GetCurve();
                 Autodesk.Revit.DB.Transform transform = Autodesk.Revit.DB.Transform.Identity;
-                transform = (elem as Autodesk.Revit.DB.Structure.AnalyticalMember).GetTransform();
+                transform = member.GetTransform();
 
 
                 modelItem.Lcs = SdxLcs.Create(modelItem);
