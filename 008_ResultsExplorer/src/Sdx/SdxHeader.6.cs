@@ -81,10 +81,10 @@ public partial class SdxHeader : SdxMultiFormatItem
     public void GetMinMaxValuesSurfaces(string resultName, ResultsPackage package, ElementId idRevitCase, out double minVal, out double maxVal)
     {
         // try to search array list for the extremes of the load case
-        minVal = 0;
-        // This overload starts both extremes at 0 rather than at sentinels, so the range always
-        // contains 0. Values from 2 to 7 give 0 and 7.
-        maxVal = 0;
+        minVal = double.MaxValue;
+        // This overload starts both extremes at sentinels, so the range is that of the values.
+        // Values from 2 to 7 give 2 and 7.
+        maxVal = double.MinValue;
 
         IList<SurfaceGraph> lstRes = package.GetSurfaceGraphs(package.ElementIds, new List<ElementId> { idRevitCase }, new List<string>() { resultName }, new SurfaceGraphParameters(UnitsSystem.US));
         if (lstRes.Count == 0)
