@@ -206,13 +206,12 @@ namespace ResultsExplorer.Sdx
                 bCreateReactionGroup = true;
             }
             
-            // Because || binds looser than &&, any CONCENTRATED measurement with results matches
-            // whatever its name; the name test only narrows the POINT branch.
+            // Both CONCENTRATED and POINT measurements must carry the point reaction name to match.
             mds = measurements
                 .Where(m => m.HasResults && 
                             (m.ResultType == MeasurementResultType.CONCENTRATED || 
-                            m.ResultType == MeasurementResultType.POINT &&
-                            m.Name == SurfaceResultType.SURFACE_POINT_LTD_REACTION_FZ.ToString())
+                            m.ResultType == MeasurementResultType.POINT) &&
+                            m.Name == SurfaceResultType.SURFACE_POINT_LTD_REACTION_FZ.ToString()
                 )
                 .ToList();
             if (mds.Count > 0)
