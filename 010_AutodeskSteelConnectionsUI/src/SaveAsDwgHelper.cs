@@ -57,6 +57,8 @@ namespace Autodesk.SteelConnectionsUI
                             catch (System.Exception ex)
                             {
                                 SCAssert.Assert(false, $"Failed to overwrite existing file: {ex.Message}");
+                                System.Windows.MessageBox.Show($"The Advance Steel dwg file could not be saved: {ex.Message}");
+                                filename = string.Empty;
                             }
                         }
                     }
@@ -72,8 +74,8 @@ namespace Autodesk.SteelConnectionsUI
             }
             
             // The filename is set only after the user confirms the dialog, so materials are mapped
-            // only when a save was attempted. If the move failed, the mapping still runs against
-            // that path.
+            // only when a save was attempted. If the move failed, the filename is cleared and the
+            // mapping is skipped.
             if (!string.IsNullOrEmpty(filename))
                 SteelModelManager.MapMaterialsToAS(doc, filename, true);
         }
