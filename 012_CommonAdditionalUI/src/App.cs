@@ -55,10 +55,12 @@ namespace CommonAdditionalUI
             try
             {
                 AdWebServicesBase adWebServicesBase = AdWebServicesBase.GetInstance();
-                // If GetInstance returns null the cache stays null and the cast below throws; that
-                // exception escapes this method, because the catch only covers the try block.
+                // If GetInstance returns null the lookup counts as failed and the cached answer is
+                // false.
                 if (adWebServicesBase != null)
                     isFedRampEnabled = adWebServicesBase.Environment == AdWebServicesEnvironment.FedRAMP;
+                else
+                    isFedRampEnabled = false;
             }
             catch (Exception ex)
             {
