@@ -145,7 +145,9 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 
 			// The assembly is created outside a transaction here; createAssembly is expected to
 			// manage its own.
-			createAssembly(part.Id, HCSlabElementAssemblyName);
+			bool result = createAssembly(part.Id, HCSlabElementAssemblyName);
+			if (!result)
+				res |= ItUpdate.Result.FatalError | ItUpdate.Result.CreateAssemblyFailed;
 
 			using (var trans = ItTransactionManager.Instance.start(document, _lclStrSlabHC))
 			{
@@ -534,6 +536,8 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 			var familiesDir = FamiliesProvider.GetFamiliesPath(FamilyGroup.Slab);
 			var fsym = getSymbol(document, _lclStrFamilyName,
 				ItSlabHC.getSawCutSymbolName(), familiesDir);
+			if (fsym == null)
+				return;
 
 			var xDirection = (ItGeVector3d.kXAxis.transformBy(ecs));
 
