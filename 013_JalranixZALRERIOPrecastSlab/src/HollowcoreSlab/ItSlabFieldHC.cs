@@ -43,6 +43,10 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
         /// for copying - passed through only?
         /// </summary>
         /// <param name="orig"></param>
-        public ItSlabFieldHC(ItSlabFieldHC orig) : base(orig) { }
+        public ItSlabFieldHC(ItSlabFieldHC orig) : base(orig)
+        {
+            slabTypeName = orig.slabTypeName;
+            strandsTypeName = orig.strandsTypeName;
+        }
     }
 }
