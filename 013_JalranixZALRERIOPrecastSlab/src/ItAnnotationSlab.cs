@@ -76,7 +76,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
 					Parameter p = element.get_Parameter(BuiltInParameter.PLAN_VIEW_VIEW_DIR);
 					// When the view type's direction parameter reads 1, the face search is flipped
 					// so the tag lands on the face seen from that side.
-					if (p.AsInteger() == 1)
+					if (p != null && p.AsInteger() == 1)
 					{
 						normal *= -1;
 					}
