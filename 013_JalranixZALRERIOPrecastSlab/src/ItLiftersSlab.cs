@@ -174,6 +174,10 @@ namespace Jalranix.ZALRERIO.PrecastSlab
 			{
 				return result;
 			}
+			if (m_ecsToWcs == null || m_contourTop == null)
+			{
+				return Result.Failed;
+			}
 			FamilySymbol? symbol = getFamilySymbol();
 			if (symbol == null)
 			{
