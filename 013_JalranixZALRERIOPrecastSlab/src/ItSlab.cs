@@ -137,8 +137,8 @@ namespace Jalranix.ZALRERIO.PrecastSlab
         /// <param name="orig">original</param>
         public ItSlab(ItSlab orig) : base(orig)
         {
-            // The reinforcement area is not copied here, so a copied slab keeps whatever the base
-            // copy constructor leaves in m_reinfTypeArea.
+            // The reinforcement area is copied through its setter, which stores a fresh copy.
+            reinfTypeArea = orig.reinfTypeArea;
             shiftingDirection = orig.shiftingDirection;
             thickness = orig.thickness;
             gap = orig.gap;
