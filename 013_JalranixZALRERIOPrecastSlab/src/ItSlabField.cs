@@ -137,6 +137,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
             shiftingDirection = orig.shiftingDirection;
             shiftingDirectionSwitched = orig.shiftingDirectionSwitched;
             shiftingDirectionSymbolId = orig.shiftingDirectionSymbolId;
+            indexLayer = orig.indexLayer;
         }
 
         /// <summary>
