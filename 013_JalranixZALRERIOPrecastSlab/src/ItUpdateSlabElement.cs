@@ -140,7 +140,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab
                 // Try again without "tough" mode because "tough" mode fails sometimes..
                 memberIds = this.part.getPartElements(this.floor, PartExtensions.SearchOptions.IncludeAll);
                 memberIds.Add(this.part.Id);
-                assembly = ItAssemblyUtils.createAssembly(this.part, memberIds, true);
+                assembly = ItAssemblyUtils.createAssembly(this.part, memberIds, false);
 
                 if (assembly == null)
                 {
