@@ -60,7 +60,7 @@ public static class PrecastUtils
 		PrecastProductType productType = GetProductType(assemblyInstance);
 		// NONE means the assembly is not a precast element, so there are no options to look up and
 		// null is returned.
-		if (productType == PrecastProductType.NONE)
+		if (productType == PrecastProductType.None)
 		{
 			return null;
 		}
