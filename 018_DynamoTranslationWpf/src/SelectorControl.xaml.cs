@@ -25,7 +25,7 @@ namespace Dynamo.Translation.Wpf
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            dynamoViewModel = (Application.Current.MainWindow as Window).DataContext as DynamoViewModel;
+            dynamoViewModel = (Application.Current?.MainWindow as Window)?.DataContext as DynamoViewModel;
 
             if (dynamoViewModel is not null)
             {
