@@ -3403,8 +3403,11 @@ namespace JointDesignUtils
                 sjLoadingCase.Name = sLoadingCaseName;
 
                 // When GetJointNSAModuleLoadingCases returned null, pCases is still null here.
-                pCases.Add(sjLoadingCase);
-                pCurJoint.SetJointNSAModuleLoadingCases(pCurSMRule, pCases);
+                if (pCases != null)
+                {
+                    pCases.Add(sjLoadingCase);
+                    pCurJoint.SetJointNSAModuleLoadingCases(pCurSMRule, pCases);
+                }
             }
         }
     }
