@@ -664,7 +664,7 @@ namespace NAJointDesign
             weldElectrode = (string)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "WeldElectrode", weldElectrode);
             nBoltThreadCondition = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);
             nMomentType = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "MomentType", nMomentType);
-            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", 0);
+            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", m_nBoltCheckMethod);
             int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             int nconclusionReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));
             m_DisplayOptions = (eDisplayOptions)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "DisplayOptions", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignDisplayOptions"));
@@ -1452,7 +1452,17 @@ namespace NAJointDesign
 
             int nAlignToSlope = (int)Utils.getJointParameter(Joint, "AlignToSlope", 0);
             dblTp[0] = m_dfAngleThickness;
-            dblTp[1] = m_ProfilesData[1].tw;
+            if (bBoltsOnMain)
+            {
+                bool Rotated = false;
+                Utils.isMainBeamRotated((IBeam)Joint.InputObjects[0], (IBeam)Joint.InputObjects[1], out Rotated, true);
+                if (Rotated == true)
+                    dblTp[1] = m_ProfilesData[0].tw;
+                else
+                    dblTp[1] = m_ProfilesData[0].tf;
+            }
+            else
+                dblTp[1] = m_ProfilesData[1].tw;
             dblFu[0] = m_AngleMaterial.Fu;
             if (bBoltsOnMain)
                 dblFu[1] = m_ProfilesData[0].Material.Fu;
