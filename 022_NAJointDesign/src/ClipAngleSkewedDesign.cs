@@ -1032,7 +1032,7 @@ namespace NAJointDesign
             double[] Thickness = new double[2];
             double[] Fu = new double[2];
             Thickness[0] = m_dfAngleThickness;
-            Thickness[1] = m_ProfilesData[0].tw;
+            Thickness[1] = m_ProfilesData[1].tw;
             Fu[0] = m_AngleMaterial.Fu;
             Fu[1] = m_ProfilesData[1].Material.Fu;
 
@@ -1160,7 +1160,7 @@ namespace NAJointDesign
         {
             double dAngleLeft;
             double dAngleRight;
-            getAngles(out dAngleLeft, out dAngleRight);
+            double dAngle = getAngles(out dAngleLeft, out dAngleRight);
 
             double dBoltDiameter = m_dfBoltDiameter;
             double dEh = (double)Utils.getJointParameter(m_joint, "MainHorizBackMark", Utils.getUnitDependentValue(m_joint, 100.0, 101.6));
@@ -1169,14 +1169,14 @@ namespace NAJointDesign
                 // When set out from the web centre, the back mark loses the skewed web width and
                 // is halved to give the edge distance on one angle. For example, back mark 100, tw
                 // 8 and a 90° skew give (100 - 8) / 2 = 46.
-                dEh = (dEh - (m_ProfilesData[1].tw * (1 / Math.Sin(dAngleLeft)))) * 0.5;
+                dEh = (dEh - (m_ProfilesData[1].tw * (1 / Math.Sin(dAngle)))) * 0.5;
             }
             double dSecClearance = (double)Utils.getJointParameter(m_joint, "SecClearance", 0.0);
             if (!Utils.Equals(dSecClearance, 0.0))
             {
                 // The clearance is measured square to the secondary beam, so it is widened by
                 // 1/sin(skew) along the main face.
-                dEh -= dSecClearance / Math.Sin(dAngleLeft);
+                dEh -= dSecClearance / Math.Sin(dAngle);
             }
 
             int nSCICOLS = (int)Utils.getJointParameter(m_joint, "NoBoltsMainHoriz", (int)1);
@@ -2339,7 +2339,7 @@ namespace NAJointDesign
             double[] Thickness = new double[2];
             double[] Fu = new double[2];
             Thickness[0] = m_dfAngleThickness;
-            Thickness[1] = m_ProfilesData[0].tw;
+            Thickness[1] = bWeldOnMain ? m_ProfilesData[0].tw : m_ProfilesData[1].tw;
             int NoAngles = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0);
             int nNrOfIdenticalConnections = NoAngles == 0 ? 2 : 1;
             bool bConnectFrontLeg = false;
@@ -2576,13 +2576,13 @@ namespace NAJointDesign
             {
                 double dAngleLeft;
                 double dAngleRight;
-                getAngles(out dAngleLeft, out dAngleRight);
+                double dAngle = getAngles(out dAngleLeft, out dAngleRight);
                 m_dfBoltDiameter = (double)Utils.getJointParameter(m_joint, "BoltsDiameter", ASDefaultsProvider.Instance.GetDefaultDouble(401, "Diameter"));
                 double dTw = m_ProfilesData[1].tw;
                 double dEh = (double)Utils.getJointParameter(m_joint, "MainHorizBackMark", Utils.getUnitDependentValue(m_joint, 100.0, 101.6));
                 if (1 == (int)Utils.getJointParameter(m_joint, "HorizSetOutMain", (int)1))
                 {
-                    dEh = (dEh - (dTw * (1 / Math.Sin(dAngleLeft)))) * 0.5;
+                    dEh = (dEh - (dTw * (1 / Math.Sin(dAngle)))) * 0.5;
                 }
                 int nSCICOLS = (int)Utils.getJointParameter(m_joint, "NoBoltsMainHoriz", (int)1);
                 double dSCH = (double)Utils.getJointParameter(m_joint, "MainHorizSpacing", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
