@@ -469,7 +469,7 @@ namespace NAJointDesign
             nNumberOfShearCapableBolts = nMaxBoltIndex - nNumberOfMomentCapableBolts;
             if (mom_point_equal_total_arm == true)
                 nNumberOfShearCapableBolts = nNumberOfShearCapableBolts - 1;
-            for (int ii = nMaxBoltIndex - 2; ii >= nNumberOfShearCapableBolts; ii--)
+            for (int ii = nMaxBoltIndex - 2; ii >= nMaxBoltIndex - nNumberOfShearCapableBolts; ii--)
             {
                 shear_point += dfCalcY[ii] + moment_arm;
                 moment_arm += dfCalcY[ii];
