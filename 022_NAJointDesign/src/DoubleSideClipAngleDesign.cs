@@ -564,9 +564,10 @@ namespace NAJointDesign
                 if (nBoltType == 0 || nBoltType == 2)
                 {
                     // Main-bolt sizing may change the diameter and the pattern by ref.
-                    // pPatternOnMain2 was built before this and is not rebuilt.
+                    // pPatternOnMain2 is rebuilt afterwards with the sized diameter.
                     if (presizeBolts(Report, ref pPatternOnMain, true, 1, nTorsorsIndex) == AST.eJointStatus.kJointStatus_ArgumentError)
                         nStatus = AST.eJointStatus.kJointStatus_ArgumentError;
+                    getBoltPatternOnMainBeam(out pPatternOnMain2, false, 2);
                 }
 
                 int nToDo = 0;
@@ -779,7 +780,7 @@ namespace NAJointDesign
             Check.BoltVerticalTopOffset[1] = 0;
             // Vertical position of angle 2 relative to angle 1 on the main, including the stagger
             // shift.
-            Check.BoltVerticalTopOffset[2] = -getAngleTopOffsetToBeam(1) - (-getAngleTopOffsetToBeam(2) + extraOffset);
+            Check.BoltVerticalTopOffset[2] = getAngleTopOffsetToBeam(1) - (getAngleTopOffsetToBeam(2) + extraOffset);
 
             Check.BoltHorizontalLeftOffset[0] = 0;
             Check.BoltHorizontalLeftOffset[1] = 0;
@@ -1206,8 +1207,8 @@ namespace NAJointDesign
                 dfFu1[0] = m_AngleMaterial2.Fu;
             }
 
-            dfThickness1[1] = m_ProfilesData[0].tw;
-            dfFu1[1] = m_ProfilesData[0].Material.Fu;
+            dfThickness1[1] = m_ProfilesData[nSide].tw;
+            dfFu1[1] = m_ProfilesData[nSide].Material.Fu;
 
             Report.AddChapter(Prompts.Instance["JCheck_WeldCheckingOnSecondary"]);
             WeldStrengthCheck Check = new WeldStrengthCheck(NAJoints.DoubleSideClipAngle, new UnitsManager(m_joint.Units), Report, m_NAStandard, m_DesignSystem, dfLength, dfW, m_dfFEXX, nNumPlates, dfThickness1, dfFu1, true);
@@ -1396,6 +1397,9 @@ namespace NAJointDesign
                 // UsedForChecking is false because this is sizing. The check object may then
                 // report or behave differently from a plain verification.
                 Check.UsedForChecking = false;
+                Check.ThreadCondition = m_BoltThreadCondition;
+                Check.BoltStandard = sBoltsStandard;
+                Check.BoltMaterial = sBoltsMaterial;
 
                 if (bBoltsOnMain == true) //check on main
                 {
@@ -1567,9 +1571,8 @@ namespace NAJointDesign
                     Check.UseElasticMethod = m_nBoltCheckMethod;
                 }
 
-                // Thread condition, standard and material are set only in this final fallback
-                // check. The retry loop above relies on whatever defaults BoltStrengthCheck holds
-                // for them.
+                // Thread condition, standard and material are set here as in the retry loop
+                // above.
                 Check.ThreadCondition = m_BoltThreadCondition;
                 Check.BoltStandard = sBoltsStandard;
                 Check.BoltMaterial = sBoltsMaterial;
@@ -3369,7 +3372,7 @@ namespace NAJointDesign
             strWeldElectrode = (string)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "WeldElectrode", strWeldElectrode);  //the electrode selected
 
             int nBoltAlignment = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);  //Bolt alignment: 0 - Treads excluded; 1 - Threads included
-            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", 0);
+            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", m_nBoltCheckMethod);
             int nReportType = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             int nConclusionReportType = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));
 
