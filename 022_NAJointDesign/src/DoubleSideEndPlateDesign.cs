@@ -625,7 +625,7 @@ namespace NAJointDesign
             // plate 2 is shifted, by its top offset relative to plate 1.
             BoltChecking1.BoltVerticalTopOffset[0] = 0.0;
             BoltChecking1.BoltVerticalTopOffset[1] = 0.0;
-            BoltChecking1.BoltVerticalTopOffset[2] = -top1;
+            BoltChecking1.BoltVerticalTopOffset[2] = top1;
 
             BoltChecking1.ThreadCondition = m_BoltThreadCondition;
             BoltChecking1.BoltStandard = (string)Utils.getJointParameter(m_joint, "BoltsStandard", ASDefaultsProvider.Instance.GetDefaultString(401, "Norm"));
@@ -1564,6 +1564,8 @@ namespace NAJointDesign
             // check is repeated so the report matches those values.
             if (JStatus != eJointStatus.PASSED)
             {
+                dfWebThickness = dfWebThicknessOrig;
+                dfFlangeThickness = dfFlangeThicknessOrig;
                 intermed_Report.AddChapter(Prompts.Instance["JCheck_WeldChecking"]);
                 intermed_Report.ConnectionCapacity.resetValues();
                 WeldStrengthCheck WeldChecking;
@@ -1605,7 +1607,7 @@ namespace NAJointDesign
                         true);
                     WeldChecking.WeldLengthAdditional = m_dfWeldLengthOnFlange2;
                 }
-                WeldChecking.WeldThicknessAdditional = dfFlangeThickness;
+                WeldChecking.WeldThicknessAdditional = dfFlangeThicknessOrig;
 
                 WeldChecking.doCheckMaxWeldSize = false;
                 WeldChecking.StrengthCheck1Obj = true;
@@ -2683,7 +2685,6 @@ namespace NAJointDesign
             if (nPlateHeightBy == 2 || nPlateHeightBy == 3)
             {
                 m_dfPlateHeight1 = Convert.ToDouble(Utils.getJointParameter(m_joint, "PlateHeight", 100.0));
-                return;
             }
 
             double dfBoltDiam = ASDefaultsProvider.Instance.GetDefaultDouble(401, "Diameter");
@@ -2712,7 +2713,7 @@ namespace NAJointDesign
             double dfBettwenRowsSpacingGroup3 = Convert.ToDouble(Utils.getJointParameter(m_joint, "SpacingGr3", dfMinIntRowDistRule));
             dfDefaultInnerPlHeight = Convert.ToDouble(Utils.getJointParameter(m_joint, "EndDistance", dfDistToBordEdge));
 
-            if (nLayout == 0 || nLayout == 1 || nLayout == 3 || nLayout == 4)
+            if (nPlateHeightBy != 2 && nPlateHeightBy != 3 && (nLayout == 0 || nLayout == 1 || nLayout == 3 || nLayout == 4))
             {
                 if (nNoBoltsGr1 != 0)
                     m_dfPlateHeight1 += dfDistToFirstBoltRow + (nNoBoltsGr1 - 1) * dfBettwenRowsSpacingGroup;
@@ -2722,7 +2723,7 @@ namespace NAJointDesign
                     m_dfPlateHeight1 += dfDistBetweenGroup2 + (nNoBoltsGr3 - 1) * dfBettwenRowsSpacingGroup3;
                 m_dfPlateHeight1 += dfDefaultInnerPlHeight;
             }
-            else if (nLayout == 2) // ZIG ZAG
+            else if (nPlateHeightBy != 2 && nPlateHeightBy != 3 && nLayout == 2) // ZIG ZAG
             {
                 // Layout 2 starts from LayoutDist and adds a group gap only when an earlier group
                 // has bolts.
@@ -2823,7 +2824,7 @@ namespace NAJointDesign
                 // Width offsets split the width difference evenly, then shift by the difference in
                 // edge distances. Example: widths 250 and 200 with equal edges give 25 on each
                 // side.
-                dBottomOff = m_dfPlateHeight2 - m_dfPlateHeight1 - dfProj1;
+                dBottomOff = m_dfPlateHeight2 - m_dfPlateHeight1 - dTopOff;
                 dLeftOff = (m_dfPlateWidth2 - m_dfPlateWidth1) / 2 - (dfDefaultDistToBordToPlate2 - dfDefaultDistToBordToPlate1);
                 dRightOff = (m_dfPlateWidth2 - m_dfPlateWidth1) / 2 + (dfDefaultDistToBordToPlate2 - dfDefaultDistToBordToPlate1);
             }
@@ -2971,7 +2972,7 @@ namespace NAJointDesign
                 dfReferenceDist4 = (m_dfPlateWidth2 - dfTottalWithBoltsHorizonatlSpace) / 2 - dfBottomCope;
             }
 
-            double dfDefaultTerminalDist1 = Math.Max(Math.Max(dfReferenceDist, dfReferenceDist2), Math.Max(dfReferenceDist3, dfReferenceDist4));
+            double dfDefaultTerminalDist1 = Math.Min(Math.Min(dfReferenceDist, dfReferenceDist2), Math.Min(dfReferenceDist3, dfReferenceDist4));
 
             double dfMinTempThickness;
             // Minimum end distance is 1.75 · bolt diameter rounded up: to 5 mm in metric, or to
@@ -3072,6 +3073,7 @@ namespace NAJointDesign
         {
             string weldStandard;
             int nNAStandard, nLoadCase1, nLoadCase2;
+            m_WeldsThickness.Clear();
             int nUFL, nConnTypes;
 
             // The configuration is read with the AngleColumn joint id. The bolt check method read
