@@ -357,6 +357,7 @@ namespace NAJointDesign
         private JointDesignReport GenerateReportDescription()
         {
             var Report = new JointDesignReport(new UnitsManager(m_joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["FrontPlateSplice_ReportTitle"];
             m_UnitFormattableString = new UnitFormattableString(new UnitsManager(m_joint.Units));
             if (m_NAStandard == NAStandard.LRFD)
@@ -1006,6 +1007,8 @@ namespace NAJointDesign
                 //use initial weld thickness
                 m_joint.SetJointParam(dfInitWebWeldThickness, "WeldThickAtWeb");
                 m_joint.SetJointParam(dfInitFlangeWeldThickness, "WeldThickAtFlange");
+                dfWeldThicknessAtWeb = dfInitWebWeldThickness;
+                dfWeldThicknessAtFlange = dfInitFlangeWeldThickness;
                 objSmallReport.AddChapter(Prompts.Instance["JCheck_WeldChecking"]);
                 objSmallReport.ConnectionCapacity.resetValues();
                 var objCheck = new WeldStrengthCheck(NAJoints.FrontPlateSplice,
@@ -1658,6 +1661,8 @@ namespace NAJointDesign
                     m_joint.SetJointParam(dfInitWebWeldThickness, "WeldThickAtWeb");
                 else
                     m_joint.SetJointParam(dfInitFlangeWeldThickness, "WeldThickAtFlange");
+                dfWeldThicknessAtWeb = dfInitWebWeldThickness;
+                dfWeldThicknessAtFlange = dfInitFlangeWeldThickness;
                 objSmallReport.ConnectionCapacity.resetValues();
                 //Check
                 objSmallReport.AddChapter(Prompts.Instance["JCheck_WeldChecking"]);
@@ -1794,9 +1799,9 @@ namespace NAJointDesign
             var dfVertIntermDistGr1 = (double)Utils.getJointParameter(m_joint,
                 "VertIntermDistGr1", dfDefaultIntermDist);
             var dfBeamH = computeBeamHeightAccordingToPlateDir(0);
-            // With group 1 centred, its start distance is the beam height minus the span of its
-            // rows. This replaces the stored value before the offset search below.
-            if (nCenterGr1 == 1 && nNoLinesGr1 != 0) dfVertStartDistGr1 = dfBeamH - (nNoLinesGr1 - 1) * dfVertIntermDistGr1;
+            // With group 1 centred, its start distance is half of the beam height left beside the
+            // span of its rows. This replaces the stored value before the offset search below.
+            if (nCenterGr1 == 1 && nNoLinesGr1 != 0) dfVertStartDistGr1 = (dfBeamH - (nNoLinesGr1 - 1) * dfVertIntermDistGr1) / 2;
             var dfMinStartOffset = 0.0;
             if (nDistToPrevBolt == 1)
             {
