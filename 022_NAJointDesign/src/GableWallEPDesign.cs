@@ -1065,7 +1065,7 @@ namespace NAJointDesign
                 if (m_ProfilesData[1].SectionShape == "I")
                     dLw_flange = 2.0 * dWidth - dWebThickness + 2.0 * dFlangeThickness;
 
-                if (m_ProfilesData[0].SectionShape != "I")
+                if (m_ProfilesData[1].SectionShape != "I")
                     dFlangeThickness = 0.0;
 
                 // Each side of the partly covered section adds either its plate extent or the
@@ -1328,7 +1328,7 @@ namespace NAJointDesign
                 int nBoltsInX = (int)Utils.getJointParameter(m_joint, "NumberOfBoltsInX", 2);
                 // Applies only when the presize table asks for more rows than the current setting.
                 if (nBoltRows > nBoltsInX)
-                    m_joint.SetJointParam(nBoltsInX, "NumberOfBoltsInX");
+                    m_joint.SetJointParam(nBoltRows, "NumberOfBoltsInX");
             }
 
             setSituationPresizeValues();
@@ -1425,6 +1425,9 @@ namespace NAJointDesign
                     checkBolts.BoltStrengthVerificationAtCombinedForces(m_dfP_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]);
                 }
             }
+
+            if (bInvertRowsInBoltPattern)
+                Array.Reverse(BoltPattern.IntermedDistRows, 0, BoltPattern.IntermedDistRows.Length);
 
             return status;
         }
@@ -1733,6 +1736,7 @@ namespace NAJointDesign
             // duplicate entries.
             if (nTorsorsIndex == 0)
             {
+                m_WeldsThickness.Clear();
                 m_WeldsThickness.Add(new WeldInfo() { Name = Prompts.Instance["JCheck_WeldVer_OnFlange"], Thickness = thickness_weld2 });
                 m_WeldsThickness.Add(new WeldInfo() { Name = Prompts.Instance["JCheck_WeldVer_OnWeb"], Thickness = thickness_weld });
             }
@@ -1832,6 +1836,8 @@ namespace NAJointDesign
                 m_joint.SetJointParam(previousThicknessWeld, "WeldThicknessEndPlateWeb");
                 m_joint.SetJointParam(previousThicknessWeld2, "WeldThicknessEndPlateFlangeTop");
                 m_joint.SetJointParam(previousThicknessWeld2, "WeldThicknessEndPlateFlangeBottom");
+                thickness_weld = previousThicknessWeld;
+                thickness_weld2 = previousThicknessWeld2;
 
                 InternalReport.AddChapter(Prompts.Instance["JCheck_WeldChecking"]);
                 InternalReport.ConnectionCapacity.resetValues();
@@ -1861,6 +1867,7 @@ namespace NAJointDesign
             // listed once and not once per case.
             if (nTorsorsIndex == 0)
             {
+                m_WeldsThickness.Clear();
                 m_WeldsThickness.Add(new WeldInfo() { Name = Prompts.Instance["JCheck_WeldVer_OnFlange"], Thickness = thickness_weld2 });
                 m_WeldsThickness.Add(new WeldInfo() { Name = Prompts.Instance["JCheck_WeldVer_OnWeb"], Thickness = thickness_weld });
             }
@@ -1905,15 +1912,15 @@ namespace NAJointDesign
 
         /// <summary>
         /// The thickness the plate bears on depends on rotation: web thickness when rotated, flange
-        /// thickness otherwise. It is read from profile index 1.
+        /// thickness otherwise. It is read from profile index 0.
         /// </summary>
         private double getMainBeamFaceThickness()
         {
             bool bIsRotated;
             Utils.isMainBeamRotated((IBeam)m_joint.InputObjects[0], (IBeam)m_joint.InputObjects[1], out bIsRotated, true);
             if (bIsRotated)
-                return m_ProfilesData[1].tw;
-            return m_ProfilesData[1].tf;
+                return m_ProfilesData[0].tw;
+            return m_ProfilesData[0].tf;
         }
 
         #endregion
