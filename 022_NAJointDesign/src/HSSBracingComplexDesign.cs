@@ -243,6 +243,7 @@ namespace NAJointDesign
             getInputObjects(out m_Column, out m_Diagonal, out m_AdditionalObject);
             bool bShowLoadCaseName;
             setDefaultValues(true, out bShowLoadCaseName);
+            m_WeldsThickness.Clear();
 
             JointDesignReport Report = GenerateReportDescription();
             UtilsBase.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string>()
@@ -419,6 +420,7 @@ namespace NAJointDesign
             getInputObjects(out m_Column, out m_Diagonal, out m_AdditionalObject);
             bool bShowLoadCaseName;
             setDefaultValues(false, out bShowLoadCaseName);
+            m_WeldsThickness.Clear();
 
             JointDesignReport Report = GenerateReportDescription();
             UtilsBase.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string>()
@@ -1270,6 +1272,7 @@ namespace NAJointDesign
 
             int nShearingSurfaces = 2;
             int nNoIdenticalWelds = 1;
+            int nWeldsCount = m_WeldsThickness.Count;
             double dWeldThicknessSecondStep = dWeldThickness;
             double dWeldThicknessThirdStep = dWeldThickness;
 
@@ -1320,7 +1323,12 @@ namespace NAJointDesign
             // The weld size only grows: the starting size is kept unless the stress-based estimate
             // is larger.
             if (dWeldThicknessSecondStep < dfAllStress)
+            {
                 dWeldThicknessSecondStep = dfAllStress;
+                if (nIndex == 0)
+                    fillerData.dWeldColumnGusset = dWeldThicknessSecondStep;
+                else fillerData.dWeldBaseGusset = dWeldThicknessSecondStep;
+            }
 
             int nCounter = 0;
             JointDesignReport reportCurrent = new JointDesignReport(new UnitsManager(m_joint.Units));
@@ -1411,6 +1419,7 @@ namespace NAJointDesign
             // carrying over its detailed tables.
             Report.Chapter[Report.Chapter.Length - 1] = reportCurrent.Chapter[reportCurrent.Chapter.Length - 1];
 
+            m_WeldsThickness.RemoveRange(nWeldsCount, m_WeldsThickness.Count - nWeldsCount);
             // Weld sizes are gathered only once, for the first load case, so the summary lists
             // each weld once regardless of the number of cases.
             if (nTorsorsIndex == 0)
@@ -1966,10 +1975,10 @@ namespace NAJointDesign
             // Lever arm between the two group centroids, measured inside the span between first
             // and last bolt row (edge distances excluded).
             dfDistBtwWeightCenters = dfTotalDist - dfWeightCenter1 - dfSecWeight;
-            // Counts are doubled because every bolt pattern passed here has two bolt columns, so
-            // each row holds two bolts.
-            nNumberOfMomentCapableBolts = nNumberOfMomentCapableBolts * 2;
-            nNumberOfShearCapableBolts = nNumberOfShearCapableBolts * 2;
+            // Counts are multiplied by the number of bolt columns, since each row holds one bolt
+            // per column.
+            nNumberOfMomentCapableBolts = nNumberOfMomentCapableBolts * (BoltPattern.IntermedDistCols.Length - 1);
+            nNumberOfShearCapableBolts = nNumberOfShearCapableBolts * (BoltPattern.IntermedDistCols.Length - 1);
         }
 
         private void computeWeldInfo(JointFillerData fillerData, eCheckWeld nCheckWeld,
@@ -2019,10 +2028,12 @@ namespace NAJointDesign
                         ConnObjsThicks[0] = fillerData.dEndPlateThickness[nIndex];
                         ConnObjsThicks[1] = dfMainThick;
 
-                        // For this weld, index 0 holds the member strength and index 1 the end
-                        // plate, the reverse of the thickness order.
-                        ConnObjTensileStrength[1] = m_EndPlateMaterial.Fu;
-                        ConnObjTensileStrength[0] = m_ProfilesData[0].Material.Fu;
+                        // For this weld, index 0 holds the end plate strength and index 1 the
+                        // member, the same as the thickness order.
+                        ConnObjTensileStrength[0] = m_EndPlateMaterial.Fu;
+                        if (nIndex == 0)
+                            ConnObjTensileStrength[1] = m_ProfilesData[0].Material.Fu;
+                        else ConnObjTensileStrength[1] = additionalObjectMaterial().Fu;
                         break;
                     }
                 case eCheckWeld.kGussetColumn:
@@ -2561,10 +2572,9 @@ namespace NAJointDesign
 
             if (fillerData.nCreateButtStrap != 0)
             {
-                // For type 2 the edge distance adds the bolt spread to the width instead of
-                // subtracting it.
+                // For type 2 the edge distance is half of the width left after the bolt spread.
                 if (fillerData.nButtStrapType == 2)
-                    fillerData.dButtStrapEdgeDistance = (fillerData.dButtStrapWidth + ((double)(fillerData.nBolt1NoBoltsOblong - 1)) *
+                    fillerData.dButtStrapEdgeDistance = (fillerData.dButtStrapWidth - ((double)(fillerData.nBolt1NoBoltsOblong - 1)) *
                         fillerData.dBolt1IntermedDistOblong) / 2.0;
                 else if (fillerData.nButtStrapWidthLayout == 0)
                     fillerData.dButtStrapEdgeDistance = fillerData.dBolt1EdgeDist;
