@@ -1100,6 +1100,7 @@ namespace NAJointDesign
                 dWeldThickness = dNecessaryThickness;
             }
             int nCont = 0;
+            int nWeldsBefore = m_WeldsThickness.Count;
 
             JointDesignReport tempReport = new JointDesignReport(new UnitsManager(m_joint.Units));
             tempReport.Name = Prompts.Instance["CurrentReport"];
@@ -1166,6 +1167,8 @@ namespace NAJointDesign
             // trial runs never reach the user's report.
             Report.Chapter[Report.Chapter.Length - 1] = tempReport.Chapter[tempReport.Chapter.Length - 1];
 
+
+            m_WeldsThickness.RemoveRange(nWeldsBefore, m_WeldsThickness.Count - nWeldsBefore);
 
            // Weld thicknesses are recorded for the first load case only, so the summary table gets
            // one entry per weld and not one per case.
@@ -1963,9 +1966,8 @@ namespace NAJointDesign
             {
                 if (fillerData.nButtStrapType == 2)
                 {
-                    // Type 2 adds the bolt spread to the width rather than subtracting it. The
-                    // other layouts subtract it.
-                    fillerData.dButtStrapEdgeDistance = (fillerData.dButtStrapWidth + ((fillerData.nBolt1NoBoltsOblong - 1) * fillerData.dBolt1IntermedDistOblong)) / 2;
+                    // Type 2 subtracts the bolt spread from the width, as the other layouts do.
+                    fillerData.dButtStrapEdgeDistance = (fillerData.dButtStrapWidth - ((fillerData.nBolt1NoBoltsOblong - 1) * fillerData.dBolt1IntermedDistOblong)) / 2;
                 }
                 else
                 {
@@ -2033,6 +2035,9 @@ namespace NAJointDesign
                 Utils.useSituationParameter(m_joint, "BoltsSet");
                 Utils.useSituationParameter(m_joint, "Diameter");
                 fillerData.dBoltsDiameter = (double)Utils.getJointParameter(m_joint, "BoltsDiameter", Utils.getDefaultDouble(401, "Diameter"));
+                fillerData.sBoltsStandard = (string)Utils.getJointParameter(m_joint, "BoltsStandard", fillerData.sBoltsStandard);
+                fillerData.sBoltsMaterial = (string)Utils.getJointParameter(m_joint, "BoltsMaterial", fillerData.sBoltsMaterial);
+                fillerData.sBoltsSet = (string)Utils.getJointParameter(m_joint, "BoltsSet", fillerData.sBoltsSet);
         }
 
         private void setDefaultValues(bool bUsedForChecking, out bool bShowLoadCaseName)
