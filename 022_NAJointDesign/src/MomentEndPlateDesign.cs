@@ -529,10 +529,10 @@ namespace NAJointDesign
                     bGetWebDblMaterial = true;
                 }
 
-                // A missing web doubler or a missing top or bottom stiffener counts as already
+                // A missing web doubler, or missing top and bottom stiffeners, counts as already
                 // found, so the search does not wait for a part that may not exist. That material
                 // stays at the default.
-                if (nInputStiffenerTop == 0 || nInputStiffenerBottom == 0)
+                if (nInputStiffenerTop == 0 && nInputStiffenerBottom == 0)
                 {
                     bGetTraStiffMaterial = true;
                 }
