@@ -277,6 +277,7 @@ namespace NAJointDesign
             int nGr1NoLines = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", 2);
             int nGr2NoLines = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", 0);
             int nWeldTypeToSecondaryBeam = (int)Utils.getJointParameter(m_joint, "WeldTypeToSecBeam", 0);
+            m_WeldsThickness.Clear();
 
             for (int i = 0; i < m_sCaseName.Length; ++i)
             {
@@ -372,6 +373,7 @@ namespace NAJointDesign
                 // The flag is cleared before each pass, so only a change made in this pass can
                 // cause another one.
                 m_bRedoAllChecking = false;
+                m_WeldsThickness.Clear();
 
                 JointStatus = eJointStatus.kJointStatusAccepted;
 
@@ -1395,6 +1397,7 @@ namespace NAJointDesign
             if (JointStatus != eJointStatus.kJointStatusAccepted)
             {
                 m_joint.SetJointParam(dfOriginalWeldThickness, "WeldThickMainWeb");
+                dfWeldThickness = dfOriginalWeldThickness;
 
                 CurReport.AddChapter(Prompts.Instance["JCheck_WeldCheckingOnMain"]);
                 CurReport.ConnectionCapacity.resetValues();
@@ -1487,6 +1490,7 @@ namespace NAJointDesign
             if (JointStatus != eJointStatus.kJointStatusAccepted)
             {
                 m_joint.SetJointParam(dfOriginalWeldThickness, "WeldThickAtSecBeam");
+                dfWeldThickness = dfOriginalWeldThickness;
 
                 CurReport.AddChapter(Prompts.Instance["JCheck_WeldCheckingOnSecondary"]);
                 CurReport.ConnectionCapacity.resetValues();
