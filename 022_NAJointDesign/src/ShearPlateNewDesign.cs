@@ -1731,9 +1731,9 @@ namespace NAJointDesign
                     }
                     else
                     {
-                        // For a vertical slot the horizontal length is set to the tolerance alone,
-                        // without the bolt diameter.
-                        BoltPattern.Hole.HorizLength[i] = (i == 0 ? hl_0 : hl_1);
+                        // For a vertical slot the horizontal length is the bolt diameter plus the
+                        // tolerance.
+                        BoltPattern.Hole.HorizLength[i] = _nDBolt + (i == 0 ? hl_0 : hl_1);
                         BoltPattern.Hole.VertLength[i] = dfSlottedDst;
                         BoltPattern.Hole.HorizOffset[i] = 0;
                         BoltPattern.Hole.VertOffset[i] = dfSlottedOffset;
@@ -2063,7 +2063,7 @@ namespace NAJointDesign
             sWeldElectrode = (string)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "WeldElectrode", sWeldElectrode);
             m_BoltThreadCondition = (eBoltThreadCondition)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", (int)eBoltThreadCondition.BOLTS_THREADS_NONE);
             nMomentType = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "MomentType", nMomentType);
-            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", (int)0);
+            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", m_nBoltCheckMethod);
             m_DetailedReportFormat = (eDetailedReportFormat)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             m_ConclusionReportFormat = (eTextReportFormat)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));
             m_DisplayOptions = (eDisplayOptions)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "DisplayOptions", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignDisplayOptions"));
