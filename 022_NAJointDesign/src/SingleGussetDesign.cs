@@ -1441,10 +1441,10 @@ namespace NAJointDesign
             double whitmoreInitialOrigin = 0;
             if (BoltPattern.nv != 0 && BoltPattern.nh != 0)
             {
-                // Whitmore base width for a bolted brace is the spread over the bolt columns at 30
-                // degrees on each side, plus the row extent. Example: nh = 2, sh = 75, nv = 3, sv
-                // = 80 gives 75*2*tan30 + 160, about 246.6.
-                whitmoreInitialOrigin = (BoltPattern.nh - 1) * BoltPattern.sh * 2 * Math.Tan(Math.PI / 6) + (BoltPattern.nv - 1) * BoltPattern.sv;
+                // Whitmore base width for a bolted brace is the spread over the bolt rows along the
+                // brace at 30 degrees on each side, plus the column extent. Example: nh = 2, sh =
+                // 75, nv = 3, sv = 80 gives 160*2*tan30 + 75, about 259.8.
+                whitmoreInitialOrigin = (BoltPattern.nv - 1) * BoltPattern.sv * 2 * Math.Tan(Math.PI / 6) + (BoltPattern.nh - 1) * BoltPattern.sh;
             }
             else
             {
@@ -1670,8 +1670,8 @@ namespace NAJointDesign
             thParts[0] = fillerData.dPlateThickness;
             double dWebOrFlangeTh = 0.0;
 
-            // This test reads the shape of profile 0, but the thickness is taken from profile 1.
-            if (m_ProfilesData[0].SectionShape == "F")
+            // The shape and the thickness are both taken from the brace, profile 1.
+            if (m_ProfilesData[1].SectionShape == "F")
             {
                 dWebOrFlangeTh = m_ProfilesData[1].W;
             }
