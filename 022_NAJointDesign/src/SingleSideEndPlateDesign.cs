@@ -1940,7 +1940,7 @@ namespace NAJointDesign
 		        // This is a first estimate of the weld size from the resultant load. The checks
 		        // below only ever raise the user value to it, never lower it.
 		        dfMaxWeldThickness = nResultantLoad /
-			        (dfPhiW * nPenetration * 0.60 * m_dfFEXX * Math.Cos(45.0) * m_dfWeldLengthOnWeb);
+			        (dfPhiW * nPenetration * 0.60 * m_dfFEXX * Math.Cos(45.0 * Math.PI / 180.0) * m_dfWeldLengthOnWeb);
 	        }
 	        else
 	        {
@@ -1949,7 +1949,7 @@ namespace NAJointDesign
 		        double dfW = 2.0; // w=2.0
 
 		        dfMaxWeldThickness = nResultantLoad /
-			        (nPenetration * 0.60 * m_dfFEXX * Math.Cos(45.0) * m_dfWeldLengthOnWeb / dfW);
+			        (nPenetration * 0.60 * m_dfFEXX * Math.Cos(45.0 * Math.PI / 180.0) * m_dfWeldLengthOnWeb / dfW);
 	        }
 	        if (dfWebWeldThickness < dfMaxWeldThickness)
 		        dfWebWeldThickness = dfMaxWeldThickness;
@@ -2083,14 +2083,14 @@ namespace NAJointDesign
             {
                 double dfPhiW = 0.75;
                 dfMaxWeldThickness = dfForce4Weld 
-                    / (dfPhiW * nPenetration * 0.60 * m_dfFEXX * Math.Cos(45.0) * m_dfWeldLengthOnWeb);
+                    / (dfPhiW * nPenetration * 0.60 * m_dfFEXX * Math.Cos(45.0 * Math.PI / 180.0) * m_dfWeldLengthOnWeb);
             }
             else
             {
                 double dfW = 2.0; // w=2.0
 
                 dfMaxWeldThickness = dfForce4Weld
-                    / (nPenetration * 0.60 * m_dfFEXX * Math.Cos(45.0) * m_dfWeldLengthOnWeb / dfW);
+                    / (nPenetration * 0.60 * m_dfFEXX * Math.Cos(45.0 * Math.PI / 180.0) * m_dfWeldLengthOnWeb / dfW);
             }
             if (dfWebWeldThickness < dfMaxWeldThickness)
 	            dfWebWeldThickness = dfMaxWeldThickness;
@@ -3425,12 +3425,14 @@ namespace NAJointDesign
             if (nHeightBy == (int)eHeightBy.GIVEN_VALUES ||
                 nHeightBy == (int)eHeightBy.RELATED_TO_BEAM_HEIGHT)
             {
+                int nTmpBolts = nNumberOfMomentCapableBolts;
                 nNumberOfMomentCapableBolts = nNumberOfShearCapableBolts;
-                nNumberOfShearCapableBolts = nNumberOfMomentCapableBolts;
+                nNumberOfShearCapableBolts = nTmpBolts;
             }
-            // If every row falls on one side of the mean, one of these counts is zero and the
-            // division gives NaN or infinity for that weight centre.
-            dfInitBoltLevel_up /= nBoldsInUpPart;
+            // With a single row no bolt lies above the mean, so the upper count is zero and its
+            // weight centre stays 0.
+            if (nBoldsInUpPart > 0)
+                dfInitBoltLevel_up /= nBoldsInUpPart;
             dfInitBoltLevel_down /= nBoldsInDownPart;
             //----------------------
             dfDistBtwWeightCenters = dfInitBoltLevel_down - dfInitBoltLevel_up;
@@ -3808,7 +3810,7 @@ namespace NAJointDesign
             else
             {
                 plateWidth = dfEdgeDist1 + dfEdgeDist2 + dfDistBetwLines +
-                    (nNoBoldsPerSide - 1) * dfIntermedDist;
+                    2 * (nNoBoldsPerSide - 1) * dfIntermedDist;
             }
             double dfMaxEdgeDist = Math.Max(dfEdgeDist1, dfEdgeDist2);
             double dfD_min;
