@@ -348,6 +348,7 @@ namespace NAJointDesign
             // Must run first. It fills the required efforts, case names, profile data, plate
             // material and defaults that every check below reads.
             setDefaultValues(true, out bShowLoadCaseName);
+            m_WeldsThickness.Clear();
             int nTypeOfSplice = (int)Utils.getJointParameter(m_joint, "TypeOfSplice", 1);
 
             JointDesignReport Report = GenerateReportDescription();
@@ -442,6 +443,7 @@ namespace NAJointDesign
             {
                 m_bRedoAllChecking = false;
                 Status = eJointStatus.eJoint_CheckOk;
+                m_WeldsThickness.Clear();
                 JointDesignReport Report = GenerateReportDescription();
                 UtilsBase.addConnectedElements(Report, m_joint, m_UnitFormattableString, new List<string>() { AstCrtlDb.Instance.readUPS_PRP(96842) + " 1", AstCrtlDb.Instance.readUPS_PRP(96842) + " 2" });
                 UtilsBase.addForcesAtEdges();
@@ -979,6 +981,8 @@ namespace NAJointDesign
             // Only load case 0 records the weld size, so each weld chapter appears once in the
             // summary.
             if (nTorsorsIndex == 0)
+                m_WeldsThickness.RemoveAll(w => w.Name == sChapterName);
+            if (nTorsorsIndex == 0)
                 m_WeldsThickness.Add(new WeldInfo()
                 {
                     Name = sChapterName,
@@ -1207,6 +1211,8 @@ namespace NAJointDesign
             else
                 Status = eJointStatus.eJointHasErrors;
 
+            if (nTorsorsIndex == 0)
+                m_WeldsThickness.RemoveAll(w => w.Name == sChapterName);
             if (nTorsorsIndex == 0)
                 m_WeldsThickness.Add(new WeldInfo()
                 {
