@@ -336,6 +336,8 @@ namespace NAJointDesign
             RectangularBoltPattern BoltPattern2;
             getBoltPattern(out BoltPattern2, false, 2);
 
+            m_WeldsThickness.Clear();
+
             // Load cases of the two sides are paired by index. When the sides have different case
             // counts, the extra cases of the longer side are never checked.
             for (int i = 0; i < Math.Min(m_sCaseName1.Length, m_sCaseName2.Length); i++)
@@ -351,7 +353,9 @@ namespace NAJointDesign
 
                 Report.AddChapter(Prompts.Instance["ProfileStrengthCheck"]);
                 checkSecondaryBeamProfile(Report, 1, false);
-                nStatus = checkBolts(Report, BoltPattern1, 1);
+                eJointStatus nBoltStatus1 = checkBolts(Report, BoltPattern1, 1);
+                if (i == 0 || nBoltStatus1 == eJointStatus.eJntStatus_NotOK)
+                    nStatus = nBoltStatus1;
                 if (checkPlate(Report, BoltPattern1, 1) == eJointStatus.eJntStatus_NotOK)
                     nStatus = eJointStatus.eJntStatus_NotOK;
                 if (checkBeam(Report, BoltPattern1, 1) == eJointStatus.eJntStatus_NotOK)
@@ -463,6 +467,7 @@ namespace NAJointDesign
                 // this pass can ask for another pass or mark it not OK.
                 m_bRedoAllChecking = false;
                 nStatus = eJointStatus.eJntStatus_OK;
+                m_WeldsThickness.Clear();
 
                 for (int i = 0; i < Math.Min(m_sCaseName1.Length, m_sCaseName2.Length); i++)
                 {
@@ -832,7 +837,7 @@ namespace NAJointDesign
         //------------------------------------------------------------------------
         private eJointStatus checkAxialLoad(JointDesignReport Report, RectangularBoltPattern BoltPattern)
         {
-            double fColumnThickness = m_ProfilesData[1].tw;
+            double fColumnThickness = m_ProfilesData[0].tw;
             string sBoltsStandard = Convert.ToString(Utils.getJointParameter(m_joint, "BoltsStandard", ASDefaultsProvider.Instance.GetDefaultString(401, "Norm")));
             string sBoltsMaterial = Convert.ToString(Utils.getJointParameter(m_joint, "BoltsMaterial", ASDefaultsProvider.Instance.GetDefaultString(401, "Material")));
 
@@ -1072,7 +1077,7 @@ namespace NAJointDesign
             double[] arrBaseExtXY = new double[2];
 
             arrLegExtXY[0] = m_dfPlateThickness;
-            arrLegExtXY[1] = m_ProfilesData[nSide].tw;
+            arrLegExtXY[1] = m_ProfilesData[0].tw;
             arrBaseExtXY[0] = m_PlateMaterial.Fu;
             arrBaseExtXY[1] = m_ProfilesData[0].Material.Fu;
 
@@ -1291,6 +1296,21 @@ namespace NAJointDesign
                     pVector.Project((IPlane)ProjectOverMainBeamPlane);
                     dBottomCopeLength = pVector.Length;
                 }
+            }
+
+            if (nSide == 1)
+            {
+                m_dfTopCopeLength1 = dTopCopeLength;
+                m_dfBottomCopeLength1 = dBottomCopeLength;
+                m_dfTopCopeDepth1 = dTopCopeDepth;
+                m_dfBottomCopeDepth1 = dBottomCopeDepth;
+            }
+            else
+            {
+                m_dfTopCopeLength2 = dTopCopeLength;
+                m_dfBottomCopeLength2 = dBottomCopeLength;
+                m_dfTopCopeDepth2 = dTopCopeDepth;
+                m_dfBottomCopeDepth2 = dBottomCopeDepth;
             }
 
             // The plate height at the main face is recomputed for both sides every time.
