@@ -979,6 +979,10 @@ namespace CNCExport.Factory
             XYZ minPoint = transform.Inverse.OfPoint(rebarBBox.Min);
             XYZ maxPoint = transform.Inverse.OfPoint(rebarBBox.Max);
 
+            slabdatePart.MAX_WIDTH = (int)Math.Round(UnitUtils.ConvertFromInternalUnits(rebarBBox.Max.Y - rebarBBox.Min.Y, UnitTypeId.Millimeters));
+            slabdatePart.MAX_LENGTH = (int)Math.Round(UnitUtils.ConvertFromInternalUnits(rebarBBox.Max.X - rebarBBox.Min.X, UnitTypeId.Millimeters));
+            slabdatePart.PRODUCTION_THICKNESS = (int)Math.Round(UnitUtils.ConvertFromInternalUnits(rebarBBox.Max.Z - rebarBBox.Min.Z, UnitTypeId.Millimeters));
+
             ItContours contourList = new ItContours();
             ItContour contour = new ItContour();
             // A single line from (0,0,0) to (0,1,0) gives CONTOURS one contour, since the cage has
@@ -1523,8 +1527,9 @@ namespace CNCExport.Factory
 			slabData.SlabNo = "Rebar Cage";
 			slabData.PartType = "00";
 
-            // The eight corners of the rebar box are mapped back through the inverse transform, so
-            // the min and max below are the box extents in the transform's axes.
+            // The rebar box is already measured in the transform's axes, so x, y and z are the
+            // extents written below; mapping its corners once more through the inverse transform
+            // would mix the axes of a rotated transform.
             BoundingBoxXYZ bb = rebarBBox;
             XYZ max = bb.Max;
             XYZ min = bb.Min;
@@ -1579,6 +1584,10 @@ namespace CNCExport.Factory
 
             max = new XYZ(maxX, maxY, maxZ);
             min = new XYZ(minX, minY, minZ);
+
+            slabData.MaxLength = Math.Round(UnitUtils.ConvertFromInternalUnits(x, UnitTypeId.Millimeters));
+            slabData.MaxWidth = Math.Round(UnitUtils.ConvertFromInternalUnits(y, UnitTypeId.Millimeters));
+            slabData.ProductionThickness = Math.Round(UnitUtils.ConvertFromInternalUnits(z, UnitTypeId.Millimeters));
 
             // The inverse maps Origin back to the zero point, so the slab position written here is
             // always (0, 0, 0).
@@ -1782,9 +1791,10 @@ namespace CNCExport.Factory
 					double density = assetSA.Density;
 
 					
-					// Each layer's density is multiplied by the wall's whole "Volume" parameter,
-					// not by a volume worked out for that layer.
-					double layerVolume1 = Parameters.GetParameterAsZeroBasedDouble(wall, "Volume");
+					// Each layer's density is multiplied by its share of the wall's "Volume"
+					// parameter, in proportion to the layer width.
+					double layerVolume1 = Parameters.GetParameterAsZeroBasedDouble(wall, "Volume")
+						* layer.Width / wall.WallType.GetCompoundStructure().GetWidth();
 
 					volume += density * layerVolume1;
 				}

@@ -132,6 +132,7 @@ namespace Autodesk.Revit.DB
         public IList<CompoundStructureLayer> GetLayers() => m_layers.ToList();
         public void SetLayers(IList<CompoundStructureLayer> layers) { m_layers = layers.ToList(); for (int i = 0; i < m_layers.Count; i++) m_layers[i].LayerId = i; }
         public double GetLayerWidth(int layerIdx) => m_layers[layerIdx].Width;
+        public double GetWidth() => m_layers.Sum(l => l.Width);
         public ElementId GetMaterialId(int layerIdx) => m_layers[layerIdx].MaterialId;
         public MaterialFunctionAssignment GetLayerFunction(int layerIdx) => m_layers[layerIdx].Function;
         /// <summary>The index of the layer that carries the structure (the first structural layer, else -1).</summary>
