@@ -365,6 +365,10 @@ namespace CNCExport
                 sb.AppendLine("END");
                 // Bars that belong directly to the slab are written before the optional mesh
                 // section. Each steel mat repeats the same RODSTOCK block for its own bars.
+                if (HasNegativeZ(SLABDATE_PART.RODSTOCKS))
+                {
+                    return saveOutcome.NegativeZ;
+                }
                 HandleUXML600Rodstocks(version, sb, SLABDATE_PART.RODSTOCKS);
                 if (!(SLABDATE_PART.REINFORCEMENT == null))
                 {
@@ -392,6 +396,10 @@ namespace CNCExport
                                     sb.AppendLine("END");
                                     if (!(steelmat.RODSTOCKS == null))
                                     {
+                                        if (HasNegativeZ(steelmat.RODSTOCKS))
+                                        {
+                                            return saveOutcome.NegativeZ;
+                                        }
                                         HandleUXML600Rodstocks(version, sb, steelmat.RODSTOCKS);
                                     }
                                     sb.AppendLine("END STEELMAT");
@@ -807,6 +815,11 @@ namespace CNCExport
             }
         }
 
+        private static bool HasNegativeZ(ItRodstocks rodstocks)
+        {
+            return rodstocks.RODSTOCK.Any(r => r.COORDS.Z < 0);
+        }
+
         /// <summary>
         /// Writes text left-aligned and space-padded to requiredLength, then one space. Longer text
         /// is cut off without setting FailedDueToExcessiveDigits. Null gives requiredLength + 1
@@ -860,7 +873,7 @@ namespace CNCExport
             {
                 // A leading minus is removed, so a negative value is written as its magnitude. The
                 // 52c writer rejects negatives with Negative52 before calling this, but the 600
-                // writer does not, so a negative Z or length there comes out positive.
+                // writer rejects only a negative bar Z, so a negative length there comes out positive.
                 if (info.Substring(0, 1).Equals("-"))
                 {
                     info = info.Substring(1);
