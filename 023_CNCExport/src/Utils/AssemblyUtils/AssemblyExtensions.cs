@@ -222,8 +222,7 @@ namespace CNCExport.Utils.AssemblyUtils
                     if (face is CylindricalFace)
                     {
                         var cylindricalFace = face as CylindricalFace;
-                        if (Util.IsEqual(cylindricalFace.Axis, thisWall.Orientation)
-                            || Util.IsEqual(-cylindricalFace.Axis, thisWall.Orientation))
+                        if (Util.IsParallel(cylindricalFace.Axis, XYZ.BasisZ))
                         {
                             cyclFace = cylindricalFace;
                             break;
