@@ -41,10 +41,9 @@ namespace CNCExport.Utils.ElementUtils
                 solids.Add(instanceSolidFromElement);
             }
 
-            // The fallback into instance geometry runs only when the last top-level object was not
-            // a Solid. If earlier objects were solids but the last one was not, instance geometry
-            // is still searched and added as well.
-            if (instanceSolidFromElement == null)
+            // The fallback into instance geometry runs only when no usable top-level solid was
+            // found.
+            if (solids.Count == 0)
             {
                 foreach (var instanceGeometry in elemGeometry.OfType<GeometryInstance>())
                 {
