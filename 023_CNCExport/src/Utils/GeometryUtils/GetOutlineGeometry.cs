@@ -34,11 +34,12 @@ namespace CNCExport.Utils.GeometryUtils
             var doc = assembly.Document;
             var cncOutlines = new List<CNCOutline>();
             var partList = new List<Element>();
+            Transaction transet = null;
 
 
             try
             {
-                var transet = new Transaction(doc, "GetParts");
+                transet = new Transaction(doc, "GetParts");
                 transet.Start();
                 //Create parts
                 var elementIdSet = new List<ElementId> { element.Id };
@@ -50,10 +51,13 @@ namespace CNCExport.Utils.GeometryUtils
                     PartUtils.CreateParts(doc, elementIdSet);
                     doc.Regenerate();
                     var partIdOfElementBeingChecked = elementIdSet.First();
-                    // If part creation leaves no parts, the method returns an empty list before
-                    // the rollback below is reached.
+                    // If part creation leaves no parts, the method rolls back and returns an
+                    // empty list.
                     if (!PartUtils.HasAssociatedParts(doc, partIdOfElementBeingChecked)) 
+                    {
+                        transet.RollBack();
                         return cncOutlines;
+                    }
                     foreach (var partId in PartUtils.GetAssociatedParts(doc,
                         partIdOfElementBeingChecked, false, false))
                     {
@@ -173,6 +177,8 @@ namespace CNCExport.Utils.GeometryUtils
             {
                 // On any exception the outlines gathered so far are returned. Callers can receive
                 // a partial list.
+                if (transet != null && transet.GetStatus() == TransactionStatus.Started)
+                    transet.RollBack();
                 MessageBox.Show(e.ToString());
                 return cncOutlines;
             }
@@ -1103,9 +1109,10 @@ namespace CNCExport.Utils.GeometryUtils
         {
             var doc = element.Document;
             var partList = new List<Element>();
+            Transaction transet = null;
             try
             {
-                var transet = new Transaction(doc, "GetParts");
+                transet = new Transaction(doc, "GetParts");
                 transet.Start();
                 //Create parts
                 var elementIdSet = new List<ElementId> { element.Id };
@@ -1117,7 +1124,10 @@ namespace CNCExport.Utils.GeometryUtils
                     doc.Regenerate();
                     var partIdOfElementBeingChecked = elementIdSet.First();
                     if (!PartUtils.HasAssociatedParts(doc, partIdOfElementBeingChecked))
+                    {
+                        transet.RollBack();
                         return false;
+                    }
 
                     foreach (var partId in PartUtils.GetAssociatedParts(doc,
                         partIdOfElementBeingChecked, false, false))
@@ -1140,6 +1150,8 @@ namespace CNCExport.Utils.GeometryUtils
             }
             catch (Exception e)
             {
+                if (transet != null && transet.GetStatus() == TransactionStatus.Started)
+                    transet.RollBack();
                 MessageBox.Show(e.ToString());
                 return false;
             }
