@@ -14,7 +14,7 @@ namespace CNCExport.Utils.GeometryUtils
         public static string getSolidLayer(Document revitDoc, Solid solid)
         {
             // for each face,get the material and check if the material id is != -1
-            ElementId materialId = null;
+            ElementId materialId = ElementId.InvalidElementId;
             foreach (Face face in solid.Faces)
             {
                 materialId = face.MaterialElementId;
@@ -49,7 +49,7 @@ namespace CNCExport.Utils.GeometryUtils
         public static double getSolidWeightPerUnit(Document revitDoc, Solid solid)
         {
             // for each face,get the material and check if the material id is != -1
-            ElementId materialId = null;
+            ElementId materialId = ElementId.InvalidElementId;
             foreach (Face face in solid.Faces)
             {
                 materialId = face.MaterialElementId;
