@@ -28,6 +28,16 @@ namespace Autodesk.Revit.DB
             return points;
         }
 
+        /// <summary>The point (Origin) and the first derivative (BasisX) at a normalized parameter, by difference within the curve.</summary>
+        public Transform ComputeDerivatives(double parameter, bool normalized)
+        {
+            double lo = Math.Max(0, parameter - 1e-6), hi = Math.Min(1, parameter + 1e-6);
+            var t = Transform.Identity;
+            t.Origin = Evaluate(parameter, true);
+            t.BasisX = Evaluate(hi, true).Subtract(Evaluate(lo, true)).Divide(hi - lo);
+            return t;
+        }
+
         /// <summary>Arcs and ellipses run around a closed path; lines do not.</summary>
         public bool IsCyclic => this is Arc || this is Ellipse;
         public ElementId GraphicsStyleId { get; internal set; } = ElementId.InvalidElementId;

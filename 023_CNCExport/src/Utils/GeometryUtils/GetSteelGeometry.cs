@@ -36,7 +36,7 @@ namespace CNCExport.Utils.GeometryUtils
 
             // The coupler axis follows the last planar centerline segment of the first coupled
             // bar.
-            XYZ direction = (mesh.GetCenterlineCurves(true, false, false, MultiplanarOption.IncludeOnlyPlanarCurves, 0).LastOrDefault() as Line).Direction;
+            XYZ direction = mesh.GetCenterlineCurves(true, false, false, MultiplanarOption.IncludeOnlyPlanarCurves, 0).LastOrDefault().ComputeDerivatives(1, true).BasisX.Normalize();
             XYZ newDirection = transform.Inverse.OfVector(direction);
 
             // A horizontal axis is taken across the bar direction; for a vertical bar the Z cross
@@ -294,14 +294,16 @@ namespace CNCExport.Utils.GeometryUtils
                     }
 
                     IList<Curve> curvesTemp = curveList;
-                    // Each bar position gets its own transform, but only the first curve of the
-                    // shared list is replaced, and that list is reused for every position.
+                    // Each bar position gets its own transform, applied to every curve of the
+                    // shared list, and that list is reused for every position.
                     for (int i = 0; i < rebarInSys.Quantity; i++) {
                         CNCBar barNew = new CNCBar();
                         Transform t = rebarInSys.GetBarPositionTransform(i);
                         // Writing through curvesTemp changes curveList, because both names refer
                         // to the same list.
-                        curvesTemp[0] = curves[0].CreateTransformed(t);
+                        for (int k = 0; k < curves.Count; k++) {
+                            curvesTemp[k] = curves[k].CreateTransformed(t);
+                        }
                         barNew = CreatePXMLBar(ElementTransform, curveList, rebarInSys.GetBendData().HookBendRadius, rebarInSys.GetBendData().BarModelDiameter, material);
                         cncBarList.Add(barNew);
                     }
@@ -326,14 +328,16 @@ namespace CNCExport.Utils.GeometryUtils
                     }
 
                     IList<Curve> curvesTemp = curveList;
-                    // Each bar position gets its own transform, but only the first curve of the
-                    // shared list is replaced, and that list is reused for every position.
+                    // Each bar position gets its own transform, applied to every curve of the
+                    // shared list, and that list is reused for every position.
                     for (int i = 0; i < rebarInSys.Quantity; i++) {
                         CNCBar barNew = new CNCBar();
                         Transform t = rebarInSys.GetBarPositionTransform(i);
                         // Writing through curvesTemp changes curveList, because both names refer
                         // to the same list.
-                        curvesTemp[0] = curves[0].CreateTransformed(t);
+                        for (int k = 0; k < curves.Count; k++) {
+                            curvesTemp[k] = curves[k].CreateTransformed(t);
+                        }
                         barNew = CreatePXMLBar(ElementTransform, curveList, rebarInSys.GetBendData().HookBendRadius, rebarInSys.GetBendData().BarModelDiameter, material);
                         cncBarList.Add(barNew);
                     }
