@@ -199,12 +199,10 @@ namespace Revit.PrintHarness
         /// <returns></returns>
         public string ViewGroup(Autodesk.Revit.DB.View view)
         {
-            // Sheets are checked first and each forms its own group, named by number and title,
-            // e.g. "A101 - Plan", rather than the shared Sheets name.
+            // Sheets are checked first and all share the Sheets group name.
             if (view is ViewSheet)
             {
-                ViewSheet sheet = view as ViewSheet;
-                return sheet.SheetNumber + " - " + sheet.Name;
+                return Sheets;
             }
 
             // view must not be null here, unlike the name methods below, which check for it.
