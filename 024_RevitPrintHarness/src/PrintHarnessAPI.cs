@@ -76,14 +76,16 @@ namespace Revit.PrintHarness
                     result = externalCommand.Execute(uiApp, ref message);
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                message = ex.Message;
+                result = Result.Failed;
             }
             finally
             {
                 // Restores the thread's original UI culture so the change made above does not leak
                 // into the host after the command returns, including when an exception was
-                // swallowed.
+                // caught.
                 if (sysCultureInfo != System.Threading.Thread.CurrentThread.CurrentUICulture)
                 {
                     System.Threading.Thread.CurrentThread.CurrentUICulture = sysCultureInfo;
