@@ -398,7 +398,7 @@ internal partial class Module1
   {
     StringParameterValue* stringParameterValuePtr = *(StringParameterValue**) _Right;
     *(long*) _Right = 0L;
-    *(long*) self = (long) stringParameterValuePtr;
+    Module1.but(self, (ParameterValue*) stringParameterValuePtr);
     return self;
   }
 
