@@ -274,8 +274,7 @@ namespace Dynamo.Translation.Models
             return base.UpdateValueCore(updateValueParams);
         }
         /// <summary>
-        /// Nothing is written when there are no conditions; DeserializeCore then leaves the list
-        /// unchanged.
+        /// Nothing is written when there are no conditions; DeserializeCore then clears the list.
         /// </summary>
         protected override void SerializeCore(XmlElement element, Graph.SaveContext context) //Called when saving
         {
@@ -316,6 +315,8 @@ namespace Dynamo.Translation.Models
 
             if (conditions == null)
             {
+                this.conditions = [];
+                this.RaisePropertyChanged(nameof(Conditions));
                 return;
             }
 
