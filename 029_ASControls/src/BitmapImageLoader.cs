@@ -177,6 +177,7 @@ namespace ASControls
                         Bitmap bmp = new Icon(str, new System.Drawing.Size(96, 96)).ToBitmap();
                         System.IO.MemoryStream ms = new System.IO.MemoryStream();
                         bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                        ms.Seek(0, System.IO.SeekOrigin.Begin);
 
                         image = new System.Windows.Media.Imaging.BitmapImage();
                         image.BeginInit();
@@ -243,11 +244,11 @@ namespace ASControls
                 return image;
             }
 
-            // An existing file is loaded directly. The absolute Uri requires imageName to be a
-            // rooted path.
+            // An existing file is loaded directly. The name is made a full path for the absolute
+            // Uri.
             if (System.IO.File.Exists(imageName))
             {
-                image = new System.Windows.Media.Imaging.BitmapImage(new Uri(imageName, UriKind.Absolute));
+                image = new System.Windows.Media.Imaging.BitmapImage(new Uri(Path.GetFullPath(imageName), UriKind.Absolute));
             }
             if (image == null)
             {
