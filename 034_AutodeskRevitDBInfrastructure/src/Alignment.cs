@@ -427,11 +427,11 @@ namespace Autodesk.Revit.DB.Infrastructure
                 }
 
                 alignmentType.SetShape(viewBuilder);
-                // Giving the type shape builder-based view geometry first and then the combined 3D
-                // point and curve list refreshes the shape used in plan and 3D alike. The instance
-                // geometry made below is drawn from this type through the library key, so the type
-                // has to be updated before the instance.
-                alignmentType.SetShape(new List<GeometryObject>(new List<GeometryObject>(revitAlignmentData.Points3d).Concat(revitAlignmentData.TypeCurves3d)));
+                // Giving the type shape builder-based view geometry first and then appending the
+                // combined 3D point and curve list refreshes the shape used in plan and 3D alike.
+                // The instance geometry made below is drawn from this type through the library
+                // key, so the type has to be updated before the instance.
+                alignmentType.AppendShape(new List<GeometryObject>(new List<GeometryObject>(revitAlignmentData.Points3d).Concat(revitAlignmentData.TypeCurves3d)), DirectShapeTargetViewType.DrawingArea3d);
 
                 String definitionUniqueKey = revitAlignmentData.GUID;
                 DirectShapeLibrary directShapeLibrary = DirectShapeLibrary.GetDirectShapeLibrary(document);

@@ -2,7 +2,8 @@
 // view), DirectShape (an element of a category with its shape and options), DirectShapeLibrary
 // (definitions registered by key in a document, from which instances take their geometry),
 // ViewShapeBuilder and the options classes. Geometry is kept as given; instances get their
-// definition's type geometry transformed.
+// definition's type geometry transformed. A type's SetShape replaces its whole shape (every kind
+// of view), AppendShape adds to the shape of one kind of view.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,6 +71,7 @@ namespace Autodesk.Revit.DB
         public void SetShape(IList<GeometryObject> shape)
         {
             Document?.CheckModifiable();
+            Shapes.Clear();
             Shapes[DirectShapeTargetViewType.DrawingArea3d] = shape.ToList();
             Document?.NoteModified(Id);
         }
@@ -77,6 +79,7 @@ namespace Autodesk.Revit.DB
         public void SetShape(ViewShapeBuilder builder)
         {
             Document?.CheckModifiable();
+            Shapes.Clear();
             Shapes[builder.ViewType] = builder.Shape.ToList();
             Document?.NoteModified(Id);
         }
