@@ -84,7 +84,7 @@ namespace Jalranix.ZALRERIO {
                 string oldAssemblyTypeName = assemblyType.Name;
                 // A name that already starts with the assembly name is left as is, so repeated
                 // runs do not stack the prefix.
-                if (oldAssemblyTypeName.StartsWith(name) || name.isNull() || name.Length <= 0) continue;
+                if (name.isNull() || name.Length <= 0 || oldAssemblyTypeName.StartsWith(name)) continue;
 
                 //Getting the part production number
                 string docPartProdNumber = Regex.Match(oldAssemblyTypeName, @"\d+").Value;
