@@ -43,11 +43,12 @@ namespace Jalranix.ZALRERIO {
                 // The window and its dispatcher live on this thread; all later calls are
                 // marshalled to it through Dispatcher.FromThread.
                 _thread = new Thread(() => {
-                    // The event fires before the window is created, so Start can return before it
-                    // exists; the null checks in later calls cover that gap.
-                    windowShown.Set();
                     // must be created on the same thread that is invoked later via INVOKE
                     CreateProgressWindow(command, maxValue);
+                    // Creates this thread's dispatcher so Dispatcher.FromThread finds it.
+                    Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
+                    // The event fires once the window and dispatcher exist, so Start returns only then.
+                    windowShown.Set();
 
                     // Runs the message loop until Finish calls InvokeShutdown.
                     Dispatcher.Run();
@@ -59,7 +60,7 @@ namespace Jalranix.ZALRERIO {
                 _thread.SetApartmentState(ApartmentState.STA);
                 _thread.Start();
 
-                // Blocks the caller only until the thread has started.
+                // Blocks the caller until the thread has built the window and its dispatcher.
                 windowShown.WaitOne();
             }
         }
