@@ -176,8 +176,8 @@ namespace Jalranix.ZALRERIO.Commands
         }
       }
 
-      // Once something has been deleted, the result depends on whether a commit is already in
-      // progress: proceed with commit if it is not, and roll back if it is.
+      // Once something has been deleted, processing proceeds with commit, whether or not a commit
+      // is already in progress.
       if (ign)
       {
         bool commitingTrans = fa.IsTransactionBeingCommitted();
@@ -187,7 +187,7 @@ namespace Jalranix.ZALRERIO.Commands
         }
         else
         {
-          e.SetProcessingResult(FailureProcessingResult.ProceedWithRollBack);
+          e.SetProcessingResult(FailureProcessingResult.ProceedWithCommit);
         }
       }
     }
