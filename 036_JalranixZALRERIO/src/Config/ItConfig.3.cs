@@ -141,7 +141,7 @@ namespace Jalranix.ZALRERIO.Config
 
             var dt1 = OpeningReinforcement.Type1(l1, doc);
             dt1.writeToConfig(nodeReinfTypes);
-            dt1 = OpeningReinforcement.Type1(l2, doc);
+            dt1 = OpeningReinforcement.Type2(l2, doc);
             dt1.writeToConfig(nodeReinfTypes);
 
             return true;
@@ -326,7 +326,7 @@ namespace Jalranix.ZALRERIO.Config
                             doc1 = _lclcfgSWWallDoorReinforcementType1;
 
                             window2 = _lclcfgSWWOpeningReinforcementType2;
-                            window1 = _lclcfgSWWOpeningReinforcementType2;
+                            window1 = _lclcfgSWWOpeningReinforcementType1;
 
                             linetel1 = _lclcfgWallSWLintelReinforcementType1;
                             linetel2 = _lclcfgWallSWLintelReinforcementType2;
@@ -338,7 +338,7 @@ namespace Jalranix.ZALRERIO.Config
                             doc1 = _lclcfgWallDoorReinforcementType1;
 
                             window2 = _lclcfgSDWOpeningReinforcementType2;
-                            window1 = _lclcfgSDWOpeningReinforcementType2;
+                            window1 = _lclcfgSDWOpeningReinforcementType1;
 
                             linetel1 = _lclcfgWallLintelReinforcementType1;
                             linetel2 = _lclcfgWallLintelReinforcementType2;
