@@ -305,7 +305,7 @@ namespace Jalranix.ZALRERIO.Config
                 var nodeDefReinfTypes = nodeReinfWalls.getNamedChildren(_NodeDefReinfType);
                 // Only the first DefReinfType child is reset. Any further entries keep their From
                 // value.
-                if (nodeDefReinfTypes.isNotNull())
+                if (nodeDefReinfTypes.isNotNull() && nodeDefReinfTypes.Any())
                     nodeDefReinfTypes.FirstOrDefault()[_NodetxtcolFrom].valueAsDouble = 0.0;
 
                 // The edge node is handled only after the area node was found.
@@ -313,7 +313,7 @@ namespace Jalranix.ZALRERIO.Config
                 if (nodeReinfWallsE.isNull())
                     return;
                 nodeDefReinfTypes = nodeReinfWallsE.getNamedChildren(_NodeDefReinfType);
-                if (nodeDefReinfTypes.isNotNull())
+                if (nodeDefReinfTypes.isNotNull() && nodeDefReinfTypes.Any())
                     nodeDefReinfTypes.FirstOrDefault()[_NodetxtcolFrom].valueAsDouble = 0.0;
             };
 
