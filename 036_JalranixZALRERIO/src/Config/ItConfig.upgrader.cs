@@ -825,8 +825,9 @@ namespace Jalranix.ZALRERIO.Config
             {
                 // Indexing with rootNode[...] only looks up the path and does not create it,
                 // unlike forcePath.
-                var insertsNode = rootNode[
-                    formatConfigNodePath(_NodeWall, node, _NodeElement, _NodeBracingInserts)];
+                var insertsNode = node == _NodeSolidWall
+                    ? rootNode[formatConfigNodePath(_NodeWall, node, _NodeElement, _NodeBracingInserts)]
+                    : rootNode[formatConfigNodePath(_NodeWall, _NodeMultiLayeredWall, node, _NodeElement, _NodeBracingInserts)];
                 if (insertsNode.isNull())
                     return;
 
