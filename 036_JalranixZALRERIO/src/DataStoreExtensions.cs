@@ -609,7 +609,8 @@ namespace Jalranix.ZALRERIO
 			}
 
 			// The reflected property and method handles are cached in static fields after the
-			// first successful lookup and reused for every later call.
+			// first successful lookup and reused for later calls; the entry value handle is
+			// looked up again when the entry type differs.
 			var members = membersInfo.GetValue(extData, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { }, null);
 			if (members == null)
 				return default(T);
@@ -643,7 +644,7 @@ namespace Jalranix.ZALRERIO
 					if (extEntry == null)
 						continue;
 
-					if (extValueValue == null)
+					if (extValueValue == null || extValueValue.ReflectedType != extEntry.GetType())
 					{
 						extValueValue = extEntry.GetType().GetProperty("Value", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 						if (extValueValue == null)
