@@ -128,7 +128,7 @@ internal class DimLineAnnotater
 
       var widthParam = tt.get_Parameter(BuiltInParameter.TEXT_WIDTH_SCALE);
       if (widthParam.isNotNull())
-        widthParam.Set(2.MilimiterToFoot());
+        widthParam.Set(2.0);
     }
     return tt;
   }
