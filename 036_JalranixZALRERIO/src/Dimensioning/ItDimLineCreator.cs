@@ -142,6 +142,7 @@ namespace Jalranix.ZALRERIO.Dimensioning
 				// returns at this point.
 				if (dimTypeName == string.Empty)
 				{
+					this.annotator = new DimLineAnnotater(this.view, this.dDistanceDimLineToDimLine);
 					return;
 				}
 				this.dimType = getDimensionType(dimTypeName, DimensionStyleType.Linear);
@@ -303,13 +304,17 @@ namespace Jalranix.ZALRERIO.Dimensioning
 			this.viewDirection = -this.view.ViewDirection.asVector().normalize();
 			this.xVec = this.view.RightDirection.asVector().normalize();
 			this.yVec = this.view.UpDirection.asVector().normalize();
-			// The center of the local extents is moved into view coordinates when a component
-			// exists. Every left/right and below/above decision compares against this point.
+			// The center of the local extents is moved into view coordinates using the component's
+			// or assembly's ecs. Every left/right and below/above decision compares against this point.
 			this.midpoint = (this.componentExtents.minPoint + this.componentExtents.maxPoint.asVector()) / 2;
 			if (null != component)
 			{ 
 				this.midpoint.transformBy(this.matWcsToEcsView * this.component.ecs());
 			}			
+			else
+			{
+				this.midpoint.transformBy(this.matWcsToEcsView * this.assembly.ecs());
+			}
 
 			this.polyLst = new List<ItGePolyline2d>();
 
@@ -594,7 +599,7 @@ namespace Jalranix.ZALRERIO.Dimensioning
 					if (bDimensionOpenings)
 					{
 						bool bWindowRecessBlockout = false;
-						foreach (ItMountingPartDimensionData mpdata in listMountingPartData)
+						foreach (ItMountingPartDimensionData mpdata in listMountingPartData ?? Enumerable.Empty<ItMountingPartDimensionData>())
 						{
 							if (mpdata is null)
 								continue;
@@ -1180,7 +1185,7 @@ namespace Jalranix.ZALRERIO.Dimensioning
 			int levelOfDetermination = data.LevelOfDetermination();
 
 			int quality = 0;
-			if (data.category.Name == mountingPartData.categoryName)
+			if (data.category != null && data.category.Name == mountingPartData.categoryName)
 			{
 				quality = 1;
 
@@ -1408,7 +1413,7 @@ namespace Jalranix.ZALRERIO.Dimensioning
 						ItLogging.printException(ex);
 						// If a line is too short to build, only a warning is posted. The loop
 						// continues, and bCreationSucceeded is not cleared by this.
-						ItFailures.PostFailure(ItFailures.DimensionLineToShortWarning, this.component.Id);
+						ItFailures.PostFailure(ItFailures.DimensionLineToShortWarning, this.component.isNotNull() ? this.component.Id : this.assembly.Id);
 					}
 
 					if (dimensionLine.isNotNull())
