@@ -244,6 +244,8 @@ namespace Jalranix.ZALRERIO.Dimensioning
             foreach (ItMountingPartDimensionData mountingPartData in listMountingPartData )
             {
                 var solidFaces = mountingPartData.getSolidFaces(view);
+                if (solidFaces == null)
+                    continue;
                 foreach ( var face in solidFaces )
                 {
                     foreach( var curve in face.curves )
