@@ -21,7 +21,7 @@ namespace Jalranix.ZALRERIO
 		private static readonly Autodesk.Revit.DB.ForgeTypeId lengthUnit = UnitTypeId.Feet;
 		private static readonly Autodesk.Revit.DB.ForgeTypeId densityUnitType = SpecTypeId.MassDensity;
 		private static readonly Autodesk.Revit.DB.ForgeTypeId densityUnit = UnitTypeId.KilogramsPerCubicMeter;
-		private static readonly Autodesk.Revit.DB.ForgeTypeId massUnitType = SpecTypeId.MassDensity;
+		private static readonly Autodesk.Revit.DB.ForgeTypeId massUnitType = SpecTypeId.Mass;
 		private static readonly Autodesk.Revit.DB.ForgeTypeId massUnit = UnitTypeId.Kilograms;
 
 		private static readonly string _lclError = RalraNia.Localisation.Localise("error");
