@@ -325,9 +325,9 @@ namespace Jalranix.ZALRERIO
                 return;
             }
 
-            // Ids that do not resolve give null entries, which the element overload then passes
-            // on.
-            List<Element> elements = elementIds.Select(doc.GetElement).ToList();
+            // Ids that do not resolve give null entries, which are dropped before the element
+            // overload is called.
+            List<Element> elements = elementIds.Select(doc.GetElement).Where(e => e != null).ToList();
             setShellType(elements);
         }
 
@@ -667,12 +667,12 @@ namespace Jalranix.ZALRERIO
                     }
                 }
 
-                // The failure is posted at most once, on the first slanted face; without
-                // postFailure the loop continues and the method returns false even when a slanted
-                // face was found.
-                if (foundSlantedFace & postFailure)
+                // The failure is posted at most once, on the first slanted face, and only with
+                // postFailure; the method returns true as soon as a slanted face is found.
+                if (foundSlantedFace)
                 {
-                    ItFailures.PostFailure(ItFailures.UnsupportedElementGeometry, elem.Id);
+                    if (postFailure)
+                        ItFailures.PostFailure(ItFailures.UnsupportedElementGeometry, elem.Id);
                     return true;
                 }
             }
