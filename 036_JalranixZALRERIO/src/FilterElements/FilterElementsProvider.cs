@@ -120,7 +120,7 @@ namespace Jalranix.ZALRERIO.FilterElements
 
             // Distinct and Union with the element comparer keep a wall that appears both directly
             // and through its parts from being returned twice.
-            var walls = (from wall in elemMainSubElements1.Distinct(RvtComparer.ElementEqualityComparer).OfType<Autodesk.Revit.DB.Wall>().Union(assysSubElementsadd.OfType<Autodesk.Revit.DB.Wall>()).ToList()
+            var walls = (from wall in elemMainSubElements1.Distinct(RvtComparer.ElementEqualityComparer).OfType<Autodesk.Revit.DB.Wall>().Union<Autodesk.Revit.DB.Wall>(assysSubElementsadd.OfType<Autodesk.Revit.DB.Wall>(), RvtComparer.ElementEqualityComparer).ToList()
                         where !IsStraight(wall)                         
                         select wall as Autodesk.Revit.DB.Element).ToList();
 
