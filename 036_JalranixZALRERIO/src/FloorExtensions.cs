@@ -22,8 +22,8 @@ namespace Jalranix.ZALRERIO
 					return cachedNormal;
 			}
 
-			ItGeVector3d vShifting = floor.shiftingDirection();
-			ItGeVector3d vStressing = floor.stressingDirection();
+			ItGeVector3d vShifting = floor.shiftingDirection(ignoreCache);
+			ItGeVector3d vStressing = floor.stressingDirection(ignoreCache);
 			// Shifting (0,-1,0) × stressing (1,0,0) gives (0,0,1), so the normal points up for any
 			// span angle.
 			ItGeVector3d vNormal = vShifting.crossProduct(vStressing);
@@ -77,7 +77,7 @@ namespace Jalranix.ZALRERIO
 
 			// Origin comes from world extents, so it is never built from the local frame it helps
 			// define.
-			ItGeBoundBlock3d bbox = floor.getWorldExtents();
+			ItGeBoundBlock3d bbox = floor.getWorldExtents(ignoreCache);
 			// Centre of the world bounding box, e.g. min (0,0,0) and max (4,2,0.2) give (2,1,0.1).
 			var vOrigin = (bbox.minPoint + bbox.maxPoint.asVector()) / 2;
 			ItGeometryCache.setOrigin(floor, vOrigin);
@@ -97,7 +97,7 @@ namespace Jalranix.ZALRERIO
 			ItGeMatrix3d ecs = new ItGeMatrix3d();
 			// Axes are shifting as X, stressing as Y and normal as Z, placed at the world-box
 			// centre.
-			ecs.setCoordSystem(floor.origin(), floor.shiftingDirection(), floor.stressingDirection(), floor.normal());
+			ecs.setCoordSystem(floor.origin(ignoreCache), floor.shiftingDirection(ignoreCache), floor.stressingDirection(ignoreCache), floor.normal(ignoreCache));
 			ItGeometryCache.setEcs(floor, ecs);
 			return ecs;
 		}
@@ -145,7 +145,7 @@ namespace Jalranix.ZALRERIO
 			// Computed once outside the loop instead of per point.
 			ItGeMatrix3d GeMInv = null;
 			if (!bWcs)
-				GeMInv = floor.ecsInverse();
+				GeMInv = floor.ecsInverse(ignoreCache);
 
 			ItGeBoundBlock3d targetVolume = null;
 			for (int e = 0; e < solid.Edges.Count; e++)
@@ -182,7 +182,7 @@ namespace Jalranix.ZALRERIO
 		}
 
 		/// <summary>
-		/// Returns layer ids, not positions, though callers compare them with a layer index.
+		/// Returns layer positions, which callers compare with a layer index.
 		/// </summary>
 		private static List<int> GetIndexesOfMembraneLayers(CompoundStructure structure)
 		{
@@ -191,10 +191,10 @@ namespace Jalranix.ZALRERIO
 				return ret;
 
 			var layers = structure.GetLayers().ToList();
-			foreach (var item in layers)
+			for (int i = 0; i < layers.Count; i++)
 			{
-				if (item.Function == MaterialFunctionAssignment.Membrane)
-					ret.Add(item.LayerId);
+				if (layers[i].Function == MaterialFunctionAssignment.Membrane)
+					ret.Add(i);
 			}
 
 			return ret;
