@@ -226,11 +226,11 @@ namespace Jalranix.ZALRERIO
 			if (!m_AssemblyMainElements.Contains(id))
 				return false;
 
-			// The id argument is only checked for registration; removal and members always use
-			// part.Id, so members is null unless the part itself was registered.
-			m_AssemblyMainElements.Remove(part.Id);
-			var members = getMemberList(part.Id);
-			m_AssemblyMembers.Remove(part.Id);
+			// The registered id is removed and its collected members are taken for the part's
+			// assembly.
+			m_AssemblyMainElements.Remove(id);
+			var members = getMemberList(id);
+			m_AssemblyMembers.Remove(id);
 
 			using (var tr = ItTransactionManager.Instance.start(document, Localisation.Localise("ZALRERIO Create Assembly")))
 			{
