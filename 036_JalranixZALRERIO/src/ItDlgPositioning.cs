@@ -111,6 +111,7 @@ namespace Jalranix.ZALRERIO
             if (getStartPosNo() == Int32.MaxValue)
             {
                 MessageBox.Show(_lclErrorMessageInvalidPOsNr, _lclError, MessageBoxButtons.OK, MessageBoxIcon.Error);                
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
             }
         }
         /// <summary>
