@@ -1244,8 +1244,8 @@ namespace Jalranix.ZALRERIO
             Autodesk.Revit.DB.FailureDefinition.CreateFailureDefinition(GenCamNonZPrismatic, Autodesk.Revit.DB.FailureSeverity.Warning, RalraNia.Localisation.Localise("nonZPrismatic"));
             Autodesk.Revit.DB.FailureDefinition.CreateFailureDefinition(GenCamUxml52NegAssembly, Autodesk.Revit.DB.FailureSeverity.Warning, RalraNia.Localisation.Localise("uxml52NegAssembly"));
             Autodesk.Revit.DB.FailureDefinition.CreateFailureDefinition(GenCamUxml52NegRebar, Autodesk.Revit.DB.FailureSeverity.Warning, RalraNia.Localisation.Localise("uxml52NegRebar"));
-            // The text key here is the same one used for GenCamUxml52NegRebar just above.
-            Autodesk.Revit.DB.FailureDefinition.CreateFailureDefinition(GenCamUxml52TooManyDigits, Autodesk.Revit.DB.FailureSeverity.Warning, RalraNia.Localisation.Localise("uxml52NegRebar"));
+            // The text key here follows the naming of the other Uxml 5.2 entries.
+            Autodesk.Revit.DB.FailureDefinition.CreateFailureDefinition(GenCamUxml52TooManyDigits, Autodesk.Revit.DB.FailureSeverity.Warning, RalraNia.Localisation.Localise("uxml52TooManyDigits"));
             Autodesk.Revit.DB.FailureDefinition.CreateFailureDefinition(GenCamUxml52TooManyDigitsRebar, Autodesk.Revit.DB.FailureSeverity.Warning, RalraNia.Localisation.Localise("uxml52TooManyDigitsRebar"));
             Autodesk.Revit.DB.FailureDefinition.CreateFailureDefinition(GenCamNoProdNo, Autodesk.Revit.DB.FailureSeverity.Warning, RalraNia.Localisation.Localise("noProdNo"));
             Autodesk.Revit.DB.FailureDefinition.CreateFailureDefinition(GenCamProjectEditorWarningContent, Autodesk.Revit.DB.FailureSeverity.Error, RalraNia.Localisation.Localise("projectEditorWarningContent"));
