@@ -367,7 +367,8 @@ namespace Jalranix.ZALRERIO
             if (!bSameFile)
             {
                 _app = app;
-                oldFile = app.SharedParametersFilename;
+                if (oldFile == null)
+                    oldFile = app.SharedParametersFilename;
                 app.SharedParametersFilename = strSharedParamFile;
             }
 
