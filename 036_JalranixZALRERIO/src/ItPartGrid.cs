@@ -71,8 +71,9 @@ namespace Jalranix.ZALRERIO
             }
             // Ids are swapped before the widths are read, because the widths come from the start
             // and end values, which have not changed yet.
-            listGrid[ipos1].idPart = idPart2;
-            listGrid[ipos2].idPart = idPart1;
+            ElementId idTmp = listGrid[ipos1].idPart;
+            listGrid[ipos1].idPart = listGrid[ipos2].idPart;
+            listGrid[ipos2].idPart = idTmp;
 
             double diff = listGrid[ipos2].breite - listGrid[ipos1].breite;
             for (int i = ipos1; i <= ipos2; i++)
