@@ -239,14 +239,18 @@ namespace Jalranix.ZALRERIO
         //BEWARE!! after adding locking levels, the PosNo have to be completely regenerated, according the the line described above
 
         var lastPositioning = elementStartNumbers[0];
-        for (int i = 0; i < elementStartNumbers.Count; i++)
+        for (int i = 1; i < elementStartNumbers.Count; i++)
         {
           var ii = elementStartNumbers[i];
           if (lastPositioning.locked())
           {
             result[elementType].AddRange(LevelExtensions.getAllLevel(lastPositioning, ii, doc).Select(e => e.Id));
           }
+          lastPositioning = ii;
         }
+        // The last setting's range has no upper bound.
+        if (lastPositioning.locked())
+          result[elementType].AddRange(LevelExtensions.getAllLevel(lastPositioning, lastPositioning, doc).Select(e => e.Id));
       }
     }
 
@@ -369,7 +373,7 @@ namespace Jalranix.ZALRERIO
               string assemblyName = data.getAssemblyName();
               AssemblyType assemblyType = instance.assemblyType();
               string typeName = assemblyType.Name;
-              if (!typeName.StartsWith(assemblyName) && assemblyName.isNotNull() && (assemblyName.Length > 0))
+              if (assemblyName.isNotNull() && (assemblyName.Length > 0) && !typeName.StartsWith(assemblyName))
               {
                 // This throws if the type has no entry in posNoDict. Callers pass only types that
                 // were numbered or shifted in this run.
@@ -1091,6 +1095,8 @@ namespace Jalranix.ZALRERIO
 
     private static List<Tuple<string, double, int, bool>> getLevelSettingsFromProjData(ItProjectData projectData, ElementType elemType)
     {
+      if (projectData == null)
+        return new List<Tuple<string, double, int, bool>>();
       var projData = projectData.getProjData(elemType) as IItProjDataProductType;
       if (projData == null)
         return new List<Tuple<string, double, int, bool>>();
