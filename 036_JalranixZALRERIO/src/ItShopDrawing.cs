@@ -66,6 +66,8 @@ public class ItShopDrawing : ItBase
 
     protected ItShopDrawing(ItShopDrawing src) : base(src)
     {
+        m_shopDwgId = src.m_shopDwgId;
+        sheetType = src.sheetType;
     }
 
     public ItShopDrawing() : base() { }
