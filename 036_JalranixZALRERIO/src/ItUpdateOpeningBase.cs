@@ -77,7 +77,10 @@ public class ItUpdateOpeningBase : ItUpdate
                 this.doc.Delete((ICollection<ElementId>)removeElemIds);
                 Wall wall = elem.getHost() as Wall;
                 if (wall != null && (!wall.isStructural()))
+                {
+                    itTransaction.commit();
                     return ItUpdate.Result.Skipped;
+                }
                 IEnumerable<ElementId> elementIds = this.createReinforcementImpl(elem, data, wall);
                 itTransaction.commit();
                 return ItUpdate.Result.Ok;
