@@ -1518,7 +1518,7 @@ namespace Jalranix.ZALRERIO
 
             Document doc = firstPart.Document;
             partElements = parts
-                .Select(part => Tuple.Create(part, part.getPartElements(host, SearchOptions.HostedObjects)))
+                .Select(part => Tuple.Create(part, part.getPartElements(host, bObjectsWithoutHost ? SearchOptions.HostedObjects : SearchOptions.None)))
                 .Select(tuple => Tuple.Create(tuple.Item1, tuple.Item2.Select(id => doc.GetElement(id)).ToList()))
                 .ToDictionary(tuple => tuple.Item1, tuple => tuple.Item2);
             return partElements;
@@ -1554,6 +1554,11 @@ namespace Jalranix.ZALRERIO
             }
 
             ItGeBoundBlock3d localExtents = part.getLocalExtents(ignoreCache);
+            if (localExtents.isNull())
+            {
+                return null;
+            }
+
             // The start and end points lie on the bottom face (min z), halfway across the
             // thickness (mid y), at the two ends of local x. Their distance is the part's length
             // along its local x axis.
@@ -1588,6 +1593,11 @@ namespace Jalranix.ZALRERIO
             }
 
             ItGeBoundBlock3d localExtents = part.getLocalExtents(ignoreCache);
+            if (localExtents.isNull())
+            {
+                return null;
+            }
+
             ItGePoint3d point = new ItGePoint3d(localExtents.maxPoint.x, (localExtents.minPoint.y + localExtents.maxPoint.y) / 2.0, localExtents.minPoint.z);
             point.transformBy(part.ecs());
             return point;
@@ -1597,6 +1607,11 @@ namespace Jalranix.ZALRERIO
         {
             ItGePoint3d start = part.startPoint();
             ItGePoint3d end = part.endPoint();
+            if (start.isNull() || end.isNull())
+            {
+                return 0;
+            }
+
             double length = (end - start).length();
             return length;
         }
