@@ -44,9 +44,11 @@ public class ManualPositioning
                 catch (Exception ex)
                 {
                     ex.unused();
-                    // Errors are swallowed after rollback; the group is still assimilated unless
-                    // the dialog was cancelled.
+                    // On an error the transaction is rolled back, the whole group is rolled back
+                    // and the error is shown to the user.
                     itTransaction.rollback();
+                    dialogResult = DialogResult.Cancel;
+                    MessageBox.Show(ex.Message);
                 }
             }
             if (dialogResult == DialogResult.Cancel)
