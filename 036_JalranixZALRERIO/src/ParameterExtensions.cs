@@ -18,9 +18,9 @@ namespace Jalranix.ZALRERIO
         {
             // Definition is dereferenced without a check, so a null parameter throws.
             Autodesk.Revit.DB.ForgeTypeId dataTypeId = parameter.Definition.GetDataType();
-            // IsSymbol tests whether the data type id is a unit symbol id, which decides the
+            // IsMeasurableSpec tests whether the data type id is a measurable spec, which decides the
             // result.
-            return UnitUtils.IsSymbol(dataTypeId);
+            return UnitUtils.IsMeasurableSpec(dataTypeId);
         }
 
         /// <summary>

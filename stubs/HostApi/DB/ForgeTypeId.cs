@@ -419,6 +419,8 @@ namespace Autodesk.Revit.DB
         private static double Offset(ForgeTypeId unitTypeId) => unitTypeId != null && UnitTypeId.ZeroOffset.TryGetValue(unitTypeId, out double offset) ? offset : 0;
         /// <summary>Whether the id names a unit symbol (the host's symbol ids start "autodesk.unit.symbol:").</summary>
         public static bool IsSymbol(ForgeTypeId typeId) => typeId != null && typeId.TypeId.StartsWith("autodesk.unit.symbol:", StringComparison.Ordinal);
+        /// <summary>Whether the spec is measured in units (the aec specs; not text, yes/no, integer, reference or custom).</summary>
+        public static bool IsMeasurableSpec(ForgeTypeId specTypeId) => specTypeId != null && specTypeId.TypeId.StartsWith("autodesk.spec.aec:", StringComparison.Ordinal);
         public static double Convert(double value, ForgeTypeId currentUnitTypeId, ForgeTypeId desiredUnitTypeId) =>
             ConvertFromInternalUnits(ConvertToInternalUnits(value, currentUnitTypeId), desiredUnitTypeId);
 
