@@ -54,6 +54,7 @@ namespace Jalranix.ZALRERIO.ProjectData
     {
       versionProjData = ItProjDataVersion.currentVersion.ToString();
       initValues(doc);
+      mDoc = doc;
     }
 
     /// <summary>
