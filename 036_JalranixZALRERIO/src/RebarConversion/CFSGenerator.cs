@@ -300,6 +300,8 @@ namespace Jalranix.ZALRERIO.RebarConversion
 
             ItGeLineSeg3d keyRebarA = GetLineSegmentFromDescriptor(0, RebarGeometryMinor);
             ItGeLineSeg3d keyRebarB = GetLineSegmentFromDescriptor(0, RebarGeometryMajor);
+            if (keyRebarA == null || keyRebarB == null)
+                return false;
 
             ItGeVector3d vecA = keyRebarA.direction();
             ItGeVector3d vecB = keyRebarB.direction();
