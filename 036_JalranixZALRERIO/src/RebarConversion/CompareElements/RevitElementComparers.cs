@@ -30,7 +30,7 @@ namespace Jalranix.ZALRERIO.RebarConversion.CompareElements
                                                        wire1.Distance.Eq(wire2.Distance, epsilon) &&
                                                        wire1.OffsetAlongWire.Eq(wire2.OffsetAlongWire, epsilon) &&
                                                        wire1.WireLength.Eq(wire2.WireLength, epsilon),
-                                     wire => (wire.WireLength + wire.OffsetAlongWire + wire.Distance + wire.WireType.Value).GetHashCode()
+                                     wire => wire.WireType.Value.GetHashCode()
                                  );
       }
 
@@ -44,7 +44,7 @@ namespace Jalranix.ZALRERIO.RebarConversion.CompareElements
                                                          sheet1.MajorStartOverhang.Eq(sheet2.MajorStartOverhang, epsilon) &&
                                                          sheet1.MinorNumberOfWires == sheet2.MinorNumberOfWires &&
                                                          sheet1.MajorNumberOfWires == sheet2.MajorNumberOfWires,
-                                     sheet => (sheet.OverallLength + sheet.OverallWidth + sheet.MinorStartOverhang + sheet.MajorStartOverhang + sheet.MinorNumberOfWires + sheet.MajorNumberOfWires).GetHashCode()
+                                     sheet => (sheet.MinorNumberOfWires * 31 + sheet.MajorNumberOfWires).GetHashCode()
                                  );
       }
 
