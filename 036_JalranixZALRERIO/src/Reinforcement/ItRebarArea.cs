@@ -125,7 +125,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
         return true;
       // Exact type match, so a slab and a wall area with equal settings never compare equal, nor
       // does a base instance with a derived one.
-      if (obj.GetType() != typeof(ItRebarArea))
+      if (obj.GetType() != GetType())
         return false;
       return Equals((ItRebarArea)obj);
     }
@@ -179,7 +179,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
       if (node == null)
         return (false);
 
-      node.appendChild(_NodeRebarBarType).value = ironType.ToString();
+      node.appendChild(_NodeRebarBarType).value = ironType ?? String.Empty;
 
       node.appendChild(_NodeIronDirection).value = ironDirection.ToString();
       node.appendChild(_NodeNumberOrDistance).value = numberOrDistance.ToString();
