@@ -101,6 +101,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
             init();
             this.reinforcementKind = other.reinforcementKind;
             this.posReinfLayer = other.posReinfLayer;
+            this.locationOfReinfLayer = other.locationOfReinfLayer;
             this.doc = other.doc;
         }
         public ItReinfLayer(ReinforcementKind reinfKind, PosReinfLayer posLayer, Document doc)
@@ -666,8 +667,8 @@ namespace Jalranix.ZALRERIO.Reinforcement
             if (obj == null) return false;
             if (System.Object.ReferenceEquals(this, obj)) return true;
 
-            // no derived class
-            if (obj.GetType() != typeof(ItReinfLayer)) return false;
+            // only objects of the same runtime type
+            if (obj.GetType() != this.GetType()) return false;
             return this.Equals((ItReinfLayer)obj);
         }
 
