@@ -138,7 +138,8 @@ namespace Jalranix.ZALRERIO.Reinforcement
 
             // Reads a fixed key that is not covered by the _Node constants; it must match the name
             // used in writeToConfig.
-            ConvertToCFS = node["ConvertReinforcementToCFS"].valueAsBool;
+            ItCfgNode convertToCFSNode = node["ConvertReinforcementToCFS"];
+            ConvertToCFS = convertToCFSNode != null && convertToCFSNode.valueAsBool;
 
             return true;
         }
@@ -164,8 +165,10 @@ namespace Jalranix.ZALRERIO.Reinforcement
             areaRebarsOutside = node.appendChild(_NodeAreaRebarsOutside);
             ironsOutside.writeToConfig(areaRebarsOutside);
 
-            // This child is appended without removing an earlier one, so writing twice into the
-            // same node leaves two such entries.
+            // An earlier child is removed first, so writing twice into the same node leaves one
+            // such entry.
+            ItCfgNode convertToCFSNode = node["ConvertReinforcementToCFS"];
+            if (convertToCFSNode != null) convertToCFSNode.remove();
             node.appendChild("ConvertReinforcementToCFS").valueAsBool = ConvertToCFS;
 
             return true;
