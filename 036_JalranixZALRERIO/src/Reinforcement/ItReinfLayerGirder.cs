@@ -492,6 +492,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
                         {
                             dDistance = dWidth / (iNumber - 1);
                         }
+                        bRetVal = true;
                     }
                     break;
             }
