@@ -322,9 +322,9 @@ namespace Jalranix.ZALRERIO.Reinforcement
         return true;
       }
 
-      // Only an object whose runtime type is exactly ItReinfLayer gets past this check. Any
-      // derived instance, including another mesh layer, returns false here.
-      if( obj.GetType() != typeof(ItReinfLayer) )
+      // Only an object that is an ItReinfLayer, including any derived instance such as another
+      // mesh layer, gets past this check.
+      if( !(obj is ItReinfLayer) )
       {
         return false;
       }
@@ -387,7 +387,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
       }
 
       FabricWireType wireTypeOutside = doc.GetElement( fabricSheetType.MajorDirectionWireType ) as FabricWireType;
-      barOutsideDiameter = wireTypeOutside.WireDiameter;
+      if( wireTypeOutside != null ) barOutsideDiameter = wireTypeOutside.WireDiameter;
 
       return true;
     }
