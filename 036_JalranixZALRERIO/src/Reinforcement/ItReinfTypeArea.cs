@@ -336,10 +336,10 @@ namespace Jalranix.ZALRERIO.Reinforcement
             {
                 ItReinfLayer newLayer = null;
 
-                // More derived classes must be tested before their base classes;
-                // ItReinfLayerGirderWallDB is not listed, so it either matches an earlier test
-                // through inheritance or is dropped and the copy reports false.
-                if( layer is ItReinfLayerMeshWall )
+                // More derived classes must be tested before their base classes.
+                if( layer is ItReinfLayerGirderWallDB )
+                    newLayer = new ItReinfLayerGirderWallDB();
+                else if( layer is ItReinfLayerMeshWall )
                     newLayer = new ItReinfLayerMeshWall();
                 else if( layer is ItReinfLayerMeshSlab )
                     newLayer = new ItReinfLayerMeshSlab();
