@@ -357,12 +357,13 @@ namespace Jalranix.ZALRERIO.Reinforcement
                         continue;
                     }
 
-                    // Any leg under the minimum bar length rejects the whole bar. lastCurve is not
-                    // advanced on this path.
+                    // Any leg under the minimum bar length rejects the whole bar. lastCurve still
+                    // moves forward on this path.
                     List<Curve> shortCurves = curves.Where(crv => crv.Length.Lt(ItConstants.RebarMinLength)).ToList();
 
                     if (shortCurves.Any())
                     {
+                        lastCurve = curveTmp;
                         withError = true;
                         continue;
                     }
@@ -371,6 +372,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
                     Rebar rebar = creator.SketchIndividualRebar(part, barType, curves, normal);
                     if (rebar.isNull())
                     {
+                        lastCurve = curveTmp;
                         withError = true;
                         continue;
                     }
