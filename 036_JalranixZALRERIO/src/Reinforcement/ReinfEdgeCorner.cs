@@ -139,6 +139,7 @@ namespace Jalranix.ZALRERIO.Reinforcement
             }
 
             var ids = this.SketchBarsStraightUAndL(part, assembly, indexForLowestEdge, contour, barType, concavityList, ref bReinforcementIsValid);
+            withError |= !bReinforcementIsValid;
             lstOfRebarsIds.AddRange(ids);
 
             return lstOfRebarsIds;
