@@ -36,7 +36,7 @@ namespace Jalranix.ZALRERIO
 
       public Document Document => _doc;
       
-      public ElementId AssemblyInstanceId => _elem.isNotNull() ? _elem.AssemblyInstanceId : ElementId.InvalidElementId;
+      public ElementId AssemblyInstanceId => Element.isNotNull() ? Element.AssemblyInstanceId : ElementId.InvalidElementId;
 
       public TReturn load<TReturn>(Guid? guid = null, bool ignoreCache = false) where TReturn : ItBase, System.Runtime.Serialization.IExtensibleDataObject, new()
       {
