@@ -69,7 +69,9 @@ namespace Jalranix.ZALRERIO
       {
          bool equal = ref1.ElementId == ref2.ElementId;
          equal = equal && ref1.ElementReferenceType == ref2.ElementReferenceType;
-         equal = equal && ref1.GlobalPoint.IsAlmostEqualTo(ref2.GlobalPoint);
+         equal = equal && (ref1.GlobalPoint == null
+                              ? ref2.GlobalPoint == null
+                              : ref2.GlobalPoint != null && ref1.GlobalPoint.IsAlmostEqualTo(ref2.GlobalPoint));
 
          return equal;
       }
