@@ -147,7 +147,7 @@ namespace Jalranix.ZALRERIO.UserInterface
                     }
                     else // build up element type name from element type class name
                     {
-                        typeName = elementType.Name;
+                        typeName = elementType.GetType().Name;
                         // The suffix is removed only when present; 4 is the length of "Type".
                         if (!string.IsNullOrWhiteSpace(typeName) && typeName.EndsWith("Type"))
                             typeName = typeName.Substring(0, typeName.Length - 4);
