@@ -649,6 +649,7 @@ namespace Jalranix.ZALRERIO
 
 
          // 2nd step: get girders from LIMA
+         result = false;
          var lima = new ItConfig( wall.Document );
          var productConfig = lima.GetOrCreate();
          var girders = productConfig.isNotNull() ? productConfig.rootNode[ItConfig.formatConfigNodePath( ItConfig.getBasePathForProduct( ProductType.WallDB ), "Reinforcement", "GirderTypes" )] : null;
