@@ -482,15 +482,17 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
                ResultsProviderService.RunInternalAction(
                   new Action(() =>
                   {
+                     Transaction transaction = null;
                      try
                      {
-                        Transaction transaction = new Transaction(Document);
+                        transaction = new Transaction(Document);
                         transaction.SetName("ResultsAccessRevitConvertToLocalPackage");
                         transaction.Start();
 
                         // The package is added to the list inside the transaction. An exception
-                        // here or during the commit is swallowed below, so neither
-                        // DescriptorsChanged nor EndLoad is raised for that attempt.
+                        // here or during the commit is swallowed below after the transaction is
+                        // rolled back and the package is taken out of the list again, so
+                        // DescriptorsChanged is not raised for that attempt.
                         packages.Add(package);
                         package.ConvertToLocalPackage();
 
@@ -513,6 +515,20 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
                      // Here we cannot do anything usefull if the transaction didn't complete.
                      catch (Exception)
                      {
+                        if (transaction != null)
+                        {
+                           if (transaction.GetStatus() == TransactionStatus.Started)
+                              transaction.RollBack();
+                           transaction.Dispose();
+                        }
+                        packages.Remove(package);
+                        if (loadStarted)
+                        {
+                           ResultsProvidersEventsManager.RaiseResultsProviderEvent(
+                              new ResultsProviderEventArgs(
+                              ResultsProviderEventType.EndLoad,
+                              ControlType.Sync, new List<IResultsProvider>() { descriptor.Provider }));
+                        }
                      }
                      return;
                   })
