@@ -646,12 +646,11 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
             if (countGraphs > 0)
             {
+                // Merged with the bar extremes when those exist; otherwise the range starts from
+                // the first vector envelope.
+                max = filledExtremes ? Math.Max(max, vectGraphs[0].MaxValue) : vectGraphs[0].MaxValue;
+                min = filledExtremes ? Math.Min(min, vectGraphs[0].MinValue) : vectGraphs[0].MinValue;
                 filledExtremes = true;
-                // Merged with the bar extremes, so if only vector graphs exist, the starting 0.0
-                // values also take part: min is never above 0 and max is never below 0 in that
-                // case.
-                max = Math.Max(max, vectGraphs[0].MaxValue);
-                min = Math.Min(min, vectGraphs[0].MinValue);
                 for (Int32 i = 1; i < countGraphs; i++)
                 {
                     max = Math.Max(max, vectGraphs[i].MaxValue);
