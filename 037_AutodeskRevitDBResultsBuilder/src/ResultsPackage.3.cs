@@ -212,9 +212,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
             var envelopes2 = GetSurfaceNodeResultsEnvelope(elements, loadCases, resultTypes2);
             count = envelopes2.Count;
             if (count > 0) {
+                max = result_ ? Math.Max(max, envelopes2[0].MaxValue) : envelopes2[0].MaxValue;
+                min = result_ ? Math.Min(min, envelopes2[0].MinValue) : envelopes2[0].MinValue;
                 result_ = true;
-                max = Math.Max(max, envelopes2[0].MaxValue);
-                min = Math.Min(min, envelopes2[0].MinValue);
                 for (int n = 1; n < count; ++n) {
                     max = Math.Max(max, envelopes2[n].MaxValue);
                     min = Math.Min(min, envelopes2[n].MinValue);
