@@ -535,7 +535,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                 {
                     dirZ = XYZ.BasisZ;
                     int pointCount = X.Count;
-                    if ((pointCount > 0) && (pointCount == Y.Count) && (pointCount == Z.Count))
+                    if ((pointCount > 1) && (pointCount == Y.Count) && (pointCount == Z.Count))
                     {
                         XYZ firstPoint = new XYZ(X[0], Y[0], Z[0]);
                         // Points 0 and 1 fix one in-plane edge; each later point is tried in turn
