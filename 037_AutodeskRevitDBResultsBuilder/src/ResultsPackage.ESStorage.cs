@@ -272,12 +272,11 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                         }
                         else
                         {
-                            // In the Provided state a missing base measurement ends the whole
-                            // method, not just this measurement, so later base results for this
-                            // case are skipped.
+                            // In the Provided state a missing base measurement skips only that
+                            // measurement, so later base results for this case are still read.
                             if (!resultsTreeStorage[elemId.Value][loadCase.Value].data.ContainsKey(j))
                             {
-                                return;
+                                continue;
                             }
                             hzArr = resultsTreeStorage[elemId.Value][loadCase.Value].data[j];
                         }
