@@ -236,13 +236,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
 					foreach(KeyValuePair<int,List<double>> dataNew in lCaseNew.Value.data)
 					{
-						// Codes already stored keep their old values; an update only adds codes
-						// that were missing, it never overwrites them.
-						if(!dataOld.data.ContainsKey(dataNew.Key))
-						{
-							dataOld.data.Add(dataNew.Key,
-								new List<double>(dataNew.Value));
-						}
+						// Codes already stored take the new values; codes that were missing are
+						// added.
+						dataOld.data[dataNew.Key] = new List<double>(dataNew.Value);
 					}
 				}
 			}
