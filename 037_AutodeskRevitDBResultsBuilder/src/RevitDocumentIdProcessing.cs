@@ -221,8 +221,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                     // Removes by Guid without detaching handlers. RegisterDocument then detaches
                     // and reattaches them, so they stay single.
                     UnRegisterDocument(id.Guid.ToString());
-                    RegisterDocument(id.Document);
-                    SaveDocumentId(id);
+                    RevitDocumentId newId = RegisterDocument(id.Document);
+                    newId.CanSaveId = id.CanSaveId;
+                    SaveDocumentId(newId);
                 }
             }
         }
