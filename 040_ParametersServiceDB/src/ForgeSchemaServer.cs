@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Threading.Tasks;
 
 using Autodesk.Revit;
@@ -94,6 +95,7 @@ namespace ParametersServiceDB
                 // Runs only after Wait has returned, so the client is never disposed while a
                 // request is still in flight.
                 client?.Dispose();
+                ReleaseProvider(client);
             }
         }
 
@@ -131,6 +133,7 @@ namespace ParametersServiceDB
             finally
             {
                 client?.Dispose();
+                ReleaseProvider(client);
             }
         }
 
@@ -162,12 +165,32 @@ namespace ParametersServiceDB
             finally
             {
                 client?.Dispose();
+                ReleaseProvider(client);
             }
         }
 
         #endregion
 
         #region Helper Methods
+
+        private readonly ConcurrentDictionary<object, ServiceProvider> m_providers = new ConcurrentDictionary<object, ServiceProvider>();
+
+        private T ResolveTracked<T>(ServiceProvider serviceProvider) where T : class
+        {
+            var client = serviceProvider.GetService<T>();
+            if (client == null)
+                serviceProvider.Dispose();
+            else
+                m_providers[client] = serviceProvider;
+            return client;
+        }
+
+        private void ReleaseProvider(object client)
+        {
+            ServiceProvider serviceProvider;
+            if (client != null && m_providers.TryRemove(client, out serviceProvider))
+                serviceProvider.Dispose();
+        }
 
         private static string AutodeskApiHost()
         {
@@ -216,7 +239,7 @@ namespace ParametersServiceDB
             });
             services.AddParametersClientThreeLegged();
             var serviceProvider = services.BuildServiceProvider();
-            return serviceProvider.GetService<ParametersServiceDB.Parameters.IParametersClient>();
+            return ResolveTracked<ParametersServiceDB.Parameters.IParametersClient>(serviceProvider);
         }
 
         private ParametersServiceDB.Administration.IAdministrationClient MakeAdministrationClient()
@@ -236,7 +259,7 @@ namespace ParametersServiceDB
             });
             services.AddAdministrationClientThreeLegged();
             var serviceProvider = services.BuildServiceProvider();
-            return serviceProvider.GetService<ParametersServiceDB.Administration.IAdministrationClient>();
+            return ResolveTracked<ParametersServiceDB.Administration.IAdministrationClient>(serviceProvider);
         }
 
         /// <summary>
