@@ -81,12 +81,12 @@ namespace Autodesk.Revit.CloudWorksharing.ModelData
         }
 
         /// <summary>
-        /// Passes the local resource type straight to the RS constructor, so the local id's type
-        /// must be assignable to the RS type without a cast.
+        /// Casts the local resource type to the RS type for the RS constructor, so both resource
+        /// type enums must share their numeric values.
         /// </summary>
         internal static ModelDataResourceId ToRsModelDataResourceId(DataContracts.ModelDataResourceId src)
         {
-            return new ModelDataResourceId(src.ResourceType, src.ResourceNumber);
+            return new ModelDataResourceId((ModelDataResourceTypeRs)src.ResourceType, src.ResourceNumber);
         }
 
         /// <summary>
