@@ -35,7 +35,7 @@ namespace Autodesk.Revit.UI
 
         internal RibbonPanel(Autodesk.Windows.RibbonPanel pRibbonPanel, string parentId)
         {
-            m_PanelTitle = pRibbonPanel.Source.Title;
+            m_PanelTitle = pRibbonPanel.Source?.Title;
             m_RibbonPanel = pRibbonPanel;
             m_ItemsNameDictionary = new Dictionary<string, RibbonItem>();
             m_bHasSlideOutPanel = false;
