@@ -161,10 +161,14 @@ namespace Jalranix.ZALRERIO.MachineData
               IEnumerable<Element> rebarList = GetBarsFromAssembly( assembly );
               if ( rebarList.any() )
               {
-                CmdResult saveResult = SavePXMLRebar( rebarList, options, assembly );
-                if ( saveResult == CmdResult.Failed )
+                CmdResult saveResult = SavePXMLRebar( rebarList, options, assembly, out bool userCanceled );
+                if ( saveResult == CmdResult.Failed || userCanceled )
                 {
                   return saveResult;
+                }
+                if ( saveResult == CmdResult.Cancelled )
+                {
+                  continue;
                 }
                 exportedAssembly.Add( assembly );
               }
@@ -193,10 +197,14 @@ namespace Jalranix.ZALRERIO.MachineData
               IEnumerable<Element> rebarList = GetBarsFromAssembly( assembly );
               if ( rebarList.any() )
               {
-                CmdResult saveResult = SaveUnitechnikRebar( rebarList, UXML52NegativeListRebar, UXMLTooManyDigitsRebar, options, assembly );
-                if ( saveResult == CmdResult.Failed )
+                CmdResult saveResult = SaveUnitechnikRebar( rebarList, UXML52NegativeListRebar, UXMLTooManyDigitsRebar, options, assembly, out bool userCanceled );
+                if ( saveResult == CmdResult.Failed || userCanceled )
                 {
                   return saveResult;
+                }
+                if ( saveResult == CmdResult.Cancelled )
+                {
+                  continue;
                 }
                 exportedAssembly.Add( assembly );
               }
@@ -462,11 +470,13 @@ namespace Jalranix.ZALRERIO.MachineData
     /// <summary>
     /// Writes the given bars of one assembly to a single .pxml file. Unlike the batch save, a Skip
     /// or an event cancellation returns Cancelled, and a reserved file name returns Failed. The
-    /// caller stops only on Failed.
+    /// caller stops on Failed or when the user cancels (userCanceled); a Skip or an event
+    /// cancellation only leaves this assembly out.
     /// </summary>
     private static CmdResult SavePXMLRebar(
-      IEnumerable<Element> rebarForProcess, ICamExportIntOptions options, AssemblyInstance assembly )
+      IEnumerable<Element> rebarForProcess, ICamExportIntOptions options, AssemblyInstance assembly, out bool userCanceled )
     {
+      userCanceled = false;
       if ( rebarForProcess.none() )
       {
         return CmdResult.Succeeded;
@@ -504,6 +514,7 @@ namespace Jalranix.ZALRERIO.MachineData
           if ( overwriteStatus == ExporterUtils.FileOverwriteStatus.Cancel )
           {
             CamIntEvents.OnExportedAssembly( assembly.Document, assembly.Id, options, productType, fileExp.FullName, CamIntExportStatus.UserCanceled );
+            userCanceled = true;
             return CmdResult.Cancelled;
           }
 
@@ -548,8 +559,9 @@ namespace Jalranix.ZALRERIO.MachineData
       IEnumerable<Element> rebarForProcess,
       List<Element> UXML52NegativeList,
       List<Element> UXMLTooManyDigitsRebar, ICamExportIntOptions options,
-      AssemblyInstance assembly )
+      AssemblyInstance assembly, out bool userCanceled )
     {
+      userCanceled = false;
       if ( rebarForProcess.none() )
       {
         return CmdResult.Succeeded;
@@ -611,6 +623,7 @@ namespace Jalranix.ZALRERIO.MachineData
         if ( overwriteStatus == ExporterUtils.FileOverwriteStatus.Cancel )
         {
           CamIntEvents.OnExportedAssembly( assembly.Document, assembly.Id, options, productType, fileExp.FullName, CamIntExportStatus.UserCanceled );
+          userCanceled = true;
           return CmdResult.Cancelled;
         }
 
@@ -822,6 +835,10 @@ namespace Jalranix.ZALRERIO.MachineData
             }
             exportedAssembly.Add( assembly );
           }
+        }
+        else
+        {
+          return CmdResult.Failed;
         }
       }
       return CmdResult.Succeeded;
