@@ -592,12 +592,12 @@ namespace Jalranix.ZALRERIO.MachineData
         var resOfSolidInDirection =
           GetPartData(elementData, part, solid, viewDirection, matWcsToPalette, out var contourPart);
 
-        // Returns false, since res is still false on the first failing part, so one part without a
+        // Returns false, so one part without a
         // contour fails the whole slab; outlines added for earlier parts stay in the slab.
         if (!resOfSolidInDirection || contourPart.none())
         {
           ItFailures.PostFailure(ItFailures.CAMObjectWithoutValidGeometry, part.Id);
-          return res;
+          return false;
         }
 
         // get result part extent in machine coordinate system
