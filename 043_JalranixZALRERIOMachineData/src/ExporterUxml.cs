@@ -43,9 +43,12 @@ namespace Jalranix.ZALRERIO.MachineData
 
             UxmlDocument uxmlDoc = GetDocument();
             UxmlOrder uxmlOrder = GetOrder(uxmlDoc, projectData);
-            // The order is appended on every call, even when GetOrder returned an order already in
-            // the list, so one order can appear several times in OrderList.
-            uxmlDoc.OrderList.Add(uxmlOrder);
+            // The order is appended only when GetOrder did not return an order already in the
+            // list, so each order appears once in OrderList.
+            if (!uxmlDoc.OrderList.Contains(uxmlOrder))
+            {
+                uxmlDoc.OrderList.Add(uxmlOrder);
+            }
 
             CamShellData camData = CamShellData.Create(elementData);
             // The same matrix feeds the project coordinates of the slab date, so it must be
@@ -706,12 +709,12 @@ namespace Jalranix.ZALRERIO.MachineData
 
             ItUniWrapperImpl.RodstockData rodstockData = rebar.GetRodStockDataFreeForm(firstFreeform, unitechnikAngle, startPoint, distance, count);
             List<ItUniWrapperImpl.FreeFormSegment> freeFormSegments = rebar.GetFreeFormSegments(firstFreeform, perpendicularSlabPlane);
-            // An empty segment list is reported as a failure, yet the rodstock is still built and,
-            // with a non-null bending, added and recorded again as free form.
+            // An empty segment list is reported as a failure and the rodstock is not written.
             if (freeFormSegments.none())
             {
                 exportedElements.Add(new ExportReinfData { Id = rebar.Rebar.Id, ExportedAs = ExportReinfData.ExportType.AsFailure });
                 ItFailures.PostFailure(ItFailures.CAMInvalidRebarShape, rebar.Rebar.Id);
+                return false;
             }
 
             UxmlRodstock UxmlRodstock = GetRodstockFromData(rodstockData);
@@ -1359,12 +1362,16 @@ namespace Jalranix.ZALRERIO.MachineData
             result.DrawingNumber = projectData.General?.DrawingNumber;
             result.RevisionNumber = projectData.DrawingData?.Revision;
             string dateString = projectData.DrawingData?.Date;
-            // ParseExact throws unless the drawing date is exactly dd.MM.yyyy, for example
-            // 05.03.2024; the debug mode writes DateTime.MinValue instead.
+            // A drawing date that is missing or not exactly dd.MM.yyyy, for example 05.03.2024,
+            // leaves the date unset, so SCETCH_DATE is written empty; the debug mode always writes
+            // DateTime.MinValue.
             if (!DbgModesContainer.Instance().CAMExportUseZeroDate)
             {
-                DateTime parsedDate = DateTime.ParseExact(dateString, "dd.MM.yyyy", CultureInfo.InvariantCulture);
-                result.SketchDate = parsedDate;
+                DateTime parsedDate;
+                if (DateTime.TryParseExact(dateString, "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsedDate))
+                {
+                    result.SketchDate = parsedDate;
+                }
             }
             else
             {
