@@ -33,7 +33,7 @@ public class UxmlDocument
 public class UxmlDocumentData : UxmlNodeWithId
 {
     [System.Xml.Serialization.XmlElement(ElementName = "VERSION", Order = 0)]
-    [UxmlVerification(MinOccurs = 1, MaxOccurs = 1, MinLength = 5)]
+    [UxmlVerification(MinOccurs = 1, MaxOccurs = 1, MinLength = 3)]
     public string Version { get; set; } = "701";
 }
 
