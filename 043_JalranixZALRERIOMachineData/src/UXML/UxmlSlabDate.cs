@@ -97,13 +97,12 @@ namespace Jalranix.ZALRERIO.MachineData.UXML
       // is not rejected.
       set
       {
-        // On a failed parse the date becomes default(DateTime) rather than null, so
-        // SketchDateSpecified stays true and a later write emits 01.01.0001 instead of dropping
-        // the element.
+        // On a failed parse the date becomes null, so a later write leaves the element empty
+        // instead of writing 01.01.0001.
         if (DateTime.TryParseExact(value, @"dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out DateTime d))
           SketchDate = d;
         else
-          SketchDate = default(DateTime);
+          SketchDate = null;
       }
     }
 
@@ -283,7 +282,7 @@ namespace Jalranix.ZALRERIO.MachineData.UXML
     /// <remarks/>
     [XmlIgnore]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public bool PrintoutSpecified => Printout.any();
+    public bool PrintoutSpecified => Printout.Count > 0;
 
     /// <remarks/>
     [XmlElement("SLABDATE_PART", Order = 23)]
