@@ -165,6 +165,8 @@ namespace Autodesk.SteelConnectionsDB
             try
             {
                 SteelAttDocument eat = SteelModelManager.Instance.GetAttachments(doc);
+                if (eat == null)
+                    return res;
                 // Runs while no steel task is in progress; during a task it returns
                 // eNoFabricationFound and changes nothing.
                 if (SteelModelUtilities.IsAnyTaskInProgress(doc))
