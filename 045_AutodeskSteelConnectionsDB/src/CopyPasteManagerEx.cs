@@ -303,7 +303,7 @@ namespace Autodesk.SteelConnectionsDB
                     {
                         if (cpData.CopyDb != null)
                         {
-                            HostApplicationServices.WorkingDatabase.Insert(Matrix3d.Identity, cpData.CopyDb, true);
+                            db.CADDatabase.Internal.Insert(Matrix3d.Identity, cpData.CopyDb, true);
                         }
                     }
                     catch (System.Exception ex)
