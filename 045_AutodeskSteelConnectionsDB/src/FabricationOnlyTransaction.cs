@@ -302,6 +302,31 @@ namespace Autodesk.SteelConnectionsDB
                     {
                         _da.Dispose();
                         _da = null;
+                        if (_attachments != null)
+                        {
+                            SteelAttDocument.TransactionInfo failedTi = _attachments.TransInfo;
+                            if (failedTi != null)
+                            {
+                                if (failedTi.Embedded == 1)
+                                {
+                                    _attachments.TransInfo = null;
+                                }
+                                else
+                                {
+                                    failedTi.Embedded--;
+                                }
+                            }
+                            SteelDwgServices.Instance.Changes.ClearChanges(_attachments.ExtModelId);
+                            if (!_isReadOnly && _attachments.Db != null)
+                            {
+                                Database database = _attachments.Db.CADDatabase;
+                                if (database != null)
+                                {
+                                    SteelDwgServices.Instance.Enabler.MarkUndoEnd(database);
+                                    SteelDwgServices.Instance.Enabler.Undo(database, 1);
+                                }
+                            }
+                        }
                         throw;
                     }
                     _da.Dispose();
