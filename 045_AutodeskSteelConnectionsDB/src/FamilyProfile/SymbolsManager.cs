@@ -63,10 +63,12 @@ namespace Autodesk.SteelConnectionsDB.FamilyProfile
                 strProfileLibraryDir = Path.Combine(strProfsFolderPath, strLangDir);
 
             // A language folder that is not installed falls back to English. In that case
-            // strLangDir keeps the original language, so the unit-system subfolder below is not
-            // added.
+            // strLangDir switches to English too, so the unit-system subfolder below is added.
             if (!Directory.Exists(strProfileLibraryDir))
-                strProfileLibraryDir = Path.Combine(strProfsFolderPath, ExtensionMethods.SupportedLanguages[LanguageType.English_USA]);
+            {
+                strLangDir = ExtensionMethods.SupportedLanguages[LanguageType.English_USA];
+                strProfileLibraryDir = Path.Combine(strProfsFolderPath, strLangDir);
+            }
 
             strProfileLibraryDir = Path.Combine(strProfileLibraryDir, "Family Templates");
 
