@@ -217,7 +217,7 @@ namespace Autodesk.SteelConnectionsDB.Materials
               if (null != revitMat)
               {
                 Material asMat = GetASMaterial(attDoc.RvtDoc, revitMat);
-                if (null != asMat)
+                if (null != asMat && !_materials.ContainsKey(asMat.Key))
                 {
                   _materials.Add(asMat.Key, asMat);
                   retMatList.Add(asMat);
