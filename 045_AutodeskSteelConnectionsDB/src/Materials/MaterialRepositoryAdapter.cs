@@ -259,11 +259,14 @@ namespace Autodesk.SteelConnectionsDB.Materials
                                 Material mat = this.GetASMaterial(attReg.RvtDoc, revitMat);
                                 if (mat != null)
                                 {
-                                    // Keys must be unique, because Add throws on a duplicate, for
+                                    // Only the first material with a given key is kept, for
                                     // example when two Revit materials share one external material
                                     // name.
-                                    _materials.Add(mat.Key, mat);
-                                    results.Add(mat);
+                                    if (!_materials.ContainsKey(mat.Key))
+                                    {
+                                        _materials.Add(mat.Key, mat);
+                                        results.Add(mat);
+                                    }
                                 }
                             }
                         }
