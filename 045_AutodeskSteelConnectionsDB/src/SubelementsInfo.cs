@@ -96,11 +96,11 @@ namespace Autodesk.SteelConnectionsDB
                         if (null != feModel && SteelDwgServices.IsUserRelevantObject(feModel)) {
                             var constructionElement = feModel as ConstructionElement;
                             bool shouldCheckNextElement = true;
+                            bool restarted = false;
                             // Climbs from the element to its top owner. It follows driving passive
                             // objects and feature owners until neither applies. When the top is a
-                            // connection object, it starts again from the owner of the original
-                            // feature, so the connection object itself is never returned as the
-                            // main element.
+                            // connection object, it starts again once from the owner of the original
+                            // feature; a connection object reached again is kept as the main element.
                             while (shouldCheckNextElement) {
                                 while (null != (FilerObject)constructionElement) {
                                     if (constructionElement.HasDrivingPassiveConstructionObject) {
@@ -117,11 +117,12 @@ namespace Autodesk.SteelConnectionsDB
                                     }
                                 }
                                 shouldCheckNextElement = false;
-                                if (constructionElement is ConnectionConstructionObject) {
+                                if (!restarted && constructionElement is ConnectionConstructionObject) {
                                     var feature = feModel as FeatureObject;
                                     if (null != (FilerObject)feature) {
                                         constructionElement = feature.GetOwner() as ConstructionElement;
                                         shouldCheckNextElement = true;
+                                        restarted = true;
                                     }
                                     else {
                                         SCAssert.Assert(false, "What other that a feat can a concon drive?");
@@ -384,13 +385,15 @@ namespace Autodesk.SteelConnectionsDB
             if (docManager != null) {
                 RvtExtLink rvtExtLink = docManager.RevitLink;
                 if (null != rvtExtLink) {
+                    var integratedMainIds = new HashSet<Guid>();
                     foreach (Guid elementId in idsToReview) {
-                        IntegrateElement(doc, elementId);
+                        Guid integratedMainId = IntegrateElement(doc, elementId);
+                        if (Guid.Empty != integratedMainId)
+                            integratedMainIds.Add(integratedMainId);
                     }
-                    // Only reviewed ids that IntegrateElement left as main elements get their
-                    // sub-IDs renumbered from the stored data. Parts and irrelevant ids drop out
-                    // here.
-                    IEnumerable<Guid> mainIdsToRebuild = idsToReview.Intersect(_main2Subelements.Keys);
+                    // Only the main elements that IntegrateElement returned get their sub-IDs
+                    // renumbered from the stored data. Irrelevant ids drop out here.
+                    IEnumerable<Guid> mainIdsToRebuild = integratedMainIds.Intersect(_main2Subelements.Keys);
                     foreach (var item in mainIdsToRebuild) {
                         using (new FabricationReadOnlyTransaction(doc)) {
                             try {
