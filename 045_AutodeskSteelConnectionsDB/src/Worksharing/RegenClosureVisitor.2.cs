@@ -1051,11 +1051,15 @@ namespace Autodesk.SteelConnectionsDB.Worksharing
         }
 
         /// <summary>
-        /// A support item is queued like any other change, using the kSupport flag. It is not
-        /// stored in the support set passed to the constructor.
+        /// A support item is queued like any other change, using the kSupport flag. It is also
+        /// stored in the support set passed to the constructor, when one was given.
         /// </summary>
         private void AddSupportItem(Guid uid)
         {
+            if (ShouldBuildSupport)
+            {
+                _supportItems.Add(uid);
+            }
             AddNewlyChangedItem(uid, RegenInfo.eRegenReason.kSupport);
         }
         #endregion // HELPERS
