@@ -72,6 +72,7 @@ namespace AdvanceSteel.ConnectionAutomation
             // is cleared, so a deferred refresh keeps the user's pick.
             var selectedString = string.IsNullOrEmpty(currentSelection)?SelectedString:currentSelection;
             Items.Clear();
+            SelectedIndex = -1;
             foreach (var item in results)
             {
                 Items.Add(new DynamoDropDownItem(item.RunName, item));
