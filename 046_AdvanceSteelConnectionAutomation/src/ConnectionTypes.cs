@@ -41,6 +41,7 @@ namespace AdvanceSteel.ConnectionAutomation
         protected override DSDropDownBase.SelectionState PopulateItemsCore(string currentSelection)
         {
             Items.Clear();
+            bCouldNotGetConnTypes_Error = false;
             var connUtil = AppResolver.Resolve<IConnectionUtils>();
 
             IList<ConnectionType> connectionTypes = new List<ConnectionType>();
