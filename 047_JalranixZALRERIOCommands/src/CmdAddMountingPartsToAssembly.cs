@@ -43,8 +43,8 @@ namespace Jalranix.ZALRERIO.Commands
                 var selectedElements = canvasUIDocument?.RequestSelection(new ElementIsElementTypeFilter(true));
                 // Selection entries that belong to no assembly are dropped; an empty result falls
                 // back to every assembly in the document.
-                var currentAssemblies = selectedElements.Select(ItAssemblyUtils.getAssembly).Where(y => y.isNotNull());
-                if (currentAssemblies.none())
+                var currentAssemblies = selectedElements?.Select(ItAssemblyUtils.getAssembly).Where(y => y.isNotNull());
+                if (currentAssemblies == null || currentAssemblies.none())
                 {
                     FilteredElementCollector assemblies = new FilteredElementCollector(Document);
                     assemblies.OfClass(typeof(AssemblyInstance));
