@@ -5,6 +5,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Analysis;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.ResultsBuilder;
+using Autodesk.Revit.DB.ResultsBuilder.Storage;
+using Autodesk.Revit.DB.Structure;
 using ResultsExplorer.Sdx;
 using Xunit;
 
@@ -82,6 +84,121 @@ namespace Tests
             Assert.Equal(new[] { 0.0, 0.5, 1.0 }, domain.Parameters.Select(p => Math.Round(p, 9)));
             Assert.Equal(new[] { 0.0, 90.0, 0.0 }, primitive.Results.Values.Single().Value.Values.Select(v => Math.Round(v.Values[0], 9)));
             Assert.Equal("My [" + moment + "]", sfm.GetResultSchema(0).Name);
+        }
+
+        [Fact]
+        public void BarResultsOfAPhysicalBeamTakeTheAxesOfItsAnalyticalMember()
+        {
+            var (session, doc) = ResultsTests.Open();
+            FamilyInstance physical = AddElement(doc, new FamilyInstance { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming), Name = "B1" });
+            AnalyticalToPhysicalRelationship.AddAssociation(doc, ResultsTests.Beam, physical.Id);
+            ResultsPackage package = StorePackage(doc, builder =>
+            {
+                builder.AddMeasurement("My", MeasurementResultType.Bar, SpecTypeId.Moment, UnitTypeId.KilonewtonMeters, MeasurementDependencyType.LoadCaseDependent);
+                builder.SetBarResult(physical.Id, ResultsTests.Live, DomainResultType.X, new[] { 0.0, 6.0 });
+                builder.SetBarResult(physical.Id, ResultsTests.Live, LinearResultType.My, new[] { 0.0, 10.0 });
+            });
+
+            SdxHeader header = SdxHeader.Create();
+            header.ReadResultsBuilder(package, doc);
+            SdxLcs lcs = header.Element[physical.Id.Value].Lcs;
+            // The analytical beam starts at (0, 0, 3 m) and runs along X.
+            Assert.Equal(new[] { 0.0, 0.0, 3.0 }, new[] { lcs.Origin.X, lcs.Origin.Y, lcs.Origin.Z }.Select(v => Math.Round(v * 0.3048, 9)));
+            Assert.Equal(new[] { 1.0, 0.0, 0.0 }, new[] { lcs.BasisX.X, lcs.BasisX.Y, lcs.BasisX.Z });
+        }
+
+        [Fact]
+        public void NodalForcesOnTwoBarsShareOneRootItem()
+        {
+            var (session, doc) = ResultsTests.Open();
+            var second = AddElement(doc, new AnalyticalMember { Category = Category.GetCategory(doc, BuiltInCategory.OST_AnalyticalMember), Name = "B2", StartPoint = new XYZ(0, 10, 0), EndPoint = new XYZ(10, 10, 0) });
+            ResultsPackage package = StorePackage(doc, builder =>
+            {
+                builder.AddMeasurement("LumpSumNodalForce", MeasurementResultType.LumpSumNodalForces, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
+                builder.SetNodeResult(ResultsTests.Beam, ResultsTests.Live, "LumpSumNodalForce", new XYZ(0, 0, 5));
+                builder.SetNodeResult(second.Id, ResultsTests.Live, "LumpSumNodalForce", new XYZ(0, 0, 7));
+            });
+
+            SdxHeader header = SdxHeader.Create();
+            header.ReadResultsBuilder(package, doc);
+            Assert.Equal(0L, header.Element[0L].IdRevit);
+        }
+
+        [Fact]
+        public void RangeOfANamedSurfaceResultIsThatOfItsValuesAndSpringReactionsOfBarsAreInTheTree()
+        {
+            var (session, doc) = ResultsTests.Open();
+            Guid guid = ResultsTests.StorePackage(doc);
+            ResultsPackage package = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid);
+            SdxHeader header = SdxHeader.Create();
+
+            // Mxx of the live load is 2, 4, 6 and 8 kN-m/m, all positive: the range does not reach 0.
+            header.GetMinMaxValuesSurfaces("Mxx", package, ResultsTests.Live, out double min, out double max);
+            SurfaceGraph graph = package.GetSurfaceGraphs(package.ElementIds, new[] { ResultsTests.Live }, new[] { "Mxx" }, new SurfaceGraphParameters(UnitsSystem.US)).Single();
+            Assert.Equal(graph.Values.Min(), min);
+            Assert.Equal(graph.Values.Max(), max);
+
+            // A bar's spring reaction is listed among the bar results, under its own quantity.
+            var data = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<SdxData.EGroup, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<SdxData.EMeasure, System.Collections.Generic.List<SdxData.EPhysical>>>>>();
+            var ky = new MeasurementDescription("ReactionForceKy", UnitTypeId.Kilonewtons, SpecTypeId.Force, MeasurementResultType.BarResult, MeasurementDependencyType.LoadCaseDependent, "", true);
+            header.GetTreeForStaticAnalysis(data, new[] { ky });
+            var bars = data.Single(g => g.Key == SdxData.EGroup.I_VG_RESULT_BAR).Value;
+            Assert.Equal(SdxData.EPhysical.I_BAR_REACTION_KY, Assert.Single(bars.Single(m => m.Key == SdxData.PhysicalMeasure[SdxData.EPhysical.I_BAR_REACTION_KY]).Value));
+        }
+
+        [Fact]
+        public void PackagesOfOneTimeCompareEqualUnlessOneIsPrepared()
+        {
+            var (session, doc) = ResultsTests.Open();
+            ResultsPackage package = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(ResultsTests.StorePackage(doc));
+            Assert.Equal(0, new ResultsExplorer.Explorer.CustomResultsPackageComparer().Compare(package, package));
+        }
+
+        [Fact]
+        public void SeparatorComboBoxSelectsPastSeveralSeparatorsAndShortensItemsToItsWidth()
+        {
+            using (var combo = new ResultsExplorer.Controls.SeparatorComboBox())
+            {
+                combo.AddItem("a"); combo.AddItem("b"); combo.AddSeparator(); combo.AddItem("c"); combo.AddSeparator(); combo.AddItem("d"); combo.AddItem("e");
+                combo.SelectedIndex = 3;
+                Assert.Equal(3, combo.SelectedIndex);
+                Assert.Equal("d", combo.SelectedItem);
+
+                // A drop-down narrower than the shortener itself leaves only the shortener.
+                combo.DropDownWidth = 1;
+                combo.AddItem("a long result name");
+                Assert.Equal(ResultsExplorer.Controls.SeparatorComboBox.ShortenerString, combo.Items[combo.Items.Count - 1]);
+            }
+        }
+
+        private static T AddElement<T>(Document doc, T element) where T : Element
+        {
+            using (var t = new Transaction(doc, "Add element"))
+            {
+                t.Start();
+                doc.AddElement(element);
+                t.Commit();
+            }
+            return element;
+        }
+
+        /// <summary>A package of the frame (domain X, Y, Z) with the measurements and results the given action adds.</summary>
+        private static ResultsPackage StorePackage(Document doc, Action<ResultsPackageBuilder> fill)
+        {
+            Guid guid = Guid.NewGuid();
+            using (var t = new Transaction(doc, "Store analysis results"))
+            {
+                t.Start();
+                ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Linear static", UnitsSystem.Metric, ResultsPackageTypes.All, "secret");
+                builder.SetModelName("Frame");
+                builder.SetAnalysisName("Linear static");
+                foreach (string domain in new[] { "X", "Y", "Z" })
+                    builder.AddMeasurement(domain, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                fill(builder);
+                builder.Finish();
+                t.Commit();
+            }
+            return ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid);
         }
 
         private class Drawer : ResultsExplorer.Avf.AvfClient
