@@ -164,9 +164,9 @@ namespace Autodesk.SteelConnectionsDB
             nUpdated = 0;
             try
             {
-                // eat is not checked for null here, so a document without attachments ends in the
-                // catch and returns eNotOk.
                 var eat = SteelModelManager.Instance.GetAttachments(doc);
+                if (eat == null)
+                    return res;
                 //Skip the check if the model is shared and if there's a secondary data in progress because some items might still have changed and need to be updated. 
                 if (SteelModelUtilities.IsAnyTaskInProgress(doc, true))
                 {
