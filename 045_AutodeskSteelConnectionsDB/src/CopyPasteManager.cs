@@ -347,7 +347,7 @@ namespace Autodesk.SteelConnectionsDB
                     {
                         // The identity matrix keeps the pasted objects at the coordinates they
                         // were written with. The final argument is passed as true.
-                        ACSDB.HostApplicationServices.WorkingDatabase.Insert(Autodesk.AutoCAD.Geometry.Matrix3d.Identity, cpData.CopyDb, true);
+                        db.CADDatabase.Internal.Insert(Autodesk.AutoCAD.Geometry.Matrix3d.Identity, cpData.CopyDb, true);
                     }
                 }
                 catch (Exception ex)
