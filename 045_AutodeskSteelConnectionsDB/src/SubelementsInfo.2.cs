@@ -92,9 +92,11 @@ namespace Autodesk.SteelConnectionsDB
 
 							ConstructionElement ce = fo as ConstructionElement;
 							bool done = true;
+							bool restarted = false;
 							// Walks up to the top owner. A feature driven by a connection object
-							// is re-rooted at the feature's owner instead, so the outer loop runs
-							// a second pass from that owner.
+							// is re-rooted once at the feature's owner instead, so the outer loop
+							// runs a second pass from that owner; a connection object reached
+							// again is kept.
 							while ( done )
 							{
 								while ( null != ce )
@@ -116,13 +118,14 @@ namespace Autodesk.SteelConnectionsDB
 								// Cleared before the check so the outer loop ends unless a
 								// connection object was reached.
 								done = false;
-								if ( ce is Autodesk.AdvanceSteel.ConstructionTypes.ConnectionConstructionObject )
+								if ( !restarted && ce is Autodesk.AdvanceSteel.ConstructionTypes.ConnectionConstructionObject )
 								{
 									Autodesk.AdvanceSteel.ConstructionTypes.FeatureObject featObj = fo as Autodesk.AdvanceSteel.ConstructionTypes.FeatureObject;
 									if ( null != featObj )
 									{
 										ce = featObj.GetOwner() as ConstructionElement;
 										done = true;
+										restarted = true;
 									}
 									else
 										SCAssert.Assert( false, "What other that a feat can a concon drive?" );
@@ -406,8 +409,8 @@ namespace Autodesk.SteelConnectionsDB
     }
 
     /// <summary>
-    /// Clears the cached entries for the reviewed ids and integrates each one again. Reviewed ids
-    /// that end up as main elements then get their Revit sub-ids matched against the stored data.
+    /// Clears the cached entries for the reviewed ids and integrates each one again. The main
+    /// elements they integrate into then get their Revit sub-ids matched against the stored data.
     /// </summary>
     internal void Rebuild( Document doc, HashSet<Guid> idsToReview )
     {
@@ -419,14 +422,17 @@ namespace Autodesk.SteelConnectionsDB
         RvtExtLink rvtLinkInfo = steelAtts.RevitLink;
         if ( null != rvtLinkInfo )
         {
+          var integratedMains = new HashSet<Guid>();
           foreach( var elementId in idsToReview )
           {
-            IntegrateElement( doc, elementId );
+            Guid integratedMain = IntegrateElement( doc, elementId );
+            if ( Guid.Empty != integratedMain )
+              integratedMains.Add( integratedMain );
 					}
 
-					// Only reviewed ids that are now cached as mains qualify; reviewed ids that
-					// turned out to be subelements are left out.
-					var goodForSure = idsToReview.Intersect( _main2Subelements.Keys );
+					// Only the main elements that IntegrateElement returned qualify; irrelevant
+					// ids are left out.
+					var goodForSure = integratedMains.Intersect( _main2Subelements.Keys );
 					foreach ( var id in goodForSure )
           {
             using ( new FabricationReadOnlyTransaction( doc ) )
