@@ -22,9 +22,8 @@ namespace Autodesk.SteelConnectionsDB.Worksharing
         private SteelAttDocument _att;
 
         /// <summary>
-        /// Support items are gathered only when the caller passes a non-null set. In this class the
-        /// set serves only as that switch; AddSupportItem queues through _newItems2Process like any
-        /// other change.
+        /// Support items are gathered only when the caller passes a non-null set. AddSupportItem
+        /// stores them in that set and queues them through _newItems2Process like any other change.
         /// </summary>
         private bool ShouldBuildSupport { get { return (null != _supportItems); } }
         /// <summary>
@@ -1056,11 +1055,15 @@ namespace Autodesk.SteelConnectionsDB.Worksharing
             _regenInfo.AddChild(uid, rr);
         }
         /// <summary>
-        /// A support item is an ordinary queued change with kSupport. Adding it twice only ORs the
-        /// same flag again.
+        /// A support item is an ordinary queued change with kSupport, also stored in the support set
+        /// when one was given. Adding it twice only ORs the same flag again.
         /// </summary>
         private void AddSupportItem(Guid uid)
         {
+            if (ShouldBuildSupport)
+            {
+                _supportItems.Add(uid);
+            }
             AddNewlyChangedItem(uid, RegenInfo.eRegenReason.kSupport);
         }
     }
