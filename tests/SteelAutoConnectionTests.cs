@@ -62,6 +62,31 @@ namespace Tests
         }
 
         [Fact]
+        public void MergeGroupsRetestsAGroupSkippedBeforeAMerge()
+        {
+            // b meets only c, and c meets a: b was skipped before a and c were joined.
+            var a = new[] { new ZoneResult(0, ZoneResult.eZoneId.kEnd), new ZoneResult(1, ZoneResult.eZoneId.kStart) };
+            var b = new[] { new ZoneResult(2, ZoneResult.eZoneId.kEnd), new ZoneResult(3, ZoneResult.eZoneId.kStart) };
+            var c = new[] { new ZoneResult(1, ZoneResult.eZoneId.kStart), new ZoneResult(2, ZoneResult.eZoneId.kEnd) };
+
+            ZoneResult[][] merged = AutoConnectionUtilities.MergeGroups(new[] { a, b, c });
+
+            Assert.Equal(4, Assert.Single(merged).Length);
+        }
+
+        [Fact]
+        public unsafe void AFreshDescriptorTakesTheNativeObjectItIsGiven()
+        {
+            BeamAutoConnectionDescriptor beam = Beam(0, 0, 0, 10, 0, 0);
+            var fresh = new BeamAutoConnectionDescriptor();
+
+            fresh.Native = beam.Native;
+
+            Assert.True(fresh.Native == beam.Native);
+            Assert.Equal(Autodesk.AdvanceSteel.CADAccess.FilerObject.eObjectType.kStraightBeam, fresh.ObjectType);
+        }
+
+        [Fact]
         public void ManagedComponentsHookTheAssemblyResolverUntilStopped()
         {
             ASServicesMgd.InitializeManagedComponents();
