@@ -123,6 +123,40 @@ namespace Tests
             Assert.False(SteelModelSyncState.Instance(doc).DuringPaste);
         }
 
+        // A rebuild asked for a part keeps the Revit sub-ID stored for it under its joint.
+        [Fact]
+        public void RebuildOfAPartKeepsTheSubIdStoredUnderItsJoint()
+        {
+            var (doc, att) = OpenFrame();
+            var joint = new Autodesk.AdvanceSteel.ConstructionTypes.AutoConstructionObject();
+            var plate = new Plate();
+            using (var t = new FabricationTransaction(doc, false, "Add joint"))
+            {
+                joint.AddToDb();
+                plate.AddToDb();
+                plate.DrivingHandle = joint.Handle;
+                joint.DrivenHandles.Add(plate.Handle);
+                t.Commit();
+            }
+            Assert.Equal(1, att.SubelementsInfo.GetRvtSubelementId(plate.GetUniqueId()));
+
+            att.SubelementsInfo.Rebuild(doc, new HashSet<Guid> { plate.GetUniqueId() });
+
+            Assert.Equal(joint.GetUniqueId(), att.SubelementsInfo.GetMainElement(plate.GetUniqueId()));
+            Assert.Equal(1, att.SubelementsInfo.GetRvtSubelementId(plate.GetUniqueId()));
+        }
+
+        [Fact]
+        public void TheCustomConnectionCheckFindsNoFabricationInADocumentWithoutSteel()
+        {
+            var session = ExampleHost.Program.Start(TextWriter.Null);
+            Document doc = session.Application.OpenDocumentFile(HostStartTests.Data(Path.Combine("steel", "frame.json")));
+            Assert.Null(SteelModelManager.Instance.GetAttachments(doc));
+
+            Assert.Equal(eAuditCheckResult.eNoFabricationFound, AuditHelper.CheckCustomConnections(doc, null, out int updated));
+            Assert.Equal(0, updated);
+        }
+
         // The job of 010: the attached steel model saved as a drawing file (the dialog that asks
         // for the name is WPF, so the save is followed from after it), with host materials mapped
         // to their names.
