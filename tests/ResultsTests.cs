@@ -198,6 +198,89 @@ namespace Tests
             Assert.Equal(90.0 * 1000 / (4448.2216152605 * 0.3048), imperial.Points[1].V, 6);
         }
 
+        // Reactions alone, all of one sign: the extremes start from the reactions, not from 0.
+        [Fact]
+        public void ExtremesOfReactionsAloneStartFromTheirOwnValues()
+        {
+            var (session, doc) = Open();
+            Guid guid = Guid.NewGuid();
+            using (var t = new Transaction(doc, "Store reactions"))
+            {
+                t.Start();
+                ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Reactions", UnitsSystem.Metric, ResultsPackageTypes.All, "");
+                foreach (string domain in new[] { "X", "Y", "Z", "XN", "YN", "ZN" })
+                    builder.AddMeasurement(domain, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("ReactionFz", MeasurementResultType.VectorBar, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("ReactionFZ", MeasurementResultType.VectorSurface, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
+                builder.SetBarResult(Beam, Dead, DomainResultType.X, new[] { 0.0, 6.0 });
+                builder.SetBarResults(Beam, Dead, new BarResultsInNodes(new[] { new BarNodeResults(0.0) { ReactionFz = 10.0 }, new BarNodeResults(6.0) { ReactionFz = 20.0 } }));
+                builder.SetSurfaceResult(Slab, Dead, DomainResultType.X, new[] { 0.0, 4.0 });
+                builder.SetSurfaceResult(Slab, Dead, DomainResultType.Y, new[] { 0.0, 5.0 });
+                builder.SetSurfaceResult(Slab, Dead, DomainResultType.Z, new[] { 3.0, 3.0 });
+                builder.SetSurfaceResults(Slab, Dead, new[] { new SurfaceNodeResults(0, 0, 3) { ReactionFz = -5.0 }, new SurfaceNodeResults(4, 5, 3) { ReactionFz = -2.0 } });
+                builder.Finish();
+                t.Commit();
+            }
+            ResultsPackage package = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid);
+
+            var bar = package.GetBarNodeResults(new[] { Beam }, new[] { Dead }, new[] { LinearResultType.ReactionFz }).Select(r => r.Value).ToList();
+            Assert.True(package.GetLineGraphsExtremes(new[] { Dead }, new[] { LinearResultType.ReactionFz }, out double min, out double max));
+            Assert.True(bar.Min() > 0);
+            Assert.Equal(bar.Min(), min, 9);
+            Assert.Equal(bar.Max(), max, 9);
+
+            var slab = package.GetSurfaceNodeResults(new[] { Slab }, new[] { Dead }, new[] { SurfaceResultType.ReactionFZ }).Select(r => r.Value).ToList();
+            Assert.True(package.GetSurfaceGraphsExtremes(new[] { Dead }, new[] { SurfaceResultType.ReactionFZ }, out min, out max));
+            Assert.True(slab.Max() < 0);
+            Assert.Equal(slab.Min(), min, 9);
+            Assert.Equal(slab.Max(), max, 9);
+        }
+
+        [Fact]
+        public void AnUpdateOfAStoredCodeTakesTheNewValues()
+        {
+            var stored = new Dictionary<long, Dictionary<long, ESData>> { [Beam.Value] = new Dictionary<long, ESData> { [Dead.Value] = new ESData { data = { [3] = new List<double> { 0, 45, 0 } }, loadsLengths = { 3 } } } };
+            var update = new Dictionary<long, Dictionary<long, ESData>> { [Beam.Value] = new Dictionary<long, ESData> { [Dead.Value] = new ESData { data = { [3] = new List<double> { 0, 50, 10 }, [4] = new List<double> { 1, 2, 3 } }, loadsLengths = { 3 } } } };
+
+            ResultsPackage.UpdateResults(stored, update);
+
+            ESData merged = stored[Beam.Value][Dead.Value];
+            Assert.Equal(new[] { 0.0, 50, 10 }, merged.data[3]);
+            Assert.Equal(new[] { 1.0, 2, 3 }, merged.data[4]);
+        }
+
+        // A provided package whose conversion fails (its element left the model) leaves no
+        // transaction open and is not listed.
+        [Fact]
+        public void AFailedConversionToALocalPackageRollsItsTransactionBack()
+        {
+            var (session, doc) = Open();
+            var provider = new TestProvider();
+            ResultsProvidersManager.Register(provider);
+            try
+            {
+                var descriptor = new ResultsPackageDescriptor(provider, "Remote run", Guid.NewGuid(), "run-8", UnitsSystem.Metric);
+                RemoteResultsAccess remote = RemoteResultsAccess.CreateRemoteResultsAccess(doc);
+                ResultsPackageBuilder builder = remote.CreateResultsPackageBuilder(descriptor);
+                builder.AddMeasurement("X", MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("My", MeasurementResultType.Bar, SpecTypeId.Moment, UnitTypeId.KilonewtonMeters, MeasurementDependencyType.LoadCaseDependent);
+                var removed = new ElementId(999L);
+                builder.SetBarResult(removed, Dead, DomainResultType.X, new[] { 0.0, 6.0 });
+                builder.SetBarResult(removed, Dead, LinearResultType.My, new[] { 1.0, 2.0 });
+                builder.Finish();
+
+                remote.ConvertToLocalPackage(descriptor);
+                Native.NativeExternalEvents.RunRaised(session.UIApplication);
+
+                Assert.False(doc.IsModifiable);
+                Assert.Empty(remote.ResultsPackages);
+            }
+            finally
+            {
+                ResultsProvidersManager.UnRegister(provider);
+            }
+        }
+
         /// <summary>A result provider of a remote analysis service, as a vendor would write one.</summary>
         private class TestProvider : ResultsProviderBase
         {
