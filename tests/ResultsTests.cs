@@ -281,6 +281,58 @@ namespace Tests
             }
         }
 
+        // A provided package whose load case lacks the first requested measurement still gives
+        // the graphs of the later ones.
+        [Fact]
+        public void AProvidedPackageGivesTheLaterGraphsOfACaseMissingTheFirstMeasurement()
+        {
+            var (session, doc) = Open();
+            var provider = new TestProvider();
+            ResultsProvidersManager.Register(provider);
+            try
+            {
+                var descriptor = new ResultsPackageDescriptor(provider, "Remote run", Guid.NewGuid(), "run-9", UnitsSystem.Metric);
+                ResultsPackageBuilder builder = RemoteResultsAccess.CreateRemoteResultsAccess(doc).CreateResultsPackageBuilder(descriptor);
+                builder.AddMeasurement("X", MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("My", MeasurementResultType.Bar, SpecTypeId.Moment, UnitTypeId.KilonewtonMeters, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("Mz", MeasurementResultType.Bar, SpecTypeId.Moment, UnitTypeId.KilonewtonMeters, MeasurementDependencyType.LoadCaseDependent);
+                builder.SetBarResult(Beam, Dead, DomainResultType.X, new[] { 0.0, 6.0 });
+                builder.SetBarResult(Beam, Dead, LinearResultType.Mz, new[] { 4.0, 8.0 });
+                ResultsPackage package = builder.Finish();
+
+                LineGraph mz = Assert.Single(package.GetLineGraphs(new[] { Beam }, new[] { Dead }, new[] { LinearResultType.My, LinearResultType.Mz }));
+                Assert.Equal(LinearResultType.Mz, mz.ResultType);
+            }
+            finally
+            {
+                ResultsProvidersManager.UnRegister(provider);
+            }
+        }
+
+        [Fact]
+        public void ASurfaceOfOnePointGivesItsMap()
+        {
+            var (session, doc) = Open();
+            Guid guid = Guid.NewGuid();
+            using (var t = new Transaction(doc, "Store one point"))
+            {
+                t.Start();
+                ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "One point", UnitsSystem.Metric, ResultsPackageTypes.All, "");
+                foreach (string domain in new[] { "X", "Y", "Z" })
+                    builder.AddMeasurement(domain, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("Mxx", MeasurementResultType.Surface, SpecTypeId.LinearMoment, UnitTypeId.KilonewtonMetersPerMeter, MeasurementDependencyType.LoadCaseDependent);
+                builder.SetSurfaceResult(Slab, Dead, DomainResultType.X, new[] { 4.0 });
+                builder.SetSurfaceResult(Slab, Dead, DomainResultType.Y, new[] { 5.0 });
+                builder.SetSurfaceResult(Slab, Dead, DomainResultType.Z, new[] { 3.0 });
+                builder.SetSurfaceResult(Slab, Dead, SurfaceResultType.Mxx, new[] { 7.0 });
+                builder.Finish();
+                t.Commit();
+            }
+
+            SurfaceGraph map = Assert.Single(ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid).GetSurfaceGraphs(new[] { Slab }, new[] { Dead }, new[] { SurfaceResultType.Mxx }));
+            Assert.Equal(7.0, Assert.Single(map.Values), 9);
+        }
+
         /// <summary>A result provider of a remote analysis service, as a vendor would write one.</summary>
         private class TestProvider : ResultsProviderBase
         {
