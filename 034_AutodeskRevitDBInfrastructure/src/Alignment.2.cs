@@ -289,8 +289,8 @@ namespace Autodesk.Revit.DB.Infrastructure
 				return;
 
 			{
-				// The plan-view (detail view) shape is replaced here from the 2D curves and
-				// points. The 3D shape is replaced separately on the next statement.
+				// The shape is replaced here by the plan-view (detail view) shape from the 2D
+				// curves and points. The 3D shape is appended on the next statement.
 				var builder = new ViewShapeBuilder(DirectShapeTargetViewType.DetailView);
 				foreach (var c in rvtAlignmentData.TypeCurves2d)
 					builder.AddCurve(c as Curve);
@@ -299,7 +299,7 @@ namespace Autodesk.Revit.DB.Infrastructure
 				shapeType.SetShape(builder);
 			}
 
-			shapeType.SetShape( new List<GeometryObject>(rvtAlignmentData.Points3d.Concat(rvtAlignmentData.TypeCurves3d)) );
+			shapeType.AppendShape( new List<GeometryObject>(rvtAlignmentData.Points3d.Concat(rvtAlignmentData.TypeCurves3d)), DirectShapeTargetViewType.ThreeD );
 
 			var gdio = rvtAlignmentData.GUID;
 			{
