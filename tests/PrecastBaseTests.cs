@@ -90,6 +90,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AWriterAssignedThroughLogReceivesEveryLine()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "log-" + Guid.NewGuid().ToString("N") + ".log");
+            try
+            {
+                ItLogging.Log = new StreamWriter(path);
+                ItLogging.print("first", 0);
+                ItLogging.print("second", 0);
+                ItLogging.printException(new InvalidOperationException("outer", new ArgumentException("inner")), 0);
+                ItLogging.Close();
+                Assert.Equal(new[] { "first", "second", "outer", "inner" }, File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l.Length > 0));
+            }
+            finally
+            {
+                ItLogging.Close();
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void RegistryProductKeyIsCreatedUnderTheUserAndMissingMachineKeysGiveNull()
         {
             Assert.Equal("SOFTWARE\\Autodesk\\Revit Precast Tools2026", ItConstants.getJalranixRegProductKey());
