@@ -172,5 +172,15 @@ namespace Tests
             Assert.Equal(1, spans.firstContainingRange(4.0));
             Assert.Equal(-1, spans.firstContainingRange(3.0));
         }
+
+        [Fact]
+        public void TolerantDoubleKeysEitherSideOfATenthAreOneKey()
+        {
+            // A wall thickness of 0.2 ft found again as 0.2 less a rounding error.
+            var dowels = new Jalranix.ZALRERIO.PrecastWall.DowelsAndTubes.ItDowelsAndTubesSettings();
+            dowels.settings[0.2] = new Jalranix.ZALRERIO.PrecastWall.DowelsAndTubes.ItDowelsAndTubesSetting();
+            Assert.NotNull(dowels[0.2 - 1e-9]);
+            Assert.Single(new[] { 0.1 - 1e-9, 0.1 + 1e-9 }.Distinct(ItComparerFactory.getDoubleEqualityComparer(1e-3)));
+        }
     }
 }
