@@ -182,5 +182,16 @@ namespace Tests
             Assert.NotNull(dowels[0.2 - 1e-9]);
             Assert.Single(new[] { 0.1 - 1e-9, 0.1 + 1e-9 }.Distinct(ItComparerFactory.getDoubleEqualityComparer(1e-3)));
         }
+
+        [Fact]
+        public void TwoByTwoSystemsAreSolvedInOneLayoutInEveryBranch()
+        {
+            // a[0] holds the x coefficients of both equations, a[1] the y ones: x + 2y = 3, 3x + 4y = 7.
+            Assert.True(ItMath.solve(new[] { new[] { 1.0, 3.0 }, new[] { 2.0, 4.0 } }, new[] { 3.0, 7.0 }, out double[] x));
+            Assert.Equal(new[] { 1.0, 1.0 }, x);
+            // The same layout with a zero coefficient: 2y = 2, 3x + 4y = 7.
+            Assert.True(ItMath.solve(new[] { new[] { 0.0, 3.0 }, new[] { 2.0, 4.0 } }, new[] { 2.0, 7.0 }, out x));
+            Assert.Equal(new[] { 1.0, 1.0 }, x);
+        }
     }
 }
