@@ -83,6 +83,16 @@ namespace Tests
         }
 
         [Fact]
+        public void RestoringAStateWithoutConditionsClearsThem()
+        {
+            var (model, filter) = FilterInWorkspace();
+            XmlElement empty = filter.Serialize(new XmlDocument(), Dynamo.Graph.SaveContext.Undo);
+            Send(model, filter, "AddConditions", "Material;Equal;Concrete");
+            filter.Deserialize(empty, Dynamo.Graph.SaveContext.Undo);
+            Assert.Empty(filter.Conditions);
+        }
+
+        [Fact]
         public void TheSameImportReachesTheFilterViewOnce()
         {
             var (_, filter) = FilterInWorkspace();
