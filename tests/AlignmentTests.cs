@@ -98,6 +98,29 @@ namespace Tests
             Assert.Equal(90, found.DisplayedEndStation, 6);
         }
 
+        [Fact]
+        public void AnUpdateWithNewGeometryKeepsThePlanShapeBesideThe3DShape()
+        {
+            var session = new ExampleHost.Session();
+            Document doc = session.Application.OpenDocumentFile(HostStartTests.Data("small.json"));
+            string json = "{\"guid\":\"3c5d7e9f-2222-4333-8444-955566667777\",\"name\":\"Spur\",\"description\":\"\",\"units\":\"m\",\"startStation\":0," +
+                          "\"horizontal\":[{\"type\":\"line\",\"start\":[0,0],\"end\":[LENGTH,0]}]}";
+            using (var t = new Transaction(doc, "create and update"))
+            {
+                t.Start();
+                Alignment created = Alignment.CreateAlignment(doc, new AlignmentData { JSON = json.Replace("LENGTH", "30.48"), DisplayedEndDistance = 100 });
+                Alignment.UpdateAlignment(doc, new AlignmentData { JSON = json.Replace("LENGTH", "60.96"), DisplayedEndDistance = 200 });
+                t.Commit();
+
+                var type = (DirectShapeType)doc.GetElement(created.Element.GetTypeId());
+                // The plan shows the new 200 ft line and its end points; the 3D shape holds only the new geometry.
+                var plan = type.Shapes[DirectShapeTargetViewType.FloorPlanOrCeilingPlan];
+                Assert.Equal(200, plan.OfType<Line>().Single().Length, 6);
+                Assert.Equal(2, plan.OfType<Point>().Count());
+                Assert.Equal(200, type.Shapes[DirectShapeTargetViewType.DrawingArea3d].OfType<Curve>().Sum(c => c.Length), 6);
+            }
+        }
+
         private class ToleranceComparer : System.Collections.Generic.IEqualityComparer<double>
         {
             public bool Equals(double a, double b) => Math.Abs(a - b) < 1e-6;
