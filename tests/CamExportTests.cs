@@ -5,6 +5,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using CNCExport;
 using CNCExport.Factory;
+using CNCExport.UniCAMEntity700;
 using Xunit;
 
 namespace Tests
@@ -126,6 +127,42 @@ namespace Tests
             Assert.True(File.Exists(file.FullName));
             // MAX_LENGTH keeps its first five digits; MAX_WIDTH (2438 mm) follows unchanged
             Assert.Contains(File.ReadAllLines(file.FullName), l => l.StartsWith("12192 02438 "));
+        }
+
+        [Fact]
+        public void WallOfTwoLayersWeighsItsVolumeOnce()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            AssemblyInstance assembly = GeneralAssembly(out Document document);
+            // the 0.5 ft wall as two concrete layers of 0.2 ft and 0.3 ft
+            var wallType = (WallType)document.GetElement(new ElementId(20L));
+            wallType.GetCompoundStructure().SetLayers(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.2, MaterialFunctionAssignment.Structure, new ElementId(40L)),
+                new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, new ElementId(40L)),
+            });
+
+            var dFact = new DataFactory(assembly, null);
+            Assert.True(dFact.FeedInUXMLData("700"));
+
+            // density 70.8 times the wall's volume of 40, not once per layer
+            Assert.Equal(70.8 * 40.0, dFact.ORDER.SLABDATE.SLABDATE_PART.ELEMENT_WEIGHT, 6);
+        }
+
+        [Fact]
+        public void BarBelowTheElementIsRefusedInTheFixedWidthFormat600()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            AssemblyInstance assembly = GeneralAssembly(out Document document);
+            var file = new FileInfo(Path.Combine(TempDir().FullName, assembly.Name + ".uni"));
+            var dFact = new DataFactory(assembly, null);
+            Assert.True(dFact.FeedInUXMLData("600"));
+            var doc = new ROOT { DOCUMENT = dFact.DOCUMENT, ORDER = dFact.ORDER };
+            // a 10 mm bar of 1 m lying 30 mm below the element's underside
+            doc.ORDER.SLABDATE.SLABDATE_PART.RODSTOCKS.RODSTOCK.Add(new ItRodstock { COORDS = new ItCoord(100, 200, -30), DIAMETER = 10, LENGTH = 1000 });
+
+            Assert.Equal(ROOT.saveOutcome.NegativeZ, doc.SaveUXML600Settings(file, false));
+            Assert.False(File.Exists(file.FullName));
         }
 }
 }
