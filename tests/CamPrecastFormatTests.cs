@@ -85,6 +85,37 @@ namespace Tests
         }
 
         [Fact]
+        public void DrawingDateInAnotherFormatIsWrittenEmptyInTheUxmlFile()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var assembly = StudWallAssembly();
+            Document document = assembly.Document;
+            using (var t = new Transaction(document, "Drawing date"))
+            {
+                t.Start();
+                var config = new Jalranix.ZALRERIO.Config.ItConfig(document);
+                var settings = config.GetOrCreate();
+                settings.rootNode["//CAMExport/UXML"]["DrawingDate"].value = "2026-12-14";
+                config.setConfigData(settings);
+                t.Commit();
+            }
+            var dir = NewDirectory();
+            var options = new CamExportOptions { TargetDirectory = dir, FileFormat = CamFileFormat.UXML701, OverwriteMode = CamIntOverwriteMode.Overwrite };
+            string message = string.Empty;
+
+            Assert.Equal(MivoVel.CmdResult.Succeeded, ExporterUtils.DoExport(options, new[] { assembly }, ref message, out bool cancel));
+
+            string file = Path.Combine(dir.FullName, assembly.Name + ".uxml");
+            Assert.Contains("<SCETCH_DATE />", File.ReadAllText(file));
+            UxmlDocument uxml;
+            using (var reader = File.OpenText(file))
+            {
+                uxml = (UxmlDocument)new System.Xml.Serialization.XmlSerializer(typeof(UxmlDocument)).Deserialize(reader);
+            }
+            Assert.Null(uxml.OrderList.Single().SlabDates.Single().SketchDate);
+        }
+
+        [Fact]
         public void PrecastWallAssemblyIsExportedToTheFixedWidthFormatInItsFormatFolder()
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
