@@ -150,6 +150,45 @@ namespace Tests
         }
 
         [Fact]
+        public void LooseRebarCageIsWrittenWithTheSizeOfItsBarsInTheWallsAxes()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var session = new ExampleHost.Session();
+            Document document = session.Application.OpenDocumentFile(HostStartTests.Data(Path.Combine("precast", "rebarcam-wall-mm.json")));
+            var barType = (Autodesk.Revit.DB.Structure.RebarBarType)document.GetElement(new ElementId(81L));
+            var bars = new List<Element>();
+            using (var t = new Transaction(document, "Bars"))
+            {
+                t.Start();
+                // the bar type's structural material, as a bar type has it
+                barType.AddParameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM.ToString(), StorageType.ElementId).Set(new ElementId(22L));
+                // two straight bars of 4 ft in the wall, 0.3 ft apart across it and 2 ft apart in height
+                foreach (var (y, z) in new[] { (6.4, 1.0), (6.7, 3.0) })
+                {
+                    bars.Add(Autodesk.Revit.DB.Structure.Rebar.CreateFromCurves(document, Autodesk.Revit.DB.Structure.RebarStyle.Standard, barType,
+                        document.GetElement(new ElementId(30L)), XYZ.BasisY, new List<Curve> { Line.CreateBound(new XYZ(1, y, z), new XYZ(5, y, z)) }, null, true, true));
+                }
+                t.Commit();
+            }
+            // the axes of the wall facing -y, as the exporter takes them from a host wall: x along it, y up, z across;
+            // the box across the bars takes in their 10 mm section
+            Transform wallAxes = Transform.Identity;
+            wallAxes.BasisX = XYZ.BasisX;
+            wallAxes.BasisY = XYZ.BasisZ;
+            wallAxes.BasisZ = -XYZ.BasisY;
+
+            var uxml = new DataFactory(bars, wallAxes);
+            Assert.True(uxml.FeedInUXMLRebarData("700"));
+            var part = uxml.ORDER.SLABDATE.SLABDATE_PART;
+            Assert.Equal((1219, 620, 101), (part.MAX_LENGTH, part.MAX_WIDTH, part.PRODUCTION_THICKNESS));
+
+            var pxml = new DataFactory(bars, wallAxes);
+            Assert.True(pxml.FeedInPXMLRebarData());
+            var slab = pxml.Order.Product.Slab;
+            Assert.Equal((1219.0, 620.0, 101.0), (slab.MaxLength, slab.MaxWidth, slab.ProductionThickness));
+        }
+
+        [Fact]
         public void BarBelowTheElementIsRefusedInTheFixedWidthFormat600()
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
