@@ -116,6 +116,50 @@ namespace Tests
         }
 
         [Fact]
+        public void RebarExportStopsWhenAFileMayNotBeOverwrittenAndGoesOnPastASkippedOne()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var session = new ExampleHost.Session();
+            Document document = session.Application.OpenDocumentFile(HostStartTests.Data(Path.Combine("precast", "rebarcam-wall-mm.json")));
+            ExampleHost.Program.ShowInUI(session, document);
+            session.Application.ActiveAddInId = new AddInId(Guid.NewGuid()) { Name = "Precast" };
+            // as the CAM export command sets it when it starts
+            ItGlobals.ActiveDocument = document;
+            var barType = (Autodesk.Revit.DB.Structure.RebarBarType)document.GetElement(new ElementId(81L));
+            // two assemblies of one straight bar each in the wall
+            var assemblies = new List<AssemblyInstance>();
+            using (var t = new Transaction(document, "Cages"))
+            {
+                t.Start();
+                barType.AddParameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM.ToString(), StorageType.ElementId).Set(new ElementId(22L));
+                foreach (double x in new[] { 1.0, 10.0 })
+                {
+                    var bar = Autodesk.Revit.DB.Structure.Rebar.CreateFromCurves(document, Autodesk.Revit.DB.Structure.RebarStyle.Standard, barType,
+                        document.GetElement(new ElementId(30L)), XYZ.BasisY, new List<Curve> { Line.CreateBound(new XYZ(x, 6.5, 1), new XYZ(x + 4, 6.5, 1)) }, null, true, true);
+                    assemblies.Add(AssemblyInstance.Create(document, new List<ElementId> { bar.Id }, new ElementId(BuiltInCategory.OST_Rebar)));
+                }
+                t.Commit();
+            }
+
+            // the first assembly's file is there already: the export is cancelled there, or that file is skipped
+            foreach (var (format, ext) in new[] { (CamFileFormat.PXML13, ".pxml"), (CamFileFormat.UXML701, ".uxml") })
+            {
+                foreach (var (mode, result, secondWritten) in new[] { (CamIntOverwriteMode.Cancel, MivoVel.CmdResult.Cancelled, false), (CamIntOverwriteMode.Reject, MivoVel.CmdResult.Succeeded, true) })
+                {
+                    var dir = NewDirectory();
+                    var first = Path.Combine(dir.FullName, assemblies[0].Name + ext);
+                    File.WriteAllText(first, "kept");
+                    var options = new CamExportOptions { TargetDirectory = dir, FileFormat = format, OverwriteMode = mode, ExportRebarWithGenCam = true };
+                    string message = string.Empty;
+
+                    Assert.Equal(result, ExporterUtils.DoExport(options, assemblies, ref message, out bool cancel));
+                    Assert.Equal("kept", File.ReadAllText(first));
+                    Assert.Equal(secondWritten, File.Exists(Path.Combine(dir.FullName, assemblies[1].Name + ext)));
+                }
+            }
+        }
+
+        [Fact]
         public void PrecastWallAssemblyIsExportedToTheFixedWidthFormatInItsFormatFolder()
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
