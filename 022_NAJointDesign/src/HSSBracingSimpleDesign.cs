@@ -2056,7 +2056,7 @@ namespace NAJointDesign
             cppbUSAStandardConnection = (string)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "WeldElectrode", cppbUSAStandardConnection);
             nBoltThreadCondition = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);
             nMoments = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "MomentType", nMoments);
-            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", 0);
+            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", m_nBoltCheckMethod);
 
             int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", Utils.getDefaultInt(0, "JointDesignReportFormat"));
 
