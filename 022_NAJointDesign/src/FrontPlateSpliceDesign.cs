@@ -2151,9 +2151,9 @@ namespace NAJointDesign
             dfJ = 0.0;
             nNumberOfShearCapableBolts = nIntermDistRowsLength - nNumberOfMomentCapableBolts;
             if (bWeightCenterBetweenBolts) nNumberOfShearCapableBolts = nNumberOfShearCapableBolts - 1;
-            // Accumulates positions from the far end down to the shear-row count, giving the
-            // average distance of the shear group from the top.
-            for (var i = nIntermDistRowsLength - 2; i >= nNumberOfShearCapableBolts; i--)
+            // Accumulates positions from the far end over the shear rows, giving the average
+            // distance of the shear group from the top.
+            for (var i = nIntermDistRowsLength - 2; i >= nIntermDistRowsLength - nNumberOfShearCapableBolts; i--)
             {
                 dfDistFromTopToWeightCenter += dfIntermDistRows[i] + dfJ;
                 dfJ += dfIntermDistRows[i];
