@@ -1511,7 +1511,7 @@ namespace NAJointDesign
                 nNumberOfShearCapableBolts -= 1;
             // Measures the shear group's centroid from the last bolt back toward the top, using
             // the same accumulate-and-sum method as the first side.
-            for (int i = (nNumberOfBolts - 1) - 1; i >= nNumberOfShearCapableBolts; i--)
+            for (int i = (nNumberOfBolts - 1) - 1; i >= nNumberOfBolts - nNumberOfShearCapableBolts; i--)
             {
                 dfWeightCenter2 += dbolts[i] + dfAcc1;
                 dfAcc1 += dbolts[i];
