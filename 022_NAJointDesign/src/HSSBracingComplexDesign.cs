@@ -1964,7 +1964,7 @@ namespace NAJointDesign
 
             // Second centroid is built from the bottom rows upward, mirroring the first pass for
             // the lower group.
-            for (int i = nAllBolts - 2; i >= nNumberOfShearCapableBolts; --i)
+            for (int i = nAllBolts - 2; i >= nAllBolts - nNumberOfShearCapableBolts; --i)
             {
                 dfSecWeight += dfDistancesBtwBolts[i] + dfAccWeight;
                 dfAccWeight += dfDistancesBtwBolts[i];
