@@ -3053,7 +3053,7 @@ namespace NAJointDesign
             // When the centre falls exactly on a row, that row is taken out of the shear group.
             if (bCenterInSpace)
                 nNumberOfShearCapableBolts = nNumberOfShearCapableBolts - 1;
-            for (int i = nLinesNo - 2; i >= nNumberOfShearCapableBolts; i--)
+            for (int i = nLinesNo - 2; i >= nLinesNo - nNumberOfShearCapableBolts; i--)
             {
                 dfOtherCenterDist += originalIntermedDist[i] + dprevdist;
                 dprevdist += originalIntermedDist[i];
