@@ -258,6 +258,7 @@ namespace NAJointDesign
         JointDesignReport GenerateReportDescription()
         {
             JointDesignReport Report = new JointDesignReport(new UnitsManager(Joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["ClipAngle_ReportTitle"];
             m_UnitFormattableString = new UnitFormattableString(new UnitsManager(Joint.Units));
 
