@@ -695,6 +695,7 @@ namespace NAJointDesign
             // A fresh report is built per run. It also replaces m_UnitFormattableString, which
             // GenericString exposes to the load-case and capacity helpers.
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["DoubleSideClipAngle_ReportTitle"];
 
             //prepare format class
