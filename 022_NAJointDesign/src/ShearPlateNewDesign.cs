@@ -262,6 +262,7 @@ namespace NAJointDesign
         private JointDesignReport GenerateReportDescription()
         {
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["ShearPlate_ReportTitle"];
 
             m_UnitFormattableString = new UnitFormattableString(new UnitsManager(m_joint.Units));
