@@ -214,6 +214,7 @@ namespace NAJointDesign
         private JointDesignReport GenerateReportDescription()
         {
             JointDesignReport Report = new JointDesignReport(new JointDesignUtils.UnitsManager(m_joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["SingleGusset_ReportTitle"];
 
             m_UnitFormattableString = new JointDesignUtils.UnitFormattableString(new JointDesignUtils.UnitsManager(m_joint.Units));
