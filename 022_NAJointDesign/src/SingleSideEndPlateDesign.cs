@@ -2477,6 +2477,7 @@ namespace NAJointDesign
         JointDesignReport GenerateReportDescription()
         {
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["SingleSideEndPlate_ReportTitle"];
 	        m_UnitFormattableString = new UnitFormattableString(new UnitsManager(m_joint.Units));
 
