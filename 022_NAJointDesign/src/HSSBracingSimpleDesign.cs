@@ -376,6 +376,7 @@ namespace NAJointDesign
         {
           /*  Set the report name and its description */
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["HSSBracingSimple_ReportTitle"];
             m_UnitFormattableString = new UnitFormattableString(new UnitsManager(m_joint.Units));
 
