@@ -1728,6 +1728,7 @@ namespace NAJointDesign
                     Joint.SetJointParam(dfWeldOrigValue, "WeldSizeMain");
                 else
                     Joint.SetJointParam(dfWeldOrigValue, "WeldSizeSec");
+                dfWeldSize = dfWeldOrigValue;
             }
             else
             {
