@@ -2449,6 +2449,7 @@ namespace NAJointDesign
                 {
                     m_joint.SetJointParam(dOriginalWeld, "WeldSizeSec");
                 }
+                dWeld = dOriginalWeld;
             }
             else
             {
