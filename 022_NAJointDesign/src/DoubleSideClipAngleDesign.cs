@@ -1787,6 +1787,7 @@ namespace NAJointDesign
                     else
                         Joint.SetJointParam(dfWInitial, "WeldSizeSec2");
                 }
+                dfW = dfWInitial;
             }
             else
             {
@@ -1812,8 +1813,8 @@ namespace NAJointDesign
             if (bWeldOnMain)
             {
                 // Weld sizes are collected only for the first load case. This avoids one list
-                // entry per load case in the weld summary. The entry holds dfW, which is the last
-                // size tried even when the joint was restored to the initial size.
+                // entry per load case in the weld summary. The entry holds dfW, the size stored on
+                // the joint.
                 if (nTorsorsIndex == 0)
                     m_WeldsThickness.Add(new WeldInfo { Name = Prompts.Instance["JCheck_WeldCheckingOnMain"], Thickness = dfW });
             }
