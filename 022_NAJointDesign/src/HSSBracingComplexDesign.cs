@@ -1383,8 +1383,8 @@ namespace NAJointDesign
                 ++nCounter;
             }
 
-            // When no size passes, the stored joint parameter and filler data return to the
-            // original thickness, but the reported size stays at the last tried value.
+            // When no size passes, the stored joint parameter, the filler data and the reported
+            // size return to the original thickness.
             if (nEratedPresize != eJointStatus.kDesigned)
             {
                 if (nIndex == 0)
@@ -1397,6 +1397,7 @@ namespace NAJointDesign
                     m_joint.SetJointParam(dWeldThicknessThirdStep, "WeldBaseGusset");
                     fillerData.dWeldBaseGusset = dWeldThicknessThirdStep;
                 }
+                dWeldThicknessSecondStep = dWeldThicknessThirdStep;
             }
             else
             {
