@@ -1150,6 +1150,7 @@ namespace NAJointDesign
             {
                 m_joint.SetJointParam(dMinPossibleWeldSize, "WeldColumnGusset");
                 fillerData.dWeldColumnGusset = dMinPossibleWeldSize;
+                dWeldThickness = dMinPossibleWeldSize;
             }
             else
             {
