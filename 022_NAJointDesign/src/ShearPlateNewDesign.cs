@@ -874,6 +874,7 @@ namespace NAJointDesign
             if (nJointStatus != eJointStatus.STATUS_OK)
             {
                 m_joint.SetJointParam(dfginWeldThick, "WeldThickMainWeb");
+                dfWeldThick = dfginWeldThick;
 
                 tempReport.AddChapter(Prompts.Instance["JCheck_WeldCheckingOnMain"]);
                 tempReport.ConnectionCapacity.resetValues();
@@ -1029,6 +1030,7 @@ namespace NAJointDesign
             if (nJointStatus != eJointStatus.STATUS_OK)
             {
                 m_joint.SetJointParam(dfginWeldThick, "WeldThickAtSecBeam");
+                dfWeldThick = dfginWeldThick;
 
                 tempReport.AddChapter(Prompts.Instance["JCheck_WeldCheckingOnSecondary"]);
                 tempReport.ConnectionCapacity.resetValues();
