@@ -1135,11 +1135,11 @@ namespace NAJointDesign
             }
 
             // When no weld size passes within 10 steps, the size read on entry is restored and
-            // checked again. fWeldSize keeps the last trial, and that value is what goes into
-            // m_WeldsThickness below.
+            // checked again, and that size goes into m_WeldsThickness below.
             if (nStatus != eJointStatus.eJntStatus_OK)
             {
                 m_joint.SetJointParam(nWeldSizeOnMainStartValue, "ThicknessAtMain");
+                fWeldSize = nWeldSizeOnMainStartValue;
 
                 reportForChecking.AddChapter(Prompts.Instance["JCheck_WeldChecking"]);
                 reportForChecking.ConnectionCapacity.resetValues();
