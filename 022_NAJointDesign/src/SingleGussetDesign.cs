@@ -826,13 +826,13 @@ namespace NAJointDesign
                 count++;
             }
 
-            // If the weld still fails, the original thickness is restored in the joint. The final
-            // report is nonetheless built with the last tried thickness, and that thickness is
-            // recorded in the weld list.
+            // If the weld still fails, the original thickness is restored in the joint, and the
+            // final report and the weld list use it too.
             if (CheckState != eJointStatus.eConnectionOk)
             {
                 Joint.SetJointParam(dOrigWeldTh, "BeamGussetWeldTh");
                 fillerData.dBeamGussetWeldTh = dOrigWeldTh;
+                dWeldTh = dOrigWeldTh;
                 CheckReport.AddChapter(sChapterTitle);
                 CheckReport.ConnectionCapacity.resetValues();
 
@@ -1379,6 +1379,7 @@ namespace NAJointDesign
             {
                 Joint.SetJointParam(dOriginalWeldTh, "BeamGussetWeldTh");
                 fillerData.dBeamGussetWeldTh = dOriginalWeldTh;
+                dWeldTh = dOriginalWeldTh;
                 CheckReport.AddChapter(sChapterTitle);
                 CheckReport.ConnectionCapacity.resetValues();
 
@@ -1811,6 +1812,7 @@ namespace NAJointDesign
             {
                 Joint.SetJointParam(dOrigWeldTh, "DiagGussetWeldTh");
                 fillerData.dDiagGussetWeldTh = dOrigWeldTh;
+                dWeldTh = dOrigWeldTh;
 
                 // A fresh report is started here, so only the re-check at the original thickness
                 // survives into the chapter.
