@@ -1099,6 +1099,7 @@ namespace NAJointDesign
             if (dWeldThickness < dNecessaryThickness)
             {
                 dWeldThickness = dNecessaryThickness;
+                fillerData.dWeldColumnGusset = dWeldThickness;
             }
             int nCont = 0;
             int nWeldsBefore = m_WeldsThickness.Count;
