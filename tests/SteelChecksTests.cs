@@ -161,6 +161,46 @@ namespace Tests
             }
         }
 
+        // A joint without a stored bolt check method takes the configuration's method (here the
+        // elastic method, 1) and stores it, in each module that reads the configuration.
+        [Fact]
+        public void AJointWithoutAStoredBoltCheckMethodTakesTheConfiguredOne()
+        {
+            var clip = new ClipAngleDesign { Joint = Joint() };
+            var plate = new ShearPlateDesign { Joint = Joint() };
+            AstorJointsCalculation.Instance.Configurations[1].BoltCheckMethod = 1;
+            try
+            {
+                clip.CheckJoint();
+                plate.CheckJoint();
+            }
+            finally { AstorJointsCalculation.Instance.Configurations[1].BoltCheckMethod = 0; }
+            foreach (INodeStressAppModule module in new INodeStressAppModule[] { clip, plate })
+                Assert.Equal(1, Convert.ToInt32(module.Joint.GetJointNSAModuleSpecificData(module, "BoltCheckMethod")));
+        }
+
+        // The weld summary lists each weld once, however often the module checks the joint, and
+        // after a weld presize that no size passes it lists the size restored on the joint.
+        [Fact]
+        public void TheWeldSummaryListsEachWeldOnceWithTheSizeOnTheJoint()
+        {
+            StressModuleJoint joint = Joint();
+            var module = new ShearPlateDesign { Joint = joint };
+            module.CheckJoint();
+            module.CheckJoint();
+            string welds = Chapter(Report(joint, module) + "{\\b ", "WeldsThickness");
+            Assert.Single(Regex.Matches(welds, "JCheck_WeldCheckingOnMain:"));
+
+            // 900 kN exceed the girder web's base metal (0.75 x 0.6 x 450 x 9.5 x the plate's
+            // height) for every weld size: presize restores the 8 mm weld.
+            joint.NodeEffortSets[joint.InputObjects[1].Id.ToString()] = new System.Collections.Generic.List<NodeEffortSet> { new NodeEffortSet { LoadingCase = "1.2D+1.6L", Fz = -900000 } };
+            module.PresizeJoint();
+            bool exists = false;
+            Assert.Equal(8.0, Convert.ToDouble(joint.GetJointParam("WeldThickMainWeb", ref exists)));
+            welds = Chapter(Report(joint, module) + "{\\b ", "WeldsThickness");
+            Assert.Contains("JCheck_WeldCheckingOnMain: 8 mm", welds);
+        }
+
         // The job: the design settings page shows the module's choices as the modules read them:
         // index 0 is LRFD and bolt threads excluded from the shear plane.
         [Fact]
