@@ -43,6 +43,24 @@ namespace Tests
             node.Dispose();
         }
 
+        // A drop-down whose fetch of the types failed (no document open yet) lists the types once
+        // a document opens in the user interface.
+        [Fact]
+        public void ConnectionTypesDropDownListsTheTypesAfterAFailedFetch()
+        {
+            var session = ExampleHost.Program.Start(TextWriter.Null);
+            var node = new ConnectionTypes();
+            Assert.Equal(new[] { AdvanceSteel.ConnectionAutomation.Nodes.Properties.Resources.ErrorGettingConnectionTypes_Msg }, node.Items.Select(i => i.Name));
+
+            session.UIApplication.OpenAndActivateDocument(ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("steel-automation", "frame.json"))), new OpenOptions(), false);
+
+            Assert.Equal(new[] { "Clip angle | CA-Heavy", "Clip angle | CA-Light" }, node.Items.Select(i => i.Name));
+            node.SelectedIndex = 1;
+            object[] outputs = SteelAutomationTests.RunGraph(() => new EngineController().Execute(node));
+            Assert.Equal("CA-Light", Assert.IsAssignableFrom<ConnectionType>(outputs[0]).TypeName);
+            node.Dispose();
+        }
+
         // The drop-downs list the families of the model opened in the user interface, also when
         // the model active before it was closed first.
         [Fact]
