@@ -1513,6 +1513,7 @@ namespace NAJointDesign
                 }
                 Check.ThreadCondition = m_BoltThreadCondition;                
                 Check.BoltStandard = strBoltStandard;
+                Check.BoltMaterial = strBoltMaterial;
 
 
                 if(!bBoltsOnMain)
@@ -1587,6 +1588,7 @@ namespace NAJointDesign
                 }
                 Check.ThreadCondition = m_BoltThreadCondition;
                 Check.BoltStandard = strBoltStandard;
+                Check.BoltMaterial = strBoltMaterial;
 
                 if (!bBoltsOnMain)
                 {
