@@ -118,5 +118,47 @@ namespace Tests
             Assert.Equal(part.UniqueId, data.uniqueOwner);
             Assert.True(data.resetWithPart && data.hostMayNotBeNull && data.isIdatCreated);
         }
+
+        [Fact]
+        public void APanelWeighingExactlyTwoLiftersLoadsGetsTwoLiftersAtTheStandardPositions()
+        {
+            Document doc = Open("engines-wall.json");
+            var wall = (Wall)doc.GetElement(new ElementId(30));
+            var createdParts = new List<ElementId>();
+            using (ItTransaction tr = ItTransactionManager.Instance.start(doc, "split"))
+            {
+                ItConfig.getSplittingNode(doc, ProductType.SolidWall, "MaxWallLength").value = 12.0.toStringCfg();
+                new ItSplitWallSD(new ItPartsToDivide(PartCreationType.ALLLAYERS)).splitElement(wall, new List<ElementId>(), ref createdParts);
+                tr.commit();
+            }
+            var part = (Part)createdParts.Select(doc.GetElement).OrderBy(p => p.get_BoundingBox(null).Min.X).First();
+            try
+            {
+                using (ItTransaction tr = ItTransactionManager.Instance.start(doc, "lifters"))
+                {
+                    // Each lifter carries half the panel's weight, as the configuration dialog sets it.
+                    ItCfgNode lifterNode = new ItConfig(doc).GetOrCreate().rootNode[ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "Lifters")];
+                    lifterNode[ItConfig.formatConfigNodePath("Lifters", "FamilyName")].value = "Lifter";
+                    lifterNode[ItConfig.formatConfigNodePath("Lifters", "FamilyType")].value = "6000-2.5-0120";
+                    lifterNode["MaxWeightPerLifter"].value = (new RevitElement<Part>(part).GetWeight() / 2).toStringCfg();
+                    Assert.Equal(ItLifters.Result.Succeeded, new ItLiftersWallSD(part, new ItWallAssemblySD()).create());
+                    tr.commit();
+                }
+            }
+            finally
+            {
+                // The settings are cached by the model's path: the next test on this model gets its own.
+                ItConfig.ResetCfgMapFor(doc);
+            }
+
+            // Two lifters, one each side of the middle, 25 % of the panel length in from its ends.
+            BoundingBoxXYZ panel = part.get_BoundingBox(null);
+            double length = panel.Max.X - panel.Min.X;
+            List<double> placed = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Select(f => ((LocationPoint)f.Location).Point.X).OrderBy(x => x).ToList();
+            Assert.Equal(2, placed.Count);
+            Assert.Equal(panel.Min.X + 0.25 * length, placed[0], 6);
+            Assert.Equal(panel.Min.X + 0.75 * length, placed[1], 6);
+        }
     }
 }
