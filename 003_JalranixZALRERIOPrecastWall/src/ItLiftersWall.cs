@@ -217,6 +217,9 @@ namespace Jalranix.ZALRERIO.PrecastWall
       if (String.IsNullOrWhiteSpace(m_familyName))
         return Result.Success;
 
+      if (m_ecsToWcs == null)
+        return Result.Failed;
+
       // Rounds up to whole lifters: 9000 over 4000 per lifter floors to 2, and the non-zero
       // remainder of 1000 makes it 3. An exact multiple such as 8000 stays at 2.
       int minNo = (int)Math.Floor(m_weightTotal / m_maxWeightProLifter);
