@@ -176,6 +176,23 @@ namespace Tests
             }
         }
 
+        [Theory]
+        [InlineData(ProductType.SolidWall, "cfgSDWOpeningReinforcementType")]
+        [InlineData(ProductType.SandwichWall, "cfgSWWOpeningReinforcementType")]
+        public void DefaultWindowPresetsGiveThinWallsTheSecondTypeAndThickWallsTheFirst(ProductType productType, string typeName)
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var defaults = new ItXmlConfig();
+            defaults.newXml(ItConfig._NodePrecast);
+            Assert.True(new ItConfig(document).createConfigData(defaults.rootNode));
+
+            // 0.1 to 0.2 m, then 0.2 to 0.5 m.
+            ItCfgNode presets = defaults.rootNode[ItConfig.getPathDefReinfTypes(Jalranix.ZALRERIO.Reinforcement.ReinforcementType.OpeningReinf, productType)];
+            Assert.Equal(new[] { RalraNia.Localisation.Localise(typeName + "2"), RalraNia.Localisation.Localise(typeName + "1") },
+                         presets.getNamedChildren(ItConfig._NodeDefReinfType).Select(p => p[ItConfig._NodeReinfType].value));
+        }
+
         [Fact]
         public void ConfigurationFromAnOlderFileIsUpgradedSavedInTheModelAndReadBack()
         {
