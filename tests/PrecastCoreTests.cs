@@ -90,6 +90,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ACommitWhoseWarningTheCommandIgnoresIsKept()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var command = new ProbeCommand();
+            command.initInstance(new MivoVel.CommandData(CommandData(session, document)));
+            var handler = (EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>)Delegate.CreateDelegate(
+                typeof(EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>), command, "failureIgnoreStatusMessages");
+            session.Application.FailuresProcessing += handler;
+            try
+            {
+                using (var t = new Transaction(document, "Assemble"))
+                {
+                    t.Start();
+                    document.PostFailure(new FailureMessage(BuiltInFailures.AssemblyFailures.AssemblyNewTypeWarn));
+                    // The warning is deleted and the transaction goes on to commit, not back.
+                    Assert.Equal(TransactionStatus.Committed, t.Commit());
+                }
+            }
+            finally { session.Application.FailuresProcessing -= handler; }
+        }
+
+        [Fact]
         public void ElementDataIsStoredInExtensibleStorageAndReadBack()
         {
             var session = new ExampleHost.Session();
