@@ -232,6 +232,22 @@ namespace Tests
         }
 
         [Fact]
+        public void SwapOfTheLastAndTheFirstPanelPickedInThatOrderGivesEachPanelItsOwnWidth()
+        {
+            // The grid CmdSwapElements divides the wall anew by: panels 100, 50 and 200 wide over 0 to 350.
+            ElementId first = new ElementId(1L), middle = new ElementId(2L), last = new ElementId(3L);
+            var grid = new List<ItPartGrid>
+            {
+                new ItPartGrid { startsAt = 0, endsAt = 100, idPart = first },
+                new ItPartGrid { startsAt = 100, endsAt = 150, idPart = middle },
+                new ItPartGrid { startsAt = 150, endsAt = 350, idPart = last },
+            };
+            Assert.True(grid.swapParts(last, first));
+            Assert.Equal(new[] { last, middle, first }, grid.Select(g => g.idPart));
+            Assert.Equal(new[] { 200.0, 50.0, 100.0 }, grid.Select(g => g.breite));
+        }
+
+        [Fact]
         public void SwapOfTheTwoElementsOfASolidFloorWithAGapKeepsEachElementsWidth()
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
