@@ -138,6 +138,22 @@ namespace Tests
             finally { DebugModes(); }
         }
 
+        [Fact]
+        public void NumberingLocksTheLevelsOfEachLockedStoreySetting()
+        {
+            var (session, document) = Start("standin-a-walls.json");
+            var settings = new Dictionary<Jalranix.ZALRERIO.ElementType, List<Tuple<string, double, int, bool>>>();
+            // Level 1 (id 5) at 0 ft, levels 2 and 3 at 10 and 20 ft. Walls: numbered from 1 up to level 2, then
+            // from 101 and locked; slabs: locked up to level 2, open above.
+            Level level2 = document.AddElement(new Level { Name = "Level 2", Elevation = 10.0 });
+            Level level3 = document.AddElement(new Level { Name = "Level 3", Elevation = 20.0 });
+            settings[Jalranix.ZALRERIO.ElementType.Wall] = new List<Tuple<string, double, int, bool>> { Tuple.Create("Level 1", 0.0, 1, false), Tuple.Create("Level 2", 10.0, 101, true) };
+            settings[Jalranix.ZALRERIO.ElementType.Slab] = new List<Tuple<string, double, int, bool>> { Tuple.Create("Level 1", 0.0, 1, true), Tuple.Create("Level 2", 10.0, 101, false) };
+            Dictionary<Jalranix.ZALRERIO.ElementType, List<ElementId>> locked = ItPosNrCreator.getLockedLevels(document, settings);
+            Assert.Equal(new[] { level2.Id, level3.Id }, locked[Jalranix.ZALRERIO.ElementType.Wall]);
+            Assert.Equal(new[] { new ElementId(5L) }, locked[Jalranix.ZALRERIO.ElementType.Slab]);
+        }
+
         private static void Positioning(ExampleHost.Session session, Document document, List<Part> panels)
         {
             List<AssemblyInstance> picked = new[] { panels[4], panels[0], panels[2] }.Select(p => (AssemblyInstance)document.GetElement(p.AssemblyInstanceId)).ToList();
