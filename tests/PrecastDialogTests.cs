@@ -40,5 +40,28 @@ namespace Tests
                 dialog.Close();
             }
         }
+
+        [Fact]
+        public void PositioningDialogStaysOpenOnAStartNumberThatDoesNotParse()
+        {
+            var session = new ExampleHost.Session();
+            Document document = session.Application.OpenDocumentFile(HostStartTests.Data(Path.Combine("precast", "walls.json")));
+            ExampleHost.Program.ShowInUI(session, document);
+            var shown = new System.Collections.Generic.List<string>();
+
+            using (var dialog = new ItDlgPositioning(document))
+            using (PrecastJobs.CloseUnexpected(shown))
+            {
+                dialog.Show();
+                Application.DoEvents();
+                ((TextBox)dialog.Controls.Find("txtPosNo", true).Single()).Text = "12a";
+                ((Button)dialog.Controls.Find("cmdStart", true).Single()).PerformClick();
+
+                // The error is shown and the Start button's Yes is taken back.
+                Assert.Single(shown);
+                Assert.Equal(DialogResult.None, dialog.DialogResult);
+                dialog.Close();
+            }
+        }
     }
 }
