@@ -144,6 +144,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ProjectDataOfTheOpenDocumentIsKeptBetweenLookups()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+
+            // The walls' engines look the project data up each time they need it; a change made
+            // through one lookup is seen by the next.
+            Jalranix.ZALRERIO.ProjectData.ItProjectData data = Jalranix.ZALRERIO.ProjectData.ItProjectData.Instance(document);
+            Assert.Same(document, data.doc);
+            Assert.Same(data, Jalranix.ZALRERIO.ProjectData.ItProjectData.Instance(document));
+        }
+
+        [Fact]
         public void FailurePreprocessorDeletesTheWarningItWatchesAndLeavesOthers()
         {
             var session = new ExampleHost.Session();
