@@ -186,6 +186,62 @@ namespace Tests
             }
         }
 
+        /// <summary>The configuration's area reinforcement types of the product, each read from its node as the wall properties dialog reads it.</summary>
+        private static List<(ItCfgNode, ItReinfTypeAreaWall)> AreaTypes(Document document, ProductType product)
+        {
+            using (var t = new Transaction(document, "Configuration"))
+            {
+                t.Start();
+                ItCfgNode types = new ItConfig(document).GetOrCreate().rootNode[ItConfig.getPathReinfTypes(ReinforcementType.AREA, product)];
+                var read = types.getNamedChildren("ReinforcementType").Select(node =>
+                {
+                    var type = new ItReinfTypeAreaWall();
+                    type.setDocument(document);
+                    Assert.True(type.readFromConfig(node));
+                    return (node, type);
+                }).ToList();
+                t.Commit();
+                return read;
+            }
+        }
+
+        [Fact]
+        public void DoubleWallAreaTypeCopiedAsTheWallStoresItKeepsItsDoubleWallGirders()
+        {
+            var (session, document) = OpenInUI("walls.json");
+            ItReinfTypeAreaWall source = AreaTypes(document, ProductType.DoubleWall).Select(r => r.Item2).First(type => type.layers.Any(l => l.reinforcementKind == ReinforcementKind.Girder));
+            Assert.All(source.layers.Where(l => l.reinforcementKind == ReinforcementKind.Girder), l => Assert.IsType<ItReinfLayerGirderWallDB>(l));
+
+            // Copied into the wall's data as the reinforcement creator does (ReinforcementCreator).
+            var copy = new ItReinfTypeAreaWall();
+            Assert.True(copy.copyFrom(source));
+            Assert.Equal(source.layers.Select(l => l.GetType()), copy.layers.Select(l => l.GetType()));
+        }
+
+        [Fact]
+        public void BarLayerReadsAConfigurationWithoutTheSheetFlagAndWritesSidesWithoutABarType()
+        {
+            var (session, document) = OpenInUI("walls.json");
+            // A solid wall's type of one layer of bars, its layer as an older configuration holds
+            // it: without the flag that converts its bars into custom sheets.
+            ItCfgNode typeNode = AreaTypes(document, ProductType.SolidWall).First(r => r.Item2.layers.Count == 1 && r.Item2.layers[0] is ItReinfLayerBars).Item1;
+            ItCfgNode layerNode = typeNode.getNamedChildren("Layer").Single();
+            layerNode["ConvertReinforcementToCFS"].remove();
+            var layer = new ItReinfLayersBarsWall(document);
+            Assert.True(layer.readFromConfig(layerNode));
+            Assert.False(layer.ConvertToCFS);
+
+            // A new layer whose sides have no bar type yet is written and read back as such.
+            var fresh = new ItReinfLayersBarsWall(document);
+            Assert.True(fresh.ironsInside.IsNone && fresh.ironsOutside.IsNone);
+            var config = new ItXmlConfig();
+            config.newXml("Layer");
+            Assert.True(fresh.writeToConfig(config.rootNode));
+            var back = new ItReinfLayersBarsWall(document);
+            Assert.True(back.readFromConfig(config.rootNode));
+            Assert.True(back.ironsInside.IsNone && back.ironsOutside.IsNone);
+        }
+
         [Fact]
         public void CreateRebarInAMillimetreProjectPlacesTheConfiguredLayoutSpacingCoverAndBarTypes()
         {
