@@ -283,6 +283,25 @@ namespace Tests
         }
 
         /// <summary>Turns a node into the older form: its children dropped, one text value.</summary>
+        [Fact]
+        public void UpgradeFromVersion312GivesEveryWallKindItsShareOfBracingInserts()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var config = new ItConfig(document);
+            var older = new ItXmlConfig();
+            older.newXml(ItConfig._NodePrecast);
+            Assert.True(config.createConfigData(older.rootNode));
+            // Version 3.12 had the bracing inserts of each wall kind, but not their share.
+            older.rootNode.setAttribute(ItConfig._NodeVersion, "3.12");
+            string[] inserts = { ".//SolidWall/Element/BracingInserts", ".//SandwichWall/Element/BracingInserts", ".//DoubleWall/Element/BracingInserts" };
+            foreach (string path in inserts)
+                older.rootNode[path].removeChildren(ItConfig._NodePercentBracingInserts);
+
+            Assert.True(config.update(older, saveOnSuccess: false));
+            Assert.All(inserts, path => Assert.Equal(67.0.toStringCfg(), older.rootNode[path + "/" + ItConfig._NodePercentBracingInserts]?.value));
+        }
+
         private static ItCfgNode ReplaceWithValue(ItXmlConfig config, ItCfgNode node, string value)
         {
             node.removeChildren();
