@@ -230,6 +230,19 @@ namespace Tests
         }
 
         [Fact]
+        public void WindowOpeningTypesOfAWallAreTheDoubleFirstAndTheSingleSecond()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var types = new ItXmlConfig();
+            types.newXml("ReinforcementTypesWindowsOpenings");
+            Assert.True(new ItConfig(document).addReinforcementTypesWindowsOpenings(types.rootNode, document, ProductType.SolidWall));
+
+            // The first type lays its edge bars in two layers, the second in one.
+            Assert.Equal(new[] { "2", "1" }, types.rootNode.getNamedChildren("ReinforcementType").Select(t => t[".//NumberLayers"].value));
+        }
+
+        [Fact]
         public void ConfigurationFromAnOlderFileIsUpgradedSavedInTheModelAndReadBack()
         {
             var session = new ExampleHost.Session();
