@@ -2616,6 +2616,9 @@ namespace NAJointDesign
             Utils.useSituationParameter(m_joint, "BoltsSet");
             Utils.useSituationParameter(m_joint, "Diameter");
             fillerData.dBoltsDiameter = Utils.getJointParameter(m_joint, "BoltsDiameter", Utils.getDefaultDouble(401, "Diameter"));
+            fillerData.sBoltsStandard = Utils.getJointParameter(m_joint, "BoltsStandard", fillerData.sBoltsStandard);
+            fillerData.sBoltsMaterial = Utils.getJointParameter(m_joint, "BoltsMaterial", fillerData.sBoltsMaterial);
+            fillerData.sBoltsSet = Utils.getJointParameter(m_joint, "BoltsSet", fillerData.sBoltsSet);
 
 
         }
