@@ -3080,6 +3080,9 @@ namespace NAJointDesign
             Utils.useSituationParameter(m_joint, "DistBtwBeams");
             fillerData.dGDDiameter = (double)Utils.getJointParameter(m_joint, "GDDiameter",
                 ASDefaultsProvider.Instance.GetDefaultDouble(401, "Diameter"));
+            fillerData.sGDBoltsStandard = (string)Utils.getJointParameter(m_joint, "GDBoltsStandard", fillerData.sGDBoltsStandard);
+            fillerData.sGDBoltsMaterial = (string)Utils.getJointParameter(m_joint, "GDBoltsMaterial", fillerData.sGDBoltsMaterial);
+            fillerData.sGDBoltsSet = (string)Utils.getJointParameter(m_joint, "GDBoltsSet", fillerData.sGDBoltsSet);
             fillerData.dDistBtwBeams = (double)Utils.getJointParameter(
                 m_joint, "DistBtwBeams", 20.0);
         }
