@@ -2007,6 +2007,8 @@ namespace NAJointDesign
 		        //going back to the original one...
 		        Joint.SetJointParam(dfWebWeldThickness_Size, "Sec1Web");
 		        Joint.SetJointParam(dfFlnWeldThickness_Size, "Sec1FlTop");
+		        dfWebWeldThickness = dfWebWeldThickness_Size;
+		        dfFlnWeldThickness = dfFlnWeldThickness_Size;
                 bird.AddChapter(Prompts.Instance["JCheck_WeldChecking"]);
                 bird.ConnectionCapacity.resetValues();
 		        WeldStrengthCheck WeldCheck =
@@ -2161,6 +2163,8 @@ namespace NAJointDesign
 			        Joint.SetJointParam(dfWebWeldThickness_Size, "Sec1Web");
 		        else
 			        Joint.SetJointParam(dfFlnWeldThickness_Size, "Sec1FlTop");
+		        dfWebWeldThickness = dfWebWeldThickness_Size;
+		        dfFlnWeldThickness = dfFlnWeldThickness_Size;
 
 		        // The retry chapter is added and then replaced by a side-specific chapter below.
 		        // Only the last one is copied into the report.
