@@ -5,6 +5,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using CNCExport;
 using CNCExport.Factory;
+using CNCExport.UniCAMEntity700;
 using Xunit;
 
 namespace Tests
@@ -126,6 +127,81 @@ namespace Tests
             Assert.True(File.Exists(file.FullName));
             // MAX_LENGTH keeps its first five digits; MAX_WIDTH (2438 mm) follows unchanged
             Assert.Contains(File.ReadAllLines(file.FullName), l => l.StartsWith("12192 02438 "));
+        }
+
+        [Fact]
+        public void WallOfTwoLayersWeighsItsVolumeOnce()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            AssemblyInstance assembly = GeneralAssembly(out Document document);
+            // the 0.5 ft wall as two concrete layers of 0.2 ft and 0.3 ft
+            var wallType = (WallType)document.GetElement(new ElementId(20L));
+            wallType.GetCompoundStructure().SetLayers(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.2, MaterialFunctionAssignment.Structure, new ElementId(40L)),
+                new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, new ElementId(40L)),
+            });
+
+            var dFact = new DataFactory(assembly, null);
+            Assert.True(dFact.FeedInUXMLData("700"));
+
+            // density 70.8 times the wall's volume of 40, not once per layer
+            Assert.Equal(70.8 * 40.0, dFact.ORDER.SLABDATE.SLABDATE_PART.ELEMENT_WEIGHT, 6);
+        }
+
+        [Fact]
+        public void LooseRebarCageIsWrittenWithTheSizeOfItsBarsInTheWallsAxes()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var session = new ExampleHost.Session();
+            Document document = session.Application.OpenDocumentFile(HostStartTests.Data(Path.Combine("precast", "rebarcam-wall-mm.json")));
+            var barType = (Autodesk.Revit.DB.Structure.RebarBarType)document.GetElement(new ElementId(81L));
+            var bars = new List<Element>();
+            using (var t = new Transaction(document, "Bars"))
+            {
+                t.Start();
+                // the bar type's structural material, as a bar type has it
+                barType.AddParameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM.ToString(), StorageType.ElementId).Set(new ElementId(22L));
+                // two straight bars of 4 ft in the wall, 0.3 ft apart across it and 2 ft apart in height
+                foreach (var (y, z) in new[] { (6.4, 1.0), (6.7, 3.0) })
+                {
+                    bars.Add(Autodesk.Revit.DB.Structure.Rebar.CreateFromCurves(document, Autodesk.Revit.DB.Structure.RebarStyle.Standard, barType,
+                        document.GetElement(new ElementId(30L)), XYZ.BasisY, new List<Curve> { Line.CreateBound(new XYZ(1, y, z), new XYZ(5, y, z)) }, null, true, true));
+                }
+                t.Commit();
+            }
+            // the axes of the wall facing -y, as the exporter takes them from a host wall: x along it, y up, z across;
+            // the box across the bars takes in their 10 mm section
+            Transform wallAxes = Transform.Identity;
+            wallAxes.BasisX = XYZ.BasisX;
+            wallAxes.BasisY = XYZ.BasisZ;
+            wallAxes.BasisZ = -XYZ.BasisY;
+
+            var uxml = new DataFactory(bars, wallAxes);
+            Assert.True(uxml.FeedInUXMLRebarData("700"));
+            var part = uxml.ORDER.SLABDATE.SLABDATE_PART;
+            Assert.Equal((1219, 620, 101), (part.MAX_LENGTH, part.MAX_WIDTH, part.PRODUCTION_THICKNESS));
+
+            var pxml = new DataFactory(bars, wallAxes);
+            Assert.True(pxml.FeedInPXMLRebarData());
+            var slab = pxml.Order.Product.Slab;
+            Assert.Equal((1219.0, 620.0, 101.0), (slab.MaxLength, slab.MaxWidth, slab.ProductionThickness));
+        }
+
+        [Fact]
+        public void BarBelowTheElementIsRefusedInTheFixedWidthFormat600()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            AssemblyInstance assembly = GeneralAssembly(out Document document);
+            var file = new FileInfo(Path.Combine(TempDir().FullName, assembly.Name + ".uni"));
+            var dFact = new DataFactory(assembly, null);
+            Assert.True(dFact.FeedInUXMLData("600"));
+            var doc = new ROOT { DOCUMENT = dFact.DOCUMENT, ORDER = dFact.ORDER };
+            // a 10 mm bar of 1 m lying 30 mm below the element's underside
+            doc.ORDER.SLABDATE.SLABDATE_PART.RODSTOCKS.RODSTOCK.Add(new ItRodstock { COORDS = new ItCoord(100, 200, -30), DIAMETER = 10, LENGTH = 1000 });
+
+            Assert.Equal(ROOT.saveOutcome.NegativeZ, doc.SaveUXML600Settings(file, false));
+            Assert.False(File.Exists(file.FullName));
         }
 }
 }

@@ -90,6 +90,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AWriterAssignedThroughLogReceivesEveryLine()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "log-" + Guid.NewGuid().ToString("N") + ".log");
+            try
+            {
+                ItLogging.Log = new StreamWriter(path);
+                ItLogging.print("first", 0);
+                ItLogging.print("second", 0);
+                ItLogging.printException(new InvalidOperationException("outer", new ArgumentException("inner")), 0);
+                ItLogging.Close();
+                Assert.Equal(new[] { "first", "second", "outer", "inner" }, File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l.Length > 0));
+            }
+            finally
+            {
+                ItLogging.Close();
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void RegistryProductKeyIsCreatedUnderTheUserAndMissingMachineKeysGiveNull()
         {
             Assert.Equal("SOFTWARE\\Autodesk\\Revit Precast Tools2026", ItConstants.getJalranixRegProductKey());
@@ -151,6 +171,27 @@ namespace Tests
             Assert.Equal(new[] { Tuple.Create(1.0, 3.0) }, spans.invertRanges());
             Assert.Equal(1, spans.firstContainingRange(4.0));
             Assert.Equal(-1, spans.firstContainingRange(3.0));
+        }
+
+        [Fact]
+        public void TolerantDoubleKeysEitherSideOfATenthAreOneKey()
+        {
+            // A wall thickness of 0.2 ft found again as 0.2 less a rounding error.
+            var dowels = new Jalranix.ZALRERIO.PrecastWall.DowelsAndTubes.ItDowelsAndTubesSettings();
+            dowels.settings[0.2] = new Jalranix.ZALRERIO.PrecastWall.DowelsAndTubes.ItDowelsAndTubesSetting();
+            Assert.NotNull(dowels[0.2 - 1e-9]);
+            Assert.Single(new[] { 0.1 - 1e-9, 0.1 + 1e-9 }.Distinct(ItComparerFactory.getDoubleEqualityComparer(1e-3)));
+        }
+
+        [Fact]
+        public void TwoByTwoSystemsAreSolvedInOneLayoutInEveryBranch()
+        {
+            // a[0] holds the x coefficients of both equations, a[1] the y ones: x + 2y = 3, 3x + 4y = 7.
+            Assert.True(ItMath.solve(new[] { new[] { 1.0, 3.0 }, new[] { 2.0, 4.0 } }, new[] { 3.0, 7.0 }, out double[] x));
+            Assert.Equal(new[] { 1.0, 1.0 }, x);
+            // The same layout with a zero coefficient: 2y = 2, 3x + 4y = 7.
+            Assert.True(ItMath.solve(new[] { new[] { 0.0, 3.0 }, new[] { 2.0, 4.0 } }, new[] { 2.0, 7.0 }, out x));
+            Assert.Equal(new[] { 1.0, 1.0 }, x);
         }
     }
 }

@@ -90,6 +90,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ACommitWhoseWarningTheCommandIgnoresIsKept()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var command = new ProbeCommand();
+            command.initInstance(new MivoVel.CommandData(CommandData(session, document)));
+            var handler = (EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>)Delegate.CreateDelegate(
+                typeof(EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>), command, "failureIgnoreStatusMessages");
+            session.Application.FailuresProcessing += handler;
+            try
+            {
+                using (var t = new Transaction(document, "Assemble"))
+                {
+                    t.Start();
+                    document.PostFailure(new FailureMessage(BuiltInFailures.AssemblyFailures.AssemblyNewTypeWarn));
+                    // The warning is deleted and the transaction goes on to commit, not back.
+                    Assert.Equal(TransactionStatus.Committed, t.Commit());
+                }
+            }
+            finally { session.Application.FailuresProcessing -= handler; }
+        }
+
+        [Fact]
         public void ElementDataIsStoredInExtensibleStorageAndReadBack()
         {
             var session = new ExampleHost.Session();
@@ -118,6 +141,19 @@ namespace Tests
                 t.Commit();
             }
             Assert.Null(wall.load<ItIdentityData>(ItBase.guid, ignoreCache: true));
+        }
+
+        [Fact]
+        public void ProjectDataOfTheOpenDocumentIsKeptBetweenLookups()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+
+            // The walls' engines look the project data up each time they need it; a change made
+            // through one lookup is seen by the next.
+            Jalranix.ZALRERIO.ProjectData.ItProjectData data = Jalranix.ZALRERIO.ProjectData.ItProjectData.Instance(document);
+            Assert.Same(document, data.doc);
+            Assert.Same(data, Jalranix.ZALRERIO.ProjectData.ItProjectData.Instance(document));
         }
 
         [Fact]
@@ -176,6 +212,36 @@ namespace Tests
             }
         }
 
+        [Theory]
+        [InlineData(ProductType.SolidWall, "cfgSDWOpeningReinforcementType")]
+        [InlineData(ProductType.SandwichWall, "cfgSWWOpeningReinforcementType")]
+        public void DefaultWindowPresetsGiveThinWallsTheSecondTypeAndThickWallsTheFirst(ProductType productType, string typeName)
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var defaults = new ItXmlConfig();
+            defaults.newXml(ItConfig._NodePrecast);
+            Assert.True(new ItConfig(document).createConfigData(defaults.rootNode));
+
+            // 0.1 to 0.2 m, then 0.2 to 0.5 m.
+            ItCfgNode presets = defaults.rootNode[ItConfig.getPathDefReinfTypes(Jalranix.ZALRERIO.Reinforcement.ReinforcementType.OpeningReinf, productType)];
+            Assert.Equal(new[] { RalraNia.Localisation.Localise(typeName + "2"), RalraNia.Localisation.Localise(typeName + "1") },
+                         presets.getNamedChildren(ItConfig._NodeDefReinfType).Select(p => p[ItConfig._NodeReinfType].value));
+        }
+
+        [Fact]
+        public void WindowOpeningTypesOfAWallAreTheDoubleFirstAndTheSingleSecond()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var types = new ItXmlConfig();
+            types.newXml("ReinforcementTypesWindowsOpenings");
+            Assert.True(new ItConfig(document).addReinforcementTypesWindowsOpenings(types.rootNode, document, ProductType.SolidWall));
+
+            // The first type lays its edge bars in two layers, the second in one.
+            Assert.Equal(new[] { "2", "1" }, types.rootNode.getNamedChildren("ReinforcementType").Select(t => t[".//NumberLayers"].value));
+        }
+
         [Fact]
         public void ConfigurationFromAnOlderFileIsUpgradedSavedInTheModelAndReadBack()
         {
@@ -230,6 +296,25 @@ namespace Tests
         }
 
         /// <summary>Turns a node into the older form: its children dropped, one text value.</summary>
+        [Fact]
+        public void UpgradeFromVersion312GivesEveryWallKindItsShareOfBracingInserts()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var config = new ItConfig(document);
+            var older = new ItXmlConfig();
+            older.newXml(ItConfig._NodePrecast);
+            Assert.True(config.createConfigData(older.rootNode));
+            // Version 3.12 had the bracing inserts of each wall kind, but not their share.
+            older.rootNode.setAttribute(ItConfig._NodeVersion, "3.12");
+            string[] inserts = { ".//SolidWall/Element/BracingInserts", ".//SandwichWall/Element/BracingInserts", ".//DoubleWall/Element/BracingInserts" };
+            foreach (string path in inserts)
+                older.rootNode[path].removeChildren(ItConfig._NodePercentBracingInserts);
+
+            Assert.True(config.update(older, saveOnSuccess: false));
+            Assert.All(inserts, path => Assert.Equal(67.0.toStringCfg(), older.rootNode[path + "/" + ItConfig._NodePercentBracingInserts]?.value));
+        }
+
         private static ItCfgNode ReplaceWithValue(ItXmlConfig config, ItCfgNode node, string value)
         {
             node.removeChildren();

@@ -258,6 +258,7 @@ namespace NAJointDesign
         JointDesignReport GenerateReportDescription()
         {
             JointDesignReport Report = new JointDesignReport(new UnitsManager(Joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["ClipAngle_ReportTitle"];
             m_UnitFormattableString = new UnitFormattableString(new UnitsManager(Joint.Units));
 
@@ -664,7 +665,7 @@ namespace NAJointDesign
             weldElectrode = (string)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "WeldElectrode", weldElectrode);
             nBoltThreadCondition = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);
             nMomentType = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "MomentType", nMomentType);
-            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", 0);
+            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", m_nBoltCheckMethod);
             int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             int nconclusionReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));
             m_DisplayOptions = (eDisplayOptions)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "DisplayOptions", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignDisplayOptions"));
@@ -1452,7 +1453,17 @@ namespace NAJointDesign
 
             int nAlignToSlope = (int)Utils.getJointParameter(Joint, "AlignToSlope", 0);
             dblTp[0] = m_dfAngleThickness;
-            dblTp[1] = m_ProfilesData[1].tw;
+            if (bBoltsOnMain)
+            {
+                bool Rotated = false;
+                Utils.isMainBeamRotated((IBeam)Joint.InputObjects[0], (IBeam)Joint.InputObjects[1], out Rotated, true);
+                if (Rotated == true)
+                    dblTp[1] = m_ProfilesData[0].tw;
+                else
+                    dblTp[1] = m_ProfilesData[0].tf;
+            }
+            else
+                dblTp[1] = m_ProfilesData[1].tw;
             dblFu[0] = m_AngleMaterial.Fu;
             if (bBoltsOnMain)
                 dblFu[1] = m_ProfilesData[0].Material.Fu;
@@ -1502,6 +1513,7 @@ namespace NAJointDesign
                 }
                 Check.ThreadCondition = m_BoltThreadCondition;                
                 Check.BoltStandard = strBoltStandard;
+                Check.BoltMaterial = strBoltMaterial;
 
 
                 if(!bBoltsOnMain)
@@ -1576,6 +1588,7 @@ namespace NAJointDesign
                 }
                 Check.ThreadCondition = m_BoltThreadCondition;
                 Check.BoltStandard = strBoltStandard;
+                Check.BoltMaterial = strBoltMaterial;
 
                 if (!bBoltsOnMain)
                 {
@@ -1717,6 +1730,7 @@ namespace NAJointDesign
                     Joint.SetJointParam(dfWeldOrigValue, "WeldSizeMain");
                 else
                     Joint.SetJointParam(dfWeldOrigValue, "WeldSizeSec");
+                dfWeldSize = dfWeldOrigValue;
             }
             else
             {

@@ -564,9 +564,10 @@ namespace NAJointDesign
                 if (nBoltType == 0 || nBoltType == 2)
                 {
                     // Main-bolt sizing may change the diameter and the pattern by ref.
-                    // pPatternOnMain2 was built before this and is not rebuilt.
+                    // pPatternOnMain2 is rebuilt afterwards with the sized diameter.
                     if (presizeBolts(Report, ref pPatternOnMain, true, 1, nTorsorsIndex) == AST.eJointStatus.kJointStatus_ArgumentError)
                         nStatus = AST.eJointStatus.kJointStatus_ArgumentError;
+                    getBoltPatternOnMainBeam(out pPatternOnMain2, false, 2);
                 }
 
                 int nToDo = 0;
@@ -694,6 +695,7 @@ namespace NAJointDesign
             // A fresh report is built per run. It also replaces m_UnitFormattableString, which
             // GenericString exposes to the load-case and capacity helpers.
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["DoubleSideClipAngle_ReportTitle"];
 
             //prepare format class
@@ -779,7 +781,7 @@ namespace NAJointDesign
             Check.BoltVerticalTopOffset[1] = 0;
             // Vertical position of angle 2 relative to angle 1 on the main, including the stagger
             // shift.
-            Check.BoltVerticalTopOffset[2] = -getAngleTopOffsetToBeam(1) - (-getAngleTopOffsetToBeam(2) + extraOffset);
+            Check.BoltVerticalTopOffset[2] = getAngleTopOffsetToBeam(1) - (getAngleTopOffsetToBeam(2) + extraOffset);
 
             Check.BoltHorizontalLeftOffset[0] = 0;
             Check.BoltHorizontalLeftOffset[1] = 0;
@@ -1206,8 +1208,8 @@ namespace NAJointDesign
                 dfFu1[0] = m_AngleMaterial2.Fu;
             }
 
-            dfThickness1[1] = m_ProfilesData[0].tw;
-            dfFu1[1] = m_ProfilesData[0].Material.Fu;
+            dfThickness1[1] = m_ProfilesData[nSide].tw;
+            dfFu1[1] = m_ProfilesData[nSide].Material.Fu;
 
             Report.AddChapter(Prompts.Instance["JCheck_WeldCheckingOnSecondary"]);
             WeldStrengthCheck Check = new WeldStrengthCheck(NAJoints.DoubleSideClipAngle, new UnitsManager(m_joint.Units), Report, m_NAStandard, m_DesignSystem, dfLength, dfW, m_dfFEXX, nNumPlates, dfThickness1, dfFu1, true);
@@ -1396,6 +1398,9 @@ namespace NAJointDesign
                 // UsedForChecking is false because this is sizing. The check object may then
                 // report or behave differently from a plain verification.
                 Check.UsedForChecking = false;
+                Check.ThreadCondition = m_BoltThreadCondition;
+                Check.BoltStandard = sBoltsStandard;
+                Check.BoltMaterial = sBoltsMaterial;
 
                 if (bBoltsOnMain == true) //check on main
                 {
@@ -1567,9 +1572,8 @@ namespace NAJointDesign
                     Check.UseElasticMethod = m_nBoltCheckMethod;
                 }
 
-                // Thread condition, standard and material are set only in this final fallback
-                // check. The retry loop above relies on whatever defaults BoltStrengthCheck holds
-                // for them.
+                // Thread condition, standard and material are set here as in the retry loop
+                // above.
                 Check.ThreadCondition = m_BoltThreadCondition;
                 Check.BoltStandard = sBoltsStandard;
                 Check.BoltMaterial = sBoltsMaterial;
@@ -1783,6 +1787,7 @@ namespace NAJointDesign
                     else
                         Joint.SetJointParam(dfWInitial, "WeldSizeSec2");
                 }
+                dfW = dfWInitial;
             }
             else
             {
@@ -1808,8 +1813,8 @@ namespace NAJointDesign
             if (bWeldOnMain)
             {
                 // Weld sizes are collected only for the first load case. This avoids one list
-                // entry per load case in the weld summary. The entry holds dfW, which is the last
-                // size tried even when the joint was restored to the initial size.
+                // entry per load case in the weld summary. The entry holds dfW, the size stored on
+                // the joint.
                 if (nTorsorsIndex == 0)
                     m_WeldsThickness.Add(new WeldInfo { Name = Prompts.Instance["JCheck_WeldCheckingOnMain"], Thickness = dfW });
             }
@@ -3369,7 +3374,7 @@ namespace NAJointDesign
             strWeldElectrode = (string)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "WeldElectrode", strWeldElectrode);  //the electrode selected
 
             int nBoltAlignment = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);  //Bolt alignment: 0 - Treads excluded; 1 - Threads included
-            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", 0);
+            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", m_nBoltCheckMethod);
             int nReportType = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             int nConclusionReportType = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));
 

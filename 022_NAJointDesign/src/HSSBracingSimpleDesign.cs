@@ -376,6 +376,7 @@ namespace NAJointDesign
         {
           /*  Set the report name and its description */
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["HSSBracingSimple_ReportTitle"];
             m_UnitFormattableString = new UnitFormattableString(new UnitsManager(m_joint.Units));
 
@@ -1098,8 +1099,10 @@ namespace NAJointDesign
             if (dWeldThickness < dNecessaryThickness)
             {
                 dWeldThickness = dNecessaryThickness;
+                fillerData.dWeldColumnGusset = dWeldThickness;
             }
             int nCont = 0;
+            int nWeldsBefore = m_WeldsThickness.Count;
 
             JointDesignReport tempReport = new JointDesignReport(new UnitsManager(m_joint.Units));
             tempReport.Name = Prompts.Instance["CurrentReport"];
@@ -1148,6 +1151,7 @@ namespace NAJointDesign
             {
                 m_joint.SetJointParam(dMinPossibleWeldSize, "WeldColumnGusset");
                 fillerData.dWeldColumnGusset = dMinPossibleWeldSize;
+                dWeldThickness = dMinPossibleWeldSize;
             }
             else
             {
@@ -1166,6 +1170,8 @@ namespace NAJointDesign
             // trial runs never reach the user's report.
             Report.Chapter[Report.Chapter.Length - 1] = tempReport.Chapter[tempReport.Chapter.Length - 1];
 
+
+            m_WeldsThickness.RemoveRange(nWeldsBefore, m_WeldsThickness.Count - nWeldsBefore);
 
            // Weld thicknesses are recorded for the first load case only, so the summary table gets
            // one entry per weld and not one per case.
@@ -1508,7 +1514,7 @@ namespace NAJointDesign
                 nNumberOfShearCapableBolts -= 1;
             // Measures the shear group's centroid from the last bolt back toward the top, using
             // the same accumulate-and-sum method as the first side.
-            for (int i = (nNumberOfBolts - 1) - 1; i >= nNumberOfShearCapableBolts; i--)
+            for (int i = (nNumberOfBolts - 1) - 1; i >= nNumberOfBolts - nNumberOfShearCapableBolts; i--)
             {
                 dfWeightCenter2 += dbolts[i] + dfAcc1;
                 dfAcc1 += dbolts[i];
@@ -1963,9 +1969,8 @@ namespace NAJointDesign
             {
                 if (fillerData.nButtStrapType == 2)
                 {
-                    // Type 2 adds the bolt spread to the width rather than subtracting it. The
-                    // other layouts subtract it.
-                    fillerData.dButtStrapEdgeDistance = (fillerData.dButtStrapWidth + ((fillerData.nBolt1NoBoltsOblong - 1) * fillerData.dBolt1IntermedDistOblong)) / 2;
+                    // Type 2 subtracts the bolt spread from the width, as the other layouts do.
+                    fillerData.dButtStrapEdgeDistance = (fillerData.dButtStrapWidth - ((fillerData.nBolt1NoBoltsOblong - 1) * fillerData.dBolt1IntermedDistOblong)) / 2;
                 }
                 else
                 {
@@ -2033,6 +2038,9 @@ namespace NAJointDesign
                 Utils.useSituationParameter(m_joint, "BoltsSet");
                 Utils.useSituationParameter(m_joint, "Diameter");
                 fillerData.dBoltsDiameter = (double)Utils.getJointParameter(m_joint, "BoltsDiameter", Utils.getDefaultDouble(401, "Diameter"));
+                fillerData.sBoltsStandard = (string)Utils.getJointParameter(m_joint, "BoltsStandard", fillerData.sBoltsStandard);
+                fillerData.sBoltsMaterial = (string)Utils.getJointParameter(m_joint, "BoltsMaterial", fillerData.sBoltsMaterial);
+                fillerData.sBoltsSet = (string)Utils.getJointParameter(m_joint, "BoltsSet", fillerData.sBoltsSet);
         }
 
         private void setDefaultValues(bool bUsedForChecking, out bool bShowLoadCaseName)
@@ -2051,7 +2059,7 @@ namespace NAJointDesign
             cppbUSAStandardConnection = (string)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "WeldElectrode", cppbUSAStandardConnection);
             nBoltThreadCondition = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);
             nMoments = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "MomentType", nMoments);
-            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", 0);
+            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", m_nBoltCheckMethod);
 
             int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", Utils.getDefaultInt(0, "JointDesignReportFormat"));
 

@@ -214,6 +214,7 @@ namespace NAJointDesign
         private JointDesignReport GenerateReportDescription()
         {
             JointDesignReport Report = new JointDesignReport(new JointDesignUtils.UnitsManager(m_joint.Units));
+            m_WeldsThickness.Clear();
             Report.Name = Prompts.Instance["SingleGusset_ReportTitle"];
 
             m_UnitFormattableString = new JointDesignUtils.UnitFormattableString(new JointDesignUtils.UnitsManager(m_joint.Units));
@@ -825,13 +826,13 @@ namespace NAJointDesign
                 count++;
             }
 
-            // If the weld still fails, the original thickness is restored in the joint. The final
-            // report is nonetheless built with the last tried thickness, and that thickness is
-            // recorded in the weld list.
+            // If the weld still fails, the original thickness is restored in the joint, and the
+            // final report and the weld list use it too.
             if (CheckState != eJointStatus.eConnectionOk)
             {
                 Joint.SetJointParam(dOrigWeldTh, "BeamGussetWeldTh");
                 fillerData.dBeamGussetWeldTh = dOrigWeldTh;
+                dWeldTh = dOrigWeldTh;
                 CheckReport.AddChapter(sChapterTitle);
                 CheckReport.ConnectionCapacity.resetValues();
 
@@ -1378,6 +1379,7 @@ namespace NAJointDesign
             {
                 Joint.SetJointParam(dOriginalWeldTh, "BeamGussetWeldTh");
                 fillerData.dBeamGussetWeldTh = dOriginalWeldTh;
+                dWeldTh = dOriginalWeldTh;
                 CheckReport.AddChapter(sChapterTitle);
                 CheckReport.ConnectionCapacity.resetValues();
 
@@ -1441,10 +1443,10 @@ namespace NAJointDesign
             double whitmoreInitialOrigin = 0;
             if (BoltPattern.nv != 0 && BoltPattern.nh != 0)
             {
-                // Whitmore base width for a bolted brace is the spread over the bolt columns at 30
-                // degrees on each side, plus the row extent. Example: nh = 2, sh = 75, nv = 3, sv
-                // = 80 gives 75*2*tan30 + 160, about 246.6.
-                whitmoreInitialOrigin = (BoltPattern.nh - 1) * BoltPattern.sh * 2 * Math.Tan(Math.PI / 6) + (BoltPattern.nv - 1) * BoltPattern.sv;
+                // Whitmore base width for a bolted brace is the spread over the bolt rows along the
+                // brace at 30 degrees on each side, plus the column extent. Example: nh = 2, sh =
+                // 75, nv = 3, sv = 80 gives 160*2*tan30 + 75, about 259.8.
+                whitmoreInitialOrigin = (BoltPattern.nv - 1) * BoltPattern.sv * 2 * Math.Tan(Math.PI / 6) + (BoltPattern.nh - 1) * BoltPattern.sh;
             }
             else
             {
@@ -1670,8 +1672,8 @@ namespace NAJointDesign
             thParts[0] = fillerData.dPlateThickness;
             double dWebOrFlangeTh = 0.0;
 
-            // This test reads the shape of profile 0, but the thickness is taken from profile 1.
-            if (m_ProfilesData[0].SectionShape == "F")
+            // The shape and the thickness are both taken from the brace, profile 1.
+            if (m_ProfilesData[1].SectionShape == "F")
             {
                 dWebOrFlangeTh = m_ProfilesData[1].W;
             }
@@ -1810,6 +1812,7 @@ namespace NAJointDesign
             {
                 Joint.SetJointParam(dOrigWeldTh, "DiagGussetWeldTh");
                 fillerData.dDiagGussetWeldTh = dOrigWeldTh;
+                dWeldTh = dOrigWeldTh;
 
                 // A fresh report is started here, so only the re-check at the original thickness
                 // survives into the chapter.
@@ -3053,7 +3056,7 @@ namespace NAJointDesign
             // When the centre falls exactly on a row, that row is taken out of the shear group.
             if (bCenterInSpace)
                 nNumberOfShearCapableBolts = nNumberOfShearCapableBolts - 1;
-            for (int i = nLinesNo - 2; i >= nNumberOfShearCapableBolts; i--)
+            for (int i = nLinesNo - 2; i >= nLinesNo - nNumberOfShearCapableBolts; i--)
             {
                 dfOtherCenterDist += originalIntermedDist[i] + dprevdist;
                 dprevdist += originalIntermedDist[i];
@@ -3077,6 +3080,9 @@ namespace NAJointDesign
             Utils.useSituationParameter(m_joint, "DistBtwBeams");
             fillerData.dGDDiameter = (double)Utils.getJointParameter(m_joint, "GDDiameter",
                 ASDefaultsProvider.Instance.GetDefaultDouble(401, "Diameter"));
+            fillerData.sGDBoltsStandard = (string)Utils.getJointParameter(m_joint, "GDBoltsStandard", fillerData.sGDBoltsStandard);
+            fillerData.sGDBoltsMaterial = (string)Utils.getJointParameter(m_joint, "GDBoltsMaterial", fillerData.sGDBoltsMaterial);
+            fillerData.sGDBoltsSet = (string)Utils.getJointParameter(m_joint, "GDBoltsSet", fillerData.sGDBoltsSet);
             fillerData.dDistBtwBeams = (double)Utils.getJointParameter(
                 m_joint, "DistBtwBeams", 20.0);
         }
@@ -3101,9 +3107,8 @@ namespace NAJointDesign
             sWeldElectrode = (string)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "WeldElectrode", sWeldElectrode);
             int nBoltThreadCondition = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);
             nMomentType = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "MomentType", nMomentType);
-            // The configuration's bolt check method is always overridden, with a default of 0, the
-            // elastic method.
-            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", 0);
+            // The configuration's bolt check method seeds the stored value on first use.
+            m_nBoltCheckMethod = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltCheckMethod", m_nBoltCheckMethod);
             int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat",
                 ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             int nConclusionReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this,
