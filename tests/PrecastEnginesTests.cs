@@ -73,10 +73,9 @@ namespace Tests
             Assert.All(panels, b => Assert.Equal(wall.Height, b.Max.Z - b.Min.Z, 6));
             Assert.All(createdParts, id => Assert.NotNull(doc.GetElement(id).load<ItWallPartSD>()));
         }
-        [Fact]
-        public void LiftersArePlacedOnAWallPanelAtTheConfiguredPositions()
+        /// <summary>The wall of engines-wall.json split into panels of at most 12 ft; its first panel along X.</summary>
+        private static Part FirstPanelOfTheWallSplitAt12Feet(Document doc)
         {
-            Document doc = Open("engines-wall.json");
             var wall = (Wall)doc.GetElement(new ElementId(30));
             var createdParts = new List<ElementId>();
             using (ItTransaction tr = ItTransactionManager.Instance.start(doc, "split"))
@@ -85,7 +84,14 @@ namespace Tests
                 new ItSplitWallSD(new ItPartsToDivide(PartCreationType.ALLLAYERS)).splitElement(wall, new List<ElementId>(), ref createdParts);
                 tr.commit();
             }
-            var part = (Part)createdParts.Select(doc.GetElement).OrderBy(p => p.get_BoundingBox(null).Min.X).First();
+            return (Part)createdParts.Select(doc.GetElement).OrderBy(p => p.get_BoundingBox(null).Min.X).First();
+        }
+
+        [Fact]
+        public void LiftersArePlacedOnAWallPanelAtTheConfiguredPositions()
+        {
+            Document doc = Open("engines-wall.json");
+            Part part = FirstPanelOfTheWallSplitAt12Feet(doc);
             ItLifters.Result result;
             ItLiftersWallSD lifters;
             using (ItTransaction tr = ItTransactionManager.Instance.start(doc, "lifters"))
@@ -123,15 +129,7 @@ namespace Tests
         public void APanelWeighingExactlyTwoLiftersLoadsGetsTwoLiftersAtTheStandardPositions()
         {
             Document doc = Open("engines-wall.json");
-            var wall = (Wall)doc.GetElement(new ElementId(30));
-            var createdParts = new List<ElementId>();
-            using (ItTransaction tr = ItTransactionManager.Instance.start(doc, "split"))
-            {
-                ItConfig.getSplittingNode(doc, ProductType.SolidWall, "MaxWallLength").value = 12.0.toStringCfg();
-                new ItSplitWallSD(new ItPartsToDivide(PartCreationType.ALLLAYERS)).splitElement(wall, new List<ElementId>(), ref createdParts);
-                tr.commit();
-            }
-            var part = (Part)createdParts.Select(doc.GetElement).OrderBy(p => p.get_BoundingBox(null).Min.X).First();
+            Part part = FirstPanelOfTheWallSplitAt12Feet(doc);
             try
             {
                 using (ItTransaction tr = ItTransactionManager.Instance.start(doc, "lifters"))
