@@ -2,6 +2,7 @@ namespace Jalranix.ZALRERIO.Commands
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
 
     using MivoVel;
     using Autodesk.Revit.Attributes;
@@ -47,9 +48,9 @@ namespace Jalranix.ZALRERIO.Commands
 
                 IList<Element> selection = cnvDocument?.RequestSelection(filter);
 
-                // The loop casts each selected element to FamilyInstance, so the selection is
-                // expected to hold only family instances.
-                foreach(FamilyInstance element in selection)
+                // The loop visits only the family instances in the selection; other selected
+                // elements are skipped.
+                foreach(FamilyInstance element in selection.OfType<FamilyInstance>())
                 {
                     if(!element.isNull())
                     {
@@ -58,7 +59,7 @@ namespace Jalranix.ZALRERIO.Commands
 
                         // When the host is not a wall, the wall is taken from the part's parent
                         // instead.
-                        host ??= part.getParent() as Wall;
+                        host ??= part?.getParent() as Wall;
 
                         if(host.isNotNull())
                         {
