@@ -173,10 +173,9 @@ namespace Jalranix.ZALRERIO.Commands
             {
                 return CmdResult.Cancelled;
             }
-            // Results other than Ok, Cancelled, NoPartsSelected and MountingPartNotFound still
-            // return Succeeded, though the group was rolled back and a message was set.
-            if (res == ItMontingPartOnLine.Result.NoPartsSelected
-                || res == ItMontingPartOnLine.Result.MountingPartNotFound)
+            // Every result other than Ok and Cancelled rolled the group back and set a message,
+            // so it returns Failed.
+            if (res != ItMontingPartOnLine.Result.Ok)
             {
                 return CmdResult.Failed;
             }
