@@ -49,7 +49,15 @@ namespace Jalranix.ZALRERIO.Commands
 
             IList<Schema> schemas = Schema.ListSchemas();
 
-            using(ItTransaction trans = TransactionManager.start(Document, strResetDataStore))
+            foreach(Document openDoc in Document.Application.Documents)
+            {
+            // Linked documents are read-only and cannot hold a transaction.
+            if(openDoc.IsLinked)
+            {
+                continue;
+            }
+
+            using(ItTransaction trans = TransactionManager.start(openDoc, strResetDataStore))
             {
 
                 foreach(Schema schema in schemas)
@@ -62,7 +70,7 @@ namespace Jalranix.ZALRERIO.Commands
                         // SOFI schemas are always erased, whatever guids were picked.
                         case strSOFI:
                             {
-                                Document.EraseSchemaAndAllEntities(schema);
+                                openDoc.EraseSchemaAndAllEntities(schema);
 
                                 continue;
                             }
@@ -74,7 +82,7 @@ namespace Jalranix.ZALRERIO.Commands
                                 // of the picked guids.
                                 if(lclGuidsToErase.Exists(guid => schema.GUID == guid))
                                 {
-                                    Document.EraseSchemaAndAllEntities(schema);
+                                    openDoc.EraseSchemaAndAllEntities(schema);
                                 }
 
                                 continue;
@@ -83,6 +91,7 @@ namespace Jalranix.ZALRERIO.Commands
                 }
 
                 trans.commit();
+            }
             }
 
             return CmdResult.Succeeded;   
