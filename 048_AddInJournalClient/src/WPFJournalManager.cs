@@ -439,7 +439,7 @@ namespace AddInJournalClient
 
                 // Divider in Docked tab has no idea about logical parent and automation id, and has no popup as well, 
                 // so when recording we ignore the path of the divider
-                if (wpfHost.DataContext.ToString().StartsWith("Xceed.Wpf.AvalonDock"))
+                if (wpfHost.DataContext != null && wpfHost.DataContext.ToString().StartsWith("Xceed.Wpf.AvalonDock"))
                     return string.Empty;
 
                 pathName = string.Format("{0}({1}).{2}({3},{4})",
