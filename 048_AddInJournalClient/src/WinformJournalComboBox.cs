@@ -19,9 +19,8 @@ namespace AddInJournalClient
                     return;
 
                 ComboBox comboBox = this.Get<ComboBox>();
-                // Records comboBox.Text, not the item's display text, so an editable combo box
-                // whose text differs fails the check on replay.
-                Record("SelectItem", comboBox.SelectedIndex , comboBox.Text);
+                // Records the selected item's display text, which is checked on replay.
+                Record("SelectItem", comboBox.SelectedIndex , comboBox.SelectedIndex < 0 ? string.Empty : comboBox.GetItemText(comboBox.SelectedItem));
             }
             catch (Exception ex)
             {
@@ -33,7 +32,13 @@ namespace AddInJournalClient
         {
             int i = Convert.ToInt32(index);
             ComboBox comboBox = this.Get<ComboBox>();
-            // Index -1 (no selection) throws here, so a recorded deselection cannot be replayed.
+            // Index -1 (no selection) has no item to check, so only the selection is cleared.
+            if (i < 0)
+            {
+                if (comboBox.SelectedIndex != -1)
+                    comboBox.SelectedIndex = -1;
+                return;
+            }
             string actualText = comboBox.GetItemText(comboBox.Items[i]);
 
             if (actualText.Equals(text))
