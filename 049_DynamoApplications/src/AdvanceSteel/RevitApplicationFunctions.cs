@@ -254,7 +254,7 @@ namespace Dynamo.Applications.AdvanceSteel
         {
             // revit API won't change doc to active, so hacck to ignore command on family doc when dynamo is opened
             // revit performes transaction in family after fam doc activation       
-            documentOpened(sender, new IAppInteraction.DocumentOpenedEventArgs() {
+            documentOpened?.Invoke(sender, new IAppInteraction.DocumentOpenedEventArgs() {
                 IsOpenedDocumentActive = e.Document?.ActiveView != null
             });
         }
