@@ -156,8 +156,10 @@ namespace Dynamo.Applications.AdvanceSteel
 
       UIDocument currentDoc = RevitServices.Persistence.DocumentManager.Instance.CurrentUIDocument;
 
-      // The handler type is looked up by name only; if none matches, conn is null and
-      // dereferencing its Id throws.
+      // The handler type is looked up by name only; if none matches, an exception reports the
+      // missing type.
+      if (conn == null)
+        throw new ArgumentException($"Connection type '{connectionName}' / '{typeName}' was not found in the model.");
       ElementTransformUtils.CopyElements(doc, (new[] { conn.Id }).ToList(), currentDoc.Document, null, new Autodesk.Revit.DB.CopyPasteOptions());
     }
 
