@@ -263,9 +263,8 @@ namespace Autodesk.ExtractorUtility
         {
             Dictionary<string, string> options = new Dictionary<string, string>();
             // Splits on a leading "-", "--" or "/" and on the first "=" or ":", at most three
-            // parts. "-outdir=x" gives ["", "outdir", "x"], "-svf" gives ["", "svf"], and a plain
-            // value gives one part. A ":" inside a value such as "C:\x" also splits, so
-            // "-RvtPath=C:\x" keeps only "C" after the name.
+            // parts. "-outdir=x" gives ["", "outdir", "x"], "-svf" gives ["", "svf"], and
+            // "-RvtPath=C:\x" gives ["", "RvtPath", "C:\x"].
             Regex optionStartRegex = new Regex(@"^-{1,2}|^/|=|:", RegexOptions.Compiled | RegexOptions.IgnoreCase, TimeSpan.FromMinutes(1));
             // Strips one optional quote from each end of a value.
             Regex valueRegex = new Regex(@"^['""]?(.*?)['""]?$", RegexOptions.Compiled | RegexOptions.IgnoreCase, TimeSpan.FromMinutes(1));
@@ -273,7 +272,11 @@ namespace Autodesk.ExtractorUtility
 
             foreach (String argument in args)
             {
-                String[] pair = optionStartRegex.Split(argument, 3);
+                // Only an argument that starts with an option prefix is split; any other argument
+                // is a whole value.
+                String[] pair = (argument.StartsWith("-", StringComparison.Ordinal) || argument.StartsWith("/", StringComparison.Ordinal))
+                    ? optionStartRegex.Split(argument, 3)
+                    : new String[] { argument };
                 switch (pair.Length)
                 {
                     case 1:
