@@ -16,7 +16,7 @@ namespace Autodesk.ExtractorUtility
             int hashCode = ex.GetType().ToString().GetHashCode();
             foreach (System.Diagnostics.StackFrame frame in stackFrames)
             {
-                hashCode = hashCode ^ frame.GetHashCode();
+                hashCode = hashCode ^ frame.ToString().GetHashCode();
             }
             return hashCode;
         }
