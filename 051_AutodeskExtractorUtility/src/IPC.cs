@@ -59,7 +59,7 @@ namespace Autodesk.ExtractorUtility
             {
                 // The pipe is disposed before waiting on the listener, so a blocked ReadLine or
                 // WaitForConnection returns and the wait can finish within PipeTimeout.
-                OnMessageReceivedAttached.Dispose();
+                OnMessageReceivedAttached.Set();
                 Log.Info($"Disposing (and disconnecting) pipe '{PipeName}'.");
 
                 PipeStream?.Dispose();
@@ -75,6 +75,7 @@ namespace Autodesk.ExtractorUtility
                 finally
                 {
                     PipeListeningTask = null;
+                    OnMessageReceivedAttached.Dispose();
                 }
             }
         }
@@ -147,6 +148,8 @@ namespace Autodesk.ExtractorUtility
 
     public sealed class IPCServer : IPC
     {
+        private readonly ManualResetEvent connectedEvent = new ManualResetEvent(false);
+
         public IPCServer(string pipeName) : base(pipeName)
         {
             CreateServerStream();
@@ -155,6 +158,12 @@ namespace Autodesk.ExtractorUtility
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
+            if (disposing)
+            {
+                // A send still waiting for a client is released; it finds the pipe closed.
+                connectedEvent.Set();
+                connectedEvent.Dispose();
+            }
         }
 
         private void CreateServerStream()
@@ -185,6 +194,7 @@ namespace Autodesk.ExtractorUtility
            {
                ((NamedPipeServerStream)PipeStream).WaitForConnection();
                PipeWriter.AutoFlush = true;
+               connectedEvent.Set();
                Log.Info($"Successfully connected to client process through pipe '{PipeName}'.");
                ListenForMessages();
            });
@@ -192,11 +202,15 @@ namespace Autodesk.ExtractorUtility
 
         protected override void SendMessageCheckConnected()
         {
-            // Blocks, with no time limit, until a client connects.
+            // Blocks, with no time limit, until a client connects or the server is disposed.
             if (!PipeStream.IsConnected)
             {
                 Log.Warn($"Trying to send a message to a client process that is not connected to pipe '{PipeName}', yet. Waiting...");
-                ((NamedPipeServerStream)PipeStream).WaitForConnection();
+                connectedEvent.WaitOne();
+                if (!PipeStream.IsConnected)
+                {
+                    throw new InvalidOperationException($"Pipe '{PipeName}' was closed before a client process connected.");
+                }
             }
         }
     }
