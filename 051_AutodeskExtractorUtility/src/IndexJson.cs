@@ -119,12 +119,12 @@ namespace Autodesk.ExtractorUtility
         {
             get
             {
-                // The root id is spliced unquoted into a JSONPath filter, so it only matches
-                // designObjects whose id compares equal to that literal token. When no root id is
-                // given, the first design object's lineage is used.
+                // The root id is matched against the id of each designObject, compared as text.
+                // When no root id is given, the first design object's lineage is used.
                 var rootId = Index.SelectToken("metadata.parameters.from.designDescription.designGraphs[0].rootIds[0]")?.Value<string>();
                 if (string.IsNullOrEmpty(rootId)) return Index.SelectToken("metadata.parameters.from.designDescription.designGraphs[0].designObjects[0].lineage")?.Value<string>();
-                var result = Index.SelectToken("metadata.parameters.from.designDescription.designGraphs[0].designObjects[?(@.id==" + rootId + ")].lineage")?.Value<string>();
+                var result = (Index.SelectToken("metadata.parameters.from.designDescription.designGraphs[0].designObjects") as JArray)?
+                    .FirstOrDefault(o => o.SelectToken("id")?.Value<string>() == rootId)?.SelectToken("lineage")?.Value<string>();
                 return result;
             }
         }
