@@ -406,6 +406,8 @@ internal partial class Module1 {
   /// </summary>
   internal static unsafe void ColorManagedToNative(global::Autodesk.Revit.Proxy.DB.ColorProxy managedObj, uint* nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     if ((object) managedObj == null) {
+      if (convParam == null)
+        return;
       if (convParam.Option == global::Autodesk.Revit.Proxy.ManagedProxyToNativeOption.SetToNull)
         return;
       throw new global::Autodesk.Revit.Proxy.Exceptions.ArgumentNullExceptionProxy(new global::Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship_5_0\\2026_px64\\Source\\Foundation\\UtilityAPI\\Source\\APIAColorProxyTypeConverter.h", 40, "APIAColorProxyTypeConverter::ManagedToNative"), convParam.ArgName, convParam.ToString());
