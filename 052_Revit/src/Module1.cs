@@ -162,10 +162,11 @@ internal partial class Module1
 		}
 		else {
 			CustomFieldOneRowData* pNativeObj = (CustomFieldOneRowData*)currNativeObj;
-			// Unlike the CustomFieldData and ScheduleHeightsOnSheet conversions, this one leaves
-			// the handle slot as it is and builds the proxy with owned set to false. The native
-			// side keeps ownership, so the proxy must not outlive the object it wraps.
-			managedObj = new ARDB.CustomFieldOneRowDataProxy(pNativeObj, false);
+			// As in the CustomFieldData and ScheduleHeightsOnSheet conversions, the handle slot
+			// is cleared and the proxy is built with owned set to true, so the proxy takes
+			// ownership of the object it wraps.
+			*((IntPtr*)nativeObj) = IntPtr.Zero;
+			managedObj = new ARDB.CustomFieldOneRowDataProxy(pNativeObj, true);
 		}
 	}
 
