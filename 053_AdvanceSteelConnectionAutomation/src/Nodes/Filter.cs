@@ -45,8 +45,6 @@ namespace AdvanceSteel.ConnectionAutomation.Nodes
 
             if (!ConnectionNode.IsEmpty(node))
             {
-                // ZoneType reports Start zones as "End", so filtering on "End" accepts both start
-                // and end zones.
                 var z = node.Zones.ElementAt(index).ZoneType;
                 if (string.Compare(z, zoneType, true) == 0)
                 {

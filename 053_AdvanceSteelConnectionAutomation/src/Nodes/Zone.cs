@@ -138,9 +138,13 @@ namespace AdvanceSteel.ConnectionAutomation.Nodes
                 {
                     return "Body";
                 }
-                else if (myType == Zone_Type.End || myType == 0)
+                else if (myType == Zone_Type.End)
                 {
                     return "End";
+                }
+                else if (myType == Zone_Type.Start)
+                {
+                    return "Start";
                 }
 
                 return "invalid";
@@ -215,7 +219,7 @@ namespace AdvanceSteel.ConnectionAutomation.Nodes
         }
 
         /// <summary>
-        /// Equivalence goes by ZoneType, so a Start zone and an End zone of the same member count
+        /// Equivalence goes by ZoneType, so only zones of the same type on equivalent members count
         /// as equivalent.
         /// </summary>
         internal bool IsEquivalent(Zone other)
