@@ -737,7 +737,7 @@ namespace Jalranix.ZALRERIO.Geometry
                     for (int j = i + 2; j < numCurves; j++)
                     {
                         // we do not clarify starting two curves
-                        if (isClosed && j == numCurves - 1) continue;
+                        if (isClosed && i == 0 && j == numCurves - 1) continue;
                         List<ItGePoint2d> intPoints;
                         if (curve(i).intersectWith(curve(j), out intPoints))
                         {
@@ -2900,7 +2900,7 @@ namespace Jalranix.ZALRERIO.Geometry
             if (!is2dPolyline || !poly.is2dPolyline)
                 return null;
 
-            for (int i = 0; i < curves.Count(); i++)
+            for (int i = 0; i < poly.numCurves; i++)
             {
                 ItGeLinearEnt2d line1 = poly.curve(i) as ItGeLinearEnt2d;
                 if (line1 == null)
@@ -2925,12 +2925,12 @@ namespace Jalranix.ZALRERIO.Geometry
             if (is2dPolyline || poly.is2dPolyline)
                 return null;
 
-             for (int i = 0; i < curves.Count(); i++)
+             for (int i = 0; i < poly.numCurves; i++)
              {
                  ItGeLinearEnt3d line1 = poly.curve(i).copy3d() as ItGeLinearEnt3d;
                  if (line1 == null)
                      continue;
-                 line1.transformBy(ecs);
+                 line1.transformBy(poly.ecs);
                  List<ItGeLineSeg3d> overlapLst = overlap(line1, bOverlap);
                  if (overlapLst != null)
                  {
@@ -3563,7 +3563,7 @@ namespace Jalranix.ZALRERIO.Geometry
         {
             if (bForward)
             {
-                for (int i = index; i < numCurves; i++)
+                while (index < numCurves)
                 {
                     bool exit = false;
                     if (curve(index).endPoint == point)
@@ -3780,6 +3780,7 @@ namespace Jalranix.ZALRERIO.Geometry
 
             if (!curve1.hasEndPoint(out EndPt1))
                 return false;
+            point1 = new ItGePoint2d(EndPt1);
 
             ItGeLineSeg2d seg1 = curve1 as ItGeLineSeg2d;
             ItGeLineSeg2d seg2 = curve2 as ItGeLineSeg2d;
@@ -3965,8 +3966,11 @@ namespace Jalranix.ZALRERIO.Geometry
             for (int i = 0; i < numCurves; i++)
             {
                 int j = i + 1;
-                if (i != numCurves - 1) break;
-                if (isClosed) j = 0;
+                if (i == numCurves - 1)
+                {
+                    if (!isClosed) break;
+                    j = 0;
+                }
 
                 if (i == j) return;
 
@@ -3979,7 +3983,7 @@ namespace Jalranix.ZALRERIO.Geometry
                     continue;
 
                 // check if both segments are the same point
-                if (curCurve1.startPoint == curCurve2.endPoint)
+                if (curCurve1.startPoint == curCurve1.endPoint)
                 {
                     removeCurveAt(i);
                     arrayMove.RemoveAt(i);
@@ -4038,7 +4042,7 @@ namespace Jalranix.ZALRERIO.Geometry
                 ItGeLinearEnt2d linEnt1 = curCurve1 as ItGeLinearEnt2d;
                 ItGeLinearEnt2d linEnt2 = curCurve2 as ItGeLinearEnt2d;
                 ItGeLinearEnt2d overlapLine;
-                if (linEnt1 != null && linEnt2 != null && !linEnt1.overlap(linEnt2, out overlapLine))
+                if (linEnt1 != null && linEnt2 != null && linEnt1.overlap(linEnt2, out overlapLine))
                 {
                     if (curCurve1.startPoint == overlapLine.startPoint || curCurve1.startPoint == overlapLine.endPoint)
                     {
