@@ -332,13 +332,14 @@ namespace Jalranix.ZALRERIO.Geometry
         }
 
         /// <summary>
-        /// Neither transform clears the cached bounds.
+        /// Both transforms clear the cached bounds.
         /// </summary>
         public void transformBy(ItGeMatrix3d mat)
         {
             for (int i = 0; i < this.m_curves.Count; i++) {
                 this.m_curves[i].transformBy(mat);
             }
+            _boundBlock = null;
         }
 
         public void translateBy(ItGeVector3d vec)
@@ -346,6 +347,7 @@ namespace Jalranix.ZALRERIO.Geometry
             for (int i = 0; i < this.m_curves.Count; i++) {
                 m_curves[i].translateBy(vec);
             }
+            _boundBlock = null;
         }
 
         public ItGeCurve3d this[int index] {
@@ -408,12 +410,13 @@ namespace Jalranix.ZALRERIO.Geometry
         {
             // firstly - make sure start and end points are correct
             int count = curves.Count;
+            bool closed = isClosed;
             
             for (int idx = 0; idx < count; idx++) {
                 ItGeLineSeg3d curr = this.curve(idx) as ItGeLineSeg3d;
                 ItDebug.assert(curr.isNotNull(), "only linear segments are supported at the moment ItGeLineSeg3d in ItGePolyline3d.removeSegmentsLessThen");
 
-                if (curr.isNotNull() && !curr.len.Gt(smallLenLimit, -1d)) {
+                if (curr.isNotNull() && !curr.len.Gt(smallLenLimit, -1d) && (idx < count - 1 || closed)) {
                     // get the next curve
                     ItGeCurve3d next = this.curve(idx < count - 1 ? idx + 1 : 0);
                     ItGeLineSeg3d nextLn = next as ItGeLineSeg3d;
