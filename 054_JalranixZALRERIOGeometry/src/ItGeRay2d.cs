@@ -170,10 +170,10 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public override bool copyFrom(ItGeEntity2d ent)
         {
-            if (!ent.Ok) {
+            if (!ent.Ok || !(ent is ItGeRay2d)) {
                 return false;
             }
-            // Returns false for an uninitialized source instead of throwing.
+            // Returns false for an uninitialized or non-ray source instead of throwing.
             this.This = acgeray2d_assign(this, ent);
             return true;
         }
