@@ -161,10 +161,10 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public override bool copyFrom(ItGeEntity3d ent)
         {
-            if (!ent.Ok) {
+            if (!ent.Ok || !(ent is ItGeRay3d)) {
                 return false;
             }
-            // Returns false for an uninitialized source instead of throwing.
+            // Returns false for an uninitialized or non-ray source instead of throwing.
             This = acgeray3d_assign(this, ent);
             return true;
         }
