@@ -178,10 +178,10 @@ namespace Jalranix.ZALRERIO.Geometry
             if (!mat.Ok)
                 throw new ArgumentNullException("mat", "Source Matrix is not initialized");
 
-            // Applies the full matrix row, including the third column, to the vector. For example,
-            // a 90° rotation with a zero third column maps (1, 0) to (0, 1).
-            double x = (mat[0, 0] * vec.x) + (mat[0, 1] * vec.y) + mat[0, 2];
-            double y = (mat[1, 0] * vec.x) + (mat[1, 1] * vec.y) + mat[1, 2];
+            // Applies only the linear part of the matrix; the third column (translation) does not
+            // affect a vector. For example, a 90° rotation maps (1, 0) to (0, 1).
+            double x = (mat[0, 0] * vec.x) + (mat[0, 1] * vec.y);
+            double y = (mat[1, 0] * vec.x) + (mat[1, 1] * vec.y);
             return new ItGeVector2d(x, y);
         }
         #endregion
