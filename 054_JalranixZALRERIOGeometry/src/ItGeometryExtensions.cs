@@ -43,8 +43,8 @@ namespace Jalranix.ZALRERIO.Geometry
 
 		/// <summary>
 		/// The lines are rotated by -dir.angle so that dir lies along x, sorted with
-		/// LineSeg2dComparer, and rotated back. In between, only the x coordinates of start and end
-		/// are swapped where start lies to the right of end.
+		/// LineSeg2dComparer, and rotated back. In between, start and end are swapped where start
+		/// lies to the right of end.
 		/// </summary>
 		public static void sort(this List<ItGeLineSeg2d> arrayLines, ItGeVector2d dir)
 		{
@@ -63,6 +63,9 @@ namespace Jalranix.ZALRERIO.Geometry
 					double temp = arrayLines[i].startPoint.x;
 					arrayLines[i].startPoint.x = arrayLines[i].endPoint.x;
 					arrayLines[i].endPoint.x = temp;
+					temp = arrayLines[i].startPoint.y;
+					arrayLines[i].startPoint.y = arrayLines[i].endPoint.y;
+					arrayLines[i].endPoint.y = temp;
 				}
 			}
 			arrayLines.rotateBy(angle);
@@ -774,15 +777,12 @@ namespace Jalranix.ZALRERIO.Geometry
 
 			if (arrayPoly.intersectWith(segment, out var points))
 			{
-				if (!bInner)
-				{
-					points.Add(segment.startPoint);
-					points.Add(segment.endPoint);
-				}
+				points.Add(segment.startPoint);
+				points.Add(segment.endPoint);
 				bool bSorted = true;
 
 				// Bubble sort of the intersection points by their parameter along the segment.
-				// Without bOuter the segment's own end points take part as well.
+				// The segment's own end points take part as well.
 				while (bSorted)
 				{
 					bSorted = false;
