@@ -44,10 +44,9 @@ namespace EnergyAnalysis.PropertyTests
 
 			foreach (EnergyAnalysisSpace analyticalSpace in energyModel.GetAnalyticalSpaces())
 			{
-				// Names are spliced into the XPath inside single quotes, so a name containing an
-				// apostrophe makes the expression invalid and throws. Only this surface loop
-				// catches that.
-				XmlNodeList gbxmlSpaces = root.SelectNodes("//gb:Space/gb:Name[text() ='" + analyticalSpace.ComposedName + "']", nsmgr);
+				// The name is passed to the XPath as a string literal, so names containing an
+				// apostrophe are matched too.
+				XmlNodeList gbxmlSpaces = root.SelectNodes("//gb:Space/gb:Name[text() =" + XPathLiteral(analyticalSpace.ComposedName) + "]", nsmgr);
 
 				if (gbxmlSpaces.Count == 0)
 				{
@@ -404,6 +403,15 @@ namespace EnergyAnalysis.PropertyTests
 			return errors;
 		}
 
+
+		private static string XPathLiteral(string value)
+		{
+			if (!value.Contains("'"))
+				return "'" + value + "'";
+			if (!value.Contains("\""))
+				return "\"" + value + "\"";
+			return "concat('" + value.Replace("'", "',\"'\",'") + "')";
+		}
 
 		public static IEnumerable<string> EamMeterialMatchesGbxmlMeterial(XmlNamespaceManager nsmgr, Autodesk.Revit.DB.Analysis.EnergyAnalysisMaterial material, XmlNode gbxmlMeterial, string info)
 		{
