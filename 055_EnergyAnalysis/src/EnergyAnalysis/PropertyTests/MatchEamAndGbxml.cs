@@ -404,7 +404,7 @@ namespace EnergyAnalysis.PropertyTests
 		}
 
 
-		private static string XPathLiteral(string value)
+		internal static string XPathLiteral(string value)
 		{
 			if (!value.Contains("'"))
 				return "'" + value + "'";

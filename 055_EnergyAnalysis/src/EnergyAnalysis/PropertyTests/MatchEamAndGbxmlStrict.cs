@@ -2,6 +2,7 @@ using Autodesk.Revit.DB.Analysis;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Xml.XPath;
@@ -86,8 +87,8 @@ namespace EnergyAnalysis.PropertyTests
             {
 
                 // Spaces are looked up by their composed name, which is spliced into the XPath
-                // inside single quotes, so a name containing a quote breaks the query.
-                XmlNodeList spaceNodes = root.SelectNodes($"//gb:Space/gb:Name[text() ='{space.ComposedName}']", nsmgr);
+                // as a quoted string literal.
+                XmlNodeList spaceNodes = root.SelectNodes($"//gb:Space/gb:Name[text() ={MatchEamAndGbxml.XPathLiteral(space.ComposedName)}]", nsmgr);
                 if (spaceNodes.Count == 0)
                 {
                     failMessages.Add($" space not in gbxml: {PropertyTestLibrary.SpaceInfo(space)}");
@@ -108,12 +109,12 @@ namespace EnergyAnalysis.PropertyTests
 
                 if (exportedFeet)
                 {
-                    double gbxmlSpaceArea = double.Parse(spaceNode.SelectSingleNode("gb:Area", nsmgr).InnerText);
+                    double gbxmlSpaceArea = double.Parse(spaceNode.SelectSingleNode("gb:Area", nsmgr).InnerText, CultureInfo.InvariantCulture);
                     if (!PropertyTestLibrary.aproxEq(space.Area, gbxmlSpaceArea))
                     {
                         failMessages.Add($" mismatched space.Area {space.Area}!={gbxmlSpaceArea} : {PropertyTestLibrary.SpaceInfo(space)}");
                     }
-                    double gbxmlSpaceVolume = double.Parse(spaceNode.SelectSingleNode("gb:Volume", nsmgr).InnerText);
+                    double gbxmlSpaceVolume = double.Parse(spaceNode.SelectSingleNode("gb:Volume", nsmgr).InnerText, CultureInfo.InvariantCulture);
                     if (!PropertyTestLibrary.aproxEq(space.Volume, gbxmlSpaceVolume))
                     {
                         failMessages.Add($" mismatched space.Volume {space.Volume}!={gbxmlSpaceVolume} : {PropertyTestLibrary.SpaceInfo(space)}");
@@ -349,7 +350,7 @@ namespace EnergyAnalysis.PropertyTests
                     // or unparsable text reports only that property.
                     try
                     {
-                        double gbAzimuth = double.Parse(surfaceElement.SelectSingleNode("gb:RectangularGeometry/gb:Azimuth", nsmgr).InnerText);
+                        double gbAzimuth = double.Parse(surfaceElement.SelectSingleNode("gb:RectangularGeometry/gb:Azimuth", nsmgr).InnerText, CultureInfo.InvariantCulture);
                         // Model azimuth is in radians and the gbxml value in degrees, so the model
                         // value is converted before comparing; for example 1.5708 rad gives about
                         // 90.0. The message prints the model value unconverted.
@@ -364,7 +365,7 @@ namespace EnergyAnalysis.PropertyTests
                     }
                     try
                     {
-                        double gbTilt = double.Parse(surfaceElement.SelectSingleNode("gb:RectangularGeometry/gb:Tilt", nsmgr).InnerText);
+                        double gbTilt = double.Parse(surfaceElement.SelectSingleNode("gb:RectangularGeometry/gb:Tilt", nsmgr).InnerText, CultureInfo.InvariantCulture);
                         // Tilt is converted from radians to degrees the same way; a model tilt of
                         // π/2 compares against 90 in the file.
                         if (!PropertyTestLibrary.aproxEq(surface.Tilt * 180 / Math.PI, gbTilt))
@@ -380,7 +381,7 @@ namespace EnergyAnalysis.PropertyTests
                     {
                         try
                         {
-                            double gbWidth = double.Parse(surfaceElement.SelectSingleNode("gb:RectangularGeometry/gb:Width", nsmgr).InnerText);
+                            double gbWidth = double.Parse(surfaceElement.SelectSingleNode("gb:RectangularGeometry/gb:Width", nsmgr).InnerText, CultureInfo.InvariantCulture);
                             if (!PropertyTestLibrary.aproxEq(surface.Width, gbWidth))
                             {
                                 failMessages.Add($" mismatched surface.Width {surface.Width}!= {gbWidth}: {PropertyTestLibrary.SurfaceInfo(surface)}");
@@ -392,7 +393,7 @@ namespace EnergyAnalysis.PropertyTests
                         }
                         try
                         {
-                            double gbHeight = double.Parse(surfaceElement.SelectSingleNode("gb:RectangularGeometry/gb:Height", nsmgr).InnerText);
+                            double gbHeight = double.Parse(surfaceElement.SelectSingleNode("gb:RectangularGeometry/gb:Height", nsmgr).InnerText, CultureInfo.InvariantCulture);
                             if (!PropertyTestLibrary.aproxEq(surface.Height, gbHeight))
                             {
                                 failMessages.Add($" mismatched surface.Height {surface.Height}!= {gbHeight}: {PropertyTestLibrary.SurfaceInfo(surface)}");
@@ -468,7 +469,7 @@ namespace EnergyAnalysis.PropertyTests
                     // Transmittance is not read or compared.
                     if (!double.IsNaN(opening.GetWindowType().Transmittance))
                     {
-                        double gbTransmittance = double.Parse(windowTypeElement.SelectSingleNode("gb:Transmittance", nsmgr).InnerText);
+                        double gbTransmittance = double.Parse(windowTypeElement.SelectSingleNode("gb:Transmittance", nsmgr).InnerText, CultureInfo.InvariantCulture);
                         if (!PropertyTestLibrary.aproxEq(opening.GetWindowType().Transmittance, gbTransmittance))
                         {
                             failMessages.Add($" mismatching Transmittance {opening.GetWindowType().Transmittance} != {gbTransmittance} : {opening.GetWindowType().WindowTypeName}");
@@ -479,7 +480,7 @@ namespace EnergyAnalysis.PropertyTests
                 {
                     try
                     {
-                        double gbWidth = double.Parse(openingElement.SelectSingleNode("gb:RectangularGeometry/gb:Width", nsmgr).InnerText);
+                        double gbWidth = double.Parse(openingElement.SelectSingleNode("gb:RectangularGeometry/gb:Width", nsmgr).InnerText, CultureInfo.InvariantCulture);
                         if (!PropertyTestLibrary.aproxEq(opening.Width, gbWidth))
                         {
                             failMessages.Add($" mismatched opening.Width {opening.Width}!= {gbWidth}: {opening.OpeningName}");
@@ -491,7 +492,7 @@ namespace EnergyAnalysis.PropertyTests
                     }
                     try
                     {
-                        double gbHeight = double.Parse(openingElement.SelectSingleNode("gb:RectangularGeometry/gb:Height", nsmgr).InnerText);
+                        double gbHeight = double.Parse(openingElement.SelectSingleNode("gb:RectangularGeometry/gb:Height", nsmgr).InnerText, CultureInfo.InvariantCulture);
                         if (!PropertyTestLibrary.aproxEq(opening.Height, gbHeight))
                         {
                             failMessages.Add($" mismatched opening.Height {opening.Height}!= {gbHeight}:{opening.OpeningName}");
@@ -543,9 +544,9 @@ namespace EnergyAnalysis.PropertyTests
                     XmlNodeList gbPoint = cartesianPoint.SelectNodes("gb:Coordinate", nsmgr);
                     // The first three Coordinate children are taken as X, Y and Z; a point with
                     // fewer than three coordinates throws here.
-                    if (PropertyTestLibrary.aproxEq(gbX, double.Parse(gbPoint[0].InnerText))
-                        && PropertyTestLibrary.aproxEq(gbY, double.Parse(gbPoint[1].InnerText))
-                        && PropertyTestLibrary.aproxEq(gbZ, double.Parse(gbPoint[2].InnerText)))
+                    if (PropertyTestLibrary.aproxEq(gbX, double.Parse(gbPoint[0].InnerText, CultureInfo.InvariantCulture))
+                        && PropertyTestLibrary.aproxEq(gbY, double.Parse(gbPoint[1].InnerText, CultureInfo.InvariantCulture))
+                        && PropertyTestLibrary.aproxEq(gbZ, double.Parse(gbPoint[2].InnerText, CultureInfo.InvariantCulture)))
                     {
                         match = true;
                         // The first matching gbxml point is enough, so one gbxml point may satisfy
