@@ -36,14 +36,15 @@ namespace ModelBrowser
           return;
         }
 
-        //If the navigation target is NOT to the base Uri, we open the new Uri in an external browser window
+        //If the navigation target is NOT to the base Uri, we open the new http/https Uri in an external browser window
         //This includes any phishing or otherwise non-controlled content!
         e.Cancel = true;
         try
         {
           // Failures to launch the external browser are swallowed, so the navigation is simply
           // dropped.
-          ProcessUtils.ProcessStart(e.Uri, null, true, true);
+          if (targetUri.Scheme == Uri.UriSchemeHttp || targetUri.Scheme == Uri.UriSchemeHttps)
+            ProcessUtils.ProcessStart(e.Uri, null, true, true);
         }
         catch (Exception)
         {
