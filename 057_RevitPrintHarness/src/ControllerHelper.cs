@@ -100,10 +100,11 @@ namespace Revit.PrintHarness
 
                     // A job with the spooler error bit maps to Cancelled and is also cancelled in
                     // the spooler.
-                    if ((Int32)ItemStatus.Cancelled == (Int32)status)
+                    if ((Int32)ItemStatus.Cancelled == ((Int32)status & (Int32)ItemStatus.Cancelled))
                     {
                         //Cancel current print job
                         PrintUtility.CancelPrintJob(printerName, printJob.JobId);
+                        status = ItemStatus.Cancelled;
                     }
                     break;
                 }
