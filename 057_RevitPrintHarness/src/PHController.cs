@@ -427,7 +427,10 @@ namespace Revit.PrintHarness
                     // This handles the scenario when BGRevit is crashed/suddenExit
                     //mark revit crashed.
                     //first mark this view as crashed.
-                    m_bgRvtMgr_onBGRvtStatusChanged(BGRvtStatus.Crashed);
+                    if (!m_bgRvtMgr_onBGRvtStatusChanged(BGRvtStatus.Crashed))
+                    {
+                        break;
+                    }
                     m_viewMgr.CurrentView.m_extraErrorInfo = ExtraErrorInfo.ErrorWhenCommunicationWithCoreCrashed;
                     m_bgRvtMgr.RestartRevitApplication();
                     break;
