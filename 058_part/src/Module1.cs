@@ -422,25 +422,17 @@ internal partial class Module1
             num2 = 0UL;
         }
         ulong num = num2;
-        // Add one character for the terminator. For example, "a.dwg" gives 5 + 1 = 6 characters,
-        // which is 12 bytes.
+        // Add one character for the terminator. For example, "a.dwg" gives 5 + 1 = 6 characters.
         ulong num3 = num + 1UL;
         num = num3;
-        ulong num4;
-        // Doubling a value above 2^63 - 1 would wrap around. Saturating to ulong.MaxValue makes
-        // the allocation request fail instead of returning a buffer that is too small.
-        if (num <= 9223372036854775807UL)
+        // The name and its terminator must fit the caller's buffer; its capacity, as wcscpy_s
+        // takes it, is in characters.
+        if (pcFilename == null || pcFullPathOut == null || (long)num3 > (long)nBufferLength)
         {
-            num4 = num * 2UL;
+            return ErrorStatus.eFileNotFound;
         }
-        else
-        {
-            num4 = ulong.MaxValue;
-        }
-        // The capacity passed to wcscpy_s is in characters (num3), while the allocation size num4
-        // is in bytes.
-        wcscpy_s((char*)allocateMemory(num4), num3, pcFilename);
-        // eOk is returned whatever the name was, including null.
+        wcscpy_s(pcFullPathOut, (ulong)nBufferLength, pcFilename);
+        // eOk is returned once the name has been copied to the caller's buffer.
         return ErrorStatus.eOk;
     }
 
