@@ -225,7 +225,7 @@ namespace ResultsManager
 			foreach (Guid itemGuid in e.ChangedPackages)
 				foreach (ResultsPackage package in rrAccess.ResultsPackages)
 				{
-					int rowNo = TheItemsIndexOf(package.GUID);
+					int rowNo = package.GUID == itemGuid ? TheItemsIndexOf(package.GUID) : -1;
 					if (rowNo >= 0)
 					{
 						FillStaticPackageInfo(rowNo, package);
@@ -824,7 +824,10 @@ namespace ResultsManager
 							break;
 						}
 				}
-                DownloadPackageProgress(descriptor.PackageGuid, 100);
+                if (InvokeRequired)
+                    Invoke(new Action<Guid, float>(DownloadPackageProgress), descriptor.PackageGuid, 100f);
+                else
+                    DownloadPackageProgress(descriptor.PackageGuid, 100);
 				// The 100% text stays visible for a second before the final location text replaces
 				// it.
 				Thread.Sleep(1000);
