@@ -20,7 +20,11 @@ namespace Jalranix.ZALRERIO.Geometry
 
     public static Autodesk.Revit.DB.XYZ normal(this Autodesk.Revit.DB.Face face)
     {
-      return face.ComputeNormal(Autodesk.Revit.DB.UV.Zero);
+      var boundingBox = face.GetBoundingBox();
+      Autodesk.Revit.DB.UV uvCenter = new Autodesk.Revit.DB.UV(
+        (boundingBox.Min.U + boundingBox.Max.U) / 2,
+        (boundingBox.Min.V + boundingBox.Max.V) / 2);
+      return face.ComputeNormal(uvCenter);
     }
 
     public static Autodesk.Revit.DB.XYZ normal(this Autodesk.Revit.DB.PlanarFace face)
