@@ -125,8 +125,8 @@ namespace Jalranix.ZALRERIO.Geometry
                 // May be null if the medians fail the point-equality tolerance inside
                 // IntersectLines.
                 retVal = IntersectLines(
-                    midPointFan2, pointList[0],
-                    midPointFan1, pointList[2]);
+                    midPointFan2, pointList[0].Subtract(midPointFan2),
+                    midPointFan1, pointList[2].Subtract(midPointFan1));
             }
             // for more than 3 points: use original version
             else
