@@ -13,8 +13,8 @@ namespace Jalranix.ZALRERIO.Geometry
     {
         private readonly Guid guid = new Guid("8708401A-51E5-43F4-9A04-77914A925AF9");
         /// <summary>
-        /// The writer is static and never cleared, so output accumulates across all calls and
-        /// instances, and each toString(object) returns everything written so far.
+        /// The writer is static and cleared at the start of each toString(object) call, so each
+        /// call returns only the text written for its own object.
         /// </summary>
         private static StringWriter stringWriter;
         private static IndentedTextWriter writer;
@@ -31,6 +31,7 @@ namespace Jalranix.ZALRERIO.Geometry
 
         public override string toString(object o)
         {
+            stringWriter.GetStringBuilder().Length = 0;
             Solid vSo = o as Solid;
             // The checks are not exclusive; every matching branch runs, though the Revit types
             // shown do not overlap.
@@ -60,9 +61,8 @@ namespace Jalranix.ZALRERIO.Geometry
 
         private static void toString(Solid obj, int indent)
         {
-            // The indent argument is passed as a format argument to IndentedTextWriter.Write, so
-            // no indentation is applied by it.
-            writer.Write("solid-volume: " + obj.Volume.ToString(), indent);
+            // The indent argument sets the writer's indent level before the line is written.
+            toString("solid-volume: " + obj.Volume.ToString(), indent);
             for (FaceSetIterator eFaces = obj.Faces.ForwardIterator();
                 eFaces.MoveNext(); )
             {
@@ -72,7 +72,8 @@ namespace Jalranix.ZALRERIO.Geometry
 
         private static void toString(string obj, int indent)
         {
-            writer.Write(obj, indent);
+            writer.Indent = indent;
+            writer.WriteLine(obj);
         }
 
         private static void toString(Transform obj, int indent)
