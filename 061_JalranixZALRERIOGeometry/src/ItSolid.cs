@@ -338,7 +338,7 @@ namespace Jalranix.ZALRERIO.Geometry
                 var centerUV = (bbox.Max + bbox.Min) * 0.5;
                 // Curved faces have no single normal, so the normal at the centre of their UV
                 // bounding box stands in for the whole face.
-                ItGeVector3d faceNormal = face.IsPlanar ? face.LocalNormal : face.Face.ComputeNormal(centerUV).asVector();
+                ItGeVector3d faceNormal = face.IsPlanar ? face.LocalNormal : m_internToEcs.OfVector(face.Face.ComputeNormal(centerUV)).asVector();
                 double dotNormalWithViewDir = faceNormal.dotProduct(viewDir);
                 // Without slanted faces, only faces whose normal points exactly against the view
                 // direction pass; a dot product of -1 assumes both vectors have unit length. With
@@ -364,10 +364,11 @@ namespace Jalranix.ZALRERIO.Geometry
             {
                 BoundingBoxUV bbox = faces[i].Face.GetBoundingBox();
                 var centerUV = (bbox.Max + bbox.Min) * 0.5;
-                var faceCenter = faces[i].IsPlanar ? faces[i].WorldCenter : faces[i].Face.Evaluate(centerUV).asPoint();
+                var faceCenter = faces[i].IsPlanar ? faces[i].WorldCenter : m_internToWcs.OfPoint(faces[i].Face.Evaluate(centerUV)).asPoint();
                 // The ray is cast from the face centre back toward the viewer. Any polygon it
-                // crosses away from the centre lies in front of the face and hides it.
-                var backRay = new ItGeRay3d(faceCenter, -viewDir);
+                // crosses away from the centre lies in front of the face and hides it. The
+                // polygons are in world coordinates, so the local view direction is turned too.
+                var backRay = new ItGeRay3d(faceCenter, -m_ecsToWcs.OfVector(viewDir.asXYZ()).asVector());
 
                 for (int j = 0; j < polys.Count; j++)
                 {
@@ -452,7 +453,7 @@ namespace Jalranix.ZALRERIO.Geometry
             }
             if (_localPolylines.isNull())
             {
-                _localPolylines.copyFrom(polyList);
+                _localPolylines = new List<ItGePolyline2d>().copyFrom(polyList);
             }
             return polyList;
         }
@@ -678,6 +679,10 @@ namespace Jalranix.ZALRERIO.Geometry
             op.ComputeReferences = computeReferences;
             op.DetailLevel = ViewDetailLevel.Fine; // set detail level to fine to ensure we aren't getting a low LOD representation of the element.  
             GeometryElement ge = element.get_Geometry(op);
+            if (ge == null)
+            {
+                return solidsList;
+            }
 
             Transform trans = null;
             // If several GeometryInstances exist, the last one's transform wins. That one
