@@ -207,7 +207,7 @@ namespace Autodesk.Precast.UI.CNC
                 double dValue = 0.0;
                 // When the key is missing or the text does not parse, the width falls back to
                 // ItConstants.productionTableWidth.
-                if (double.TryParse(valueProductionTableWidth, out dValue))
+                if (double.TryParse(valueProductionTableWidth, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue))
                 {
                     ucProductionTableWidth.DoubleValue = dValue;
                 }
