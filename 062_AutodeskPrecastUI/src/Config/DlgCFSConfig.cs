@@ -88,6 +88,8 @@ namespace Autodesk.Precast.UI.Config
     {
       // Each time a field is validated, the enabled state of OK is worked out again.
       ValidatableUserControl.ToggleControlEnableState(this, cmdOk);
+      if (HasErrorText())
+        cmdOk.Enabled = false;
     }
 
     private void OnLoad(object sender, EventArgs e)
