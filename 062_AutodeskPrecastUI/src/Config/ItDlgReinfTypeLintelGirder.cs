@@ -60,10 +60,6 @@ namespace Autodesk.Precast.UI.Config
             // Restore the original culture after this dialog
             System.Threading.Thread.CurrentThread.CurrentCulture = mOrigCulture;
             System.Threading.Thread.CurrentThread.CurrentUICulture = mOrigCulture;
-
-            // FormClosed runs for OK and Cancel alike, so the distance is written back on either
-            // close.
-            reinfTypeLintel.distToOpening = itUserControlDistToOpen.DoubleValue;
         }
 
         public void setComboBoxGirder(Document doc, CustomComboBox comboBoxNames,
@@ -127,6 +123,7 @@ namespace Autodesk.Precast.UI.Config
             // text.
             reinfTypeLintel.family = cboGirder.Text != Localisation.Localise("cfgNoSelection") ? cboGirder.Text : string.Empty;
             reinfTypeLintel.familyType = cboGirderType.Text != Localisation.Localise("cfgNoSelection") ? cboGirderType.Text : string.Empty;
+            reinfTypeLintel.distToOpening = itUserControlDistToOpen.DoubleValue;
         }
 
         private void GirderFamily_OnSelectedIndexChanged(object sender, EventArgs e)
