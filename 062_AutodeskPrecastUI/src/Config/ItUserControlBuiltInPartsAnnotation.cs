@@ -280,6 +280,9 @@ namespace Autodesk.Precast.UI.Config
          }
          if (currentCell.ColumnIndex == annotationFamilyColumn)
          {
+            // The new row may not yet be backed by data, so one entry is appended for it.
+            if (data.Count == currentCell.RowIndex)
+               data.Add(new ItCategoryComboBoxData(BuiltInCategory.INVALID, doc));
             ItCategoryComboBoxData dat = data.ElementAt(currentCell.RowIndex);
             dat.annotationFamilyName = value;
          }
