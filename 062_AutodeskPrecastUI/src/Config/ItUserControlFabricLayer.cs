@@ -80,6 +80,7 @@ namespace Autodesk.Precast.UI.Config
             if (this.reinfLayer == null)
             {
                 // A null layer returns before any control is filled.
+                this.controlLoaded = false;
                 return;
             }
 
