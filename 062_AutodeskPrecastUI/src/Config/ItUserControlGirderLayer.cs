@@ -110,7 +110,7 @@ namespace Autodesk.Precast.UI.Config
             {
                 // Only curve-based families are offered. If either list is empty, the names stay
                 // unfiltered.
-                girders = girders.Where(x => m_FamiliesList.FirstOrDefault(fam => fam.Name == x).FamilyPlacementType == FamilyPlacementType.CurveBased).ToList();
+                girders = girders.Where(x => m_FamiliesList.FirstOrDefault(fam => fam.Name == x)?.FamilyPlacementType == FamilyPlacementType.CurveBased).ToList();
             }
 
             setComboBoxGirder(doc, cboGirder, cboGirderType, girders, m_productType);
