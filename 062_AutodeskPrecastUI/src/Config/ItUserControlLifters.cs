@@ -146,8 +146,12 @@ namespace Autodesk.Precast.UI.Config
          ItCfgNode distancePercentage = node[ItConfig.formatConfigNodePath("BracingInserts", "PercentBracingInserts")];
          double distancePercentageBracing = distancePercentage.isNull() ? 10.0 : distancePercentage.valueAsDouble;
          // NumericUpDown throws ArgumentOutOfRangeException for values outside its Minimum and
-         // Maximum of 1 to 99, so a stored percentage outside that range fails here. A missing
+         // Maximum of 1 to 99, so a stored percentage outside that range is reset to 25 first. A missing
          // percentage becomes 10.
+         if (distancePercentageBracing < 1 || distancePercentageBracing > 99)
+         {
+            distancePercentageBracing = 25;
+         }
          updDistanceBracingInserts.Value = Convert.ToDecimal(distancePercentageBracing);
          itUserControlDistBracingInserts.DoubleValue = distanceBracing;
 
@@ -227,7 +231,7 @@ namespace Autodesk.Precast.UI.Config
          ItCfgNode nodeBracingInsertsDistancePercent = m_node[ItConfig.formatConfigNodePath("BracingInserts", "PercentBracingInserts")];
          if ((object)nodeBracingInsertsDistancePercent != null)
          {
-            nodeBracingInsertsDistancePercent.value = updDistanceBracingInserts.Value.ToString();
+            nodeBracingInsertsDistancePercent.value = ((double)updDistanceBracingInserts.Value).toStringCfg();
          }
 
          ItCfgNode nodeBracingInsertsDistanceTo = m_node[ItConfig.formatConfigNodePath("BracingInserts", "DistanceBracingInsertsTo")];
