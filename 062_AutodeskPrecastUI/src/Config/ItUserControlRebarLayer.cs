@@ -25,7 +25,7 @@ namespace Autodesk.Precast.UI.Config
 
         public void load(ItReinfLayerBars reinfLayerBars)
         {
-            controlLoaded = true;
+            controlLoaded = !reinfLayerBars.isNull();
             reinfLayer = reinfLayerBars;
             // Slab layers are told apart from wall layers only by their runtime type.
             ElementType elementType = (reinfLayerBars is ItReinfLayerBarsSlab) ? ElementType.ET_Slab : ElementType.ET_Wall;
