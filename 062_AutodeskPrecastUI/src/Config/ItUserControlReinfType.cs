@@ -253,7 +253,7 @@ namespace Autodesk.Precast.UI.Config
         private void dataGridViewReinfTypes_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             // Column 1 is the edit button column; clicks in any other column are ignored.
-            if(e.ColumnIndex != 1)
+            if(e.ColumnIndex != 1 || e.RowIndex < 0)
                 return;
 
             int row = e.RowIndex;
