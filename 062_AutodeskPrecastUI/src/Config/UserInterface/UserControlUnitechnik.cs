@@ -235,10 +235,10 @@ namespace Autodesk.Precast.UI.Config.UserInterface
                 dateTimePickerDrawingDate.Value.ToString(_DateFormatForFileName));
             pairs.Add(CNCFilenameTokens.DrawingRevision.ToString(), txtDrawingRevision.StringValue);
             pairs.Add(CNCFilenameTokens.DrawingAuthor.ToString(), txtDrawingAuthor.StringValue);
-            pairs.Add(CNCFilenameTokens.ProjectLine1.ToString(), txtProjectLine4.StringValue);
+            pairs.Add(CNCFilenameTokens.ProjectLine1.ToString(), txtProjectLine1.StringValue);
             pairs.Add(CNCFilenameTokens.ProjectLine2.ToString(), txtProjectLine2.StringValue);
             pairs.Add(CNCFilenameTokens.ProjectLine3.ToString(), txtProjectLine3.StringValue);
-            pairs.Add(CNCFilenameTokens.ProjectLine4.ToString(), txtProjectLine1.StringValue);
+            pairs.Add(CNCFilenameTokens.ProjectLine4.ToString(), txtProjectLine4.StringValue);
             pairs.Add(CNCFilenameTokens.SiteName.ToString(), userControlBuildingSite.AddressName);
             pairs.Add(CNCFilenameTokens.SiteStreet.ToString(), userControlBuildingSite.Street);
             pairs.Add(CNCFilenameTokens.SitePostCode.ToString(), userControlBuildingSite.PostCode);
