@@ -160,7 +160,7 @@ namespace Autodesk.Precast.UI.Openings
       int reinfTypeCounter = 0;
       int indSelected = 0;
 
-      IList<ItCfgNode> nodes = node.getNamedChildren("ReinforcementType");
+      IList<ItCfgNode> nodes = node.isNotNull() ? node.getNamedChildren("ReinforcementType") : new List<ItCfgNode>();
       foreach (ItCfgNode curNodeReinfType in nodes)
       {
         reinfTypeCounter++;
