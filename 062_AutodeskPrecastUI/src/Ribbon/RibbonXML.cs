@@ -108,6 +108,9 @@ namespace Autodesk.Precast.UI.Ribbon
 		const String openingReinfCmd = "Jalranix.ZALRERIO.Commands.CmdOpeningReinforcement";
 		const String positioningCmd = "Jalranix.ZALRERIO.Commands.CmdPositioning";
 
+		[System.Runtime.InteropServices.DllImport("gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
+
 		/// <summary>
 		/// Returns false on a null document or any exception; the exception goes to the temp log
 		/// instead of reaching the caller.
@@ -506,12 +509,21 @@ namespace Autodesk.Precast.UI.Ribbon
 			{
 				return null;
 			}
-			return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-						bm.GetHbitmap(),
+			var hBitmap = bm.GetHbitmap();
+			try
+			{
+				return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+						hBitmap,
 						System.IntPtr.Zero,
 						System.Windows.Int32Rect.Empty,
 						System.Windows.Media.Imaging.BitmapSizeOptions.FromWidthAndHeight(bm.Width, bm.Height)
 					);
+			}
+			finally
+			{
+				DeleteObject(hBitmap);
+				bm.Dispose();
+			}
 		}
 
 		/// <summary>
