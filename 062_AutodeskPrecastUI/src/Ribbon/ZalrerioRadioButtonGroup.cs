@@ -34,8 +34,8 @@ namespace Autodesk.Precast.UI.Ribbon
         /// <param name="text">Displayed name in ribbon panel</param>
         public ZalrerioRadioButtonGroup(string name, string text) : this()
         {
-            // Revit creates a radio group from toggle button data that carries its name and text.
-            ItemData = new Autodesk.Revit.UI.ToggleButtonData(name, text);
+            // Revit creates a radio group from radio button group data that carries its name.
+            ItemData = new Autodesk.Revit.UI.RadioButtonGroupData(name);
         }
         public ZalrerioRadioButtonGroup() : base()
         {
