@@ -107,8 +107,8 @@ namespace Autodesk.Precast.UI.Ribbon
 			RevitRibbonControl ribbon = RevitRibbonControl.RibbonControl;
 			foreach (var item in ribbon.Tabs)
 			{
-				// The match ignores case. If no steel tab exists, the tab is never inserted into
-				// the ribbon, though panels can still be added to it.
+				// The match ignores case. If no steel tab exists, the tab is added at the end of
+				// the ribbon.
 				if (item.Id.ToLower() == steelTab.ToLower())
 				{
 					var index = ribbon.Tabs.IndexOf(item);
@@ -116,6 +116,7 @@ namespace Autodesk.Precast.UI.Ribbon
 					return;
 				}
 			}
+			ribbon.Tabs.Add(rvtTabPrecast);
 		}
 
 		public void addPanel(ZalrerioPanel panel)
