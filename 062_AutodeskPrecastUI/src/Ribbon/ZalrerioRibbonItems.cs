@@ -83,6 +83,7 @@ namespace Autodesk.Precast.UI.Ribbon
         {
             // Keeps EnterPressed non-null so textbox_EnterPressed can raise it directly.
             EnterPressed += ZalrerioRibbon.dummyEvent;
+            UIItemSet += ItRibbonCombobox_UIItemSet;
         }
 
         private void createTextboxData(String name, String description, String tooltip, System.Windows.Media.Imaging.BitmapImage image, System.Windows.Media.Imaging.BitmapImage tooltipImage)
