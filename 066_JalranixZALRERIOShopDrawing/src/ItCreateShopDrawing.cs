@@ -1005,7 +1005,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing
 
         /// <summary>
         /// Rebuilds sort and group fields against the newly created fields. A source sort field
-        /// whose column was dropped in scheduleCopyFields gets a null from findField.
+        /// whose column was dropped in scheduleCopyFields gets a null from findField and is skipped.
         /// </summary>
         private static void scheduleCopySorting(ViewSchedule target, ScheduleDefinition source)
         {
@@ -1019,6 +1019,10 @@ namespace Jalranix.ZALRERIO.ShopDrawing
                 var oldField = source.GetField(oldSortField.FieldId);
 
                 var newField = findField(createdFields, oldField);
+                if (newField == null)
+                {
+                    continue;
+                }
 
 
                 var sortGroupField = new ScheduleSortGroupField(newField.FieldId, oldSortField.SortOrder);
@@ -1055,6 +1059,10 @@ namespace Jalranix.ZALRERIO.ShopDrawing
                 var oldField = source.GetField(oldFilter.FieldId);
 
                 var newField = findField(createdFields, oldField);
+                if (newField == null)
+                {
+                    continue;
+                }
 
                 ScheduleFilter newFilter = null;
                 if (oldFilter.IsNullValue)
