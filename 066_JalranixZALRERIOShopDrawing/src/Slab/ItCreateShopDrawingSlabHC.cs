@@ -72,9 +72,9 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Slab
             var parameterIds = newView.GetTemplateParameterIds();
             // The forwarding parameters are left uncontrolled, so applying this template does not
             // forward another template onto the view.
-            parameterIds.Remove(new ElementId(BuiltInParameter.VIEW_TEMPLATE_FORWARD_PARAM));
-            parameterIds.Remove(new ElementId(BuiltInParameter.VIEW_TEMPLATE_APPLY_VIEW_TEMPLATE));
-            newView.SetNonControlledTemplateParameterIds(parameterIds);
+            var forwardIds = new[] { new ElementId(BuiltInParameter.VIEW_TEMPLATE_FORWARD_PARAM), new ElementId(BuiltInParameter.VIEW_TEMPLATE_APPLY_VIEW_TEMPLATE) };
+            var nonControlledIds = newView.GetNonControlledTemplateParameterIds();
+            newView.SetNonControlledTemplateParameterIds(parameterIds.Where(id => forwardIds.Contains(id) || nonControlledIds.Contains(id)).ToList());
             newView.DisplayStyle = DisplayStyle.Wireframe;
             
             // Set areas not listed in template 
