@@ -259,9 +259,8 @@ namespace Jalranix.ZALRERIO.ShopDrawing
          }
          #endregion
 
-         // This compares after upper-casing, so it only matches when the localised fallback text
-         // is already all upper case.
-         if (viewDirection == _lclNothing)
+         // The fallback text is upper-cased as well, so it matches the upper-cased direction.
+         if (viewDirection == _lclNothing.ToUpperInvariant())
          {
             ItDebug.assert(false, "Unknown ViewPort Family");
             return null;
