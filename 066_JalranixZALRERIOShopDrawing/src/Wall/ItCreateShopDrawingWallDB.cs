@@ -241,6 +241,11 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Wall
 
     private static void setTopViewTemplateRules(View view)
     {
+      if (view is null)
+      {
+        return;
+      }
+
       view.DetailLevel = ViewDetailLevel.Fine;
       view.DisplayStyle = DisplayStyle.Wireframe;
 
@@ -336,9 +341,8 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Wall
     private ParameterFilterElement createPrecastTypeFilter(PrecastElementType type, string filterName)
     {
       ICollection<ElementId> categories = new List<ElementId> { new(-2009030L), new(BuiltInCategory.OST_GenericModel) };
-      // The filter element is created before the parameter is looked up, so it remains in the
-      // document even when null is returned.
-      var filterElem = ParameterFilterElement.Create(doc, filterName, categories);
+      // The filter element is created only after the parameter is found, so nothing is left in the
+      // document when null is returned.
       // The parameter id comes from the first element in these categories that carries the precast
       // element type parameter; with no such element, no rule can be built.
       var paramId = getPrecastElementTypeParamId(categories, ItGlobals.PRECASTELEMENTTYPE);
@@ -346,6 +350,8 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Wall
       {
         return null;
       }
+
+      var filterElem = ParameterFilterElement.Create(doc, filterName, categories);
 
       IList<FilterRule> filterRules = new List<FilterRule>();
       var filterValue = type == PrecastElementType.Girder ? _girderTypeName : _lifterTypeName;
