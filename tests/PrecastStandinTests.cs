@@ -202,5 +202,43 @@ namespace Tests
             Assert.All(assemblies, a => Assert.Equal(0, Flag(a)));
             Assert.Empty(shown);
         }
+
+        [Fact]
+        public void DebugTestsTakesASelectedWallAndResetDatastoreErasesTheDataOfEveryOpenModel()
+        {
+            void Store(Document d)
+            {
+                using (var t = new Transaction(d, "Settings"))
+                {
+                    t.Start();
+                    var config = new Jalranix.ZALRERIO.Config.ItConfig(d);
+                    config.setConfigData(config.GetOrCreate());
+                    t.Commit();
+                }
+            }
+            var (session, first) = Start("walls.json");
+            Document second = session.UIApplication.OpenAndActivateDocument(ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("precast", "standin-a-walls.json"))), new OpenOptions(), false).Document;
+            Store(first);
+            Store(second);
+            bool Configured(Document d) => d.Elements.Any(e => e.GetEntitySchemaGuids().Contains(Jalranix.ZALRERIO.Config.ItConfigData.guid));
+            Assert.True(Configured(first) && Configured(second));
+            var shown = new List<string>();
+            Assert.Equal(MivoVel.CmdResult.Succeeded, Run(new CmdDebugTests(), session, second, new[] { new ElementId(30L) }, shown));
+
+            // Yes to the warning, then only the configuration ticked.
+            MivoVel.CmdResult result = Run(new CmdResetDatastore(), session, second, new ElementId[0], shown, form =>
+            {
+                if (form is Jalranix.ZALRERIO.Commands.UtilCommands.UI.ResetDatastores)
+                {
+                    Find<CheckBox>(form, "ckConfig").Checked = true;
+                    Find<Button>(form, "bnOk").PerformClick();
+                }
+                else
+                    form.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick();
+                return true;
+            });
+            Assert.True(result == MivoVel.CmdResult.Succeeded && shown.Count == 0, result + ": " + s_message + " " + string.Join("; ", shown));
+            Assert.False(Configured(first) || Configured(second));
+        }
     }
 }
