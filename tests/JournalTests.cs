@@ -71,6 +71,12 @@ namespace Tests
                 WinformJournalManager.Playback(journal[0]);
                 Assert.Equal(0, combo.SelectedIndex);
                 Assert.Contains(journal, l => l.StartsWith("' Fatal error: Text of Selection not match"));
+
+                // No selection (typed text that matches no item) plays back as no selection.
+                string none = "WinformWindow(PickDialog,).WinformComboBox(0,levels).SelectItem(-1,)";
+                WinformJournalManager.Playback(none);
+                Assert.Equal(-1, combo.SelectedIndex);
+                Assert.Equal(none, journal[journal.Count - 1]);
                 form.Close();
             }
         }
