@@ -41,6 +41,10 @@ namespace Tests
 
             Assert.Equal(new[] { "Shear plate | SP-1", "Shear plate | SP-2" }, node.Items.Select(i => i.Name));
             node.Dispose();
+
+            // With no drop-down left, another document opening fails no handler.
+            session.UIApplication.OpenAndActivateDocument(ModelPathUtils.ConvertUserVisiblePathToModelPath(HostStartTests.Data(Path.Combine("steel", "rules-office.json"))), new OpenOptions(), false);
+            Assert.DoesNotContain(session.Application.JournalLines, l => l.Contains("RevitEventHandlerProxy"));
         }
 
         // A drop-down whose fetch of the types failed (no document open yet) lists the types once
