@@ -445,12 +445,15 @@ internal partial class Module1
 
 	/// <summary>
 	/// Color is passed by value as a 32-bit word, not through a pointer slot. A null proxy with
-	/// NULL_IS_ACCEPTED leaves *nativeObj unchanged rather than writing zero. This method reads
-	/// convParam.Option without first checking convParam for null.
+	/// NULL_IS_ACCEPTED, or with no convParam, leaves *nativeObj unchanged rather than writing
+	/// zero.
 	/// </summary>
 	internal static unsafe void ColorManagedToNative(ARDB.ColorProxy managedObj, uint* nativeObj, ManagedProxyToNativeParameter convParam)
 	{
 		if ((object)managedObj == null) {
+			if (convParam == null) {
+				return;
+			}
 			if (convParam.Option == ManagedProxyToNativeOption.NULL_IS_ACCEPTED) {
 				return;
 			}
