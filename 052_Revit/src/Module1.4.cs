@@ -134,8 +134,7 @@ internal partial class Module1 {
   }
 
   /// <summary>
-  /// Unlike the owning conversions, this wrapper is created as non-owning and the handle keeps its
-  /// pointer, so the native object must outlive the returned wrapper.
+  /// Like the other owning conversions, the handle slot is zeroed and the wrapper becomes owner.
   /// </summary>
   internal static unsafe void CustomFieldOneRowDataNativeToManaged(NativeOneRowDataHandle* nativeObj, ref global::Autodesk.Revit.Proxy.DB.CustomFieldOneRowDataProxy managedObj) {
     CustomFieldOneRowData* native = *(CustomFieldOneRowData**) nativeObj;
@@ -143,7 +142,8 @@ internal partial class Module1 {
       managedObj = null;
     }
     else {
-      managedObj = new global::Autodesk.Revit.Proxy.DB.CustomFieldOneRowDataProxy(native, false);
+      *(long*) nativeObj = 0L;
+      managedObj = new global::Autodesk.Revit.Proxy.DB.CustomFieldOneRowDataProxy(native, true);
     }
   }
 
