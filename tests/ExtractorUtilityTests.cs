@@ -32,6 +32,34 @@ namespace Tests
         }
 
         [Fact]
+        public void ServerWaitsForItsClientAndAClientWithoutHandlerClosesPromptly()
+        {
+            string pipe = "extractor_test_" + Guid.NewGuid().ToString("N");
+            using (var server = new IPCServer(pipe))
+            {
+                var send = System.Threading.Tasks.Task.Run(() => server.SendMessage("job"));
+                Thread.Sleep(500);
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                using (var client = new IPCClient(pipe))
+                {
+                    Assert.True(send.Wait(10000));
+                }
+                Assert.True(watch.ElapsedMilliseconds < 10000);
+            }
+        }
+
+        [Fact]
+        public void OptionValuesAndRootIdsWithColonsAndLettersAreRead()
+        {
+            var options = ConvertionOptions.BuildFrom(new[] { "-RvtPath", @"C:\models\a.rvt", "-outdir", "out" });
+            Assert.Equal(@"C:\models\a.rvt", options.RvtPath);
+            Assert.Equal("out", options.outdir);
+            var index = IndexJson.Parse(@"{ 'metadata': { 'parameters': { 'from': { 'designDescription': { 'designGraphs': [ {
+                'rootIds': [ 'b2' ], 'designObjects': [ { 'id': 'a1', 'lineage': 'urn:a' }, { 'id': 'b2', 'lineage': 'urn:b' } ] } ] } } } } }");
+            Assert.Equal("urn:b", index.LineageUrn);
+        }
+
+        [Fact]
         public void ProgressIsReportedWithItsTitleWrapped()
         {
             string reported = null;
