@@ -40,6 +40,22 @@ namespace Tests
         }
 
         [Fact]
+        public unsafe void RowDataHandleHandsItsObjectToTheProxyAndANullColourWithoutParameterIsSkipped()
+        {
+            var row = (CustomFieldOneRowData*)Module1.@new(8);
+            var handle = (System.IntPtr)row;
+            CustomFieldOneRowDataProxy proxy = null;
+            Module1.CustomFieldOneRowDataNativeToManaged((CustomFieldOneRowDataHandle*)&handle, ref proxy);
+            Assert.Equal(System.IntPtr.Zero, handle);
+            proxy.Dispose();
+            Assert.False(Native.NativeHeap.IsLive(row));
+
+            uint colour = 0x123456;
+            Module1.ColorManagedToNative(null, &colour, null);
+            Assert.Equal(0x123456u, colour);
+        }
+
+        [Fact]
         public unsafe void ProxyOverABorrowedObjectThrowsInvalidObjectExceptionOnceTheNativeSideFreesIt()
         {
             var leader = (Native.Leader*)Module1.@new(8);
