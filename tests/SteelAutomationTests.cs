@@ -112,7 +112,8 @@ namespace Tests
             Assert.Equal(2, nodes.Count);
             ConnectionNode top = nodes.Single(n => n.Zones.Count() == 3);
             Assert.Equal(new[] { "30", "32", "33" }, top.Zones.Select(z => ((StructureData)z.Parent).RevitHandle).OrderBy(h => h));
-            Assert.All(top.Zones, z => Assert.Equal("End", z.ZoneType));
+            // C1's end meets the starts of B1 and B2.
+            Assert.Equal(new[] { "End", "Start", "Start" }, top.Zones.OrderBy(z => ((StructureData)z.Parent).RevitHandle).Select(z => z.ZoneType));
             ConnectionNode other = nodes.Single(n => n.Zones.Count() == 2);
             Assert.Equal(new[] { "31", "32" }, other.Zones.Select(z => ((StructureData)z.Parent).RevitHandle).OrderBy(h => h));
 
