@@ -70,13 +70,13 @@ namespace EnergyAnalysis.PropertyTests
 				// space area and volume
 				if (feetScience)
 				{
-					double gbxml_area = double.Parse(gbxmlSpace.SelectSingleNode("gb:Area", nsmgr).InnerText);
+					double gbxml_area = double.Parse(gbxmlSpace.SelectSingleNode("gb:Area", nsmgr).InnerText, CultureInfo.InvariantCulture);
 					if (!PropertyTestLibrary.aproxEq(analyticalSpace.Area, gbxml_area))
 					{
 						errors.Add($" mismatched space.Area {analyticalSpace.Area}!={gbxml_area} : {PropertyTestLibrary.SpaceInfo(analyticalSpace)}");
 					}
 
-					double gbxml_volume = double.Parse(gbxmlSpace.SelectSingleNode("gb:Volume", nsmgr).InnerText);
+					double gbxml_volume = double.Parse(gbxmlSpace.SelectSingleNode("gb:Volume", nsmgr).InnerText, CultureInfo.InvariantCulture);
 					if (!PropertyTestLibrary.aproxEq(analyticalSpace.Volume, gbxml_volume))
 					{
 						errors.Add($" mismatched space.Volume {analyticalSpace.Volume}!={gbxml_volume} : {PropertyTestLibrary.SpaceInfo(analyticalSpace)}");
@@ -366,7 +366,7 @@ namespace EnergyAnalysis.PropertyTests
 					// gbXML value is not required.
 					if (!double.IsNaN(analyticalOpening.GetWindowType().Transmittance))
 					{
-						double transmittance = double.Parse(gbxml_windowType.SelectSingleNode("gb:Transmittance", nsmgr).InnerText);
+						double transmittance = double.Parse(gbxml_windowType.SelectSingleNode("gb:Transmittance", nsmgr).InnerText, CultureInfo.InvariantCulture);
 						if (!PropertyTestLibrary.aproxEq(analyticalOpening.GetWindowType().Transmittance, transmittance))
 						{
 							errors.Add($" mismatching Transmittance {analyticalOpening.GetWindowType().Transmittance} != {transmittance} : {analyticalOpening.GetWindowType().WindowTypeName}");
@@ -431,7 +431,7 @@ namespace EnergyAnalysis.PropertyTests
 			// the caller's handler records it.
 			if (!double.IsNaN(material.ThermalResistance) && material.ThermalResistance != 0)
 			{
-				double gbxmlRValue = double.Parse(gbxmlMeterial.SelectSingleNode("gb:R-value", nsmgr).InnerText);
+				double gbxmlRValue = double.Parse(gbxmlMeterial.SelectSingleNode("gb:R-value", nsmgr).InnerText, CultureInfo.InvariantCulture);
 				if (!PropertyTestLibrary.aproxEq(material.ThermalResistance, gbxmlRValue))
 				{
 					errors.Add($" mismatching R-value = {gbxmlRValue} != {material.ThermalResistance}=material.ThermalResistance : {material.MaterialName}");
@@ -440,7 +440,7 @@ namespace EnergyAnalysis.PropertyTests
 
 			if (!double.IsNaN(material.Thickness) && material.Thickness != 0)
 			{
-				double gbxmlThickness = double.Parse(gbxmlMeterial.SelectSingleNode("gb:Thickness", nsmgr).InnerText);
+				double gbxmlThickness = double.Parse(gbxmlMeterial.SelectSingleNode("gb:Thickness", nsmgr).InnerText, CultureInfo.InvariantCulture);
 				// Revit internal thickness is in feet and the gbXML value is compared in metres,
 				// using 1 ft = 0.3048 m. For example, 0.5 ft is expected as 0.1524.
 				if (!PropertyTestLibrary.aproxEq(material.Thickness * 0.30480, gbxmlThickness))
@@ -451,7 +451,7 @@ namespace EnergyAnalysis.PropertyTests
 
 			if (!double.IsNaN(material.ThermalConductivity) && material.ThermalConductivity != 0)
 			{
-				double gbxmlConductivity = double.Parse(gbxmlMeterial.SelectSingleNode("gb:Conductivity", nsmgr).InnerText);
+				double gbxmlConductivity = double.Parse(gbxmlMeterial.SelectSingleNode("gb:Conductivity", nsmgr).InnerText, CultureInfo.InvariantCulture);
 				// Conductivity is scaled by the same 0.3048 factor as length, matching the
 				// kg*ft/(K*s^3) internal unit named in the message.
 				if (!PropertyTestLibrary.aproxEq(material.ThermalConductivity * 0.30480, gbxmlConductivity))
@@ -462,7 +462,7 @@ namespace EnergyAnalysis.PropertyTests
 
 			if (!double.IsNaN(material.SpecificHeatCapacity) && material.SpecificHeatCapacity != 0)
 			{
-				double gbxmlSpecificHeat = double.Parse(gbxmlMeterial.SelectSingleNode("gb:SpecificHeat", nsmgr).InnerText);
+				double gbxmlSpecificHeat = double.Parse(gbxmlMeterial.SelectSingleNode("gb:SpecificHeat", nsmgr).InnerText, CultureInfo.InvariantCulture);
 				// Specific heat is scaled by 0.09290304, which is 0.3048 squared (ft² to m²),
 				// matching the ft^2/(K*s^2) internal unit named in the message.
 				if (!PropertyTestLibrary.aproxEq(material.SpecificHeatCapacity * 0.09290304, gbxmlSpecificHeat))
@@ -473,7 +473,7 @@ namespace EnergyAnalysis.PropertyTests
 
 			if (!double.IsNaN(material.Density) && material.Density != 0)
 			{
-				double gbxmlDensity = double.Parse(gbxmlMeterial.SelectSingleNode("gb:Density", nsmgr).InnerText);
+				double gbxmlDensity = double.Parse(gbxmlMeterial.SelectSingleNode("gb:Density", nsmgr).InnerText, CultureInfo.InvariantCulture);
 				// Density is scaled by about 35.3147, the number of cubic feet in a cubic metre.
 				// For example, 1 kg/ft³ is expected as about 35.31 kg/m³.
 				if (!PropertyTestLibrary.aproxEq(material.Density * 35.3146667, gbxmlDensity))
@@ -493,7 +493,7 @@ namespace EnergyAnalysis.PropertyTests
 				// Only the first U-value element is compared. If there is none, indexing returns
 				// null and the InnerText access throws, and the construction check has no handler
 				// around this.
-				double HeatTransferCoefficient = double.Parse(gbxmlConstruction.SelectNodes("gb:U-value", nsmgr)[0].InnerText);
+				double HeatTransferCoefficient = double.Parse(gbxmlConstruction.SelectNodes("gb:U-value", nsmgr)[0].InnerText, CultureInfo.InvariantCulture);
 				if (!PropertyTestLibrary.aproxEq(construction.HeatTransferCoefficient, HeatTransferCoefficient))
 				{
 					errors.Add($" mismatching U-value={HeatTransferCoefficient} != {construction.HeatTransferCoefficient}=HeatTransferCoefficient on construction : {PropertyTestLibrary.ConstructionInfo(construction)}");
@@ -503,7 +503,7 @@ namespace EnergyAnalysis.PropertyTests
 			{
 				try
 				{
-					double Absorptance = double.Parse(gbxmlConstruction.SelectNodes("gb:Absorptance", nsmgr)[0].InnerText);
+					double Absorptance = double.Parse(gbxmlConstruction.SelectNodes("gb:Absorptance", nsmgr)[0].InnerText, CultureInfo.InvariantCulture);
 					if (!PropertyTestLibrary.aproxEq(construction.Absorptance, Absorptance))
 					{
 						errors.Add($" mismatching Absorptance={Absorptance} != {construction.Absorptance}=Absorptance on construction : {PropertyTestLibrary.ConstructionInfo(construction)}");
