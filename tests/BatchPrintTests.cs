@@ -364,6 +364,35 @@ namespace Tests
         private static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 
+        // The status timer's step: a job the spooler reports with its error bit while printing is
+        // cancelled there and ends the view as Cancelled.
+        [Fact]
+        public void AJobInErrorWhilePrintingIsCancelledAndEndsTheView()
+        {
+            string folder = NewFolder();
+            var viewMgr = new ViewDataMgr(WriteJob(folder, CopyModel(folder), ("Floor Plan: Level 1", Level1)));
+            viewMgr.FindNextView();
+            viewMgr.CurrentViewStatus = ItemStatus.Printing;
+            string old = Environment.GetEnvironmentVariable("HOST_SPOOL_DIR");
+            Environment.SetEnvironmentVariable("HOST_SPOOL_DIR", Path.Combine(folder, "spool"));
+            try
+            {
+                viewMgr.CurrentViewJobId = (int)WindowsStandIn.Spooler.AddJob(Printer, "Tower - Level 1", 1);
+                string job = Directory.GetFiles(Path.Combine(folder, "spool"), "*.job", SearchOption.AllDirectories).Single();
+                string[] lines = File.ReadAllLines(job);
+                lines[3] = ((uint)(PrintJobStatus.JOB_STATUS_ERROR | PrintJobStatus.JOB_STATUS_PRINTING)).ToString();
+                File.WriteAllLines(job, lines);
+
+                ControllerHelper.UpdatePrintJobStatus(Printer, viewMgr);
+                Assert.Equal(ItemStatus.Cancelled, viewMgr.CurrentViewStatus);
+                Assert.Equal(WindowsStandIn.Spooler.JOB_STATUS_DELETED, JobsIn(folder).Single().Status);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HOST_SPOOL_DIR", old);
+            }
+        }
+
         [Fact]
         public void FailureHistoryIsSavedAsGzipXmlAndReadBack()
         {
