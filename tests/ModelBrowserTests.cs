@@ -50,6 +50,12 @@ namespace Tests
                 Assert.False(file.Cancel);
                 Assert.Empty(started);
 
+                // An address of another scheme than the web's is neither shown nor handed to the system.
+                var other = new NavigationStartingEventArgs("ftp://elsewhere.invalid/offer.zip");
+                navigate(other);
+                Assert.True(other.Cancel);
+                Assert.Empty(started);
+
                 var outside = new NavigationStartingEventArgs("https://elsewhere.invalid/offer");
                 navigate(outside);
                 Assert.True(outside.Cancel);
