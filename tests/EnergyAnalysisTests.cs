@@ -50,6 +50,27 @@ namespace Tests
             Assert.Empty(MatchEamAndGbxmlStrict.EamMatchesgbxmlStrict(document, model, file));
         }
 
+        // A room name with an apostrophe, compared on a machine whose decimal separator is a comma.
+        [Fact]
+        public void ASpaceNamedWithAnApostropheMatchesOnACommaDecimalMachine()
+        {
+            var (session, document) = Open();
+            EnergyAnalysisDetailModel model = EnergyAnalysisDetailModel.GetMainEnergyAnalysisDetailModel(document);
+            model.GetAnalyticalSpaces().Single(s => s.ComposedName == "2 Meeting").ComposedName = "2 Owner's Meeting";
+            string file = Export(session, out _);
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Empty(MatchEamAndGbxml.EamMatchesgbxml(document, model, file));
+                Assert.Empty(MatchEamAndGbxmlStrict.EamMatchesgbxmlStrict(document, model, file));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         [Fact]
         public void DifferencesBetweenTheFileAndTheModelAreReported()
         {
