@@ -338,11 +338,9 @@ namespace Jalranix.ZALRERIO.Geometry
 
 		public override bool copyFrom(ItGeEntity3d line)
 		{
-			if(!line.Ok)
+			if(!line.Ok || !(line is ItGeLineSeg3d))
 				return false;
 
-			// References are copied only when the source is a curve; for any other entity the old
-			// references stay in place beside the new geometry.
 			this.This = acgelineseg3d_assign(this, line);
 			ItGeCurve3d otherCurve = line as ItGeCurve3d;
 			if(otherCurve != null)
