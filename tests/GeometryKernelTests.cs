@@ -172,5 +172,33 @@ namespace Tests
             box.swell(0.5);
             Assert.True(box.minPoint.isEqualTo(new ItGePoint3d(-1.5, -0.5, -0.5)));
         }
+
+        [Fact]
+        public void ContourCleanupAndCutsKeepTheShape()
+        {
+            // A rebar chain whose last leg is shorter than the limit loses only that leg.
+            var chain = new ItGePolyline3d(new List<ItGePoint3d> { new ItGePoint3d(0, 0, 0), new ItGePoint3d(10, 0, 0), new ItGePoint3d(10, 10, 0), new ItGePoint3d(10, 10.001, 0) });
+            Assert.True(chain.removeSegmentsLessThen(0.01));
+            Assert.Equal(2, chain.numCurves);
+            Assert.True(chain.startPoint.isEqualTo(new ItGePoint3d(0, 0, 0)));
+            // Moved, the chain reports the bounds of where it is now.
+            Assert.Equal(10.0, chain.boundBlock.maxPoint.x, 9);
+            chain.translateBy(new ItGeVector3d(5, 0, 0));
+            Assert.Equal(15.0, chain.boundBlock.maxPoint.x, 9);
+
+            // A bar that starts inside a wall and leaves it keeps its inner piece.
+            var wall = new List<ItGePolyline2d> { Square(0, 0, 4) };
+            Assert.True(wall.getInterSegments(new ItGeLineSeg3d(new ItGePoint3d(1, 1, 0), new ItGePoint3d(6, 1, 0)), out List<ItGeLineSeg3d> inner));
+            Assert.Single(inner);
+            Assert.True(inner[0].startPoint.isEqualTo(new ItGePoint3d(1, 1, 0)) && inner[0].endPoint.isEqualTo(new ItGePoint3d(4, 1, 0)));
+
+            // Edges shared with a triangle that has fewer edges than the square.
+            var tri = new ItGePolyline2d(new List<ItGePoint2d> { new ItGePoint2d(0, 0), new ItGePoint2d(4, 0), new ItGePoint2d(0, 4) });
+            Assert.Equal(2, Square(0, 0, 4).overlap(tri).Count);
+
+            // A closed contour whose closing edge crosses a middle edge.
+            var bow = new ItGePolyline2d(new List<ItGePoint2d> { new ItGePoint2d(0, 0), new ItGePoint2d(4, 0), new ItGePoint2d(4, 4), new ItGePoint2d(6, 4), new ItGePoint2d(6, 1) });
+            Assert.True(bow.isSelfIntersecting);
+        }
     }
 }
