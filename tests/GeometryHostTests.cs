@@ -75,6 +75,22 @@ namespace Tests
         }
 
         [Fact]
+        public void VisibleFacesOfATurnedAndPlacedSolid()
+        {
+            // A C-shaped plan extruded 1 up; its element frame is turned half round Z and placed at x = 10.
+            var pts = new[] { new XYZ(0, 0, 0), new XYZ(4, 0, 0), new XYZ(4, 1, 0), new XYZ(1, 1, 0), new XYZ(1, 3, 0), new XYZ(4, 3, 0), new XYZ(4, 4, 0), new XYZ(0, 4, 0) };
+            var loop = new CurveLoop();
+            for (int i = 0; i < pts.Length; i++)
+                loop.Append(Line.CreateBound(pts[i], pts[(i + 1) % pts.Length]));
+            Transform ecsToWcs = Transform.CreateTranslation(new XYZ(10, 0, 0)) * Transform.CreateRotation(XYZ.BasisZ, System.Math.PI);
+            Solid placed = SolidUtils.CreateTransformed(GeometryCreationUtilities.CreateExtrusionGeometry(new[] { loop }, XYZ.BasisZ, 1), ecsToWcs);
+            var solid = new ItSolid(placed, ecsToWcs, Transform.Identity, Open(), ElementId.InvalidElementId);
+            // Looking along the element's +Y, the inner face of the far arm is hidden by the near arm.
+            ItFace seen = Assert.Single(solid.getVisibleFaces(Position.YNeg));
+            Assert.True(seen.WorldCenter.isEqualTo(new ItGePoint3d(8, 0, 0.5)));
+        }
+
+        [Fact]
         public void DrawBoundBlockDrawsItsTwelveEdges()
         {
             Document doc = Open();
