@@ -206,20 +206,20 @@ namespace Jalranix.ZALRERIO.Geometry
         }
 
         /// <summary>
-        /// Returns whichever of the edge's two faces has a normal at UV (0,0) parallel to normal,
+        /// Returns whichever of the edge's two faces has a normal at its UV centre parallel to normal,
         /// or null; face 0 wins if both are.
         /// </summary>
         public static Face getFace(this Edge edge, ItGeVector3d normal)
         {
             Face face = edge.GetFace(0);
             Face faceFound = null;
-            if (face.ComputeNormal(UV.Zero).asVector().isParallelTo(normal))
+            if (face.normal().asVector().isParallelTo(normal))
                 faceFound = face;
 
             if (faceFound == null)
             {
                 face = edge.GetFace(1);
-                if (face.ComputeNormal(UV.Zero).asVector().isParallelTo(normal))
+                if (face.normal().asVector().isParallelTo(normal))
                     faceFound = face;
             }
 
