@@ -70,6 +70,33 @@ namespace Tests
         }
 
         [Fact]
+        public void AModelChangeRefreshesTheStatusOfTheChangedPackage()
+        {
+            var (session, doc) = RunManager();
+            Form manager = Manager();
+            Action editBeam = () =>
+            {
+                using (var t = new Transaction(doc, "Edit beam"))
+                {
+                    t.Start();
+                    doc.GetElement(ResultsTests.Beam).LookupParameter("Comments").Set("moved");
+                    t.Commit();
+                }
+                Native.NativeExternalEvents.RunRaised(session.UIApplication);
+            };
+            try
+            {
+                ResultsTests.StorePackage(doc);
+                editBeam();
+                // Only the second package is up to date, so the next change is told of it alone.
+                ResultsTests.StorePackage(doc);
+                editBeam();
+                Assert.All(Grid(manager).Rows.Cast<DataGridViewRow>(), r => Assert.Equal("Out of date", r.Cells["ColStatus"].Value));
+            }
+            finally { manager.Close(); }
+        }
+
+        [Fact]
         public void RemovingAPackageAsksTheUserAndDeletesItWhenTheHostIsIdle()
         {
             var (session, doc) = RunManager();
