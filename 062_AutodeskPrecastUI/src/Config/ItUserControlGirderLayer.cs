@@ -67,11 +67,10 @@ namespace Autodesk.Precast.UI.Config
                 m_productType = ProductType.Wall;
 
             reinfLayer = reinfLayerGirder;
-            // With a null layer, controlLoaded stays false and btnOk_Click does nothing.
+            // With a null layer, controlLoaded becomes false and btnOk_Click does nothing.
             // m_productType is already set at this point.
+            controlLoaded = reinfLayer != null;
             if (reinfLayer == null) return;
-
-            controlLoaded = true;
 
             doc = reinfLayerGirder.doc;
             itUserControlReinfCountDistance.setReinfStyle(reinfLayerGirder);
