@@ -103,11 +103,11 @@ namespace Autodesk.Precast.UI.Config
             // together so the stored number is read in the right mode.
             ItCfgNode node = m_node[ItConfig.formatConfigNodePath("Lifters", "MinDistanceLifterEdgeLength")];
             if (node is not null)
-                node.value = chkDistanceInPercent.Checked ? updLifterEdgeLength.Value.ToString() : ItBaseExtensions.toStringCfg(itUserControlMinDistanceLifterEdgeLength.DoubleValue);
+                node.value = chkDistanceInPercent.Checked ? ItBaseExtensions.toStringCfg((double)updLifterEdgeLength.Value) : ItBaseExtensions.toStringCfg(itUserControlMinDistanceLifterEdgeLength.DoubleValue);
 
             node = m_node[ItConfig.formatConfigNodePath("Lifters", "MinDistanceLifterEdgeAcross")];
             if (node is not null)
-                node.value = chkDistanceInPercent.Checked ? updLifterEdgeAcross.Value.ToString() : ItBaseExtensions.toStringCfg(itUserControlMinDistanceLifterEdgeAcross.DoubleValue);
+                node.value = chkDistanceInPercent.Checked ? ItBaseExtensions.toStringCfg((double)updLifterEdgeAcross.Value) : ItBaseExtensions.toStringCfg(itUserControlMinDistanceLifterEdgeAcross.DoubleValue);
 
             node = m_node[ItConfig.formatConfigNodePath("Lifters", "MinDistanceInPercent")];
             if (node is not null)
