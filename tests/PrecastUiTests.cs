@@ -75,5 +75,33 @@ namespace Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void CncSettingsRestoreTheTableWidthUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            using (new PrecastJobs.RecentlyUsed())
+            {
+                try
+                {
+                    Document doc = OpenWalls();
+                    // The first form saves the default width; the second reads it back.
+                    for (int i = 0; i < 2; i++)
+                        using (var form = new CNCSettingsForm(doc))
+                        {
+                            form.Show();
+                            Application.DoEvents();
+                            Assert.Equal(Jalranix.ZALRERIO.ItConstants.productionTableWidth, form.ProductionTableWidth, 6);
+                            PrecastJobs.Generate(form, new DirectoryInfo(Path.GetTempPath()), "chkPXML13");
+                            Application.DoEvents();
+                        }
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
     }
 }
