@@ -99,6 +99,59 @@ namespace Tests
             Assert.Equal(before, MaxWallLength(document), 6);
         }
 
+        /// <summary>The tree node of the configuration page shown on the given panel.</summary>
+        private static TreeNode Page(TreeView tree, string panel)
+        {
+            var nodes = new Stack<TreeNode>(tree.Nodes.Cast<TreeNode>());
+            while (nodes.Count > 0)
+            {
+                TreeNode node = nodes.Pop();
+                if ((node.Tag as ItCfgNode)?.panelName == panel)
+                    return node;
+                foreach (TreeNode child in node.Nodes)
+                    nodes.Push(child);
+            }
+            return null;
+        }
+
+        [Fact]
+        public void ConfigCommandShowsTheStoredProjectLinesInTheCamFileNameAndAnOutOfRangeBracingPercentage()
+        {
+            var (session, document) = OpenInUI("walls.json");
+            string preview = null;
+            decimal percentShown = 0;
+            string percent = ItConfig.getBasePathForProduct(ProductType.SolidWall) + ItConfig.formatConfigNodePath("Element", "BracingInserts", "PercentBracingInserts");
+            // Stored before the dialog opens, which reads each page once from the settings.
+            using (var t = new Transaction(document, "Settings"))
+            {
+                t.Start();
+                ItCfgNode root = new ItConfig(document).GetOrCreate().rootNode, cam = root.parent[ItConfig.formatConfigNodePath(ItConfig._NodeCAMExport, ItConfig._NodeCAMUni52)];
+                cam[ItConfig.formatConfigNodePath("ProjectDescription", "Line1")].value = "North";
+                cam[ItConfig.formatConfigNodePath("ProjectDescription", "Line4")].value = "South";
+                cam["FileNameRules"].value = "\"ProjectLine1\"_\"ProjectLine4\"";
+                // A stored bracing percentage of 100 lies outside the page's spinner range of 1 to 99.
+                root[percent].value = "100";
+                t.Commit();
+            }
+
+            MivoVel.CmdResult result = RunBody<ItDlgConfig>(new CmdConfig(), session, document, dialog =>
+            {
+                var tree = Find<TreeView>(dialog, "TreeViewConfig");
+                tree.SelectedNode = Page(tree, "panelUnitechnik52");
+                Application.DoEvents();
+                preview = Find<TextBox>(Find<Control>(dialog, "userControlUnitechnik52"), "txtFilenamePreview").Text;
+                tree.SelectedNode = Page(tree, "panelSDWElement");
+                Application.DoEvents();
+                percentShown = Find<NumericUpDown>(Find<Control>(dialog, "userControlLiftersSDW"), "updDistanceBracingInserts").Value;
+                Find<Button>(dialog, "cmdOk").PerformClick();
+            });
+
+            Assert.Equal("North_South", preview);
+            Assert.Equal(25m, percentShown);
+            Assert.Equal(MivoVel.CmdResult.Succeeded, result);
+            Assert.Equal(25.0.toStringCfg(), ItConfig.getNode(document, percent).value);
+        }
+
         [Fact]
         public void DowelsCommandOpensItsDialogWithARowPerWallThicknessAndOkKeepsTheChoices()
         {
