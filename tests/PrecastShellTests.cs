@@ -6,6 +6,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Jalranix.ZALRERIO;
 using Jalranix.ZALRERIO.Commands;
+using Jalranix.ZALRERIO.Config;
+using Jalranix.ZALRERIO.Reinforcement;
 using Xunit;
 using static Tests.PrecastJobs;
 
@@ -112,6 +114,17 @@ namespace Tests
                 Assert.All(bars.SelectMany(r => r.GetCenterlineCurves(false, false, false, MultiplanarOption.IncludeOnlyPlanarCurves, 0)).SelectMany(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }),
                     point => Assert.True(point.X > box.Min.X - margin && point.X < box.Max.X + margin && point.Z > box.Min.Z - margin && point.Z < box.Max.Z + margin, point + " " + id));
             }
+        }
+
+        [Fact]
+        public void OpeningReinforcementDialogOpensWhenTheSettingsHaveNoLintelTypesForTheWall()
+        {
+            var (session, document) = OpenSplit("shell-walls.json", 30);
+            // Settings without the lintel reinforcement types of the wall's product type (dropped from the cache at the end).
+            ItConfig.getNode(document, ItConfig.getPathReinfTypes(ReinforcementType.LintelReinf, ProductType.SolidWall)).remove();
+            document.SelectedIds.Add(new ElementId(40L));
+            try { Assert.Equal(1, ReinforceOpenings(session, document)); }
+            finally { ItConfig.ResetCfgMapFor(document); }
         }
     }
 }
