@@ -81,5 +81,46 @@ namespace Tests
             Assert.Equal(ElementId.InvalidElementId, sheetId);
             Assert.Empty(document.Elements.OfType<View>().Where(v => v.AssociatedAssemblyInstanceId == assembly.Id));
         }
+
+        [Fact]
+        public void TemplateScheduleSortedAndFilteredByAFormulaIsCopiedWithoutThem()
+        {
+            var (session, document, assembly) = OpenWithAssembly();
+            using (var t = new Transaction(document, "Template"))
+            {
+                t.Start();
+                var template = (ViewSchedule)document.GetElement(new ElementId(80L));
+                ScheduleField formula = template.Definition.AddField(ScheduleFieldType.Formula, ElementId.InvalidElementId);
+                template.Definition.AddField(ScheduleFieldType.Instance, new ElementId(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS));
+                template.Definition.AddSortGroupField(new ScheduleSortGroupField(formula.FieldId));
+                template.Definition.AddFilter(new ScheduleFilter(formula.FieldId, ScheduleFilterType.HasValue));
+                t.Commit();
+            }
+
+            ItShopDrawing.Result result = CreateShopDrawingFactory.GetForUserDefinedAssembly(assembly).Create(new Options { TemplateId = new ElementId(71L) }, out ElementId sheetId);
+
+            Assert.Equal(ItShopDrawing.Result.Succeeded, result);
+            Assert.Single(document.Elements.OfType<ScheduleSheetInstance>(), s => s.OwnerViewId == sheetId);
+        }
+
+        [Fact]
+        public void ViewportMarkerWithoutAViewingDirectionIsNotTakenFromTheTitleBlock()
+        {
+            var (session, document, assembly) = OpenWithAssembly();
+            List<string> viewports = null;
+            EventHandler<Jalranix.ZALRERIO.ShopDrawing.Events.MovingViewsIntEventArgs> moving = (s, e) => viewports = e.TemplateData.Viewports.Where(v => !v.mIsSchedule).Select(v => v.Name).ToList();
+            Jalranix.ZALRERIO.ShopDrawing.Events.ShopDrawingIntEvents.MovingViewports += moving;
+            try
+            {
+                // The title block holds the marker "Note" without a viewing direction beside "Front".
+                CreateShopDrawingFactory.GetForUserDefinedAssembly(assembly).Create(new Options { TemplateId = new ElementId(71L) }, out ElementId sheetId);
+            }
+            finally
+            {
+                Jalranix.ZALRERIO.ShopDrawing.Events.ShopDrawingIntEvents.MovingViewports -= moving;
+            }
+
+            Assert.Equal(new[] { "Front" }, viewports);
+        }
     }
 }
