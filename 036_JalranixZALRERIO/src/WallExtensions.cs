@@ -585,7 +585,7 @@ namespace Jalranix.ZALRERIO
          XYZ shiftDir = new XYZ();
          if (exteriorFace.isNotNull())
          {
-            ItGeVector3d wallExteriorNormal = exteriorFace.ComputeNormal(UV.Zero).asVector();
+            ItGeVector3d wallExteriorNormal = exteriorFace.normal().asVector();
             shiftDir = wallExteriorNormal.normal();
          }
 
