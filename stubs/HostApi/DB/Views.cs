@@ -61,7 +61,7 @@ namespace Autodesk.Revit.DB
             if (visibility) m_hiddenFilters.Remove(filterElementId); else m_hiddenFilters.Add(filterElementId);
         }
 
-        public bool CanCategoryBeHidden(ElementId categoryId) => !IsTemplate && categoryId != null && categoryId != ElementId.InvalidElementId;
+        public bool CanCategoryBeHidden(ElementId categoryId) => categoryId != null && categoryId != ElementId.InvalidElementId;
         public bool GetCategoryHidden(ElementId categoryId) => m_hiddenCategories.Contains(categoryId);
 
         public void SetCategoryHidden(ElementId categoryId, bool hide)
