@@ -116,7 +116,9 @@ namespace Autodesk.Revit.DB
         public StorageType StorageType { get; }
         public bool IsReadOnly { get; internal set; }
         public bool HasValue => m_value != null;
-        public ElementId Id => new ElementId((long)Definition.Name.GetHashCode());
+        /// <summary>A built-in parameter's id is its built-in value; any other's comes from its name.</summary>
+        public ElementId Id => Enum.IsDefined(typeof(BuiltInParameter), Definition.Name)
+            ? new ElementId((BuiltInParameter)Enum.Parse(typeof(BuiltInParameter), Definition.Name)) : new ElementId((long)Definition.Name.GetHashCode());
         public bool IsShared => GUID != Guid.Empty;
         public Guid GUID { get; internal set; }
         /// <summary>The unit the document shows this parameter's kind of value in.</summary>
