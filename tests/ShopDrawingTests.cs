@@ -122,5 +122,36 @@ namespace Tests
 
             Assert.Equal(new[] { "Front" }, viewports);
         }
+
+        [Fact]
+        public void HollowCoreShopDrawingCopiesAMissingViewTemplateThatControlsAllButItsForwardingParameters()
+        {
+            var (session, document) = PrecastJobs.Open("shopdrawing.json");
+            AssemblyInstance assembly;
+            using (var t = new Transaction(document, "Assembly"))
+            {
+                t.Start();
+                PartUtils.CreateParts(document, new List<ElementId> { new ElementId(40L) });
+                assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(40L), true, true), new ElementId(BuiltInCategory.OST_Parts));
+                assembly.save(new ItAssembly(ProductType.HollowCore));
+                PrecastJobs.SheetTemplates(document, ProductType.HollowCore);
+                // The title block's front view marker names a view template the model lacks.
+                document.GetElement(new ElementId(64L)).LookupParameter("View Template").Set("HC front");
+                t.Commit();
+            }
+            document.SelectedIds.Add(assembly.Id);
+
+            var shown = new List<string>();
+            string message;
+            MivoVel.CmdResult result;
+            using (PrecastJobs.CloseUnexpected(shown))
+                result = PrecastJobs.RunAfterTheCheck(new Jalranix.ZALRERIO.Commands.CmdShopDrawing(), session, document, out message);
+
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+            // The copy of the model's section template controls its detail level; only the forwarding parameters stay uncontrolled.
+            View template = document.Elements.OfType<View>().Single(v => v.IsTemplate && v.Name == "HC front");
+            Assert.Equal(new[] { BuiltInParameter.VIEW_TEMPLATE_FORWARD_PARAM, BuiltInParameter.VIEW_TEMPLATE_APPLY_VIEW_TEMPLATE }.Select(b => new ElementId(b)).OrderBy(id => id.Value),
+                template.GetNonControlledTemplateParameterIds().OrderBy(id => id.Value));
+        }
     }
 }
