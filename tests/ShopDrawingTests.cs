@@ -81,5 +81,77 @@ namespace Tests
             Assert.Equal(ElementId.InvalidElementId, sheetId);
             Assert.Empty(document.Elements.OfType<View>().Where(v => v.AssociatedAssemblyInstanceId == assembly.Id));
         }
+
+        [Fact]
+        public void TemplateScheduleSortedAndFilteredByAFormulaIsCopiedWithoutThem()
+        {
+            var (session, document, assembly) = OpenWithAssembly();
+            using (var t = new Transaction(document, "Template"))
+            {
+                t.Start();
+                var template = (ViewSchedule)document.GetElement(new ElementId(80L));
+                ScheduleField formula = template.Definition.AddField(ScheduleFieldType.Formula, ElementId.InvalidElementId);
+                template.Definition.AddField(ScheduleFieldType.Instance, new ElementId(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS));
+                template.Definition.AddSortGroupField(new ScheduleSortGroupField(formula.FieldId));
+                template.Definition.AddFilter(new ScheduleFilter(formula.FieldId, ScheduleFilterType.HasValue));
+                t.Commit();
+            }
+
+            ItShopDrawing.Result result = CreateShopDrawingFactory.GetForUserDefinedAssembly(assembly).Create(new Options { TemplateId = new ElementId(71L) }, out ElementId sheetId);
+
+            Assert.Equal(ItShopDrawing.Result.Succeeded, result);
+            Assert.Single(document.Elements.OfType<ScheduleSheetInstance>(), s => s.OwnerViewId == sheetId);
+        }
+
+        [Fact]
+        public void ViewportMarkerWithoutAViewingDirectionIsNotTakenFromTheTitleBlock()
+        {
+            var (session, document, assembly) = OpenWithAssembly();
+            List<string> viewports = null;
+            EventHandler<Jalranix.ZALRERIO.ShopDrawing.Events.MovingViewsIntEventArgs> moving = (s, e) => viewports = e.TemplateData.Viewports.Where(v => !v.mIsSchedule).Select(v => v.Name).ToList();
+            Jalranix.ZALRERIO.ShopDrawing.Events.ShopDrawingIntEvents.MovingViewports += moving;
+            try
+            {
+                // The title block holds the marker "Note" without a viewing direction beside "Front".
+                CreateShopDrawingFactory.GetForUserDefinedAssembly(assembly).Create(new Options { TemplateId = new ElementId(71L) }, out ElementId sheetId);
+            }
+            finally
+            {
+                Jalranix.ZALRERIO.ShopDrawing.Events.ShopDrawingIntEvents.MovingViewports -= moving;
+            }
+
+            Assert.Equal(new[] { "Front" }, viewports);
+        }
+
+        [Fact]
+        public void HollowCoreShopDrawingCopiesAMissingViewTemplateThatControlsAllButItsForwardingParameters()
+        {
+            var (session, document) = PrecastJobs.Open("shopdrawing.json");
+            AssemblyInstance assembly;
+            using (var t = new Transaction(document, "Assembly"))
+            {
+                t.Start();
+                PartUtils.CreateParts(document, new List<ElementId> { new ElementId(40L) });
+                assembly = AssemblyInstance.Create(document, PartUtils.GetAssociatedParts(document, new ElementId(40L), true, true), new ElementId(BuiltInCategory.OST_Parts));
+                assembly.save(new ItAssembly(ProductType.HollowCore));
+                PrecastJobs.SheetTemplates(document, ProductType.HollowCore);
+                // The title block's front view marker names a view template the model lacks.
+                document.GetElement(new ElementId(64L)).LookupParameter("View Template").Set("HC front");
+                t.Commit();
+            }
+            document.SelectedIds.Add(assembly.Id);
+
+            var shown = new List<string>();
+            string message;
+            MivoVel.CmdResult result;
+            using (PrecastJobs.CloseUnexpected(shown))
+                result = PrecastJobs.RunAfterTheCheck(new Jalranix.ZALRERIO.Commands.CmdShopDrawing(), session, document, out message);
+
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + message + " " + string.Join("; ", shown));
+            // The copy of the model's section template controls its detail level; only the forwarding parameters stay uncontrolled.
+            View template = document.Elements.OfType<View>().Single(v => v.IsTemplate && v.Name == "HC front");
+            Assert.Equal(new[] { BuiltInParameter.VIEW_TEMPLATE_FORWARD_PARAM, BuiltInParameter.VIEW_TEMPLATE_APPLY_VIEW_TEMPLATE }.Select(b => new ElementId(b)).OrderBy(id => id.Value),
+                template.GetNonControlledTemplateParameterIds().OrderBy(id => id.Value));
+        }
     }
 }

@@ -134,8 +134,7 @@ internal partial class Module1 {
   }
 
   /// <summary>
-  /// Unlike the owning conversions, this wrapper is created as non-owning and the handle keeps its
-  /// pointer, so the native object must outlive the returned wrapper.
+  /// Like the other owning conversions, the handle slot is zeroed and the wrapper becomes owner.
   /// </summary>
   internal static unsafe void CustomFieldOneRowDataNativeToManaged(NativeOneRowDataHandle* nativeObj, ref global::Autodesk.Revit.Proxy.DB.CustomFieldOneRowDataProxy managedObj) {
     CustomFieldOneRowData* native = *(CustomFieldOneRowData**) nativeObj;
@@ -143,7 +142,8 @@ internal partial class Module1 {
       managedObj = null;
     }
     else {
-      managedObj = new global::Autodesk.Revit.Proxy.DB.CustomFieldOneRowDataProxy(native, false);
+      *(long*) nativeObj = 0L;
+      managedObj = new global::Autodesk.Revit.Proxy.DB.CustomFieldOneRowDataProxy(native, true);
     }
   }
 
@@ -406,6 +406,8 @@ internal partial class Module1 {
   /// </summary>
   internal static unsafe void ColorManagedToNative(global::Autodesk.Revit.Proxy.DB.ColorProxy managedObj, uint* nativeObj, global::Autodesk.Revit.Proxy.ManagedProxyToNativeParameter convParam) {
     if ((object) managedObj == null) {
+      if (convParam == null)
+        return;
       if (convParam.Option == global::Autodesk.Revit.Proxy.ManagedProxyToNativeOption.SetToNull)
         return;
       throw new global::Autodesk.Revit.Proxy.Exceptions.ArgumentNullExceptionProxy(new global::Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship_5_0\\2026_px64\\Source\\Foundation\\UtilityAPI\\Source\\APIAColorProxyTypeConverter.h", 40, "APIAColorProxyTypeConverter::ManagedToNative"), convParam.ArgName, convParam.ToString());
