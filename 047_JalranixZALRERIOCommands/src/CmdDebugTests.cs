@@ -79,7 +79,7 @@ namespace Jalranix.ZALRERIO.Commands
                                 }
                             }
 
-                            if(element.getLocalExtents(xMin: out minX, yMin: out minY, zMin: out minZ, xMax: out maxX, yMax: out maxY, zMax: out maxZ))
+                            if(element.getLocalExtents(out minX, out minY, out minZ, out maxX, out maxY, out maxZ))
                             {
                                 ItGeBoundBlock3d bBlockEx = new ItGeBoundBlock3d(minX, minY, minZ, maxX, maxY, maxZ);
 
@@ -92,7 +92,7 @@ namespace Jalranix.ZALRERIO.Commands
                                 }
                             }
 
-                            if(element.getLocalExtents(xMin: out minX, yMin: out minY, zMin: out minZ, xMax: out maxX, yMax: out maxY, zMax: out maxZ))
+                            if(element.getLocalExtents(out minX, out minY, out minZ, out maxX, out maxY, out maxZ))
                             {
                                 ItGeBoundBlock3d bBlockTransformed = new ItGeBoundBlock3d(minX, minY, minZ, maxX, maxY, maxZ);
 
