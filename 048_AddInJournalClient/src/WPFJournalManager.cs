@@ -114,9 +114,9 @@ namespace AddInJournalClient
             if (window == null)
                 return false;
 
-            WPFJournalWindow joirnal = new WPFJournalWindow();
-            joirnal.WPFControl = window;
-            joirnal.AddEventHandlers();
+            WPFJournalWindow journalWindow = new WPFJournalWindow();
+            journalWindow.WPFControl = window;
+            journalWindow.AddEventHandlers();
             return true;
         }
 
@@ -482,9 +482,9 @@ namespace AddInJournalClient
 
                 foreach (object childObject in LogicalTreeHelper.GetChildren(dependencyObject))
                 {
-                    DependencyObject found2 = FindControl(childObject, id, history);
-                    if (found2 != null)
-                        return found2;
+                    DependencyObject found = FindControl(childObject, id, history);
+                    if (found != null)
+                        return found;
                 }
             }
 
@@ -512,9 +512,9 @@ namespace AddInJournalClient
             {
                 IList<string> splitStringList = JournalParser.SplitWithDot(pathName);
 
-                string firstClassWithParam1 = splitStringList[0];
-                string firstSignatureName = JournalParser.GetMethodName(firstClassWithParam1);
-                IList<string> firstSignatureParameters = JournalParser.GetMethodParameters(firstClassWithParam1);
+                string firstSignature = splitStringList[0];
+                string firstSignatureName = JournalParser.GetMethodName(firstSignature);
+                IList<string> firstSignatureParameters = JournalParser.GetMethodParameters(firstSignature);
                 // The first parameter holds the host name. A WpfWindow line falls back to the
                 // title in the second slot only when the name is empty.
                 string wpfName = firstSignatureParameters[0];
@@ -560,14 +560,14 @@ namespace AddInJournalClient
                     return null;
                 }
 
-                HwndSource hwndSource2 = HwndSource.FromHwnd(wpfHostHwnd);
-                if (hwndSource2 == null)  // Can't find the control by name !!
+                HwndSource wpfHostSource = HwndSource.FromHwnd(wpfHostHwnd);
+                if (wpfHostSource == null)  // Can't find the control by name !!
                 {
                     JournalWriter.WriteFatalError($"Can't find WPF Host (HwndSource) with name:{wpfName}");
                     return null;
                 }
 
-                DependencyObject root = ((PresentationSource)hwndSource2).RootVisual as DependencyObject;
+                DependencyObject root = ((PresentationSource)wpfHostSource).RootVisual as DependencyObject;
                 // Paths with exactly two segments go down to a child control. Any other count
                 // returns the host window itself.
                 if (splitStringList.Count == 2) // Deeper Level
