@@ -492,7 +492,7 @@ namespace AddInJournalClient
             {
                 for (int ii = 0; ii < VisualTreeHelper.GetChildrenCount((DependencyObject)parent); ii++)
                 {
-                    DependencyObject child = (DependencyObject)VisualTreeHelper.GetChild((DependencyObject)parent, ii);
+                    DependencyObject child = VisualTreeHelper.GetChild((DependencyObject)parent, ii);
                     DependencyObject found = FindControl(child, id, history);
                     if (found != null)
                         return found;
@@ -547,7 +547,7 @@ namespace AddInJournalClient
                 {
                     HwndSource hwndSource = JournalableHwndSource.Find(wpfName);
                     // If Find returns null, this line throws and the outer catch logs it.
-                    wpfHostHwnd = ((HwndSource)hwndSource).Handle;
+                    wpfHostHwnd = hwndSource.Handle;
                 }
                 else if (firstSignatureName.Equals("ApiDockablePane"))
                 {
