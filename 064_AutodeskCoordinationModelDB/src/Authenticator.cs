@@ -33,8 +33,7 @@ namespace Autodesk.CoordinationModelDB
 
         public static string GetToken()
         {
-            string token = Instance.GetOAuth2AccessToken();
-            return token;
+            return Instance.GetOAuth2AccessToken();
         }
 
         public static string GetUserId()
