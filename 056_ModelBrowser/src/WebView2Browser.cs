@@ -11,8 +11,7 @@ namespace ModelBrowser
     public static string GetUserAgent()
     {
       var versionNumber = UIFrameworkServices.AutoNameService.getProductReleaseNumber();
-      var userAgent = $"Mozilla/5.0 AppleWebKit/537.36 Safari/537.36 Autodesk.Revit/{versionNumber}";
-      return userAgent;
+      return $"Mozilla/5.0 AppleWebKit/537.36 Safari/537.36 Autodesk.Revit/{versionNumber}";
     }
 
     public static WebBrowserControl CreateBrowser()
