@@ -13,7 +13,7 @@ namespace AddInManager
         /// Remains zero until the window has been shown, so errors raised before that open a
         /// message box with a zero owner handle.
         /// </summary>
-        private IntPtr mainWindowHandler = IntPtr.Zero;
+        private IntPtr mainWindowHandle = IntPtr.Zero;
 
         // base url for on line help
         private const string BaseHelpURL = @"https://help.example/view/RVT";
@@ -57,7 +57,7 @@ namespace AddInManager
                 addInManagerWindow.Show();
                 // The handle exists only once the window has been shown; reading it before Show
                 // gives zero.
-                mainWindowHandler = new WindowInteropHelper(addInManagerWindow).Handle;
+                mainWindowHandle = new WindowInteropHelper(addInManagerWindow).Handle;
             }
             catch (Exception ex)
             {
@@ -97,7 +97,7 @@ namespace AddInManager
                 Title = AddInManagerDB.Properties.Resources.ErrorWindowTitle,
                 Message = ex.Message
             };
-            var uiMessageBox = new NotificationMessageBox(notificationMessageViewModel, mainWindowHandler, true);
+            var uiMessageBox = new NotificationMessageBox(notificationMessageViewModel, mainWindowHandle, true);
             uiMessageBox.ShowDialog();
         }
     }
