@@ -50,9 +50,7 @@ namespace ModuleLoading
         {
             // Reads back the entry written under the same key by GetObjectData; the key strings
             // must stay identical.
-            Exception obj0 = (Exception)info.GetValue("NestedException", typeof(Exception));
-            
-            nestedException = obj0;
+            nestedException = (Exception)info.GetValue("NestedException", typeof(Exception));
             // Keeps this instance reachable until the constructor body has finished.
             GC.KeepAlive(this);
         }
@@ -101,8 +99,7 @@ namespace ModuleLoading
             // Order matters: index 0 type, 1 message, 2 primary, 3 nested, matching {0} to {3} in
             // formatString.
             object[] param_30 = new object[4];
-            Type obj2 = GetType();
-            param_30[0] = obj2;
+            param_30[0] = GetType();
             string obj3;
             if (base.Message != null)
             {

@@ -45,8 +45,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
                 AstConnGeomDesc* ptr = this.m_pNative;
                 if (ptr != null)
                 {
-                    Autodesk.AdvanceSteel.CADAccess.FilerObject.eObjectType eObjectType_01 = value;
-                    ModuleFunctions.SetObjectType(ptr, eObjectType_01);
+                    ModuleFunctions.SetObjectType(ptr, value);
                 }
                 GC.KeepAlive(this);
             }

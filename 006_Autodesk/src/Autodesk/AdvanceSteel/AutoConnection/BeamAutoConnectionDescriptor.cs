@@ -16,9 +16,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             AstConnGeomDesc* ptr_00 = this.m_pNative;
             if (ptr_00 != null && (object)value != null)
             {
-                AstConnGeomDesc* ptr_01 = ptr_00;
-                AstGeomLineSeg3d* ptr_02 = (AstGeomLineSeg3d*)value.Native;
-                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr_01, ptr_02);
+                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr_00, (AstGeomLineSeg3d*)value.Native);
             }
             GC.KeepAlive(this);
         }
@@ -45,9 +43,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
                 AstConnGeomDesc* ptr_00 = this.m_pNative;
                 if (ptr_00 != null)
                 {
-                    AstConnGeomDesc* ptr_01 = ptr_00;
-                    ProfileDSTVValues.eDSTVType dstvType_eDSTVType_02 = value;
-                    ModuleFunctions.SetDSTVType((AstBeamConnGeomDesc*)ptr_01, dstvType_eDSTVType_02);
+                    ModuleFunctions.SetDSTVType((AstBeamConnGeomDesc*)ptr_00, value);
                 }
                 GC.KeepAlive(this);
             }
@@ -74,9 +70,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
                 AstConnGeomDesc* ptr_00 = this.m_pNative;
                 if (ptr_00 != null)
                 {
-                    AstConnGeomDesc* ptr_01 = ptr_00;
-                    double num_double_02 = value;
-                    ModuleFunctions.SetAngleForWebTest((AstBeamConnGeomDesc*)ptr_01, num_double_02);
+                    ModuleFunctions.SetAngleForWebTest((AstBeamConnGeomDesc*)ptr_00, value);
                 }
                 GC.KeepAlive(this);
             }

@@ -12,9 +12,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             AstConnGeomDesc* ptr_00 = this.m_pNative;
             if (ptr_00 != null && bodyZone != null)
             {
-                AstConnGeomDesc* ptr_01 = ptr_00;
-                AstConnectionZone* ptr_02 = bodyZone.Native;
-                ModuleFunctions.SetBodyZone((AstConcreteBeamConnGeomDesc*)ptr_01, (AstConnectionZoneVolume*)ptr_02);
+                ModuleFunctions.SetBodyZone((AstConcreteBeamConnGeomDesc*)ptr_00, (AstConnectionZoneVolume*)bodyZone.Native);
             }
             GC.KeepAlive(this);
         }
@@ -27,9 +25,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             AstConnGeomDesc* ptr_00 = this.m_pNative;
             if (ptr_00 != null && (object)value != null)
             {
-                AstConnGeomDesc* ptr_01 = ptr_00;
-                AstGeomLineSeg3d* ptr_02 = (AstGeomLineSeg3d*)value.Native;
-                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr_01, ptr_02);
+                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr_00, (AstGeomLineSeg3d*)value.Native);
             }
             GC.KeepAlive(this);
         }

@@ -27,9 +27,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             AstConnectionZone* ptr = this.m_pNative;
             if (ptr != null)
             {
-                AstConnectionZone* ptr_00 = ptr;
-                AstZonesGroup* ptr_01 = pZonesGroup.Native;
-                ModuleFunctions.AddGroup(ptr_00, ptr_01);
+                ModuleFunctions.AddGroup(ptr, pZonesGroup.Native);
             }
             GC.KeepAlive(this);
         }
@@ -42,9 +40,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             AstConnectionZone* ptr = this.m_pNative;
             if (ptr != null)
             {
-                AstConnectionZone* ptr_00 = ptr;
-                AstZonesGroup* ptr_01 = pZonesGroup.Native;
-                ModuleFunctions.RemoveGroup(ptr_00, ptr_01);
+                ModuleFunctions.RemoveGroup(ptr, pZonesGroup.Native);
             }
             GC.KeepAlive(this);
         }
@@ -59,9 +55,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
                 AstConnectionZone* ptr = this.m_pNative;
                 if (ptr != null)
                 {
-                    AstConnectionZone* ptr_00 = ptr;
-                    AstGeomExtents* ptr_01 = (AstGeomExtents*)value.Native;
-                    ModuleFunctions.SetGeomExtents(ptr_00, ptr_01);
+                    ModuleFunctions.SetGeomExtents(ptr, (AstGeomExtents*)value.Native);
                 }
                 GC.KeepAlive(this);
             }
@@ -89,9 +83,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
                 AstConnectionZone* ptr = this.m_pNative;
                 if (ptr != null)
                 {
-                    AstConnectionZone* ptr_00 = ptr;
-                    AstConnectionZone.eZoneId nZoneId_eZoneId_01 = (AstConnectionZone.eZoneId)value;
-                    ModuleFunctions.SetZoneKey(ptr_00, nZoneId_eZoneId_01);
+                    ModuleFunctions.SetZoneKey(ptr, (AstConnectionZone.eZoneId)value);
                 }
                 GC.KeepAlive(this);
             }
@@ -119,8 +111,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
                 AstConnectionZone* ptr_00 = this.m_pNative;
                 if (ptr_00 != null)
                 {
-                    double limit_double_01 = value;
-                    ModuleFunctions.SetLimits(ptr_00, limit_double_01);
+                    ModuleFunctions.SetLimits(ptr_00, value);
                 }
                 GC.KeepAlive(this);
             }
@@ -147,9 +138,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
                 AstConnectionZone* ptr = this.m_pNative;
                 if (ptr != null)
                 {
-                    AstConnectionZone* ptr_00 = ptr;
-                    int draw_int_01 = value;
-                    ModuleFunctions.SetObjectContainsUserChanges(ptr_00, draw_int_01);
+                    ModuleFunctions.SetObjectContainsUserChanges(ptr, value);
                 }
                 GC.KeepAlive(this);
             }

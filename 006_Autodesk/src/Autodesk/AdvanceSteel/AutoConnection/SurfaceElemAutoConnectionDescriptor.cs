@@ -13,9 +13,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             AstConnGeomDesc* ptr_00 = this.m_pNative;
             if (ptr_00 != null && bodyZone != null)
             {
-                AstConnGeomDesc* ptr_01 = ptr_00;
-                AstConnectionZone* ptr_02 = bodyZone.Native;
-                ModuleFunctions.SetBodyZone((AstSurfaceElemConnGeomDesc*)ptr_01, (AstConnectionZoneVolume*)ptr_02);
+                ModuleFunctions.SetBodyZone((AstSurfaceElemConnGeomDesc*)ptr_00, (AstConnectionZoneVolume*)bodyZone.Native);
             }
             GC.KeepAlive(this);
         }
@@ -28,9 +26,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             AstConnGeomDesc* ptr_00 = this.m_pNative;
             if (ptr_00 != null && (object)value != null) 
             {
-                AstConnGeomDesc* ptr_01 = ptr_00;
-                AstGeomPolyline3d* ptr_02 = (AstGeomPolyline3d*)value.Native;
-                ModuleFunctions.SetPolyline((AstSurfaceElemConnGeomDesc*)ptr_01, ptr_02);
+                ModuleFunctions.SetPolyline((AstSurfaceElemConnGeomDesc*)ptr_00, (AstGeomPolyline3d*)value.Native);
             }
             GC.KeepAlive(this);
         }

@@ -19,9 +19,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             AstZonesGroup* ptr = m_pNative;
             if (ptr != null)
             {
-                AstZonesGroup* ptr_00 = ptr;
-                AstConnectionZone* ptr_01 = pConnectionZone.Native;
-                ModuleFunctions.AddConnectionZone(ptr_00, ptr_01);
+                ModuleFunctions.AddConnectionZone(ptr, pConnectionZone.Native);
             }
             GC.KeepAlive(this);
         }
@@ -34,9 +32,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             AstZonesGroup* ptr = this.m_pNative;
             if (ptr != null)
             {
-                AstZonesGroup* ptr_00 = ptr;
-                AstZonesGroup* ptr_01 = pZonesGroup.m_pNative;
-                ModuleFunctions.AddZones(ptr_00, ptr_01);
+                ModuleFunctions.AddZones(ptr, pZonesGroup.m_pNative);
             }
             GC.KeepAlive(this);
         }
