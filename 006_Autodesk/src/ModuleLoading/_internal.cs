@@ -78,59 +78,59 @@ namespace ModuleLoading
         /// </summary>
         public override string ToString()
         {
-            string a2;
-            string a3;
+            string nestedExceptionText;
+            string innerExceptionText;
             if (base.InnerException != null)
             {
-                a3 = base.InnerException.ToString();
+                innerExceptionText = base.InnerException.ToString();
             }
             else
             {
-                a3 = string.Empty;
+                innerExceptionText = string.Empty;
             }
             if (nestedException != null)
             {
-                a2 = nestedException.ToString();
+                nestedExceptionText = nestedException.ToString();
             }
             else
             {
-                a2 = string.Empty;
+                nestedExceptionText = string.Empty;
             }
             // Order matters: index 0 type, 1 message, 2 primary, 3 nested, matching {0} to {3} in
             // formatString.
-            object[] param_30 = new object[4];
-            param_30[0] = GetType();
-            string obj3;
+            object[] formatArgs = new object[4];
+            formatArgs[0] = GetType();
+            string messageArg;
             if (base.Message != null)
             {
-               obj3 = base.Message;
+               messageArg = base.Message;
             }
             else
             {
-               obj3 = string.Empty;
+               messageArg = string.Empty;
             }
-            param_30[1] = obj3;
-            string obj4;
-            if (a3 != null)
+            formatArgs[1] = messageArg;
+            string innerExceptionArg;
+            if (innerExceptionText != null)
             {
-               obj4 = a3;
+               innerExceptionArg = innerExceptionText;
             }
             else
             {
-               obj4 = string.Empty;
+               innerExceptionArg = string.Empty;
             }
-            param_30[2] = obj4;
-            string obj5;
-            if (a2 != null)
+            formatArgs[2] = innerExceptionArg;
+            string nestedExceptionArg;
+            if (nestedExceptionText != null)
             {
-               obj5 = a2;
+               nestedExceptionArg = nestedExceptionText;
             }
             else
             {
-               obj5 = string.Empty;
+               nestedExceptionArg = string.Empty;
             }
-            param_30[3] = obj5;
-            string result = string.Format(formatString, param_30);
+            formatArgs[3] = nestedExceptionArg;
+            string result = string.Format(formatString, formatArgs);
             GC.KeepAlive(this);
             return result;
         }

@@ -13,10 +13,10 @@ namespace Autodesk.AdvanceSteel.AutoConnection
         /// </summary>
         public unsafe void SetLine(LineSeg3d value)
         {
-            AstConnGeomDesc* ptr_00 = this.m_pNative;
-            if (ptr_00 != null && (object)value != null)
+            AstConnGeomDesc* ptr = this.m_pNative;
+            if (ptr != null && (object)value != null)
             {
-                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr_00, (AstGeomLineSeg3d*)value.Native);
+                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr, (AstGeomLineSeg3d*)value.Native);
             }
             GC.KeepAlive(this);
         }
@@ -29,21 +29,21 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             get
             {
                 int result = -1;
-                AstConnGeomDesc* ptr_00 = this.m_pNative;
-                if (ptr_00 != null)
+                AstConnGeomDesc* ptr = this.m_pNative;
+                if (ptr != null)
                 {
                     // The cast assumes m_pNative holds a beam descriptor layout.
-                    result = (int)ModuleFunctions.GetDSTVType((AstBeamConnGeomDesc*)ptr_00);
+                    result = (int)ModuleFunctions.GetDSTVType((AstBeamConnGeomDesc*)ptr);
                 }
                 GC.KeepAlive(this);
                 return (ProfileDSTVValues.eDSTVType)result;
             }
             set
             {
-                AstConnGeomDesc* ptr_00 = this.m_pNative;
-                if (ptr_00 != null)
+                AstConnGeomDesc* ptr = this.m_pNative;
+                if (ptr != null)
                 {
-                    ModuleFunctions.SetDSTVType((AstBeamConnGeomDesc*)ptr_00, value);
+                    ModuleFunctions.SetDSTVType((AstBeamConnGeomDesc*)ptr, value);
                 }
                 GC.KeepAlive(this);
             }
@@ -57,20 +57,20 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             get
             {
                 var result = 0.0;
-                AstConnGeomDesc* ptr_00 = this.m_pNative;
-                if (ptr_00 != null)
+                AstConnGeomDesc* ptr = this.m_pNative;
+                if (ptr != null)
                 {
-                    result = ModuleFunctions.GetAngleForWebTest((AstBeamConnGeomDesc*)ptr_00);
+                    result = ModuleFunctions.GetAngleForWebTest((AstBeamConnGeomDesc*)ptr);
                 }
                 GC.KeepAlive(this);
                 return result;
             }
             set
             {
-                AstConnGeomDesc* ptr_00 = this.m_pNative;
-                if (ptr_00 != null)
+                AstConnGeomDesc* ptr = this.m_pNative;
+                if (ptr != null)
                 {
-                    ModuleFunctions.SetAngleForWebTest((AstBeamConnGeomDesc*)ptr_00, value);
+                    ModuleFunctions.SetAngleForWebTest((AstBeamConnGeomDesc*)ptr, value);
                 }
                 GC.KeepAlive(this);
             }

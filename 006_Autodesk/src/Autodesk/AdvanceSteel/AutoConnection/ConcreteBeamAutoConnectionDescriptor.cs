@@ -9,10 +9,10 @@ namespace Autodesk.AdvanceSteel.AutoConnection
         /// </summary>
         public unsafe void SetBodyZone(ConnectionZoneVolume bodyZone)
         {
-            AstConnGeomDesc* ptr_00 = this.m_pNative;
-            if (ptr_00 != null && bodyZone != null)
+            AstConnGeomDesc* ptr = this.m_pNative;
+            if (ptr != null && bodyZone != null)
             {
-                ModuleFunctions.SetBodyZone((AstConcreteBeamConnGeomDesc*)ptr_00, (AstConnectionZoneVolume*)bodyZone.Native);
+                ModuleFunctions.SetBodyZone((AstConcreteBeamConnGeomDesc*)ptr, (AstConnectionZoneVolume*)bodyZone.Native);
             }
             GC.KeepAlive(this);
         }
@@ -22,10 +22,10 @@ namespace Autodesk.AdvanceSteel.AutoConnection
         /// </summary>
         public unsafe void SetLine(Autodesk.AdvanceSteel.Geometry.LineSeg3d value)
         {
-            AstConnGeomDesc* ptr_00 = this.m_pNative;
-            if (ptr_00 != null && (object)value != null)
+            AstConnGeomDesc* ptr = this.m_pNative;
+            if (ptr != null && (object)value != null)
             {
-                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr_00, (AstGeomLineSeg3d*)value.Native);
+                ModuleFunctions.SetLine((AstLinearElemConnGeomDesc*)ptr, (AstGeomLineSeg3d*)value.Native);
             }
             GC.KeepAlive(this);
         }

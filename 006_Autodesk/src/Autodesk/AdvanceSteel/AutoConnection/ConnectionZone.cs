@@ -97,10 +97,10 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             get
             {
                 double result = 0.0;
-                AstConnectionZone* ptr_00 = this.m_pNative;
-                if (ptr_00 != null)
+                AstConnectionZone* ptr = this.m_pNative;
+                if (ptr != null)
                 {
-                    result = ModuleFunctions.GetLimits(ptr_00);
+                    result = ModuleFunctions.GetLimits(ptr);
                 }
                 GC.KeepAlive(this);
                 
@@ -108,10 +108,10 @@ namespace Autodesk.AdvanceSteel.AutoConnection
             }
             set
             {
-                AstConnectionZone* ptr_00 = this.m_pNative;
-                if (ptr_00 != null)
+                AstConnectionZone* ptr = this.m_pNative;
+                if (ptr != null)
                 {
-                    ModuleFunctions.SetLimits(ptr_00, value);
+                    ModuleFunctions.SetLimits(ptr, value);
                 }
                 GC.KeepAlive(this);
             }

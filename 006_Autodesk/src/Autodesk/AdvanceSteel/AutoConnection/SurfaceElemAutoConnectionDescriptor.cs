@@ -10,10 +10,10 @@ namespace Autodesk.AdvanceSteel.AutoConnection
         /// </summary>
         public unsafe void SetBodyZone(ConnectionZoneVolume bodyZone)
         {
-            AstConnGeomDesc* ptr_00 = this.m_pNative;
-            if (ptr_00 != null && bodyZone != null)
+            AstConnGeomDesc* ptr = this.m_pNative;
+            if (ptr != null && bodyZone != null)
             {
-                ModuleFunctions.SetBodyZone((AstSurfaceElemConnGeomDesc*)ptr_00, (AstConnectionZoneVolume*)bodyZone.Native);
+                ModuleFunctions.SetBodyZone((AstSurfaceElemConnGeomDesc*)ptr, (AstConnectionZoneVolume*)bodyZone.Native);
             }
             GC.KeepAlive(this);
         }
@@ -23,10 +23,10 @@ namespace Autodesk.AdvanceSteel.AutoConnection
         /// </summary>
         public unsafe void SetPolyline(Polyline3d value)
         {
-            AstConnGeomDesc* ptr_00 = this.m_pNative;
-            if (ptr_00 != null && (object)value != null) 
+            AstConnGeomDesc* ptr = this.m_pNative;
+            if (ptr != null && (object)value != null) 
             {
-                ModuleFunctions.SetPolyline((AstSurfaceElemConnGeomDesc*)ptr_00, (AstGeomPolyline3d*)value.Native);
+                ModuleFunctions.SetPolyline((AstSurfaceElemConnGeomDesc*)ptr, (AstGeomPolyline3d*)value.Native);
             }
             GC.KeepAlive(this);
         }
