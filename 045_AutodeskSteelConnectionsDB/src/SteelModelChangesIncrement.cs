@@ -482,34 +482,34 @@ namespace Autodesk.SteelConnectionsDB
                 nID += 16;
                 _incrementId = new System.Guid(guid);
 
-                int num = System.BitConverter.ToInt32(buff, nID);
+                int nErased = System.BitConverter.ToInt32(buff, nID);
                 nID += 4;
-                for (int i = 0; i < num; ++i)
+                for (int i = 0; i < nErased; ++i)
                 {
                     System.Array.Copy(buff, nID, guid, 0, 16);
                     nID += 16;
                     _erasedItems.Add(new System.Guid(guid));
                 }
 
-                int num2 = System.BitConverter.ToInt32(buff, nID);
+                int nChanged = System.BitConverter.ToInt32(buff, nID);
                 nID += 4;
-                for (int i = 0; i < num2; ++i)
+                for (int i = 0; i < nChanged; ++i)
                 {
                     System.Array.Copy(buff, nID, guid, 0, 16);
                     nID += 16;
                     _changedItems.Add(new System.Guid(guid));
                 }
 
-                int num3 = System.BitConverter.ToInt32(buff, nID);
+                int nNew = System.BitConverter.ToInt32(buff, nID);
                 nID += 4;
-                for (int i = 0; i < num3; ++i)
+                for (int i = 0; i < nNew; ++i)
                 {
                     System.Array.Copy(buff, nID, guid, 0, 16);
                     nID += 16;
                     _newItems.Add(new System.Guid(guid));
                 }
 
-                int num4 = System.BitConverter.ToInt32(buff, nID);
+                int nObjects = System.BitConverter.ToInt32(buff, nID);
                 nID += 4;
 
                 System.IO.MemoryStream ms = new System.IO.MemoryStream(buff, false);
@@ -517,8 +517,8 @@ namespace Autodesk.SteelConnectionsDB
 
                 // Descriptors are keyed by their own Id, so a duplicate Id in the buffer makes Add
                 // throw.
-                _objectsData = new Dictionary<Guid, FilerObjectSaveDescriptor>(num4);
-                for (int i = 0; i < num4; ++i)
+                _objectsData = new Dictionary<Guid, FilerObjectSaveDescriptor>(nObjects);
+                for (int i = 0; i < nObjects; ++i)
                 {
                     FilerObjectSaveDescriptor desc = new FilerObjectSaveDescriptor();
                     int nStreamPosShift = 0;
@@ -533,13 +533,13 @@ namespace Autodesk.SteelConnectionsDB
                 if (version > 5)
                 {
                     //Handling of dynamic profiles
-                    int num5 = System.BitConverter.ToInt32(buff, nID);
+                    int nProfiles = System.BitConverter.ToInt32(buff, nID);
                     nID += 4;
                     // This realigns the stream with nID. The descriptor loop only advanced nID by
                     // the shifts LoadFrom reported, so profile reading starts where the object
                     // data ended.
                     ms.Position = nID;
-                    for (int i = 0; i < num5; ++i)
+                    for (int i = 0; i < nProfiles; ++i)
                     {
                         int nProfStreamPosShift = 0;
                         ProfileType newProf = ProfileType.LoadFrom(ms, out nProfStreamPosShift);
