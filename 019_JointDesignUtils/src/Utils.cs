@@ -2151,9 +2151,9 @@ namespace JointDesignUtils
             if (dfEffM_temp.Count == 0 && !bUseDetailedTorsors)
             {
                 sCaseName_temp.Add("");
-                dfEffM_temp.Add((int)0);
-                dfEffN_temp.Add((int)0);
-                dfEffT_temp.Add((int)0);
+                dfEffM_temp.Add(0);
+                dfEffN_temp.Add(0);
+                dfEffT_temp.Add(0);
             }
 
             dfEffM = new double[dfEffM_temp.Count];
@@ -3157,7 +3157,7 @@ namespace JointDesignUtils
 
             // The concrete class is taken from the material of the last input object when the
             // joint marks a secondary concrete object. Otherwise the default class is used.
-            if ((int)getJointParameter(pCurSMJoint, "SecondaryConcreteObject", (int)0) != 0)
+            if ((int)getJointParameter(pCurSMJoint, "SecondaryConcreteObject", 0) != 0)
             {
                 int nClass = getConcreteClass((pCurSMJoint.InputObjects[pCurSMJoint.InputObjects.Count - 1] as AstSTEELAUTOMATIONLib.IEqualPartObject)
                                               .Material.ToString());
@@ -3201,7 +3201,7 @@ namespace JointDesignUtils
             // the data used by the functions below should be the versions not the upgraded ones
             bool typeOfConcObjectIsValid = false;
 
-            if ((int)getJointParameter(pCurSMJoint, "SecondaryConcreteObject", (int)0) != 0)
+            if ((int)getJointParameter(pCurSMJoint, "SecondaryConcreteObject", 0) != 0)
             {
                 int nClass = getConcreteClass((pCurSMJoint.InputObjects[pCurSMJoint.InputObjects.Count - 1] as AstSTEELAUTOMATIONLib.IEqualPartObject).Material.ToString());
                 if (nClass > -1)

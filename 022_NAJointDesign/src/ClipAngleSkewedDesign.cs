@@ -293,7 +293,7 @@ namespace NAJointDesign
             }
 
             computeAngleLength();
-            int WeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", (int)0);
+            int WeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", 0);
 
 
             RectangularBoltPattern BoltPatternOnMain;
@@ -488,7 +488,7 @@ namespace NAJointDesign
             UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NAClipAngleSkewed_NSAModule");
 
             const string c_ksLoadingName = "LoadingCaseName";
-            int WeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", (int)0);
+            int WeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", 0);
             for (int j = 0; j < m_sCaseName.Length; j++)
             {
                 //Add case name
@@ -670,7 +670,7 @@ namespace NAJointDesign
             dRetVal = Math.Min(dAngleLeft, dAngleRight);
             // NoAngles 1 keeps only the left side and NoAngles 2 keeps only the right side. The
             // unused side is zeroed so callers can tell which side carries an angle.
-            int nAngles = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0);
+            int nAngles = (int)Utils.getJointParameter(m_joint, "NoAngles", 0);
             if (nAngles == 1)
             {
                 dAngleRight = 0.0;
@@ -714,7 +714,7 @@ namespace NAJointDesign
                             m_DesignSystem,
                             BoltPattern, Fu, Thickness, true, 0.0);
             // NoAngles 0 means two angles, so forces are split between two identical pieces.
-            BoltCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0) == 0 ? 2 : 1;
+            BoltCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", 0) == 0 ? 2 : 1;
             BoltCheck.BoltVerticalTopOffset[0] = 0.0;
             BoltCheck.BoltVerticalTopOffset[1] = 0.0;
             BoltCheck.BoltHorizontalLeftOffset[0] = 0.0;
@@ -768,7 +768,7 @@ namespace NAJointDesign
             Fu[0] = m_AngleMaterial.Fu;
             Fu[1] = m_ProfilesData[1].Material.Fu;
             double dCombinedForcesAngle = 0.0;
-            if ((int)Utils.getJointParameter(m_joint, "AlignToSlope", (int)0) == 0)
+            if ((int)Utils.getJointParameter(m_joint, "AlignToSlope", 0) == 0)
             {
                 Utils.getCombinedForcesAngleAtSecondary((IBeam)m_joint.InputObjects[0], (IBeam)m_joint.InputObjects[1], false, m_dfP[nTorsorsIndex], m_dfV[nTorsorsIndex], out dCombinedForcesAngle);
             }
@@ -786,7 +786,7 @@ namespace NAJointDesign
                             m_NAStandard,
                             m_DesignSystem,
                             BoltPattern, Fu, Thickness, false, dCombinedForcesAngle);
-            BoltCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0) == 0 ? 2 : 1;
+            BoltCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", 0) == 0 ? 2 : 1;
             BoltCheck.BoltVerticalTopOffset[0] = 0.0;
             BoltCheck.BoltVerticalTopOffset[1] = getBoltRowsStartDistOffsetToBeam(BoltPattern, false);
             BoltCheck.BoltHorizontalLeftOffset[0] = 0.0;
@@ -826,7 +826,7 @@ namespace NAJointDesign
             dFyAngle = m_AngleMaterial.Fy;
             double dWebHeight = m_ProfilesData[0].H;
             bool bLegLenghtIsUnrestricted = true;
-            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", (int)0);
+            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", 0);
             if (nWeldedAt == 1 || nWeldedAt == 3)
             {
                 bLegLenghtIsUnrestricted = false;
@@ -843,7 +843,7 @@ namespace NAJointDesign
                             m_dfAngleLength,
                             dFuAngle, dFyAngle,
                             true);
-            AngleCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0) == 0 ? 2 : 1;
+            AngleCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", 0) == 0 ? 2 : 1;
 
             if (AngleCheck.Check(m_dfV_proj[nTorsorsIndex]) != CheckState.eOk)
             {
@@ -859,7 +859,7 @@ namespace NAJointDesign
             dFyAngle = m_AngleMaterial.Fy;
             double dWebHeight = m_ProfilesData[1].H;
             bool bLegLenghtIsUnrestricted = true;
-            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", (int)0);
+            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", 0);
             if (nWeldedAt == 2 || nWeldedAt == 3)
             {
                 bLegLenghtIsUnrestricted = false;
@@ -876,7 +876,7 @@ namespace NAJointDesign
                             m_dfAngleLength,
                             dFuAngle, dFyAngle,
                             false);
-            AngleCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0) == 0 ? 2 : 1;
+            AngleCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", 0) == 0 ? 2 : 1;
 
             if (AngleCheck.Check(m_dfV_proj[nTorsorsIndex]) != CheckState.eOk)
             {
@@ -889,7 +889,7 @@ namespace NAJointDesign
         {
             double dTw = m_ProfilesData[1].tw;
             bool bLegLenghtIsUnrestricted = true;
-            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", (int)0);
+            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", 0);
             if (nWeldedAt == 2 || nWeldedAt == 3)
             {
                 bLegLenghtIsUnrestricted = false;
@@ -921,8 +921,8 @@ namespace NAJointDesign
             double dH2 = m_ProfilesData[1].H;
             double dTw2 = m_ProfilesData[1].tw;
 
-            int nTopCope = (int)Utils.getJointParameter(m_joint, "TopCope", (int)0);
-            int nBottomCope = (int)Utils.getJointParameter(m_joint, "BottomCope", (int)0);
+            int nTopCope = (int)Utils.getJointParameter(m_joint, "TopCope", 0);
+            int nBottomCope = (int)Utils.getJointParameter(m_joint, "BottomCope", 0);
             if (nTopCope > 1)
             {
                 m_dfTopCopeDepth = 0.0;
@@ -1008,7 +1008,7 @@ namespace NAJointDesign
                             Thickness, Fu,
                             false);
 
-            CWeldCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0) == 0 ? 2 : 1;
+            CWeldCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", 0) == 0 ? 2 : 1;
             eJointStatus nRet = CWeldCheck.Check(Math.Sqrt(m_dfV[nTorsorsIndex] * m_dfV[nTorsorsIndex] + m_dfP[nTorsorsIndex] * m_dfP[nTorsorsIndex])) == CheckState.eOk ? eJointStatus.eJointStatus_Completed
                                                                        : eJointStatus.eJointStatus_Failed;
             // Weld sizes are recorded only on the first load case, so they are not repeated for
@@ -1037,7 +1037,7 @@ namespace NAJointDesign
             Fu[0] = m_AngleMaterial.Fu;
             Fu[1] = m_ProfilesData[1].Material.Fu;
 
-            int NoAngles = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0);
+            int NoAngles = (int)Utils.getJointParameter(m_joint, "NoAngles", 0);
             int nNrOfIdenticalConnections = NoAngles == 0 ? 2 : 1;
             bool bConnectFrontLeg = false;
             if (nNrOfIdenticalConnections == 2)
@@ -1079,7 +1079,7 @@ namespace NAJointDesign
             double dAngleLeft;
             double dAngleRight;
             getAngles(out dAngleLeft, out dAngleRight);
-            int nAngles = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0);
+            int nAngles = (int)Utils.getJointParameter(m_joint, "NoAngles", 0);
             // A square joint needs no eccentricity correction, so the angular coefficient stays
             // zero.
             if (Utils.Equals(dAngleLeft, (Math.PI / 2)))
@@ -1165,7 +1165,7 @@ namespace NAJointDesign
 
             double dBoltDiameter = m_dfBoltDiameter;
             double dEh = (double)Utils.getJointParameter(m_joint, "MainHorizBackMark", Utils.getUnitDependentValue(m_joint, 100.0, 101.6));
-            if (1 == (int)Utils.getJointParameter(m_joint, "HorizSetOutMain", (int)1))
+            if (1 == (int)Utils.getJointParameter(m_joint, "HorizSetOutMain", 1))
             {
                 // When set out from the web centre, the back mark loses the skewed web width and
                 // is halved to give the edge distance on one angle. For example, back mark 100, tw
@@ -1180,11 +1180,11 @@ namespace NAJointDesign
                 dEh -= dSecClearance / Math.Sin(dAngle);
             }
 
-            int nSCICOLS = (int)Utils.getJointParameter(m_joint, "NoBoltsMainHoriz", (int)1);
+            int nSCICOLS = (int)Utils.getJointParameter(m_joint, "NoBoltsMainHoriz", 1);
             double dEVT = (double)Utils.getJointParameter(m_joint, "VertEdgeDist", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
             double dEV1 = (double)Utils.getJointParameter(m_joint, "VertDistToFirstGr", Utils.getUnitDependentValue(m_joint, 75.0, 76.2));
             double dSCH = (double)Utils.getJointParameter(m_joint, "MainHorizSpacing", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
-            int nSCIROWM = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", (int)3);
+            int nSCIROWM = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", 3);
             // Stagger option 3 removes one row on the main side only. Option 4 does the same on
             // the secondary side.
             if (m_nBoltStagger == 3)
@@ -1192,15 +1192,15 @@ namespace NAJointDesign
                 nSCIROWM--;
             }
             double dSCVM1 = (double)Utils.getJointParameter(m_joint, "VertSpacingGr1", Utils.getUnitDependentValue(m_joint, 75.0, 76.2));
-            int nSCIROWM2 = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr2", (int)0);
+            int nSCIROWM2 = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr2", 0);
             double dSCVM2 = (double)Utils.getJointParameter(m_joint, "VertSpacingGr2", Utils.getUnitDependentValue(m_joint, 75.0, 76.2));
             double dEV = (double)Utils.getJointParameter(m_joint, "VertEndDist", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
             // This is the leg remaining beyond the last bolt column. For example, leg 75, eh 46,
             // spacing 50 and 1 column give 29; with 2 columns it gives -21.
             double dLegLengthOnMainModified = m_dfLegLengthOnMain - dEh - dSCH * (nSCICOLS - 1);
 
-            int nMainSlottedParts = (int)Utils.getJointParameter(m_joint, "MainSlottedParts", (int)0);
-            int nMainSlotDirection = (int)Utils.getJointParameter(m_joint, "MainSlotDirection", (int)0);
+            int nMainSlottedParts = (int)Utils.getJointParameter(m_joint, "MainSlottedParts", 0);
+            int nMainSlotDirection = (int)Utils.getJointParameter(m_joint, "MainSlotDirection", 0);
             double dMainSlotOffset = (double)Utils.getJointParameter(m_joint, "MainSlotOffset", 0.0);
             double dMainSlotLength = (double)Utils.getJointParameter(m_joint, "MainSlotLength", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
 
@@ -1265,7 +1265,7 @@ namespace NAJointDesign
                     BoltPattern.Hole.VertOffset[i] = 0.0;
                 }
             }
-            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", (int)0);
+            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", 0);
             // A welded main leg has no bolts. Zeroing the counts keeps later checks on this
             // pattern from counting any.
             if (nWeldedAt == 1 || nWeldedAt == 3)
@@ -1278,28 +1278,28 @@ namespace NAJointDesign
         {
             double dBoltDiameter = m_dfBoltDiameter;
             double dEh = (double)Utils.getJointParameter(m_joint, "SecHorizBackMark", Utils.getUnitDependentValue(m_joint, 65.0, 63.5));
-            if (1 == (int)Utils.getJointParameter(m_joint, "HorizSetOutSec", (int)0))
+            if (1 == (int)Utils.getJointParameter(m_joint, "HorizSetOutSec", 0))
             {
                 // Setting out from the beam end adds the cut back, so the edge distance is
                 // measured on the angle rather than the beam.
                 dEh += m_dfCutBack;
             }
-            int nSCICOLS = (int)Utils.getJointParameter(m_joint, "NoBoltsSecHoriz", (int)1);
+            int nSCICOLS = (int)Utils.getJointParameter(m_joint, "NoBoltsSecHoriz", 1);
             double dEVT = (double)Utils.getJointParameter(m_joint, "VertEdgeDist", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
             double dEV1 = (double)Utils.getJointParameter(m_joint, "VertDistToFirstGr", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
             double dSCH = (double)Utils.getJointParameter(m_joint, "SecHorizSpacing", Utils.getUnitDependentValue(m_joint, 75.0, 76.2));
-            int nSCIROWM = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", (int)3);
+            int nSCIROWM = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", 3);
             if (m_nBoltStagger == 4)
             {
                 nSCIROWM--;
             }
             double dSCVM1 = (double)Utils.getJointParameter(m_joint, "VertSpacingGr1", Utils.getUnitDependentValue(m_joint, 75.0, 76.2));
-            int nSCIROWM2 = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr2", (int)0);
+            int nSCIROWM2 = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr2", 0);
             double dSCVM2 = (double)Utils.getJointParameter(m_joint, "VertSpacingGr2", Utils.getUnitDependentValue(m_joint, 75.0, 76.2));
             double dEV = (double)Utils.getJointParameter(m_joint, "VertEndDist", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
             double dLegLengthOnSecModified = m_dfLegLengthOnSec - dEh - dSCH * (nSCICOLS - 1);
-            int nSecSlottedParts = (int)Utils.getJointParameter(m_joint, "SecSlottedParts", (int)0);
-            int nSecSlotDirection = (int)Utils.getJointParameter(m_joint, "SecSlotDirection", (int)0);
+            int nSecSlottedParts = (int)Utils.getJointParameter(m_joint, "SecSlottedParts", 0);
+            int nSecSlotDirection = (int)Utils.getJointParameter(m_joint, "SecSlotDirection", 0);
             double dSecSlotOffset = (double)Utils.getJointParameter(m_joint, "SecSlotOffset", 0.0);
             double dSecSlotLength = (double)Utils.getJointParameter(m_joint, "SecSlotLength", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
 
@@ -1354,7 +1354,7 @@ namespace NAJointDesign
                     BoltPattern.Hole.VertOffset[i] = 0.0;
                 }
             }
-            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", (int)0);
+            int nWeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", 0);
             // A welded secondary leg carries no bolts, so the pattern is emptied.
             if (nWeldedAt == 2 || nWeldedAt == 3)
             {
@@ -1370,8 +1370,8 @@ namespace NAJointDesign
         }
         private void computeAngleLength()
         {
-            m_dfAngleLength = (double)Utils.getJointParameter(m_joint, "AngleLength", (double)0.0);
-            int WeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", (int)0);
+            m_dfAngleLength = (double)Utils.getJointParameter(m_joint, "AngleLength", 0.0);
+            int WeldedAt = (int)Utils.getJointParameter(m_joint, "WeldedAt", 0);
             // The stored AngleLength is used only when both legs are welded and it is non-zero.
             // Otherwise the length is rebuilt from the bolt layout.
             if (m_dfAngleLength < 1E-06 || WeldedAt != 3)
@@ -1381,8 +1381,8 @@ namespace NAJointDesign
                 double dEV1 = (double)Utils.getJointParameter(m_joint, "VertDistToFirstGr", Utils.getUnitDependentValue(m_joint, 75.0, 76.2));
                 double dSCVM2 = (double)Utils.getJointParameter(m_joint, "VertSpacingGr2", Utils.getUnitDependentValue(m_joint, 75.0, 76.2));
                 double dEV = (double)Utils.getJointParameter(m_joint, "VertEndDist", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
-                int nSCIROWM = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", (int)3);
-                int nSCIROWM2 = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr2", (int)0);
+                int nSCIROWM = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", 3);
+                int nSCIROWM2 = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr2", 0);
 
                 // The length is built from end distance, edge distance and row spacings. For
                 // example, 3 rows at 75 with 50 at each end give 50 + 2 × 75 + 50 = 250.
@@ -1413,8 +1413,8 @@ namespace NAJointDesign
         private double getBoltRowsStartDistOffsetToBeam(RectangularBoltPattern BoltPattern, bool bMainBeam)
         {
             double dRet = 0.0;
-            int nRows = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", (int)3);
-            int nSetOut = (int)Utils.getJointParameter(m_joint, "VertSetOut", (int)0);
+            int nRows = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", 3);
+            int nSetOut = (int)Utils.getJointParameter(m_joint, "VertSetOut", 0);
             double dSetOutDist = (double)Utils.getJointParameter(m_joint, "VertSetOutDist", Utils.getUnitDependentValue(m_joint, 75.0, 76.2));
             if (bMainBeam)
             {
@@ -1592,7 +1592,7 @@ namespace NAJointDesign
 
             // When the cope top direction is opposite to the beam Z axis, top and bottom are
             // swapped so that top always refers to the upper side of the joint.
-            if ((int)Utils.getJointParameter(m_joint, "TopDir4CopeIsSameAsZAxisBeam", (int)1) == 0)
+            if ((int)Utils.getJointParameter(m_joint, "TopDir4CopeIsSameAsZAxisBeam", 1) == 0)
             {
                 double dTemp = m_dfBottomCopeLength;
                 m_dfBottomCopeLength = m_dfTopCopeLength;
@@ -1778,7 +1778,7 @@ namespace NAJointDesign
                 // called afterwards depend on them.
                 m_dfHoleTolerance = ASDefaultsProvider.Instance.GetDefaultDouble(401, "HoleTolerance");
                 m_dfBoltDiameter = (double)Utils.getJointParameter(m_joint, "BoltsDiameter", ASDefaultsProvider.Instance.GetDefaultDouble(401, "Diameter"));
-                m_nBoltStagger = (int)Utils.getJointParameter(m_joint, "BoltsStagger", (int)0);
+                m_nBoltStagger = (int)Utils.getJointParameter(m_joint, "BoltsStagger", 0);
                 m_dfCutBack = (double)Utils.getJointParameter(m_joint, "CutBack", Utils.getUnitDependentValue(m_joint, 10.0, 12.7));
             }
         }
@@ -1798,10 +1798,10 @@ namespace NAJointDesign
             m_dfBottomCopeLength = (double)Utils.getJointParameter(m_joint, "BottomCopeLength", 5.0);
             m_dfBottomCopeDepth = (double)Utils.getJointParameter(m_joint, "BottomCopeDepth", 10.0);
 
-            int nTopCopeSetting4Length = (int)Utils.getJointParameter(m_joint, "TopCopeSetting4Length", (int)1);
-            int nTopCopeSetting4Depth = (int)Utils.getJointParameter(m_joint, "TopCopeSetting4Depth", (int)1);
-            int nBottomCopeSetting4Length = (int)Utils.getJointParameter(m_joint, "BottomCopeSetting4Length", (int)1);
-            int nBottomCopeSetting4Depth = (int)Utils.getJointParameter(m_joint, "BottomCopeSetting4Depth", (int)1);
+            int nTopCopeSetting4Length = (int)Utils.getJointParameter(m_joint, "TopCopeSetting4Length", 1);
+            int nTopCopeSetting4Depth = (int)Utils.getJointParameter(m_joint, "TopCopeSetting4Depth", 1);
+            int nBottomCopeSetting4Length = (int)Utils.getJointParameter(m_joint, "BottomCopeSetting4Length", 1);
+            int nBottomCopeSetting4Depth = (int)Utils.getJointParameter(m_joint, "BottomCopeSetting4Depth", 1);
 
             bool bMainBeamRotated;
             Utils.isMainBeamRotated((IBeam)m_joint.InputObjects[0], (IBeam)m_joint.InputObjects[1], out bMainBeamRotated);
@@ -1870,8 +1870,8 @@ namespace NAJointDesign
                 }
             }
 
-            int nTopCope = (int)Utils.getJointParameter(m_joint, "TopCope", (int)0);
-            int nBottomCope = (int)Utils.getJointParameter(m_joint, "BottomCope", (int)0);
+            int nTopCope = (int)Utils.getJointParameter(m_joint, "TopCope", 0);
+            int nBottomCope = (int)Utils.getJointParameter(m_joint, "BottomCope", 0);
 
             // An unrotated main beam, or a rotated main beam with an unrotated secondary, takes
             // the cope only when the cope switch is on.
@@ -1923,7 +1923,7 @@ namespace NAJointDesign
             // Aligned copes are lengthened for the skew. The base length is widened by 1/sin, and
             // W2/2 × cot is added. For example, at 60° a 50 length with W2 200 gives 57.7 + 57.7 =
             // 115.5.
-            if ((int)Utils.getJointParameter(m_joint, "CopeAlignment", (int)0) == 1)
+            if ((int)Utils.getJointParameter(m_joint, "CopeAlignment", 0) == 1)
             {
                 double dLeft, dRight;
                 double dAngle;
@@ -2040,7 +2040,7 @@ namespace NAJointDesign
             {
                 m_joint.SetJointParam(dDiameter, "BoltsDiameter");
                 m_dfBoltDiameter = dDiameter;
-                int nSecBeamRows = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr2", (int)0);
+                int nSecBeamRows = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr2", 0);
                 // Group 2 rows are kept, so group 1 gets the remaining rows from the table total.
                 m_joint.SetJointParam(nRows - nSecBeamRows, "VertNoBoltsGr1");
                 m_joint.SetJointParam(1, "VertSetOut");
@@ -2074,7 +2074,7 @@ namespace NAJointDesign
             {
                 sChecking = "JCheck_BoltCheckingOnSecondary";
             }
-            int nPresizeRows = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", (int)3);
+            int nPresizeRows = (int)Utils.getJointParameter(m_joint, "VertNoBoltsGr1", 3);
             double dBoltDiameter = m_dfBoltDiameter;
             string sStandard = (string)Utils.getJointParameter(m_joint, "BoltsStandard", ASDefaultsProvider.Instance.GetDefaultString(401, "Norm"));
             string sSet = (string)Utils.getJointParameter(m_joint, "BoltsSet", ASDefaultsProvider.Instance.GetDefaultString(401, "Garnitur"));
@@ -2094,7 +2094,7 @@ namespace NAJointDesign
             double dCombinedForcesAngle = 0.0;
             if (!bBoltsOnMain)
             {
-                if ((int)Utils.getJointParameter(m_joint, "AlignToSlope", (int)0) == 0)
+                if ((int)Utils.getJointParameter(m_joint, "AlignToSlope", 0) == 0)
                 {
                     Utils.getCombinedForcesAngleAtSecondary((IBeam)m_joint.InputObjects[0], (IBeam)m_joint.InputObjects[1], false, m_dfP[nTorsorsIndex], m_dfV[nTorsorsIndex], out dCombinedForcesAngle);
                 }
@@ -2131,7 +2131,7 @@ namespace NAJointDesign
                                 m_DesignSystem,
                                 BoltPattern, Fu, Thickness, bBoltsOnMain, dCombinedForcesAngle);
                 BoltCheck.UsedForChecking = false;
-                BoltCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0) == 0 ? 2 : 1;
+                BoltCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", 0) == 0 ? 2 : 1;
                 BoltCheck.BoltVerticalTopOffset[0] = 0.0;
                 if (!bBoltsOnMain)
                 {
@@ -2236,7 +2236,7 @@ namespace NAJointDesign
                                 m_DesignSystem,
                                 BoltPattern, Fu, Thickness, bBoltsOnMain, dCombinedForcesAngle);
                 BoltCheck.UsedForChecking = false;
-                BoltCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0) == 0 ? 2 : 1;
+                BoltCheck.NumberOfIdenticalConnObjs = (int)Utils.getJointParameter(m_joint, "NoAngles", 0) == 0 ? 2 : 1;
                 BoltCheck.BoltVerticalTopOffset[0] = 0.0;
                 if (!bBoltsOnMain)
                 {
@@ -2341,7 +2341,7 @@ namespace NAJointDesign
             double[] Fu = new double[2];
             Thickness[0] = m_dfAngleThickness;
             Thickness[1] = bWeldOnMain ? m_ProfilesData[0].tw : m_ProfilesData[1].tw;
-            int NoAngles = (int)Utils.getJointParameter(m_joint, "NoAngles", (int)0);
+            int NoAngles = (int)Utils.getJointParameter(m_joint, "NoAngles", 0);
             int nNrOfIdenticalConnections = NoAngles == 0 ? 2 : 1;
             bool bConnectFrontLeg = false;
 
@@ -2527,7 +2527,7 @@ namespace NAJointDesign
 
             // With two angles the back mark spans both and is set from the web centre. With one
             // angle it is halved and set from the edge.
-            if (((int)Utils.getJointParameter(m_joint, "NoAngles", (int)0) == 0 ? 2 : 1) == 2)
+            if (((int)Utils.getJointParameter(m_joint, "NoAngles", 0) == 0 ? 2 : 1) == 2)
             {
                 m_joint.SetJointParam(dMainHorizBackMark, "MainHorizBackMark");
                 m_joint.SetJointParam(1, "HorizSetOutMain");
@@ -2582,11 +2582,11 @@ namespace NAJointDesign
                 m_dfBoltDiameter = (double)Utils.getJointParameter(m_joint, "BoltsDiameter", ASDefaultsProvider.Instance.GetDefaultDouble(401, "Diameter"));
                 double dTw = m_ProfilesData[1].tw;
                 double dEh = (double)Utils.getJointParameter(m_joint, "MainHorizBackMark", Utils.getUnitDependentValue(m_joint, 100.0, 101.6));
-                if (1 == (int)Utils.getJointParameter(m_joint, "HorizSetOutMain", (int)1))
+                if (1 == (int)Utils.getJointParameter(m_joint, "HorizSetOutMain", 1))
                 {
                     dEh = (dEh - (dTw * (1 / Math.Sin(dAngle)))) * 0.5;
                 }
-                int nSCICOLS = (int)Utils.getJointParameter(m_joint, "NoBoltsMainHoriz", (int)1);
+                int nSCICOLS = (int)Utils.getJointParameter(m_joint, "NoBoltsMainHoriz", 1);
                 double dSCH = (double)Utils.getJointParameter(m_joint, "MainHorizSpacing", Utils.getUnitDependentValue(m_joint, 50.0, 50.8));
                 double dLegLengthOnMainModified = m_dfLegLengthOnMain - dEh - dSCH * (nSCICOLS - 1);
                 double dPresLegLengthOnMain;

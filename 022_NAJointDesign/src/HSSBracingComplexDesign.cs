@@ -1656,9 +1656,9 @@ namespace NAJointDesign
                 }
                 else
                 {
-                    BoltPattern.IntermedDistCols[0] = (dfGaugeLineDist - dfInterfaceLineDist) / (double)2.0 - fillerData.dEndPlateWidthOffset1[nIndex] - fillerData.dOffset1PBM[nIndex];
+                    BoltPattern.IntermedDistCols[0] = (dfGaugeLineDist - dfInterfaceLineDist) / 2.0 - fillerData.dEndPlateWidthOffset1[nIndex] - fillerData.dOffset1PBM[nIndex];
                     BoltPattern.IntermedDistCols[1] = dfInterfaceLineDist;
-                    BoltPattern.IntermedDistCols[2] = (dfGaugeLineDist - dfInterfaceLineDist) / (double)2.0 - fillerData.dEndPlateWidthOffset1[nIndex] + fillerData.dOffset1PBM[nIndex];
+                    BoltPattern.IntermedDistCols[2] = (dfGaugeLineDist - dfInterfaceLineDist) / 2.0 - fillerData.dEndPlateWidthOffset1[nIndex] + fillerData.dOffset1PBM[nIndex];
                 }
             }
             else
@@ -1723,10 +1723,10 @@ namespace NAJointDesign
             {
                 if (fillerData.nClipAngleBoltStagger[nIndex] == 1)
                 {
-                    BoltPattern.IntermedDistRows[0] = fillerData.dClipAngleSpacing[nIndex] / (double)2.0 + fillerData.dClipAngleEdgeDistance1[nIndex];
+                    BoltPattern.IntermedDistRows[0] = fillerData.dClipAngleSpacing[nIndex] / 2.0 + fillerData.dClipAngleEdgeDistance1[nIndex];
                     for (int i = 1; i < fillerData.nClipAngleNumberOfBolts[nIndex]; ++i)
                         BoltPattern.IntermedDistRows[i] = fillerData.dClipAngleSpacing[nIndex];
-                    BoltPattern.IntermedDistRows[fillerData.nClipAngleNumberOfBolts[nIndex]] = fillerData.dClipAngleSpacing[nIndex] / (double)2.0 + fillerData.dClipAngleEdgeDistance2[nIndex];
+                    BoltPattern.IntermedDistRows[fillerData.nClipAngleNumberOfBolts[nIndex]] = fillerData.dClipAngleSpacing[nIndex] / 2.0 + fillerData.dClipAngleEdgeDistance2[nIndex];
 
                 }
                 else if (fillerData.nClipAngleBoltStagger[nIndex] == 3)
@@ -1734,10 +1734,10 @@ namespace NAJointDesign
                     // Stagger 3 uses one bolt fewer, so the pattern is rebuilt with n−1 rows.
                     BoltPattern = new RectangularBoltPattern(m_DesignSystem, fillerData.nClipAngleNumberOfBolts[nIndex] - 1, 1,
                         fillerData.dBoltsDiameterMembersConnection, fillerData.nClipAngleNumberOfAngles[nIndex] == 0 ? 3 : 2);
-                    BoltPattern.IntermedDistRows[0] = fillerData.dClipAngleSpacing[nIndex] / (double)2.0 + fillerData.dClipAngleEdgeDistance1[nIndex];
+                    BoltPattern.IntermedDistRows[0] = fillerData.dClipAngleSpacing[nIndex] / 2.0 + fillerData.dClipAngleEdgeDistance1[nIndex];
                     for (int i = 1; i < fillerData.nClipAngleNumberOfBolts[nIndex] - 1; ++i)
                         BoltPattern.IntermedDistRows[i] = fillerData.dClipAngleSpacing[nIndex];
-                    BoltPattern.IntermedDistRows[fillerData.nClipAngleNumberOfBolts[nIndex] - 1] = fillerData.dClipAngleSpacing[nIndex] / (double)2.0 + fillerData.dClipAngleEdgeDistance2[nIndex];
+                    BoltPattern.IntermedDistRows[fillerData.nClipAngleNumberOfBolts[nIndex] - 1] = fillerData.dClipAngleSpacing[nIndex] / 2.0 + fillerData.dClipAngleEdgeDistance2[nIndex];
                 }
                 else
                 {
@@ -1814,20 +1814,20 @@ namespace NAJointDesign
                 // leg.
                 if (fillerData.nClipAngleBoltStagger[nIndex] == 2)
                 {
-                    BoltPattern.IntermedDistRows[0] = fillerData.dClipAngleSpacing[nIndex] / (double)2.0 + fillerData.dClipAngleEdgeDistance1[nIndex];
+                    BoltPattern.IntermedDistRows[0] = fillerData.dClipAngleSpacing[nIndex] / 2.0 + fillerData.dClipAngleEdgeDistance1[nIndex];
                     for (int i = 1; i < fillerData.nClipAngleNumberOfBolts[nIndex]; ++i)
                         BoltPattern.IntermedDistRows[i] = fillerData.dClipAngleSpacing[nIndex];
-                    BoltPattern.IntermedDistRows[fillerData.nClipAngleNumberOfBolts[nIndex]] = fillerData.dClipAngleSpacing[nIndex] / (double)2.0 + fillerData.dClipAngleEdgeDistance2[nIndex];
+                    BoltPattern.IntermedDistRows[fillerData.nClipAngleNumberOfBolts[nIndex]] = fillerData.dClipAngleSpacing[nIndex] / 2.0 + fillerData.dClipAngleEdgeDistance2[nIndex];
 
                 }
                 else if (fillerData.nClipAngleBoltStagger[nIndex] == 4)
                 {
                     BoltPattern = new RectangularBoltPattern(m_DesignSystem, fillerData.nClipAngleNumberOfBolts[nIndex] - 1, 1,
                         fillerData.dBoltsDiameterMembersConnection, fillerData.nClipAngleNumberOfAngles[nIndex] == 0 ? 3 : 2);
-                    BoltPattern.IntermedDistRows[0] = fillerData.dClipAngleSpacing[nIndex] / (double)2.0 + fillerData.dClipAngleEdgeDistance1[nIndex];
+                    BoltPattern.IntermedDistRows[0] = fillerData.dClipAngleSpacing[nIndex] / 2.0 + fillerData.dClipAngleEdgeDistance1[nIndex];
                     for (int i = 1; i < fillerData.nClipAngleNumberOfBolts[nIndex] - 1; ++i)
                         BoltPattern.IntermedDistRows[i] = fillerData.dClipAngleSpacing[nIndex];
-                    BoltPattern.IntermedDistRows[fillerData.nClipAngleNumberOfBolts[nIndex] - 1] = fillerData.dClipAngleSpacing[nIndex] / (double)2.0 + fillerData.dClipAngleEdgeDistance2[nIndex];
+                    BoltPattern.IntermedDistRows[fillerData.nClipAngleNumberOfBolts[nIndex] - 1] = fillerData.dClipAngleSpacing[nIndex] / 2.0 + fillerData.dClipAngleEdgeDistance2[nIndex];
                 }
                 else
                 {

@@ -339,10 +339,10 @@ namespace NAJointDesign
 
             // design/check each force
 
-            int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", (int)2);
-            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", (int)2);
-            int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", (int)0);
-            int nWeldLocationToSecBeam = (int)Utils.getJointParameter(m_joint, "WeldLocationToSecBeam", (int)0);
+            int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", 2);
+            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", 2);
+            int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", 0);
+            int nWeldLocationToSecBeam = (int)Utils.getJointParameter(m_joint, "WeldLocationToSecBeam", 0);
             for (int csn = 0; csn < m_sCaseName.Length; csn++)
             {
                 Report.AddLoadCase(GenericString.Format(Prompts.Instance["LoadingCaseName"], m_sCaseName[csn]));
@@ -431,7 +431,7 @@ namespace NAJointDesign
             SetPresizeValues(out BoltPattern);
 
             m_bRedoAllChecking = false;
-            int nWeldLocationToSecBeam = (int)Utils.getJointParameter(m_joint, "WeldLocationToSecBeam", (int)0);
+            int nWeldLocationToSecBeam = (int)Utils.getJointParameter(m_joint, "WeldLocationToSecBeam", 0);
             // run the check
             do
             {
@@ -456,9 +456,9 @@ namespace NAJointDesign
 
                 UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "NAShearPlateNew_NSAModule");
 
-                int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", (int)2);
-                int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", (int)2);
-                int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", (int)0);
+                int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", 2);
+                int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", 2);
+                int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", 0);
 
                 // design/check each force
 
@@ -561,7 +561,7 @@ namespace NAJointDesign
                 // The table distance is taken to the first bolt, so the Gr1 start distance is
                 // taken off to get the set-out for layout 0.
                 m_joint.SetJointParam(dfVerticalDistance - Gr1VertStartDist, "VertSetOutDist");
-                int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", (int)0);
+                int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", 0);
                 // Gr2 lines are kept, so Gr1 gets the remainder of the table line count.
                 m_joint.SetJointParam(nNumberOfLines - nNoLinesGr2, "Gr1NoLines");
             }
@@ -591,10 +591,10 @@ namespace NAJointDesign
         /// </summary>
         private void computePlateHeightAtMainFace(bool bUsedForCheck)
         {
-            int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", (int)2);
-            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", (int)2);
-            int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", (int)0);
-            int nNoChamfers = (int)Utils.getJointParameter(m_joint, "NoChamfers", (int)0);
+            int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", 2);
+            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", 2);
+            int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", 0);
+            int nNoChamfers = (int)Utils.getJointParameter(m_joint, "NoChamfers", 0);
             // With no bolts the weld length parameter is used in place of the bolt height. The
             // switch below still adjusts it.
             if (nNoHoriz == 0 || (nNoLinesGr1 + nNoLinesGr2) == 0)
@@ -608,9 +608,9 @@ namespace NAJointDesign
             double dfVertSetOutDist = (double)Utils.getJointParameter(m_joint, "VertSetOutDist", Utils.getUnitDependentValue(m_joint, 30, 25.4));
             double dfGr1VertStartDist = (double)Utils.getJointParameter(m_joint, "Gr1VertStartDist", Utils.getUnitDependentValue(m_joint, 50, 50.8));
 
-            int nPlateType = (int)Utils.getJointParameter(m_joint, "PlateType", (int)0);
-            int nVertLayout = (int)Utils.getJointParameter(m_joint, "VertLayout", (int)0);
-            int nPlateCornerFinish = (int)Utils.getJointParameter(m_joint, "PlateCornerFinish", (int)3);
+            int nPlateType = (int)Utils.getJointParameter(m_joint, "PlateType", 0);
+            int nVertLayout = (int)Utils.getJointParameter(m_joint, "VertLayout", 0);
+            int nPlateCornerFinish = (int)Utils.getJointParameter(m_joint, "PlateCornerFinish", 3);
             // PlateCornerFinish 0 sizes the corner from the main beam root radius.
             if (nPlateCornerFinish == 0) { dfCornerSize = m_ProfilesData[0].R; }
 
@@ -735,7 +735,7 @@ namespace NAJointDesign
             ALCheck.ObjectIsPlate = true;
             // ChangeSide values above 1 mean plates on both sides, so the load is shared by two
             // identical objects.
-            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", (int)0) > 1)
+            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", 0) > 1)
                 ALCheck.NumberOfIdenticalConnObjs = 2;
             else ALCheck.NumberOfIdenticalConnObjs = 1;
 
@@ -778,7 +778,7 @@ namespace NAJointDesign
                 new UnitsManager(m_joint.Units), Report,
                 m_NAStandard, m_DesignSystem, _dfPlateHeightAtMainFace, dfWeldThick, m_dfFEXX, _nWeldCombiningMode, _thickness, _fu, false);
 
-            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", (int)0) > 1)
+            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", 0) > 1)
                 WSCheck.NumberOfIdenticalConnObjs = 2;
             else WSCheck.NumberOfIdenticalConnObjs = 1;
 
@@ -853,7 +853,7 @@ namespace NAJointDesign
                     new UnitsManager(m_joint.Units), tempReport,
                     m_NAStandard, m_DesignSystem, _dfPlateHeightAtMainFace, dfWeldThick, m_dfFEXX, _nWeldCombiningMode, _thickness, _fu, false);
 
-                if ((int)Utils.getJointParameter(m_joint, "ChangeSide", (int)0) > 1)
+                if ((int)Utils.getJointParameter(m_joint, "ChangeSide", 0) > 1)
                     WSCheck.NumberOfIdenticalConnObjs = 2;
                 else WSCheck.NumberOfIdenticalConnObjs = 1;
 
@@ -881,7 +881,7 @@ namespace NAJointDesign
                 WeldStrengthCheck WSCheck = new WeldStrengthCheck(NAJoints.ShearPlate, new UnitsManager(m_joint.Units), tempReport,
                     m_NAStandard, m_DesignSystem, _dfPlateHeightAtMainFace, dfginWeldThick, m_dfFEXX, _nWeldCombiningMode, _thickness, _fu, false);
 
-                if ((int)Utils.getJointParameter(m_joint, "ChangeSide", (int)0) > 1)
+                if ((int)Utils.getJointParameter(m_joint, "ChangeSide", 0) > 1)
                     WSCheck.NumberOfIdenticalConnObjs = 2;
                 else WSCheck.NumberOfIdenticalConnObjs = 1;
 
@@ -942,7 +942,7 @@ namespace NAJointDesign
 
             // Two-sided plates set the begin-to-end flag for the weld check.
             bool m_bGeginToTheEnd = false;
-            int nChangeSide = (int)Utils.getJointParameter(m_joint, "ChangeSide", (int)0) > 1 ? 2 : 1;
+            int nChangeSide = (int)Utils.getJointParameter(m_joint, "ChangeSide", 0) > 1 ? 2 : 1;
             if (nChangeSide > 1) { m_bGeginToTheEnd = true; }
 
             WeldStrengthCheck WSCheck = new WeldStrengthCheck(NAJoints.ShearPlate,
@@ -1002,7 +1002,7 @@ namespace NAJointDesign
             int _nProccessIndex = 0;
 
             bool m_bGeginToTheEnd = false;
-            int nChangeSide = (int)Utils.getJointParameter(m_joint, "ChangeSide", (int)0) > 1 ? 2 : 1;
+            int nChangeSide = (int)Utils.getJointParameter(m_joint, "ChangeSide", 0) > 1 ? 2 : 1;
             if (nChangeSide > 1) { m_bGeginToTheEnd = true; }
             JointDesignReport tempReport = new JointDesignReport(new UnitsManager(m_joint.Units));
             tempReport.Name = Prompts.Instance["CurrentReport"]; tempReport.AddLoadCase("");
@@ -1087,8 +1087,8 @@ namespace NAJointDesign
             double _h_w = m_ProfilesData[1].H;
             double _tW1 = m_ProfilesData[1].tw;
 
-            int nTOP_COPE = (int)Utils.getJointParameter(m_joint, "TopCope", (int)0);
-            int nBOTTOM_COPE = (int)Utils.getJointParameter(m_joint, "BottomCope", (int)0);
+            int nTOP_COPE = (int)Utils.getJointParameter(m_joint, "TopCope", 0);
+            int nBOTTOM_COPE = (int)Utils.getJointParameter(m_joint, "BottomCope", 0);
 
             // Cope flags above 1 clear the stored cope values here too. This changes the fields
             // used by the later cases.
@@ -1123,9 +1123,9 @@ namespace NAJointDesign
         {
             double _tW1 = m_ProfilesData[1].tw; double _L1 = 0;
 
-            int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", (int)2);
-            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", (int)2);
-            int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", (int)0);
+            int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", 2);
+            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", 2);
+            int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", 0);
             // With no bolts, the plate length is the weld length; otherwise it is the sum of the
             // row distances.
             if (nNoHoriz == 0 || (nNoLinesGr1 + nNoLinesGr2) == 0)
@@ -1137,7 +1137,7 @@ namespace NAJointDesign
             Report.AddChapter(Prompts.Instance["JCheck_PlateChecking"]);
             PlateStrengthCheck SPCheck = new PlateStrengthCheck(new UnitsManager(m_joint.Units), Report,
                 m_NAStandard, BoltPattern, m_DesignSystem, m_dfPlateThickness, _tW1, _L1, m_PlateMaterial);
-            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", (int)0) > 1)
+            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", 0) > 1)
                 SPCheck.NumberOfIdenticalConnObjs = 2;
             else SPCheck.NumberOfIdenticalConnObjs = 1;
 
@@ -1155,9 +1155,9 @@ namespace NAJointDesign
 
             double _L1 = 0;
 
-            int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", (int)2);
-            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", (int)2);
-            int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", (int)0);
+            int nNoHoriz = (int)Utils.getJointParameter(m_joint, "HorizNoBolts", 2);
+            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", 2);
+            int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", 0);
             if (nNoHoriz == 0 || (nNoLinesGr1 + nNoLinesGr2) == 0)
             {
                 _L1 = (double)Utils.getJointParameter(m_joint, "WeldLengthIfNoBolts", 100d);
@@ -1220,13 +1220,13 @@ namespace NAJointDesign
             _F1FU[0] = m_PlateMaterial.Fu; _F1FU[1] = m_ProfilesData[1].Material.Fu;
 
             int _nWeldCombiningMode = 1;
-            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", (int)0) > 1)
+            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", 0) > 1)
                 _nWeldCombiningMode = 2;
 
             // The combined force angle depends on whether the bolts line up with the secondary
             // beam or the main beam.
             double dfAngle = 0;
-            if ((int)Utils.getJointParameter(m_joint, "BoltsAlignment", (int)0) == 0)
+            if ((int)Utils.getJointParameter(m_joint, "BoltsAlignment", 0) == 0)
             {
                 Utils.getCombinedForcesAngleAtSecondary((IBeam)m_joint.InputObjects[0], (IBeam)m_joint.InputObjects[1], false, m_dfP[nTorsorsIndex], m_dfV[nTorsorsIndex], out dfAngle);
             }
@@ -1264,9 +1264,9 @@ namespace NAJointDesign
         {
             eJointStatus nJointStatus = eJointStatus.STATUS_SAFE;
             double[] _F1FU = new double[2]; double[] _thickness = new double[2];
-            int nGr1NoLines = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", (int)2);
+            int nGr1NoLines = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", 2);
             double _nBoltDiameter = m_dfBoltDiameter;
-            int nBoltAlignment = (int)Utils.getJointParameter(m_joint, "BoltsAlignment", (int)0);
+            int nBoltAlignment = (int)Utils.getJointParameter(m_joint, "BoltsAlignment", 0);
 
             string sBoltsStandard = (string)Utils.getJointParameter(m_joint, "BoltsStandard", ASDefaultsProvider.Instance.GetDefaultString(401, "Norm"));
             string sBoltsSet = (string)Utils.getJointParameter(m_joint, "BoltsSet", ASDefaultsProvider.Instance.GetDefaultString(401, "Garnitur"));
@@ -1276,7 +1276,7 @@ namespace NAJointDesign
             _F1FU[0] = m_PlateMaterial.Fu; _F1FU[1] = m_ProfilesData[1].Material.Fu;
 
             int _nWeldCombiningMode = 1;
-            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", (int)0) > 1)
+            if ((int)Utils.getJointParameter(m_joint, "ChangeSide", 0) > 1)
                 _nWeldCombiningMode = 2;
             bool bPresizeThickness = true;
             double dfAngle = 0;
@@ -1373,12 +1373,12 @@ namespace NAJointDesign
             // bolt group when the beam and the bolts are checked.
             double Delta = 0.0; var secBeamHeight = m_ProfilesData[1].H;
 
-            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", (int)2);
+            int nNoLinesGr1 = (int)Utils.getJointParameter(m_joint, "Gr1NoLines", 2);
             double dfGr1VertStartDist = (double)Utils.getJointParameter(m_joint, "Gr1VertStartDist", 50d);
-            int nVertLayout = (int)Utils.getJointParameter(m_joint, "VertLayout", (int)0);
+            int nVertLayout = (int)Utils.getJointParameter(m_joint, "VertLayout", 0);
             double dfVertSetOutDist = (double)Utils.getJointParameter(m_joint, "VertSetOutDist", Utils.getUnitDependentValue(m_joint, 30, 25.4));
-            int nBoltsAlignment = (int)Utils.getJointParameter(m_joint, "BoltsAlignment", (int)0);
-            int nPlateDimensionsOption = (int)Utils.getJointParameter(m_joint, "PlateDimensions", (int)0);
+            int nBoltsAlignment = (int)Utils.getJointParameter(m_joint, "BoltsAlignment", 0);
+            int nPlateDimensionsOption = (int)Utils.getJointParameter(m_joint, "PlateDimensions", 0);
             switch (nVertLayout)
             {
                 case 0:
@@ -1590,7 +1590,7 @@ namespace NAJointDesign
                     double y1Distance = (double)Utils.getJointParameter(m_joint, "Gr1VertStartDist", 50d);
                     double y2Distance = (double)Utils.getJointParameter(m_joint, "Gr2VertStartDist", 50d);
                     double y1IntermedDistance = (double)Utils.getJointParameter(m_joint, "Gr1VertIntermedDist", 100d);
-                    int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", (int)0);
+                    int nNoLinesGr2 = (int)Utils.getJointParameter(m_joint, "Gr2NoLines", 0);
                     double y2IntermedDistance = (double)Utils.getJointParameter(m_joint, "Gr2VertIntermedDist", 100d);
 
                     // Half of the total bolt group height plus the Gr1 start distance. Example: 3
@@ -1638,7 +1638,7 @@ namespace NAJointDesign
             // The default edge distance is 1.5 times the hole size. Example: a 16 bolt with hole
             // tolerance 2 gives 1.5 × 20 = 30.
             double _evL = (double)Utils.getJointParameter(m_joint, "HorizEdgeDistStart", 1.5 * (_nDBolt + 2 * m_dfHoleTolerance));
-            int nLayoutType = (int)Utils.getJointParameter(m_joint, "HorizLayout", (int)0); ;// support, offset, flush
+            int nLayoutType = (int)Utils.getJointParameter(m_joint, "HorizLayout", 0); ;// support, offset, flush
             // HorizLayout 1 measures the first column from the main beam face, so the cut-back
             // distance is added to the edge distance.
             if (1 == nLayoutType)
@@ -1664,14 +1664,14 @@ namespace NAJointDesign
             double _sv1 = (double)Utils.getJointParameter(m_joint, "Gr2VertIntermedDist", 100d);
             double _ehB = (double)Utils.getJointParameter(m_joint, "VertEndDist", 50d);
             double _EvL = (double)Utils.getJointParameter(m_joint, "HorizEdgeDistEnd", 1.5 * (_nDBolt + 2 * m_dfHoleTolerance));
-            int nSlottedPart = (int)Utils.getJointParameter(m_joint, "SlottedPart", (int)0);
-            int nSlottedDir = (int)Utils.getJointParameter(m_joint, "SlotDirection", (int)0);
+            int nSlottedPart = (int)Utils.getJointParameter(m_joint, "SlottedPart", 0);
+            int nSlottedDir = (int)Utils.getJointParameter(m_joint, "SlotDirection", 0);
             double dfSlottedOffset = (double)Utils.getJointParameter(m_joint, "SlotOffset", (double)0);
             double dfSlottedDst = (double)Utils.getJointParameter(m_joint, "SlotLength", Utils.getUnitDependentValue(m_joint, 50, 50.8));
 
-            int nHoleToleranceType = (int)Utils.getJointParameter(m_joint, "HoleToleranceType", (int)0);
-            double hl_0 = (double)Utils.getJointParameter(m_joint, "HoleTolerancePlate", (int)0);
-            double hl_1 = (double)Utils.getJointParameter(m_joint, "HoleToleranceBeam", (int)0);
+            int nHoleToleranceType = (int)Utils.getJointParameter(m_joint, "HoleToleranceType", 0);
+            double hl_0 = (double)Utils.getJointParameter(m_joint, "HoleTolerancePlate", 0);
+            double hl_1 = (double)Utils.getJointParameter(m_joint, "HoleToleranceBeam", 0);
             // HoleToleranceType 0 uses the global tolerance for both parts. Type 1 keeps the plate
             // value and type 2 keeps the beam value.
             if (nHoleToleranceType == 0)
@@ -1855,7 +1855,7 @@ namespace NAJointDesign
             double dfMainBeamB = m_ProfilesData[0].W;
             double dfMainBeamTW = m_ProfilesData[0].tw;
 
-            int nCutBackLayout = (int)Utils.getJointParameter(m_joint, "CutBackLayout", (int)1);
+            int nCutBackLayout = (int)Utils.getJointParameter(m_joint, "CutBackLayout", 1);
 
             bool isRotated;
             Utils.isMainBeamRotated(mainBeam, secBeam, out isRotated, true);
@@ -1891,8 +1891,8 @@ namespace NAJointDesign
         /// </summary>
         private void computeCopeData()
         {
-            int nTOP_COPE = (int)Utils.getJointParameter(m_joint, "TopCope", (int)0);
-            int nBOTTOM_COPE = (int)Utils.getJointParameter(m_joint, "BottomCope", (int)0);
+            int nTOP_COPE = (int)Utils.getJointParameter(m_joint, "TopCope", 0);
+            int nBOTTOM_COPE = (int)Utils.getJointParameter(m_joint, "BottomCope", 0);
 
             var mainBeam = (IBeam)m_joint.InputObjects[0];
             var secBeam = (IBeam)m_joint.InputObjects[1];
@@ -1913,10 +1913,10 @@ namespace NAJointDesign
             m_dfBottomCopeLength = (double)Utils.getJointParameter(m_joint, "BottomCopeLength", 5d);
             m_dfBottomCopeDepth = (double)Utils.getJointParameter(m_joint, "BottomCopeDepth", 10d);
 
-            int nTopCopeSetting4Length = (int)Utils.getJointParameter(m_joint, "TopCopeSetting4Length", (int)1);
-            int nTopCopeSetting4Depth = (int)Utils.getJointParameter(m_joint, "TopCopeSetting4Depth", (int)1);
-            int nBottomCopeSetting4Length = (int)Utils.getJointParameter(m_joint, "BottomCopeSetting4Length", (int)1);
-            int nBottomCopeSetting4Depth = (int)Utils.getJointParameter(m_joint, "BottomCopeSetting4Depth", (int)1);
+            int nTopCopeSetting4Length = (int)Utils.getJointParameter(m_joint, "TopCopeSetting4Length", 1);
+            int nTopCopeSetting4Depth = (int)Utils.getJointParameter(m_joint, "TopCopeSetting4Depth", 1);
+            int nBottomCopeSetting4Length = (int)Utils.getJointParameter(m_joint, "BottomCopeSetting4Length", 1);
+            int nBottomCopeSetting4Depth = (int)Utils.getJointParameter(m_joint, "BottomCopeSetting4Depth", 1);
             bool isRotated;
             Utils.isMainBeamRotated(mainBeam, secBeam, out isRotated, true);
 

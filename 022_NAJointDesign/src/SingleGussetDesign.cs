@@ -2240,7 +2240,7 @@ namespace NAJointDesign
             // The moment arm runs from the gussetOrigin returned by CalculateGussetPoly to the
             // midpoint of the polygon's first and last vertices. This assumes the polygon starts
             // and ends on the column face, which holds for every nChamfer case except 3.
-            Utils.getMiddlePoint(gussetPoly.Vertices[(int)0], gussetPoly.Vertices[(int)(gussetPoly.Vertices.Count - 1)], out middlePoint);
+            Utils.getMiddlePoint(gussetPoly.Vertices[0], gussetPoly.Vertices[(int)(gussetPoly.Vertices.Count - 1)], out middlePoint);
             double dfMomentArm = middlePoint.DistanceTo(gussetOrigin);
             double dfWeldAngle = ((IBeam)((IAstObjectsArr)((StressModuleJoint)m_joint).InputObjects)[0]).PhysicalCSMid.XAxis.GetAngle(xAxis);
             // The angle is folded into [0, PI/2], so cosine and sine are never negative. The force
@@ -2251,7 +2251,7 @@ namespace NAJointDesign
             }
             // Cached for later weld and plate checks, which read it as the default gusset length
             // at the column. Those checks therefore depend on this method running first.
-            m_dGussetLengthAtColumn = gussetPoly.Vertices[(int)0].DistanceTo(gussetPoly.Vertices[(int)(gussetPoly.Vertices.Count - 1)]);
+            m_dGussetLengthAtColumn = gussetPoly.Vertices[0].DistanceTo(gussetPoly.Vertices[(int)(gussetPoly.Vertices.Count - 1)]);
 
             for (int i = 0; i < m_sCaseName.Length; ++i)
             {
@@ -2392,11 +2392,11 @@ namespace NAJointDesign
 
                 if (EdgesIntersectionPoints.Count > 0)
                 {
-                    double distanceStart = EdgesIntersectionPoints[(int)0].DistanceTo(gussetOrigin);
+                    double distanceStart = EdgesIntersectionPoints[0].DistanceTo(gussetOrigin);
                     double distanceEnd = EdgesIntersectionPoints[(int)(EdgesIntersectionPoints.Count - 1)].DistanceTo(gussetOrigin);
                     if (distanceStart > distanceEnd)
                     {
-                        IntersectionPoint.setFrom(EdgesIntersectionPoints[(int)0]);
+                        IntersectionPoint.setFrom(EdgesIntersectionPoints[0]);
                     }
                     else
                     {
