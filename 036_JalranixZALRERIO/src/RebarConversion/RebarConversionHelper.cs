@@ -445,7 +445,7 @@ namespace Jalranix.ZALRERIO.RebarConversion
       var ret = new List<CFSConstraints>();
 
       //
-      // Read in via Config file #71422
+      // Read in via Config file
       //
       ItCfgNode nodeMarkParams = ItConfig.getNode(doc, ItConfig.formatConfigNodePath("CFSTypesParameters"));
 
@@ -706,7 +706,6 @@ namespace Jalranix.ZALRERIO.RebarConversion
       }
 
       // We only update user about the hook warning if CFS is created
-      // requested in #66018
       if (hasHooksOrCouplers && cfsElementId.isValid())
       {
         ItFailures.PostFailure(ItFailures.ConvertToCFSHookOrCouplersWarning, ElementId.InvalidElementId);
