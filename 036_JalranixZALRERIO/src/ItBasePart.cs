@@ -78,7 +78,7 @@ namespace Jalranix.ZALRERIO
             // Stores a deep clone, so later changes to the caller's object do not reach this
             // record. This also applies when the serializer sets the value. The getter returns the
             // stored instance itself.
-            m_reinfTypeArea = value != null ? value.DeepClone() : (ItReinfTypeArea)null;
+            m_reinfTypeArea = value != null ? value.DeepClone() : null;
          }
       }
    }

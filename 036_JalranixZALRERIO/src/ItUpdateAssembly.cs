@@ -16,16 +16,16 @@ public class ItUpdateAssembly : ItUpdate
     {
         // Sorted by the element id comparer, so each id is held once and iteration order is
         // stable.
-        this.CreatorNewElements = new SortedSet<ElementId>((IComparer<ElementId>)RvtComparer.ElementIdComparer);
+        this.CreatorNewElements = new SortedSet<ElementId>(RvtComparer.ElementIdComparer);
     }
 
     public ItUpdate.Result refreshMassWidthLengthParams(ItToDo todo)
     {
         // Nothing to update means no transaction is opened at all, so the undo list gets no empty
         // entry.
-        if (((IEnumerable<ElementId>)todo.assembliesContainer.AssembliesToUpdate).none<ElementId>())
+        if (todo.assembliesContainer.AssembliesToUpdate.none<ElementId>())
             return ItUpdate.Result.Ok;
-        using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("ZALRERIO SetAssemblyParameters"), (IFailuresPreprocessor)null))
+        using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("ZALRERIO SetAssemblyParameters"), null))
         {
             try
             {
@@ -46,9 +46,9 @@ public class ItUpdateAssembly : ItUpdate
 
     public ItUpdate.Result renameAssemblies(ItToDo todo)
     {
-        if (((IEnumerable<ElementId>)todo.assembliesContainer.AssembliesToUpdate).none<ElementId>())
+        if (todo.assembliesContainer.AssembliesToUpdate.none<ElementId>())
             return ItUpdate.Result.Ok;
-        using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("ZALRERIO SetAssemblyParameters"), (IFailuresPreprocessor)null))
+        using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("ZALRERIO SetAssemblyParameters"), null))
         {
             try
             {

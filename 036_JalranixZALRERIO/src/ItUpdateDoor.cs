@@ -26,22 +26,19 @@ public class ItUpdateDoor(Document doc) : ItUpdateOpeningBase(doc)
             // this order; ids from all of them are returned together.
             if (itDoor.reinfTypeOpening != null)
             {
-                IEnumerable<ElementId> elementIds = itDoor.reinfTypeOpening.createReinforcement(familyInstance, wall);
-                elementIdList.AddRange(elementIds);
+                elementIdList.AddRange(itDoor.reinfTypeOpening.createReinforcement(familyInstance, wall));
             }
             if (itDoor.reinfTypeLintel != null)
             {
-                IEnumerable<ElementId> elementIds = itDoor.reinfTypeLintel.createReinforcement(familyInstance, wall);
-                elementIdList.AddRange(elementIds);
+                elementIdList.AddRange(itDoor.reinfTypeLintel.createReinforcement(familyInstance, wall));
             }
             if (itDoor.reinfTypeLintelGirder != null)
             {
-                IEnumerable<ElementId> elementIds = itDoor.reinfTypeLintelGirder.createReinforcement(familyInstance, wall);
-                elementIdList.AddRange(elementIds);
+                elementIdList.AddRange(itDoor.reinfTypeLintelGirder.createReinforcement(familyInstance, wall));
             }
         }
         else
             return Enumerable.Empty<ElementId>();
-        return (IEnumerable<ElementId>)elementIdList;
+        return elementIdList;
     }
 }

@@ -26,22 +26,19 @@ public class ItUpdateOpening(Document doc) : ItUpdateOpeningBase(doc)
             // and each adds its own ids.
             if (itOpening.reinfTypeOpening != null)
             {
-                IEnumerable<ElementId> elementIds = itOpening.reinfTypeOpening.createReinforcement(opening, wall);
-                elementIdList.AddRange(elementIds);
+                elementIdList.AddRange(itOpening.reinfTypeOpening.createReinforcement(opening, wall));
             }
             if (itOpening.reinfTypeLintel != null)
             {
-                IEnumerable<ElementId> elementIds = itOpening.reinfTypeLintel.createReinforcement(opening, wall);
-                elementIdList.AddRange(elementIds);
+                elementIdList.AddRange(itOpening.reinfTypeLintel.createReinforcement(opening, wall));
             }
             if (itOpening.reinfTypeLintelGirder != null)
             {
-                IEnumerable<ElementId> elementIds = itOpening.reinfTypeLintelGirder.createReinforcement(opening, wall);
-                elementIdList.AddRange(elementIds);
+                elementIdList.AddRange(itOpening.reinfTypeLintelGirder.createReinforcement(opening, wall));
             }
         }
         else
             return Enumerable.Empty<ElementId>();
-        return (IEnumerable<ElementId>)elementIdList;
+        return elementIdList;
     }
 }

@@ -32,7 +32,7 @@ public class ItUpdateOpeningBase : ItUpdate
             // null wall, which the subclasses treat as invalid.
             if (wall != null && (!wall.isStructural()))
                 return Enumerable.Empty<ElementId>();
-            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Create Opening Reinforcement"), (IFailuresPreprocessor)null))
+            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Create Opening Reinforcement"), null))
             {
                 // Created inside the transaction so that the new rebar and girders form one undo
                 // step.
@@ -41,7 +41,7 @@ public class ItUpdateOpeningBase : ItUpdate
                 elementIdList.AddRange(elementIds);
             }
         }
-        return (IEnumerable<ElementId>)elementIdList;
+        return elementIdList;
     }
 
     public ItUpdate.Result resetReinforcement(ItToDo todo)
@@ -55,10 +55,10 @@ public class ItUpdateOpeningBase : ItUpdate
             ElementFilter reinforcementFilter = this.getOpeningReinforcementFilter(elem, data);
             FilteredElementCollector elementCollector = new FilteredElementCollector(todo.doc);
             elementCollector.WhereElementIsNotElementType();
-            elementCollector.WherePasses((Autodesk.Revit.DB.ElementFilter)reinforcementFilter);
+            elementCollector.WherePasses(reinforcementFilter);
             IList<Element> elements = elementCollector.ToElements();
             List<ElementId> removeElemIds = new List<ElementId>();
-            foreach (Element element in (IEnumerable<Element>)elements)
+            foreach (Element element in elements)
             {
                 ItReinforcement itReinforcement1 = element.load<ItReinforcement>(ItBase.guid, false);
                 // Only reinforcement whose stored owner matches this element's UniqueId is
@@ -68,20 +68,20 @@ public class ItUpdateOpeningBase : ItUpdate
             }
             // When nothing owned is found, no new reinforcement is created either; a reset only
             // rebuilds what existed.
-            if (((IEnumerable<ElementId>)removeElemIds).none<ElementId>())
+            if (removeElemIds.none<ElementId>())
                 return ItUpdate.Result.Ok;
-            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Reset Opening Reinforcement"), (IFailuresPreprocessor)null))
+            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(todo.doc, Localisation.Localise("ZALRERIO Reset Opening Reinforcement"), null))
             {
                 // Old bars are deleted before the host check, so a host that became non-structural
                 // loses its reinforcement without replacements.
-                this.doc.Delete((ICollection<ElementId>)removeElemIds);
+                this.doc.Delete(removeElemIds);
                 Wall wall = elem.getHost() as Wall;
                 if (wall != null && (!wall.isStructural()))
                 {
                     itTransaction.commit();
                     return ItUpdate.Result.Skipped;
                 }
-                IEnumerable<ElementId> elementIds = this.createReinforcementImpl(elem, data, wall);
+                this.createReinforcementImpl(elem, data, wall);
                 itTransaction.commit();
                 return ItUpdate.Result.Ok;
             }
@@ -91,18 +91,18 @@ public class ItUpdateOpeningBase : ItUpdate
 
     private ElementFilter getOpeningReinforcementFilter(Element openElem, ItOpeningBase openData)
     {
-        ElementFilter reinfElementTypeFilter = (ElementFilter)null;
+        ElementFilter reinfElementTypeFilter = null;
         Element host = openElem.getHost();
         if (host != null)
         {
             // Without a view, the model bounding box is used; a host without one falls back to the
             // type filter over the whole document.
-            BoundingBoxXYZ boundingBox = host.get_BoundingBox((View)null);
+            BoundingBoxXYZ boundingBox = host.get_BoundingBox(null);
             if (boundingBox != null)
             {
                 Outline outline = new Outline(boundingBox.Min, boundingBox.Max);
                 BoundingBoxIntersectsFilter intersectsFilter = new BoundingBoxIntersectsFilter(outline);
-                reinfElementTypeFilter = (ElementFilter)new LogicalAndFilter(ItUpdateOpeningBase.getReinfElementTypeFilter(this.doc, openData), (Autodesk.Revit.DB.ElementFilter)intersectsFilter);
+                reinfElementTypeFilter = new LogicalAndFilter(ItUpdateOpeningBase.getReinfElementTypeFilter(this.doc, openData), intersectsFilter);
             }
         }
         if (reinfElementTypeFilter == null)
@@ -112,36 +112,36 @@ public class ItUpdateOpeningBase : ItUpdate
 
     private static ElementFilter getReinfElementTypeFilter(Document doc, ItOpeningBase openData)
     {
-        ElementFilter classFilter = (ElementFilter)new ElementClassFilter(typeof(Rebar));
+        ElementFilter classFilter = new ElementClassFilter(typeof(Rebar));
         ElementFilter lintelGirderFilter = ItUpdateOpeningBase.getLintelGirderFilter(doc, openData);
         // Rebar is always matched; lintel girder family instances are added only when their family
         // type is configured and loaded.
-        ElementFilter elementTypeFilter = (Autodesk.Revit.DB.ElementFilter)lintelGirderFilter != null ? (ElementFilter)new LogicalOrFilter(classFilter, lintelGirderFilter) : classFilter;
+        ElementFilter elementTypeFilter = lintelGirderFilter != null ? new LogicalOrFilter(classFilter, lintelGirderFilter) : classFilter;
         return elementTypeFilter;
     }
 
     private static ElementFilter getLintelGirderFilter(Document doc, ItOpeningBase openData)
     {
         if (openData == null || openData.reinfTypeLintelGirder == null)
-            return (ElementFilter)null;
+            return null;
         string family = openData.reinfTypeLintelGirder.family;
         string familyType = openData.reinfTypeLintelGirder.familyType;
         // If the configured girder family is not loaded, girders are left out of the reset search.
         FamilySymbol familySymbol = doc.findLoadedSymbol(family, familyType);
         if (familySymbol == null)
-            return (ElementFilter)null;
-        ElementFilter classFilter = (ElementFilter)new ElementClassFilter(typeof(FamilyInstance));
-        ElementFilter categoryFilter = (ElementFilter)new ElementCategoryFilter(((Element)familySymbol).Category.Id);
+            return null;
+        ElementFilter classFilter = new ElementClassFilter(typeof(FamilyInstance));
+        ElementFilter categoryFilter = new ElementCategoryFilter(familySymbol.Category.Id);
         // Category, class and symbol filters together restrict matches to instances of exactly
         // this girder type.
-        ElementFilter instanceFilter = (ElementFilter)new FamilyInstanceFilter(doc, ((Element)familySymbol).Id);
+        ElementFilter instanceFilter = new FamilyInstanceFilter(doc, familySymbol.Id);
         List<Autodesk.Revit.DB.ElementFilter> elementFilterList = new List<Autodesk.Revit.DB.ElementFilter>()
         {
-            (Autodesk.Revit.DB.ElementFilter)categoryFilter,
-            (Autodesk.Revit.DB.ElementFilter)classFilter,
-            (Autodesk.Revit.DB.ElementFilter)instanceFilter
+            categoryFilter,
+            classFilter,
+            instanceFilter
         };
-        ElementFilter elementFilter = (ElementFilter)new LogicalAndFilter((IList<Autodesk.Revit.DB.ElementFilter>)elementFilterList);
+        ElementFilter elementFilter = new LogicalAndFilter(elementFilterList);
         return elementFilter;
     }
 

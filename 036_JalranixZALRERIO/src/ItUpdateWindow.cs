@@ -25,22 +25,19 @@ public class ItUpdateWindow(Document doc) : ItUpdateOpeningBase(doc)
             // are collected in one list.
             if (itWindow.reinfTypeOpening != null)
             {
-                IEnumerable<ElementId> elementIds = itWindow.reinfTypeOpening.createReinforcement(familyInstance, wall);
-                elementIdList.AddRange(elementIds);
+                elementIdList.AddRange(itWindow.reinfTypeOpening.createReinforcement(familyInstance, wall));
             }
             if (itWindow.reinfTypeLintel != null)
             {
-                IEnumerable<ElementId> elementIds = itWindow.reinfTypeLintel.createReinforcement(familyInstance, wall);
-                elementIdList.AddRange(elementIds);
+                elementIdList.AddRange(itWindow.reinfTypeLintel.createReinforcement(familyInstance, wall));
             }
             if (itWindow.reinfTypeLintelGirder != null)
             {
-                IEnumerable<ElementId> elementIds = itWindow.reinfTypeLintelGirder.createReinforcement(familyInstance, wall);
-                elementIdList.AddRange(elementIds);
+                elementIdList.AddRange(itWindow.reinfTypeLintelGirder.createReinforcement(familyInstance, wall));
             }
         }
         else
             return Enumerable.Empty<ElementId>();
-        return (IEnumerable<ElementId>)elementIdList;
+        return elementIdList;
     }
 }

@@ -56,18 +56,14 @@ public class ItVersion
 
     public static bool operator <(ItVersion version1, ItVersion version2)
     {
-        object obj1 = (object)version1;
-        object obj2 = (object)version2;
         // Any comparison with a null operand is false, including null == null, so these operators
         // are not complements of each other with nulls.
-        return !(obj1 == null | (obj2 == null)) && (version1.mainVersion < version2.mainVersion || version1.mainVersion == version2.mainVersion && version1.subVersion < version2.subVersion);
+        return !(version1 is null | version2 is null) && (version1.mainVersion < version2.mainVersion || version1.mainVersion == version2.mainVersion && version1.subVersion < version2.subVersion);
     }
 
     public static bool operator ==(ItVersion version1, ItVersion version2)
     {
-        object obj1 = (object)version1;
-        object obj2 = (object)version2;
-        return !(obj1 == null | (obj2 == null)) && version1.Equals((object)version2);
+        return !(version1 is null | version2 is null) && version1.Equals(version2);
     }
 
     public override bool Equals(object obj) => !(obj is ItVersion itVersion) ? false : this.mainVersion == itVersion.mainVersion && this.subVersion == itVersion.subVersion;
@@ -80,30 +76,22 @@ public class ItVersion
 
     public static bool operator !=(ItVersion version1, ItVersion version2)
     {
-        object obj1 = (object)version1;
-        object obj2 = (object)version2;
-        return !(obj1 == null | (obj2 == null)) && !(version1 == version2);
+        return !(version1 is null | version2 is null) && !(version1 == version2);
     }
 
     public static bool operator >(ItVersion version1, ItVersion version2)
     {
-        object obj1 = (object)version1;
-        object obj2 = (object)version2;
         // Greater means neither less nor equal.
-        return !(obj1 == null | (obj2 == null)) && !(version1 < version2) && !(version1 == version2);
+        return !(version1 is null | version2 is null) && !(version1 < version2) && !(version1 == version2);
     }
 
     public static bool operator >=(ItVersion version1, ItVersion version2)
     {
-        object obj1 = (object)version1;
-        object obj2 = (object)version2;
-        return !(obj1 == null | (obj2 == null)) && !(version1 < version2);
+        return !(version1 is null | version2 is null) && !(version1 < version2);
     }
 
     public static bool operator <=(ItVersion version1, ItVersion version2)
     {
-        object obj1 = (object)version1;
-        object obj2 = (object)version2;
-        return !(obj1 == null | (obj2 == null)) && !(version1 > version2);
+        return !(version1 is null | version2 is null) && !(version1 > version2);
     }
 }

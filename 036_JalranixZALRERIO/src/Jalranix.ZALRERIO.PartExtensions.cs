@@ -96,8 +96,7 @@ namespace Jalranix.ZALRERIO
         /// <returns>Floor or null if not a floor</returns>
         public static Floor getFloor(this RevitElement<Part> part)
         {
-            Floor floor = part.getMainElement() as Floor;
-            return floor;
+            return part.getMainElement() as Floor;
         }
 
         /// <summary>
@@ -107,8 +106,7 @@ namespace Jalranix.ZALRERIO
         /// <returns>Wall or null if not a wall</returns>
         public static Wall getWall(this RevitElement<Part> part)
         {
-            Wall wall = part.getMainElement() as Wall;
-            return wall;
+            return part.getMainElement() as Wall;
         }
         public static Part getParentPart(this RevitElement<Part> part)
         {

@@ -26,7 +26,7 @@ public class ManualPositioning
         using (TransactionGroup transactionGroup = new TransactionGroup(this.doc, Localisation.Localise("transactionNameZALRERIOPositioning")))
         {
             transactionGroup.Start();
-            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("transactionNameZALRERIOPositioning"), (IFailuresPreprocessor)null))
+            using (ItTransaction itTransaction = ItTransactionManager.Instance.start(this.doc, Localisation.Localise("transactionNameZALRERIOPositioning"), null))
             {
                 try
                 {
@@ -68,7 +68,7 @@ public class ManualPositioning
         // done.
         if (newPosNr == int.MaxValue)
             return;
-        IFilterSelection selectionFilter = (IFilterSelection)new ManualPositioning.ItPositionierungsFilter(elementType, produktgruppe);
+        IFilterSelection selectionFilter = new ManualPositioning.ItPositionierungsFilter(elementType, produktgruppe);
         ItPosNrCreator itPosNrCreator = new ItPosNrCreator(this.doc, elementType);
         List<Tuple<int, int>> startEndPosNrsOut;
         List<Tuple<int, int>> posNumbersGrey;
@@ -118,7 +118,7 @@ public class ManualPositioning
                     else
                     {
                         startEndPosNrsOut.mergeRanges();
-                        Tuple<int, int> tuple = startEndPosNrsOut.Find((Predicate<Tuple<int, int>>)(t => t.Item1 <= newPosNr && t.Item2 >= newPosNr));
+                        Tuple<int, int> tuple = startEndPosNrsOut.Find(t => t.Item1 <= newPosNr && t.Item2 >= newPosNr);
                         // Without moving, the number jumps past the taken block: with taken 5-8
                         // and a wanted 6, the assembly gets 9.
                         newPosNr = tuple.Item2 + 1;
@@ -132,7 +132,7 @@ public class ManualPositioning
                 {
                   userSelection
                 };
-                assemblies.AddRange(assemblyTypeList.Select<AssemblyType, AssemblyInstance>((Func<AssemblyType, AssemblyInstance>)(type => type.anInstance())));
+                assemblies.AddRange(assemblyTypeList.Select<AssemblyType, AssemblyInstance>(type => type.anInstance()));
                 ItPosNrCreator.RenameAssembliesWithPositioning(assemblies, modifiedOne2NewPos);
                 // Regenerate so the next pick sees the new names and numbers.
                 this.doc.Regenerate();
@@ -148,11 +148,11 @@ public class ManualPositioning
     /// </summary>
     private void fixPosNrs(List<Tuple<int, int>> posnrs, int oldPosNr)
     {
-        Tuple<int, int> range = posnrs.FirstOrDefault<Tuple<int, int>>((Func<Tuple<int, int>, bool>)(range => range.Item1 <= oldPosNr && range.Item2 >= oldPosNr));
+        Tuple<int, int> range = posnrs.FirstOrDefault<Tuple<int, int>>(range => range.Item1 <= oldPosNr && range.Item2 >= oldPosNr);
         if (range == null)
             return;
-        Tuple<int, int> tuple1 = (Tuple<int, int>)null;
-        Tuple<int, int> tuple2 = (Tuple<int, int>)null;
+        Tuple<int, int> tuple1 = null;
+        Tuple<int, int> tuple2 = null;
         if (range.Item1 == oldPosNr && range.Item2 > oldPosNr)
             tuple1 = Tuple.Create<int, int>(oldPosNr + 1, range.Item2);
         else if (range.Item1 < oldPosNr && range.Item2 == oldPosNr)
@@ -170,7 +170,7 @@ public class ManualPositioning
         if (tuple2 != null)
             posnrs.Add(tuple2);
         // Kept sorted by start so that lookups and merging on the ranges work.
-        posnrs.Sort((Comparison<Tuple<int, int>>)((tuple1, tuple2) => tuple1.Item1.CompareTo(tuple2.Item1)));
+        posnrs.Sort((tuple1, tuple2) => tuple1.Item1.CompareTo(tuple2.Item1));
         posnrs.mergeRanges();
     }
 
@@ -182,16 +182,15 @@ public class ManualPositioning
             // A missing canvas or a cancelled pick gives null and ends the picking loop.
             Reference reference = instance?.RequestElementPick(selectionFilter, Localisation.LocaliseFormat("statusPositionNumber", posNr.ToString()));
             if (reference.isNull())
-                return (AssemblyInstance)null;
+                return null;
             Element element = this.doc.GetElement(reference);
-            AssemblyInstance userSelection = element as AssemblyInstance;
-            return userSelection;
+            return element as AssemblyInstance;
         }
         catch (Exception ex)
         {
             ex.unused();
         }
-        return (AssemblyInstance)null;
+        return null;
     }
 
     private class ItPositionierungsFilter : IFilterSelection
