@@ -52,13 +52,13 @@ namespace Jalranix.ZALRERIO
         public static Part getMainPart(this RevitElement<Part> part)
         {
             if (part == null) return null;
-            ICollection<LinkElementId> elemIds1 = part.Element.GetSourceElementIds();
-            if (elemIds1.Count>0)
+            ICollection<LinkElementId> sourceIds = part.Element.GetSourceElementIds();
+            if (sourceIds.Count>0)
             {
                 // Only the first source is followed. For parts split from several sources, the
                 // chain goes through the first one only.
-                Element element1 = part.Document.GetElement(elemIds1.ElementAt(0).HostElementId);
-                RevitElement<Part> partParent = element1 as Part;
+                Element sourceElement = part.Document.GetElement(sourceIds.ElementAt(0).HostElementId);
+                RevitElement<Part> partParent = sourceElement as Part;
                 if (partParent == null)
                 {
                     return part;
@@ -110,22 +110,22 @@ namespace Jalranix.ZALRERIO
         }
         public static Part getParentPart(this RevitElement<Part> part)
         {
-            ICollection<LinkElementId> elemIds1 = part.Element.GetSourceElementIds();
-            if (elemIds1.Count > 0)
+            ICollection<LinkElementId> sourceIds = part.Element.GetSourceElementIds();
+            if (sourceIds.Count > 0)
             {
-                Element element1 = part.Document.GetElement(elemIds1.ElementAt(0).HostElementId);
-                return element1 as Part;
+                Element sourceElement = part.Document.GetElement(sourceIds.ElementAt(0).HostElementId);
+                return sourceElement as Part;
 
             }
             return null;
         }
         public static Element getParent(this RevitElement<Part> part)
         {
-            ICollection<LinkElementId> elemIds1 = part.Element.GetSourceElementIds();
-            if (elemIds1.Count > 0)
+            ICollection<LinkElementId> sourceIds = part.Element.GetSourceElementIds();
+            if (sourceIds.Count > 0)
             {
-                Element element1 = part.Document.GetElement(elemIds1.ElementAt(0).HostElementId);
-                return element1;
+                Element sourceElement = part.Document.GetElement(sourceIds.ElementAt(0).HostElementId);
+                return sourceElement;
 
             }
             return null;

@@ -82,11 +82,11 @@ public class ManualPositioning
         // Die Ebenen ermitteln die für die Elementart gesperrt sind
         List<ElementId> elementIdList = lockedLevels[elementType];
         // Solange Assemblies setzen bis die Auswahl abgebrochen wird oder die max Anzahl erreicht ist
-        int num = 0;
+        int pickCount = 0;
         // At most 1000 picks per run, and pressing Esc or picking nothing ends the loop earlier.
         do
         {
-            ++num;
+            ++pickCount;
             // der Anwender wählt Assemblies aus die gesetzt werden sollen
             AssemblyInstance userSelection = this.getUserSelection(selectionFilter, newPosNr);
             if ((object)userSelection == null)
@@ -139,7 +139,7 @@ public class ManualPositioning
                 newPosNr++;
             }
         }
-        while (num < 1000);
+        while (pickCount < 1000);
     }
 
     /// <summary>
@@ -214,9 +214,9 @@ public class ManualPositioning
             if (!(elem is AssemblyInstance assemblyInstance))
                 return false;
             ProductType productType = assemblyInstance.productType();
-            int num = EnumExtensions.elementType(productType) == this.elementType ? 1 : 0;
-            bool flag = this.produktgruppe == (ProductType)0 || this.produktgruppe == productType && productType != (ProductType)0;
-            return num != 0 && flag;
+            bool isChosenElementType = EnumExtensions.elementType(productType) == this.elementType;
+            bool isChosenProductGroup = this.produktgruppe == (ProductType)0 || this.produktgruppe == productType && productType != (ProductType)0;
+            return isChosenElementType && isChosenProductGroup;
         }
 
         /// <summary>

@@ -402,12 +402,12 @@ namespace Jalranix.ZALRERIO.Config
                 if (element == null)
                     continue;
                 //Type safe as the guid tells which type represents the static type of the stored object.
-                ItConfig.iu<ItProjectData>(element, ItProjectData.guid);
-                ItConfig.iu<ItBase>(element, ItBase.guid);
-                ItConfig.iu<ItGeometryStorage>(element, ItGeometryStorage.guid);
-                ItConfig.iu<ItConfigData>(element, ItConfigData.guid);
-                ItConfig.iu<WallPartDescriptor>(element, WallPartDescriptor.guid);
-                ItConfig.iu<FloorPartDescriptor>(element, FloorPartDescriptor.guid);
+                ItConfig.upgradeStoredObject<ItProjectData>(element, ItProjectData.guid);
+                ItConfig.upgradeStoredObject<ItBase>(element, ItBase.guid);
+                ItConfig.upgradeStoredObject<ItGeometryStorage>(element, ItGeometryStorage.guid);
+                ItConfig.upgradeStoredObject<ItConfigData>(element, ItConfigData.guid);
+                ItConfig.upgradeStoredObject<WallPartDescriptor>(element, WallPartDescriptor.guid);
+                ItConfig.upgradeStoredObject<FloorPartDescriptor>(element, FloorPartDescriptor.guid);
             }
 
             //Clean up Active Schema as some older schemas with wrong versions which are not destroyed automatically.
@@ -419,7 +419,7 @@ namespace Jalranix.ZALRERIO.Config
         /// Loads an object stored under the given GUID in the old format and writes it back over
         /// the same GUID. If nothing is found there, the element is left unchanged.
         /// </summary>
-        internal static void iu<STORAGE_TYPE>(Element element, Guid guid) where STORAGE_TYPE: ItBase, new()
+        internal static void upgradeStoredObject<STORAGE_TYPE>(Element element, Guid guid) where STORAGE_TYPE: ItBase, new()
         {
             if (element == null)
                 return;
