@@ -12,7 +12,7 @@ public class ItUpdateAssembly : ItUpdate
 {
     public ISet<ElementId> CreatorNewElements { get; set; }
 
-    public ItUpdateAssembly(Document doc) : base(doc, (ProductType)0)
+    public ItUpdateAssembly(Document doc) : base(doc, ProductType.None)
     {
         // Sorted by the element id comparer, so each id is held once and iteration order is
         // stable.

@@ -12,7 +12,7 @@ namespace Jalranix.ZALRERIO;
 /// </summary>
 public class ItUpdateOpeningBase : ItUpdate
 {
-    public ItUpdateOpeningBase(Document doc) : base(doc, (ProductType)0)
+    public ItUpdateOpeningBase(Document doc) : base(doc, ProductType.None)
     {
     }
 

@@ -215,7 +215,7 @@ public class ManualPositioning
                 return false;
             ProductType productType = assemblyInstance.productType();
             bool isChosenElementType = EnumExtensions.elementType(productType) == this.elementType;
-            bool isChosenProductGroup = this.produktgruppe == (ProductType)0 || this.produktgruppe == productType && productType != (ProductType)0;
+            bool isChosenProductGroup = this.produktgruppe == ProductType.None || this.produktgruppe == productType && productType != ProductType.None;
             return isChosenElementType && isChosenProductGroup;
         }
 
