@@ -60,10 +60,10 @@ public class ItUpdateOpeningBase : ItUpdate
             List<ElementId> removeElemIds = new List<ElementId>();
             foreach (Element element in elements)
             {
-                ItReinforcement itReinforcement1 = element.load<ItReinforcement>(ItBase.guid, false);
+                ItReinforcement itReinforcement = element.load<ItReinforcement>(ItBase.guid, false);
                 // Only reinforcement whose stored owner matches this element's UniqueId is
                 // removed, so bars of other openings in the same wall stay.
-                if (itReinforcement1 != null && itReinforcement1.uniqueOwner == elem.UniqueId)
+                if (itReinforcement != null && itReinforcement.uniqueOwner == elem.UniqueId)
                     removeElemIds.Add(element.Id);
             }
             // When nothing owned is found, no new reinforcement is created either; a reset only
