@@ -307,7 +307,7 @@ namespace Jalranix.ZALRERIO.PrecastWall
             return 0.0;
         }
         
-        // Logic described in PBF-4292 - Issue with gap sizes at T-connections
+        // Gap sizes at T-connections
         protected double calculateGapWidth(Wall wall, Part part, bool bAtStart)
         {
             // Recomputes the position flags with the same 0.05 m tolerance used when the gaps were

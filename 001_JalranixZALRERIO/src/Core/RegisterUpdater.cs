@@ -470,7 +470,7 @@ public class RegisterUpdater : ItRegisterUpdaterBase
 
 
 
-        //Sometimes triggers are getting removed for some unknown reason (Issue #6936)
+        //Sometimes triggers are getting removed for some unknown reason
         //We need to add the triggers back in this case here
 
         var updaterName = updater.GetUpdaterName();

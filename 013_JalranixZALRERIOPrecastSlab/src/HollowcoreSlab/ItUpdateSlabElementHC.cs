@@ -484,7 +484,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
         }
 
         /// <summary>
-        /// HC-1640:25.07.18: no slab field was created, lets create this data
+        /// No slab field was created, lets create this data
         /// In the DNA slab a slabfield is created, even if it is one single element
         /// </summary>
         public static ItSlabFieldHC updateSlabFieldData(Part part)
