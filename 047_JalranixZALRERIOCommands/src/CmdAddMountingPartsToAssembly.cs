@@ -94,7 +94,7 @@ namespace Jalranix.ZALRERIO.Commands
 
                 // Parameters are set on all processed assemblies, including those that gained no
                 // members.
-                createParameters(givenAssemblies, out int activeCount2, out int changedElements);
+                createParameters(givenAssemblies, out int changedAssemblies, out int changedElements);
                 
                 // Assimilate runs before the dialog, so the summary is shown only after the
                 // changes are merged into one undo entry.
@@ -103,12 +103,12 @@ namespace Jalranix.ZALRERIO.Commands
                 {
                     // The four placeholders are, in order: added members, assemblies that gained
                     // members, changed parameters, assemblies with changed parameters.
-                    string info = Localisation.LocaliseFormat(MsgIdMountPartsAdded, new[] { addedMembers.ToString(), instancesWithNewRebarsAdded.Count.ToString(), changedElements.ToString(), activeCount2.ToString() });
+                    string info = Localisation.LocaliseFormat(MsgIdMountPartsAdded, new[] { addedMembers.ToString(), instancesWithNewRebarsAdded.Count.ToString(), changedElements.ToString(), changedAssemblies.ToString() });
                     ModalDialog.Show(_lclTitleSuccess, info, ModalDialogButtons.Ok, ModalDialogResult.Ok);
                 }
                 else if (changedElements > 0)
                 {
-                    string info = Localisation.LocaliseFormat(MsgIdParametersSet, new[] { changedElements.ToString(), activeCount2.ToString() });
+                    string info = Localisation.LocaliseFormat(MsgIdParametersSet, new[] { changedElements.ToString(), changedAssemblies.ToString() });
                     ModalDialog.Show(_lclTitleSuccess, info, ModalDialogButtons.Ok, ModalDialogResult.Ok);
                 }
                 else

@@ -275,11 +275,11 @@ namespace Jalranix.ZALRERIO.Commands
             var elems = commandData.InputElements.Select(document.GetElement).ToList();
 
             // Get the instances of the Document elements
-            var assemblies2 = elems.Select(elem => elem.AssemblyInstanceId).Distinct().Select(document.GetElement).OfType<AssemblyInstance>();
+            var ownerAssemblies = elems.Select(elem => elem.AssemblyInstanceId).Distinct().Select(document.GetElement).OfType<AssemblyInstance>();
 
             List<AssemblyInstance> assemblies = elems.OfType<AssemblyInstance>().ToList();
 
-            assemblies.AddRange(assemblies2);
+            assemblies.AddRange(ownerAssemblies);
             assemblies = assemblies.Distinct(RvtComparer.ElementEqualityComparer).OfType<AssemblyInstance>().ToList();
 
             // With nothing selected, a sheet view's associated assembly is used as the selection.

@@ -1448,14 +1448,14 @@ namespace Jalranix.ZALRERIO.ShopDrawing
         /// </summary>
         private void GetTemplateNameFromConfig(out string templateName, out string templateType)
         {
-            var myConfig1 = new ItConfig(doc);
+            var myConfig = new ItConfig(doc);
             //Get/Create the configuration object
-            var config1 = myConfig1.GetOrCreate();
+            var config = myConfig.GetOrCreate();
 
             //Read the values from the configuration XML
             var sProductKey = ItConfig.getShopDrawingPathForProduct(productType);
 
-            var myConfigNodeTemplate = config1?.rootNode?[sProductKey];
+            var myConfigNodeTemplate = config?.rootNode?[sProductKey];
 
             ItDebug.assert(myConfigNodeTemplate.isNotNull(), "getTemplate failed for: " + sProductKey);
 
@@ -1943,8 +1943,8 @@ namespace Jalranix.ZALRERIO.ShopDrawing
             }
 
             //Get/Create the configuration object
-            var config1 = options == null ? new ItConfig(doc).GetOrCreate() : null;
-            var nodeAnnotationTypes = config1?.rootNode?[ItConfig.formatConfigNodePath("BuiltInParts", "Annotation")];
+            var config = options == null ? new ItConfig(doc).GetOrCreate() : null;
+            var nodeAnnotationTypes = config?.rootNode?[ItConfig.formatConfigNodePath("BuiltInParts", "Annotation")];
 
             tagSymbolOptions = getTagSymbolOptionsFromConfig(nodeAnnotationTypes, doc, ItCategoryComboBoxData.entryDescriptionNode);
             return tagSymbolOptions;
@@ -2363,15 +2363,15 @@ namespace Jalranix.ZALRERIO.ShopDrawing
             var ecs = GetAssemblyECS(assembly, options);
             var cogProjected = ecsInv * pos;
             var bb = assembly.getLocalExtents();
-            var compare1 = ecsInv * ecs * bb.minPoint;
-            var compare2 = ecsInv * ecs * bb.maxPoint;
+            var minInView = ecsInv * ecs * bb.minPoint;
+            var maxInView = ecsInv * ecs * bb.maxPoint;
 
             // For example, a projected centre y of 1.2 and a min corner y of 0.2 give Y = 1.0.
-            var dimPosY = cogProjected.y - compare1.y;
-            var dimPosX = cogProjected.x - compare2.x;
+            var dimPosY = cogProjected.y - minInView.y;
+            var dimPosX = cogProjected.x - maxInView.x;
             if (IsBackView.Or(IsTopView)(mainView))
             {
-                dimPosX = cogProjected.x - compare1.x;
+                dimPosX = cogProjected.x - minInView.x;
             }
 
             if (param != null)

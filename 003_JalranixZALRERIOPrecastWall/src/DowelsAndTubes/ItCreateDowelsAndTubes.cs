@@ -210,7 +210,7 @@ public class ItCreateDowelsAndTubes
         var localBorderWidth = localElemWidth - 2.0 * mSettingsData.edgeDistance;
         // Example: border 6.0 with ruleNumber 4 gives a step of 2.0 and points at 0, 2, 4, 6 past
         // the edge distance. A ruleNumber of 1 divides by zero.
-        var num = Math.Abs(localBorderWidth / (mSettingsData.ruleNumber - 1));
+        var step = Math.Abs(localBorderWidth / (mSettingsData.ruleNumber - 1));
         var xmin = localExtents.minPoint.x;
         var y = mViewsidePosition == Position.Front ? localExtents.minPoint.y : localExtents.maxPoint.y;
         var z = (localExtents.maxPoint.z + localExtents.minPoint.z) / 2.0;
@@ -220,13 +220,13 @@ public class ItCreateDowelsAndTubes
         var list = new List<XYZ>();
         xmin += mSettingsData.edgeDistance;
         // A tenth of a step is added so rounding does not drop the last point.
-        var end = localExtents.maxPoint.x - mSettingsData.edgeDistance + num / 10.0;
+        var end = localExtents.maxPoint.x - mSettingsData.edgeDistance + step / 10.0;
         while (xmin.Le(end))
         {
             var local = new ItGePoint3d(xmin, y, z).transformBy(mEcsToWcs)!;
             var insertionPoints = getInsertionPoints(position, itSolid, direction, (XYZ)local);
             list.Add(insertionPoints);
-            xmin += num;
+            xmin += step;
         }
 
         return list;
@@ -290,8 +290,8 @@ public class ItCreateDowelsAndTubes
         var line = Line.CreateBound(initialPoint - (XYZ)(direction * 10000.0),
             initialPoint + (XYZ)(direction * 10000.0));
         // Sentinels that stay in place when the line misses the solid; revisePoints removes them.
-        var xyz1 = new XYZ(double.MaxValue, double.MaxValue, double.MaxValue);
-        var xyz2 = new XYZ(double.MinValue, double.MinValue, double.MinValue);
+        var lowestPoint = new XYZ(double.MaxValue, double.MaxValue, double.MaxValue);
+        var highestPoint = new XYZ(double.MinValue, double.MinValue, double.MinValue);
         var options = new SolidCurveIntersectionOptions();
         options.ResultType = SolidCurveIntersectionMode.CurveSegmentsInside;
         SolidCurveIntersection? intersectCurve = itSolid.Solid.IntersectWithCurve(line, options);
@@ -299,17 +299,17 @@ public class ItCreateDowelsAndTubes
         {
             var endPoint1 = curve.GetEndPoint(0);
             var endPoint2 = curve.GetEndPoint(1);
-            if (endPoint1.Z.Gt(xyz1.Z))
-                xyz1 = endPoint1;
-            if (endPoint2.Z.Lt(xyz1.Z))
-                xyz1 = endPoint2;
-            if (endPoint1.Z.Gt(xyz2.Z))
-                xyz2 = endPoint1;
-            if (endPoint2.Z.Gt(xyz2.Z))
-                xyz2 = endPoint2;
+            if (endPoint1.Z.Gt(lowestPoint.Z))
+                lowestPoint = endPoint1;
+            if (endPoint2.Z.Lt(lowestPoint.Z))
+                lowestPoint = endPoint2;
+            if (endPoint1.Z.Gt(highestPoint.Z))
+                highestPoint = endPoint1;
+            if (endPoint2.Z.Gt(highestPoint.Z))
+                highestPoint = endPoint2;
         }
 
-        var insertionPoints = position == Position.Top ? xyz2 : xyz1;
+        var insertionPoints = position == Position.Top ? highestPoint : lowestPoint;
         return insertionPoints;
     }
 
@@ -324,40 +324,40 @@ public class ItCreateDowelsAndTubes
         var itGeBoundBlock3d = itSolid.getLocalExtents().transformBy(mEcsToWcs);
         IList<CurveLoop> list = new List<CurveLoop>();
         itGeBoundBlock3d.getMinMaxPoints(out var minPoint, out var maxPoint);
-        ItGePoint3d local1;
-        ItGePoint3d local2;
-        ItGePoint3d local3;
-        ItGePoint3d local4;
-        ItGePoint3d local5;
-        ItGePoint3d local6;
+        ItGePoint3d corner1;
+        ItGePoint3d corner2;
+        ItGePoint3d corner3;
+        ItGePoint3d corner4;
+        ItGePoint3d outlineMin;
+        ItGePoint3d outlineMax;
         if (position == Position.Top)
         {
-            local1 = new ItGePoint3d(minPoint.x, minPoint.y, maxPoint.z, null);
-            local2 = new ItGePoint3d(minPoint.x, maxPoint.y, maxPoint.z, null);
-            local3 = new ItGePoint3d(maxPoint.x, maxPoint.y, maxPoint.z, null);
-            local4 = new ItGePoint3d(maxPoint.x, minPoint.y, maxPoint.z, null);
-            local5 = itGeBoundBlock3d.minPoint;
-            local6 = itGeBoundBlock3d.maxPoint + direction * ItBaseExtensions.MeterToFeet(0.15);
+            corner1 = new ItGePoint3d(minPoint.x, minPoint.y, maxPoint.z, null);
+            corner2 = new ItGePoint3d(minPoint.x, maxPoint.y, maxPoint.z, null);
+            corner3 = new ItGePoint3d(maxPoint.x, maxPoint.y, maxPoint.z, null);
+            corner4 = new ItGePoint3d(maxPoint.x, minPoint.y, maxPoint.z, null);
+            outlineMin = itGeBoundBlock3d.minPoint;
+            outlineMax = itGeBoundBlock3d.maxPoint + direction * ItBaseExtensions.MeterToFeet(0.15);
         }
         else
         {
-            local1 = new ItGePoint3d(minPoint.x, minPoint.y, minPoint.z, null);
-            local2 = new ItGePoint3d(minPoint.x, maxPoint.y, minPoint.z, null);
-            local3 = new ItGePoint3d(maxPoint.x, maxPoint.y, minPoint.z, null);
-            local4 = new ItGePoint3d(maxPoint.x, minPoint.y, minPoint.z, null);
-            local5 = itGeBoundBlock3d.minPoint + direction * ItBaseExtensions.MeterToFeet(0.15);
-            local6 = itGeBoundBlock3d.maxPoint;
+            corner1 = new ItGePoint3d(minPoint.x, minPoint.y, minPoint.z, null);
+            corner2 = new ItGePoint3d(minPoint.x, maxPoint.y, minPoint.z, null);
+            corner3 = new ItGePoint3d(maxPoint.x, maxPoint.y, minPoint.z, null);
+            corner4 = new ItGePoint3d(maxPoint.x, minPoint.y, minPoint.z, null);
+            outlineMin = itGeBoundBlock3d.minPoint + direction * ItBaseExtensions.MeterToFeet(0.15);
+            outlineMax = itGeBoundBlock3d.maxPoint;
         }
 
         var curveLoop = new CurveLoop();
-        curveLoop.Append(Line.CreateBound((XYZ)local1, (XYZ)local2));
-        curveLoop.Append(Line.CreateBound((XYZ)local2, (XYZ)local3));
-        curveLoop.Append(Line.CreateBound((XYZ)local3, (XYZ)local4));
-        curveLoop.Append(Line.CreateBound((XYZ)local4, (XYZ)local1));
+        curveLoop.Append(Line.CreateBound((XYZ)corner1, (XYZ)corner2));
+        curveLoop.Append(Line.CreateBound((XYZ)corner2, (XYZ)corner3));
+        curveLoop.Append(Line.CreateBound((XYZ)corner3, (XYZ)corner4));
+        curveLoop.Append(Line.CreateBound((XYZ)corner4, (XYZ)corner1));
         list.Add(curveLoop);
         resultSolid = GeometryCreationUtilities.CreateExtrusionGeometry(list, (XYZ)direction,
             ItBaseExtensions.MeterToFeet(0.15));
-        resultOutline = new Outline((XYZ)local5, (XYZ)local6);
+        resultOutline = new Outline((XYZ)outlineMin, (XYZ)outlineMax);
     }
 
     /// <summary>

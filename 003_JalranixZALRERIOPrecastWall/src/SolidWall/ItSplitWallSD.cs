@@ -91,9 +91,9 @@ namespace Jalranix.ZALRERIO.PrecastWall.SolidWall
       }
       if (elem is Wall)
 			{
-        List<ElementId> tocreate2 = new List<ElementId>();
-        tocreate2.Add(wall.Id);
-        PartUtils.CreateParts(wall.Document, tocreate2);
+        List<ElementId> wallIds = new List<ElementId>();
+        wallIds.Add(wall.Id);
+        PartUtils.CreateParts(wall.Document, wallIds);
         wall.Document.Regenerate();
         // The second part is the load-bearing layer that gets divided.
         elementToDivide = wall.loadBearingPart(); // layer 2, the second part is the structural layer

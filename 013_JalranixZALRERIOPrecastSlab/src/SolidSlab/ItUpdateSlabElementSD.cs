@@ -62,13 +62,13 @@ namespace Jalranix.ZALRERIO.PrecastSlab.SolidSlab
             // continues.
             SplitIntEvents.OnCreatingLifterBracing(doc, part.Id, productType);
             var createdElements = new List<ElementId>();
-            void h(object? sender, ElementId id) => createdElements.Add(id);
-            SplitIntEvents.InternalLifterBracingCreated += h;
+            void handler(object? sender, ElementId id) => createdElements.Add(id);
+            SplitIntEvents.InternalLifterBracingCreated += handler;
             var itLifters = new ItLiftersSlab(part, assemblyData as ItSlabAssembly);
             var res = itLifters.create();
             if (res != ItLifters.Result.Succeeded)
                 ItFailures.PostFailure(ItFailures.LiftersNotPlaced, part.Id);
-            SplitIntEvents.InternalLifterBracingCreated -= h;
+            SplitIntEvents.InternalLifterBracingCreated -= handler;
             SplitIntEvents.OnCreatedLifterBracing(doc, part.Id, productType, createdElements);
             return base.createAssembly(containedAssemblies, assemblyData);
         }

@@ -114,14 +114,14 @@ namespace Autodesk.RevitPrecast.Implementations
       var dimLineNames = source.DimLineNames;
       ValidateDimensionLineNames(dimLineNames.isDefined, dimLineNames.value);
 
-      IEnumerable<IDimLineNameOption> dimLineNames2;
+      IEnumerable<IDimLineNameOption> dimLineNameOptions;
       // Copied into a list for the same snapshot reason. An undefined option stores an empty
       // sequence, not null.
       if (dimLineNames.isDefined)
-        dimLineNames2 = dimLineNames.value.Select(DimLineNameOptionImpl.Copy).ToList();
+        dimLineNameOptions = dimLineNames.value.Select(DimLineNameOptionImpl.Copy).ToList();
       else
-        dimLineNames2 = Enumerable.Empty<IDimLineNameOption>();
-      optionsImpl._dimLineNameOptions = (dimLineNames.isDefined, dimLineNames2);
+        dimLineNameOptions = Enumerable.Empty<IDimLineNameOption>();
+      optionsImpl._dimLineNameOptions = (dimLineNames.isDefined, dimLineNameOptions);
     }
 
     /// <summary>

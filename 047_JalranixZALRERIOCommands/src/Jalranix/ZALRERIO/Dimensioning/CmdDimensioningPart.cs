@@ -41,14 +41,14 @@ namespace Jalranix.ZALRERIO.Dimensioning
                             {
                             
                                 ICollection<ElementId> ids = assembly.GetMemberIds();
-                                foreach(ElementId id1 in ids)
+                                foreach(ElementId memberId in ids)
                                 {
-                                    Part part1 = assembly.Document.GetElement(id1) as Part;
-                                    if (part1 != null)
+                                    Part memberPart = assembly.Document.GetElement(memberId) as Part;
+                                    if (memberPart != null)
                                     {
                                         // The found part is not used after the loop, so the
                                         // transaction commits without changes from this command.
-                                        part = part1;
+                                        part = memberPart;
                                         break;
                                     }
                                 }
