@@ -2141,8 +2141,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing
                 if (modalDialogRes == ModalDialogResult.NotSet)
                 {
                     //check if there has been set to "ask"
-                    var modalDialogRes1 = AskUserForExistingSheets();
-                    modalDialogRes = modalDialogRes1;
+                    modalDialogRes = AskUserForExistingSheets();
                 }
 
                 // CommandLink3 is the cancel button added in AskUserForExistingSheets.

@@ -189,8 +189,7 @@ public class ItCreateDowelsAndTubes
         for (xmin = start; xmin.Le(end); xmin += maxDistance)
         {
             var local = new ItGePoint3d(xmin, y, z).transformBy(mEcsToWcs)!;
-            var insertionPoints = getInsertionPoints(position, itSolid, direction, (XYZ)local);
-            list.Add(insertionPoints);
+            list.Add(getInsertionPoints(position, itSolid, direction, (XYZ)local));
         }
 
         return list;
@@ -224,8 +223,7 @@ public class ItCreateDowelsAndTubes
         while (xmin.Le(end))
         {
             var local = new ItGePoint3d(xmin, y, z).transformBy(mEcsToWcs)!;
-            var insertionPoints = getInsertionPoints(position, itSolid, direction, (XYZ)local);
-            list.Add(insertionPoints);
+            list.Add(getInsertionPoints(position, itSolid, direction, (XYZ)local));
             xmin += step;
         }
 
@@ -309,8 +307,7 @@ public class ItCreateDowelsAndTubes
                 highestPoint = endPoint2;
         }
 
-        var insertionPoints = position == Position.Top ? highestPoint : lowestPoint;
-        return insertionPoints;
+        return position == Position.Top ? highestPoint : lowestPoint;
     }
 
     /// <summary>

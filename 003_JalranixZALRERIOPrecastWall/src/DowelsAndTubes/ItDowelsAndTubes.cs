@@ -35,7 +35,7 @@ public class ItDowelsAndTubes
             try
             {
                 var createDowelsAndTubes = new ItCreateDowelsAndTubes(mAssembly, mData);
-                var num = createDowelsAndTubes.create();
+                createDowelsAndTubes.create();
             }
             catch (SplitByOpeningNotSupportedException ex)
             {

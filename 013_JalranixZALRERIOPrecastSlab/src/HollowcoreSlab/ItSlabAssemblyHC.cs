@@ -102,8 +102,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
             // present.
             if (string.IsNullOrWhiteSpace(slabTypeName) && m_strandsType.isNotNull())
             {
-                string tyname = m_strandsType.hcTypeName;
-                slabTypeName = tyname;
+                slabTypeName = m_strandsType.hcTypeName;
             }
         }
 
