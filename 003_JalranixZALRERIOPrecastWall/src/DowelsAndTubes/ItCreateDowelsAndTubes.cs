@@ -188,8 +188,8 @@ public class ItCreateDowelsAndTubes
         var list = new List<XYZ>();
         for (xmin = start; xmin.Le(end); xmin += maxDistance)
         {
-            var local = new ItGePoint3d(xmin, y, z).transformBy(mEcsToWcs)!;
-            list.Add(getInsertionPoints(position, itSolid, direction, (XYZ)local));
+            var worldPoint = new ItGePoint3d(xmin, y, z).transformBy(mEcsToWcs)!;
+            list.Add(getInsertionPoints(position, itSolid, direction, (XYZ)worldPoint));
         }
 
         return list;
@@ -222,8 +222,8 @@ public class ItCreateDowelsAndTubes
         var end = localExtents.maxPoint.x - mSettingsData.edgeDistance + step / 10.0;
         while (xmin.Le(end))
         {
-            var local = new ItGePoint3d(xmin, y, z).transformBy(mEcsToWcs)!;
-            list.Add(getInsertionPoints(position, itSolid, direction, (XYZ)local));
+            var worldPoint = new ItGePoint3d(xmin, y, z).transformBy(mEcsToWcs)!;
+            list.Add(getInsertionPoints(position, itSolid, direction, (XYZ)worldPoint));
             xmin += step;
         }
 
