@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 namespace Jalranix.ZALRERIO.ShopDrawing.Slab
 {
     /// <summary>
-    /// Class holding data for shop drawings2 objects stored on view sheets.
+    /// Class holding data for shop drawing objects stored on view sheets.
     /// </summary>
     [DataContract]
     public class ItShopDrawingSlab : ItShopDrawing
@@ -30,7 +30,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Slab
     }
 
     /// <summary>
-    /// Class holding data for shop drawings2 objects stored on view sheets.
+    /// Class holding data for shop drawing objects stored on view sheets.
     /// </summary>
     [DataContract]
     internal class ItShopDrawingSlabSD : ItShopDrawingSlab
@@ -52,7 +52,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Slab
     }
 
     /// <summary>
-    /// Class holding data for shop drawings2 objects stored on view sheets.
+    /// Class holding data for shop drawing objects stored on view sheets.
     /// </summary>
     [DataContract]
     internal class ItShopDrawingSlabGD : ItShopDrawingSlab
@@ -73,7 +73,7 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Slab
     }
 
     /// <summary>
-    /// Class holding data for shop drawings2 objects stored on view sheets.
+    /// Class holding data for shop drawing objects stored on view sheets.
     /// </summary>
     [DataContract]
     public class ItShopDrawingSlabHC : ItShopDrawingSlab
