@@ -849,7 +849,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                     if (loadElementCase is LoadCombination)
                     // it's a combination
                     {
-                        LoadCombination loadCaseCombination = (LoadCombination)loadElementCase as LoadCombination;
+                        LoadCombination loadCaseCombination = loadElementCase as LoadCombination;
                         // we are decomposing only envelopes
                         if (loadCaseCombination.Type == LoadCombinationType.Envelope)
                         {

@@ -64,7 +64,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
                     foreach (ElementId loadCase in loadCasesOrCombinations)
                     {
-                        if (loadCase != (ElementId)null)
+                        if (loadCase != null)
                         {
                             Dictionary<ElementId, double> correspondingLoadCases = new Dictionary<ElementId, double>();
                             if (resultsAccess.doc.GetElement(loadCase) is Structure.LoadCombination combination)
@@ -334,7 +334,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
             foreach (ElementId loadCase in loadCasesOrCombinations)
             {
-                if (loadCase != (ElementId)null)
+                if (loadCase != null)
                 {
                     if (resultsAccess.doc.GetElement(loadCase) is Structure.LoadCombination combination)
                     {
@@ -572,7 +572,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                 // This starts as a copy of the FEM frame, so if the element is not analytical or
                 // has no transform, the Default-mode comparison finds no difference.
                 Transform analyticalElementDir = new Transform(femDir);
-                if (elemId != (ElementId)null && elemId != ElementId.InvalidElementId)
+                if (elemId != null && elemId != ElementId.InvalidElementId)
                 {
                     if (resultsAccess.doc.GetElement(elemId) is Structure.AnalyticalElement analyticalElem)
                     {

@@ -589,9 +589,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
                             SurfaceLineGraph graph = new SurfaceLineGraph(measNodes.Select(t => new XYZ(t.X, t.Y, t.Z)),
                                                                           measNodes.Select(t => t.Value),
                                                                           measNode.ElementId, measNode.LoadId,
-                                                                          (measNode as SurfaceNodeResult).ResultType,
-                                                                          (measNode as SurfaceNodeResult).DomainDisplayUnitType,
-                                                                          (measNode as SurfaceNodeResult).ValueDisplayUnitType);
+                                                                          measNode.ResultType,
+                                                                          measNode.DomainDisplayUnitType,
+                                                                          measNode.ValueDisplayUnitType);
                             graphs.Add(graph);
                         }
                         else {
@@ -613,9 +613,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
                                 if (pointsTemp.Count > 0) {
                                     SurfaceLineGraph graph = new SurfaceLineGraph(pointsTemp, valuesTemp,
                                                                                   measNode.ElementId, measNode.LoadId,
-                                                                                  (measNode as SurfaceNodeResult).ResultType,
-                                                                                  (measNode as SurfaceNodeResult).DomainDisplayUnitType,
-                                                                                  (measNode as SurfaceNodeResult).ValueDisplayUnitType);
+                                                                                  measNode.ResultType,
+                                                                                  measNode.DomainDisplayUnitType,
+                                                                                  measNode.ValueDisplayUnitType);
                                     graphs.Add(graph);
                                 }
                             }

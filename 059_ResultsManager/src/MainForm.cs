@@ -42,7 +42,7 @@ namespace ResultsManager
 			ColModel.Width = (int)(0.17 * colWidth);
 			ColAnalysis.Width = (int)(0.17 * colWidth);
 			ColCreated.Width = (int)(0.17 * colWidth);
-			ColStatus.Width = (int)(downloadStatusWidth);
+			ColStatus.Width = downloadStatusWidth;
 			ColProvider.Width = (int)(0.17 * colWidth);
 			// The location column takes whatever width the other columns leave, less a small free
 			// margin. That width also becomes its minimum in FitColumnLocation.
@@ -1295,7 +1295,7 @@ namespace ResultsManager
 							// The bar width is the progress share of the cell width, minus both
 							// margins. For example, at 50% of a 200 px cell with a 2 px margin,
 							// the bar is 96 px wide.
-							e.Graphics.FillRectangle((Brush)new SolidBrush(Color.FromArgb(163, 189, 242)),
+							e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(163, 189, 242)),
 								e.CellBounds.X + marginX,
 								e.CellBounds.Y + marginY,
 								Convert.ToInt32((progress * e.CellBounds.Width) - (2 * marginX)),

@@ -81,7 +81,7 @@ namespace ResultsExplorer.Explorer
         {
             // The external event is created when the object is built, which the Revit API allows
             // only from a valid API context.
-            m_ExternalEvent = Autodesk.Revit.UI.ExternalEvent.Create(this as Autodesk.Revit.UI.IExternalEventHandler);            
+            m_ExternalEvent = Autodesk.Revit.UI.ExternalEvent.Create(this);            
         }
 
         public void Wait()

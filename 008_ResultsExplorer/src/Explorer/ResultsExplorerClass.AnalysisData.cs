@@ -129,7 +129,7 @@ namespace ResultsExplorer.Explorer
       if (this.GuidFromResultsManger.IsNullOrEmpty()) return this.Project_GetDialogDataView(dataProject, string.Empty, Guid.Empty, null, string.Empty, out dataView);
 
       RemoteResultsAccess resultsAccess = RemoteResultsAccess.CreateRemoteResultsAccess(this.RevitDocument);
-      ResultsPackage resultsPackage = ((ResultsAccess)resultsAccess).GetResultsPackage(this.GuidFromResultsManger);
+      ResultsPackage resultsPackage = resultsAccess.GetResultsPackage(this.GuidFromResultsManger);
       ResultsPackageDescriptor resultsPackageDescriptor = resultsAccess.GetResultsPackageDescriptor(this.GuidFromResultsManger);
       string modelName = string.Empty;
       // A local package wins over a cloud descriptor. If neither exists, modelName stays empty and
@@ -517,7 +517,7 @@ namespace ResultsExplorer.Explorer
       sdxHeader.CurrentPackageName = guid;
 
       RemoteResultsAccess resultsAccess = RemoteResultsAccess.CreateRemoteResultsAccess(RevitDocument);
-      ResultsPackage resultsPackage = ((ResultsAccess)resultsAccess).GetResultsPackage(guid);
+      ResultsPackage resultsPackage = resultsAccess.GetResultsPackage(guid);
       ResultsPackageDescriptor resultsPackageDescriptor = resultsAccess.GetResultsPackageDescriptor(guid);
       if (null != resultsPackage)
         sdxHeader.ReadResultsBuilder(resultsPackage, RevitDocument);
@@ -540,7 +540,7 @@ namespace ResultsExplorer.Explorer
       header.CurrentPackageName = packageGuid;
 
       RemoteResultsAccess resultsAccess = RemoteResultsAccess.CreateRemoteResultsAccess(RevitDocument);
-      ResultsPackage resultsPackage = ((ResultsAccess)resultsAccess).GetResultsPackage(packageGuid);
+      ResultsPackage resultsPackage = resultsAccess.GetResultsPackage(packageGuid);
       ResultsPackageDescriptor resultsPackageDescriptor = resultsAccess.GetResultsPackageDescriptor(packageGuid);
       if (null == resultsPackage && null == resultsPackageDescriptor)
       {

@@ -306,7 +306,7 @@ namespace ResultsExplorer.Explorer
                 // This path runs for every idPhysical, including the generic bar case handled
                 // above. A type that does not convert yields NoResult and is skipped.
                 ltypes = new List<LinearResultType>();
-                LinearResultType type = ConvertBarTypeResultsSdxToResBuilder((int)idPhysical);
+                LinearResultType type = ConvertBarTypeResultsSdxToResBuilder(idPhysical);
                 ltypes.Add(type);
                 if (type != LinearResultType.NoResult)
                 {
@@ -505,7 +505,7 @@ namespace ResultsExplorer.Explorer
 
                 //NODES
                 int nCounter = 0;
-                NodeResultType typeNodes = ConvertNodeTypeResultsSdxToResBuilder((int)idPhysical);
+                NodeResultType typeNodes = ConvertNodeTypeResultsSdxToResBuilder(idPhysical);
 
                 if (typeNodes != NodeResultType.NoResult)
                 {
@@ -660,7 +660,7 @@ namespace ResultsExplorer.Explorer
                 }
 
                 //BARNODES
-                LinearResultType typeBars = ConvertBarNodeTypeResultsSdxToResBuilder((int)idPhysical);
+                LinearResultType typeBars = ConvertBarNodeTypeResultsSdxToResBuilder(idPhysical);
                 if (typeBars != LinearResultType.NoResult)
                 {
                     IList<BarNodeResult> barNodeResults = resultsPackage.GetBarNodeResults(resultsPackage.ElementIds.ToList(), _loadCases,
@@ -793,7 +793,7 @@ namespace ResultsExplorer.Explorer
                 }
 
                 //SURFACENODES
-                SurfaceResultType typesSurfNode = ConvertSurfNodeTypeResultsSdxToResBuilder((int)idPhysical);
+                SurfaceResultType typesSurfNode = ConvertSurfNodeTypeResultsSdxToResBuilder(idPhysical);
                 if (typesSurfNode != SurfaceResultType.NoResult)
                 {
                     IList<SurfaceNodeResult> surfaceNodeResult = resultsPackage.GetSurfaceNodeResults(resultsPackage.ElementIds.ToList(), _loadCases,
@@ -980,7 +980,7 @@ namespace ResultsExplorer.Explorer
                 }
                 else //Other shells
                 {
-                    SurfaceResultType typeShells = ConvertSurfTypeResultsSdxToResBuilder((int)idPhysical);
+                    SurfaceResultType typeShells = ConvertSurfTypeResultsSdxToResBuilder(idPhysical);
                     if (typeShells != SurfaceResultType.NoResult)
                     {
                         int count1 = 0;
@@ -1094,7 +1094,7 @@ namespace ResultsExplorer.Explorer
                     else
                     {
                         //LINE SURFACE GRAPH
-                        SurfaceResultType lineSurfaceType = ConvertLineSurfTypeResultsSdxToResBuilder((int)idPhysical);
+                        SurfaceResultType lineSurfaceType = ConvertLineSurfTypeResultsSdxToResBuilder(idPhysical);
                         if (lineSurfaceType != SurfaceResultType.NoResult)
                         {
                             IList<SurfaceLineGraph> lineSurfaceGraph = null;

@@ -34,7 +34,7 @@ namespace ResultsExplorer.Explorer
 			bool result = false; //istheremissingresult
 			Guid idAnalysis = Dialog_DataSet.View.SelectedAnalysisId;
 			var ras = Autodesk.Revit.DB.ResultsBuilder.RemoteResults.RemoteResultsAccess.CreateRemoteResultsAccess(app.ActiveUIDocument.Document);
-			var resultsPackage = ((Autodesk.Revit.DB.ResultsBuilder.ResultsAccess)ras).GetResultsPackage(idAnalysis);
+			var resultsPackage = ras.GetResultsPackage(idAnalysis);
 			var resultsPackageDescriptor = ras.GetResultsPackageDescriptor(idAnalysis);
 			if (resultsPackage == null)
 			{

@@ -443,7 +443,7 @@ public partial class SdxHeader : SdxMultiFormatItem
                     item.Physical = SdxData.EPhysical.I_RES_DEFORMATION;
                     item.PhysicalName = "Deformation";
                     item.DisplayType = SdxData.EDisplaType.DEFORMATION;
-                    item.IdPhysical = (int)3500;
+                    item.IdPhysical = 3500;
                     SetModelItemResultInfo(modelItem, item, false);
                     modelItem.Result.Add(item);
                 }
