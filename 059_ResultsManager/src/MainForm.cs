@@ -1381,8 +1381,8 @@ namespace ResultsManager
 				else if (date1 == date2)
 				{
 					e.SortResult = 0;
-					ResultsPackageTypes resPackageType1 = (ResultsPackageTypes)(0);
-					ResultsPackageTypes resPackageType2 = (ResultsPackageTypes)(0);
+					ResultsPackageTypes resPackageType1 = ResultsPackageTypes.None;
+					ResultsPackageTypes resPackageType2 = ResultsPackageTypes.None;
 					// When two packages share the same creation time, a required-reinforcement
 					// package sorts after any other type. Both rows' types are looked up by GUID:
 					// the package first, then the descriptor. If neither is found, the type stays
