@@ -281,24 +281,15 @@ namespace ResultsExplorer.Sdx
                     // This rotates about local X by −gamma, applied on the right so it acts in
                     // local coordinates. Gamma is in radians.
                     double num = -gamma;
-                    double num2 = 1.0;
-                    double num3 = 0.0;
-                    double num4 = 0.0;
-                    double num5 = 0.0;
-                    double num6 = Math.Cos(num);
-                    double num7 = -Math.Sin(num);
-                    double num8 = 0.0;
-                    double num9 = Math.Sin(num);
-                    double num10 = Math.Cos(num);
-                    matrix3D2.M11 = num2;
-                    matrix3D2.M12 = num3;
-                    matrix3D2.M13 = num4;
-                    matrix3D2.M21 = num5;
-                    matrix3D2.M22 = num6;
-                    matrix3D2.M23 = num7;
-                    matrix3D2.M31 = num8;
-                    matrix3D2.M32 = num9;
-                    matrix3D2.M33 = num10;
+                    matrix3D2.M11 = 1.0;
+                    matrix3D2.M12 = 0.0;
+                    matrix3D2.M13 = 0.0;
+                    matrix3D2.M21 = 0.0;
+                    matrix3D2.M22 = Math.Cos(num);
+                    matrix3D2.M23 = -Math.Sin(num);
+                    matrix3D2.M31 = 0.0;
+                    matrix3D2.M32 = Math.Sin(num);
+                    matrix3D2.M33 = Math.Cos(num);
                     // Multiply(A, B) keeps local X and turns the axes about it: Y' = cos(gamma)·Y
                     // − sin(gamma)·Z and Z' = sin(gamma)·Y + cos(gamma)·Z. For X = (1,0,0) and
                     // gamma = π/2 this gives Y' = (0,0,−1) and Z' = (0,1,0), still right-handed.
