@@ -222,7 +222,7 @@ namespace ResultsExplorer.Sdx
           Autodesk.Revit.DB.Element element,
           double gamma)
         {
-            Autodesk.Revit.DB.Transform identity = Autodesk.Revit.DB.Transform.Identity;
+            Autodesk.Revit.DB.Transform localPlane = Autodesk.Revit.DB.Transform.Identity;
             IList<XYZ> tessellation = curve.Tessellate();
             // Only a curve that tessellates to exactly two points gets local axes. Any other curve
             // gets the identity transform. The origin is never set.
@@ -242,64 +242,64 @@ namespace ResultsExplorer.Sdx
                         }
                     }
                 }
-                Autodesk.Revit.DB.XYZ xyz = tessellation[1] - tessellation[0];
-                xyz = xyz.Normalize();
+                Autodesk.Revit.DB.XYZ direction = tessellation[1] - tessellation[0];
+                direction = direction.Normalize();
                 // A member whose axis is within 1E-05 of global Z in X and Y is treated as
                 // vertical. Z × X would be nearly zero there, so local Y is taken in the
                 // horizontal plane from gamma instead.
-                if(Math.Abs(xyz.X) < 1E-05 && Math.Abs(xyz.Y) < 1E-05)
+                if(Math.Abs(direction.X) < 1E-05 && Math.Abs(direction.Y) < 1E-05)
                 {
-                    identity.BasisX = xyz;
+                    localPlane.BasisX = direction;
                     // With gamma = 0 and an upward member this gives Y = (1,0,0) and Z = X × Y =
                     // (0,1,0). Y is exactly perpendicular to X only when X is exactly vertical.
-                    identity.BasisY = new Autodesk.Revit.DB.XYZ(Math.Cos(gamma), Math.Sin(gamma), 0.0);
-                    identity.BasisZ = identity.BasisX.CrossProduct(identity.BasisY);
+                    localPlane.BasisY = new Autodesk.Revit.DB.XYZ(Math.Cos(gamma), Math.Sin(gamma), 0.0);
+                    localPlane.BasisZ = localPlane.BasisX.CrossProduct(localPlane.BasisY);
                 }
                 else
                 {
-                    identity.BasisX = xyz;
+                    localPlane.BasisX = direction;
                     // For a non-vertical member, global Z × X is horizontal and perpendicular to
                     // the member. For X = (1,0,0) this gives Y = (0,1,0) and then Z = (0,0,1),
                     // before gamma is applied.
-                    Autodesk.Revit.DB.XYZ bz = Autodesk.Revit.DB.XYZ.BasisZ.CrossProduct(xyz);
-                    bz = bz.Normalize();
-                    identity.BasisY = bz;
-                    Autodesk.Revit.DB.XYZ bz2 = identity.BasisX.CrossProduct(identity.BasisY);
-                    bz2 = bz2.Normalize();
-                    identity.BasisZ = bz2.Normalize();
-                    Matrix3D matrix3D = Matrix3D.Identity;
-                    matrix3D.M11 = xyz.X;
-                    matrix3D.M12 = bz.X;
-                    matrix3D.M13 = bz2.X;
-                    matrix3D.M21 = xyz.Y;
-                    matrix3D.M22 = bz.Y;
-                    matrix3D.M23 = bz2.Y;
-                    matrix3D.M31 = xyz.Z;
-                    matrix3D.M32 = bz.Z;
-                    matrix3D.M33 = bz2.Z;
-                    Matrix3D matrix3D2 = Matrix3D.Identity;
+                    Autodesk.Revit.DB.XYZ basisY = Autodesk.Revit.DB.XYZ.BasisZ.CrossProduct(direction);
+                    basisY = basisY.Normalize();
+                    localPlane.BasisY = basisY;
+                    Autodesk.Revit.DB.XYZ basisZ = localPlane.BasisX.CrossProduct(localPlane.BasisY);
+                    basisZ = basisZ.Normalize();
+                    localPlane.BasisZ = basisZ.Normalize();
+                    Matrix3D axes = Matrix3D.Identity;
+                    axes.M11 = direction.X;
+                    axes.M12 = basisY.X;
+                    axes.M13 = basisZ.X;
+                    axes.M21 = direction.Y;
+                    axes.M22 = basisY.Y;
+                    axes.M23 = basisZ.Y;
+                    axes.M31 = direction.Z;
+                    axes.M32 = basisY.Z;
+                    axes.M33 = basisZ.Z;
+                    Matrix3D rotation = Matrix3D.Identity;
                     // This rotates about local X by −gamma, applied on the right so it acts in
                     // local coordinates. Gamma is in radians.
-                    double num = -gamma;
-                    matrix3D2.M11 = 1.0;
-                    matrix3D2.M12 = 0.0;
-                    matrix3D2.M13 = 0.0;
-                    matrix3D2.M21 = 0.0;
-                    matrix3D2.M22 = Math.Cos(num);
-                    matrix3D2.M23 = -Math.Sin(num);
-                    matrix3D2.M31 = 0.0;
-                    matrix3D2.M32 = Math.Sin(num);
-                    matrix3D2.M33 = Math.Cos(num);
+                    double angle = -gamma;
+                    rotation.M11 = 1.0;
+                    rotation.M12 = 0.0;
+                    rotation.M13 = 0.0;
+                    rotation.M21 = 0.0;
+                    rotation.M22 = Math.Cos(angle);
+                    rotation.M23 = -Math.Sin(angle);
+                    rotation.M31 = 0.0;
+                    rotation.M32 = Math.Sin(angle);
+                    rotation.M33 = Math.Cos(angle);
                     // Multiply(A, B) keeps local X and turns the axes about it: Y' = cos(gamma)·Y
                     // − sin(gamma)·Z and Z' = sin(gamma)·Y + cos(gamma)·Z. For X = (1,0,0) and
                     // gamma = π/2 this gives Y' = (0,0,−1) and Z' = (0,1,0), still right-handed.
-                    Matrix3D matrix3D3 = Matrix3D.Multiply(matrix3D, matrix3D2);
-                    identity.BasisX = new Autodesk.Revit.DB.XYZ(matrix3D3.M11, matrix3D3.M21, matrix3D3.M31);
-                    identity.BasisY = new Autodesk.Revit.DB.XYZ(matrix3D3.M12, matrix3D3.M22, matrix3D3.M32);
-                    identity.BasisZ = new Autodesk.Revit.DB.XYZ(matrix3D3.M13, matrix3D3.M23, matrix3D3.M33);
+                    Matrix3D rotatedAxes = Matrix3D.Multiply(axes, rotation);
+                    localPlane.BasisX = new Autodesk.Revit.DB.XYZ(rotatedAxes.M11, rotatedAxes.M21, rotatedAxes.M31);
+                    localPlane.BasisY = new Autodesk.Revit.DB.XYZ(rotatedAxes.M12, rotatedAxes.M22, rotatedAxes.M32);
+                    localPlane.BasisZ = new Autodesk.Revit.DB.XYZ(rotatedAxes.M13, rotatedAxes.M23, rotatedAxes.M33);
                 }
             }
-            return identity;
+            return localPlane;
         }
     }
 }
