@@ -8,7 +8,7 @@ using Autodesk.Revit.Proxy.Exceptions;
 
 internal partial class Module1
 {
-#if REPEATED // built from Module1.2.2.cs, which holds these functions too
+#if REPEATED // built from Module1.DimensionsGridsAndExternalData.cs, which holds these functions too
     /// <summary>
     /// A null proxy is written out as a null native pointer only when convParam carries
     /// ManagedProxyToNativeOption.AllowNull. Otherwise it throws ArgumentNullExceptionProxy naming
@@ -94,7 +94,7 @@ internal partial class Module1
         return (NativeDimensionHandle*) h;
     }
 
-#if REPEATED // built from Module1.2.2.cs, which holds these functions too
+#if REPEATED // built from Module1.DimensionsGridsAndExternalData.cs, which holds these functions too
     /// <summary>
     /// The managed DimensionTypeProxy wraps the native DimensionStyle. The two type names differ,
     /// so they must be matched by this creator rather than by name.
@@ -137,7 +137,7 @@ internal partial class Module1
         }
     }
 
-#if REPEATED // built from Module1.2.2.cs, which holds these functions too
+#if REPEATED // built from Module1.DimensionsGridsAndExternalData.cs, which holds these functions too
     internal static unsafe object ElementIntersectsFilterProxy_ElementIntersectsFilter_Creator(ElementIntersectsFilter* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
     {
         return new ElementIntersectsFilterProxy(pNativeObj, owned);
@@ -344,7 +344,7 @@ internal partial class Module1
         return (NativeExternalResourceHandle*) h;
     }
 
-#if REPEATED // built from Module1.2.2.cs, which holds these functions too
+#if REPEATED // built from Module1.DimensionsGridsAndExternalData.cs, which holds these functions too
     /// <summary>
     /// ExtrusionProxy wraps the native ExtrusionElem, and ownership follows the owned flag.
     /// </summary>
@@ -575,7 +575,7 @@ internal partial class Module1
         return (af.ICustomFieldPropertiesBridgeCreatorConstructor*) h;
     }
 
-#if REPEATED // built from Module1.2.2.cs, which holds these functions too
+#if REPEATED // built from Module1.DimensionsGridsAndExternalData.cs, which holds these functions too
     /// <summary>
     /// A null native pointer becomes a null proxy. Otherwise a new proxy is built with owned set to
     /// false, so the proxy wraps the native ScheduleField but is not given ownership of it.
@@ -707,7 +707,7 @@ internal partial class Module1
         return (af.IManageLinkServerBaseBridgeCreatorConstructor*) h;
     }
 
-#if REPEATED // built from Module1.2.2.cs, which holds these functions too
+#if REPEATED // built from Module1.DimensionsGridsAndExternalData.cs, which holds these functions too
     /// <summary>
     /// Same AllowNull rule, applied to ImagePlacementOptions.
     /// </summary>

@@ -242,7 +242,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	/// <summary>
 	/// Wraps an existing native pointer. The owned flag passes straight through and decides whether
 	/// the wrapper is responsible for the native object's lifetime. Passing true for an object
@@ -280,7 +280,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object InitialColorProxy_InitialColor_Creator(InitialColor* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new InitialColorProxy(pNativeObj, owned);
@@ -318,7 +318,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object InitialIntensityProxy_InitialIntensity_Creator(InitialIntensity* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new InitialIntensityProxy(pNativeObj, owned);
@@ -371,7 +371,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object LeaderProxy_Leader_Creator(global::Native.Leader* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LeaderProxy(pNativeObj, owned);
@@ -414,7 +414,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object LightDistributionProxy_LightDistribution_Creator(LightDistribution* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LightDistributionProxy(pNativeObj, owned);
@@ -557,7 +557,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object LightShapeProxy_LightShape_Creator(global::Native.LightShape* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LightShapeProxy(pNativeObj, owned);
@@ -598,7 +598,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object LineAndTextAttrSymbolProxy_LineAndTextAttrSymbol_Creator(LineAndTextAttrSymbol* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new LineAndTextAttrSymbolProxy(pNativeObj, owned);
@@ -683,7 +683,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object MultiReferenceAnnotationProxy_MultiReferenceAnnotation_Creator(MultiReferenceAnnotation* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new MultiReferenceAnnotationProxy(pNativeObj, owned);
@@ -716,7 +716,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object Path3dProxy_Path3d_Creator(Path3d* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new Path3dProxy(pNativeObj, owned);
@@ -749,7 +749,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object PointCloudInstanceProxy_PointCloudInstance_Creator(PointCloudInstance* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new PointCloudInstanceProxy(pNativeObj, owned);
@@ -787,7 +787,7 @@ internal unsafe partial class Module1
 		return (void*)h;
 	}
 
-#if REPEATED // built from Module1.3.2.cs, which holds these functions too
+#if REPEATED // built from Module1.ImportOptionsLightsAndPointClouds.cs, which holds these functions too
 	internal unsafe static object PointLocationOnCurveProxy_PointLocationOnCurve_Creator(PointLocationOnCurve* pNativeObj, [MarshalAs(UnmanagedType.U1)] bool owned)
 	{
 		return new PointLocationOnCurveProxy(pNativeObj, owned);
