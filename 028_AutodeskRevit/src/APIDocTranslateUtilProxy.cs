@@ -47,9 +47,9 @@ namespace Autodesk.Revit
         /// Both branches do the same thing, because the weak pointer is freed whether this runs
         /// from Dispose or from the finalizer.
         /// </summary>
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 deleteWeakPointer();
             }
@@ -159,9 +159,9 @@ namespace Autodesk.Revit.Proxy.DB
         /// <summary>
         /// The weak handle is disposed only on an explicit Dispose, and even if the release throws.
         /// </summary>
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -47,9 +47,9 @@ namespace Autodesk.Revit
         /// Both paths free the weak pointer. Nothing here depends on other managed objects still
         /// being alive.
         /// </summary>
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 deleteWeakPointer();
             }
@@ -160,9 +160,9 @@ namespace Autodesk.Revit.Proxy.DB
         /// The weak handle is disposed in finally, only on the explicit path, so it is released
         /// even when freeing the native object throws.
         /// </summary>
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -40,9 +40,9 @@ namespace Autodesk.Revit
         /// <summary>
         /// Both paths free the weak pointer whether called from Dispose or the finalizer.
         /// </summary>
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 deleteWeakPointer();
             }
@@ -116,9 +116,9 @@ namespace Autodesk.Revit.Proxy.DB
         /// On the explicit path the weak handle is disposed in finally, so it is released even if
         /// freeing the filter throws. The finalizer path only releases the native filter.
         /// </summary>
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

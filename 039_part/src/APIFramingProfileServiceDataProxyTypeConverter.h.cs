@@ -9,13 +9,13 @@ internal partial class Module1
 {
     /// <summary>
     /// Tears down a framing profile record, running the teardown always and freeing its storage
-    /// only when bit 1 of A_0 is set. The returned pointer equals h even after it is freed, so
+    /// only when bit 1 of flags is set. The returned pointer equals h even after it is freed, so
     /// callers may compare it but must not dereference it when bit 1 was set.
     /// </summary>
-    internal static unsafe void* DeleteFramingProfileServiceData(FramingProfileServiceData* h, uint A_0)
+    internal static unsafe void* DeleteFramingProfileServiceData(FramingProfileServiceData* h, uint flags)
     {
         jfz(h);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
         {
             // The size given here must match the native object's size (56 bytes). A different
             // value would hand the sized delete a block size that does not match the allocation.
@@ -73,10 +73,10 @@ internal partial class Module1
     /// Same scheme as the framing profile teardown: the teardown always runs, and storage is freed
     /// only when bit 1 is set, here with size 48.
     /// </summary>
-    internal static unsafe void* DeleteHoleDefinitionServiceData(HoleDefinitionServiceData* h, uint A_0)
+    internal static unsafe void* DeleteHoleDefinitionServiceData(HoleDefinitionServiceData* h, uint flags)
     {
         jgb(h);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
         {
             delete(h, 48uL);
         }
@@ -519,9 +519,9 @@ internal partial class Module1
     /// Both pointers are reinterpreted as the first link type before copying, so the two link types
     /// are assumed to share a layout.
     /// </summary>
-    internal static unsafe NativeProxyLinkSecond* CopyNativeProxyLinkSecond(NativeProxyLinkSecond* h, NativeProxyLinkSecond* A_0)
+    internal static unsafe NativeProxyLinkSecond* CopyNativeProxyLinkSecond(NativeProxyLinkSecond* h, NativeProxyLinkSecond* source)
     {
-        hrl((NativeProxyLinkFirst*)h, (NativeProxyLinkFirst*)A_0);
+        hrl((NativeProxyLinkFirst*)h, (NativeProxyLinkFirst*)source);
         return h;
     }
 
@@ -577,10 +577,10 @@ internal partial class Module1
     /// The teardown always runs. Storage is freed only when bit 1 is set, as a sized delete of 64
     /// bytes.
     /// </summary>
-    internal static unsafe void* DeleteModifyConnectionParametersData(ModifyConnectionParametersServiceData* h, uint A_0)
+    internal static unsafe void* DeleteModifyConnectionParametersData(ModifyConnectionParametersServiceData* h, uint flags)
     {
         jhh(h);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
         {
             delete(h, 64uL);
         }
@@ -591,10 +591,10 @@ internal partial class Module1
     /// The teardown always runs. Storage is freed only when bit 1 is set, as a sized delete of 56
     /// bytes.
     /// </summary>
-    internal static unsafe void* DeleteModifyConnectionRangesData(ModifyConnectionRangesServiceData* h, uint A_0)
+    internal static unsafe void* DeleteModifyConnectionRangesData(ModifyConnectionRangesServiceData* h, uint flags)
     {
         jhi(h);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
         {
             delete(h, 56uL);
         }
@@ -605,7 +605,7 @@ internal partial class Module1
     /// Copies nothing from the source and returns h unchanged.
     /// </summary>
     [SpecialName]
-    internal static unsafe FriendOfDimInfoCollection* CopyFriendOfDimInfoCollection(FriendOfDimInfoCollection* h, FriendOfDimInfoCollection* A_0)
+    internal static unsafe FriendOfDimInfoCollection* CopyFriendOfDimInfoCollection(FriendOfDimInfoCollection* h, FriendOfDimInfoCollection* source)
     {
         return h;
     }
@@ -696,16 +696,16 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The teardown runs on every call. When bit 1 of A_0 is set, bit 4 chooses how the storage
+    /// The teardown runs on every call. When bit 1 of flags is set, bit 4 chooses how the storage
     /// goes back. With bit 4 clear, jhk releases it. With bit 4 set, it is a sized delete of 56
-    /// bytes. Example: A_0 = 1 calls jhk, A_0 = 5 calls delete, and A_0 = 0 or 4 frees nothing.
+    /// bytes. Example: flags = 1 calls jhk, flags = 5 calls delete, and flags = 0 or 4 frees nothing.
     /// </summary>
-    internal static unsafe void* DeleteSteelElementCell(SteelElementCell* h, uint A_0)
+    internal static unsafe void* DeleteSteelElementCell(SteelElementCell* h, uint flags)
     {
         kgq(h);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
         {
-            if ((A_0 & 4u) == 0u)
+            if ((flags & 4u) == 0u)
                 jhk(h);
             else
                 delete(h, 56uL);
@@ -745,10 +745,10 @@ internal partial class Module1
     /// The teardown always runs. Storage is freed only when bit 1 is set, as a sized delete of 104
     /// bytes.
     /// </summary>
-    internal static unsafe void* DeleteStructuralConnectionTypeInfoData(StructuralConnectionTypeInfoData* h, uint A_0)
+    internal static unsafe void* DeleteStructuralConnectionTypeInfoData(StructuralConnectionTypeInfoData* h, uint flags)
     {
         jhn(h);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
         {
             delete(h, 104uL);
         }
@@ -788,10 +788,10 @@ internal partial class Module1
     /// The teardown always runs. Storage is freed only when bit 1 is set, as a sized delete of 24
     /// bytes.
     /// </summary>
-    internal static unsafe void* DeleteStructuralConnectionMatchType(StructuralConnectionMatchType* h, uint A_0)
+    internal static unsafe void* DeleteStructuralConnectionMatchType(StructuralConnectionMatchType* h, uint flags)
     {
         jho(h);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
         {
             delete(h, 24uL);
         }
@@ -808,10 +808,10 @@ internal partial class Module1
     /// The teardown always runs. Storage is freed only when bit 1 is set, as a sized delete of 40
     /// bytes.
     /// </summary>
-    internal static unsafe void* DeleteStructuralConnectionsProviderData(StructuralConnectionsProviderData* h, uint A_0)
+    internal static unsafe void* DeleteStructuralConnectionsProviderData(StructuralConnectionsProviderData* h, uint flags)
     {
         jhp(h);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
         {
             delete(h, 40uL);
         }
@@ -822,10 +822,10 @@ internal partial class Module1
     /// The teardown always runs. Storage is freed only when bit 1 is set, as a sized delete of 32
     /// bytes.
     /// </summary>
-    internal static unsafe void* DeleteStructuralConnectionsProviderRegistry(StructuralConnectionsProviderRegistry* h, uint A_0)
+    internal static unsafe void* DeleteStructuralConnectionsProviderRegistry(StructuralConnectionsProviderRegistry* h, uint flags)
     {
         kdx(h);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
         {
             delete(h, 32uL);
         }

@@ -116,10 +116,10 @@ namespace Autodesk.Revit.UI
     /// <summary>
     /// Performs application-defined tasks associated with freeing, releasing, or resetting unmanaged resources.
     /// </summary>
-    /// <param name="A_0">If true, handle explicit disposing by deleting free stored resources.</param>
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+    /// <param name="disposing">If true, handle explicit disposing by deleting free stored resources.</param>
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if (A_0)
+      if (disposing)
       {
         ReleaseUnmanagedResources(true);
       }

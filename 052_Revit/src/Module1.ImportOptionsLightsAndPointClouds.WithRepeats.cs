@@ -220,17 +220,17 @@ internal unsafe partial class Module1
 	/// released, and bit 4 picks how. The same pointer is returned whether or not it was freed, so
 	/// the caller must not touch it after a call with bit 1 set.
 	/// </summary>
-	internal unsafe static void* DestroyLinkLoadResult(LinkLoadResult* h, uint A_0)
+	internal unsafe static void* DestroyLinkLoadResult(LinkLoadResult* h, uint flags)
 	{
 		tss(h);
 		// Without bit 1 the object is only cleaned up. This path is for objects whose storage the
 		// caller still owns, such as embedded or stack instances.
-		if ((A_0 & 1U) != 0U)
+		if ((flags & 1U) != 0U)
 		{
 			// Bit 4 clear means the memory goes to the routine called below. Bit 4 set uses the
 			// sized delete. The size passed there must match the object's allocated size, or the
 			// allocator's bookkeeping breaks.
-			if ((A_0 & 4U) == 0U)
+			if ((flags & 4U) == 0U)
 			{
 				svb((void*)h);
 			}
@@ -354,12 +354,12 @@ internal unsafe partial class Module1
 	/// Same flag scheme as DestroyLinkLoadResult: always clean up, bit 1 releases the memory, and
 	/// bit 4 chooses the sized delete over the other release routine.
 	/// </summary>
-	internal unsafe static void* DestroyLeader(global::Native.Leader* h, uint A_0)
+	internal unsafe static void* DestroyLeader(global::Native.Leader* h, uint flags)
 	{
 		sve(h);
-		if ((A_0 & 1U) != 0U)
+		if ((flags & 1U) != 0U)
 		{
-			if ((A_0 & 4U) == 0U)
+			if ((flags & 4U) == 0U)
 			{
 				stk((void*)h);
 			}
@@ -462,10 +462,10 @@ internal unsafe partial class Module1
 	/// Always runs the cleanup step. Bit 1 then releases the memory with a sized delete. There is
 	/// no bit-4 branch, so this object always uses the sized delete.
 	/// </summary>
-	internal unsafe static void* DestroyLightFamily(LightFamily* h, uint A_0)
+	internal unsafe static void* DestroyLightFamily(LightFamily* h, uint flags)
 	{
 		tow(h);
-		if ((A_0 & 1U) != 0U)
+		if ((flags & 1U) != 0U)
 		{
 			delete((void*)h, 32UL);
 		}
@@ -512,10 +512,10 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Cleanup always runs, and bit 1 additionally frees the memory with a sized delete.
 	/// </summary>
-	internal unsafe static void* DestroyLightGroupManager(LightGroupManager* h, uint A_0)
+	internal unsafe static void* DestroyLightGroupManager(LightGroupManager* h, uint flags)
 	{
 		svf(h);
-		if ((A_0 & 1U) != 0U)
+		if ((flags & 1U) != 0U)
 		{
 			delete((void*)h, 24UL);
 		}
@@ -526,10 +526,10 @@ internal unsafe partial class Module1
 	/// Takes the native LightGroupProxy, selected through global::, not the managed wrapper.
 	/// Cleanup always runs, and bit 1 additionally frees the memory.
 	/// </summary>
-	internal unsafe static void* DestroyLightGroup(global::LightGroupProxy* h, uint A_0)
+	internal unsafe static void* DestroyLightGroup(global::LightGroupProxy* h, uint flags)
 	{
 		svg(h);
-		if ((A_0 & 1U) != 0U)
+		if ((flags & 1U) != 0U)
 		{
 			delete((void*)h, 32UL);
 		}
@@ -588,10 +588,10 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Cleanup always runs, and bit 1 additionally frees the memory with a sized delete.
 	/// </summary>
-	internal unsafe static void* DestroyLightType(LightType* h, uint A_0)
+	internal unsafe static void* DestroyLightType(LightType* h, uint flags)
 	{
 		tnt(h);
-		if ((A_0 & 1U) != 0U)
+		if ((flags & 1U) != 0U)
 		{
 			delete((void*)h, 24UL);
 		}
@@ -649,10 +649,10 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Cleanup always runs, and bit 1 additionally frees the memory with a sized delete.
 	/// </summary>
-	internal unsafe static void* DestroyMultiReferenceAnnotationOptions(MultiReferenceAnnotationOptions* h, uint A_0)
+	internal unsafe static void* DestroyMultiReferenceAnnotationOptions(MultiReferenceAnnotationOptions* h, uint flags)
 	{
 		svm(h);
-		if ((A_0 & 1U) != 0U)
+		if ((flags & 1U) != 0U)
 		{
 			delete((void*)h, 136UL);
 		}
@@ -699,12 +699,12 @@ internal unsafe partial class Module1
 	/// Same scheme as DestroyLinkLoadResult. Bit 1 releases the memory, and bit 4 chooses between
 	/// the sized delete and the other release routine.
 	/// </summary>
-	internal unsafe static void* DestroyOrdinateDimSetting(OrdinateDimSetting* h, uint A_0)
+	internal unsafe static void* DestroyOrdinateDimSetting(OrdinateDimSetting* h, uint flags)
 	{
 		uej(h);
-		if ((A_0 & 1U) != 0U)
+		if ((flags & 1U) != 0U)
 		{
-			if ((A_0 & 4U) == 0U)
+			if ((flags & 4U) == 0U)
 			{
 				stm((void*)h);
 			}
@@ -770,12 +770,12 @@ internal unsafe partial class Module1
 	/// Same scheme as DestroyLinkLoadResult. Cleanup always runs first, and the memory is released
 	/// only when bit 1 is set.
 	/// </summary>
-	internal unsafe static void* DestroyPointLocationOnCurve(PointLocationOnCurve* h, uint A_0)
+	internal unsafe static void* DestroyPointLocationOnCurve(PointLocationOnCurve* h, uint flags)
 	{
 		tjh(h);
-		if ((A_0 & 1U) != 0U)
+		if ((flags & 1U) != 0U)
 		{
-			if ((A_0 & 4U) == 0U)
+			if ((flags & 4U) == 0U)
 			{
 				svr((void*)h);
 			}

@@ -7,14 +7,14 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
 	/// <summary>
-	/// Runs the destructor, then frees 136 bytes only when bit 0 of A_0 is set. There is no bit-2
-	/// branch, so A_0 = 4 only destroys and A_0 = 5 destroys and deletes. The size must match the
+	/// Runs the destructor, then frees 136 bytes only when bit 0 of flags is set. There is no bit-2
+	/// branch, so flags = 4 only destroys and flags = 5 destroys and deletes. The size must match the
 	/// native object.
 	/// </summary>
-	internal unsafe static void* ImageTypeOptions_DeletingDestructor(ImageTypeOptions* h, uint A_0)
+	internal unsafe static void* ImageTypeOptions_DeletingDestructor(ImageTypeOptions* h, uint flags)
 	{
 		ImageTypeOptions_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
 			delete(h, 136uL);
 		}
@@ -258,19 +258,19 @@ internal partial class Module1
 
 	/// <summary>
 	/// Runs the destructor first and only then decides about memory, so the object is always torn
-	/// down even when its storage is not released. Bit 0 of A_0 asks for the storage to be freed.
+	/// down even when its storage is not released. Bit 0 of flags asks for the storage to be freed.
 	/// Bit 2 then picks how: clear means LinkLoadResult_Free, set means a sized delete of 256
-	/// bytes. For example, A_0 = 1 calls LinkLoadResult_Free, A_0 = 5 deletes 256 bytes, and A_0 =
+	/// bytes. For example, flags = 1 calls LinkLoadResult_Free, flags = 5 deletes 256 bytes, and flags =
 	/// 0 or 4 frees nothing.
 	/// </summary>
-	internal unsafe static void* LinkLoadResult_DeletingDestructor(LinkLoadResult* h, uint A_0)
+	internal unsafe static void* LinkLoadResult_DeletingDestructor(LinkLoadResult* h, uint flags)
 	{
 		LinkLoadResult_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
 			// With bit 2 clear the storage goes back through LinkLoadResult_Free, not the sized
 			// delete, so the two paths must stay paired with how the object was allocated.
-			if ((A_0 & 4) == 0)
+			if ((flags & 4) == 0)
 			{
 				LinkLoadResult_Free(h);
 			}
@@ -400,12 +400,12 @@ internal partial class Module1
 	/// Same scheme as LinkLoadResult: the destructor always runs, bit 0 frees, and bit 2 picks a
 	/// sized delete of 144 bytes over Leader_Free.
 	/// </summary>
-	internal unsafe static void* Leader_DeletingDestructor(global::Native.Leader* h, uint A_0)
+	internal unsafe static void* Leader_DeletingDestructor(global::Native.Leader* h, uint flags)
 	{
 		Leader_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
-			if ((A_0 & 4) == 0)
+			if ((flags & 4) == 0)
 			{
 				Leader_Free(h);
 			}
@@ -508,13 +508,13 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys the object and, when bit 0 of A_0 is set, deletes it as 32 bytes. Any other bits
+	/// Destroys the object and, when bit 0 of flags is set, deletes it as 32 bytes. Any other bits
 	/// have no effect here.
 	/// </summary>
-	internal unsafe static void* LightFamily_DeletingDestructor(LightFamily* h, uint A_0)
+	internal unsafe static void* LightFamily_DeletingDestructor(LightFamily* h, uint flags)
 	{
 		LightFamily_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
 			delete(h, 32uL);
 		}
@@ -554,12 +554,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys the object and, when bit 0 of A_0 is set, deletes it as 24 bytes.
+	/// Destroys the object and, when bit 0 of flags is set, deletes it as 24 bytes.
 	/// </summary>
-	internal unsafe static void* LightGroupManager_DeletingDestructor(LightGroupManager* h, uint A_0)
+	internal unsafe static void* LightGroupManager_DeletingDestructor(LightGroupManager* h, uint flags)
 	{
 		LightGroupManager_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
 			delete(h, 24uL);
 		}
@@ -567,12 +567,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys the object and, when bit 0 of A_0 is set, deletes it as 32 bytes.
+	/// Destroys the object and, when bit 0 of flags is set, deletes it as 32 bytes.
 	/// </summary>
-	internal unsafe static void* LightGroup_DeletingDestructor(LightGroupProxy* h, uint A_0)
+	internal unsafe static void* LightGroup_DeletingDestructor(LightGroupProxy* h, uint flags)
 	{
 		LightGroup_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
 			delete(h, 32uL);
 		}
@@ -635,12 +635,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys the object and, when bit 0 of A_0 is set, deletes it as 24 bytes.
+	/// Destroys the object and, when bit 0 of flags is set, deletes it as 24 bytes.
 	/// </summary>
-	internal unsafe static void* LightType_DeletingDestructor(LightType* h, uint A_0)
+	internal unsafe static void* LightType_DeletingDestructor(LightType* h, uint flags)
 	{
 		LightType_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
 			delete(h, 24uL);
 		}
@@ -698,12 +698,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys the object and, when bit 0 of A_0 is set, deletes it as 136 bytes.
+	/// Destroys the object and, when bit 0 of flags is set, deletes it as 136 bytes.
 	/// </summary>
-	internal unsafe static void* MultiReferenceAnnotationOptions_DeletingDestructor(MultiReferenceAnnotationOptions* h, uint A_0)
+	internal unsafe static void* MultiReferenceAnnotationOptions_DeletingDestructor(MultiReferenceAnnotationOptions* h, uint flags)
 	{
 		MultiReferenceAnnotationOptions_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
 			delete(h, 136uL);
 		}
@@ -746,15 +746,15 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Same scheme with a 32-byte sized delete or OrdinateDimSetting_Free. A_0 = 1 gives the Free
-	/// call and A_0 = 5 gives the sized delete.
+	/// Same scheme with a 32-byte sized delete or OrdinateDimSetting_Free. flags = 1 gives the Free
+	/// call and flags = 5 gives the sized delete.
 	/// </summary>
-	internal unsafe static void* OrdinateDimSetting_DeletingDestructor(OrdinateDimSetting* h, uint A_0)
+	internal unsafe static void* OrdinateDimSetting_DeletingDestructor(OrdinateDimSetting* h, uint flags)
 	{
 		OrdinateDimSetting_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
-			if ((A_0 & 4) == 0)
+			if ((flags & 4) == 0)
 			{
 				OrdinateDimSetting_Free(h);
 			}
@@ -819,12 +819,12 @@ internal partial class Module1
 	/// <summary>
 	/// Same scheme with a 48-byte sized delete or PointLocationOnCurve_Free.
 	/// </summary>
-	internal unsafe static void* PointLocationOnCurve_DeletingDestructor(PointLocationOnCurve* h, uint A_0)
+	internal unsafe static void* PointLocationOnCurve_DeletingDestructor(PointLocationOnCurve* h, uint flags)
 	{
 		PointLocationOnCurve_Destructor(h);
-		if ((A_0 & 1) != 0)
+		if ((flags & 1) != 0)
 		{
-			if ((A_0 & 4) == 0)
+			if ((flags & 4) == 0)
 			{
 				PointLocationOnCurve_Free(h);
 			}

@@ -104,9 +104,9 @@ namespace Autodesk.Revit.Proxy
         /// happens even if releasing the native object throws. The finalizer path leaves the weak
         /// reference untouched, because it may already have been finalized.
         /// </summary>
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

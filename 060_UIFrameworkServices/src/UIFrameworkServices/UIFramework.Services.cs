@@ -168,9 +168,9 @@ public class WPFCollectionParameterAccess : WPFParameterAccessBase
 			m_pAccess.m_bSettingText = true;
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				m_pAccess.m_bSettingText = false;
 			}
@@ -178,7 +178,7 @@ public class WPFCollectionParameterAccess : WPFParameterAccessBase
 
 		public void Dispose()
 		{
-			Dispose(A_0: true);
+			Dispose(disposing: true);
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
 		}
@@ -624,9 +624,9 @@ namespace msclr
 			GC.KeepAlive(this);
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				disposeHandle();
 			}
@@ -634,7 +634,7 @@ namespace msclr
 
 		public void Dispose()
 		{
-			Dispose(A_0: true);
+			Dispose(disposing: true);
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
 		}

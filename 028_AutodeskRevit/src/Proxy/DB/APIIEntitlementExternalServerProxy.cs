@@ -24,9 +24,9 @@ namespace Autodesk.Revit.Proxy.DB
         /// The base Dispose always runs, via finally, with the same disposing flag, whatever the
         /// release override does.
         /// </summary>
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

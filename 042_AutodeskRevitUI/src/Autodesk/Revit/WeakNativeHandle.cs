@@ -48,8 +48,8 @@ namespace Autodesk.Revit
     /// <summary>
     /// Releases the weak pointer.
     /// </summary>
-    /// <param name="A_0">True when called from Dispose, false when called from the finalizer.</param>
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+    /// <param name="disposing">True when called from Dispose, false when called from the finalizer.</param>
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
       deleteWeakPointer();
     }

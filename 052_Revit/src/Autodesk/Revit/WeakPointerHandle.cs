@@ -32,10 +32,10 @@ namespace Autodesk.Revit
 		/// <summary>
 		/// Dispose of resources held by this object.
 		/// </summary>
-		protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
 			// Both paths do the same deletion, since only native memory is held.
-			if (A_0)
+			if (disposing)
 			{
 				this.deleteWeakPointer();
 			}

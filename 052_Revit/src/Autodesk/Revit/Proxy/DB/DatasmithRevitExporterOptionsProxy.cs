@@ -137,13 +137,13 @@ namespace Autodesk.Revit.Proxy.DB
 		/// <summary>
 		/// Dispose of resources held by this object.
 		/// </summary>
-		protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
 			checked
 			{
 				// The weak reference is disposed only on explicit dispose; the finally releases it
 				// even if native release throws.
-				if (A_0)
+				if (disposing)
 				{
 					try
 					{

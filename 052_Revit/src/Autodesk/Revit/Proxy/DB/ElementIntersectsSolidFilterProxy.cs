@@ -50,10 +50,10 @@ namespace Autodesk.Revit.Proxy.DB
 		/// <summary>
 		/// Dispose of resources held by this object.
 		/// </summary>
-		protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
 			// Base dispose in finally so the filter is still released on exception.
-			if (A_0)
+			if (disposing)
 			{
 				try
 				{

@@ -20,10 +20,10 @@ namespace Autodesk.Revit.Proxy.DB
 		/// <summary>
 		/// Dispose of resources held by this object.
 		/// </summary>
-		protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
 			// Base dispose runs in finally so the element is released even if this level throws.
-			if (A_0)
+			if (disposing)
 			{
 				try
 				{

@@ -124,11 +124,11 @@ namespace Autodesk.Revit.Proxy.DB
 		/// <summary>
 		/// Dispose of resources held by this object.
 		/// </summary>
-		protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
 			checked
 			{
-				if (A_0)
+				if (disposing)
 				{
 					try
 					{

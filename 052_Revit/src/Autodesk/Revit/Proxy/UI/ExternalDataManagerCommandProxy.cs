@@ -103,11 +103,11 @@ namespace Autodesk.Revit.Proxy.UI
 		/// <summary>
 		/// Dispose of resources held by this object.
 		/// </summary>
-		protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
 			checked
 			{
-				if (A_0)
+				if (disposing)
 					this.ReleaseUnmanagedResources(true);
 				else
 				{
