@@ -91,19 +91,19 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static bool almostEqual(double d1, double d2)
   {
-    double num1 = d1 < 0.0 ? -d1 : d1;
-    double num2 = d2 < 0.0 ? -d2 : d2;
-    double num3 = num2 + num1;
+    double abs1 = d1 < 0.0 ? -d1 : d1;
+    double abs2 = d2 < 0.0 ? -d2 : d2;
+    double magnitudeSum = abs2 + abs1;
     // When both magnitudes sum below about 1e-9, the values count as equal even with opposite
     // signs. For example, 1e-10 and -4e-10 compare equal.
-    if (num3 < 9.9999997473787516E-10)
+    if (magnitudeSum < 9.9999997473787516E-10)
       return true;
-    double num4 = d1 - d2;
+    double difference = d1 - d2;
     // The tolerance scales with the sum of the magnitudes. Comparing 1.0 with 1.0000000005 gives a
     // difference of 5e-10 against an allowance of about 2e-9, so the values are equal. Comparing
     // 1e-6 with 2e-6 gives a difference of 1e-6 against about 3e-15, so they are not.
-    double num5 = ((num4 < 0.0 ? -num4 : num4) <= num3 * 9.9999997473787516E-10 ? 1 : 0) != 0 ? 1.0 : 0.0;
-    return (num5 != 0.0 ? 1 : 0) != 0;
+    double equal = ((difference < 0.0 ? -difference : difference) <= magnitudeSum * 9.9999997473787516E-10 ? 1 : 0) != 0 ? 1.0 : 0.0;
+    return (equal != 0.0 ? 1 : 0) != 0;
   }
 
   internal static unsafe void CopyBlockEightBytesMx(
@@ -792,12 +792,12 @@ internal partial class Module1
   [SpecialName]
   internal static unsafe ll* CopyRibbonItemCollectionHandle(ll* self, ll* other)
   {
-    IntPtr target1 = new IntPtr(*(long*) other);
-    GCHandle gchandle = (GCHandle) target1;
+    IntPtr otherHandle = new IntPtr(*(long*) other);
+    GCHandle gchandle = (GCHandle) otherHandle;
     // A new, independent handle is made to the same target, so the two slots never share a handle.
     // Each slot must be freed on its own.
-    IntPtr target2 = (IntPtr) GCHandle.Alloc(gchandle.Target);
-    *(void**) self = target2.ToPointer();
+    IntPtr newHandle = (IntPtr) GCHandle.Alloc(gchandle.Target);
+    *(void**) self = newHandle.ToPointer();
     return self;
   }
 

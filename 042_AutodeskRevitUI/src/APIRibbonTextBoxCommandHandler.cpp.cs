@@ -41,13 +41,13 @@ namespace Autodesk.Revit.UI
         }
 
         [SpecialName]
-        protected virtual void raise_CanExecuteChanged(Object value0, System.EventArgs value1)
+        protected virtual void raise_CanExecuteChanged(Object sender, System.EventArgs e)
         {
             // Copied to a local so that a remove between the check and the call cannot leave a
             // null delegate to invoke.
             EventHandler eventHandler = this.m_canExecuteChanged;
             if (eventHandler != null) {
-                eventHandler(value0, value1);
+                eventHandler(sender, e);
             }
         }
 

@@ -118,8 +118,8 @@ namespace Autodesk.Revit.UI
             // The first member becomes current automatically so the combo box never shows an empty
             // selection once it has items; later additions leave the selection alone.
             if (1 == m_ItemsNameDictionary.Count) {
-                Autodesk.Windows.RibbonItem ribbonItem2 = comboBoxMember.getRibbonItem();
-                getComboBox().Current = ribbonItem2;
+                Autodesk.Windows.RibbonItem firstRibbonItem = comboBoxMember.getRibbonItem();
+                getComboBox().Current = firstRibbonItem;
             }
             GC.KeepAlive((object)this);
             return comboBoxMember;

@@ -56,8 +56,8 @@ namespace Autodesk.Revit.UI
             // and later ones leave it as is.
             if (getPulldownButton().IsSplit && 1 == m_ItemsNameDictionary.Count)
             {
-                Autodesk.Windows.RibbonButton ribbonButton2 = pushButton.getRibbonButton();
-                getPulldownButton().Current = ribbonButton2;
+                Autodesk.Windows.RibbonButton firstRibbonButton = pushButton.getRibbonButton();
+                getPulldownButton().Current = firstRibbonButton;
             }
             GC.KeepAlive(this);
             return pushButton;

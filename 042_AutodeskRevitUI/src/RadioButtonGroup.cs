@@ -85,8 +85,8 @@ namespace Autodesk.Revit.UI
             // The first button added becomes pressed so the group always has a current button once
             // non-empty.
             if (1 == m_ItemsNameDictionary.Count) {
-                Autodesk.Windows.RibbonToggleButton toggleButton2 = result.getToggleButton();
-                getRadioButtonGroup().Current = toggleButton2;
+                Autodesk.Windows.RibbonToggleButton firstToggleButton = result.getToggleButton();
+                getRadioButtonGroup().Current = firstToggleButton;
             }
             GC.KeepAlive(this);
             return result;
@@ -141,10 +141,10 @@ namespace Autodesk.Revit.UI
         {
             // Duplicate check is case-sensitive; only names in this group are considered.
             if (m_ItemsNameDictionary.ContainsKey(newItemName)) {
-                string str;
-                string str2 = " already exists in the group.";
-                str = "The name " + newItemName;
-                throw new Autodesk.Revit.Exceptions.ArgumentException(new Autodesk.Revit.Exceptions.FunctionId("F:\\Ship_5_1\\2026_px64\\Source\\API\\RevitAPIUI\\Objects\\APIRibbonRadioButtonGroup.cpp", 113, "Autodesk::Revit::UI::RadioButtonGroup::verifyNameExclusive"), str + str2, "newItemName");
+                string prefix;
+                string suffix = " already exists in the group.";
+                prefix = "The name " + newItemName;
+                throw new Autodesk.Revit.Exceptions.ArgumentException(new Autodesk.Revit.Exceptions.FunctionId("F:\\Ship_5_1\\2026_px64\\Source\\API\\RevitAPIUI\\Objects\\APIRibbonRadioButtonGroup.cpp", 113, "Autodesk::Revit::UI::RadioButtonGroup::verifyNameExclusive"), prefix + suffix, "newItemName");
             }
             GC.KeepAlive(this);
         }

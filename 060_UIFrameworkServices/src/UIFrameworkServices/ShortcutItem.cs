@@ -112,8 +112,8 @@ public class ShortcutItem
                 int num = 0;
                 do
                 {
-                    string text2 = m_shortcuts[num];
-                    text = text + "#" + text2;
+                    string shortcut = m_shortcuts[num];
+                    text = text + "#" + shortcut;
                     num++;
                 }
                 while (num < m_shortcuts.Count);
@@ -149,8 +149,8 @@ public class ShortcutItem
                     if (!string.IsNullOrEmpty(text))
                     {
                         ObservableCollection<string> shortcuts = m_shortcuts;
-                        string text2 = text.Trim();
-                        shortcuts.Add(text2);
+                        string shortcut = text.Trim();
+                        shortcuts.Add(shortcut);
                     }
 
                     num++;

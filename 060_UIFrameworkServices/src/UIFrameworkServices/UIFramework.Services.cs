@@ -1056,10 +1056,10 @@ namespace UIFrameworkServices
 			}
 			else
 			{
-				ADialogBarWrapper* ptr2 = findDialogBar(strDialogId);
-				if (ptr2 != null)
+				ADialogBarWrapper* dialogBar = findDialogBar(strDialogId);
+				if (dialogBar != null)
 				{
-					result = Module1.ctk((CWnd*)ptr2, (int)controlId);
+					result = Module1.ctk((CWnd*)dialogBar, (int)controlId);
 				}
 			}
 			return result;
@@ -1259,13 +1259,13 @@ namespace UIFrameworkServices
 		public static string getCommandId(string journalStr)
 		{
 			// Returns the text strictly between the first and the last ':'. For "a:b:c" the first
-			// colon is at 1 and the last at 3, so num = 2, num2 = 2, and the result is "b". With
-			// exactly one colon at index 1, num = 2 and num2 = 0, so the length is -1 and
-			// Substring throws. With no colon, num = 0 and num2 = -2, and Substring throws as
+			// colon is at 1 and the last at 3, so start = 2, end = 2, and the result is "b". With
+			// exactly one colon at index 1, start = 2 and end = 0, so the length is -1 and
+			// Substring throws. With no colon, start = 0 and end = -2, and Substring throws as
 			// well.
-			int num = journalStr.IndexOf(':') + 1;
-			int num2 = journalStr.LastIndexOf(':') - 1;
-			return journalStr.Substring(num, num2 - num + 1);
+			int start = journalStr.IndexOf(':') + 1;
+			int end = journalStr.LastIndexOf(':') - 1;
+			return journalStr.Substring(start, end - start + 1);
 		}
 	}
 	public class FloatingService
@@ -1287,7 +1287,7 @@ namespace UIFrameworkServices
 		private static unsafe HWND__* GetTopLevelParent(HWND__* hWnd)
 		{
 			HWND__* ptr = hWnd;
-			HWND__* ptr2;
+			HWND__* next;
 			while (true)
 			{
 				// -16 is the window-style index passed to GetWindowLongW. When bit 0x40000000 is
@@ -1296,17 +1296,17 @@ namespace UIFrameworkServices
 				// window is returned.
 				if ((Module1.GetWindowLongW(ptr, -16) & 0x40000000) != 0)
 				{
-					ptr2 = Module1.GetParent(ptr);
+					next = Module1.GetParent(ptr);
 				}
 				else
 				{
-					ptr2 = Module1.GetWindow(ptr, 4u);
+					next = Module1.GetWindow(ptr, 4u);
 				}
-				if (ptr2 == null)
+				if (next == null)
 				{
 					break;
 				}
-				ptr = ptr2;
+				ptr = next;
 			}
 			return ptr;
 		}
