@@ -455,7 +455,7 @@ internal partial class Module1
     /// The file and line arguments are ignored, and freeing goes through the same kkf call as the
     /// plain free.
     /// </summary>
-    internal static unsafe void FreeUnmanagedMemoryWithFile(void* p, sbyte* __unnamed001, int __unnamed002)
+    internal static unsafe void FreeUnmanagedMemoryWithFile(void* p, sbyte* lpszFileName, int nLine)
     {
         kkf(p);
     }
@@ -463,7 +463,7 @@ internal partial class Module1
     /// <summary>
     /// Ignores the size and returns p unchanged, so no memory is allocated here.
     /// </summary>
-    internal static unsafe void* PassThroughPointer(ulong __unnamed000, void* p)
+    internal static unsafe void* PassThroughPointer(ulong nSize, void* p)
     {
         return p;
     }
@@ -478,7 +478,7 @@ internal partial class Module1
     /// <summary>
     /// The WithFill argument is ignored. p is freed the same way as by the plain free.
     /// </summary>
-    internal static unsafe void FreeUnmanagedWithFill(void* p, WithFill* __unnamed001)
+    internal static unsafe void FreeUnmanagedWithFill(void* p, WithFill* fill)
     {
         kkf(p);
     }
