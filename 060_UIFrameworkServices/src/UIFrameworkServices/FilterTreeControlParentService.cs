@@ -21,7 +21,6 @@ public class FilterTreeControlParentService
 
     public FilterTreeControlParentService(nint parent)
     {
-        nint parent2 = parent;
-        m_parent = parent2;
+        m_parent = parent;
     }
 }

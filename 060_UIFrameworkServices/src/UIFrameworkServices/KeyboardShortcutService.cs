@@ -7,12 +7,11 @@ public class KeyboardShortcutService
     public static ShortcutType getShortcutType(StType stType)
     {
         // Only ContextualTab and RevitAPI keep their own kind; every other StType maps to Command.
-        ShortcutType stType2 = stType switch
+        return stType switch
         {
             StType.ContextualTab => ShortcutType.ContextualTab, 
             StType.RevitAPI => ShortcutType.RevitAPI, 
             _ => ShortcutType.Command, 
         };
-        return stType2;
     }
 }

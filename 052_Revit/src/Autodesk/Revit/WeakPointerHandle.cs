@@ -18,9 +18,8 @@ namespace Autodesk.Revit
 				NativeWeakPointer* ptr = this.m_weakPtr;
 				if (ptr != null)
 				{
-					NativeWeakPointer* pThis = ptr;
 					// The returned pointer is not used.
-					void* pThis2 = global::Module1.ppl(pThis, 1U);
+					global::Module1.ppl(ptr, 1U);
 				}
 			}
 			finally

@@ -37,30 +37,27 @@ namespace Autodesk.Revit.Proxy.DB
 				if (disposing)
 				{
 					// Explicit - Directly deleting object.
-					DatasmithRevitExporterOptions* pThis2 = pThis;
 					// Runs the native teardown before the 40-byte storage is released; reversing
 					// these would tear down freed memory.
-					global::Module1.ssr(pThis2);
-					global::Module1.delete(pThis2, unchecked(40UL));
+					global::Module1.ssr(pThis);
+					global::Module1.delete(pThis, unchecked(40UL));
 				}
 				else if (global::Module1.uuh() != null)
 				{
 					// Managed object in hospice - Sending to hospice for deferred deletion.
-					DiscardedObjectsHospice* pThis3 = global::Module1.spj(global::Module1.uuh());
-					DatasmithRevitExporterOptions* pThis4 = this.m_pOwnedObject;
+					DiscardedObjectsHospice* hospice = global::Module1.spj(global::Module1.uuh());
 					// Finalizer thread defers deletion to the hospice rather than destroying
 					// native state from the wrong context.
-					global::Module1.pzr(pThis3, pThis4);
+					global::Module1.pzr(hospice, this.m_pOwnedObject);
 				}
 				else if (global::Module1.uug())
 				{
 					// Unmanaged object - Directly delete it.
-					DatasmithRevitExporterOptions* pThis5 = this.m_pOwnedObject;
-					DatasmithRevitExporterOptions* pThis6 = pThis5;
-					if (pThis6 != null)
+					DatasmithRevitExporterOptions* owned = this.m_pOwnedObject;
+					if (owned != null)
 					{
-						global::Module1.ssr(pThis6);
-						global::Module1.delete(pThis6, unchecked(40UL));
+						global::Module1.ssr(owned);
+						global::Module1.delete(owned, unchecked(40UL));
 					}
 				}
 

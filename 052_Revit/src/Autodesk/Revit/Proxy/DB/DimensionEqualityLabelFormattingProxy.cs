@@ -51,27 +51,24 @@ namespace Autodesk.Revit.Proxy.DB
 				if (disposing)
 				{
 					// Explicit - Directly deleting object.
-					DimensionEqualityLabelFormatting* pThis2 = pThis;
 					// Teardown before spz frees the memory; order must not change.
-					global::Module1.ufu(pThis2);
-					global::Module1.spz((void *)pThis2);
+					global::Module1.ufu(pThis);
+					global::Module1.spz((void *)pThis);
 				}
 				else if (global::Module1.uuh() != null)
 				{
 					// Managed object in hospice - Sending to hospice for deferred deletion.
-					DiscardedObjectsHospice* pThis3 = global::Module1.spj(global::Module1.uuh());
-					DimensionEqualityLabelFormatting* pThis4 = this.m_pOwnedObject;
-					global::Module1.qad(pThis3, pThis4);
+					DiscardedObjectsHospice* hospice = global::Module1.spj(global::Module1.uuh());
+					global::Module1.qad(hospice, this.m_pOwnedObject);
 				}
 				else if (global::Module1.uug())
 				{
 					// Unmanaged object - Directly delete it.
-					DimensionEqualityLabelFormatting* pThis5 = this.m_pOwnedObject;
-					DimensionEqualityLabelFormatting* pThis6 = pThis5;
-					if (pThis6 != null)
+					DimensionEqualityLabelFormatting* owned = this.m_pOwnedObject;
+					if (owned != null)
 					{
-						global::Module1.ufu(pThis6);
-						global::Module1.spz((void *)pThis6);
+						global::Module1.ufu(owned);
+						global::Module1.spz((void *)owned);
 					}
 				}
 

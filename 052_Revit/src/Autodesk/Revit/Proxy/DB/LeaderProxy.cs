@@ -33,28 +33,25 @@ namespace Autodesk.Revit.Proxy.DB
 				if (disposing)
 				{
 					// Explicit - Directly deleting object.
-					global::Native.Leader* pThis2 = pThis;
 					// Native teardown must precede freeing the storage with sss.
-					global::Module1.sun(pThis2);
-					global::Module1.sss((void *)pThis2);
+					global::Module1.sun(pThis);
+					global::Module1.sss((void *)pThis);
 				}
 				else if (global::Module1.uuh() != null)
 				{
 					// Managed object in hospice - Sending to hospice for deferred deletion.
-					DiscardedObjectsHospice* pThis3 = global::Module1.spj(global::Module1.uuh());
-					global::Native.Leader* pThis4 = this.m_pOwnedObject;
+					DiscardedObjectsHospice* hospice = global::Module1.spj(global::Module1.uuh());
 					// Deferred deletion keeps native destruction off the finalizer thread.
-					global::Module1.qgx(pThis3, pThis4);
+					global::Module1.qgx(hospice, this.m_pOwnedObject);
 				}
 				else if (global::Module1.uug())
 				{
 					// Unmanaged object - Directly delete it.
-					global::Native.Leader* pThis5 = this.m_pOwnedObject;
-					global::Native.Leader* pThis6 = pThis5;
-					if (pThis6 != null)
+					global::Native.Leader* owned = this.m_pOwnedObject;
+					if (owned != null)
 					{
-						global::Module1.sun(pThis6);
-						global::Module1.sss((void *)pThis6);
+						global::Module1.sun(owned);
+						global::Module1.sss((void *)owned);
 					}
 				}
 

@@ -47,27 +47,24 @@ namespace Autodesk.Revit.Proxy.DB
 				if (disposing)
 				{
 					// Explicit - Directly deleting object.
-					OrdinateDimSetting* pThis2 = pThis;
 					// Teardown must precede ssu freeing the storage.
-					global::Module1.uds(pThis2);
-					global::Module1.ssu((void *)pThis2);
+					global::Module1.uds(pThis);
+					global::Module1.ssu((void *)pThis);
 				}
 				else if (global::Module1.uuh() != null)
 				{
 					// Managed object in hospice - Sending to hospice for deferred deletion.
-					DiscardedObjectsHospice* pThis3 = global::Module1.spj(global::Module1.uuh());
-					OrdinateDimSetting* pThis4 = this.m_pOwnedObject;
-					global::Module1.qja(pThis3, pThis4);
+					DiscardedObjectsHospice* hospice = global::Module1.spj(global::Module1.uuh());
+					global::Module1.qja(hospice, this.m_pOwnedObject);
 				}
 				else if (global::Module1.uug())
 				{
 					// Unmanaged object - Directly delete it.
-					OrdinateDimSetting* pThis5 = this.m_pOwnedObject;
-					OrdinateDimSetting* pThis6 = pThis5;
-					if (pThis6 != null)
+					OrdinateDimSetting* owned = this.m_pOwnedObject;
+					if (owned != null)
 					{
-						global::Module1.uds(pThis6);
-						global::Module1.ssu((void *)pThis6);
+						global::Module1.uds(owned);
+						global::Module1.ssu((void *)owned);
 					}
 				}
 

@@ -46,27 +46,24 @@ namespace Autodesk.Revit.Proxy.UI
 				if (disposing)
 				{
 					// Explicit - Directly deleting object.
-					ExternalDataManagerCommand* pThis2 = pThis;
 					// Teardown before the 40-byte free; order must not change.
-					Module1.stk(pThis2);
-					Module1.delete(pThis2, unchecked(40UL));
+					Module1.stk(pThis);
+					Module1.delete(pThis, unchecked(40UL));
 				}
 				else if (Module1.uuh() != null)
 				{
 					// Managed object in hospice - Sending to hospice for deferred deletion.
-					DiscardedObjectsHospice* pThis3 = Module1.spj(Module1.uuh());
-					ExternalDataManagerCommand* pThis4 = this.m_pOwnedObject;
-					Module1.qbq(pThis3, pThis4);
+					DiscardedObjectsHospice* hospice = Module1.spj(Module1.uuh());
+					Module1.qbq(hospice, this.m_pOwnedObject);
 				}
 				else if (Module1.uug())
 				{
 					// Unmanaged object - Directly delete it.
-					ExternalDataManagerCommand* pThis5 = this.m_pOwnedObject;
-					ExternalDataManagerCommand* pThis6 = pThis5;
-					if (pThis6 != null)
+					ExternalDataManagerCommand* owned = this.m_pOwnedObject;
+					if (owned != null)
 					{
-						Module1.stk(pThis6);
-						Module1.delete(pThis6, unchecked(40UL));
+						Module1.stk(owned);
+						Module1.delete(owned, unchecked(40UL));
 					}
 				}
 

@@ -43,27 +43,24 @@ namespace Autodesk.Revit.Proxy.UI
 				if (disposing)
 				{
 					// Explicit - Directly deleting object.
-					ExternalDataManagerDataItem* pThis2 = pThis;
 					// Teardown before the 96-byte free; order must not change.
-					Module1.stl(pThis2);
-					Module1.delete(pThis2, unchecked(96UL));
+					Module1.stl(pThis);
+					Module1.delete(pThis, unchecked(96UL));
 				}
 				else if (Module1.uuh() != null)
 				{
 					// Managed object in hospice - Sending to hospice for deferred deletion.
-					DiscardedObjectsHospice* pThis3 = Module1.spj(Module1.uuh());
-					ExternalDataManagerDataItem* pThis4 = this.m_pOwnedObject;
-					Module1.qby(pThis3, pThis4);
+					DiscardedObjectsHospice* hospice = Module1.spj(Module1.uuh());
+					Module1.qby(hospice, this.m_pOwnedObject);
 				}
 				else if (Module1.uug())
 				{
 					// Unmanaged object - Directly delete it.
-					ExternalDataManagerDataItem* pThis5 = this.m_pOwnedObject;
-					ExternalDataManagerDataItem* pThis6 = pThis5;
-					if (pThis6 != null)
+					ExternalDataManagerDataItem* owned = this.m_pOwnedObject;
+					if (owned != null)
 					{
-						Module1.stl(pThis6);
-						Module1.delete(pThis6, unchecked(96UL));
+						Module1.stl(owned);
+						Module1.delete(owned, unchecked(96UL));
 					}
 				}
 
