@@ -46,7 +46,7 @@ namespace Autodesk.Revit.DB
       Module1.jo(linkOptions, ref _linkOptions_);
       _initialTrf_ = null;
       Module1.jd(initialTrf, ref _initialTrf_);
-      var _result_ = getManagedIExternalDataTypeServer().GetNewExternalDataType(_doc_, (global::System.String)filePath, (global::Autodesk.Revit.DB.ExternalData.CoordinationModelLinkOptions)_linkOptions_, _initialTrf_);
+      var _result_ = getManagedIExternalDataTypeServer().GetNewExternalDataType(_doc_, filePath, _linkOptions_, _initialTrf_);
       System.GC.KeepAlive(this);
       // A null answer from the plug-in stays null; otherwise the proxy held by the returned public
       // object goes back to the host.
@@ -75,7 +75,7 @@ namespace Autodesk.Revit.DB
       // The out local starts as null so the caller gets null if the plug-in does not set a
       // message.
       _exceptionMessage_ = null;
-      var _result_ = getManagedIExternalDataTypeServer().GetNewExternalDataType(_doc_, (global::System.String)accountId, (global::System.String)projectId, (global::System.String)fileId, (global::System.String)viewName, (global::Autodesk.Revit.DB.ExternalData.CoordinationModelLinkOptions)_linkOptions_, _initialTrf_, out _exceptionMessage_);
+      var _result_ = getManagedIExternalDataTypeServer().GetNewExternalDataType(_doc_, accountId, projectId, fileId, viewName, _linkOptions_, _initialTrf_, out _exceptionMessage_);
       exceptionMessage = _exceptionMessage_;
       System.GC.KeepAlive(this);
       return _result_ == null ? null : _result_.m_proxy ;
@@ -91,7 +91,7 @@ namespace Autodesk.Revit.DB
       Module1.ji(doc, ref _doc_);
       Autodesk.Revit.DB.ExternalDataType _curData_ = null;
       Module1.jg(curData, ref _curData_);
-      var _result_ = getManagedIExternalDataTypeServer().GetNewExternalDataType(_doc_, (global::System.Boolean)isLocal, (global::Autodesk.Revit.DB.ExternalDataType)_curData_);
+      var _result_ = getManagedIExternalDataTypeServer().GetNewExternalDataType(_doc_, isLocal, _curData_);
       System.GC.KeepAlive(this);
       return _result_ == null ? null : _result_.m_proxy ;
     }
@@ -106,7 +106,7 @@ namespace Autodesk.Revit.DB
       Module1.ji(doc, ref _doc_);
       _data_ = null;
       Module1.jg(data, ref _data_);
-      getManagedIExternalDataTypeServer().DataRemoved(_doc_, (global::Autodesk.Revit.DB.ExternalDataType)_data_);
+      getManagedIExternalDataTypeServer().DataRemoved(_doc_, _data_);
       System.GC.KeepAlive(this);
     }
   
@@ -132,7 +132,7 @@ namespace Autodesk.Revit.DB
       Module1.jg(data, ref _data_);
       _handleInstanceId_ = null;
       Module1.je(handleInstanceId, ref _handleInstanceId_);
-      getManagedIExternalDataTypeServer().Draw(_doc_, (global::Autodesk.Revit.DB.View)_view_, (global::Autodesk.Revit.DB.DisplayStyle)displayStyle, (global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::Autodesk.Revit.DB.ElementId)_handleInstanceId_);
+      getManagedIExternalDataTypeServer().Draw(_doc_, _view_, (global::Autodesk.Revit.DB.DisplayStyle)displayStyle, _data_, _handleInstanceId_);
       System.GC.KeepAlive(this);
     }
   
@@ -150,7 +150,7 @@ namespace Autodesk.Revit.DB
       Module1.jm(view, ref _view_);
       _data_ = null;
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetOutline(_doc_, (global::Autodesk.Revit.DB.View)_view_, (global::Autodesk.Revit.DB.ExternalDataType)_data_);
+      var _result_ = getManagedIExternalDataTypeServer().GetOutline(_doc_, _view_, _data_);
       System.GC.KeepAlive(this);
       // Outline answers are turned back into proxies through getProxy rather than the m_proxy
       // field used for data types.
@@ -171,7 +171,7 @@ namespace Autodesk.Revit.DB
       Module1.je(handleTypeId, ref _handleTypeId_);
       _data_ = null;
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetStatus(_doc_, (global::Autodesk.Revit.DB.ElementId)_handleTypeId_, (global::Autodesk.Revit.DB.ExternalDataType)_data_);
+      var _result_ = getManagedIExternalDataTypeServer().GetStatus(_doc_, _handleTypeId_, _data_);
       System.GC.KeepAlive(this);
       // The status proxy from the plug-in is handed back as it is, with no conversion.
       return _result_ ;
@@ -192,7 +192,7 @@ namespace Autodesk.Revit.DB
       Module1.je(handleTypeId, ref _handleTypeId_);
       _data_ = null;
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetLatestExternalData((global::Autodesk.Revit.DB.ElementId)_handleTypeId_, (global::Autodesk.Revit.DB.ExternalDataType)_data_);
+      var _result_ = getManagedIExternalDataTypeServer().GetLatestExternalData(_handleTypeId_, _data_);
       System.GC.KeepAlive(this);
       return _result_ == null ? null : _result_.m_proxy ;
     }
@@ -211,7 +211,7 @@ namespace Autodesk.Revit.DB
       Module1.je(handleTypeId, ref _handleTypeId_);
       _data_ = null;
       Module1.jg(data, ref _data_);
-      getManagedIExternalDataTypeServer().RequestUpdateToLatestExternalData(_doc_, (global::Autodesk.Revit.DB.ElementId)_handleTypeId_, (global::Autodesk.Revit.DB.ExternalDataType)_data_);
+      getManagedIExternalDataTypeServer().RequestUpdateToLatestExternalData(_doc_, _handleTypeId_, _data_);
       System.GC.KeepAlive(this);
     }
   
@@ -233,7 +233,7 @@ namespace Autodesk.Revit.DB
       Module1.je(handleTypeId, ref _handleTypeId_);
       _data_ = null;
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().UpdateToLatestExternalData(_doc_, (global::Autodesk.Revit.DB.ElementId)_handleTypeId_, (global::Autodesk.Revit.DB.ExternalDataType)_data_);
+      var _result_ = getManagedIExternalDataTypeServer().UpdateToLatestExternalData(_doc_, _handleTypeId_, _data_);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -252,7 +252,7 @@ namespace Autodesk.Revit.DB
       Module1.je(handleTypeId, ref _handleTypeId_);
       _data_ = null;
       Module1.jg(data, ref _data_);
-      getManagedIExternalDataTypeServer().DataUnloaded(_doc_, (global::Autodesk.Revit.DB.ElementId)_handleTypeId_, (global::Autodesk.Revit.DB.ExternalDataType)_data_);
+      getManagedIExternalDataTypeServer().DataUnloaded(_doc_, _handleTypeId_, _data_);
       System.GC.KeepAlive(this);
     }
   
@@ -276,7 +276,7 @@ namespace Autodesk.Revit.DB
       Module1.jg(curData, ref _curData_);
       _newData_ = null;
       Module1.jg(newData, ref _newData_);
-      getManagedIExternalDataTypeServer().DataReloaded(_doc_, (global::Autodesk.Revit.DB.ElementId)_handleTypeId_, (global::Autodesk.Revit.DB.ExternalDataType)_curData_, (global::Autodesk.Revit.DB.ExternalDataType)_newData_);
+      getManagedIExternalDataTypeServer().DataReloaded(_doc_, _handleTypeId_, _curData_, _newData_);
       System.GC.KeepAlive(this);
     }
   
@@ -303,7 +303,7 @@ namespace Autodesk.Revit.DB
       Module1.jg(data, ref _data_);
       _handleInstanceId_ = null;
       Module1.je(handleInstanceId, ref _handleInstanceId_);
-      var _result_ = getManagedIExternalDataTypeServer().PickPoint(_doc_, (global::Autodesk.Revit.DB.View)_view_, (global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::Autodesk.Revit.DB.ElementId)_handleInstanceId_, (global::System.Int32)xCoord, (global::System.Int32)yCoord, (global::System.Double)pickEps);
+      var _result_ = getManagedIExternalDataTypeServer().PickPoint(_doc_, _view_, _data_, _handleInstanceId_, (global::System.Int32)xCoord, (global::System.Int32)yCoord, pickEps);
       Module1.iv(_result_, ref _rt_, default(global::_api_publictype_tag_ilist));
       System.GC.KeepAlive(this);
       return _rt_;
@@ -332,7 +332,7 @@ namespace Autodesk.Revit.DB
       Module1.jg(data, ref _data_);
       _handleInstanceId_ = null;
       Module1.je(handleInstanceId, ref _handleInstanceId_);
-      var _result_ = getManagedIExternalDataTypeServer().PickBox(_doc_, (global::Autodesk.Revit.DB.View)_view_, (global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::Autodesk.Revit.DB.ElementId)_handleInstanceId_, (global::System.Int32)xCoordMin, (global::System.Int32)yCoordMin, (global::System.Int32)xCoordMax, (global::System.Int32)yCoordMax);
+      var _result_ = getManagedIExternalDataTypeServer().PickBox(_doc_, _view_, _data_, _handleInstanceId_, (global::System.Int32)xCoordMin, (global::System.Int32)yCoordMin, (global::System.Int32)xCoordMax, (global::System.Int32)yCoordMax);
       Module1.iv(_result_, ref _rt_, default(global::_api_publictype_tag_ilist));
       System.GC.KeepAlive(this);
       return _rt_;
@@ -363,7 +363,7 @@ namespace Autodesk.Revit.DB
       Module1.iu(objectIds, ref _objectIds_, default(global::_api_publictype_tag_ilist));
       _color_ = null;
       Module1.jn(color, ref _color_);
-      var _result_ = getManagedIExternalDataTypeServer().OverrideGraphicsColor(_doc_, (global::Autodesk.Revit.DB.View)_view_, (global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::Autodesk.Revit.DB.ElementId)_handleInstanceId_, (global::System.Collections.Generic.IList<int>)_objectIds_, (global::Autodesk.Revit.DB.Color)_color_);
+      var _result_ = getManagedIExternalDataTypeServer().OverrideGraphicsColor(_doc_, _view_, _data_, _handleInstanceId_, (global::System.Collections.Generic.IList<int>)_objectIds_, _color_);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -375,7 +375,7 @@ namespace Autodesk.Revit.DB
       
       Autodesk.Revit.DB.ExternalDataType _data_ = null;
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetAllParameters((global::Autodesk.Revit.DB.ExternalDataType)_data_);
+      var _result_ = getManagedIExternalDataTypeServer().GetAllParameters(_data_);
       Module1.iw(_result_, ref _rt_, default(global::_api_publictype_tag_ilist));
       System.GC.KeepAlive(this);
       return _rt_;
@@ -402,7 +402,7 @@ namespace Autodesk.Revit.DB
       Module1.je(handleInstanceId, ref _handleInstanceId_);
       _objectIds_ = null;
       Module1.iu(objectIds, ref _objectIds_, default(global::_api_publictype_tag_ilist));
-      var _result_ = getManagedIExternalDataTypeServer().ResetGraphicsColorOverride(_doc_, (global::Autodesk.Revit.DB.View)_view_, (global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::Autodesk.Revit.DB.ElementId)_handleInstanceId_, (global::System.Collections.Generic.IList<int>)_objectIds_);
+      var _result_ = getManagedIExternalDataTypeServer().ResetGraphicsColorOverride(_doc_, _view_, _data_, _handleInstanceId_, (global::System.Collections.Generic.IList<int>)_objectIds_);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -425,7 +425,7 @@ namespace Autodesk.Revit.DB
       Module1.je(handleInstanceId, ref _handleInstanceId_);
       _objectIds_ = null;
       Module1.iu(objectIds, ref _objectIds_, default(global::_api_publictype_tag_ilist));
-      var _result_ = getManagedIExternalDataTypeServer().Selected((global::System.Boolean)selected, (global::Autodesk.Revit.DB.Document)_doc_, (global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::Autodesk.Revit.DB.ElementId)_handleInstanceId_, (global::System.Collections.Generic.IList<int>)_objectIds_);
+      var _result_ = getManagedIExternalDataTypeServer().Selected(selected, _doc_, _data_, _handleInstanceId_, (global::System.Collections.Generic.IList<int>)_objectIds_);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -449,7 +449,7 @@ namespace Autodesk.Revit.DB
       Module1.jg(data, ref _data_);
       _handleInstanceId_ = null;
       Module1.je(handleInstanceId, ref _handleInstanceId_);
-      var _result_ = getManagedIExternalDataTypeServer().Preselected((global::System.Boolean)preselected, (global::Autodesk.Revit.DB.Document)_doc_, (global::Autodesk.Revit.DB.View)_view_, (global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::Autodesk.Revit.DB.ElementId)_handleInstanceId_, (global::System.Int32)objectId);
+      var _result_ = getManagedIExternalDataTypeServer().Preselected(preselected, _doc_, _view_, _data_, _handleInstanceId_, (global::System.Int32)objectId);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -465,7 +465,7 @@ namespace Autodesk.Revit.DB
       
       Autodesk.Revit.DB.ExternalDataType _data_ = null;
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetObjectParameters((global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::System.Int32)objectKey);
+      var _result_ = getManagedIExternalDataTypeServer().GetObjectParameters(_data_, (global::System.Int32)objectKey);
       Module1.iw(_result_, ref _rt_, default(global::_api_publictype_tag_ilist));
       System.GC.KeepAlive(this);
       return _rt_;
@@ -476,7 +476,7 @@ namespace Autodesk.Revit.DB
       
       var _data_ = default(Autodesk.Revit.DB.ExternalDataType);
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetParameterValue((global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::System.Int32)objectKey, (global::System.String)paramCategory, (global::System.String)paramInternalName);
+      var _result_ = getManagedIExternalDataTypeServer().GetParameterValue(_data_, (global::System.Int32)objectKey, paramCategory, paramInternalName);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -486,7 +486,7 @@ namespace Autodesk.Revit.DB
       
       var _data_ = default(Autodesk.Revit.DB.ExternalDataType);
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetExternalObjectId((global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::System.Int32)objectKey);
+      var _result_ = getManagedIExternalDataTypeServer().GetExternalObjectId(_data_, (global::System.Int32)objectKey);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -496,7 +496,7 @@ namespace Autodesk.Revit.DB
       
       var _data_ = default(Autodesk.Revit.DB.ExternalDataType);
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetExternalObjectOriginalId((global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::System.Int32)objectKey);
+      var _result_ = getManagedIExternalDataTypeServer().GetExternalObjectOriginalId(_data_, (global::System.Int32)objectKey);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -509,7 +509,7 @@ namespace Autodesk.Revit.DB
       
       var _data_ = default(Autodesk.Revit.DB.ExternalDataType);
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetObjectKey((global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::System.String)externalObjectId);
+      var _result_ = getManagedIExternalDataTypeServer().GetObjectKey(_data_, externalObjectId);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -519,7 +519,7 @@ namespace Autodesk.Revit.DB
 
       Autodesk.Revit.DB.Document _doc_ = null ;
       Module1.ji(doc, ref _doc_);
-      getManagedIExternalDataTypeServer().UpdateOnDocumentOpened((global::Autodesk.Revit.DB.Document)_doc_);
+      getManagedIExternalDataTypeServer().UpdateOnDocumentOpened(_doc_);
       System.GC.KeepAlive(this);
     }
 
@@ -540,7 +540,7 @@ namespace Autodesk.Revit.DB
       
       var _data_ = default(Autodesk.Revit.DB.ExternalDataType);
       Module1.jg(data, ref _data_);
-      var _result_ = getManagedIExternalDataTypeServer().GetObjectCategory((global::Autodesk.Revit.DB.ExternalDataType)_data_, (global::System.Int32)objectKey);
+      var _result_ = getManagedIExternalDataTypeServer().GetObjectCategory(_data_, (global::System.Int32)objectKey);
       System.GC.KeepAlive(this);
       return _result_ ;
     }
@@ -578,7 +578,7 @@ namespace Autodesk.Revit.DB
       Module1.jl(inPoint, ref _inPoint_);
       // Set to null before the call so a null from the plug-in is caught by the check below.
       _adjustedPoint_ = null;
-      var _result_ = getManagedIExternalDataTypeServer().AdjustLocalPointForMirroring(_doc_, (global::Autodesk.Revit.DB.View)_view_, (global::Autodesk.Revit.DB.ElementId)_handleInstanceId_, (global::Autodesk.Revit.DB.XYZ)_inPoint_, out _adjustedPoint_);
+      var _result_ = getManagedIExternalDataTypeServer().AdjustLocalPointForMirroring(_doc_, _view_, _handleInstanceId_, _inPoint_, out _adjustedPoint_);
       adjustedPoint = _adjustedPoint_ == null ? null : _adjustedPoint_.getProxy() ;
       System.GC.KeepAlive(this);
       return _result_ ;

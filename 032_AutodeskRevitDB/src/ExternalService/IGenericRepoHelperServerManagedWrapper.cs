@@ -25,7 +25,7 @@ namespace Autodesk.Revit.DB.ExternalService
       Module1.ji(doc, ref _doc_);
       _id_ = default(System.Guid);
       _id_= id;
-      getManagedIGenericRepoHelperServer().Undo(_doc_, (global::System.Guid)_id_);
+      getManagedIGenericRepoHelperServer().Undo(_doc_, _id_);
       System.GC.KeepAlive(this);
     }
   
@@ -41,7 +41,7 @@ namespace Autodesk.Revit.DB.ExternalService
       Module1.ji(doc, ref _doc_);
       _id_ = default(System.Guid);
       _id_= id;
-      getManagedIGenericRepoHelperServer().Redo(_doc_, (global::System.Guid)_id_);
+      getManagedIGenericRepoHelperServer().Redo(_doc_, _id_);
       System.GC.KeepAlive(this);
     }
 
