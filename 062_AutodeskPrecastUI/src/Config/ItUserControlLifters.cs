@@ -142,7 +142,7 @@ namespace Autodesk.Precast.UI.Config
          // setValidityChecks.
          double distanceBracing = distance.isNull() ? 0.0 : distance.valueAsDouble;
 
-         // IDAT-3334 add: New value for bracing insert type often - distance percentage
+         // New value for bracing insert type often - distance percentage
          ItCfgNode distancePercentage = node[ItConfig.formatConfigNodePath("BracingInserts", "PercentBracingInserts")];
          double distancePercentageBracing = distancePercentage.isNull() ? 10.0 : distancePercentage.valueAsDouble;
          // NumericUpDown throws ArgumentOutOfRangeException for values outside its Minimum and
