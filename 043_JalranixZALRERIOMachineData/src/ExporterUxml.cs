@@ -997,7 +997,7 @@ namespace Jalranix.ZALRERIO.MachineData
             // Thickness is cast without clamping.
             result.Thickness = (ushort)CamDataBase.convertToMM(mountPartData.Height);
             result.Coordinates = GetLocation(mountPartData, shellType);
-            result.IronProjection = (int)0;
+            result.IronProjection = 0;
 
             result.SetDimensions();
 
@@ -1017,8 +1017,8 @@ namespace Jalranix.ZALRERIO.MachineData
 
             UxmlCoordsXYZ_Z32Bit uxmlCoords = new UxmlCoordsXYZ_Z32Bit();
             // These 32-bit coordinates are not clamped, unlike the 16-bit fields elsewhere.
-            uxmlCoords.X = ((int)CamDataBase.convertToMM(pointXY.x));
-            uxmlCoords.Y = ((int)CamDataBase.convertToMM(pointXY.y));
+            uxmlCoords.X = CamDataBase.convertToMM(pointXY.x);
+            uxmlCoords.Y = CamDataBase.convertToMM(pointXY.y);
             uxmlCoords.Z = ((uint)CamDataBase.convertToMM(dInstallationHeight));
 
             return uxmlCoords;

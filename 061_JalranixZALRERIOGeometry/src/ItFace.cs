@@ -102,7 +102,7 @@ namespace Jalranix.ZALRERIO.Geometry
             var pFace = solidFace as PlanarFace;
             // A face matches only when it is planar and its UV-box center equals the stored center
             // and its normal points the same way; non-planar faces never match.
-            if (!pFace.isNull() && !identNormal.isNull() && identCenter.isEqualTo(ItFaceExtensions.center(pFace)) && identNormal.isCodirectionalTo(((Autodesk.Revit.DB.XYZ)ItFaceExtensions.normal(pFace)).asVector()))
+            if (!pFace.isNull() && !identNormal.isNull() && identCenter.isEqualTo(ItFaceExtensions.center(pFace)) && identNormal.isCodirectionalTo(ItFaceExtensions.normal(pFace).asVector()))
             {
               return solidFace;
             }

@@ -170,7 +170,7 @@ namespace CNCExport.Factory
                 }
             }
 
-            Transform transform = assembly.GetAssemblyTransform(element as Element);
+            Transform transform = assembly.GetAssemblyTransform(element);
 
             return isRevitSlabZPrismatic(assembly, element, transform);
         }

@@ -1182,7 +1182,7 @@ namespace CNCExport.Factory
                     // Bars that belong to a rebar system are exported through the system, and
                     // processedSystems makes sure each system is written only once however many of
                     // its bars are listed.
-                    Autodesk.Revit.DB.Element rebarSystem = Util.ConvertRebarInSystemToSystem(rebarInSystem as RebarInSystem);
+                    Autodesk.Revit.DB.Element rebarSystem = Util.ConvertRebarInSystemToSystem(rebarInSystem);
                     if (!SystemHasBeenProcessed(rebarSystem, processedSystems))
                     {
                         ItRodstockList = GetSteelGeometry.CreateUnitechinikRodstocks(rebarSystem, transform, steelMountPartList);
@@ -1631,7 +1631,7 @@ namespace CNCExport.Factory
                 {
                     // A rebar system is exported once as a whole, however many of its bars appear
                     // in the steel list.
-                    Autodesk.Revit.DB.Element rebarSystem = Util.ConvertRebarInSystemToSystem(rebarInSystem as RebarInSystem);
+                    Autodesk.Revit.DB.Element rebarSystem = Util.ConvertRebarInSystemToSystem(rebarInSystem);
                     if (!SystemHasBeenProcessed(rebarSystem, processedSystems))
                     {
                         steelList.Add(GetSteelGeometry.CreatePXMLSteelMesh(rebarSystem, transform, mountPartRebar));
@@ -1676,7 +1676,7 @@ namespace CNCExport.Factory
             {
                 if (elem is RebarInSystem rebarInSystem)
                 {
-                    Autodesk.Revit.DB.Element rebarSystem = Util.ConvertRebarInSystemToSystem(rebarInSystem as RebarInSystem);
+                    Autodesk.Revit.DB.Element rebarSystem = Util.ConvertRebarInSystemToSystem(rebarInSystem);
                     if (!SystemHasBeenProcessed(rebarSystem, processedSystems))
                     {
                         steelList.Add(GetSteelGeometry.CreatePXMLSteelMesh(rebarSystem, transform, mountPartRebar));

@@ -55,7 +55,7 @@ namespace Autodesk.Precast.UI.Openings
       {
         // The dialog works on copies, so openingData itself is not changed. The caller reads the
         // chosen types from the public properties.
-        reinfTypeOpeningNew = openingData.getReinfTypeInstance() as ItReinfTypeWallOpening;
+        reinfTypeOpeningNew = openingData.getReinfTypeInstance();
         reinfTypeOpeningNew.copyFrom(openingData.reinfTypeOpening);
       }
 
@@ -192,7 +192,7 @@ namespace Autodesk.Precast.UI.Openings
       //
       // Call dialog with copy of reinforcement data
       //
-      var ReinfDataCopyWallOpenings = openingData.getReinfTypeInstance() as ItReinfTypeWallOpening;
+      var ReinfDataCopyWallOpenings = openingData.getReinfTypeInstance();
       ReinfDataCopyWallOpenings.copyFrom(reinfTypeOpeningNew);
       ReinfDataCopyWallOpenings.setDocument(wall.Document);
 
@@ -213,7 +213,7 @@ namespace Autodesk.Precast.UI.Openings
       if (rt == DialogResult.OK)
       {
         // On OK, a fresh instance takes the edited values.
-        reinfTypeOpeningNew = openingData.getReinfTypeInstance() as ItReinfTypeWallOpening;
+        reinfTypeOpeningNew = openingData.getReinfTypeInstance();
         reinfTypeOpeningNew.copyFrom(ReinfDataCopyWallOpenings);
       }
     }
@@ -269,7 +269,7 @@ namespace Autodesk.Precast.UI.Openings
       //
       // Get selected data and compare to existing, if different ->read from config to get new info
       //
-      string selString = (string)userControlOpeningsReinf1.Text;
+      string selString = userControlOpeningsReinf1.Text;
       string curString = _lclStrNone;
       if (reinfTypeOpeningNew.isNotNull())
       {
@@ -309,7 +309,7 @@ namespace Autodesk.Precast.UI.Openings
       //
       // Get selected data and compare to existing, if different ->read from config to get new info
       //
-      string selString = (string)userControlOpeningsReinf2.Text;
+      string selString = userControlOpeningsReinf2.Text;
       string curString = null;
       if (hostWallProductType != ProductType.ptGirderWall)
       {

@@ -1184,7 +1184,7 @@ namespace CNCExport.Utils.GeometryUtils
             couplerMPart.THICKNESS = (int)(Math.Round(coupler.couplerBBox.Max.Z - coupler.couplerBBox.Min.Z));
             // The coupler area is divided by 1e6, which converts square millimetres to square
             // metres.
-            couplerMPart.AREA = (double)coupler.area / 1000000;
+            couplerMPart.AREA = coupler.area / 1000000;
 
             return couplerMPart;
         }
