@@ -164,10 +164,10 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 			// The checkbox starts with a bool value, and the casts in the handlers rely on that.
 			DataGridViewCheckBoxCell dataGridViewCheckBoxCell = new DataGridViewCheckBoxCell(false);
 			dataGridViewCheckBoxCell.Value = false;
-			gridFamilies.Rows[index].Cells[0] = dataGridViewCheckBoxCell;
+			gridFamilies.Rows[index].Cells[INDEXCOLCHECK] = dataGridViewCheckBoxCell;
 			DataGridViewTextBoxCell dataGridViewTextBoxCell = new DataGridViewTextBoxCell();
 			dataGridViewTextBoxCell.Value = doc.doubleToDisplayUnitString(width, SpecTypeId.Length);
-			gridFamilies.Rows[index].Cells[1] = dataGridViewTextBoxCell;
+			gridFamilies.Rows[index].Cells[INDEXCOLWIDTH] = dataGridViewTextBoxCell;
 			List<string> familyNames = FamiliesProvider.GetFamilyNames(ProductType.Wall, FamilyGroup.Rebar, out var _, false);
 			object[] items = familyNames.ToArray();
 			DataGridViewComboBoxCell dataGridViewComboBoxCell = new DataGridViewComboBoxCell();
@@ -175,17 +175,17 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 			dataGridViewComboBoxCell.Items.Clear();
 			dataGridViewComboBoxCell.Items.AddRange(items);
 			dataGridViewComboBoxCell.Value = null;
-			gridFamilies.Rows[index].Cells[2] = dataGridViewComboBoxCell;
+			gridFamilies.Rows[index].Cells[INDEXCOLTOPFAMILY] = dataGridViewComboBoxCell;
 			DataGridViewComboBoxCell dataGridViewComboBoxCell2 = new DataGridViewComboBoxCell();
-			gridFamilies.Rows[index].Cells[3] = dataGridViewComboBoxCell2;
+			gridFamilies.Rows[index].Cells[INDEXCOLTOPFAMILYTYPE] = dataGridViewComboBoxCell2;
 			DataGridViewComboBoxCell dataGridViewComboBoxCell3 = new DataGridViewComboBoxCell();
 			dataGridViewComboBoxCell3.ReadOnly = false;
 			dataGridViewComboBoxCell3.Items.Clear();
 			dataGridViewComboBoxCell3.Items.AddRange(familyNames.ToArray());
 			dataGridViewComboBoxCell3.Value = null;
-			gridFamilies.Rows[index].Cells[4] = dataGridViewComboBoxCell3;
+			gridFamilies.Rows[index].Cells[INDEXCOLBOTTOMFAMILY] = dataGridViewComboBoxCell3;
 			DataGridViewComboBoxCell dataGridViewComboBoxCell4 = new DataGridViewComboBoxCell();
-			gridFamilies.Rows[index].Cells[5] = dataGridViewComboBoxCell4;
+			gridFamilies.Rows[index].Cells[INDEXCOLBOTTOMFAMILYTYPE] = dataGridViewComboBoxCell4;
 		}
 	}
 
@@ -256,11 +256,11 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		// CellValueChanged, which unlocks the combo cells.
 		foreach (DataGridViewRow row in gridFamilies.Rows)
 		{
-			if (row.Cells[0] is DataGridViewCheckBoxCell dataGridViewCheckBoxCell)
+			if (row.Cells[INDEXCOLCHECK] is DataGridViewCheckBoxCell dataGridViewCheckBoxCell)
 			{
 				dataGridViewCheckBoxCell.Value = true;
 			}
-			if (!(row.Cells[1] is DataGridViewTextBoxCell dataGridViewTextBoxCell))
+			if (!(row.Cells[INDEXCOLWIDTH] is DataGridViewTextBoxCell dataGridViewTextBoxCell))
 			{
 				continue;
 			}
@@ -271,7 +271,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 			if (liveDict.TryGetValue("Top.Family.Width" + num.toStringCfg(), out value2))
 			{
 				// A remembered family is restored only if it is still in the list.
-				if (row.Cells[2] is DataGridViewComboBoxCell dataGridViewComboBoxCell && dataGridViewComboBoxCell.Items.Contains(value2))
+				if (row.Cells[INDEXCOLTOPFAMILY] is DataGridViewComboBoxCell dataGridViewComboBoxCell && dataGridViewComboBoxCell.Items.Contains(value2))
 				{
 					dataGridViewComboBoxCell.Value = value2;
 					getFamilyTypes(value2, dataGridViewComboBoxCell.RowIndex, dataGridViewComboBoxCell.ColumnIndex);
@@ -279,7 +279,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 			}
 			if (liveDict.TryGetValue("Bottom.Family.Width" + num.toStringCfg(), out value2))
 			{
-				if (row.Cells[4] is DataGridViewComboBoxCell dataGridViewComboBoxCell2 && dataGridViewComboBoxCell2.Items.Contains(value2))
+				if (row.Cells[INDEXCOLBOTTOMFAMILY] is DataGridViewComboBoxCell dataGridViewComboBoxCell2 && dataGridViewComboBoxCell2.Items.Contains(value2))
 				{
 					dataGridViewComboBoxCell2.Value = value2;
 					getFamilyTypes(value2, dataGridViewComboBoxCell2.RowIndex, dataGridViewComboBoxCell2.ColumnIndex);
@@ -297,18 +297,18 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 	private void gridFamilies_CellValueChanged(object sender, DataGridViewCellEventArgs e)
 	{
 		// Only the checkbox column matters here. RowIndex -1 is the header.
-		if (e.RowIndex < 0 || e.ColumnIndex != 0)
+		if (e.RowIndex < 0 || e.ColumnIndex != INDEXCOLCHECK)
 		{
 			return;
 		}
-		if (e.ColumnIndex == 0)
+		if (e.ColumnIndex == INDEXCOLCHECK)
 		{
 			DataGridViewRow dataGridViewRow = gridFamilies.Rows[e.RowIndex];
 			// Cells are read-only while their row is unchecked.
-			dataGridViewRow.Cells[2].ReadOnly = !(bool)dataGridViewRow.Cells[0].Value;
-			dataGridViewRow.Cells[3].ReadOnly = !(bool)dataGridViewRow.Cells[0].Value;
-			dataGridViewRow.Cells[4].ReadOnly = !(bool)dataGridViewRow.Cells[0].Value;
-			dataGridViewRow.Cells[5].ReadOnly = !(bool)dataGridViewRow.Cells[0].Value;
+			dataGridViewRow.Cells[INDEXCOLTOPFAMILY].ReadOnly = !(bool)dataGridViewRow.Cells[INDEXCOLCHECK].Value;
+			dataGridViewRow.Cells[INDEXCOLTOPFAMILYTYPE].ReadOnly = !(bool)dataGridViewRow.Cells[INDEXCOLCHECK].Value;
+			dataGridViewRow.Cells[INDEXCOLBOTTOMFAMILY].ReadOnly = !(bool)dataGridViewRow.Cells[INDEXCOLCHECK].Value;
+			dataGridViewRow.Cells[INDEXCOLBOTTOMFAMILYTYPE].ReadOnly = !(bool)dataGridViewRow.Cells[INDEXCOLCHECK].Value;
 		}
 	}
 
@@ -384,33 +384,33 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		}
 		foreach (DataGridViewRow row in gridFamilies.Rows)
 		{
-			DataGridViewCheckBoxCell dataGridViewCheckBoxCell = row.Cells[0] as DataGridViewCheckBoxCell;
+			DataGridViewCheckBoxCell dataGridViewCheckBoxCell = row.Cells[INDEXCOLCHECK] as DataGridViewCheckBoxCell;
 			ItDebug.assert(dataGridViewCheckBoxCell != null, "cellCheck != null");
 			// Rows that are not checked keep whatever was stored for them before.
 			if (!dataGridViewCheckBoxCell.Value.Equals(true))
 			{
 				continue;
 			}
-			DataGridViewTextBoxCell dataGridViewTextBoxCell = row.Cells[1] as DataGridViewTextBoxCell;
+			DataGridViewTextBoxCell dataGridViewTextBoxCell = row.Cells[INDEXCOLWIDTH] as DataGridViewTextBoxCell;
 			ItDebug.assert(dataGridViewTextBoxCell != null, "cellWidth != null");
 			double num = doc.displayUnitStringToDouble(dataGridViewTextBoxCell.Value.ToString(), SpecTypeId.Length);
 			// Top entries are updated only while top parts are enabled. Bottom entries follow the
 			// same rule.
 			if (chkCreateTop.Checked)
 			{
-				DataGridViewComboBoxCell dataGridViewComboBoxCell = row.Cells[2] as DataGridViewComboBoxCell;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell = row.Cells[INDEXCOLTOPFAMILY] as DataGridViewComboBoxCell;
 				ItDebug.assert(dataGridViewComboBoxCell != null, "cellTopFamily != null");
 				liveDict["Top.Family.Width" + num.toStringCfg()] = dataGridViewComboBoxCell.Value?.ToString() ?? string.Empty;
-				DataGridViewComboBoxCell dataGridViewComboBoxCell2 = row.Cells[3] as DataGridViewComboBoxCell;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell2 = row.Cells[INDEXCOLTOPFAMILYTYPE] as DataGridViewComboBoxCell;
 				ItDebug.assert(dataGridViewComboBoxCell2 != null, "cellTopFamilyType != null");
 				liveDict["Top.FamilyType.Width" + num.toStringCfg()] = dataGridViewComboBoxCell2.Value?.ToString() ?? string.Empty;
 			}
 			if (chkCreateBottom.Checked)
 			{
-				DataGridViewComboBoxCell dataGridViewComboBoxCell3 = row.Cells[4] as DataGridViewComboBoxCell;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell3 = row.Cells[INDEXCOLBOTTOMFAMILY] as DataGridViewComboBoxCell;
 				ItDebug.assert(dataGridViewComboBoxCell3 != null, "cellBottomFamily != null");
 				liveDict["Bottom.Family.Width" + num.toStringCfg()] = dataGridViewComboBoxCell3.Value?.ToString() ?? string.Empty;
-				DataGridViewComboBoxCell dataGridViewComboBoxCell4 = row.Cells[5] as DataGridViewComboBoxCell;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell4 = row.Cells[INDEXCOLBOTTOMFAMILYTYPE] as DataGridViewComboBoxCell;
 				ItDebug.assert(dataGridViewComboBoxCell4 != null, "cellBottomFamilyType != null");
 				liveDict["Bottom.FamilyType.Width" + num.toStringCfg()] = dataGridViewComboBoxCell4.Value?.ToString() ?? string.Empty;
 			}
@@ -427,7 +427,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		// The grid reuses one ComboBox editing control for all combo columns. The "done" tag makes
 		// sure the handler is attached only once; without it, every edit would add another
 		// subscription and reload the types again.
-		if (gridFamilies.CurrentCell.ColumnIndex != 2 && gridFamilies.CurrentCell.ColumnIndex != 4)
+		if (gridFamilies.CurrentCell.ColumnIndex != INDEXCOLTOPFAMILY && gridFamilies.CurrentCell.ColumnIndex != INDEXCOLBOTTOMFAMILY)
 		{
 			return;
 		}
@@ -464,12 +464,12 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		}
 		// The shared editing control also raises SelectedIndexChanged while a type column is being
 		// edited, so anything other than a family column (2 or 4) returns here.
-		if (rowIndex < 0 || (colIndex != 2 && colIndex != 4))
+		if (rowIndex < 0 || (colIndex != INDEXCOLTOPFAMILY && colIndex != INDEXCOLBOTTOMFAMILY))
 		{
 			return;
 		}
 		DataGridViewRow dataGridViewRow = gridFamilies.Rows[rowIndex];
-		DataGridViewTextBoxCell dataGridViewTextBoxCell = dataGridViewRow.Cells[1] as DataGridViewTextBoxCell;
+		DataGridViewTextBoxCell dataGridViewTextBoxCell = dataGridViewRow.Cells[INDEXCOLWIDTH] as DataGridViewTextBoxCell;
 		List<string> list = null;
 		// A null family leaves the list null, so the type cell ends up with no items.
 		if (family != null)
@@ -498,7 +498,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		Dictionary<string, string> liveDict = mru.getLiveDict("DowelsAndTubes");
 		ItDebug.assert(dataGridViewTextBoxCell != null, "cellWidth != null");
 		double num = doc.displayUnitStringToDouble(dataGridViewTextBoxCell.Value.ToString(), SpecTypeId.Length);
-		string key = ((colIndex == 2) ? "Top.FamilyType.Width" : "Bottom.FamilyType.Width");
+		string key = ((colIndex == INDEXCOLTOPFAMILY) ? "Top.FamilyType.Width" : "Bottom.FamilyType.Width");
 		// A remembered type for this width overrides the kept one. If that remembered type is not
 		// offered, the cell ends up empty.
 		if (liveDict.TryGetValue(key + num.toStringCfg(), out var value))
@@ -543,11 +543,11 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		}
 		foreach (DataGridViewRow row in gridFamilies.Rows)
 		{
-			if (!(row.Cells[0] is DataGridViewCheckBoxCell dataGridViewCheckBoxCell) || !(bool)dataGridViewCheckBoxCell.Value)
+			if (!(row.Cells[INDEXCOLCHECK] is DataGridViewCheckBoxCell dataGridViewCheckBoxCell) || !(bool)dataGridViewCheckBoxCell.Value)
 			{
 				continue;
 			}
-			DataGridViewTextBoxCell dataGridViewTextBoxCell = row.Cells[1] as DataGridViewTextBoxCell;
+			DataGridViewTextBoxCell dataGridViewTextBoxCell = row.Cells[INDEXCOLWIDTH] as DataGridViewTextBoxCell;
 			ItDebug.assert(dataGridViewTextBoxCell != null, "Failure in: ");
 			// The width comes from the displayed string, so it is the rounded display value, not
 			// the exact thickness.
@@ -555,9 +555,9 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 			ItDowelsAndTubesSetting itDowelsAndTubesSetting = new ItDowelsAndTubesSetting();
 			if (itDowelsAndTubesSettings.createTopParts)
 			{
-				DataGridViewComboBoxCell dataGridViewComboBoxCell = row.Cells[2] as DataGridViewComboBoxCell;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell = row.Cells[INDEXCOLTOPFAMILY] as DataGridViewComboBoxCell;
 				ItDebug.assert(dataGridViewComboBoxCell != null, "Failure in: ");
-				DataGridViewComboBoxCell dataGridViewComboBoxCell2 = row.Cells[3] as DataGridViewComboBoxCell;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell2 = row.Cells[INDEXCOLTOPFAMILYTYPE] as DataGridViewComboBoxCell;
 				ItDebug.assert(dataGridViewComboBoxCell2 != null, "Failure in: ");
 				itDowelsAndTubesSetting.topFamily = dataGridViewComboBoxCell.Value as string;
 				// A type means nothing without a family, so it is dropped when no family is
@@ -573,9 +573,9 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 			}
 			if (itDowelsAndTubesSettings.createBottomParts)
 			{
-				DataGridViewComboBoxCell dataGridViewComboBoxCell3 = row.Cells[4] as DataGridViewComboBoxCell;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell3 = row.Cells[INDEXCOLBOTTOMFAMILY] as DataGridViewComboBoxCell;
 				ItDebug.assert(dataGridViewComboBoxCell3 != null, "Failure in: ");
-				DataGridViewComboBoxCell dataGridViewComboBoxCell4 = row.Cells[5] as DataGridViewComboBoxCell;
+				DataGridViewComboBoxCell dataGridViewComboBoxCell4 = row.Cells[INDEXCOLBOTTOMFAMILYTYPE] as DataGridViewComboBoxCell;
 				ItDebug.assert(dataGridViewComboBoxCell4 != null, "Failure in: ");
 				itDowelsAndTubesSetting.bottomFamily = dataGridViewComboBoxCell3.Value as string;
 				if (string.IsNullOrWhiteSpace(itDowelsAndTubesSetting.bottomFamily))
