@@ -162,30 +162,30 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 			// type. The type cells stay empty until a family is chosen.
 			int index = gridFamilies.Rows.Add(new DataGridViewRow());
 			// The checkbox starts with a bool value, and the casts in the handlers rely on that.
-			DataGridViewCheckBoxCell dataGridViewCheckBoxCell = new DataGridViewCheckBoxCell(false);
-			dataGridViewCheckBoxCell.Value = false;
-			gridFamilies.Rows[index].Cells[INDEXCOLCHECK] = dataGridViewCheckBoxCell;
-			DataGridViewTextBoxCell dataGridViewTextBoxCell = new DataGridViewTextBoxCell();
-			dataGridViewTextBoxCell.Value = doc.doubleToDisplayUnitString(width, SpecTypeId.Length);
-			gridFamilies.Rows[index].Cells[INDEXCOLWIDTH] = dataGridViewTextBoxCell;
+			DataGridViewCheckBoxCell cellCheck = new DataGridViewCheckBoxCell(false);
+			cellCheck.Value = false;
+			gridFamilies.Rows[index].Cells[INDEXCOLCHECK] = cellCheck;
+			DataGridViewTextBoxCell cellWidth = new DataGridViewTextBoxCell();
+			cellWidth.Value = doc.doubleToDisplayUnitString(width, SpecTypeId.Length);
+			gridFamilies.Rows[index].Cells[INDEXCOLWIDTH] = cellWidth;
 			List<string> familyNames = FamiliesProvider.GetFamilyNames(ProductType.Wall, FamilyGroup.Rebar, out var _, false);
 			object[] items = familyNames.ToArray();
-			DataGridViewComboBoxCell dataGridViewComboBoxCell = new DataGridViewComboBoxCell();
-			dataGridViewComboBoxCell.ReadOnly = false;
-			dataGridViewComboBoxCell.Items.Clear();
-			dataGridViewComboBoxCell.Items.AddRange(items);
-			dataGridViewComboBoxCell.Value = null;
-			gridFamilies.Rows[index].Cells[INDEXCOLTOPFAMILY] = dataGridViewComboBoxCell;
-			DataGridViewComboBoxCell dataGridViewComboBoxCell2 = new DataGridViewComboBoxCell();
-			gridFamilies.Rows[index].Cells[INDEXCOLTOPFAMILYTYPE] = dataGridViewComboBoxCell2;
-			DataGridViewComboBoxCell dataGridViewComboBoxCell3 = new DataGridViewComboBoxCell();
-			dataGridViewComboBoxCell3.ReadOnly = false;
-			dataGridViewComboBoxCell3.Items.Clear();
-			dataGridViewComboBoxCell3.Items.AddRange(familyNames.ToArray());
-			dataGridViewComboBoxCell3.Value = null;
-			gridFamilies.Rows[index].Cells[INDEXCOLBOTTOMFAMILY] = dataGridViewComboBoxCell3;
-			DataGridViewComboBoxCell dataGridViewComboBoxCell4 = new DataGridViewComboBoxCell();
-			gridFamilies.Rows[index].Cells[INDEXCOLBOTTOMFAMILYTYPE] = dataGridViewComboBoxCell4;
+			DataGridViewComboBoxCell cellTopFamily = new DataGridViewComboBoxCell();
+			cellTopFamily.ReadOnly = false;
+			cellTopFamily.Items.Clear();
+			cellTopFamily.Items.AddRange(items);
+			cellTopFamily.Value = null;
+			gridFamilies.Rows[index].Cells[INDEXCOLTOPFAMILY] = cellTopFamily;
+			DataGridViewComboBoxCell cellTopFamilyType = new DataGridViewComboBoxCell();
+			gridFamilies.Rows[index].Cells[INDEXCOLTOPFAMILYTYPE] = cellTopFamilyType;
+			DataGridViewComboBoxCell cellBottomFamily = new DataGridViewComboBoxCell();
+			cellBottomFamily.ReadOnly = false;
+			cellBottomFamily.Items.Clear();
+			cellBottomFamily.Items.AddRange(familyNames.ToArray());
+			cellBottomFamily.Value = null;
+			gridFamilies.Rows[index].Cells[INDEXCOLBOTTOMFAMILY] = cellBottomFamily;
+			DataGridViewComboBoxCell cellBottomFamilyType = new DataGridViewComboBoxCell();
+			gridFamilies.Rows[index].Cells[INDEXCOLBOTTOMFAMILYTYPE] = cellBottomFamilyType;
 		}
 	}
 
@@ -198,21 +198,21 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		chkCreateBottom.Checked = false;
 		rbRuleNumber.Checked = false;
 		rbRuleMaxDistance.Checked = false;
-		if (liveDict.TryGetValue("CreateTopParts", out var value2))
+		if (liveDict.TryGetValue("CreateTopParts", out var value))
 		{
-			// An unreadable value leaves result false, so the box ends up unchecked. A missing key
+			// An unreadable value leaves createTop false, so the box ends up unchecked. A missing key
 			// checks it.
-			bool.TryParse(value2, out var result);
-			chkCreateTop.Checked = result;
+			bool.TryParse(value, out var createTop);
+			chkCreateTop.Checked = createTop;
 		}
 		else
 		{
 			chkCreateTop.Checked = true;
 		}
-		if (liveDict.TryGetValue("CreateBottomParts", out value2))
+		if (liveDict.TryGetValue("CreateBottomParts", out value))
 		{
-			bool.TryParse(value2, out var result2);
-			chkCreateBottom.Checked = result2;
+			bool.TryParse(value, out var createBottom);
+			chkCreateBottom.Checked = createBottom;
 		}
 		else
 		{
@@ -220,18 +220,18 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		}
 		// The number was written with the current culture, and it is parsed back with the same
 		// culture.
-		if (liveDict.TryGetValue("EdgeDistance", out value2) && double.TryParse(value2, out var result3))
+		if (liveDict.TryGetValue("EdgeDistance", out value) && double.TryParse(value, out var edgeDistance))
 		{
-			txtEdgeDistance.Text = doc.doubleToDisplayUnitString(result3, SpecTypeId.Length);
+			txtEdgeDistance.Text = doc.doubleToDisplayUnitString(edgeDistance, SpecTypeId.Length);
 		}
-		if (liveDict.TryGetValue("ZalrerioLayoutRule", out value2))
+		if (liveDict.TryGetValue("ZalrerioLayoutRule", out value))
 		{
 			// An unknown stored rule, including None from saveMruData, falls back to Number.
-			if (value2 == ZalrerioLayoutRule.Number.ToString())
+			if (value == ZalrerioLayoutRule.Number.ToString())
 			{
 				rbRuleNumber.Checked = true;
 			}
-			else if (value2 == ZalrerioLayoutRule.MaxDistance.ToString())
+			else if (value == ZalrerioLayoutRule.MaxDistance.ToString())
 			{
 				rbRuleMaxDistance.Checked = true;
 			}
@@ -244,45 +244,45 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		{
 			rbRuleNumber.Checked = true;
 		}
-		if (liveDict.TryGetValue("FixedNumberValue", out value2))
+		if (liveDict.TryGetValue("FixedNumberValue", out value))
 		{
-			txtNumber.Text = value2;
+			txtNumber.Text = value;
 		}
-		if (liveDict.TryGetValue("MaxDistanceValue", out value2) && double.TryParse(value2, out var result4))
+		if (liveDict.TryGetValue("MaxDistanceValue", out value) && double.TryParse(value, out var maxDistance))
 		{
-			txtMaxDistance.Text = doc.doubleToDisplayUnitString(result4, SpecTypeId.Length);
+			txtMaxDistance.Text = doc.doubleToDisplayUnitString(maxDistance, SpecTypeId.Length);
 		}
 		// Every thickness row starts selected whatever was saved. Setting the value raises
 		// CellValueChanged, which unlocks the combo cells.
 		foreach (DataGridViewRow row in gridFamilies.Rows)
 		{
-			if (row.Cells[INDEXCOLCHECK] is DataGridViewCheckBoxCell dataGridViewCheckBoxCell)
+			if (row.Cells[INDEXCOLCHECK] is DataGridViewCheckBoxCell cellCheck)
 			{
-				dataGridViewCheckBoxCell.Value = true;
+				cellCheck.Value = true;
 			}
-			if (!(row.Cells[INDEXCOLWIDTH] is DataGridViewTextBoxCell dataGridViewTextBoxCell))
+			if (!(row.Cells[INDEXCOLWIDTH] is DataGridViewTextBoxCell cellWidth))
 			{
 				continue;
 			}
-			double num = doc.displayUnitStringToDouble(dataGridViewTextBoxCell.Value.ToString(), SpecTypeId.Length);
+			double width = doc.displayUnitStringToDouble(cellWidth.Value.ToString(), SpecTypeId.Length);
 			// Keys for each thickness join a prefix with the width parsed back from its displayed
 			// text. A remembered family is found again only if that display string converts back
 			// to the same number that was saved.
-			if (liveDict.TryGetValue("Top.Family.Width" + num.toStringCfg(), out value2))
+			if (liveDict.TryGetValue("Top.Family.Width" + width.toStringCfg(), out value))
 			{
 				// A remembered family is restored only if it is still in the list.
-				if (row.Cells[INDEXCOLTOPFAMILY] is DataGridViewComboBoxCell dataGridViewComboBoxCell && dataGridViewComboBoxCell.Items.Contains(value2))
+				if (row.Cells[INDEXCOLTOPFAMILY] is DataGridViewComboBoxCell cellTopFamily && cellTopFamily.Items.Contains(value))
 				{
-					dataGridViewComboBoxCell.Value = value2;
-					getFamilyTypes(value2, dataGridViewComboBoxCell.RowIndex, dataGridViewComboBoxCell.ColumnIndex);
+					cellTopFamily.Value = value;
+					getFamilyTypes(value, cellTopFamily.RowIndex, cellTopFamily.ColumnIndex);
 				}
 			}
-			if (liveDict.TryGetValue("Bottom.Family.Width" + num.toStringCfg(), out value2))
+			if (liveDict.TryGetValue("Bottom.Family.Width" + width.toStringCfg(), out value))
 			{
-				if (row.Cells[INDEXCOLBOTTOMFAMILY] is DataGridViewComboBoxCell dataGridViewComboBoxCell2 && dataGridViewComboBoxCell2.Items.Contains(value2))
+				if (row.Cells[INDEXCOLBOTTOMFAMILY] is DataGridViewComboBoxCell cellBottomFamily && cellBottomFamily.Items.Contains(value))
 				{
-					dataGridViewComboBoxCell2.Value = value2;
-					getFamilyTypes(value2, dataGridViewComboBoxCell2.RowIndex, dataGridViewComboBoxCell2.ColumnIndex);
+					cellBottomFamily.Value = value;
+					getFamilyTypes(value, cellBottomFamily.RowIndex, cellBottomFamily.ColumnIndex);
 				}
 			}
 		}
@@ -384,35 +384,35 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		}
 		foreach (DataGridViewRow row in gridFamilies.Rows)
 		{
-			DataGridViewCheckBoxCell dataGridViewCheckBoxCell = row.Cells[INDEXCOLCHECK] as DataGridViewCheckBoxCell;
-			ItDebug.assert(dataGridViewCheckBoxCell != null, "cellCheck != null");
+			DataGridViewCheckBoxCell cellCheck = row.Cells[INDEXCOLCHECK] as DataGridViewCheckBoxCell;
+			ItDebug.assert(cellCheck != null, "cellCheck != null");
 			// Rows that are not checked keep whatever was stored for them before.
-			if (!dataGridViewCheckBoxCell.Value.Equals(true))
+			if (!cellCheck.Value.Equals(true))
 			{
 				continue;
 			}
-			DataGridViewTextBoxCell dataGridViewTextBoxCell = row.Cells[INDEXCOLWIDTH] as DataGridViewTextBoxCell;
-			ItDebug.assert(dataGridViewTextBoxCell != null, "cellWidth != null");
-			double num = doc.displayUnitStringToDouble(dataGridViewTextBoxCell.Value.ToString(), SpecTypeId.Length);
+			DataGridViewTextBoxCell cellWidth = row.Cells[INDEXCOLWIDTH] as DataGridViewTextBoxCell;
+			ItDebug.assert(cellWidth != null, "cellWidth != null");
+			double width = doc.displayUnitStringToDouble(cellWidth.Value.ToString(), SpecTypeId.Length);
 			// Top entries are updated only while top parts are enabled. Bottom entries follow the
 			// same rule.
 			if (chkCreateTop.Checked)
 			{
-				DataGridViewComboBoxCell dataGridViewComboBoxCell = row.Cells[INDEXCOLTOPFAMILY] as DataGridViewComboBoxCell;
-				ItDebug.assert(dataGridViewComboBoxCell != null, "cellTopFamily != null");
-				liveDict["Top.Family.Width" + num.toStringCfg()] = dataGridViewComboBoxCell.Value?.ToString() ?? string.Empty;
-				DataGridViewComboBoxCell dataGridViewComboBoxCell2 = row.Cells[INDEXCOLTOPFAMILYTYPE] as DataGridViewComboBoxCell;
-				ItDebug.assert(dataGridViewComboBoxCell2 != null, "cellTopFamilyType != null");
-				liveDict["Top.FamilyType.Width" + num.toStringCfg()] = dataGridViewComboBoxCell2.Value?.ToString() ?? string.Empty;
+				DataGridViewComboBoxCell cellTopFamily = row.Cells[INDEXCOLTOPFAMILY] as DataGridViewComboBoxCell;
+				ItDebug.assert(cellTopFamily != null, "cellTopFamily != null");
+				liveDict["Top.Family.Width" + width.toStringCfg()] = cellTopFamily.Value?.ToString() ?? string.Empty;
+				DataGridViewComboBoxCell cellTopFamilyType = row.Cells[INDEXCOLTOPFAMILYTYPE] as DataGridViewComboBoxCell;
+				ItDebug.assert(cellTopFamilyType != null, "cellTopFamilyType != null");
+				liveDict["Top.FamilyType.Width" + width.toStringCfg()] = cellTopFamilyType.Value?.ToString() ?? string.Empty;
 			}
 			if (chkCreateBottom.Checked)
 			{
-				DataGridViewComboBoxCell dataGridViewComboBoxCell3 = row.Cells[INDEXCOLBOTTOMFAMILY] as DataGridViewComboBoxCell;
-				ItDebug.assert(dataGridViewComboBoxCell3 != null, "cellBottomFamily != null");
-				liveDict["Bottom.Family.Width" + num.toStringCfg()] = dataGridViewComboBoxCell3.Value?.ToString() ?? string.Empty;
-				DataGridViewComboBoxCell dataGridViewComboBoxCell4 = row.Cells[INDEXCOLBOTTOMFAMILYTYPE] as DataGridViewComboBoxCell;
-				ItDebug.assert(dataGridViewComboBoxCell4 != null, "cellBottomFamilyType != null");
-				liveDict["Bottom.FamilyType.Width" + num.toStringCfg()] = dataGridViewComboBoxCell4.Value?.ToString() ?? string.Empty;
+				DataGridViewComboBoxCell cellBottomFamily = row.Cells[INDEXCOLBOTTOMFAMILY] as DataGridViewComboBoxCell;
+				ItDebug.assert(cellBottomFamily != null, "cellBottomFamily != null");
+				liveDict["Bottom.Family.Width" + width.toStringCfg()] = cellBottomFamily.Value?.ToString() ?? string.Empty;
+				DataGridViewComboBoxCell cellBottomFamilyType = row.Cells[INDEXCOLBOTTOMFAMILYTYPE] as DataGridViewComboBoxCell;
+				ItDebug.assert(cellBottomFamilyType != null, "cellBottomFamilyType != null");
+				liveDict["Bottom.FamilyType.Width" + width.toStringCfg()] = cellBottomFamilyType.Value?.ToString() ?? string.Empty;
 			}
 		}
 		mru.saveRecentlyUsedData(true);
@@ -519,47 +519,47 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		// The tag is set by radioButtonRules_CheckedChanged, which the load always triggers by
 		// checking one rule. So this is valid only after Load.
 		itDowelsAndTubesSettings.rule = (ZalrerioLayoutRule)grpRules.Tag;
-		string text = txtEdgeDistance.Text;
-		if (!string.IsNullOrWhiteSpace(text))
+		string edgeDistanceText = txtEdgeDistance.Text;
+		if (!string.IsNullOrWhiteSpace(edgeDistanceText))
 		{
 			itDowelsAndTubesSettings.edgeDistance = 0.0;
-			itDowelsAndTubesSettings.edgeDistance = doc.displayUnitStringToDouble(text, SpecTypeId.Length);
+			itDowelsAndTubesSettings.edgeDistance = doc.displayUnitStringToDouble(edgeDistanceText, SpecTypeId.Length);
 		}
-		string text2 = txtMaxDistance.Text;
-		if (!string.IsNullOrWhiteSpace(text2))
+		string maxDistanceText = txtMaxDistance.Text;
+		if (!string.IsNullOrWhiteSpace(maxDistanceText))
 		{
 			itDowelsAndTubesSettings.ruleMaxDistance = 0.0;
-			itDowelsAndTubesSettings.ruleMaxDistance = doc.displayUnitStringToDouble(text2, SpecTypeId.Length);
+			itDowelsAndTubesSettings.ruleMaxDistance = doc.displayUnitStringToDouble(maxDistanceText, SpecTypeId.Length);
 		}
-		string text3 = txtNumber.Text;
+		string numberText = txtNumber.Text;
 		// Empty text leaves the default. Text that is not an integer gives 0.
-		if (!string.IsNullOrWhiteSpace(text3))
+		if (!string.IsNullOrWhiteSpace(numberText))
 		{
 			itDowelsAndTubesSettings.ruleNumber = 0;
-			if (int.TryParse(text3, out var result))
+			if (int.TryParse(numberText, out var result))
 			{
 				itDowelsAndTubesSettings.ruleNumber = result;
 			}
 		}
 		foreach (DataGridViewRow row in gridFamilies.Rows)
 		{
-			if (!(row.Cells[INDEXCOLCHECK] is DataGridViewCheckBoxCell dataGridViewCheckBoxCell) || !(bool)dataGridViewCheckBoxCell.Value)
+			if (!(row.Cells[INDEXCOLCHECK] is DataGridViewCheckBoxCell cellCheck) || !(bool)cellCheck.Value)
 			{
 				continue;
 			}
-			DataGridViewTextBoxCell dataGridViewTextBoxCell = row.Cells[INDEXCOLWIDTH] as DataGridViewTextBoxCell;
-			ItDebug.assert(dataGridViewTextBoxCell != null, "Failure in: ");
+			DataGridViewTextBoxCell cellWidth = row.Cells[INDEXCOLWIDTH] as DataGridViewTextBoxCell;
+			ItDebug.assert(cellWidth != null, "Failure in: ");
 			// The width comes from the displayed string, so it is the rounded display value, not
 			// the exact thickness.
-			double width = doc.displayUnitStringToDouble((dataGridViewTextBoxCell.Value as string) ?? "0", SpecTypeId.Length);
+			double width = doc.displayUnitStringToDouble((cellWidth.Value as string) ?? "0", SpecTypeId.Length);
 			ItDowelsAndTubesSetting itDowelsAndTubesSetting = new ItDowelsAndTubesSetting();
 			if (itDowelsAndTubesSettings.createTopParts)
 			{
-				DataGridViewComboBoxCell dataGridViewComboBoxCell = row.Cells[INDEXCOLTOPFAMILY] as DataGridViewComboBoxCell;
-				ItDebug.assert(dataGridViewComboBoxCell != null, "Failure in: ");
-				DataGridViewComboBoxCell dataGridViewComboBoxCell2 = row.Cells[INDEXCOLTOPFAMILYTYPE] as DataGridViewComboBoxCell;
-				ItDebug.assert(dataGridViewComboBoxCell2 != null, "Failure in: ");
-				itDowelsAndTubesSetting.topFamily = dataGridViewComboBoxCell.Value as string;
+				DataGridViewComboBoxCell cellTopFamily = row.Cells[INDEXCOLTOPFAMILY] as DataGridViewComboBoxCell;
+				ItDebug.assert(cellTopFamily != null, "Failure in: ");
+				DataGridViewComboBoxCell cellTopFamilyType = row.Cells[INDEXCOLTOPFAMILYTYPE] as DataGridViewComboBoxCell;
+				ItDebug.assert(cellTopFamilyType != null, "Failure in: ");
+				itDowelsAndTubesSetting.topFamily = cellTopFamily.Value as string;
 				// A type means nothing without a family, so it is dropped when no family is
 				// chosen.
 				if (string.IsNullOrWhiteSpace(itDowelsAndTubesSetting.topFamily))
@@ -568,23 +568,23 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 				}
 				else
 				{
-					itDowelsAndTubesSetting.topFamilyType = dataGridViewComboBoxCell2.Value as string;
+					itDowelsAndTubesSetting.topFamilyType = cellTopFamilyType.Value as string;
 				}
 			}
 			if (itDowelsAndTubesSettings.createBottomParts)
 			{
-				DataGridViewComboBoxCell dataGridViewComboBoxCell3 = row.Cells[INDEXCOLBOTTOMFAMILY] as DataGridViewComboBoxCell;
-				ItDebug.assert(dataGridViewComboBoxCell3 != null, "Failure in: ");
-				DataGridViewComboBoxCell dataGridViewComboBoxCell4 = row.Cells[INDEXCOLBOTTOMFAMILYTYPE] as DataGridViewComboBoxCell;
-				ItDebug.assert(dataGridViewComboBoxCell4 != null, "Failure in: ");
-				itDowelsAndTubesSetting.bottomFamily = dataGridViewComboBoxCell3.Value as string;
+				DataGridViewComboBoxCell cellBottomFamily = row.Cells[INDEXCOLBOTTOMFAMILY] as DataGridViewComboBoxCell;
+				ItDebug.assert(cellBottomFamily != null, "Failure in: ");
+				DataGridViewComboBoxCell cellBottomFamilyType = row.Cells[INDEXCOLBOTTOMFAMILYTYPE] as DataGridViewComboBoxCell;
+				ItDebug.assert(cellBottomFamilyType != null, "Failure in: ");
+				itDowelsAndTubesSetting.bottomFamily = cellBottomFamily.Value as string;
 				if (string.IsNullOrWhiteSpace(itDowelsAndTubesSetting.bottomFamily))
 				{
 					itDowelsAndTubesSetting.bottomFamilyType = null;
 				}
 				else
 				{
-					itDowelsAndTubesSetting.bottomFamilyType = dataGridViewComboBoxCell4.Value as string;
+					itDowelsAndTubesSetting.bottomFamilyType = cellBottomFamilyType.Value as string;
 				}
 			}
 			// Rows whose displayed widths convert to the same number share one key, and the later
