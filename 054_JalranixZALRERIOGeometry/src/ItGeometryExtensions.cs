@@ -488,8 +488,7 @@ namespace Jalranix.ZALRERIO.Geometry
 				return new List<ItGePolyline2d>();
 
 			polylines.RemoveAt(0);
-			var result2 = polyline1 + polylines;
-			return result2;
+			return polyline1 + polylines;
 		}
 
 		/// <summary>
@@ -662,8 +661,7 @@ namespace Jalranix.ZALRERIO.Geometry
 				return arrayPoly2d;
 			var poly1 = new ItGePolyline2d(arrayPoly2d[0]);
 			arrayPoly2d.RemoveAt(0);
-			var result2 = poly1 + arrayPoly2d;
-			return result2;
+			return poly1 + arrayPoly2d;
 		}
 
 		/// <summary>

@@ -137,17 +137,14 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		colElementWidth.HeaderText = _lclColElementWidth;
 		colTopFamily.HeaderText = _lclColTopFamily;
 		colTopFamilyType.HeaderText = _lclColTopFamilyType;
-		TextBox textBox = txtEdgeDistance;
-		string text = (txtMaxDistance.Text = (txtNumber.Text = string.Empty));
-		textBox.Text = text;
+		txtEdgeDistance.Text = txtMaxDistance.Text = txtNumber.Text = string.Empty;
 		rbRuleMaxDistance.Tag = ZalrerioLayoutRule.MaxDistance;
 		rbRuleNumber.Tag = ZalrerioLayoutRule.Number;
 		string unitString = doc.getUnitString(SpecTypeId.Length);
 		lblUnitMaxDistance.Text = unitString;
 		lblUnitEdgeDistance.Text = unitString;
-		string text2 = colElementWidth.HeaderText;
 		// The localised header carries a "$$" placeholder, which is replaced by the length unit.
-		colElementWidth.HeaderText = text2.Replace("$$", unitString);
+		colElementWidth.HeaderText = colElementWidth.HeaderText.Replace("$$", unitString);
 		widths = getElementWidths();
 		mru = ItRecentlyUsed.getRecentlyUsedData();
 		fillingUpGrid();
@@ -369,8 +366,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		// Invariant "True"/"False" is written here, and bool.TryParse reads it back.
 		liveDict["CreateTopParts"] = chkCreateTop.Checked.ToString(CultureInfo.InvariantCulture);
 		liveDict["CreateBottomParts"] = chkCreateBottom.Checked.ToString(CultureInfo.InvariantCulture);
-		string text = (rbRuleNumber.Checked ? ZalrerioLayoutRule.Number.ToString() : (rbRuleMaxDistance.Checked ? ZalrerioLayoutRule.MaxDistance.ToString() : ZalrerioLayoutRule.None.ToString()));
-		liveDict["ZalrerioLayoutRule"] = text;
+		liveDict["ZalrerioLayoutRule"] = (rbRuleNumber.Checked ? ZalrerioLayoutRule.Number.ToString() : (rbRuleMaxDistance.Checked ? ZalrerioLayoutRule.MaxDistance.ToString() : ZalrerioLayoutRule.None.ToString()));
 		liveDict["EdgeDistance"] = string.Empty + doc.displayUnitStringToDouble(txtEdgeDistance.Text, SpecTypeId.Length);
 		// Only the active rule's value is written, so the other rule keeps its earlier stored
 		// value.
