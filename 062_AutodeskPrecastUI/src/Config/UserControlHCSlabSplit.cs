@@ -101,16 +101,16 @@ namespace Autodesk.Precast.UI.Config
         {
             if (node.isNull()) return;
 
-            Action<ItCfgNode, double> item2 = (nodeDouble, value) =>
+            Action<ItCfgNode, double> setDoubleValue = (nodeDouble, value) =>
             {
                 if (nodeDouble.isNull()) return;
                 nodeDouble.valueAsDouble = value;
             };
-            item2(node["GapWidth"], userControlGap.DoubleValue);
-            item2(node["HCSlabStrandDiameter"], userControlStrandsDiameter.DoubleValue);
-            item2(node["MinElementWidth"], userControlMinWidth.DoubleValue);
+            setDoubleValue(node["GapWidth"], userControlGap.DoubleValue);
+            setDoubleValue(node["HCSlabStrandDiameter"], userControlStrandsDiameter.DoubleValue);
+            setDoubleValue(node["MinElementWidth"], userControlMinWidth.DoubleValue);
 
-            Action<ItCfgNode, string> item3 = (nodeString, value) =>
+            Action<ItCfgNode, string> setStringValue = (nodeString, value) =>
             {
                 if (nodeString.isNull()) return;
                 nodeString.value = value;
@@ -131,10 +131,10 @@ namespace Autodesk.Precast.UI.Config
                 profileType = cmbHCSlabProfileType.SelectedItem as string;
             }
 
-            item3(node[ItConfig.formatConfigNodePath("HCSlabFamily", "FamilyName")], familyName);
-            item3(node[ItConfig.formatConfigNodePath("HCSlabFamily", "FamilyType")], familyType);
-            item3(node[ItConfig.formatConfigNodePath("HCSlabDivProfile", "FamilyName")], profileName);
-            item3(node[ItConfig.formatConfigNodePath("HCSlabDivProfile", "FamilyType")], profileType);
+            setStringValue(node[ItConfig.formatConfigNodePath("HCSlabFamily", "FamilyName")], familyName);
+            setStringValue(node[ItConfig.formatConfigNodePath("HCSlabFamily", "FamilyType")], familyType);
+            setStringValue(node[ItConfig.formatConfigNodePath("HCSlabDivProfile", "FamilyName")], profileName);
+            setStringValue(node[ItConfig.formatConfigNodePath("HCSlabDivProfile", "FamilyType")], profileType);
         }
 
         /// <summary>

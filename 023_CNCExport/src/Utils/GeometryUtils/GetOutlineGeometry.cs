@@ -464,12 +464,12 @@ namespace CNCExport.Utils.GeometryUtils
             getLayerInfo(layerList, element, assembly, transform);
 
             var CNCSolidList = new List<CNCSolid>();
-            foreach (var element2 in partList)
+            foreach (var part in partList)
             {
-                var matIds = element2.GetMaterialIds(false);
+                var matIds = part.GetMaterialIds(false);
                 var Mat = doc.GetElement(matIds?.FirstOrDefault()) as Material;
                 if (Mat == null) continue;
-                var solid = element2.GetInstanceSolids().First();
+                var solid = part.GetInstanceSolids().First();
                 var solidVertextList = new List<List<CNCSVertex>>();
                 GetSolidVertexListFromFaces(solid.Faces, solidVertextList, transform);
                 var sortedLocalCoordinatePolygonList = sortLocalCoordinatePolygonList(convertToLocalCoordinate(solidVertextList, transform));
@@ -1425,12 +1425,12 @@ namespace CNCExport.Utils.GeometryUtils
 
             }
 
-            foreach (var element2 in partList)
+            foreach (var part in partList)
             {
-                var matIds = element2.GetMaterialIds(false);
+                var matIds = part.GetMaterialIds(false);
                 var Mat = doc.GetElement(matIds?.FirstOrDefault()) as Material;
                 if (Mat == null) continue;
-                var solid2 = element2.GetInstanceSolids().First();
+                var solid2 = part.GetInstanceSolids().First();
                 Dictionary<ItContourOutline, List<CNCSVertex>> solidVertextList2 =
                 new Dictionary<ItContourOutline, List<CNCSVertex>>();
                 var solidoutline2 = GetSolidContourOutline(solid2, transform, solidVertextList2);

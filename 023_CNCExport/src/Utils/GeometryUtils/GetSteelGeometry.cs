@@ -619,19 +619,19 @@ namespace CNCExport.Utils.GeometryUtils
                         angle2 = 0;
                     }
 
-                    // a1 and a2 project both arc end points onto the bend direction; when the end
+                    // Both arc end points are projected onto the bend direction; when the end
                     // point moves against the sign of the measured angle, the angle is shifted by
                     // a full turn so the bend direction matches the geometry.
-                    double a1 = arc.GetEndPoint(0).DotProduct(directionvalidation2);
-                    double a2 = arc.GetEndPoint(1).DotProduct(directionvalidation2);
+                    double startProjection = arc.GetEndPoint(0).DotProduct(directionvalidation2);
+                    double endProjection = arc.GetEndPoint(1).DotProduct(directionvalidation2);
 
                     if (angle1 > Math.PI) {
-                        if (!Util.DoubleEqual(a2, a1) && a2 > a1) {
+                        if (!Util.DoubleEqual(endProjection, startProjection) && endProjection > startProjection) {
                             angle1 -= Math.PI * 2;
                         }
                     }
                     else {
-                        if (!Util.DoubleEqual(a2, a1) && a2 < a1) {
+                        if (!Util.DoubleEqual(endProjection, startProjection) && endProjection < startProjection) {
                             angle1 -= (Math.PI * 2);
                         }
                     }
@@ -653,16 +653,16 @@ namespace CNCExport.Utils.GeometryUtils
                         angle2 = 0;
                     }
 
-                    a1 = arc.GetEndPoint(0).DotProduct(directionvalidation2);
-                    a2 = arc.GetEndPoint(1).DotProduct(directionvalidation2);
+                    startProjection = arc.GetEndPoint(0).DotProduct(directionvalidation2);
+                    endProjection = arc.GetEndPoint(1).DotProduct(directionvalidation2);
 
                     if (angle1 > Math.PI) {
-                        if (!Util.DoubleEqual(a2, a1) && a2 > a1) {
+                        if (!Util.DoubleEqual(endProjection, startProjection) && endProjection > startProjection) {
                             angle1 -= Math.PI * 2;
                         }
                     }
                     else {
-                        if (!Util.DoubleEqual(a2, a1) && a2 < a1) {
+                        if (!Util.DoubleEqual(endProjection, startProjection) && endProjection < startProjection) {
                             angle1 -= (Math.PI * 2);
                         }
                     }
