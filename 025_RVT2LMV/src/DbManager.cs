@@ -120,72 +120,62 @@ namespace RVT2LMV
             std.StringTable* ptr = this.m_elemCategoryTb;
             if (ptr != null)
             {
-                std.StringTable* ptr2 = ptr;
-                Module1.ClearTable((std.TableBase*)ptr2);
+                Module1.ClearTable((std.TableBase*)ptr);
                 ptr = this.m_elemCategoryTb;
                 if (ptr != null)
                 {
-                    std.StringTable* ptr3 = ptr;
-                    Module1.DestroyTable((std.TableBase*)ptr3);
+                    Module1.DestroyTable((std.TableBase*)ptr);
                     // The size passed to delete must match the size the native side allocated for
                     // this object.
-                    Module1.delete((void*)ptr3, 16UL);
+                    Module1.delete((void*)ptr, 16UL);
                 }
                 this.m_elemCategoryTb = null;
             }
             std.StringTable* ptr4 = this.m_famNameTb;
             if (ptr4 != null)
             {
-                std.StringTable* ptr5 = ptr4;
-                Module1.ClearTable((std.TableBase*)ptr5);
+                Module1.ClearTable((std.TableBase*)ptr4);
                 ptr4 = this.m_famNameTb;
                 if (ptr4 != null)
                 {
-                    std.StringTable* ptr6 = ptr4;
-                    Module1.DestroyTable((std.TableBase*)ptr6);
-                    Module1.delete((void*)ptr6, 16UL);
+                    Module1.DestroyTable((std.TableBase*)ptr4);
+                    Module1.delete((void*)ptr4, 16UL);
                 }
                 this.m_famNameTb = null;
             }
             std.PropertyKeyMap* ptr7 = this.m_propKeyMap;
             if (ptr7 != null)
             {
-                std.PropertyKeyMap* ptr8 = ptr7;
-                Module1.ClearPropertyKeyMap((std.PropertyKeyMapBase*)ptr8);
+                Module1.ClearPropertyKeyMap((std.PropertyKeyMapBase*)ptr7);
                 ptr7 = this.m_propKeyMap;
                 if (ptr7 != null)
                 {
-                    std.PropertyKeyMap* ptr9 = ptr7;
-                    Module1.DestroyPropertyKeyMap((std.PropertyKeyMapBase*)ptr9);
-                    Module1.delete((void*)ptr9, 16UL);
+                    Module1.DestroyPropertyKeyMap((std.PropertyKeyMapBase*)ptr7);
+                    Module1.delete((void*)ptr7, 16UL);
                 }
                 this.m_propKeyMap = null;
             }
             std.LinkedDocumentMap* ptr10 = this.m_linkedDocMap;
             if (ptr10 != null)
             {
-                std.LinkedDocumentMap* ptr11 = ptr10;
-                Module1.ClearMap((std.MapBase*)ptr11);
+                Module1.ClearMap((std.MapBase*)ptr10);
                 ptr10 = this.m_linkedDocMap;
                 if (ptr10 != null)
                 {
-                    std.LinkedDocumentMap* ptr12 = ptr10;
-                    Module1.DestroyMap((std.MapBase*)ptr12);
-                    Module1.delete((void*)ptr12, 16UL);
+                    Module1.DestroyMap((std.MapBase*)ptr10);
+                    Module1.delete((void*)ptr10, 16UL);
                 }
                 this.m_linkedDocMap = null;
             }
             std.ElementFlagMap* ptr13 = this.m_elementFlagMap;
             if (ptr13 != null)
             {
-                std.ElementFlagMap* ptr14 = ptr13;
-                Module1.ClearFlagMap((std.FlagMapBase*)ptr14);
+                Module1.ClearFlagMap((std.FlagMapBase*)ptr13);
                 ptr13 = this.m_elementFlagMap;
                 if (ptr13 != null)
                 {
-                    std.ElementFlagMap* ptr15 = ptr13;
-                    Module1.DestroyFlagMap((std.FlagMapBase*)ptr15);
-                    Module1.delete((void*)ptr15, 16UL);
+                    Module1.DestroyFlagMap((std.FlagMapBase*)ptr13);
+                    Module1.delete((void*)ptr13, 16UL);
                 }
                 this.m_elementFlagMap = null;
             }
