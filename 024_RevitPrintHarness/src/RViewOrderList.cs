@@ -555,7 +555,7 @@ namespace Revit.PrintHarness
             }
 
             string s = listBoxOrder.Items[nIdx].ToString();
-            string s0 = toolTipListBoxOrder.GetToolTip(listBoxOrder);
+            string shownToolTip = toolTipListBoxOrder.GetToolTip(listBoxOrder);
             Graphics g = listBoxOrder.CreateGraphics();
             Size sz = g.MeasureString(s, listBoxOrder.Font).ToSize();
             // The tooltip shows only for labels wider than the list box. SetToolTip runs only when
@@ -563,7 +563,7 @@ namespace Revit.PrintHarness
             if (listBoxOrder.Size.Width < sz.Width)
             {
                 // Don't recreate the Tooltip unless we have to
-                if (s0 != s || !toolTipListBoxOrder.Active)
+                if (shownToolTip != s || !toolTipListBoxOrder.Active)
                 {
                     toolTipListBoxOrder.Active = true;
                     toolTipListBoxOrder.SetToolTip(listBoxOrder, s);
@@ -573,7 +573,7 @@ namespace Revit.PrintHarness
             {
                 // A label that fits hides the tooltip only when the mouse has reached a different
                 // item text.
-                if (s0 != s)
+                if (shownToolTip != s)
                 {
                     toolTipListBoxOrder.Active = false;
                 }

@@ -117,65 +117,65 @@ namespace RVT2LMV
         /// </summary>
         public virtual void FreeUnmanagedMemory()
         {
-            std.StringTable* ptr = this.m_elemCategoryTb;
-            if (ptr != null)
+            std.StringTable* elemCategoryTb = this.m_elemCategoryTb;
+            if (elemCategoryTb != null)
             {
-                Module1.ClearTable((std.TableBase*)ptr);
-                ptr = this.m_elemCategoryTb;
-                if (ptr != null)
+                Module1.ClearTable((std.TableBase*)elemCategoryTb);
+                elemCategoryTb = this.m_elemCategoryTb;
+                if (elemCategoryTb != null)
                 {
-                    Module1.DestroyTable((std.TableBase*)ptr);
+                    Module1.DestroyTable((std.TableBase*)elemCategoryTb);
                     // The size passed to delete must match the size the native side allocated for
                     // this object.
-                    Module1.delete((void*)ptr, 16UL);
+                    Module1.delete((void*)elemCategoryTb, 16UL);
                 }
                 this.m_elemCategoryTb = null;
             }
-            std.StringTable* ptr4 = this.m_famNameTb;
-            if (ptr4 != null)
+            std.StringTable* famNameTb = this.m_famNameTb;
+            if (famNameTb != null)
             {
-                Module1.ClearTable((std.TableBase*)ptr4);
-                ptr4 = this.m_famNameTb;
-                if (ptr4 != null)
+                Module1.ClearTable((std.TableBase*)famNameTb);
+                famNameTb = this.m_famNameTb;
+                if (famNameTb != null)
                 {
-                    Module1.DestroyTable((std.TableBase*)ptr4);
-                    Module1.delete((void*)ptr4, 16UL);
+                    Module1.DestroyTable((std.TableBase*)famNameTb);
+                    Module1.delete((void*)famNameTb, 16UL);
                 }
                 this.m_famNameTb = null;
             }
-            std.PropertyKeyMap* ptr7 = this.m_propKeyMap;
-            if (ptr7 != null)
+            std.PropertyKeyMap* propKeyMap = this.m_propKeyMap;
+            if (propKeyMap != null)
             {
-                Module1.ClearPropertyKeyMap((std.PropertyKeyMapBase*)ptr7);
-                ptr7 = this.m_propKeyMap;
-                if (ptr7 != null)
+                Module1.ClearPropertyKeyMap((std.PropertyKeyMapBase*)propKeyMap);
+                propKeyMap = this.m_propKeyMap;
+                if (propKeyMap != null)
                 {
-                    Module1.DestroyPropertyKeyMap((std.PropertyKeyMapBase*)ptr7);
-                    Module1.delete((void*)ptr7, 16UL);
+                    Module1.DestroyPropertyKeyMap((std.PropertyKeyMapBase*)propKeyMap);
+                    Module1.delete((void*)propKeyMap, 16UL);
                 }
                 this.m_propKeyMap = null;
             }
-            std.LinkedDocumentMap* ptr10 = this.m_linkedDocMap;
-            if (ptr10 != null)
+            std.LinkedDocumentMap* linkedDocMap = this.m_linkedDocMap;
+            if (linkedDocMap != null)
             {
-                Module1.ClearMap((std.MapBase*)ptr10);
-                ptr10 = this.m_linkedDocMap;
-                if (ptr10 != null)
+                Module1.ClearMap((std.MapBase*)linkedDocMap);
+                linkedDocMap = this.m_linkedDocMap;
+                if (linkedDocMap != null)
                 {
-                    Module1.DestroyMap((std.MapBase*)ptr10);
-                    Module1.delete((void*)ptr10, 16UL);
+                    Module1.DestroyMap((std.MapBase*)linkedDocMap);
+                    Module1.delete((void*)linkedDocMap, 16UL);
                 }
                 this.m_linkedDocMap = null;
             }
-            std.ElementFlagMap* ptr13 = this.m_elementFlagMap;
-            if (ptr13 != null)
+            std.ElementFlagMap* elementFlagMap = this.m_elementFlagMap;
+            if (elementFlagMap != null)
             {
-                Module1.ClearFlagMap((std.FlagMapBase*)ptr13);
-                ptr13 = this.m_elementFlagMap;
-                if (ptr13 != null)
+                Module1.ClearFlagMap((std.FlagMapBase*)elementFlagMap);
+                elementFlagMap = this.m_elementFlagMap;
+                if (elementFlagMap != null)
                 {
-                    Module1.DestroyFlagMap((std.FlagMapBase*)ptr13);
-                    Module1.delete((void*)ptr13, 16UL);
+                    Module1.DestroyFlagMap((std.FlagMapBase*)elementFlagMap);
+                    Module1.delete((void*)elementFlagMap, 16UL);
                 }
                 this.m_elementFlagMap = null;
             }
@@ -793,9 +793,9 @@ namespace RVT2LMV
         /// <summary>
         /// Native memory is released only on explicit Dispose; the false path releases nothing.
         /// </summary>
-        protected virtual void Dispose(Boolean A_0)
+        protected virtual void Dispose(Boolean disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 ReleaseResources();
             }
@@ -815,9 +815,9 @@ namespace RVT2LMV
             }
             if (this.m_pDB != null)
             {
-                PropertyDatabase*  ptr_pDB = this.m_pDB;
-                Module1.DestroyPropertyDatabase(ptr_pDB);
-                Module1.delete((void*)ptr_pDB, 8UL);
+                PropertyDatabase*  pDB = this.m_pDB;
+                Module1.DestroyPropertyDatabase(pDB);
+                Module1.delete((void*)pDB, 8UL);
                 this.m_pDB = null;
             }
             this.FreeUnmanagedMemory();
