@@ -206,8 +206,7 @@ namespace RVT2LMV
 
             string stringViewOrientation = JsonSerializer.Stringify<ViewOrientation3D>(viewOrientation);
             string stringCameraInfo = JsonSerializer.Stringify<CameraInfo>(camInfo);
-            string s = @"Camera Information: ViewNode::GetCameraInfo() = {0}, View3D::GetOrientation() = {1}";
-            Log.DebugFormat(s, stringCameraInfo, stringViewOrientation);
+            Log.DebugFormat(@"Camera Information: ViewNode::GetCameraInfo() = {0}, View3D::GetOrientation() = {1}", stringCameraInfo, stringViewOrientation);
 
             int revitViewId = (int)node.ViewId.Value;
 
@@ -482,8 +481,7 @@ namespace RVT2LMV
 
         public virtual RenderNodeAction OnElementBegin(ElementId elementId)
         {
-            string s = "RVT2LMV::RevitExporter::OnElementBegin {0}";
-            Log.DebugFormat(s, elementId);
+            Log.DebugFormat("RVT2LMV::RevitExporter::OnElementBegin {0}", elementId);
 
             using (
                 AccumulativeLogTimer.Accumulator temp_timer = new AccumulativeLogTimer.Accumulator(
@@ -572,8 +570,7 @@ namespace RVT2LMV
                 // elements.
                 m_symbolGeometry.Clear();
 
-                string s = "RVT2LMV::RevitExporter::OnElementEnd {0}";
-                Log.DebugFormat(s, elementId);
+                Log.DebugFormat("RVT2LMV::RevitExporter::OnElementEnd {0}", elementId);
             }
 
             GC.KeepAlive(this);
@@ -607,8 +604,7 @@ namespace RVT2LMV
             SymbolGeometryId geometryId = node.GetSymbolGeometryId();
             ElementId symbolId = geometryId.SymbolId;
 
-            string s = "RVT2LMV::RevitExporter::OnInstanceBegin for symbol {0}";
-            Log.DebugFormat(s, symbolId);
+            Log.DebugFormat("RVT2LMV::RevitExporter::OnInstanceBegin for symbol {0}", symbolId);
 
             using (
                 AccumulativeLogTimer.Accumulator temp_timer = new AccumulativeLogTimer.Accumulator(
@@ -678,8 +674,7 @@ namespace RVT2LMV
 
                 ElementId symbolId = node.GetSymbolGeometryId().SymbolId;
 
-                string s = "RVT2LMV::RevitExporter::OnInstanceEnd for symbol {0}";
-                Log.DebugFormat(s, symbolId);
+                Log.DebugFormat("RVT2LMV::RevitExporter::OnInstanceEnd for symbol {0}", symbolId);
             }
 
             GC.KeepAlive(this);
@@ -704,8 +699,7 @@ namespace RVT2LMV
                 m_currentInstanceGeometry = m_instanceGeometries.Pop();
 
                 string fileName = node.GetDocument().PathName;
-                string s = "RVT2LMV::RevitExporter::OnLinkEnd of document {0}";
-                Log.DebugFormat(s, fileName);
+                Log.DebugFormat("RVT2LMV::RevitExporter::OnLinkEnd of document {0}", fileName);
             }
 
             GC.KeepAlive(this);
