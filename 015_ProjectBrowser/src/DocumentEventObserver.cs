@@ -212,7 +212,6 @@ namespace ProjectBrowser
                 return;
             }
 
-            // In the case of bug 2005434:
             // The Tree has not been init, are is empty, we need to update data since it is also CLEAN.
             // Also, if the Active View in browser is not update to active view in Revit, a bunch of delayed
             // event is triggered to add the case complicated.
