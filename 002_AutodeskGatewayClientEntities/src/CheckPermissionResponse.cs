@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Http;
-using SacUtil = Autodesk.Http.Reflection.MarshalTargetAttribute;
+using MarshalTarget = Autodesk.Http.Reflection.MarshalTargetAttribute;
 
 namespace Autodesk.Gateway.Client.Entities
 {
@@ -9,7 +9,7 @@ namespace Autodesk.Gateway.Client.Entities
         /// <summary>
         /// The marshalling layer fills this property from the JSON:API response body.
         /// </summary>
-        [SacUtil]
+        [MarshalTarget]
         public JsonApiSerializer.JsonApi.DocumentRoot<PermissionResponseAttributes> PermissionsData { get; set; }
     }
     /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Autodesk.Gateway.Client.Entities.Generic;
 using Autodesk.Http;
-using SacUtil = Autodesk.Http.Reflection.MarshalTargetAttribute;
+using MarshalTarget = Autodesk.Http.Reflection.MarshalTargetAttribute;
 
 namespace Autodesk.Gateway.Client.Entities
 {
@@ -10,7 +10,7 @@ namespace Autodesk.Gateway.Client.Entities
         /// <summary>
         /// Filled from the response body by the marshalling layer.
         /// </summary>
-        [SacUtil]
+        [MarshalTarget]
         public JsonApiSerializer.JsonApi.DocumentRoot<IEnumerable<Hub>> Hubs { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using JsonApiSerializer.JsonApi;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Linq;
-using SacUtil = Autodesk.Http.Reflection.MarshalTargetAttribute;
+using MarshalTarget = Autodesk.Http.Reflection.MarshalTargetAttribute;
 
 namespace Autodesk.Gateway.Client.Entities
 {
@@ -17,7 +17,7 @@ namespace Autodesk.Gateway.Client.Entities
         private DocumentRoot<IEnumerable<UrnEntity>> _document;
         public Item Item { get; set; }
 
-        [SacUtil]
+        [MarshalTarget]
         public DocumentRoot<IEnumerable<UrnEntity>> Document
         {
             get => _document;

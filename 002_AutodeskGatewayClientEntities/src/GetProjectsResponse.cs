@@ -3,7 +3,7 @@ using Autodesk.Extensions;
 using Autodesk.Gateway.Client.Entities.Generic;
 using Autodesk.Http;
 using JsonApiSerializer.JsonApi;
-using SacUtil = Autodesk.Http.Reflection.MarshalTargetAttribute;
+using MarshalTarget = Autodesk.Http.Reflection.MarshalTargetAttribute;
 
 namespace Autodesk.Gateway.Client.Entities
 {
@@ -11,7 +11,7 @@ namespace Autodesk.Gateway.Client.Entities
     {
         private DocumentRoot<IEnumerable<Project>> _document;
 
-        [SacUtil]
+        [MarshalTarget]
         public DocumentRoot<IEnumerable<Project>> Document
         {
             get => _document;

@@ -1,6 +1,6 @@
 using Autodesk.Http;
 using Newtonsoft.Json;
-using SacUtil = Autodesk.Http.Reflection.MarshalTargetAttribute;
+using MarshalTarget = Autodesk.Http.Reflection.MarshalTargetAttribute;
 
 namespace Autodesk.Gateway.Client.Entities
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Gateway.Client.Entities.Generic;
 using Autodesk.Http;
 using JsonApiSerializer.JsonApi;
-using SacUtil = Autodesk.Http.Reflection.MarshalTargetAttribute;
+using MarshalTarget = Autodesk.Http.Reflection.MarshalTargetAttribute;
 
 namespace Autodesk.Gateway.Client.Entities
 {
@@ -11,7 +11,7 @@ namespace Autodesk.Gateway.Client.Entities
         /// <summary>
         /// Filled from the response body as a plain list.
         /// </summary>
-        [SacUtil]
+        [MarshalTarget]
         public IEnumerable<Folder> Folders { get; set; }
     }
 }
