@@ -13,7 +13,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.Exceptions;
 using System.ComponentModel;
-using Win32 = Autodesk.Revit.CloudWorksharing.UI.Properties.Resources;
+using UiResources = Autodesk.Revit.CloudWorksharing.UI.Properties.Resources;
 using Autodesk.Revit.CloudWorksharing.UI;
 using Autodesk.Revit.CloudWorksharing.UI.Utils;
 
@@ -425,19 +425,19 @@ namespace Autodesk.Revit.CloudWorksharing.UI.Views
             switch (this.ExceptionType)
             {
                case TroubleshootingExceptionTypes.ModelCorrupted:
-                  help = new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, Win32.String_Revit_ModelCorrupted_ResourceId);
+                  help = new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, UiResources.String_Revit_ModelCorrupted_ResourceId);
                   break;
                case TroubleshootingExceptionTypes.RevitServerCommunication:
-                  help = new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, Win32.String_Revit_InternetConnectionIssue_ResourceId);
+                  help = new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, UiResources.String_Revit_InternetConnectionIssue_ResourceId);
                   break;
                default:
-                  help = new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, Win32.TroubleShootingHelpResourceId);
+                  help = new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, UiResources.TroubleShootingHelpResourceId);
                   break;
             }
          }
          else
          {
-            help = new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, Win32.String_SingleUserTroubleShootingResourceId);
+            help = new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, UiResources.String_SingleUserTroubleShootingResourceId);
          }
 
          help.Launch();
