@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Autodesk.Management.Client;
 using Autodesk.Management.Client.Entities.Projects;
-using GatewayClient = Autodesk.C4R.Model.Client;
+using ModelsDataClient = Autodesk.C4R.Model.Client;
 
 using ExternalService = Autodesk.Management.Client.Entities.Projects.ExternalService;
 using IModelsDataClient = Autodesk.C4R.Model.Client.IModelsDataClient;
@@ -115,10 +115,10 @@ namespace Autodesk.Revit.CloudWorksharing.DocumentManagement.ManagementClientWra
             return result;
         }
 
-        public async Task<IEnumerable<IModel>> GetModelsAsync(GatewayClient.DataContracts.GetAllModelsRequest request, string region)
+        public async Task<IEnumerable<IModel>> GetModelsAsync(ModelsDataClient.DataContracts.GetAllModelsRequest request, string region)
         {
             var client = _modelsDataClientProvider.GetClient(region);
-            Task<GatewayClient.DataContracts.GetAllModelsResponse> task = client.GetAllModelsAsync(request, System.Threading.CancellationToken.None);
+            Task<ModelsDataClient.DataContracts.GetAllModelsResponse> task = client.GetAllModelsAsync(request, System.Threading.CancellationToken.None);
 
             var result = await task
                 .ContinueWith<IEnumerable<IModel>>(t =>
@@ -144,10 +144,10 @@ namespace Autodesk.Revit.CloudWorksharing.DocumentManagement.ManagementClientWra
             return result;
         }
 
-        public async Task<IModel> GetModelAsync(GatewayClient.DataContracts.GetModelRequest request, string region)
+        public async Task<IModel> GetModelAsync(ModelsDataClient.DataContracts.GetModelRequest request, string region)
         {
             var client = _modelsDataClientProvider.GetClient(region);
-            Task<GatewayClient.DataContracts.GetModelResponse> task = client.GetModelAsync(request, System.Threading.CancellationToken.None);
+            Task<ModelsDataClient.DataContracts.GetModelResponse> task = client.GetModelAsync(request, System.Threading.CancellationToken.None);
 
             var result = await task
                 .ContinueWith<IModel>(t =>
@@ -290,7 +290,7 @@ namespace Autodesk.Revit.CloudWorksharing.DocumentManagement.ManagementClientWra
             return eExternalService;
         }
 
-        private static IModel MapToIModel(GatewayClient.DataContracts.Model model)
+        private static IModel MapToIModel(ModelsDataClient.DataContracts.Model model)
         {
             if (model == null)
             {
