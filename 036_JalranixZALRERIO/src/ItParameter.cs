@@ -542,11 +542,11 @@ namespace Jalranix.ZALRERIO
         public static void setParameter_Bool(this Element elem, Guid guid, bool value, bool bIsInstance = true)
         {
             // Yes/no parameters store integers, so true is written as 1 and false as 0.
-            int value2 = Convert.ToInt32(value);
+            int intValue = Convert.ToInt32(value);
             try
             {
                 Parameter param = getParameter(elem, guid, true, bIsInstance);
-                param?.Set(value2);
+                param?.Set(intValue);
             }
             catch (Exception ex) { ex.unused(); }
         }
@@ -582,11 +582,11 @@ namespace Jalranix.ZALRERIO
 
         public static void setParameter_Bool(this Element elem, string sName, bool value, bool bIsInstance = true)
         {
-            int value2 = Convert.ToInt32(value);
+            int intValue = Convert.ToInt32(value);
             try
             {
                 Parameter param = getParameter(elem, sName, bIsInstance);
-                param?.Set(value2);
+                param?.Set(intValue);
             }
             catch (Exception ex) { ex.unused(); }
         }

@@ -36,16 +36,16 @@ namespace Jalranix.ZALRERIO {
         /// </summary>
         [OnDeserialized]
         void onDeserialized( StreamingContext context ) {
-            string uniqueOwner1 = ExtensionData.getData<string>( ItReinforcement.strUniqueOwner,true );
-            if( !String.IsNullOrEmpty( uniqueOwner1 ) && String.IsNullOrEmpty( uniqueOwner ) )
-                uniqueOwner = uniqueOwner1;
+            string storedUniqueOwner = ExtensionData.getData<string>( ItReinforcement.strUniqueOwner,true );
+            if( !String.IsNullOrEmpty( storedUniqueOwner ) && String.IsNullOrEmpty( uniqueOwner ) )
+                uniqueOwner = storedUniqueOwner;
 
             string sOwner = ExtensionData.getData<string>( ItReinforcement.strOwner,true );
             if( !String.IsNullOrEmpty( sOwner ) && owner == 0 ) {
                 // If the text does not parse as an int, including values outside the int range,
-                // owner1 is 0 and owner stays 0.
-                int.TryParse( sOwner,out int owner1 );
-                owner = (long)owner1;
+                // storedOwner is 0 and owner stays 0.
+                int.TryParse( sOwner,out int storedOwner );
+                owner = (long)storedOwner;
             }
         }
 

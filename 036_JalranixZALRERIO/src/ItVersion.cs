@@ -35,16 +35,16 @@ public class ItVersion
         this.subVersion = 0;
         if (sVersion != null && sVersion.Length > 0)
         {
-            int length = sVersion.IndexOf(".");
-            if (length >= 0 && length < sVersion.Length)
+            int dotIndex = sVersion.IndexOf(".");
+            if (dotIndex >= 0 && dotIndex < sVersion.Length)
             {
-                string s1 = sVersion.Substring(0, length);
+                string mainText = sVersion.Substring(0, dotIndex);
                 // Everything after the first dot is parsed as the sub version, so "1.2.3" fails.
-                string s2 = sVersion.Substring(length + 1);
-                if (int.TryParse(s1, out int result1) && int.TryParse(s2, out int result2))
+                string subText = sVersion.Substring(dotIndex + 1);
+                if (int.TryParse(mainText, out int main) && int.TryParse(subText, out int sub))
                 {
-                    this.mainVersion = result1;
-                    this.subVersion = result2;
+                    this.mainVersion = main;
+                    this.subVersion = sub;
                     return true;
                 }
             }
