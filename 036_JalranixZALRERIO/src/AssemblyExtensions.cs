@@ -61,17 +61,17 @@ namespace Jalranix.ZALRERIO {
       def.ClearFilters();
       def.ClearFields();
       var template = new SchedulableField(Autodesk.Revit.DB.ScheduleFieldType.Count);
-      var sf3 = new SchedulableField(Autodesk.Revit.DB.ScheduleFieldType.Instance, instance.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.ELEM_CATEGORY_PARAM).Id);
+      var categorySchedulable = new SchedulableField(Autodesk.Revit.DB.ScheduleFieldType.Instance, instance.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.ELEM_CATEGORY_PARAM).Id);
       var template_sf = def.AddField(template);
-      var sf4 = def.AddField(sf3);
+      var categoryField = def.AddField(categorySchedulable);
       template_sf.DisplayType = Autodesk.Revit.DB.ScheduleFieldDisplayType.Totals;
       // Count totals are grouped by assembly type, so the schedule reports one total per type.
       template_sf.TotalByAssemblyType = true;
-      sf4.IsHidden = true;
+      categoryField.IsHidden = true;
       var filterType = Autodesk.Revit.DB.ScheduleFilterType.GreaterThan;
       // The hidden category field is filtered as greater than the given category id, which limits
       // the counted rows to what passes that comparison.
-      Autodesk.Revit.DB.ScheduleFilter filter = new Autodesk.Revit.DB.ScheduleFilter(sf4.FieldId, filterType, category);
+      Autodesk.Revit.DB.ScheduleFilter filter = new Autodesk.Revit.DB.ScheduleFilter(categoryField.FieldId, filterType, category);
       def.AddFilter(filter);
       var namestring = name;
       var count = 0;
@@ -136,10 +136,10 @@ namespace Jalranix.ZALRERIO {
         if (wall.isNotNull()) {
           using var inverseBTP = part.ecsInverse();
           if (markerTag.isNotNull()) {
-            using ItGePoint3d marker0 = markerTag.TagHeadPosition.asPoint();
-            marker0.transformBy(inverseBTP);
+            using ItGePoint3d tagHeadPoint = markerTag.TagHeadPosition.asPoint();
+            tagHeadPoint.transformBy(inverseBTP);
             // as transformation into PC, (y > 0) means interior.
-            bool holdsSymbol = marker0.y.Ge(0.0);
+            bool holdsSymbol = tagHeadPoint.y.Ge(0.0);
             marker = holdsSymbol ? Position.Interior : Position.Exterior;
           }
           // The wall's own exterior side is used only when no viewing-side tag decided the side.
@@ -213,8 +213,8 @@ namespace Jalranix.ZALRERIO {
       };
       // it better be part of the assembly
       System.Predicate<Autodesk.Revit.DB.Element> partPred = (Autodesk.Revit.DB.Element el) => {
-        var part0 = el as Autodesk.Revit.DB.Part;
-        return part0.isNotNull();
+        var elementAsPart = el as Autodesk.Revit.DB.Part;
+        return elementAsPart.isNotNull();
       };
       var filter = structMatPred.Or(partPred);
         elements = elements.Where(el => filter(el)).ToList();

@@ -33,7 +33,7 @@ public static class ControlHelper
     {
         yield return node;
         foreach (TreeNode child in node.Nodes)
-            foreach (var node1 in GetNodeBranch(child))
-                yield return node1;
+            foreach (var descendant in GetNodeBranch(child))
+                yield return descendant;
     }
 }

@@ -326,10 +326,10 @@ namespace Jalranix.ZALRERIO
 					{
 						this.rollbackAll ( strRollBackMessage );
 					}
-					catch (Exception er2)
+					catch (Exception er)
 					{
-						ItDebug.assert(false, er2.Message);
-						ItBaseExtensions.unused( er2 );
+						ItDebug.assert(false, er.Message);
+						ItBaseExtensions.unused( er );
 					}
 				}
 			}

@@ -151,24 +151,24 @@ public class ManualPositioning
         Tuple<int, int> range = posnrs.FirstOrDefault<Tuple<int, int>>(range => range.Item1 <= oldPosNr && range.Item2 >= oldPosNr);
         if (range == null)
             return;
-        Tuple<int, int> tuple1 = null;
-        Tuple<int, int> tuple2 = null;
+        Tuple<int, int> firstPiece = null;
+        Tuple<int, int> secondPiece = null;
         if (range.Item1 == oldPosNr && range.Item2 > oldPosNr)
-            tuple1 = Tuple.Create<int, int>(oldPosNr + 1, range.Item2);
+            firstPiece = Tuple.Create<int, int>(oldPosNr + 1, range.Item2);
         else if (range.Item1 < oldPosNr && range.Item2 == oldPosNr)
         {
-            tuple1 = Tuple.Create<int, int>(range.Item1, oldPosNr - 1);
+            firstPiece = Tuple.Create<int, int>(range.Item1, oldPosNr - 1);
         }
         else if (range.Item1 < oldPosNr && range.Item2 > oldPosNr)
         {
-            tuple1 = Tuple.Create<int, int>(range.Item1, oldPosNr - 1);
-            tuple2 = Tuple.Create<int, int>(oldPosNr + 1, range.Item2);
+            firstPiece = Tuple.Create<int, int>(range.Item1, oldPosNr - 1);
+            secondPiece = Tuple.Create<int, int>(oldPosNr + 1, range.Item2);
         }
         posnrs.Remove(range);
-        if (tuple1 != null)
-            posnrs.Add(tuple1);
-        if (tuple2 != null)
-            posnrs.Add(tuple2);
+        if (firstPiece != null)
+            posnrs.Add(firstPiece);
+        if (secondPiece != null)
+            posnrs.Add(secondPiece);
         // Kept sorted by start so that lookups and merging on the ranges work.
         posnrs.Sort((tuple1, tuple2) => tuple1.Item1.CompareTo(tuple2.Item1));
         posnrs.mergeRanges();

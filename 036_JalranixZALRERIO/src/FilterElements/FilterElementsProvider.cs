@@ -115,12 +115,12 @@ namespace Jalranix.ZALRERIO.FilterElements
             // once as the wall itself.
             var elemInPart  = from e in assysSubElementsadd.OfType<Part>()
                               select new RevitElement<Part>(e);
-            var elemMainSubElements1 = from p in elemInPart
+            var partMainElements = from p in elemInPart
                                        select p.getMainElement();
 
             // Distinct and Union with the element comparer keep a wall that appears both directly
             // and through its parts from being returned twice.
-            var walls = (from wall in elemMainSubElements1.Distinct(RvtComparer.ElementEqualityComparer).OfType<Autodesk.Revit.DB.Wall>().Union<Autodesk.Revit.DB.Wall>(assysSubElementsadd.OfType<Autodesk.Revit.DB.Wall>(), RvtComparer.ElementEqualityComparer).ToList()
+            var walls = (from wall in partMainElements.Distinct(RvtComparer.ElementEqualityComparer).OfType<Autodesk.Revit.DB.Wall>().Union<Autodesk.Revit.DB.Wall>(assysSubElementsadd.OfType<Autodesk.Revit.DB.Wall>(), RvtComparer.ElementEqualityComparer).ToList()
                         where !IsStraight(wall)                         
                         select wall as Autodesk.Revit.DB.Element).ToList();
 

@@ -21,16 +21,16 @@ namespace Jalranix.ZALRERIO.Reinforcement
 
             // Straight bars are built first, on the contour as given, so the later move does not
             // affect them.
-            var straightBarIds = this.CreateLineRebars(part, assembly, contur, barType, out var withError1);
+            var straightBarIds = this.CreateLineRebars(part, assembly, contur, barType, out var stepWithError);
             lstOfRebarsIds.AddRange(straightBarIds);
-            withError = withError1;
+            withError = stepWithError;
             var barRadius = barType.BarModelDiameter;
             // The contour object itself is moved, so the caller's polyline is changed after this
             // call. The move uses BarModelDiameter even though the variable is called a radius.
             contur.move(-barRadius);
-            var contourIds = this.CreateReinforcementLForm(part, assembly, contur, barType, true, out withError1);
+            var contourIds = this.CreateReinforcementLForm(part, assembly, contur, barType, true, out stepWithError);
             // The OR keeps an error reported by the straight bars even if the L bars succeed.
-            withError |= withError1;
+            withError |= stepWithError;
             lstOfRebarsIds.AddRange(contourIds);
             return lstOfRebarsIds;
         }
