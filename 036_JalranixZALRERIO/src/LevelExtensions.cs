@@ -122,26 +122,26 @@ namespace Jalranix.ZALRERIO
             Document doc = level.Document;
             // An exact name match takes priority over any elevation match, even if its stored
             // elevation differs from the Revit level.
-            Tuple<string, double, int, bool> posFlag = list.FirstOrDefault(t => t.level() == levelName);   // get the level by name
+            Tuple<string, double, int, bool> lowerRow = list.FirstOrDefault(t => t.level() == levelName);   // get the level by name
             double elevation = level.Elevation;
             // Without a name match, the last row at or below the elevation is used; this relies on
             // the list being ordered by ascending elevation, as it is not sorted here.
-            if (posFlag == null) {
+            if (lowerRow == null) {
                 // get the lower level, that only the below level, not every level between the given levels will be used
-                posFlag = list.LastOrDefault(t => t.elevation().Le(elevation));
+                lowerRow = list.LastOrDefault(t => t.elevation().Le(elevation));
                 // The level lies below every row, so no numbering range applies and both outs stay
                 // null.
-                if (posFlag == null)
+                if (lowerRow == null)
                     // no level found, finish method
                     return;
             }
             // get the upper level
-            Tuple<string, double, int, bool> highFlag = list.FirstOrDefault(t => t.elevation().Gt(elevation));
+            Tuple<string, double, int, bool> upperRow = list.FirstOrDefault(t => t.elevation().Gt(elevation));
             // write the level results to the out return parameter
-            lowerLevel = getLevel(posFlag, doc);
+            lowerLevel = getLevel(lowerRow, doc);
             // No row above means the range is open upward and upperLevel stays null.
-            if (highFlag != null)
-                upperLevel = getLevel(highFlag, doc);
+            if (upperRow != null)
+                upperLevel = getLevel(upperRow, doc);
         }
 
         /// <summary>

@@ -302,7 +302,7 @@ namespace Jalranix.ZALRERIO.Config
 
                 if (nodeOpeningRT != null)
                 {
-                    string linetel1, linetel2, window2, window1, doc2, doc1;
+                    string linetel1, linetel2, window2, window1, door2, door1;
 
                     // The default branch covers solid walls and every product that is not a wall.
                     // All three variables are assigned in each branch, which the compiler requires
@@ -310,8 +310,8 @@ namespace Jalranix.ZALRERIO.Config
                     switch (productType)
                     {
                         case ProductType.DoubleWall:
-                            doc2 = _lclcfgDBWallDoorReinforcementType2;
-                            doc1 = _lclcfgDBWallDoorReinforcementType1;
+                            door2 = _lclcfgDBWallDoorReinforcementType2;
+                            door1 = _lclcfgDBWallDoorReinforcementType1;
 
                             window2 = _lclcfgDBWOpeningReinforcementType2;
                             window1 = _lclcfgDBWOpeningReinforcementType1;
@@ -322,8 +322,8 @@ namespace Jalranix.ZALRERIO.Config
                             break;
 
                         case ProductType.SandwichWall:
-                            doc2 = _lclcfgSWWallDoorReinforcementType2;
-                            doc1 = _lclcfgSWWallDoorReinforcementType1;
+                            door2 = _lclcfgSWWallDoorReinforcementType2;
+                            door1 = _lclcfgSWWallDoorReinforcementType1;
 
                             window2 = _lclcfgSWWOpeningReinforcementType2;
                             window1 = _lclcfgSWWOpeningReinforcementType1;
@@ -334,8 +334,8 @@ namespace Jalranix.ZALRERIO.Config
                             break;
 
                         default:
-                            doc2 = _lclcfgWallDoorReinforcementType2;
-                            doc1 = _lclcfgWallDoorReinforcementType1;
+                            door2 = _lclcfgWallDoorReinforcementType2;
+                            door1 = _lclcfgWallDoorReinforcementType1;
 
                             window2 = _lclcfgSDWOpeningReinforcementType2;
                             window1 = _lclcfgSDWOpeningReinforcementType1;
@@ -355,8 +355,8 @@ namespace Jalranix.ZALRERIO.Config
                         nodeDoorRT.hideThisAndChildren = true;
                         // Door and window ranges start at 0.1 m, about 0.328 ft, rather than 0.
                         // Thicknesses below that match no preset entry.
-                        addDefaultReinfType(nodeDoorRT, 0.1.MeterToFeet(), 0.2.MeterToFeet(), doc2);
-                        addDefaultReinfType(nodeDoorRT, 0.2.MeterToFeet(), 0.5.MeterToFeet(), doc1);
+                        addDefaultReinfType(nodeDoorRT, 0.1.MeterToFeet(), 0.2.MeterToFeet(), door2);
+                        addDefaultReinfType(nodeDoorRT, 0.2.MeterToFeet(), 0.5.MeterToFeet(), door1);
                     }
 
                     var nodeWindowRT = nodeOpeningRT.appendChild(_NodeDefaultReinforcementTypesWindowOpening);
