@@ -180,9 +180,9 @@ namespace Jalranix.ZALRERIO.PrecastWall
                 // Only x and y are compared, so a sloping edge still counts as lateral when its
                 // plan projection is parallel to the shifting direction. Throws if edge or part is
                 // null.
-                ItGeVector2d vect = new ItGeVector2d(this.edge!.direction().x, this.edge.direction().y);
-                ItGeVector2d vect1 = new ItGeVector2d(this.part!.shiftingDirection().x, this.part.shiftingDirection().y);
-                return vect.isParallelTo(vect1);
+                ItGeVector2d edgeDirection = new ItGeVector2d(this.edge!.direction().x, this.edge.direction().y);
+                ItGeVector2d partShiftingDirection = new ItGeVector2d(this.part!.shiftingDirection().x, this.part.shiftingDirection().y);
+                return edgeDirection.isParallelTo(partShiftingDirection);
             }
         }
 
@@ -200,9 +200,9 @@ namespace Jalranix.ZALRERIO.PrecastWall
                     return false;
                 }
 
-                ItGeVector2d vect = new ItGeVector2d(this.edgeNeighbor!.direction().x, this.edgeNeighbor.direction().y);
-                ItGeVector2d vect1 = new ItGeVector2d(this.neighborPart!.shiftingDirection().x, this.neighborPart.shiftingDirection().y);
-                return vect.isParallelTo(vect1);
+                ItGeVector2d neighborEdgeDirection = new ItGeVector2d(this.edgeNeighbor!.direction().x, this.edgeNeighbor.direction().y);
+                ItGeVector2d neighborShiftingDirection = new ItGeVector2d(this.neighborPart!.shiftingDirection().x, this.neighborPart.shiftingDirection().y);
+                return neighborEdgeDirection.isParallelTo(neighborShiftingDirection);
             }
         }
 

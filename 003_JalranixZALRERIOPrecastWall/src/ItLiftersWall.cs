@@ -585,12 +585,12 @@ namespace Jalranix.ZALRERIO.PrecastWall
         // their face normals can be compared below.
         if (lengthNew.Lt(lengthMin))
         {
-                var reference1 =
+                var faceReference =
                     Reference.ParseFromStableRepresentation(m_doc, intersection.Item2.reference);
-          if (reference1 is null) continue;
+          if (faceReference is null) continue;
 
           var pFace =
-                  m_part.Element.GetGeometryObjectFromReference(reference1) as PlanarFace;
+                  m_part.Element.GetGeometryObjectFromReference(faceReference) as PlanarFace;
           if (pFace is null) continue;
 
           var product = Math.Abs(pFace.ComputeNormal(UV.Zero).DotProduct((XYZ)planeNormal));
@@ -1066,8 +1066,8 @@ namespace Jalranix.ZALRERIO.PrecastWall
           planeNormal = ItGeVector3d.kXAxis.transformBy(m_ecsToWcs);
           break;
       }
-      var point2 = pointIn + (planeNormal * 0.01);
-      var line = Line.CreateUnbound(point2.asXYZ(), planeNormal.asXYZ());
+      var shiftedPoint = pointIn + (planeNormal * 0.01);
+      var line = Line.CreateUnbound(shiftedPoint.asXYZ(), planeNormal.asXYZ());
       var t = (Point: XYZ.Zero, Length: Double.MaxValue);
 
       foreach (var face in solid.Faces)

@@ -3502,9 +3502,9 @@ namespace Jalranix.ZALRERIO.PrecastWall
             ItGeMatrix3d inv = part1.ecsInverse();
             direction.transformBy(inv);
 
-            ItGeVector2d direction2 = new ItGeVector2d(direction.x, direction.y);
+            ItGeVector2d planDirection = new ItGeVector2d(direction.x, direction.y);
 
-            double angleOneTwo = direction2.angle();
+            double angleOneTwo = planDirection.angle();
 
             if (angleOneTwo.Eq(0) || angleOneTwo.Eq(Math.PI))
             {

@@ -242,12 +242,12 @@ public class ItCreateDowelsAndTubes
 
         getFilterObjects(position, direction, out var resultOutline, out var resultSolid);
         var filteredElementCollector = new FilteredElementCollector(mDoc);
-        var filter1 = new ElementClassFilter(typeof(FamilyInstance));
-        var filter2 = new BoundingBoxIntersectsFilter(resultOutline);
-        var filter3 = new ElementIntersectsSolidFilter(resultSolid);
-        filteredElementCollector.WherePasses(filter1);
-        filteredElementCollector.WherePasses(filter2);
-        filteredElementCollector.WherePasses(filter3);
+        var classFilter = new ElementClassFilter(typeof(FamilyInstance));
+        var boundingBoxFilter = new BoundingBoxIntersectsFilter(resultOutline);
+        var solidFilter = new ElementIntersectsSolidFilter(resultSolid);
+        filteredElementCollector.WherePasses(classFilter);
+        filteredElementCollector.WherePasses(boundingBoxFilter);
+        filteredElementCollector.WherePasses(solidFilter);
         var enumerable = filteredElementCollector.ToElements().OfType<FamilyInstance>();
         var list = new List<XYZ>();
         var itSolid = mPart.getSolid();
