@@ -364,9 +364,9 @@ namespace Jalranix.ZALRERIO.PrecastSlab
 				ItDebug.assert(false, "No suitable ReferenceWithContext found in:");
 				return Result.Failed;
 			}
-			Reference reference1 = Reference.ParseFromStableRepresentation(m_doc, suitableItem.Item2.reference);
+			Reference suitableReference = Reference.ParseFromStableRepresentation(m_doc, suitableItem.Item2.reference);
 			FamilyInstance pierLifters = m_doc.createNewFamilyInstance(
-				reference1, point3d, direction, symbol, m_part.Id);
+				suitableReference, point3d, direction, symbol, m_part.Id);
 			pierLifters.setPrecastElementType(PrecastElementType.LifterBracing);
 			pierLifters.setShellType(m_part);
 			pierLifters.setMountingPartSide();

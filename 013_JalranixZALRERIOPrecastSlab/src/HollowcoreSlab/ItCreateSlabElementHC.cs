@@ -302,22 +302,22 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 				gd.resetWithPart = true;
 				holeInstance.save(gd);
 
-				var mp1 = ItParameter.getParameter(holeInstance, ItGlobals.POSITIONFROMTOPPARAM);
-				if (mp1.isNull() || mp1.IsReadOnly)
+				var holeParameter = ItParameter.getParameter(holeInstance, ItGlobals.POSITIONFROMTOPPARAM);
+				if (holeParameter.isNull() || holeParameter.IsReadOnly)
 					return ItUpdate.Result.FatalError | ItUpdate.Result.CreateElementsFailedParam;
 				// The parameter measures from the top of the slab, so the offset taken from the
 				// bottom is converted using the type height. For example, height 0.8 and
 				// insertPoint.y 0.3 gives 0.5.
-				mp1.Set(height - holeData.insertPoint.y);
+				holeParameter.Set(height - holeData.insertPoint.y);
 
-				mp1 = holeInstance.get_Parameter(ItGlobals.LENGTHOFINSTANCEPARAM);
-				if (mp1.isNull() || mp1.IsReadOnly)
+				holeParameter = holeInstance.get_Parameter(ItGlobals.LENGTHOFINSTANCEPARAM);
+				if (holeParameter.isNull() || holeParameter.IsReadOnly)
 					return ItUpdate.Result.FatalError | ItUpdate.Result.CreateElementsFailedParam;
 				// Each void runs the full extent of the part along its local y axis.
-				mp1.Set(maxPoint.y - minPoint.y);
+				holeParameter.Set(maxPoint.y - minPoint.y);
 
-				mp1 = holeInstance.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS);
-				mp1.Set("ZALRERIOIgnore");
+				holeParameter = holeInstance.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS);
+				holeParameter.Set("ZALRERIOIgnore");
 
 				// Adding the void cut can throw when a changed part still holds cuts from the
 				// previous run. The instance is then kept, but it is only added to the member list
@@ -353,11 +353,11 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 			// members that existed before this run.
 			foreach (var elementId in elemIdList)
 			{
-				var obj = document.GetElement(elementId) as FamilyInstance;
-				if (obj.isNotNull())
+				var memberInstance = document.GetElement(elementId) as FamilyInstance;
+				if (memberInstance.isNotNull())
 				{
-					obj.setShellType(part);
-					obj.setMountingPartSide();
+					memberInstance.setShellType(part);
+					memberInstance.setMountingPartSide();
 				}
 			}
 
@@ -385,7 +385,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 
 			// With the plan viewed from below, the symbol sits on the face found first; otherwise
 			// it sits on the opposite face.
-			var face2 = (viewDirection == PlanViewDirection.Down)
+			var symbolFace = (viewDirection == PlanViewDirection.Down)
 				? face
 				: partSolid.findFace(normal * -1, true);
 			var intermediatePoint = face.WorldCenter;
@@ -393,7 +393,7 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 			// A saw-cut symbol is placed only when the part is narrower than the type width and no
 			// symbol has been recorded yet. This prevents a second symbol when the method runs
 			// again.
-			if (bladeWidth.Lt(slabType.width) && string.IsNullOrWhiteSpace(slabElementData.sawCutSymbolId) && face2 != null)
+			if (bladeWidth.Lt(slabType.width) && string.IsNullOrWhiteSpace(slabElementData.sawCutSymbolId) && symbolFace != null)
 			{
 				// ŚRODEK !!!
 				var shiftVec = (maxPoint.y - minPoint.y);
@@ -402,12 +402,12 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
 				var shift = ecs * (ItGeVector3d.kYAxis * (shiftVec / 2 / 3));
 				var cuttingSymbolInsertPoint = (viewDirection == PlanViewDirection.Down)
 					? intermediatePoint
-					: face2.WorldCenter;
+					: symbolFace.WorldCenter;
 
 				var intermedediatePointTemp = ecs * ((maxPoint + minPoint.asVector()) / 2);
 				var cuttingPoint = new ItGePoint3d(intermedediatePointTemp.x,
 					intermedediatePointTemp.y, cuttingSymbolInsertPoint.z) + shift;
-				createCuttingSideSymbol(ecs, cuttingPoint, face2, bladeWidth);
+				createCuttingSideSymbol(ecs, cuttingPoint, symbolFace, bladeWidth);
 			}
 
 			return ItUpdate.Result.Success;
