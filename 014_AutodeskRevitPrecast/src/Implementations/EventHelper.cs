@@ -102,12 +102,12 @@ internal static class EventHelper
     {
         Trace.WriteLine("Exception in EventHandler: " + handler.Method.Name + " from " + (handler.Method.DeclaringType?.AssemblyQualifiedName ?? string.Empty));
         Trace.WriteLine((ex.GetType().ToString() ?? string.Empty) + ": " + ex.Message);
-        var list = new StackTrace(ex).ToString().Split(["\n"], StringSplitOptions.None).ToList();
+        var stackLines = new StackTrace(ex).ToString().Split(["\n"], StringSplitOptions.None).ToList();
         string invokeName = _fullyQualifiedClassName + "." + callerName;
         // When invokeName is not found, FindIndex returns -1, so i starts at 0 and every frame is
         // written.
-        for (int i = list.FindIndex(str => str.Contains(invokeName)) + 1; i < list.Count; ++i)
-            Trace.WriteLine(list[i]);
+        for (int i = stackLines.FindIndex(line => line.Contains(invokeName)) + 1; i < stackLines.Count; ++i)
+            Trace.WriteLine(stackLines[i]);
     }
     /// <summary>
     /// Only wrapped exceptions are checked, and the test is made on the outer exception itself.
