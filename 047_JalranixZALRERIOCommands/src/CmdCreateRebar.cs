@@ -153,14 +153,14 @@ namespace Jalranix.ZALRERIO.Commands
             Func<RevitElement<Part>, bool> isNotAssociatedElement = (part) => part != null && part.AssemblyInstanceId == ElementId.InvalidElementId;
             // The set drops duplicate assembly ids when several parts or hosts lead to the same
             // assembly.
-            var hashSet = new HashSet<ElementId>(RvtComparer.ElementIdEqualityComparer);
+            var assemblyIds = new HashSet<ElementId>(RvtComparer.ElementIdEqualityComparer);
             var ignoredPartsIds = new List<ElementId>();
 			
             foreach (var element in selectedElements)
             {
                 if (element is AssemblyInstance)
                 {
-                    hashSet.Add(element.Id);
+                    assemblyIds.Add(element.Id);
                 }
 
                 else if (element is Part)
@@ -172,7 +172,7 @@ namespace Jalranix.ZALRERIO.Commands
                         continue;
                     }
                     
-                    hashSet.Add(element.AssemblyInstanceId);
+                    assemblyIds.Add(element.AssemblyInstanceId);
                 }
             }
 
@@ -199,7 +199,7 @@ namespace Jalranix.ZALRERIO.Commands
                     }
                     else
                     {
-                        hashSet.Add(part.AssemblyInstanceId);
+                        assemblyIds.Add(part.AssemblyInstanceId);
                     }
                 }
             }
@@ -214,7 +214,7 @@ namespace Jalranix.ZALRERIO.Commands
 
             // Ids that resolve to nothing or to a non-assembly element are dropped by the type
             // filter.
-            var assemblies = hashSet.Select(id => Document.GetElement(id)).OfType<AssemblyInstance>().ToList();
+            var assemblies = assemblyIds.Select(id => Document.GetElement(id)).OfType<AssemblyInstance>().ToList();
             return assemblies;
         }
 
@@ -222,11 +222,11 @@ namespace Jalranix.ZALRERIO.Commands
         {
             bool retVal = true;
 
-            var filterCategory1 = new ElementCategoryFilter(BuiltInCategory.OST_Walls);
-            var filterCategory2 = new ElementCategoryFilter(BuiltInCategory.OST_Floors);
-            var filterCategory3 = new ElementCategoryFilter(BuiltInCategory.OST_Assemblies);
-            var filterCategory4 = new ElementCategoryFilter(BuiltInCategory.OST_Parts);
-            var filters = new List<ElementFilter> { filterCategory1, filterCategory2, filterCategory3, filterCategory4 };
+            var wallFilter = new ElementCategoryFilter(BuiltInCategory.OST_Walls);
+            var floorFilter = new ElementCategoryFilter(BuiltInCategory.OST_Floors);
+            var assemblyFilter = new ElementCategoryFilter(BuiltInCategory.OST_Assemblies);
+            var partFilter = new ElementCategoryFilter(BuiltInCategory.OST_Parts);
+            var filters = new List<ElementFilter> { wallFilter, floorFilter, assemblyFilter, partFilter };
             var filter = new LogicalOrFilter(filters);
 
             // A preselection matching the category filter is used as is; the user is prompted only

@@ -129,52 +129,52 @@ namespace Jalranix.ZALRERIO.Commands
                         inst.Disassemble();
                     }
 
-                    var elements1 = new List<ElementId>();
-                    var elements2 = new List<ElementId>();
+                    var createdWallParts = new List<ElementId>();
+                    var createdFloorParts = new List<ElementId>();
 
                     ItSplit.Result resultSplit = ItSplit.Result.Success;
                     // Slabs and solid walls re-split parent1, while sandwich and double walls
-                    // re-split the main element; slab results land in elements2 and wall results
-                    // in elements1.
+                    // re-split the main element; slab results land in createdFloorParts and wall results
+                    // in createdWallParts.
                     switch (eType)
                     {
                         case ProductType.SolidFloor:
                             {
                                 var swSlabSD = new ItSplitSlabSD { grid = grid };
-                                resultSplit = swSlabSD.splitElement(parent1, new List<ElementId>(), ref elements2);
+                                resultSplit = swSlabSD.splitElement(parent1, new List<ElementId>(), ref createdFloorParts);
                                 break;
                             }
                         case ProductType.GirderFloor:
                             {
                                 var swSlabGD = new ItSplitSlabGD { grid = grid };
-                                resultSplit = swSlabGD.splitElement(parent1, new List<ElementId>(), ref elements2);
+                                resultSplit = swSlabGD.splitElement(parent1, new List<ElementId>(), ref createdFloorParts);
                                 break;
                             }
                         case ProductType.HcFloor:
                             {
                                 var swSlabHC = new ItSplitSlabHC { grid = grid };
-                                resultSplit = swSlabHC.splitElement(parent1, new List<ElementId>(), ref elements2);
+                                resultSplit = swSlabHC.splitElement(parent1, new List<ElementId>(), ref createdFloorParts);
                                 break;
                             }
                         case ProductType.SolidWall:
                             {
                                 var division = new ItPartsToDivide(PartCreationType.SerialNumbers);
                                 var swWallSD = new ItSplitWallSD(division) { grid = grid };
-                                resultSplit = swWallSD.splitElement(parent1, new List<ElementId>(), ref elements1);
+                                resultSplit = swWallSD.splitElement(parent1, new List<ElementId>(), ref createdWallParts);
                                 break;
                             }
                         case ProductType.SandwichWall:
                             {
                                 var division = new ItPartsToDivide(PartCreationType.UniqueIdentifier);
                                 var swWallSW = new ItSplitWallSW(division) { grid = grid };
-                                resultSplit = swWallSW.splitElement(mainElement, new List<ElementId>(), ref elements1);
+                                resultSplit = swWallSW.splitElement(mainElement, new List<ElementId>(), ref createdWallParts);
                                 break;
                             }
                         case ProductType.DoubleWall:
                             {
                                 var division = new ItPartsToDivide(PartCreationType.UniqueIdentifier);
                                 var swWallDW = new ItSplitWallDB(division) { grid = grid };
-                                resultSplit = swWallDW.splitElement(mainElement, new List<ElementId>(), ref elements1);
+                                resultSplit = swWallDW.splitElement(mainElement, new List<ElementId>(), ref createdWallParts);
                                 break;
                             }
                     }
@@ -203,7 +203,7 @@ namespace Jalranix.ZALRERIO.Commands
                             tr.commit();
                             // As after a split: the new parts get their assemblies (with their
                             // lifters) once the swap is committed.
-                            PrecastSplit.createAssemblies(Document, elements1, elements2);
+                            PrecastSplit.createAssemblies(Document, createdWallParts, createdFloorParts);
                             break;
                         default:
                             tr.rollback();
