@@ -25,8 +25,8 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Wall
     /// </summary>
     private static readonly string _girderTypeName = Localisation.Localise(_strPrecastElemType + PrecastElementType.Girder);
     private static readonly string _lifterTypeName = Localisation.Localise(_strPrecastElemType + PrecastElementType.Lifter);
-    private static readonly string _standardViewTemplate1 = Localisation.Localise("standardTemplateNameSecondShellView");
-    private static readonly string _standardViewTemplate2 = Localisation.Localise("standardTemplateNameDoubleWallTopView");
+    private static readonly string _secondShellViewTemplate = Localisation.Localise("standardTemplateNameSecondShellView");
+    private static readonly string _doubleWallTopViewTemplate = Localisation.Localise("standardTemplateNameDoubleWallTopView");
 
     public ItCreateShopDrawingWallDB(AssemblyInstance instance) : base(instance, ProductType.DoubleWall) { }
 
@@ -141,14 +141,14 @@ namespace Jalranix.ZALRERIO.ShopDrawing.Wall
     /// </summary>
     protected override View handleMissingTemplate(ViewportData data)
     {
-      if (data?.mTemplate == _standardViewTemplate1)
+      if (data?.mTemplate == _secondShellViewTemplate)
       {
         var secondShellView = getNewTemplate(data);
         setSecondShellTemplateRules(secondShellView);
         return secondShellView;
       }
 
-      if (data?.mTemplate == _standardViewTemplate2)
+      if (data?.mTemplate == _doubleWallTopViewTemplate)
       {
         var topView = getNewTemplate(data);
         setTopViewTemplateRules(topView);
