@@ -186,7 +186,7 @@ namespace Jalranix.ZALRERIO.Geometry
             pts = new List<ItGePoint2d>();
             ItGeLinearEnt2d line1 = this as ItGeLinearEnt2d, line2 = curve as ItGeLinearEnt2d;
             ItGeCircArc2d arc1 = this as ItGeCircArc2d, arc2 = curve as ItGeCircArc2d;
-            int num = 0;
+            int numInt = 0;
             ItGePoint2d p1 = null, p2 = null;
             if (line1 != null && line2 != null)
             {
@@ -195,14 +195,14 @@ namespace Jalranix.ZALRERIO.Geometry
                     pts.Add(pnt);
             }
             else if (arc1 != null && line2 != null)
-                arc1.intersectWith(line2, out num, out p1, out p2, tol);
+                arc1.intersectWith(line2, out numInt, out p1, out p2, tol);
             else if (line1 != null && arc2 != null)
-                arc2.intersectWith(line1, out num, out p1, out p2, tol);
+                arc2.intersectWith(line1, out numInt, out p1, out p2, tol);
             else if (arc1 != null && arc2 != null)
-                arc1.intersectWith(arc2, out num, out p1, out p2, tol);
-            if (num > 0)
+                arc1.intersectWith(arc2, out numInt, out p1, out p2, tol);
+            if (numInt > 0)
                 pts.Add(p1);
-            if (num > 1)
+            if (numInt > 1)
                 pts.Add(p2);
             return pts.Count > 0;
         }
