@@ -1720,16 +1720,16 @@ namespace CNCExport.Factory
         /// </summary>
         private bool SystemHasBeenProcessed(Autodesk.Revit.DB.Element system, List<Autodesk.Revit.DB.Element> processedSystems)
 		{
-			bool flag = false;
+			bool processed = false;
 			foreach (Autodesk.Revit.DB.Element elem in processedSystems)
 			{
 				if (elem.Id.Equals(system.Id))
 				{
-					flag = true;
+					processed = true;
 					break;
 				}
 			}
-			return flag;
+			return processed;
 		}
 
 
