@@ -300,12 +300,12 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		}
 		if (e.ColumnIndex == INDEXCOLCHECK)
 		{
-			DataGridViewRow dataGridViewRow = gridFamilies.Rows[e.RowIndex];
+			DataGridViewRow row = gridFamilies.Rows[e.RowIndex];
 			// Cells are read-only while their row is unchecked.
-			dataGridViewRow.Cells[INDEXCOLTOPFAMILY].ReadOnly = !(bool)dataGridViewRow.Cells[INDEXCOLCHECK].Value;
-			dataGridViewRow.Cells[INDEXCOLTOPFAMILYTYPE].ReadOnly = !(bool)dataGridViewRow.Cells[INDEXCOLCHECK].Value;
-			dataGridViewRow.Cells[INDEXCOLBOTTOMFAMILY].ReadOnly = !(bool)dataGridViewRow.Cells[INDEXCOLCHECK].Value;
-			dataGridViewRow.Cells[INDEXCOLBOTTOMFAMILYTYPE].ReadOnly = !(bool)dataGridViewRow.Cells[INDEXCOLCHECK].Value;
+			row.Cells[INDEXCOLTOPFAMILY].ReadOnly = !(bool)row.Cells[INDEXCOLCHECK].Value;
+			row.Cells[INDEXCOLTOPFAMILYTYPE].ReadOnly = !(bool)row.Cells[INDEXCOLCHECK].Value;
+			row.Cells[INDEXCOLBOTTOMFAMILY].ReadOnly = !(bool)row.Cells[INDEXCOLCHECK].Value;
+			row.Cells[INDEXCOLBOTTOMFAMILYTYPE].ReadOnly = !(bool)row.Cells[INDEXCOLCHECK].Value;
 		}
 	}
 
@@ -464,45 +464,45 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		{
 			return;
 		}
-		DataGridViewRow dataGridViewRow = gridFamilies.Rows[rowIndex];
-		DataGridViewTextBoxCell dataGridViewTextBoxCell = dataGridViewRow.Cells[INDEXCOLWIDTH] as DataGridViewTextBoxCell;
-		List<string> list = null;
+		DataGridViewRow row = gridFamilies.Rows[rowIndex];
+		DataGridViewTextBoxCell cellWidth = row.Cells[INDEXCOLWIDTH] as DataGridViewTextBoxCell;
+		List<string> familyTypes = null;
 		// A null family leaves the list null, so the type cell ends up with no items.
 		if (family != null)
 		{
-			list = FamiliesProvider.GetFamilyTypes(doc, m_FamiliesList, family, FamilyGroup.Rebar, out var _, out var _);
+			familyTypes = FamiliesProvider.GetFamilyTypes(doc, m_FamiliesList, family, FamilyGroup.Rebar, out var _, out var _);
 		}
 		// The type cell always sits in the column right after its family (2 to 3, 4 to 5).
-		if (!(dataGridViewRow.Cells[colIndex + 1] is DataGridViewComboBoxCell dataGridViewComboBoxCell))
+		if (!(row.Cells[colIndex + 1] is DataGridViewComboBoxCell cellFamilyType))
 		{
 			return;
 		}
-		string text = dataGridViewComboBoxCell.Value as string;
+		string previousType = cellFamilyType.Value as string;
 		// The value is cleared before the items, so the cell never holds a value that is missing
 		// from its items.
-		dataGridViewComboBoxCell.Value = null;
-		dataGridViewComboBoxCell.Items.Clear();
-		if (list != null)
+		cellFamilyType.Value = null;
+		cellFamilyType.Items.Clear();
+		if (familyTypes != null)
 		{
-			dataGridViewComboBoxCell.Items.AddRange(list.ToArray());
+			cellFamilyType.Items.AddRange(familyTypes.ToArray());
 		}
 		// The previous type is kept only if the new family still offers it.
-		if (dataGridViewComboBoxCell.Items.Contains(text ?? string.Empty))
+		if (cellFamilyType.Items.Contains(previousType ?? string.Empty))
 		{
-			dataGridViewComboBoxCell.Value = text;
+			cellFamilyType.Value = previousType;
 		}
 		Dictionary<string, string> liveDict = mru.getLiveDict("DowelsAndTubes");
-		ItDebug.assert(dataGridViewTextBoxCell != null, "cellWidth != null");
-		double num = doc.displayUnitStringToDouble(dataGridViewTextBoxCell.Value.ToString(), SpecTypeId.Length);
+		ItDebug.assert(cellWidth != null, "cellWidth != null");
+		double width = doc.displayUnitStringToDouble(cellWidth.Value.ToString(), SpecTypeId.Length);
 		string key = ((colIndex == INDEXCOLTOPFAMILY) ? "Top.FamilyType.Width" : "Bottom.FamilyType.Width");
 		// A remembered type for this width overrides the kept one. If that remembered type is not
 		// offered, the cell ends up empty.
-		if (liveDict.TryGetValue(key + num.toStringCfg(), out var value))
+		if (liveDict.TryGetValue(key + width.toStringCfg(), out var value))
 		{
-			dataGridViewComboBoxCell.Value = null;
-			if (dataGridViewComboBoxCell.Items.Contains(value))
+			cellFamilyType.Value = null;
+			if (cellFamilyType.Items.Contains(value))
 			{
-				dataGridViewComboBoxCell.Value = value;
+				cellFamilyType.Value = value;
 			}
 		}
 	}
