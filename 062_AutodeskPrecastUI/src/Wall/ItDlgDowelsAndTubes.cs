@@ -188,14 +188,14 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 
 	private void showMruDataInDialog()
 	{
-		Dictionary<string, string> liveDict = mru.getLiveDict("DowelsAndTubes");
+		Dictionary<string, string> liveDict = mru.getLiveDict(mruKeyName);
 		// These are reset first so that a later assignment of true raises CheckedChanged, which
 		// sets column visibility, the OK button and the rule group tag.
 		chkCreateTop.Checked = false;
 		chkCreateBottom.Checked = false;
 		rbRuleNumber.Checked = false;
 		rbRuleMaxDistance.Checked = false;
-		if (liveDict.TryGetValue("CreateTopParts", out var value))
+		if (liveDict.TryGetValue(mruCreateTopParts, out var value))
 		{
 			// An unreadable value leaves createTop false, so the box ends up unchecked. A missing key
 			// checks it.
@@ -206,7 +206,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		{
 			chkCreateTop.Checked = true;
 		}
-		if (liveDict.TryGetValue("CreateBottomParts", out value))
+		if (liveDict.TryGetValue(mruCreateBottomParts, out value))
 		{
 			bool.TryParse(value, out var createBottom);
 			chkCreateBottom.Checked = createBottom;
@@ -217,11 +217,11 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		}
 		// The number was written with the current culture, and it is parsed back with the same
 		// culture.
-		if (liveDict.TryGetValue("EdgeDistance", out value) && double.TryParse(value, out var edgeDistance))
+		if (liveDict.TryGetValue(mruEdgeLength, out value) && double.TryParse(value, out var edgeDistance))
 		{
 			txtEdgeDistance.Text = doc.doubleToDisplayUnitString(edgeDistance, SpecTypeId.Length);
 		}
-		if (liveDict.TryGetValue("ZalrerioLayoutRule", out value))
+		if (liveDict.TryGetValue(mruLayoutRule, out value))
 		{
 			// An unknown stored rule, including None from saveMruData, falls back to Number.
 			if (value == ZalrerioLayoutRule.Number.ToString())
@@ -241,11 +241,11 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		{
 			rbRuleNumber.Checked = true;
 		}
-		if (liveDict.TryGetValue("FixedNumberValue", out value))
+		if (liveDict.TryGetValue(mruFixedNumberValue, out value))
 		{
 			txtNumber.Text = value;
 		}
-		if (liveDict.TryGetValue("MaxDistanceValue", out value) && double.TryParse(value, out var maxDistance))
+		if (liveDict.TryGetValue(mruMaxDistanceValue, out value) && double.TryParse(value, out var maxDistance))
 		{
 			txtMaxDistance.Text = doc.doubleToDisplayUnitString(maxDistance, SpecTypeId.Length);
 		}
@@ -265,7 +265,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 			// Keys for each thickness join a prefix with the width parsed back from its displayed
 			// text. A remembered family is found again only if that display string converts back
 			// to the same number that was saved.
-			if (liveDict.TryGetValue("Top.Family.Width" + width.toStringCfg(), out value))
+			if (liveDict.TryGetValue(mTopFamilyWidth + width.toStringCfg(), out value))
 			{
 				// A remembered family is restored only if it is still in the list.
 				if (row.Cells[INDEXCOLTOPFAMILY] is DataGridViewComboBoxCell cellTopFamily && cellTopFamily.Items.Contains(value))
@@ -274,7 +274,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 					getFamilyTypes(value, cellTopFamily.RowIndex, cellTopFamily.ColumnIndex);
 				}
 			}
-			if (liveDict.TryGetValue("Bottom.Family.Width" + width.toStringCfg(), out value))
+			if (liveDict.TryGetValue(mBottomFamilyWidth + width.toStringCfg(), out value))
 			{
 				if (row.Cells[INDEXCOLBOTTOMFAMILY] is DataGridViewComboBoxCell cellBottomFamily && cellBottomFamily.Items.Contains(value))
 				{
@@ -362,21 +362,21 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 
 	private void saveMruData()
 	{
-		Dictionary<string, string> liveDict = mru.getLiveDict("DowelsAndTubes");
+		Dictionary<string, string> liveDict = mru.getLiveDict(mruKeyName);
 		// Invariant "True"/"False" is written here, and bool.TryParse reads it back.
-		liveDict["CreateTopParts"] = chkCreateTop.Checked.ToString(CultureInfo.InvariantCulture);
-		liveDict["CreateBottomParts"] = chkCreateBottom.Checked.ToString(CultureInfo.InvariantCulture);
-		liveDict["ZalrerioLayoutRule"] = (rbRuleNumber.Checked ? ZalrerioLayoutRule.Number.ToString() : (rbRuleMaxDistance.Checked ? ZalrerioLayoutRule.MaxDistance.ToString() : ZalrerioLayoutRule.None.ToString()));
-		liveDict["EdgeDistance"] = string.Empty + doc.displayUnitStringToDouble(txtEdgeDistance.Text, SpecTypeId.Length);
+		liveDict[mruCreateTopParts] = chkCreateTop.Checked.ToString(CultureInfo.InvariantCulture);
+		liveDict[mruCreateBottomParts] = chkCreateBottom.Checked.ToString(CultureInfo.InvariantCulture);
+		liveDict[mruLayoutRule] = (rbRuleNumber.Checked ? ZalrerioLayoutRule.Number.ToString() : (rbRuleMaxDistance.Checked ? ZalrerioLayoutRule.MaxDistance.ToString() : ZalrerioLayoutRule.None.ToString()));
+		liveDict[mruEdgeLength] = string.Empty + doc.displayUnitStringToDouble(txtEdgeDistance.Text, SpecTypeId.Length);
 		// Only the active rule's value is written, so the other rule keeps its earlier stored
 		// value.
 		if (rbRuleNumber.Checked)
 		{
-			liveDict["FixedNumberValue"] = txtNumber.Text;
+			liveDict[mruFixedNumberValue] = txtNumber.Text;
 		}
 		if (rbRuleMaxDistance.Checked)
 		{
-			liveDict["MaxDistanceValue"] = string.Empty + doc.displayUnitStringToDouble(txtMaxDistance.Text, SpecTypeId.Length);
+			liveDict[mruMaxDistanceValue] = string.Empty + doc.displayUnitStringToDouble(txtMaxDistance.Text, SpecTypeId.Length);
 		}
 		foreach (DataGridViewRow row in gridFamilies.Rows)
 		{
@@ -396,19 +396,19 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 			{
 				DataGridViewComboBoxCell cellTopFamily = row.Cells[INDEXCOLTOPFAMILY] as DataGridViewComboBoxCell;
 				ItDebug.assert(cellTopFamily != null, "cellTopFamily != null");
-				liveDict["Top.Family.Width" + width.toStringCfg()] = cellTopFamily.Value?.ToString() ?? string.Empty;
+				liveDict[mTopFamilyWidth + width.toStringCfg()] = cellTopFamily.Value?.ToString() ?? string.Empty;
 				DataGridViewComboBoxCell cellTopFamilyType = row.Cells[INDEXCOLTOPFAMILYTYPE] as DataGridViewComboBoxCell;
 				ItDebug.assert(cellTopFamilyType != null, "cellTopFamilyType != null");
-				liveDict["Top.FamilyType.Width" + width.toStringCfg()] = cellTopFamilyType.Value?.ToString() ?? string.Empty;
+				liveDict[mruTopFamilyTypeWidth + width.toStringCfg()] = cellTopFamilyType.Value?.ToString() ?? string.Empty;
 			}
 			if (chkCreateBottom.Checked)
 			{
 				DataGridViewComboBoxCell cellBottomFamily = row.Cells[INDEXCOLBOTTOMFAMILY] as DataGridViewComboBoxCell;
 				ItDebug.assert(cellBottomFamily != null, "cellBottomFamily != null");
-				liveDict["Bottom.Family.Width" + width.toStringCfg()] = cellBottomFamily.Value?.ToString() ?? string.Empty;
+				liveDict[mBottomFamilyWidth + width.toStringCfg()] = cellBottomFamily.Value?.ToString() ?? string.Empty;
 				DataGridViewComboBoxCell cellBottomFamilyType = row.Cells[INDEXCOLBOTTOMFAMILYTYPE] as DataGridViewComboBoxCell;
 				ItDebug.assert(cellBottomFamilyType != null, "cellBottomFamilyType != null");
-				liveDict["Bottom.FamilyType.Width" + width.toStringCfg()] = cellBottomFamilyType.Value?.ToString() ?? string.Empty;
+				liveDict[mruBottomFamilyTypeWidth + width.toStringCfg()] = cellBottomFamilyType.Value?.ToString() ?? string.Empty;
 			}
 		}
 		mru.saveRecentlyUsedData(true);
@@ -491,10 +491,10 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		{
 			cellFamilyType.Value = previousType;
 		}
-		Dictionary<string, string> liveDict = mru.getLiveDict("DowelsAndTubes");
+		Dictionary<string, string> liveDict = mru.getLiveDict(mruKeyName);
 		ItDebug.assert(cellWidth != null, "cellWidth != null");
 		double width = doc.displayUnitStringToDouble(cellWidth.Value.ToString(), SpecTypeId.Length);
-		string key = ((colIndex == INDEXCOLTOPFAMILY) ? "Top.FamilyType.Width" : "Bottom.FamilyType.Width");
+		string key = ((colIndex == INDEXCOLTOPFAMILY) ? mruTopFamilyTypeWidth : mruBottomFamilyTypeWidth);
 		// A remembered type for this width overrides the kept one. If that remembered type is not
 		// offered, the cell ends up empty.
 		if (liveDict.TryGetValue(key + width.toStringCfg(), out var value))
