@@ -101,9 +101,9 @@ public partial class Selection : System.IDisposable
     return this.getProxy();
   }
   /// \cond HIDE_FROM_API_REFERENCE
-  protected virtual void Dispose([MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+  protected virtual void Dispose([MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
   {
-    if (A_0)
+    if (disposing)
     {
       // Only explicit disposal releases the proxy; the finalizer path does nothing here because
       // the proxy may already have been finalized.

@@ -66,12 +66,12 @@ namespace Autodesk.Revit.UI
     /// <summary>
     /// Performs application-defined tasks associated with freeing, releasing, or resetting unmanaged resources.
     /// </summary>
-    /// <param name="A_0">If true, handle explicit disposing by deleting free stored resources.</param>
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+    /// <param name="disposing">If true, handle explicit disposing by deleting free stored resources.</param>
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
       // On explicit disposal the weak handle, a managed object, is disposed too; the finalizer
       // path skips it because that handle may already be finalized.
-      if (A_0)
+      if (disposing)
       {
         try
         {

@@ -18,12 +18,12 @@ namespace Autodesk.Revit.UI
     /// <summary>
     /// Performs application-defined tasks associated with freeing, releasing, or resetting unmanaged resources.
     /// </summary>
-    /// <param name="A_0">If true, handle explicit disposing by deleting free stored resources.</param>
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+    /// <param name="disposing">If true, handle explicit disposing by deleting free stored resources.</param>
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
       // Only the explicit path releases the proxy, because on the finalizer thread the proxy may
       // already be finalized.
-      if (A_0)
+      if (disposing)
       {
         ReleaseUnmanagedResources(true);
       }
