@@ -128,9 +128,9 @@ public partial class WPFParameterAccessBase : INotifyPropertyChanged, IDisposabl
 		}
 	}
 
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
-		if (A_0)
+		if (disposing)
 		{
 			// The weak provider pointer is released in finally, so it is freed even if severing
 			// connections throws.
@@ -149,7 +149,7 @@ public partial class WPFParameterAccessBase : INotifyPropertyChanged, IDisposabl
 
 	public void Dispose()
 	{
-		Dispose(A_0: true);
+		Dispose(disposing: true);
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
@@ -312,9 +312,9 @@ public class WPFCollectionParameterAccess : WPFParameterAccessBase
 		NotifyPropertyChanged("Current");
 	}
 
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
-		if (A_0)
+		if (disposing)
 		{
 			try
 			{
@@ -322,12 +322,12 @@ public class WPFCollectionParameterAccess : WPFParameterAccessBase
 			}
 			finally
 			{
-				base.Dispose(A_0: true);
+				base.Dispose(disposing: true);
 			}
 		}
 		else
 		{
-			base.Dispose(A_0: false);
+			base.Dispose(disposing: false);
 		}
 	}
 }
@@ -416,9 +416,9 @@ public class WPFParameterAccess : WPFParameterAccessBase
 
 	public NestedParameterLookUp NestedParameters => m_nestedParams;
 
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
-		if (A_0)
+		if (disposing)
 		{
 			try
 			{
@@ -426,7 +426,7 @@ public class WPFParameterAccess : WPFParameterAccessBase
 			}
 			finally
 			{
-				base.Dispose(A_0: true);
+				base.Dispose(disposing: true);
 			}
 		}
 		else
@@ -437,7 +437,7 @@ public class WPFParameterAccess : WPFParameterAccessBase
 			}
 			finally
 			{
-				base.Dispose(A_0: false);
+				base.Dispose(disposing: false);
 			}
 		}
 	}
@@ -523,9 +523,9 @@ public class NestedParameterLookUp : IDisposable
 		}
 	}
 
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
-		if (A_0)
+		if (disposing)
 		{
 			disposeManaged();
 			return;
@@ -535,7 +535,7 @@ public class NestedParameterLookUp : IDisposable
 
 	public void Dispose()
 	{
-		Dispose(A_0: true);
+		Dispose(disposing: true);
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
@@ -573,9 +573,9 @@ public class FakeNestedParameterLookUp : NestedParameterLookUp
 		}
 	}
 
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
-		if (A_0)
+		if (disposing)
 		{
 			try
 			{
@@ -583,7 +583,7 @@ public class FakeNestedParameterLookUp : NestedParameterLookUp
 			}
 			finally
 			{
-				base.Dispose(A_0: true);
+				base.Dispose(disposing: true);
 			}
 		}
 		else
@@ -594,7 +594,7 @@ public class FakeNestedParameterLookUp : NestedParameterLookUp
 			}
 			finally
 			{
-				base.Dispose(A_0: false);
+				base.Dispose(disposing: false);
 			}
 		}
 	}
@@ -1124,9 +1124,9 @@ namespace UIFrameworkServices
 			}
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				disposeManaged();
 			}
@@ -1138,7 +1138,7 @@ namespace UIFrameworkServices
 
 		public void Dispose()
 		{
-			Dispose(A_0: true);
+			Dispose(disposing: true);
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
 		}
@@ -1237,8 +1237,8 @@ namespace UIFrameworkServices
 	}
 	public class RevitApplicationException : Exception
 	{
-		public unsafe RevitApplicationException(Native.ApplicationException* A_0)
-			: base(Module1.applicationExceptionMessage(A_0))
+		public unsafe RevitApplicationException(Native.ApplicationException* nativeException)
+			: base(Module1.applicationExceptionMessage(nativeException))
 		{
 		}
 	}
