@@ -83,18 +83,18 @@ public abstract partial class RecentItemService : IDisposable
 
     public void setMaxRecentCount(int count)
     {
-        int num;
+        int maxRecentCount;
         // Zero or negative counts keep the current maximum, so once a positive limit is set it
         // never drops below one.
         if (count > 0)
         {
-            num = count;
+            maxRecentCount = count;
         }
         else
         {
-            num = m_maxRecentCount;
+            maxRecentCount = m_maxRecentCount;
         }
 
-        m_maxRecentCount = num;
+        m_maxRecentCount = maxRecentCount;
     }
 }

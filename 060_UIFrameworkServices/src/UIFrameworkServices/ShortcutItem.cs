@@ -104,28 +104,28 @@ public class ShortcutItem
     {
         get
         {
-            string text = null;
+            string shortcutsRep = null;
             // Builds "#A#Ctrl+B" and then trims the leading '#', giving "A#Ctrl+B". An empty list
             // leaves the text null, so the getter returns null, not "".
             if (0 < m_shortcuts.Count)
             {
-                int num = 0;
+                int index = 0;
                 do
                 {
-                    string shortcut = m_shortcuts[num];
-                    text = text + "#" + shortcut;
-                    num++;
+                    string shortcut = m_shortcuts[index];
+                    shortcutsRep = shortcutsRep + "#" + shortcut;
+                    index++;
                 }
-                while (num < m_shortcuts.Count);
+                while (index < m_shortcuts.Count);
             }
 
-            if (text != null)
+            if (shortcutsRep != null)
             {
-                text = text.TrimStart('#');
+                shortcutsRep = shortcutsRep.TrimStart('#');
             }
 
             GC.KeepAlive(this);
-            return text;
+            return shortcutsRep;
         }
         set
         {
@@ -139,23 +139,23 @@ public class ShortcutItem
 
             // Empty pieces from "##" or a trailing '#' are dropped and kept pieces are trimmed, so
             // " A # B#" gives "A" and "B".
-            string[] array = value.Split('#');
-            int num = 0;
-            if (0 < array.Length)
+            string[] pieces = value.Split('#');
+            int index = 0;
+            if (0 < pieces.Length)
             {
                 do
                 {
-                    string text = array[num];
-                    if (!string.IsNullOrEmpty(text))
+                    string piece = pieces[index];
+                    if (!string.IsNullOrEmpty(piece))
                     {
                         ObservableCollection<string> shortcuts = m_shortcuts;
-                        string shortcut = text.Trim();
+                        string shortcut = piece.Trim();
                         shortcuts.Add(shortcut);
                     }
 
-                    num++;
+                    index++;
                 }
-                while (num < array.Length);
+                while (index < pieces.Length);
             }
 
             GC.KeepAlive(this);

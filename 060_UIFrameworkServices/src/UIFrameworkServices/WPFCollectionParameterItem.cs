@@ -78,20 +78,20 @@ public class WPFCollectionParameterItem : IEquatable<WPFCollectionParameterItem>
             // exactly 1 shows the image. A missing value or any other number hides it.
             if (m_showImage == null)
             {
-                bool num;
+                bool showImage;
                 if (m_nestedParams != null)
                 {
                     ValueType integerValue = m_nestedParams["SHOW_ICON_PARAM"].IntegerValue;
                     if (integerValue != null)
                     {
-                        num = (int)integerValue == 1;
+                        showImage = (int)integerValue == 1;
                     }
                     else
                     {
-                        num = false;
+                        showImage = false;
                     }
 
-                    m_showImage = (num ? true : false);
+                    m_showImage = (showImage ? true : false);
                 }
                 else
                 {
