@@ -24,15 +24,15 @@ internal partial class Module1
   /// </summary>
   internal static unsafe byte CastUintToByteChecked(uint src, sbyte* szTarget, sbyte* file, int line)
   {
-    double num = (double) src;
-    if (num > (double) byte.MaxValue)
+    double value = (double) src;
+    if (value > (double) byte.MaxValue)
     {
-      Module1.limit_cast_warning(num, true, szTarget, file, line);
+      Module1.limit_cast_warning(value, true, szTarget, file, line);
       return 0;
     }
-    if (num >= 0.0)
+    if (value >= 0.0)
       return (byte) src;
-    Module1.limit_cast_warning(num, false, szTarget, file, line);
+    Module1.limit_cast_warning(value, false, szTarget, file, line);
     return 0;
   }
 
@@ -119,12 +119,12 @@ internal partial class Module1
 
   internal static unsafe void ReleaseEfBuffer(crs.ef* self)
   {
-    IntPtr num = new IntPtr(*(long*) self);
-    if (num != IntPtr.Zero)
+    IntPtr buffer = new IntPtr(*(long*) self);
+    if (buffer != IntPtr.Zero)
     {
       // The buffer is first processed by bns and then released by cmc. The slot is zeroed
       // afterwards so a repeated release sees zero and does nothing.
-      Module1.bns((long) num);
+      Module1.bns((long) buffer);
       Module1.cmc(*(long*) self);
       *(long*) self = 0L;
     }
@@ -161,10 +161,10 @@ internal partial class Module1
 
   internal static unsafe void CopyBlockByCount(void* toObj, void* fromObj, ulong count)
   {
-    ulong num = unchecked (count * 8UL);
+    ulong byteCount = unchecked (count * 8UL);
     // count is in 8-byte elements. The same byte size is passed as both the destination size and
     // the copy length, so the destination must hold at least that much.
-    Module1.bob(toObj, num, fromObj, num);
+    Module1.bob(toObj, byteCount, fromObj, byteCount);
   }
 
   internal static unsafe void @delete(void* memory, void* place, i.__clr_placement_new_t tag) {}
@@ -193,12 +193,12 @@ internal partial class Module1
 
   internal static unsafe void ReleaseFzBuffer(crs.fz* self)
   {
-    ulong num = (ulong) *(long*) self;
-    if (num != 0UL)
+    ulong buffer = (ulong) *(long*) self;
+    if (buffer != 0UL)
     {
       // The buffer is processed by brm before cmc releases it. Zeroing the slot makes a repeated
       // release a no-op.
-      Module1.brm((long) num);
+      Module1.brm((long) buffer);
       Module1.cmc(*(long*) self);
       *(long*) self = 0L;
     }
@@ -208,12 +208,12 @@ internal partial class Module1
 
   internal static unsafe void ReleaseGcBuffer(crs.gc* self)
   {
-    ulong num = (ulong) *(long*) self;
-    if (num != 0UL)
+    ulong buffer = (ulong) *(long*) self;
+    if (buffer != 0UL)
     {
       // The buffer is processed by brn before cmc releases it. Zeroing the slot makes a repeated
       // release a no-op.
-      Module1.brn((long) num);
+      Module1.brn((long) buffer);
       Module1.cmc(*(long*) self);
       *(long*) self = 0L;
     }
@@ -277,12 +277,12 @@ internal partial class Module1
 
   internal static unsafe void ReleaseHqBuffer(crs.hq* self)
   {
-    ulong num = (ulong) *(long*) self;
-    if (num != 0UL)
+    ulong buffer = (ulong) *(long*) self;
+    if (buffer != 0UL)
     {
       // The buffer is processed by btl before cmc releases it. Zeroing the slot makes a repeated
       // release a no-op.
-      Module1.btl((long) num);
+      Module1.btl((long) buffer);
       Module1.cmc(*(long*) self);
       *(long*) self = 0L;
     }
@@ -316,23 +316,23 @@ internal partial class Module1
 
   internal static unsafe void ReleaseImString(NativeStandard.SlotIota* self)
   {
-    ulong num = (ulong) *(long*) self;
-    if (num != 0UL)
-      Module1.DestroyStringParameterValue((NativeStandard.iq*) self, (StringParameterValue*) num);
+    ulong parameterValue = (ulong) *(long*) self;
+    if (parameterValue != 0UL)
+      Module1.DestroyStringParameterValue((NativeStandard.iq*) self, (StringParameterValue*) parameterValue);
   }
 
   internal static unsafe void ReleaseIoElementId(NativeStandard.SlotEpsilon* self)
   {
-    ulong num = (ulong) *(long*) self;
-    if (num != 0UL)
-      Module1.DestroyElementIdParameterValue((NativeStandard.ir*) self, (ElementIdParameterValue*) num);
+    ulong parameterValue = (ulong) *(long*) self;
+    if (parameterValue != 0UL)
+      Module1.DestroyElementIdParameterValue((NativeStandard.ir*) self, (ElementIdParameterValue*) parameterValue);
   }
 
   internal static unsafe void ReleaseIpInteger(NativeStandard.SlotZeta* self)
   {
-    ulong num = (ulong) *(long*) self;
-    if (num != 0UL)
-      Module1.DestroyIntegerParameterValue((NativeStandard.it*) self, (IntegerParameterValue*) num);
+    ulong parameterValue = (ulong) *(long*) self;
+    if (parameterValue != 0UL)
+      Module1.DestroyIntegerParameterValue((NativeStandard.it*) self, (IntegerParameterValue*) parameterValue);
   }
 
   internal static unsafe void DestroyStringParameterValue(NativeStandard.iq* self, StringParameterValue* _Ptr)
@@ -485,11 +485,11 @@ internal partial class Module1
 
   internal static unsafe void ReleaseRecentFileJm(NativeStandard.SlotTheta* self)
   {
-    ulong num = (ulong) *(long*) self;
-    if (num == 0UL)
+    ulong presenter = (ulong) *(long*) self;
+    if (presenter == 0UL)
       return;
-    Module1.crp((RecentFilePresenter*) num);
-    Module1.@delete((void*) (RecentFilePresenter*) num, 16UL);
+    Module1.crp((RecentFilePresenter*) presenter);
+    Module1.@delete((void*) (RecentFilePresenter*) presenter, 16UL);
   }
 
   internal static unsafe void DestroyRecentFilePresenter(jl* self)
@@ -631,12 +631,12 @@ internal partial class Module1
 
   internal static unsafe void ReleaseKdBuffer(crs.kd* self)
   {
-    ulong num = (ulong) *(long*) self;
-    if (num != 0UL)
+    ulong buffer = (ulong) *(long*) self;
+    if (buffer != 0UL)
     {
       // The buffer is processed by cae before cmc releases it. Zeroing the slot makes a repeated
       // release a no-op.
-      Module1.cae((long) num);
+      Module1.cae((long) buffer);
       Module1.cmc(*(long*) self);
       *(long*) self = 0L;
     }

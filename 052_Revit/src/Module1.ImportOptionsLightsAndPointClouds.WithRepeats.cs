@@ -427,8 +427,8 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ConvertLightFamilyToManaged(ShaderSlot* nativeObj, ref LightFamilyProxy managedObj)
 	{
-		ulong num = (ulong)(*(long*)nativeObj);
-		if (num == 0UL)
+		ulong address = (ulong)(*(long*)nativeObj);
+		if (address == 0UL)
 		{
 			managedObj = null;
 			return;
@@ -436,7 +436,7 @@ internal unsafe partial class Module1
 		// The slot is zeroed before the wrapper is built with owned set to true. The native holder
 		// then no longer refers to the object, so only the wrapper frees it and there is no double
 		// free.
-		LightFamily* ptr = (LightFamily*)num;
+		LightFamily* ptr = (LightFamily*)address;
 		*(long*)nativeObj = 0L;
 		managedObj = new LightFamilyProxy(ptr, true);
 	}
@@ -447,13 +447,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ConvertLightTypeToManaged(LoggerFlag* nativeObj, ref LightTypeProxy managedObj)
 	{
-		ulong num = (ulong)(*(long*)nativeObj);
-		if (num == 0UL)
+		ulong address = (ulong)(*(long*)nativeObj);
+		if (address == 0UL)
 		{
 			managedObj = null;
 			return;
 		}
-		LightType* ptr = (LightType*)num;
+		LightType* ptr = (LightType*)address;
 		*(long*)nativeObj = 0L;
 		managedObj = new LightTypeProxy(ptr, true);
 	}
@@ -478,13 +478,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ConvertLightGroupManagerToManaged(ResultStub* nativeObj, ref LightGroupManagerProxy managedObj)
 	{
-		ulong num = (ulong)(*(long*)nativeObj);
-		if (num == 0UL)
+		ulong address = (ulong)(*(long*)nativeObj);
+		if (address == 0UL)
 		{
 			managedObj = null;
 			return;
 		}
-		LightGroupManager* ptr = (LightGroupManager*)num;
+		LightGroupManager* ptr = (LightGroupManager*)address;
 		*(long*)nativeObj = 0L;
 		managedObj = new LightGroupManagerProxy(ptr, true);
 	}
@@ -496,15 +496,15 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal unsafe static void ConvertLightGroupToManaged(FlushLatch* nativeObj, ref Autodesk.Revit.Proxy.DB.Lighting.LightGroupProxy managedObj)
 	{
-		ulong num = (ulong)(*(long*)nativeObj);
-		if (num == 0UL)
+		ulong address = (ulong)(*(long*)nativeObj);
+		if (address == 0UL)
 		{
 			managedObj = null;
 			return;
 		}
 		// Clear the slot before wrapping, so that the new owning wrapper is the only holder of the
 		// pointer.
-		global::LightGroupProxy* ptr = (global::LightGroupProxy*)num;
+		global::LightGroupProxy* ptr = (global::LightGroupProxy*)address;
 		*(long*)nativeObj = 0L;
 		managedObj = new Autodesk.Revit.Proxy.DB.Lighting.LightGroupProxy(ptr, true);
 	}
