@@ -249,9 +249,9 @@ internal static class RevitHelpers
             ids.Add(item.Value);
         }
         //Добавление элементов типа Bounds, которых в результатах нет
-        FilteredElementCollector newCollector2 = new FilteredElementCollector(view.Document, view.Id);
+        FilteredElementCollector boundsCollector = new FilteredElementCollector(view.Document, view.Id);
         newFilter = new ElementClassFilter(typeof(Autodesk.Revit.DB.Structure.BoundaryConditions));
-        var bounds = newCollector2.WherePasses(newFilter).ToElements();
+        var bounds = boundsCollector.WherePasses(newFilter).ToElements();
         foreach (var item in bounds)
         {
             var bound = item as Autodesk.Revit.DB.Structure.BoundaryConditions;
@@ -405,7 +405,7 @@ internal static class RevitHelpers
                         var point1 = signatures[signatures.Keys.ElementAt(i)];
                         var point3 = signatures[signatures.Keys.ElementAt(i + 1)];
                         double currLength = (point3 - point1).GetLength();
-                        XYZ midpoint1 = 0.5 * (point1 + point3);
+                        XYZ chordMidpoint = 0.5 * (point1 + point3);
                         bool logList = false;
                         // A strictly longer chord starts a new set of candidate midpoints. A chord
                         // equal within 1e-10 joins the current run. isBreakRecord decides whether
@@ -432,7 +432,7 @@ internal static class RevitHelpers
                         }
                         if (logList)
                         {
-                            list_points.Last().Add(midpoint1);
+                            list_points.Last().Add(chordMidpoint);
                             tempLenght = currLength;
                             isBreakRecord = true;
                         }

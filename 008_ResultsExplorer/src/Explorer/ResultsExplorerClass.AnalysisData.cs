@@ -83,8 +83,8 @@ namespace ResultsExplorer.Explorer
       }
 
       var resultsPackages = resultsAccess.ResultsPackages.ToList();
-      CustomResultsPackageComparer comparer2 = new CustomResultsPackageComparer();
-      resultsPackages.Sort(comparer2);
+      CustomResultsPackageComparer comparer = new CustomResultsPackageComparer();
+      resultsPackages.Sort(comparer);
 
       foreach (ResultsPackage resultsPackage in resultsPackages)
       {

@@ -283,9 +283,9 @@ namespace ResultsExplorer.Explorer
                                                 physicalValue.IdNode = count;
                                                 physicalValue.IdRevit = IdRevit;
 
-                                                XYZ point0 = new XYZ(x, y, z);
+                                                XYZ pointInMetres = new XYZ(x, y, z);
                                                 // The stored point stays in internal feet. The metre
-                                                // copy point0 is not what gets assigned.
+                                                // copy pointInMetres is not what gets assigned.
                                                 physicalValue.Point = point;
                                                 sdxPhysical.Add(physicalValue);
                                             }
@@ -417,24 +417,24 @@ namespace ResultsExplorer.Explorer
                                                 double y = point.Y * 0.3048;
                                                 double z = point.Z * 0.3048;
 
-                                                SdxPhysicalValue value1 = new SdxPhysicalValue();
+                                                SdxPhysicalValue physicalValue = new SdxPhysicalValue();
                                                 //kN to N, Nm to Nmm
                                                 if ((int)ltypes[0] >= (int)LinearResultType.MaximalAxialForce &&
                                                 (int)ltypes[0] <= (int)LinearResultType.MaximumShearForceZ)
-                                                    value1.Value = value.V * 0.000001;
+                                                    physicalValue.Value = value.V * 0.000001;
                                                 else if ((int)ltypes[0] == (int)LinearResultType.RedFactorRobust && sdxPhysical.Id == SdxData.EPhysical.I_LTD_REDUCTION_PERCENTAGE)
-                                                    value1.Value = (1 - value.V) * 100;
+                                                    physicalValue.Value = (1 - value.V) * 100;
                                                 else
-                                                    value1.Value = value.V;
+                                                    physicalValue.Value = value.V;
 
                                                 // ValueXYZ keeps the raw value even when Value is
                                                 // scaled or converted.
-                                                value1.ValueXYZ = new XYZ(0, 0, value.V);
-                                                value1.IdNode = count;
-                                                value1.IdRevit = IdRevit;
+                                                physicalValue.ValueXYZ = new XYZ(0, 0, value.V);
+                                                physicalValue.IdNode = count;
+                                                physicalValue.IdRevit = IdRevit;
 
-                                                value1.Point = point;
-                                                sdxPhysical.Add(value1);
+                                                physicalValue.Point = point;
+                                                sdxPhysical.Add(physicalValue);
 
                                             }
                                             break;
@@ -480,16 +480,16 @@ namespace ResultsExplorer.Explorer
                                             double y = point.Y * 0.3048;
                                             double z = point.Z * 0.3048;
 
-                                            SdxPhysicalValue value1 = new SdxPhysicalValue();
-                                            value1.ValueXYZ = new XYZ(0, 0, value.V);
-                                            value1.Value = value.V;
-                                            value1.IdNode = count;
+                                            SdxPhysicalValue physicalValue = new SdxPhysicalValue();
+                                            physicalValue.ValueXYZ = new XYZ(0, 0, value.V);
+                                            physicalValue.Value = value.V;
+                                            physicalValue.IdNode = count;
                                             // Points on boundary lines are tied to the host
                                             // element, not to the boundary element itself.
-                                            value1.IdRevit = boundary.HostElementId.Value;
+                                            physicalValue.IdRevit = boundary.HostElementId.Value;
 
-                                            value1.Point = point;
-                                            sdxPhysical.Add(value1);
+                                            physicalValue.Point = point;
+                                            sdxPhysical.Add(physicalValue);
                                         }
                                         break;
                                     }
@@ -595,7 +595,7 @@ namespace ResultsExplorer.Explorer
                                 BoundaryConditions boundary = element as BoundaryConditions;
                                 // The boundary point is in feet. It is used as is for display and
                                 // converted to metres for the SdxNode.
-                                XYZ point1 = new XYZ(boundary.Point.X, boundary.Point.Y, boundary.Point.Z);
+                                XYZ boundaryPoint = new XYZ(boundary.Point.X, boundary.Point.Y, boundary.Point.Z);
 
                                 id = boundary.HostElementId.Value;
                                 SdxPhysicalValue physicalValue = new SdxPhysicalValue();
@@ -634,7 +634,7 @@ namespace ResultsExplorer.Explorer
                                             break;
                                         }
                                 }
-                                physicalValue.Point = point1;
+                                physicalValue.Point = boundaryPoint;
                                 physicalValue.IdNode = nCounter;
                                 // Node values carry IdRevit 0. The owning host is kept in the
                                 // SdxNode's IdRelative instead.
@@ -647,7 +647,7 @@ namespace ResultsExplorer.Explorer
                                 newNode.Id = nCounter;
                                 newNode.IdRobot = 0;
                                 newNode.IdRelative = id;
-                                newNode.Set(point1.X * 0.3048, point1.Y * 0.3048, point1.Z * 0.3048);
+                                newNode.Set(boundaryPoint.X * 0.3048, boundaryPoint.Y * 0.3048, boundaryPoint.Z * 0.3048);
 
                                 Add(newNode);
                             }
@@ -747,9 +747,9 @@ namespace ResultsExplorer.Explorer
 
                                             point = curve.Evaluate(parCoord, true);
 
-                                            SdxPhysicalValue value1 = new SdxPhysicalValue();
-                                            value1.Value = barNodeResult.Value;
-                                            value1.ValueXYZ = new XYZ(0, 0, barNodeResult.Value);
+                                            SdxPhysicalValue physicalValue = new SdxPhysicalValue();
+                                            physicalValue.Value = barNodeResult.Value;
+                                            physicalValue.ValueXYZ = new XYZ(0, 0, barNodeResult.Value);
 
                                             // Rebar stress points also become SdxNode objects
                                             // numbered by nCounter, linked to their bar through
@@ -758,8 +758,8 @@ namespace ResultsExplorer.Explorer
                                             // result.
                                             if ((int)typeBars == (int)LinearResultType.RebarStress)
                                             {
-                                                value1.IdNode = nCounter;
-                                                value1.IdRevit = 0;
+                                                physicalValue.IdNode = nCounter;
+                                                physicalValue.IdRevit = 0;
 
                                                 SdxNode newNode = SdxNode.Create();
                                                 newNode.IdRevit = -0;
@@ -773,12 +773,12 @@ namespace ResultsExplorer.Explorer
                                             }
                                             else
                                             {
-                                                value1.IdNode = count;
-                                                value1.IdRevit = IdRevit;
+                                                physicalValue.IdNode = count;
+                                                physicalValue.IdRevit = IdRevit;
                                             }
-                                            value1.Point = point;
+                                            physicalValue.Point = point;
 
-                                            sdxPhysical.Add(value1);
+                                            sdxPhysical.Add(physicalValue);
                                         }
                                         break;
                                     }
@@ -832,11 +832,11 @@ namespace ResultsExplorer.Explorer
                             Project_Header.Measure[result.MeasureType].MinValue = Math.Min(Project_Header.Measure[result.MeasureType].MinValue, minReach);
                         }
 
-                        foreach (SurfaceNodeResult surfaceNodeResult1 in surfaceNodeResult)
+                        foreach (SurfaceNodeResult nodeResult in surfaceNodeResult)
                         {
                             nCounter++;
                             count++;
-                            Element element = RevitDocument.GetElement(surfaceNodeResult1.ElementId);
+                            Element element = RevitDocument.GetElement(nodeResult.ElementId);
                             AnalyticalPanel analMember = element as AnalyticalPanel;
 
                             BuiltInCategory builtInCategory = (BuiltInCategory)element.Category.Id.Value;
@@ -861,14 +861,14 @@ namespace ResultsExplorer.Explorer
                                         }
 
                                         SdxPhysicalValue physicalValue = new SdxPhysicalValue();
-                                        physicalValue.Value = surfaceNodeResult1.Value;
-                                        physicalValue.ValueXYZ = new XYZ(0, 0, surfaceNodeResult1.Value);
+                                        physicalValue.Value = nodeResult.Value;
+                                        physicalValue.ValueXYZ = new XYZ(0, 0, nodeResult.Value);
                                         physicalValue.IdNode = nCounter;
                                         physicalValue.IdRevit = 0;
 
                                         // Surface-node coordinates come in metres and are
                                         // converted to feet for display.
-                                        XYZ point = new XYZ(surfaceNodeResult1.X / 0.3048, surfaceNodeResult1.Y / 0.3048, surfaceNodeResult1.Z / 0.3048);
+                                        XYZ point = new XYZ(nodeResult.X / 0.3048, nodeResult.Y / 0.3048, nodeResult.Z / 0.3048);
                                         physicalValue.Point = point;
                                         sdxPhysical.Add(physicalValue);
 
@@ -912,7 +912,7 @@ namespace ResultsExplorer.Explorer
                     if (surfaceGraph.Count > 0)
                     {
                         goodToGo = true;
-                        int count1 = 0;
+                        int pointNumber = 0;
                         foreach (SurfaceGraph shellGraph in surfaceGraph)
                         {
                             Element element = RevitDocument.GetElement(shellGraph.ElementId);
@@ -957,16 +957,16 @@ namespace ResultsExplorer.Explorer
                             Project_Header.Element[IdRevit].Lcs.BasisX.Y = shellGraph.LocalCoordinateSystem.BasisX.Y;
                             Project_Header.Element[IdRevit].Lcs.BasisX.Z = shellGraph.LocalCoordinateSystem.BasisX.Z;
                         
-                            count1 = 0;
+                            pointNumber = 0;
 
                             for (int i = 0; i < shellGraph.Points.Count; i++)
                             {
-                                count1++;
+                                pointNumber++;
 
                                 SdxPhysicalValue infoPoints = new SdxPhysicalValue();
                                 infoPoints.Value = shellGraph.Values[i];
                                 infoPoints.ValueXYZ = new XYZ(0, 0, shellGraph.Values[i]);
-                                infoPoints.IdNode = count1;
+                                infoPoints.IdNode = pointNumber;
                                 infoPoints.IdRevit = IdRevit;
 
                                 // Graph points are in metres and are divided by 0.3048 to get
@@ -983,7 +983,7 @@ namespace ResultsExplorer.Explorer
                     SurfaceResultType typeShells = ConvertSurfTypeResultsSdxToResBuilder(idPhysical);
                     if (typeShells != SurfaceResultType.NoResult)
                     {
-                        int count1 = 0;
+                        int pointNumber = 0;
 
                         List<SurfaceResultType> _types = new List<SurfaceResultType>();
                         _types.Add(typeShells);
@@ -1062,10 +1062,10 @@ namespace ResultsExplorer.Explorer
                                 Project_Header.Element[IdRevit].Lcs.BasisX.Y = shellGraph.LocalCoordinateSystem.BasisX.Y;
                                 Project_Header.Element[IdRevit].Lcs.BasisX.Z = shellGraph.LocalCoordinateSystem.BasisX.Z;
 
-                                count1 = 0;
+                                pointNumber = 0;
                                 for (int i = 0; i < shellGraph.Points.Count; i++)
                                 {
-                                    count1++;
+                                    pointNumber++;
 
                                     SdxPhysicalValue infoPoints = new SdxPhysicalValue();
 
@@ -1080,7 +1080,7 @@ namespace ResultsExplorer.Explorer
                                         infoPoints.Value = shellGraph.Values[i];
 
                                     infoPoints.ValueXYZ = new XYZ(0, 0, shellGraph.Values[i]);
-                                    infoPoints.IdNode = count1;
+                                    infoPoints.IdNode = pointNumber;
                                     infoPoints.IdRevit = IdRevit;
 
                                     XYZ point = new XYZ(shellGraph.Points[i].X / 0.3048, shellGraph.Points[i].Y / 0.3048, shellGraph.Points[i].Z / 0.3048);

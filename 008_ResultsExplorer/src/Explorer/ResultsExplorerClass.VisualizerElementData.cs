@@ -254,30 +254,30 @@ namespace ResultsExplorer.Explorer {
 
       for(int j = 0; j < data.PhysicalMeasureCount(); j++) {
         int physicalId = data.PhysicalMeasureIdArr[j];
-        Sdx.SdxPhysical result1;
+        Sdx.SdxPhysical physical;
         // A measure missing from the result dictionary aborts the whole element with false, and
         // the arrays filled so far stay partly populated.
-        if(!result.TryGetValue(physicalId, out result1)) {
+        if(!result.TryGetValue(physicalId, out physical)) {
           return false;
         }
 
-        List<SortedList<int, Sdx.SdxPhysicalValue>> values1 = null;
-        SortedList<int, Sdx.SdxPhysicalValue> values2 = null;
+        List<SortedList<int, Sdx.SdxPhysicalValue>> segments = null;
+        SortedList<int, Sdx.SdxPhysicalValue> segmentValues = null;
         // A measure with no values for this element is skipped, so its slots stay null while the
         // method still returns true.
-        if(!result1.Value.TryGetValue(data.Id, out values1))
+        if(!physical.Value.TryGetValue(data.Id, out segments))
           continue;
 
 
-        // values2 is overwritten by the loop below before any read, so this assignment has no
+        // segmentValues is overwritten by the loop below before any read, so this assignment has no
         // effect on the result.
-        values2 = values1[values1.Count - 1];
+        segmentValues = segments[segments.Count - 1];
 
 
 
         // t is the number of segments for this element and measure; each segment gets its own
         // value, point and deformation arrays.
-        int t = values1.Count; //t > 1 => nelinearni bary (u nas je to vzdy 2)
+        int t = segments.Count; //t > 1 => nelinearni bary (u nas je to vzdy 2)
         data.m_MojeNowePunkty[j] = new XYZ[t][];
         data.PhysicalMeasureValuesArr[j] = new double[t][][];
         // PointsArr is not indexed by measure, so each measure replaces it and only the last
@@ -285,37 +285,37 @@ namespace ResultsExplorer.Explorer {
         data.PointsArr = new XYZ[t][];
         data.MojeValueDeformationArr[j] = new XYZ[t][];
         for(int i = 0; i < t; i++) {
-          values2 = values1[i];
+          segmentValues = segments[i];
 
-          bool isInitialValue = Project_Header.Result[(int)result1.Id].HasEnvelope;
+          bool isInitialValue = Project_Header.Result[(int)physical.Id].HasEnvelope;
 
-          data.PhysicalMeasureValuesArr[j][i] = new double[values2.Count][]; //dictionary index -> element analysis id dependencies, id
+          data.PhysicalMeasureValuesArr[j][i] = new double[segmentValues.Count][]; //dictionary index -> element analysis id dependencies, id
 
-          data.PointsArr[i] = new XYZ[values2.Count]; //dopsano kvuli pozichovani textu s hodnotou
+          data.PointsArr[i] = new XYZ[segmentValues.Count]; //dopsano kvuli pozichovani textu s hodnotou
 
           //body v lok. souradnicich tykajici se primo kazde jednotlive hodnoty
-          data.m_MojeNowePunkty[j][i] = new XYZ[values2.Count];
+          data.m_MojeNowePunkty[j][i] = new XYZ[segmentValues.Count];
 
           // ValueDeformationArr is rebuilt for every measure and segment, so only the last segment
           // of the last measure survives; MojeValueDeformationArr keeps every measure and segment.
-          data.ValueDeformationArr = new XYZ[values2.Count];
-          data.MojeValueDeformationArr[j][i] = new XYZ[values2.Count];
+          data.ValueDeformationArr = new XYZ[segmentValues.Count];
+          data.MojeValueDeformationArr[j][i] = new XYZ[segmentValues.Count];
 
-          foreach(int valuesIndex in values2.Keys) {
-            Sdx.SdxPhysicalValue result2 = values2[valuesIndex];
+          foreach(int valuesIndex in segmentValues.Keys) {
+            Sdx.SdxPhysicalValue physicalValue = segmentValues[valuesIndex];
 
-            double val2 = result2.Value;
+            double value = physicalValue.Value;
             // Result value keys are treated as 1-based: key k is stored at index k-1, so keys 1..3
             // fill indices 0..2. A key of 0 or above the count would throw.
-            data.PhysicalMeasureValuesArr[j][i][valuesIndex - 1] = new double[] { val2 };
+            data.PhysicalMeasureValuesArr[j][i][valuesIndex - 1] = new double[] { value };
 
-            double hodnotaX = result2.Point.X;
-            double hodnotaY = result2.Point.Y;
-            double hodnotaZ = result2.Point.Z;
+            double hodnotaX = physicalValue.Point.X;
+            double hodnotaY = physicalValue.Point.Y;
+            double hodnotaZ = physicalValue.Point.Z;
 
             data.PointsArr[i][valuesIndex - 1] = new XYZ(hodnotaX, hodnotaY, hodnotaZ);
-            data.ValueDeformationArr[valuesIndex - 1] = new XYZ(result2.ValueXYZ.X, result2.ValueXYZ.Y, result2.ValueXYZ.Z);
-            data.MojeValueDeformationArr[j][i][valuesIndex - 1] = new XYZ(result2.ValueXYZ.X, result2.ValueXYZ.Y, result2.ValueXYZ.Z);
+            data.ValueDeformationArr[valuesIndex - 1] = new XYZ(physicalValue.ValueXYZ.X, physicalValue.ValueXYZ.Y, physicalValue.ValueXYZ.Z);
+            data.MojeValueDeformationArr[j][i][valuesIndex - 1] = new XYZ(physicalValue.ValueXYZ.X, physicalValue.ValueXYZ.Y, physicalValue.ValueXYZ.Z);
 
             data.m_MojeNowePunkty[j][i][valuesIndex - 1] = new XYZ(hodnotaX, hodnotaY, hodnotaZ);
           }

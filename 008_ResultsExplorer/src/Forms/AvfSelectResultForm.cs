@@ -1818,10 +1818,10 @@ namespace ResultsExplorer.Forms
                                 {
                                     if (result.IdPhysical == idPhysical)
                                     {
-                                        var child2 = child.Children[c].Cells[4] as DataGridViewTextBoxCell;
-                                        GridSetMinMaxValue(child2, result.UnitMultiplier * result.MaxValue);
-                                        child2 = child.Children[c].Cells[5] as DataGridViewTextBoxCell;
-                                        GridSetMinMaxValue(child2, result.UnitMultiplier * result.MinValue);
+                                        var cell = child.Children[c].Cells[4] as DataGridViewTextBoxCell;
+                                        GridSetMinMaxValue(cell, result.UnitMultiplier * result.MaxValue);
+                                        cell = child.Children[c].Cells[5] as DataGridViewTextBoxCell;
+                                        GridSetMinMaxValue(cell, result.UnitMultiplier * result.MinValue);
                                         return;
                                     }
                                 }
@@ -1835,10 +1835,10 @@ namespace ResultsExplorer.Forms
                         {
                             if (result.IdPhysical == idPhysical)
                             {
-                                var child2 = currentRow.Cells[4] as DataGridViewTextBoxCell;
-                                GridSetMinMaxValue(child2, result.UnitMultiplier * result.MaxValue);
-                                child2 = currentRow.Cells[5] as DataGridViewTextBoxCell;
-                                GridSetMinMaxValue(child2, result.UnitMultiplier * result.MinValue);
+                                var cell = currentRow.Cells[4] as DataGridViewTextBoxCell;
+                                GridSetMinMaxValue(cell, result.UnitMultiplier * result.MaxValue);
+                                cell = currentRow.Cells[5] as DataGridViewTextBoxCell;
+                                GridSetMinMaxValue(cell, result.UnitMultiplier * result.MinValue);
                                 return;
                             }
                         }

@@ -48,8 +48,8 @@ namespace ResultsExplorer.GridTree
             set
             {
                 this.CheckState = value;
-                IGridTreeNodeObject obj = MyGridTreeRow.GetDataObject();
-                if (obj != null) obj.IsChecked = Checked == ECheckState.Checked ? true : false;
+                IGridTreeNodeObject dataObject = MyGridTreeRow.GetDataObject();
+                if (dataObject != null) dataObject.IsChecked = Checked == ECheckState.Checked ? true : false;
             }
         }
         /// <summary>

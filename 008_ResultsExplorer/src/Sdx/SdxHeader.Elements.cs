@@ -103,20 +103,20 @@ public partial class SdxHeader : SdxMultiFormatItem
             LoadCase.Add(loadCase);
         }
 
-        var ids2 = new Autodesk.Revit.DB.FilteredElementCollector(revitDoc)
+        var combinationIds = new Autodesk.Revit.DB.FilteredElementCollector(revitDoc)
             .OfClass(typeof(Autodesk.Revit.DB.Structure.LoadCombination))
             .ToElementIds();
 
-        foreach (var id in ids2)
+        foreach (var id in combinationIds)
         {
             var revitLoadCombination = revitDoc.GetElement(id);
-            Autodesk.Revit.DB.Structure.LoadCombination revitLoadCombination2 = revitLoadCombination as Autodesk.Revit.DB.Structure.LoadCombination;
+            Autodesk.Revit.DB.Structure.LoadCombination loadCombination = revitLoadCombination as Autodesk.Revit.DB.Structure.LoadCombination;
             SdxLoadCase loadCase = SdxLoadCase.Create(this);
             loadCase.Id = id;
             // An envelope combination is flagged as an envelope, and an ordinary combination as a
             // combination. Other combination types get neither flag.
-            loadCase.IsEnvelope = revitLoadCombination2.Type == Autodesk.Revit.DB.Structure.LoadCombinationType.Envelope;
-            loadCase.IsCombination = revitLoadCombination2.Type == Autodesk.Revit.DB.Structure.LoadCombinationType.Combination;
+            loadCase.IsEnvelope = loadCombination.Type == Autodesk.Revit.DB.Structure.LoadCombinationType.Envelope;
+            loadCase.IsCombination = loadCombination.Type == Autodesk.Revit.DB.Structure.LoadCombinationType.Combination;
             bool empty = elems.Contains(id);
             // Combinations are always marked as not empty, whether or not they were calculated.
             loadCase.IsNotEmpty = true;

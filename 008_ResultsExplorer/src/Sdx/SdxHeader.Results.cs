@@ -47,12 +47,12 @@ namespace ResultsExplorer.Sdx
                         XYZ t = null;
                         // The point count comes from the X graph and is used to index the Y and Z
                         // graphs too, so all three must hold the same number of values.
-                        for (int j2 = 0; j2 < surfaceGraphs[j].Points.Count; j2++)
+                        for (int pointIndex = 0; pointIndex < surfaceGraphs[j].Points.Count; pointIndex++)
                         {
                             // This is the length of the displacement vector; for example (3, 4, 0)
                             // gives 5. maxV keeps the largest over all points and never drops
                             // below 0.
-                            t = new XYZ(gRaphjX.Values[j2], gRaphjY.Values[j2], gRaphjZ.Values[j2]);
+                            t = new XYZ(gRaphjX.Values[pointIndex], gRaphjY.Values[pointIndex], gRaphjZ.Values[pointIndex]);
                             maxx = t.GetLength();
                             maxV = Math.Max(maxV, maxx);
                         }
@@ -139,11 +139,11 @@ namespace ResultsExplorer.Sdx
 
             List<SdxData.EPhysical> localList = new List<SdxData.EPhysical>();
 
-            // t and t2 receive the minimum and maximum vectors of the most recent extremes query.
+            // min and max receive the minimum and maximum vectors of the most recent extremes query.
             // Each case refreshes them before the entries below read them, so components never mix
             // between measurements.
-            XYZ t = new XYZ();
-            XYZ t2 = new XYZ();
+            XYZ min = new XYZ();
+            XYZ max = new XYZ();
             SdxLoadCase lCase = LoadCase[0];
             foreach (MeasurementDescription m in measurements)
             {
@@ -154,25 +154,25 @@ namespace ResultsExplorer.Sdx
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_FY);
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_FZ);
                         localList.Add(SdxData.EPhysical.I_LTD_REACTIONS_POINT);
-                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Force, out t, out t2);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Force, out min, out max);
                         break;
                     case "Moment":
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_MX);
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_MY);
                         localList.Add(SdxData.EPhysical.I_EVT_REACTION_MZ);
-                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Moment, out t, out t2);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Moment, out min, out max);
                         break;
                     case "Displacement":
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UX);
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UY);
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UZ);
-                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Displacement, out t, out t2);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Displacement, out min, out max);
                         break;
                     case "Rotation":
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RX);
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RY);
                         localList.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RZ);
-                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Rotation, out t, out t2);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { lCase.Id }, NodeResultType.Rotation, out min, out max);
                         break;
                 }
                 foreach (SdxData.EPhysical e in localList)
@@ -193,23 +193,23 @@ namespace ResultsExplorer.Sdx
                         case SdxData.EPhysical.I_EVT_REACTION_MX:
                         case SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UX:
                         case SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RX:
-                            ext.MinValue = t.X;
-                            ext.Max = t2.X;
+                            ext.MinValue = min.X;
+                            ext.Max = max.X;
                             break;
                         case SdxData.EPhysical.I_EVT_REACTION_FY:
                         case SdxData.EPhysical.I_EVT_REACTION_MY:
                         case SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UY:
                         case SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RY:
-                            ext.MinValue = t.Y;
-                            ext.Max = t2.Y;
+                            ext.MinValue = min.Y;
+                            ext.Max = max.Y;
                             break;
                         case SdxData.EPhysical.I_EVT_REACTION_FZ:
                         case SdxData.EPhysical.I_EVT_REACTION_MZ:
                         case SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UZ:
                         case SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RZ:
                         case SdxData.EPhysical.I_LTD_REACTIONS_POINT:
-                            ext.MinValue = t.Z;
-                            ext.Max = t2.Z;
+                            ext.MinValue = min.Z;
+                            ext.Max = max.Z;
                             break;
                     }
                     result.LoadCaseExtremes.Add(ext);
@@ -285,12 +285,12 @@ namespace ResultsExplorer.Sdx
             SdxLoadCase lCase = LoadCase[0];
             SdxExtreme ext = SdxExtreme.Create(result);
             ext.IdLoadCase = lCase.Id;
-            double max1 = 0, max2 = 0;
-            GetMaxMinDeformationBars(lCase.Id, package, out max1);
-            GetMaxDeformationSurfaces(lCase.Id, package, out max2);
+            double defMaxBars = 0, defMaxSurfs = 0;
+            GetMaxMinDeformationBars(lCase.Id, package, out defMaxBars);
+            GetMaxDeformationSurfaces(lCase.Id, package, out defMaxSurfs);
 
             ext.MinValue = 0;
-            ext.Max = Math.Max(max1, max2);
+            ext.Max = Math.Max(defMaxBars, defMaxSurfs);
             result.LoadCaseExtremes.Add(ext);
             Result.Add(result);
             return true;
