@@ -40,12 +40,12 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         {
             if (points.Count <= 1)
                 return this;
-            LineGraphByCoordinatesParameters modeParams1 = mode as LineGraphByCoordinatesParameters;
-            LineGraphByDivisionParameters modeParams2 = mode as LineGraphByDivisionParameters;
+            LineGraphByCoordinatesParameters coordinatesParams = mode as LineGraphByCoordinatesParameters;
+            LineGraphByDivisionParameters divisionParams = mode as LineGraphByDivisionParameters;
             // by coordinates
-            if (modeParams1 != null)
+            if (coordinatesParams != null)
             {
-                IList<double> relativeCoordinates = modeParams1.RelativeCoordinates;
+                IList<double> relativeCoordinates = coordinatesParams.RelativeCoordinates;
                 // Two or fewer coordinates, such as (0.0, 1.0), mean all points, so the original
                 // graph is returned.
                 if (relativeCoordinates.Count > 2)
@@ -65,9 +65,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                 }
             }
             // equal divisions
-            else if (modeParams2 != null)
+            else if (divisionParams != null)
             {
-                int numberOfDivisions = modeParams2.NumberOfDivisionPoints;
+                int numberOfDivisions = divisionParams.NumberOfDivisionPoints;
                 // Two or fewer division points would keep only the ends, so no resampling is done.
                 if (numberOfDivisions > 2)
                 {

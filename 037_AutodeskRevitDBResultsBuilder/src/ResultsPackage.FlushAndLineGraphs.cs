@@ -735,8 +735,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                     // both scaled values go into the envelope.
                     if (coeff.max != coeff.min)
                     {
-                        double value2 = result.Value * coeff.max;
-                        env.AddComponenet(value2);
+                        double maxValue = result.Value * coeff.max;
+                        env.AddComponenet(maxValue);
                     }
                     _envelopes[result.ElementId].Add(result.X, env);
                 }
@@ -763,8 +763,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                     // add second one if it exists
                     if (coeff.max != coeff.min)
                     {
-                        double value2 = result.Value * coeff.max;
-                        envelope.AddComponenet(value2);
+                        double maxValue = result.Value * coeff.max;
+                        envelope.AddComponenet(maxValue);
                     }
                     // no duplicate 
                     if (!isFound)

@@ -178,15 +178,15 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
             // Requested types are split by measurement kind. Plain surface types go through
             // surface-graph envelopes, and vector-surface types go through node envelopes. Types
             // that match no measurement are ignored.
-            List<SurfaceResultType> resultTypes1 = new List<SurfaceResultType>();
-            List<SurfaceResultType> resultTypes2 = new List<SurfaceResultType>();
+            List<SurfaceResultType> surfaceResultTypes = new List<SurfaceResultType>();
+            List<SurfaceResultType> vectorSurfaceResultTypes = new List<SurfaceResultType>();
             foreach (var result in resultsTypes_) {
                 int index = FindMeasurementIndex(result.ToString());
                 if (index >= 0 && index < measurements.Count) {
                     if (measurements[index].ResultType == MeasurementResultType.Surface)
-                        resultTypes1.Add(result);
+                        surfaceResultTypes.Add(result);
                     else if (measurements[index].ResultType == MeasurementResultType.VectorSurface)
-                        resultTypes2.Add(result);
+                        vectorSurfaceResultTypes.Add(result);
                 }
             }
             // Zero is returned for both bounds when neither envelope list has entries.
@@ -194,7 +194,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
             max = 0;
             bool result_ = false;
             // Runs over every element of the package, not a caller-chosen subset.
-            var envelopes = GetSurfaceGraphsEnvelopes(elements, loadCases, resultTypes1);
+            var envelopes = GetSurfaceGraphsEnvelopes(elements, loadCases, surfaceResultTypes);
             int count = envelopes.Count;
             if (count > 0) {
                 // Seeded from the first envelope so the result is not biased toward zero when only
@@ -209,15 +209,15 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
             }
             // This is merged into the bounds already found. The surface-graph extremes and the
             // node extremes together form a single min/max pair.
-            var envelopes2 = GetSurfaceNodeResultsEnvelope(elements, loadCases, resultTypes2);
-            count = envelopes2.Count;
+            var nodeEnvelopes = GetSurfaceNodeResultsEnvelope(elements, loadCases, vectorSurfaceResultTypes);
+            count = nodeEnvelopes.Count;
             if (count > 0) {
-                max = result_ ? Math.Max(max, envelopes2[0].MaxValue) : envelopes2[0].MaxValue;
-                min = result_ ? Math.Min(min, envelopes2[0].MinValue) : envelopes2[0].MinValue;
+                max = result_ ? Math.Max(max, nodeEnvelopes[0].MaxValue) : nodeEnvelopes[0].MaxValue;
+                min = result_ ? Math.Min(min, nodeEnvelopes[0].MinValue) : nodeEnvelopes[0].MinValue;
                 result_ = true;
                 for (int n = 1; n < count; ++n) {
-                    max = Math.Max(max, envelopes2[n].MaxValue);
-                    min = Math.Min(min, envelopes2[n].MinValue);
+                    max = Math.Max(max, nodeEnvelopes[n].MaxValue);
+                    min = Math.Min(min, nodeEnvelopes[n].MinValue);
                 }
             }
             return result_;
@@ -236,14 +236,14 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
             DecompositeListOfLoadCasesForEnvelopes(loadCases, out Dictionary<ElementId, EnvelopeCoefficients> simpleLoadCases);
             // Envelopes are keyed by element and then by node position, so the same node across
             // several load cases folds into one envelope.
-            Dictionary<ElementId, Dictionary<XYZ, SurfaceNodeResultEnvelope>> envelopes2 = new Dictionary<ElementId, Dictionary<XYZ, SurfaceNodeResultEnvelope>>();
+            Dictionary<ElementId, Dictionary<XYZ, SurfaceNodeResultEnvelope>> envelopes = new Dictionary<ElementId, Dictionary<XYZ, SurfaceNodeResultEnvelope>>();
             foreach (SurfaceNodeResult result in GetSurfaceNodeResults(elements, simpleLoadCases.Keys, resultsMapTypes)) {
                 var e = simpleLoadCases[result.LoadId];
-                if (!envelopes2.ContainsKey(result.ElementId)) {
+                if (!envelopes.ContainsKey(result.ElementId)) {
                     // A value is scaled by both coefficients. For example, a value of 10 with
                     // coefficients 0.9 and 1.35 adds 9 and 13.5 to the envelope.
                     double min_ = result.Value * e.min;
-                    envelopes2.Add(result.ElementId, new Dictionary<XYZ, SurfaceNodeResultEnvelope>());
+                    envelopes.Add(result.ElementId, new Dictionary<XYZ, SurfaceNodeResultEnvelope>());
                     SurfaceNodeResultEnvelope v = new SurfaceNodeResultEnvelope(result.ElementId, result.LoadId, result.X, result.Y, result.Z, min_, min_, result.ResultType);
                     // When both coefficients are equal, the scaled value is added once. Adding it
                     // a second time would not change the bounds.
@@ -251,15 +251,15 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
                         double max_ = result.Value * e.max;
                         v.AddComponenet(max_);
                     }
-                    envelopes2[result.ElementId].Add(new XYZ(result.X, result.Y, result.Z), v);
+                    envelopes[result.ElementId].Add(new XYZ(result.X, result.Y, result.Z), v);
                 }
                 else {
                     double min_ = result.Value * e.min;
                     XYZ vec = new XYZ(result.X, result.Y, result.Z);
-                    bool isContainedInDict = envelopes2[result.ElementId].ContainsKey(vec);
+                    bool isContainedInDict = envelopes[result.ElementId].ContainsKey(vec);
                     SurfaceNodeResultEnvelope v;
                     if (isContainedInDict) {
-                        v = envelopes2[result.ElementId][vec];
+                        v = envelopes[result.ElementId][vec];
                     }
                     else {
                         v = new SurfaceNodeResultEnvelope(result.ElementId, result.LoadId, result.X, result.Y, result.Z, min_, min_, result.ResultType);
@@ -270,14 +270,14 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
                         v.AddComponenet(max_);
                     }
                     if (!isContainedInDict) {
-                        envelopes2[result.ElementId].Add(vec, v);
+                        envelopes[result.ElementId].Add(vec, v);
                     }
                 }
             }
             // The output order follows dictionary enumeration. Callers should not rely on any
             // order.
             List<SurfaceNodeResultEnvelope> values = new List<SurfaceNodeResultEnvelope>();
-            foreach (Dictionary<XYZ, SurfaceNodeResultEnvelope> dict in envelopes2.Values) {
+            foreach (Dictionary<XYZ, SurfaceNodeResultEnvelope> dict in envelopes.Values) {
                 values.AddRange(dict.Values);
             }
             return values;
@@ -301,21 +301,21 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
                     // The first graph seen for an element creates the envelope. Later graphs only
                     // add value sets to it, so all graphs of one element must share the same point
                     // layout.
-                    SurfaceGraph tmp1 = graph.Multiply(e.min, graph.LoadId);
-                    envelopes.Add(graph.ElementId, new SurfaceGraphEnvelope(tmp1));
+                    SurfaceGraph minGraph = graph.Multiply(e.min, graph.LoadId);
+                    envelopes.Add(graph.ElementId, new SurfaceGraphEnvelope(minGraph));
 
                     if (e.max != e.min) {
-                        SurfaceGraph tmp2 = graph.Multiply(e.max, graph.LoadId);
-                        envelopes[graph.ElementId].AddComponent(tmp2.Values);
+                        SurfaceGraph maxGraph = graph.Multiply(e.max, graph.LoadId);
+                        envelopes[graph.ElementId].AddComponent(maxGraph.Values);
                     }
                 }
                 else {
-                    SurfaceGraph tmp1 = graph.Multiply(e.min, graph.LoadId);
-                    envelopes[graph.ElementId].AddComponent(tmp1.Values);
+                    SurfaceGraph minGraph = graph.Multiply(e.min, graph.LoadId);
+                    envelopes[graph.ElementId].AddComponent(minGraph.Values);
 
                     if (e.max != e.min) {
-                        SurfaceGraph tmp2 = graph.Multiply(e.max, graph.LoadId);
-                        envelopes[graph.ElementId].AddComponent(tmp2.Values);
+                        SurfaceGraph maxGraph = graph.Multiply(e.max, graph.LoadId);
+                        envelopes[graph.ElementId].AddComponent(maxGraph.Values);
                     }
                 }
             }
