@@ -70,9 +70,9 @@ public static class JavaScriptCallbackHelper
         for (int i = 0; i < arguments; i++)
         {
           // COM methods take their parameters in reverse order.
-          object obj = args[args.Length - 1 - i];
+          object argument = args[args.Length - 1 - i];
           // With args {a, b, c}, slot 0 gets c, slot 1 gets b and slot 2 gets a.
-          Marshal.GetNativeVariantForObject(obj, buffer + (i * NativeVariantSize));
+          Marshal.GetNativeVariantForObject(argument, buffer + (i * NativeVariantSize));
         }
       }
       var dispParams = new DISPPARAMS()
