@@ -233,28 +233,28 @@ namespace Autodesk.Revit.CloudWorksharing.UI.Views
       /// "1.5KB" and 3221225472 gives "3.0GB". Exactly 1024 stays "1024.0Byte" because the tests
       /// use a strict &gt;.
       /// </summary>
-      private string FormatUnit(double num)
+      private string FormatUnit(double size)
       {
          string units = "Byte";
-         if (num > 1024)
+         if (size > 1024)
          {
-            num /= 1024;
+            size /= 1024;
             units = "KB";
          }
 
-         if (num > 1024)
+         if (size > 1024)
          {
-            num /= 1024;
+            size /= 1024;
             units = "MB";
          }
 
-         if (num > 1024)
+         if (size > 1024)
          {
-            num /= 1024;
+            size /= 1024;
             units = "GB";
          }
 
-         return string.Format("{0:0.0}{1}", num, units);
+         return string.Format("{0:0.0}{1}", size, units);
       }
 
       /// <summary>
