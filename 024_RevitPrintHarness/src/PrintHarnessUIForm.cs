@@ -684,7 +684,7 @@ namespace Revit.PrintHarness
                 // px for the name.
                 int beginPos = PHUIResources.DefaultPrinter.IndexOf('{');
                 int width = 0;
-                TextFormatFlags toADLFlag;
+                TextFormatFlags ellipsisFlags;
                 using (Graphics g = labelDefaultPrinter.CreateGraphics())
                 {
                     width = g.MeasureString(PHUIResources.DefaultPrinter.Substring(0, beginPos),
@@ -692,8 +692,8 @@ namespace Revit.PrintHarness
                 }
                 width = tabControl.Width - width;
                 // This formatFlag will add ellipsis for too long text.
-                toADLFlag = TextFormatFlags.PathEllipsis | TextFormatFlags.EndEllipsis;
-                return PrintUtility.CompactNameWithEllipsis(printer, new Size(width, 0), labelDefaultPrinter.Font, toADLFlag);
+                ellipsisFlags = TextFormatFlags.PathEllipsis | TextFormatFlags.EndEllipsis;
+                return PrintUtility.CompactNameWithEllipsis(printer, new Size(width, 0), labelDefaultPrinter.Font, ellipsisFlags);
             }
             catch (Exception)
             {

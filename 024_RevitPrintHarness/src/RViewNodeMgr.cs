@@ -309,29 +309,29 @@ namespace Revit.PrintHarness
                 //if there is a number behind the prefix
                 if (Char.IsDigit(strX[xIndex]) && Char.IsDigit(strY[yIndex]))
                 {
-                    //find the number length in str1
+                    //find the number length in strX
                     int lenNumX;
                     // This is the length of the digit run from the stop point, e.g. 2 for the '10'
                     // in 'Sheet 10'.
                     for (lenNumX = 0; xIndex + lenNumX < strX.Length && Char.IsDigit(strX[xIndex + lenNumX]); lenNumX++) ;
 
-                    //find the number length in str2
+                    //find the number length in strY
                     int lenNumY;
                     for (lenNumY = 0; yIndex + lenNumY < strY.Length && Char.IsDigit(strY[yIndex + lenNumY]); lenNumY++) ;
 
                     //get the number string
-                    long num1, num2;
+                    long numberX, numberY;
                     // Example: 'Sheet 2' against 'Sheet 10' reads 2 and 10 and returns -8, so
                     // 'Sheet 2' comes first. Runs that do not parse as a long, and equal numbers
                     // such as '01' and '1', fall through to the plain comparison.
-                    if (Int64.TryParse(strX.Substring(xIndex, lenNumX), out num1)
-                        && Int64.TryParse(strY.Substring(yIndex, lenNumY), out num2)
-                        && num1 != num2)
+                    if (Int64.TryParse(strX.Substring(xIndex, lenNumX), out numberX)
+                        && Int64.TryParse(strY.Substring(yIndex, lenNumY), out numberY)
+                        && numberX != numberY)
                     {
-                        return (int)(num1 - num2);
+                        return (int)(numberX - numberY);
                     }
                     //else, if doesn't exist a number id, or the two ids' numbers are equal, 
-                }//end if of if (Char.IsDigit(str1[xIndex]) && Char.IsDigit(str2[yIndex]))
+                }//end if of if (Char.IsDigit(strX[xIndex]) && Char.IsDigit(strY[yIndex]))
 
                 //else, compare using the normal method
                 return string.Compare(strX, strY, StringComparison.OrdinalIgnoreCase);
