@@ -74,7 +74,7 @@ namespace Revit.PrintHarness
                 return;
             }
 
-            Boolean findFlag = false;
+            Boolean viewFound = false;
             for (int i = 0; i < m_FailedViews.Count; i++)
             {
                 if(vfInfo.UniqueId == m_FailedViews[i].UniqueId)
@@ -104,12 +104,12 @@ namespace Revit.PrintHarness
                             info.AvailableMemory = vfInfo.AvailableMemory;
                         }
                     }
-                    findFlag = true;
+                    viewFound = true;
                     break;
                 }
             }
 
-            if(!findFlag)
+            if(!viewFound)
             {
                 // A new entry is stored as given; its constructor sets FailedTimes to 1.
                 m_FailedViews.Add(vfInfo);
