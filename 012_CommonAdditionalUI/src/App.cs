@@ -83,9 +83,9 @@ namespace CommonAdditionalUI
                 // the host has finished starting.
                 uiApp.ControlledApplication.ApplicationInitialized += AppInitializedHandler;
 
-                AddInCommandBinding commandBinding2 = uiApp.CreateAddInCommandBinding(RevitCommandId.LookupCommandId("ID_DEBUG_DISPLAY_PROFILE_DIALOG"));
-                commandBinding2.Executed += OnProfileMFEExecute;
-                commandBinding2.CanExecute += CanProfileMFEExecute;
+                AddInCommandBinding profileCommandBinding = uiApp.CreateAddInCommandBinding(RevitCommandId.LookupCommandId("ID_DEBUG_DISPLAY_PROFILE_DIALOG"));
+                profileCommandBinding.Executed += OnProfileMFEExecute;
+                profileCommandBinding.CanExecute += CanProfileMFEExecute;
             }
             return Result.Succeeded;
         }
