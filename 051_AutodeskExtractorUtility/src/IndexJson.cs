@@ -478,9 +478,9 @@ namespace Autodesk.ExtractorUtility
 
             // Only scalar properties are kept. A duplicate name throws inside Add, is logged, and
             // the first value is kept.
-            foreach (var token1 in xrefMapToken)
+            foreach (var token in xrefMapToken)
             {
-                if (token1 is JProperty p)
+                if (token is JProperty p)
                 {
                     try
                     {
