@@ -212,10 +212,6 @@ namespace JointDesignUtils
             }
         }
 
-        /// <summary>
-        /// If reading the parameter throws, the default is written to the joint and returned. A
-        /// failure to write is ignored. keyExists is not consulted.
-        /// </summary>
         /// <summary>How formulas are shown in the reports unless the module's data says otherwise.</summary>
         public static AstDocReport.eDisplayOptions DefaultDisplayOptions => AstDocReport.eDisplayOptions.dispPicturesForEquations;
 
@@ -225,6 +221,10 @@ namespace JointDesignUtils
             return (T)Convert.ChangeType(getJointParameter(pCurJoint, sKey, (object)defaultValue), typeof(T), System.Globalization.CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// If reading the parameter throws, the default is written to the joint and returned. A
+        /// failure to write is ignored. keyExists is not consulted.
+        /// </summary>
         public static object getJointParameter(AstSTEELAUTOMATIONLib.StressModuleJoint pCurJoint, string sKey, object defaultValue)
         {
             object parToReturn = defaultValue;
