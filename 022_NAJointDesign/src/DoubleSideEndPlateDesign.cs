@@ -2958,8 +2958,8 @@ namespace NAJointDesign
                 dfReferenceDist2 = (m_dfPlateWidth1 - dfTottalWithBoltsHorizonatlSpace) / 2 - dfTopCope;
             }
 
-            int num = Convert.ToInt32(Utils.getJointParameter(m_joint, "LayoutPl2", 0));
-            if (num == 0)
+            int nLayoutPlate2 = Convert.ToInt32(Utils.getJointParameter(m_joint, "LayoutPl2", 0));
+            if (nLayoutPlate2 == 0)
             {
                 dfReferenceDist3 = dfReferenceDist;
                 dfReferenceDist4 = dfReferenceDist2;
