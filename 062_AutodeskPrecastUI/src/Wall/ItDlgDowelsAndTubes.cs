@@ -29,7 +29,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 
 	private const string mruKeyName = "DowelsAndTubes";
 
-	private const string mruEdgeLength = "EdgeDistance";
+	private const string mruEdgeDistance = "EdgeDistance";
 
 	private const string mruLayoutRule = "ZalrerioLayoutRule";
 
@@ -217,7 +217,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		}
 		// The number was written with the current culture, and it is parsed back with the same
 		// culture.
-		if (liveDict.TryGetValue(mruEdgeLength, out value) && double.TryParse(value, out var edgeDistance))
+		if (liveDict.TryGetValue(mruEdgeDistance, out value) && double.TryParse(value, out var edgeDistance))
 		{
 			txtEdgeDistance.Text = doc.doubleToDisplayUnitString(edgeDistance, SpecTypeId.Length);
 		}
@@ -367,7 +367,7 @@ public class ItDlgDowelsAndTubes : System.Windows.Forms.Form
 		liveDict[mruCreateTopParts] = chkCreateTop.Checked.ToString(CultureInfo.InvariantCulture);
 		liveDict[mruCreateBottomParts] = chkCreateBottom.Checked.ToString(CultureInfo.InvariantCulture);
 		liveDict[mruLayoutRule] = (rbRuleNumber.Checked ? ZalrerioLayoutRule.Number.ToString() : (rbRuleMaxDistance.Checked ? ZalrerioLayoutRule.MaxDistance.ToString() : ZalrerioLayoutRule.None.ToString()));
-		liveDict[mruEdgeLength] = string.Empty + doc.displayUnitStringToDouble(txtEdgeDistance.Text, SpecTypeId.Length);
+		liveDict[mruEdgeDistance] = string.Empty + doc.displayUnitStringToDouble(txtEdgeDistance.Text, SpecTypeId.Length);
 		// Only the active rule's value is written, so the other rule keeps its earlier stored
 		// value.
 		if (rbRuleNumber.Checked)
