@@ -171,6 +171,17 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void EnvelopesOfBarShearStressInYAndZReadTheShearStressOfThatDirection()
+        {
+            using (var explorer = new Explorer())
+            {
+                var convert = typeof(ResultsExplorer.Explorer.ResultsExplorerClass).GetMethod("ConvertBarTypeResultsEnvelopeSdxToResBuilder", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                Assert.Equal(LinearResultType.TauRxY, convert.Invoke(explorer, new object[] { (int)SdxData.EPhysical.I_EVT_STRESS_BAR_SHEAR_Y_TOP }));
+                Assert.Equal(LinearResultType.TauRXZ, convert.Invoke(explorer, new object[] { (int)SdxData.EPhysical.I_EVT_STRESS_BAR_SHEAR_Z_BOTTOM }));
+            }
+        }
+
         private static T AddElement<T>(Document doc, T element) where T : Element
         {
             using (var t = new Transaction(doc, "Add element"))
@@ -199,6 +210,13 @@ namespace Tests
                 t.Commit();
             }
             return ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid);
+        }
+
+        /// <summary>The explorer, its dialog owned by a plain window (the host's main window has no handle here).</summary>
+        private class Explorer : ResultsExplorer.Explorer.ResultsExplorerClass, System.Windows.Forms.IWin32Window
+        {
+            private static readonly System.Windows.Forms.Form owner = new System.Windows.Forms.Form();
+            IntPtr System.Windows.Forms.IWin32Window.Handle => owner.Handle;
         }
 
         private class Drawer : ResultsExplorer.Avf.AvfClient

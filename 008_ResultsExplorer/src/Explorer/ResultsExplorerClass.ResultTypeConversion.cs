@@ -121,11 +121,11 @@ namespace ResultsExplorer.Explorer
                     break;
                 case EPhysical.I_EVT_STRESS_BAR_SHEAR_Y_BOTTOM:
                 case EPhysical.I_EVT_STRESS_BAR_SHEAR_Y_TOP:
-                    result = LinearResultType.TauRXZ;
+                    result = LinearResultType.TauRxY;
                     break;
                 case EPhysical.I_EVT_STRESS_BAR_SHEAR_Z_BOTTOM:
                 case EPhysical.I_EVT_STRESS_BAR_SHEAR_Z_TOP:
-                    result = LinearResultType.TauRxY;
+                    result = LinearResultType.TauRXZ;
                     break;
                 default:
                     result = 0;
