@@ -182,6 +182,21 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ANewScaleCellIsPaintedBeforeItsValueIsSet()
+        {
+            using (var grid = new ResultsExplorer.GridTree.GridTreeView { AllowUserToAddRows = false, RowHeadersVisible = false })
+            using (var bitmap = new System.Drawing.Bitmap(200, 100))
+            {
+                var column = new ResultsExplorer.GridTree.GridTreeColumn();
+                grid.Columns.Add(column);
+                var row = new ResultsExplorer.GridTree.GridTreeRow { Grid = grid };
+                row.Cells.Add(new ResultsExplorer.GridTree.GridTreeNumericUpDown(row, column));
+                grid.Add(row);
+                grid.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, 200, 100));
+            }
+        }
+
         private static T AddElement<T>(Document doc, T element) where T : Element
         {
             using (var t = new Transaction(doc, "Add element"))

@@ -74,8 +74,8 @@ namespace ResultsExplorer.GridTree
             this.Step = 1d;
             this.StepUpChangeList = new SortedList<double, double>();
             this.ViewPercent = false;
-            // Paint casts Value to double, so Value must be a number before an active cell is
-            // painted.
+            // An inactive cell with no value shows nothing; Paint and ChangeValue read an active
+            // one as 0 until a value is set.
             this.Value = string.Empty; //don't initialize with null value
             NoSelectionHighlight = false; //always keep highlight color
             TimerMouse = new Timer();
@@ -280,9 +280,9 @@ namespace ResultsExplorer.GridTree
             if (this.IsActive)
             {
                 if (this.ViewPercent)
-                    formattedValue = string.Format("{0:0.##}%", 100 * (double)this.Value);
+                    formattedValue = string.Format("{0:0.##}%", 100 * (this.Value as double? ?? 0d));
                 else
-                    formattedValue = string.Format("{0}", (double)this.Value);
+                    formattedValue = string.Format("{0}", (this.Value as double? ?? 0d));
             }
             base.Paint(graphics, clipBounds, cellBounds, rowIndex, cellState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
 
@@ -313,7 +313,7 @@ namespace ResultsExplorer.GridTree
         }
         private void ChangeValue(bool increase)
         {
-            double value = (double)this.Value;
+            double value = this.Value as double? ?? 0d;
 
             double step = Step; //default step
             if (StepUpChangeList.Count > 0)
