@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -197,6 +198,32 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void RevitsDisplayUnitReplacesOnlyTheDefaultEntryOfAUnitList()
+        {
+            var (session, doc) = ResultsTests.Open();
+            using (var t = new Transaction(doc, "Set units"))
+            {
+                t.Start();
+                Units units = doc.GetUnits();
+                units.SetFormatOptions(SpecTypeId.Force, new FormatOptions(UnitTypeId.Kilonewtons));
+                units.SetFormatOptions(SpecTypeId.Rotation, new FormatOptions(UnitTypeId.Degrees));
+                doc.SetUnits(units);
+                t.Commit();
+            }
+            // Forces were listed while Revit showed newtons, so their list starts with that default.
+            // Rotations were listed while Revit's rotation unit was none the explorer knows: no default.
+            var force = new[] { new KeyValuePair<string, double>("* N", 1) }.Concat(SdxData.Units[(int)SdxData.EMeasure.I_UT_FORCE]).ToList();
+            var rotation = SdxData.Units[(int)SdxData.EMeasure.I_UT_ROTATION].ToList();
+            var project = new ResultsExplorer.Dialog.DialogDataProject { DataUnits = new Dictionary<Guid, Dictionary<int, List<KeyValuePair<string, double>>>>() };
+            project.DataUnits[Guid.NewGuid()] = new Dictionary<int, List<KeyValuePair<string, double>>> { [(int)SdxData.EMeasure.I_UT_FORCE] = force, [(int)SdxData.EMeasure.I_UT_ROTATION] = rotation };
+
+            using (var explorer = new Explorer { RevitDocument = doc })
+                explorer.SetDefaultUnits(project);
+            Assert.Equal(new KeyValuePair<string, double>("* kN", 0.001), force[0]);
+            Assert.Equal(SdxData.Units[(int)SdxData.EMeasure.I_UT_ROTATION], rotation);
+        }
+
         private static T AddElement<T>(Document doc, T element) where T : Element
         {
             using (var t = new Transaction(doc, "Add element"))
@@ -232,6 +259,7 @@ namespace Tests
         {
             private static readonly System.Windows.Forms.Form owner = new System.Windows.Forms.Form();
             IntPtr System.Windows.Forms.IWin32Window.Handle => owner.Handle;
+            public void SetDefaultUnits(ResultsExplorer.Dialog.DialogDataProject project) => Dialog_SetResultsDataUnits_DefaultUnits(project);
         }
 
         private class Drawer : ResultsExplorer.Avf.AvfClient

@@ -267,9 +267,12 @@ namespace ResultsExplorer.Explorer
 							continue;
 						}
 					}
-					// Slot 0 of each unit list is the default-unit entry. It is overwritten with
-					// the shared one, so every analysis shows the same default for a measure.
-					measureUnitsByMeasureType[measure][0] = currentDefaultUnits[measure];
+					// A list whose slot 0 is a default-unit entry gets the shared one there, so every
+					// analysis shows the same default for a measure. A list built without one keeps
+					// its units.
+					var listUnitsMultiplier = measureUnitsByMeasureType[measure];
+					if (!listUnitsMultiplier.IsNullOrEmpty() && !string.IsNullOrEmpty(listUnitsMultiplier[0].Key) && Dialog_IsDefaultUnit(listUnitsMultiplier[0].Key))
+						listUnitsMultiplier[0] = currentDefaultUnits[measure];
 				}
 			}
 		}
