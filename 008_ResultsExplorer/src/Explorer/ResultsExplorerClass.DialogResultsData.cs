@@ -255,11 +255,12 @@ namespace ResultsExplorer.Explorer
 				{
 					if (!currentDefaultUnits.ContainsKey(measure))
 					{
-						// Measures outside EMeasure, or whose unit Revit does not resolve, keep
-						// their list unchanged.
+						// Measures outside EMeasure, or whose unit Revit does not resolve or
+						// SdxData.Units does not list, keep their list unchanged.
 						if (Enum.IsDefined(typeof(SdxData.EMeasure), measure) && RevitHelpers.Units.GetUnitExternal(RevitDocument, RevitHelpers.Units.GetUnitType(((SdxData.EMeasure)measure).ToString(), null), out string unit, out double unitMultiplier))
 						{
-							double result = SdxData.Units[measure][unit];
+							if (!SdxData.Units[measure].TryGetValue(unit, out double result))
+								continue;
 							currentDefaultUnits.Add(measure, new KeyValuePair<string, double>(Dialog_GetDefaultUnitFormatted(unit), result));
 						}
 						else
