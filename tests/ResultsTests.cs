@@ -236,6 +236,41 @@ namespace Tests
             Assert.Equal(slab.Max(), max, 9);
         }
 
+        // Node results of a combination are one set of rows holding the factored sum of its cases.
+        [Fact]
+        public void NodeResultsOfACombinationSumItsFactoredCases()
+        {
+            var (session, doc) = Open();
+            Guid guid = Guid.NewGuid();
+            ElementId uls;
+            using (var t = new Transaction(doc, "Store reactions"))
+            {
+                t.Start();
+                ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Reactions", UnitsSystem.Metric, ResultsPackageTypes.All, "");
+                foreach (string domain in new[] { "X", "Y", "Z", "XN", "YN", "ZN" })
+                    builder.AddMeasurement(domain, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("ReactionFz", MeasurementResultType.VectorBar, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("ReactionFZ", MeasurementResultType.VectorSurface, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
+                foreach (var (loadCase, f) in new[] { (Dead, 1.0), (Live, 2.0) })
+                {
+                    builder.SetBarResults(Beam, loadCase, new BarResultsInNodes(new[] { new BarNodeResults(0.0) { ReactionFz = 10.0 * f }, new BarNodeResults(6.0) { ReactionFz = 20.0 * f } }));
+                    builder.SetSurfaceResults(Slab, loadCase, new[] { new SurfaceNodeResults(0, 0, 3) { ReactionFz = -5.0 * f }, new SurfaceNodeResults(4, 5, 3) { ReactionFz = -2.0 * f } });
+                }
+                builder.Finish();
+                LoadCombination combination = LoadCombination.Create(doc, "ULS1", LoadCombinationType.Combination, LoadCombinationState.Ultimate);
+                combination.SetComponents(new[] { new LoadComponent(Dead, 1.35), new LoadComponent(Live, 1.5) });
+                uls = combination.Id;
+                t.Commit();
+            }
+            ResultsPackage package = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid);
+
+            var bar = package.GetBarNodeResults(new[] { Beam }, new[] { uls }, new[] { LinearResultType.ReactionFz });
+            Assert.All(bar, r => Assert.Equal(uls, r.LoadId));
+            Assert.Equal(new[] { 43.5, 87.0 }, bar.Select(r => Math.Round(r.Value, 9)));
+            var slab = package.GetSurfaceNodeResults(new[] { Slab }, new[] { uls }, new[] { SurfaceResultType.ReactionFZ });
+            Assert.Equal(new[] { -21.75, -8.7 }, slab.Select(r => Math.Round(r.Value, 9)));
+        }
+
         [Fact]
         public void AnUpdateOfAStoredCodeTakesTheNewValues()
         {

@@ -167,6 +167,10 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             normalZDR = L ? DomainResultType.ZR : DomainResultType.ZL;
           }
 
+          // Each type's factored values are summed over the component cases. Its rows are rebuilt
+          // from the running sum after each case and are added once all cases are read.
+          var sums = new Dictionary<SurfaceResultType, IList<double>>();
+          var rows = new Dictionary<SurfaceResultType, List<SurfaceNodeResult>>();
           foreach (var loadCase in simpleLoadCaseWFactors)
           {
             // All three coordinate measurements must be registered. If any one is missing, this
@@ -268,10 +272,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
               }
               ;
               ForgeTypeId measureUnitsId = null;
-              // Values are created fresh for each result type and load case. The factored sum
-              // therefore holds a single case's contribution, and a combination gives one result
-              // row per component case, each tagged with the combination's id.
-              IList<double> values = new List<double>();
+              if (!sums.TryGetValue(resultType, out IList<double> values))
+                sums.Add(resultType, values = new List<double>());
               IList<double> arr = null;
               if (state == State.Provided)
               {
@@ -334,14 +336,17 @@ namespace Autodesk.Revit.DB.ResultsBuilder
               // Rows are emitted only when the value count matches every coordinate array, so a
               // value is never paired with the wrong node. On a count mismatch the whole set is
               // dropped without notice.
+              rows[resultType] = new List<SurfaceNodeResult>();
               if (rightValues && normalXDomain.Count == values.Count && normalYDomain.Count == values.Count && normalZDomain.Count == values.Count)
               {
                 for (int i = 0; i < values.Count; i++)
-                  results.Add(new SurfaceNodeResult(elementId, caseOrCombId, normalXDomain[i], normalYDomain[i], normalZDomain[i], values[i],
+                  rows[resultType].Add(new SurfaceNodeResult(elementId, caseOrCombId, normalXDomain[i], normalYDomain[i], normalZDomain[i], values[i],
                     result, measureUnitsIdNormalX, measureUnitsId));
               }
             }
           }
+          foreach (var typeRows in rows.Values)
+            results.AddRange(typeRows);
         }
       }
 
@@ -495,6 +500,10 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             ? null
             : entity.Get<IDictionary<ElementId, Entity>>(fieldLoadCasesMap);
           bool rightValues = false;
+          // As for surfaces, each type's factored values are summed over the component cases and
+          // its rows are added once all cases are read.
+          var sums = new Dictionary<LinearResultType, IList<double>>();
+          var rows = new Dictionary<LinearResultType, List<BarNodeResult>>();
           foreach (var loadCase in simpleLoadCaseWFactors)
           {
             // Only the X domain is needed for bars; if it is not registered, no results come from
@@ -562,7 +571,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
               }
               ;
               ForgeTypeId measureUnitsId = null;
-              IList<double> values = new List<double>();
+              if (!sums.TryGetValue(resultType, out IList<double> values))
+                sums.Add(resultType, values = new List<double>());
               IList<double> arr = null;
               if (state == State.Provided)
               {
@@ -619,14 +629,17 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
               // As with surfaces, values are emitted only when their count equals the X-domain
               // node count.
+              rows[resultType] = new List<BarNodeResult>();
               if (rightValues && normalXDomain.Count == values.Count)
               {
                 for (int i = 0; i < values.Count; i++)
-                  results.Add(new BarNodeResult(elementId, caseOrCombId, normalXDomain[i], values[i],
+                  rows[resultType].Add(new BarNodeResult(elementId, caseOrCombId, normalXDomain[i], values[i],
                     result));
               }
             }
           }
+          foreach (var typeRows in rows.Values)
+            results.AddRange(typeRows);
         }
       }
 
