@@ -434,6 +434,11 @@ namespace Tests
             Assert.False(document.CanBeWithoutFailure(Level1, 500));
             Assert.True(document.CanBeWithoutFailure(Level1, 1000));
             Assert.True(document.CanBeWithoutFailure(Level2, 500));
+
+            // A success, reported with a new record, lowers the stored memory and the count.
+            document.Update(new ViewFailureInfo("Level 1", Level1, 600), true);
+            Assert.Equal((600L, 2), (document.FailedViews[0].AvailableMemory, document.FailedViews[0].FailedTimes));
+            Assert.True(document.CanBeWithoutFailure(Level1, 500));
         }
 
         private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)

@@ -68,8 +68,9 @@ namespace Revit.PrintHarness
 
         public void Update(ViewFailureInfo vfInfo, Boolean succeeded)
         {
-            // Contains compares references, because ViewFailureInfo does not override Equals.
-            if(!m_FailedViews.Contains(vfInfo) & succeeded)
+            // A success of a view with no stored entry leaves the history as it is. Entries are
+            // matched by UniqueId, as below, since each print reports a new record.
+            if(!m_FailedViews.Exists(info => info.UniqueId == vfInfo.UniqueId) & succeeded)
             {
                 return;
             }
