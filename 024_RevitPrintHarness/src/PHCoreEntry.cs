@@ -5,7 +5,7 @@ namespace Revit.PrintHarness
     class PHCoreEntry
     {
         /// <summary>
-        /// Exceptions from printing are swallowed, so Revit always gets Succeeded from here.
+        /// An exception from printing is reported to Revit as a failure, with its message.
         /// </summary>
         public Result Execute(UIApplication uiApp,ref string message)
         {
@@ -14,8 +14,10 @@ namespace Revit.PrintHarness
                 PrintHarnessCore core = new PrintHarnessCore(uiApp);
                 core.PrintViews();
             }
-            catch
+            catch (System.Exception ex)
             {
+                message = ex.Message;
+                return Result.Failed;
             }
             return Result.Succeeded;
         }   
