@@ -212,6 +212,22 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void FamilyTypeListedLoadedAndFromItsFileIsOneEntryInASetAndInDistinct()
+        {
+            // A family loaded (id 7) and in its file; its type loaded (id 8), then listed from the
+            // file, also under the family's entry made from the file alone.
+            var family = new Jalranix.ZALRERIO.UserInterface.ItFamilyComboBoxData("Lifter", "Lifter.rfa", "content", new ElementId(7L), null);
+            var fileFamily = new Jalranix.ZALRERIO.UserInterface.ItFamilyComboBoxData("Lifter", "Lifter.rfa", "content", ElementId.InvalidElementId, null);
+            var loaded = new Jalranix.ZALRERIO.UserInterface.ItFamilyTypeComboBoxData("6000", new ElementId(8L), family);
+            var fromFile = new Jalranix.ZALRERIO.UserInterface.ItFamilyTypeComboBoxData("6000", ElementId.InvalidElementId, family);
+            var fromFileOnly = new Jalranix.ZALRERIO.UserInterface.ItFamilyTypeComboBoxData("6000", ElementId.InvalidElementId, fileFamily);
+
+            Assert.Single(new[] { loaded, fromFile, fromFileOnly }.Distinct());
+            var listed = new HashSet<Jalranix.ZALRERIO.UserInterface.ItFamilyTypeComboBoxData> { loaded };
+            Assert.True(listed.Contains(fromFile) && listed.Contains(fromFileOnly));
+        }
+
         [Theory]
         [InlineData(ProductType.SolidWall, "cfgSDWOpeningReinforcementType")]
         [InlineData(ProductType.SandwichWall, "cfgSWWOpeningReinforcementType")]

@@ -98,16 +98,12 @@ namespace Jalranix.ZALRERIO.UserInterface {
         }
 
         /// <summary>
-        /// The hash also mixes in fileName, path and id, which Equals ignores, so equal entries can
-        /// hash differently; keep this in mind before using these entries as dictionary or set
-        /// keys.
+        /// Hashes only the display name, as Equals compares it, so entries that are equal hash alike
+        /// and setting the id later does not move an entry out of its bucket.
         /// </summary>
         public override int GetHashCode() {
             unchecked {
                 int hashCode = (DisplayName != null ? DisplayName.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (fileName != null ? fileName.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (path != null ? path.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (id != null ? id.GetHashCode() : 0);
                 return hashCode;
             }
         }

@@ -70,14 +70,14 @@ namespace Jalranix.ZALRERIO.UserInterface {
         }
 
         /// <summary>
-        /// The id is hashed although Equals ignores it, so equal entries can hash differently.
+        /// Hashes only what Equals compares, so a loaded type and a file type of the same name and
+        /// family land in the same bucket.
         /// </summary>
         public override int GetHashCode() {
             unchecked {
                 int hashCode = m_isNothing.GetHashCode();
                 hashCode = (hashCode * 397) ^ (DisplayName != null ? DisplayName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (family != null ? family.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (id != null ? id.GetHashCode() : 0);
                 return hashCode;
             }
         }
