@@ -122,6 +122,51 @@ namespace Tests
             Assert.Empty(document.Elements.OfType<Rebar>());
         }
 
+        /// <summary>An assembly of two bar sets in the panel's middle plane, as the test above makes them: the given number of bars along the panel 150 mm apart from 0.3 m up, and 7 upright bars.</summary>
+        private static ElementId SetsInAnAssembly(Document document, Part panel, int across)
+        {
+            using (var t = new Transaction(document, "Bar sets"))
+            {
+                t.Start();
+                BoundingBoxXYZ box = panel.get_BoundingBox(null);
+                XYZ along = box.Max.X - box.Min.X > box.Max.Y - box.Min.Y ? XYZ.BasisX : XYZ.BasisY;
+                XYZ start = (box.Min + box.Max) / 2 - along * ((box.Max - box.Min).DotProduct(along) / 2);
+                start = new XYZ(start.X, start.Y, 0);
+                double length = (box.Max - box.Min).DotProduct(along), m = 1.0.MeterToFeet();
+                XYZ behind = XYZ.BasisZ.CrossProduct(along) * 0.032808398950131233;
+                Rebar horizontal = BarSet(document, panel, start + along * 0.1 * m + XYZ.BasisZ * 0.3 * m, start + along * (length - 0.1 * m) + XYZ.BasisZ * 0.3 * m, XYZ.BasisZ, across, 0.15 * m);
+                Rebar vertical = BarSet(document, panel, start + behind + along * 0.25 * m + XYZ.BasisZ * 0.2 * m, start + behind + along * 0.25 * m + XYZ.BasisZ * 2.6 * m, along, 7, 0.2 * m);
+                ElementId assembly = AssemblyInstance.Create(document, new List<ElementId> { horizontal.Id, vertical.Id }, new ElementId(BuiltInCategory.OST_Rebar)).Id;
+                t.Commit();
+                return assembly;
+            }
+        }
+
+        [Fact]
+        public void ConvertRebarWithASheetTypeOfNoValuesYetHoldsTheWiresToTheBuiltInWireLengths()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document, panels) = Split("barsets-walls.json", false, 10.0, 31);
+            // The configuration's custom sheet type as an empty entry: none of its values set.
+            using (var t = new Transaction(document, "Sheet type"))
+            {
+                t.Start();
+                var config = new ItConfig(document);
+                ItXmlConfig settings = config.GetOrCreate();
+                settings.rootNode[ItConfig.formatConfigNodePath(ItConfig._NodeCFSTypes)].children().Single().removeChildren();
+                config.setConfigData(settings);
+                t.Commit();
+            }
+            document.SelectedIds.Add(SetsInAnAssembly(document, panels.OrderBy(p => p.get_BoundingBox(null).Min.X).First(), 5));
+
+            ItFailures.removeFailure(ItFailures.RuleWireLengthBounds);
+            var shown = new List<string>();
+            using (CloseUnexpected(shown))
+                RunAfterTheCheck(new CmdConvertRebar(), session, document, out string message);
+            // Bars of 2.4 m and of the panel's length lie within 0.365 m to 13 m.
+            Assert.False(ItFailures.removeFailure(ItFailures.RuleWireLengthBounds));
+        }
+
         [Fact]
         public void MachineDataWritesARodstockAtEachBarOfASetInThePanelsAssembly()
         {

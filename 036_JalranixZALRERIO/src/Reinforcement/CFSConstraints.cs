@@ -171,24 +171,24 @@ namespace Jalranix.ZALRERIO.Reinforcement
     } = ItBaseExtensions.MeterToFeet(1);
 
     /// <summary>
-    /// Min. length of the wires, default 13 m.
+    /// Min. length of the wires, default 0.365 m.
     /// </summary>
     [System.Runtime.Serialization.DataMember]
     public double LengthWiresMin
     {
       get;
       set;
-    } = ItBaseExtensions.MeterToFeet(13);
+    } = ItBaseExtensions.MeterToFeet(0.365);
 
     /// <summary>
-    /// Max. length of the wires, default 0.365 m.
+    /// Max. length of the wires, default 13 m.
     /// </summary>
     [System.Runtime.Serialization.DataMember]
     public double LengthWiresMax
     {
       get;
       set;
-    } = ItBaseExtensions.MeterToFeet(0.365);
+    } = ItBaseExtensions.MeterToFeet(13);
 
     /// <summary>
     /// all the possible wire diameters
