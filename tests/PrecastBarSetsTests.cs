@@ -122,8 +122,8 @@ namespace Tests
             Assert.Empty(document.Elements.OfType<Rebar>());
         }
 
-        /// <summary>An assembly of two bar sets in the panel's middle plane, as the test above makes them: the given number of bars along the panel 150 mm apart from 0.3 m up, and 7 upright bars.</summary>
-        private static ElementId SetsInAnAssembly(Document document, Part panel, int across)
+        /// <summary>An assembly of two bar sets in the panel's middle plane, as the test above makes them: the given number of bars along the panel, the given distance apart from 0.3 m up, and 7 upright bars from 0.2 m to 2.6 m.</summary>
+        private static ElementId SetsInAnAssembly(Document document, Part panel, int across, double apart)
         {
             using (var t = new Transaction(document, "Bar sets"))
             {
@@ -134,7 +134,7 @@ namespace Tests
                 start = new XYZ(start.X, start.Y, 0);
                 double length = (box.Max - box.Min).DotProduct(along), m = 1.0.MeterToFeet();
                 XYZ behind = XYZ.BasisZ.CrossProduct(along) * 0.032808398950131233;
-                Rebar horizontal = BarSet(document, panel, start + along * 0.1 * m + XYZ.BasisZ * 0.3 * m, start + along * (length - 0.1 * m) + XYZ.BasisZ * 0.3 * m, XYZ.BasisZ, across, 0.15 * m);
+                Rebar horizontal = BarSet(document, panel, start + along * 0.1 * m + XYZ.BasisZ * 0.3 * m, start + along * (length - 0.1 * m) + XYZ.BasisZ * 0.3 * m, XYZ.BasisZ, across, apart * m);
                 Rebar vertical = BarSet(document, panel, start + behind + along * 0.25 * m + XYZ.BasisZ * 0.2 * m, start + behind + along * 0.25 * m + XYZ.BasisZ * 2.6 * m, along, 7, 0.2 * m);
                 ElementId assembly = AssemblyInstance.Create(document, new List<ElementId> { horizontal.Id, vertical.Id }, new ElementId(BuiltInCategory.OST_Rebar)).Id;
                 t.Commit();
@@ -157,7 +157,7 @@ namespace Tests
                 config.setConfigData(settings);
                 t.Commit();
             }
-            document.SelectedIds.Add(SetsInAnAssembly(document, panels.OrderBy(p => p.get_BoundingBox(null).Min.X).First(), 5));
+            document.SelectedIds.Add(SetsInAnAssembly(document, panels.OrderBy(p => p.get_BoundingBox(null).Min.X).First(), 5, 0.15));
 
             ItFailures.removeFailure(ItFailures.RuleWireLengthBounds);
             var shown = new List<string>();
@@ -165,6 +165,32 @@ namespace Tests
                 RunAfterTheCheck(new CmdConvertRebar(), session, document, out string message);
             // Bars of 2.4 m and of the panel's length lie within 0.365 m to 13 m.
             Assert.False(ItFailures.removeFailure(ItFailures.RuleWireLengthBounds));
+        }
+
+        [Fact]
+        public void ConvertRebarLosesNoBarOfASetWhoseLastBarLiesAboveThePanel()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document, panels) = Split("barsets-walls.json", false, 10.0, 31);
+            // 7 bars along the 2.8 m high panel 0.45 m apart from 0.3 m up, the last one (at 3 m) above its top,
+            // and 2 bars along it at 0.5 m and 0.95 m that would make a sheet with the uprights without them.
+            Part panel = panels.OrderBy(p => p.get_BoundingBox(null).Min.X).First();
+            var assembly = (AssemblyInstance)document.GetElement(SetsInAnAssembly(document, panel, 7, 0.45));
+            using (var t = new Transaction(document, "Bar set"))
+            {
+                t.Start();
+                BoundingBoxXYZ box = panel.get_BoundingBox(null);
+                double y = (box.Min.Y + box.Max.Y) / 2, m = 1.0.MeterToFeet();
+                assembly.AddMemberIds(new List<ElementId> { BarSet(document, panel, new XYZ(box.Min.X + 0.1 * m, y, 0.5 * m), new XYZ(box.Max.X - 0.1 * m, y, 0.5 * m), XYZ.BasisZ, 2, 0.45 * m).Id });
+                t.Commit();
+            }
+            document.SelectedIds.Add(assembly.Id);
+
+            var shown = new List<string>();
+            using (CloseUnexpected(shown))
+                RunAfterTheCheck(new CmdConvertRebar(), session, document, out string message);
+            // Each bar is still a bar, or a wire of a sheet.
+            Assert.Equal(16, document.Elements.OfType<Rebar>().Sum(r => r.Quantity) + document.Elements.OfType<FabricSheet>().Sum(s => s.GetWireCenterlines().Count));
         }
 
         [Fact]

@@ -142,7 +142,8 @@ namespace Jalranix.ZALRERIO.FilterElements
 
         /// <summary>
         /// Replaces each set with free-form single bars, fills singleToOriginal with new id to
-        /// source set id, and deletes the sets; must run inside an open transaction.
+        /// source set id, and deletes the sets; a set with a bar that fails validation is kept and
+        /// returned as it is. Must run inside an open transaction.
         /// </summary>
         public IList<Autodesk.Revit.DB.Structure.Rebar> Convert(IList<Autodesk.Revit.DB.Structure.Rebar> rebarSets, Dictionary<ElementId, ElementId> singleToOriginal)
         {
@@ -160,6 +161,7 @@ namespace Jalranix.ZALRERIO.FilterElements
                 {
                     var assembly = item.getAssembly();
                     var createdRebars = new List<Autodesk.Revit.DB.Structure.Rebar>();
+                    var allCreated = true;
                     for (int i = 0; i < item.NumberOfBarPositions; i++)
                     {
                         if (item.DoesBarExistAtPosition(i))
@@ -179,8 +181,8 @@ namespace Jalranix.ZALRERIO.FilterElements
 
                             var outputFree = Autodesk.Revit.DB.Structure.Rebar.CreateFreeForm(doc, barType, item.getHost(), new List<IList<Curve>>() { boundaryCurves }, RebarStyle.Standard);
                             var rebarCreated = outputFree.Rebar;
-                            // Bars that fail free-form validation are not mapped or returned, yet
-                            // the source set is still deleted below.
+                            // A bar that fails free-form validation leaves its whole set
+                            // unconverted (see below).
                             if (outputFree.Error == RebarFreeFormValidationResult.Success)
                             {
                                 createdRebars.Add(rebarCreated); 
@@ -188,7 +190,20 @@ namespace Jalranix.ZALRERIO.FilterElements
                                 // the caller should pass a fresh or disjoint map.
                                 singleToOriginal.Add(rebarCreated.Id, item.Id);
                             }
+                            else allCreated = false;
                         }
+                    }
+
+                    // A set with a bar that could not be made is kept and handed on as it is, mapped
+                    // to itself like a single bar, and the bars made from it are removed again: the
+                    // sheet's layout check then refuses it, so none of its bars is lost.
+                    if (!allCreated)
+                    {
+                        createdRebars.ForEach(rebar => singleToOriginal.Remove(rebar.Id));
+                        doc.Delete(createdRebars.Select(rebar => rebar.Id).ToList());
+                        singleToOriginal.Add(item.Id, item.Id);
+                        rebarResult.Add(item);
+                        continue;
                     }
 
                     idsToDelete.Add(item.Id);
