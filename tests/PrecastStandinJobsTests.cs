@@ -195,6 +195,47 @@ namespace Tests
         }
 
         [Fact]
+        public void PlaceOnLineOnTheMiddlePanelOfADoubleWallKeepsEveryProductionNumberUnique()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("standin-double-wall.json", 30);
+            using (var t = new Transaction(document, "Settings"))
+            {
+                t.Start();
+                ItConfig.getSplittingNode(document, ProductType.DoubleWall, "MaxWallLength").value = 12.0.toStringCfg();
+                t.Commit();
+            }
+            var shown = new List<string>();
+            Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdSplit(), session, document, shown));
+            List<AssemblyInstance> assemblies = document.Elements.OfType<AssemblyInstance>().ToList();
+            Assert.Equal(3, assemblies.Count);
+            Assert.All(assemblies, a => Assert.Equal(ProductType.DoubleWall, a.productType()));
+
+            // A line on the outer face from the gap before the middle panel to the gap after it.
+            ElementId line;
+            using (var t = new Transaction(document, "Line"))
+            {
+                t.Start();
+                double y = -0.32808398950131235;
+                SketchPlane plane = SketchPlane.Create(document, Plane.CreateByNormalAndOrigin(new XYZ(0, -1, 0), new XYZ(0, y, 0)));
+                line = document.Create.NewModelCurve(Line.CreateBound(new XYZ(12.03, y, 3), new XYZ(24.1, y, 3)), plane).Id;
+                t.Commit();
+            }
+            document.SelectedIds.Clear();
+            document.SelectedIds.Add(line);
+            MivoVel.CmdResult result = RunAfterTheCheck(new CmdPlaceOnLine(), session, document, shown, f =>
+            {
+                ((System.Windows.Forms.ComboBox)f.Controls.Find("cboFamily", true).Single()).SelectedItem = "Wall connector";
+                Click(f, "cmdOk");
+            });
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + string.Join("; ", shown));
+
+            // Only the middle panel's assembly changed and was numbered again, among the walls'
+            // numbers: no two assemblies share a production number.
+            Assert.Equal(3, assemblies.Select(a => a.prodNo()).Distinct().Count());
+        }
+
+        [Fact]
         public void SwapOfTheFirstAndLastPanelOfAWallSwapsTheirWidthsAndRebuildsTheirAssembliesWithLifters()
         {
             Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());

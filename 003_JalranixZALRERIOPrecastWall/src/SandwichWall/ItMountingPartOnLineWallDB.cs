@@ -5,10 +5,10 @@ namespace Jalranix.ZALRERIO.PrecastWall.SandwichWall;
 public class ItMountingPartOnLineWallDB : ItMountingPartOnLineWall
 {
     /// <summary>
-    /// Mounting parts on a line wall use the BeamToWall product type.
+    /// Mounting parts on a double wall use the double-wall product type.
     /// </summary>
     public ItMountingPartOnLineWallDB()
     {
-        m_productType = ProductType.BeamToWall;
+        m_productType = ProductType.DoubleWall;
     }
 }
