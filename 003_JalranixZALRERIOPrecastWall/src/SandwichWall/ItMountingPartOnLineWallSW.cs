@@ -5,10 +5,10 @@ namespace Jalranix.ZALRERIO.PrecastWall.SandwichWall;
 public class ItMountingPartOnLineWallSW : ItMountingPartOnLineWall
 {
     /// <summary>
-    /// This variant uses the BeamToColumn product type.
+    /// This variant uses the sandwich-wall product type.
     /// </summary>
     public ItMountingPartOnLineWallSW()
     {
-        m_productType = ProductType.BeamToColumn;
+        m_productType = ProductType.SandwichWall;
     }
 }
