@@ -255,10 +255,9 @@ namespace Jalranix.ZALRERIO.PrecastWall
                         // the same point is never placed twice on a part.
                         if (!precastPoints.Contains(point))
                         {
-                            // Once one placement fails, bRes stays false and, through
-                            // short-circuiting, placeIt is no longer called for the remaining
-                            // points on this part.
-                            bRes = bRes && placeIt(part, point, viewSideNormal, stillInvalid);
+                            // placeIt runs for every point; once one placement fails, bRes
+                            // stays false while the remaining points are still placed.
+                            bRes = placeIt(part, point, viewSideNormal, stillInvalid) && bRes;
                             precastPoints.Add(point);
                         }
                     }
