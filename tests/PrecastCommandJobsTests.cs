@@ -92,6 +92,40 @@ namespace Tests
             ItSlabHC slab = document.GetElement(new ElementId(40L)).load<ItSlabHC>();
             Assert.Equal("Hollow core slab", slab.slabTypeName);
         }
+
+        [Fact]
+        public void HollowCoreElementIsCheckedAgainstTheWidthOfItsOwnSlabsType()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("hc-two-types.json");
+            // Each floor split with the hollow-core type set before it: F1 with HC 200 (1.2 m), F2 with HC 100 (0.6 m).
+            foreach (var (floor, type) in new[] { (40L, "HC 200"), (41L, "HC 100") })
+            {
+                using (var t = new Transaction(document, "Settings"))
+                {
+                    t.Start();
+                    ItCfgNode hc = ItConfig.getSplittingNode(document, ProductType.ProductType_PrecastElementHollowcoreSlab, "HCSlabFamily");
+                    hc["FamilyName"].value = "Hollow core slab";
+                    hc["FamilyType"].value = type;
+                    t.Commit();
+                }
+                document.SelectedIds.Clear();
+                document.SelectedIds.Add(new ElementId(floor));
+                var shown = new List<string>();
+                using (Answer<Autodesk.Precast.UI.Slab.DlgSlabProperties>(dialog =>
+                {
+                    Field<Autodesk.Precast.UI.Slab.UserControlSplitType>(dialog, "userControlSplitType1").IndexSelected = 0;
+                    Field<Button>(dialog, "cmdOk").PerformClick();
+                }))
+                using (CloseUnexpected(shown, typeof(Autodesk.Precast.UI.Slab.DlgSlabProperties)))
+                    Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdSplit(), session, document, out string message));
+            }
+
+            // An element of F1, as wide as its type, is neither too wide nor of a width outside the type's.
+            Part element = PartUtils.GetAssociatedParts(document, new ElementId(40L), false, true).Select(document.GetElement).Cast<Part>().First();
+            ValidityResult validity = element.load<ItSlabElementHC>().checkValidity(element, false);
+            Assert.Equal(ValidityResult.Valid, validity & (ValidityResult.NON_PRODUCIBLE | ValidityResult.INVALID_VALUE));
+        }
     
 
         [Fact]

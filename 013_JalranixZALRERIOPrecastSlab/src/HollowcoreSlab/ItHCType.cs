@@ -42,8 +42,8 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
         [DataMember]
         public SortedSet<ItHCHoleData> holes { get; private set; } = new SortedSet<ItHCHoleData>();
         /// <summary>
-        /// Set by CreateInstance. ItSlabElementHC.checkValidity reads it, so it must be created for
-        /// the right slab first.
+        /// Set by CreateInstance. The split and update steps read it, so it must be created for the
+        /// right slab first.
         /// </summary>
         public static ItHCType Instance { get; private set; }
 

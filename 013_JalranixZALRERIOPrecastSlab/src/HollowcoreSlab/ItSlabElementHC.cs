@@ -35,8 +35,8 @@ namespace Jalranix.ZALRERIO.PrecastSlab.HollowcoreSlab
             double precastUnitL = l_BoundBlock.maxPoint.y - l_BoundBlock.minPoint.y;
 
             // Yes. Currently there are no hollowcore slabs without proper slab type.
-            ItHCType HCTy = ItHCType.Instance;
-            // Depends on ItHCType.Instance having been created earlier for this slab type.
+            // The type is built from this slab's own data (and becomes ItHCType.Instance).
+            ItHCType HCTy = slabExt.isNull() ? null : ItHCType.CreateInstance(floor);
             if (HCTy.isNull())
             {
                 return ValidityResult.INVALID_ELEMENTTYPE;
