@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -6,6 +7,7 @@ using Autodesk.Precast.UI;
 using Autodesk.Precast.UI.CNC;
 using Autodesk.Precast.UI.Config;
 using Autodesk.Revit.DB;
+using Jalranix.ZALRERIO.Config;
 using Xunit;
 
 namespace Tests
@@ -35,6 +37,33 @@ namespace Tests
             finally
             {
                 splash.Hide();
+            }
+        }
+
+        [Fact]
+        public void DimensioningPageTakesAFamilyOnARowThatNeverGotAnEntry()
+        {
+            using (var form = new Form())
+            {
+                var page = new ItUserControlBuiltInPartsDimensioning();
+                form.Controls.Add(page);
+                // An empty dimensioning node: its one entry belongs to the first row.
+                page.initDialog(OpenWalls(), new ItCfgNode(new System.Xml.XmlDocument().CreateElement("Dimensioning")));
+                form.Show();
+                var grid = Find<DataGridView>(page, "dataGridDimensioning");
+                // Two rows with only a description typed, then one with a category chosen: the
+                // last two get no entry.
+                grid.Rows.Add();
+                grid.Rows.Add();
+                int row = grid.Rows.Add();
+                grid.Rows[row].Cells[0].Value = ((List<Jalranix.ZALRERIO.UserInterface.ItCategoryComboBoxData>)((DataGridViewComboBoxColumn)grid.Columns[0]).DataSource)[0].id;
+                Application.DoEvents();
+                // A family picked from the family cell's popup menu.
+                grid.CurrentCell = grid.Rows[row].Cells[1];
+                typeof(ItUserControlBuiltInPartsDimensioning).GetMethod("toolStripDropDownItem_DropDownItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(page, new object[] { new ToolStripMenuItem("Family A"), EventArgs.Empty });
+                Assert.Equal("Family A", grid.Rows[row].Cells[1].Value);
+                form.Close();
             }
         }
 

@@ -29,8 +29,9 @@ namespace Autodesk.Precast.UI.Config
         private readonly int categoryColumn = 0;
 
         /// <summary>
-        /// Holds one entry per grid row at the same index. Saving, the Backspace handling, the menu
-        /// clicks and row deletion all index it by row.
+        /// Holds one entry per grid row at the same index, except that the last rows may have none
+        /// yet (a row where only a description was typed, and the rows after it). Saving, the
+        /// Backspace handling, the menu clicks and row deletion all index it by row.
         /// </summary>
         private List<ItCategoryComboBoxData> data;
 
@@ -245,6 +246,9 @@ namespace Autodesk.Precast.UI.Config
             // The sender is the clicked menu item, and ToString returns its text.
             string newValue = sender.ToString();
             c.Value = newValue;
+            // A row that never got a data entry only shows the value, as saving leaves it out.
+            if (c.RowIndex >= data.Count)
+                return;
             if (c.ColumnIndex == familyColumn)
             {
                 data.ElementAt(c.RowIndex).familyName = newValue;
