@@ -41,7 +41,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DimensioningPageTakesAFamilyOnARowThatNeverGotAnEntry()
+        public void DimensioningPageTakesAFamilyAndADeleteOnARowThatNeverGotAnEntry()
         {
             using (var form = new Form())
             {
@@ -63,6 +63,10 @@ namespace Tests
                 typeof(ItUserControlBuiltInPartsDimensioning).GetMethod("toolStripDropDownItem_DropDownItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(page, new object[] { new ToolStripMenuItem("Family A"), EventArgs.Empty });
                 Assert.Equal("Family A", grid.Rows[row].Cells[1].Value);
+                // The row deleted as the Delete key deletes it: the grid tells the page first.
+                typeof(DataGridView).GetMethod("OnUserDeletingRow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewRowCancelEventArgs(grid.Rows[row]) });
+                grid.Rows.RemoveAt(row);
                 form.Close();
             }
         }

@@ -325,8 +325,10 @@ namespace Autodesk.Precast.UI.Config
 
         private void dataGridDimensioning_UserDeletingRow(object sender, DataGridViewRowCancelEventArgs e)
         {
-            // Keeps data aligned with the grid rows after a user deletes a row.
-            data.RemoveAt(e.Row.Index);
+            // Keeps data aligned with the grid rows after a user deletes a row. A row past the end
+            // of data never got an entry, so there is none to remove.
+            if (e.Row.Index < data.Count)
+                data.RemoveAt(e.Row.Index);
         }
     }
 }
