@@ -43,7 +43,7 @@ namespace Tests
                 Assert.Equal(EventConstants.dataChanged, changed[0]);
                 Assert.Equal(true, changed[3]);
                 JArray items = JArray.Parse((string)changed[1]);
-                Assert.Equal(new[] { "FloorPlan", "Level 1", "Level 2", "Section", "Section 1", "ThreeD", "{3D}" }, items.Select(i => (string)i["title"]));
+                Assert.Equal(new[] { "Views (all)", "FloorPlan", "Level 1", "Level 2", "Section", "Section 1", "ThreeD", "{3D}" }, items.Select(i => (string)i["title"]));
                 JToken level1 = items.Single(i => (string)i["title"] == "Level 1");
                 Assert.Equal((int)items.Single(i => (string)i["title"] == "FloorPlan")["id"], (int)level1["data"]);
                 Assert.Equal((int)ViewType.FloorPlan, (int)level1["typeForImage"]);

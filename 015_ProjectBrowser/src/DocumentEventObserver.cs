@@ -63,7 +63,7 @@ namespace ProjectBrowser
             List<TreeItemData> allItemData = new List<TreeItemData>();
 
             // serialize the list of all items to the string
-            for (Int32 index = 1; index < items.Count; index++)
+            for (Int32 index = 0; index < items.Count; index++)
             {
                 TreeItemData treeItem = new TreeItemData();
                 treeItem.TreeItemTitle = items[index].GetName();
