@@ -59,6 +59,13 @@ namespace Tests
             var bisector = copy.getBisector();
             Assert.True(bisector.normal.isParallelTo(new ItGeVector3d(4, 0, 3)));
             Assert.True(bisector.isOn(new ItGePoint3d(2, 1, 1.5)));
+
+            // The perpendicular from a point to a curve hands back the foot's parameter on it.
+            var curve = new ItGeLineSeg3d(new ItGePoint3d(0, 0, 0), new ItGePoint3d(4, 0, 0));
+            seg.set(curve, new ItGePoint3d(1, 2, 0), out double param, out bool success);
+            Assert.True(success);
+            Assert.Equal(0.25, param, 9);
+            Assert.True(seg.startPoint.isEqualTo(new ItGePoint3d(1, 0, 0)));
         }
 
         [Fact]

@@ -318,7 +318,7 @@ namespace Jalranix.ZALRERIO.Geometry
 			return this;
 		}
 
-		public ItGeLineSeg3d set(ItGeCurve3d curve, ItGePoint3d point, double param, out bool success)
+		public ItGeLineSeg3d set(ItGeCurve3d curve, ItGePoint3d point, out double param, out bool success)
 		{
 			if(!curve.Ok)
 				throw new System.ArgumentNullException("curve", "Source Point is not initialized");
