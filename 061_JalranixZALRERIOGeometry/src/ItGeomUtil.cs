@@ -588,11 +588,12 @@ namespace Jalranix.ZALRERIO.Geometry
         }
 
         /// <summary>
-        /// check whether the two given vectors have the same direction or two exact opposite directions.
+        /// check whether the two given vectors point roughly the same way, i.e. make an acute angle.
         /// </summary>
         /// <param name="vec1">vector 1.</param>
         /// <param name="vec2">vector 2.</param>
-        /// <returns>true, if the given vectors have equal/opposite direction, otherwise false</returns>
+        /// <returns>true, if the angle between the vectors is acute (equal directions included); false
+        /// if it is right or obtuse (opposite directions included)</returns>
         public static bool VectorsHaveApproxSameDirection(ItGeVector3d vec1, ItGeVector3d vec2)
         {
             // since the following algorithm checks which point lies more along vec2 from common point 0,0,0
@@ -614,7 +615,7 @@ namespace Jalranix.ZALRERIO.Geometry
             orgVector.Sort(GeometryComparer.cmpPoint3dOnVector(vec2));
 
             // calculate the distance from the last point (point with greatest distance along vec2)
-            // if this distance is very small, then vec1 and vec2 are equal/opposite
+            // if this distance is very small, p2 lies further along vec2, so vec1 points the same way
             ItGePoint3d np = orgVector.Last();
             double dist = np.distanceTo(p2);
             // Any nonzero distance, within the Ne tolerance, means the origin sorted last, so the
