@@ -81,5 +81,28 @@ namespace Tests
             Assert.EndsWith("JCheck_Failed", File.ReadAllText(name + ".txt").Trim());
         }
 
+        [Fact]
+        public void TripleGussetFillerStartsAtTheDiagonalsFarthestFlangeEdge()
+        {
+            // A vertical column and a level diagonal skewed 10 degrees in plan off the column's
+            // flange normal: the diagonal's flange edge on the skew side (kTopFlangeMin) reaches
+            // farthest along it to the face plane 10 mm inside the column's flange face.
+            double a = 10 * Math.PI / 180;
+            var joint = new StressModuleJoint { JointName = "J1" };
+            joint.InputObjects.Add(new Beam(P(0, 0, -3000), P(0, 0, 3000), W410(), 345));
+            joint.InputObjects.Add(new Beam(P(0, 0, 0), P(6000 * Math.Cos(a), 6000 * Math.Sin(a), 0), W410(), 345));
+            var module = new TripleGussetDesign { Joint = joint };
+            Type dataType = typeof(TripleGussetDesign).GetNestedType("JointFillerData", System.Reflection.BindingFlags.NonPublic);
+            object data = Activator.CreateInstance(dataType);
+            dataType.GetField("dDist2Diag1").SetValue(data, 10.0);
+            object[] args = { data, new RectangularBoltPattern(DesignSystem.Metric, 2, 1, 20, 0), 1, null, null, null, null, null, null };
+            typeof(TripleGussetDesign).GetMethod("GetParametersDiagonal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(module, args);
+            // Filler shape 0 keeps the width point on the governing flange edge's projection.
+            var ptWidth = (IPoint3d)args[7];
+            Assert.Equal(193.5, ptWidth.x, 6);
+            Assert.Equal(89 / Math.Cos(a) + 193.5 * Math.Tan(a), ptWidth.y, 6);
+            Assert.Equal(203.5, ptWidth.z, 6);
+        }
+
     }
 }

@@ -90,7 +90,7 @@ namespace NAJointDesign
             columnFacePlPlusOffset.CreateFromPointAndNormal(objBeam1.PhysicalCSMid.Origin, vPlaneNormal);
             STEELAUTOMATIONLib.IVector3d vTmp;
             STEELAUTOMATIONLib.IPoint3d ptFlangeMin, ptFlangeMax, ptWebMin, ptWebMax;
-            objBeam2.getRefAxisWCS(STEELAUTOMATIONLib.eProfRefAxis.kTopFlangeCenter, out ptFlangeMin, out vTmp);
+            objBeam2.getRefAxisWCS(STEELAUTOMATIONLib.eProfRefAxis.kTopFlangeMin, out ptFlangeMin, out vTmp);
             objBeam2.getRefAxisWCS(STEELAUTOMATIONLib.eProfRefAxis.kTopFlangeMax, out ptFlangeMax, out vTmp);
             objBeam2.getRefAxisWCS(STEELAUTOMATIONLib.eProfRefAxis.kWebMin, out ptWebMin, out vTmp);
             objBeam2.getRefAxisWCS(STEELAUTOMATIONLib.eProfRefAxis.kWebMax, out ptWebMax, out vTmp);

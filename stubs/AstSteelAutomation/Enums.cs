@@ -18,12 +18,12 @@ namespace AstSTEELAUTOMATIONLib
         // names the joint-design modules use for the same axes
         kAxisYY = kCenter, kAxisConnection = kCenter, eRefAxis_x = kCenter, PROF_MESH = kCenter, kProfRefAxis_WebMid = kCenter,
         eProfWeldLineRef = kCenter,
-        ProfRefAxisTopMiddle = kTopMiddle, kTopFlangeCenter = kTopMiddle, kTopFlangeMax = kTopMiddle, eProfJalranix_TopRef = kTopMiddle,
+        ProfRefAxisTopMiddle = kTopMiddle, eProfJalranix_TopRef = kTopMiddle,
         ePROF_HFlangeReference = kTopMiddle, eProfOutSteelEdge = kTopMiddle,
         ePROF_RefAxisUpperL = kTopLeft, ePROF_RefAxisStartUL = kTopLeft,
         ePROF_RefAxisUpperR = kTopRight, ePROF_RefAxisStartUR = kTopRight, eProfOutFlangeSteelEdge = kTopRight,
         ePROF_RefAxisStartLL = kBottomLeft, ePROF_RefAxisStartLR = kBottomRight,
-        kWebMax = kWebRight, kWebMin = kWebLeft, eProfInsideFlangeEdge = kTopFlangeInside,
+        kWebMax = kWebRight, kWebMin = kWebLeft, kTopFlangeMax = kTopRight, kTopFlangeMin = kTopLeft, eProfInsideFlangeEdge = kTopFlangeInside,
     }
 
     public enum eFeatureType
