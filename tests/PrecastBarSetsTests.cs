@@ -142,6 +142,20 @@ namespace Tests
             }
         }
 
+        /// <summary>Adds to the assembly a set of bars along the panel (along X, 0.1 m in from its ends), from the given height up, in metres; the assembly's id.</summary>
+        private static ElementId AddSetAlong(Document document, Part panel, AssemblyInstance assembly, double from, int count, double apart)
+        {
+            using (var t = new Transaction(document, "Bar set"))
+            {
+                t.Start();
+                BoundingBoxXYZ box = panel.get_BoundingBox(null);
+                double y = (box.Min.Y + box.Max.Y) / 2, m = 1.0.MeterToFeet();
+                assembly.AddMemberIds(new List<ElementId> { BarSet(document, panel, new XYZ(box.Min.X + 0.1 * m, y, from * m), new XYZ(box.Max.X - 0.1 * m, y, from * m), XYZ.BasisZ, count, apart * m).Id });
+                t.Commit();
+            }
+            return assembly.Id;
+        }
+
         [Fact]
         public void ConvertRebarWithASheetTypeOfNoValuesYetHoldsTheWiresToTheBuiltInWireLengths()
         {
@@ -176,15 +190,7 @@ namespace Tests
             // and 2 bars along it at 0.5 m and 0.95 m that would make a sheet with the uprights without them.
             Part panel = panels.OrderBy(p => p.get_BoundingBox(null).Min.X).First();
             var assembly = (AssemblyInstance)document.GetElement(SetsInAnAssembly(document, panel, 7, 0.45));
-            using (var t = new Transaction(document, "Bar set"))
-            {
-                t.Start();
-                BoundingBoxXYZ box = panel.get_BoundingBox(null);
-                double y = (box.Min.Y + box.Max.Y) / 2, m = 1.0.MeterToFeet();
-                assembly.AddMemberIds(new List<ElementId> { BarSet(document, panel, new XYZ(box.Min.X + 0.1 * m, y, 0.5 * m), new XYZ(box.Max.X - 0.1 * m, y, 0.5 * m), XYZ.BasisZ, 2, 0.45 * m).Id });
-                t.Commit();
-            }
-            document.SelectedIds.Add(assembly.Id);
+            document.SelectedIds.Add(AddSetAlong(document, panel, assembly, 0.5, 2, 0.45));
 
             var shown = new List<string>();
             using (CloseUnexpected(shown))
@@ -200,16 +206,7 @@ namespace Tests
             var (session, document, panels) = Split("barsets-walls.json", false, 10.0, 31);
             // A set of 5 bars along the first panel of the 5 m wall, 150 mm apart from 0.3 m up, in the panel's assembly.
             Part panel = panels.OrderBy(p => p.get_BoundingBox(null).Min.X).First();
-            var assembly = (AssemblyInstance)document.GetElement(panel.AssemblyInstanceId);
-            using (var t = new Transaction(document, "Bar set"))
-            {
-                t.Start();
-                BoundingBoxXYZ box = panel.get_BoundingBox(null);
-                double y = (box.Min.Y + box.Max.Y) / 2, m = 1.0.MeterToFeet();
-                assembly.AddMemberIds(new List<ElementId> { BarSet(document, panel, new XYZ(box.Min.X + 0.1 * m, y, 0.3 * m), new XYZ(box.Max.X - 0.1 * m, y, 0.3 * m), XYZ.BasisZ, 5, 0.15 * m).Id });
-                t.Commit();
-            }
-            document.SelectedIds.Add(assembly.Id);
+            document.SelectedIds.Add(AddSetAlong(document, panel, (AssemblyInstance)document.GetElement(panel.AssemblyInstanceId), 0.3, 5, 0.15));
 
             var dir = new System.IO.DirectoryInfo(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cam-" + Guid.NewGuid().ToString("N")));
             using (new RecentlyUsed())

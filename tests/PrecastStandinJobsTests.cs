@@ -155,27 +155,8 @@ namespace Tests
                 .OrderBy(p => p.get_BoundingBox(null).Min.X).ToList();
             Assert.Equal(3, panels.Count);
 
-            // Two lines drawn on the wall's outer face, across the three panels, selected.
-            var lines = new List<ElementId>();
-            using (var t = new Transaction(document, "Lines"))
-            {
-                t.Start();
-                double y = -0.32808398950131235;
-                SketchPlane plane = SketchPlane.Create(document, Plane.CreateByNormalAndOrigin(new XYZ(0, -1, 0), new XYZ(0, y, 0)));
-                foreach (double z in new[] { 3.0, 6.5 })
-                    lines.Add(document.Create.NewModelCurve(Line.CreateBound(new XYZ(-1, y, z), new XYZ(34, y, z)), plane).Id);
-                t.Commit();
-            }
-            document.SelectedIds.Clear();
-            document.SelectedIds.AddRange(lines);
-
-            // The family type dialog: the wall connector, OK.
-            MivoVel.CmdResult result = RunAfterTheCheck(new CmdPlaceOnLine(), session, document, shown, f =>
-            {
-                ((System.Windows.Forms.ComboBox)f.Controls.Find("cboFamily", true).Single()).SelectedItem = "Wall connector";
-                Click(f, "cmdOk");
-            });
-            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + string.Join("; ", shown));
+            // Two lines drawn on the wall's outer face, across the three panels.
+            List<ElementId> lines = PlaceWallConnectorsOnLines(session, document, shown, (-1, 34, 3.0), (-1, 34, 6.5));
 
             // Each line enters each panel at one joint from either end: a connector on each side of
             // each panel, on each line, in the assembly of the panel it is on; the lines are used up.
@@ -192,6 +173,30 @@ namespace Tests
             // The changed assemblies keep their position numbers (in their types' names), one each.
             List<string> numbers = panels.Select(p => document.GetElement(document.GetElement(p.AssemblyInstanceId).GetTypeId()).Name).ToList();
             Assert.Equal(new[] { "001", "002", "003" }, numbers.Select(n => n.Substring(n.Length - 3)).OrderBy(n => n));
+        }
+
+        /// <summary>Draws the lines (along X, in feet) on the wall's outer face, selects them and places wall connectors on them, as the family type dialog's OK does; the lines' ids.</summary>
+        private static List<ElementId> PlaceWallConnectorsOnLines(ExampleHost.Session session, Document document, List<string> shown, params (double from, double to, double z)[] along)
+        {
+            var lines = new List<ElementId>();
+            using (var t = new Transaction(document, "Lines"))
+            {
+                t.Start();
+                double y = -0.32808398950131235;
+                SketchPlane plane = SketchPlane.Create(document, Plane.CreateByNormalAndOrigin(new XYZ(0, -1, 0), new XYZ(0, y, 0)));
+                foreach (var (from, to, z) in along)
+                    lines.Add(document.Create.NewModelCurve(Line.CreateBound(new XYZ(from, y, z), new XYZ(to, y, z)), plane).Id);
+                t.Commit();
+            }
+            document.SelectedIds.Clear();
+            document.SelectedIds.AddRange(lines);
+            MivoVel.CmdResult result = RunAfterTheCheck(new CmdPlaceOnLine(), session, document, shown, f =>
+            {
+                ((System.Windows.Forms.ComboBox)f.Controls.Find("cboFamily", true).Single()).SelectedItem = "Wall connector";
+                Click(f, "cmdOk");
+            });
+            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + string.Join("; ", shown));
+            return lines;
         }
 
         [Fact]
@@ -212,23 +217,7 @@ namespace Tests
             Assert.All(assemblies, a => Assert.Equal(ProductType.DoubleWall, a.productType()));
 
             // A line on the outer face from the gap before the middle panel to the gap after it.
-            ElementId line;
-            using (var t = new Transaction(document, "Line"))
-            {
-                t.Start();
-                double y = -0.32808398950131235;
-                SketchPlane plane = SketchPlane.Create(document, Plane.CreateByNormalAndOrigin(new XYZ(0, -1, 0), new XYZ(0, y, 0)));
-                line = document.Create.NewModelCurve(Line.CreateBound(new XYZ(12.03, y, 3), new XYZ(24.1, y, 3)), plane).Id;
-                t.Commit();
-            }
-            document.SelectedIds.Clear();
-            document.SelectedIds.Add(line);
-            MivoVel.CmdResult result = RunAfterTheCheck(new CmdPlaceOnLine(), session, document, shown, f =>
-            {
-                ((System.Windows.Forms.ComboBox)f.Controls.Find("cboFamily", true).Single()).SelectedItem = "Wall connector";
-                Click(f, "cmdOk");
-            });
-            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + string.Join("; ", shown));
+            PlaceWallConnectorsOnLines(session, document, shown, (12.03, 24.1, 3));
 
             // Only the middle panel's assembly changed and was numbered again, among the walls'
             // numbers: no two assemblies share a production number.

@@ -198,6 +198,17 @@ namespace Tests
             Assert.Equal(90.0 * 1000 / (4448.2216152605 * 0.3048), imperial.Points[1].V, 6);
         }
 
+        /// <summary>A metric package of reactions at bar and surface nodes, with its domains.</summary>
+        private static ResultsPackageBuilder ReactionsPackage(Document doc, Guid guid)
+        {
+            ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Reactions", UnitsSystem.Metric, ResultsPackageTypes.All, "");
+            foreach (string domain in new[] { "X", "Y", "Z", "XN", "YN", "ZN" })
+                builder.AddMeasurement(domain, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+            builder.AddMeasurement("ReactionFz", MeasurementResultType.VectorBar, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
+            builder.AddMeasurement("ReactionFZ", MeasurementResultType.VectorSurface, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
+            return builder;
+        }
+
         // Reactions alone, all of one sign: the extremes start from the reactions, not from 0.
         [Fact]
         public void ExtremesOfReactionsAloneStartFromTheirOwnValues()
@@ -207,11 +218,7 @@ namespace Tests
             using (var t = new Transaction(doc, "Store reactions"))
             {
                 t.Start();
-                ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Reactions", UnitsSystem.Metric, ResultsPackageTypes.All, "");
-                foreach (string domain in new[] { "X", "Y", "Z", "XN", "YN", "ZN" })
-                    builder.AddMeasurement(domain, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
-                builder.AddMeasurement("ReactionFz", MeasurementResultType.VectorBar, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
-                builder.AddMeasurement("ReactionFZ", MeasurementResultType.VectorSurface, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
+                ResultsPackageBuilder builder = ReactionsPackage(doc, guid);
                 builder.SetBarResult(Beam, Dead, DomainResultType.X, new[] { 0.0, 6.0 });
                 builder.SetBarResults(Beam, Dead, new BarResultsInNodes(new[] { new BarNodeResults(0.0) { ReactionFz = 10.0 }, new BarNodeResults(6.0) { ReactionFz = 20.0 } }));
                 builder.SetSurfaceResult(Slab, Dead, DomainResultType.X, new[] { 0.0, 4.0 });
@@ -246,11 +253,7 @@ namespace Tests
             using (var t = new Transaction(doc, "Store reactions"))
             {
                 t.Start();
-                ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Reactions", UnitsSystem.Metric, ResultsPackageTypes.All, "");
-                foreach (string domain in new[] { "X", "Y", "Z", "XN", "YN", "ZN" })
-                    builder.AddMeasurement(domain, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
-                builder.AddMeasurement("ReactionFz", MeasurementResultType.VectorBar, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
-                builder.AddMeasurement("ReactionFZ", MeasurementResultType.VectorSurface, SpecTypeId.Force, UnitTypeId.Kilonewtons, MeasurementDependencyType.LoadCaseDependent);
+                ResultsPackageBuilder builder = ReactionsPackage(doc, guid);
                 foreach (var (loadCase, f) in new[] { (Dead, 1.0), (Live, 2.0) })
                 {
                     builder.SetBarResults(Beam, loadCase, new BarResultsInNodes(new[] { new BarNodeResults(0.0) { ReactionFz = 10.0 * f }, new BarNodeResults(6.0) { ReactionFz = 20.0 * f } }));
