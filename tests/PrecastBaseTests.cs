@@ -87,6 +87,7 @@ namespace Tests
             Assert.True(start >= 0);
             Assert.True(lines.IndexOf("outer " + marker) > start);
             Assert.True(lines.IndexOf("inner " + marker) > lines.IndexOf("outer " + marker));
+            ItLogging.flush();
         }
 
         [Fact]

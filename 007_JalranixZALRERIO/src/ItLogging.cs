@@ -273,9 +273,9 @@ namespace Jalranix.ZALRERIO
 
     public static void flush()
     {
-      // Throws NullReferenceException if nothing is open, as after any print, which closes the
-      // default log.
-      logger.Flush();
+      // Nothing is open after a print, which closes the default log, so there is nothing to flush.
+      if (logger != null)
+        logger.Flush();
     }
   }
 }
