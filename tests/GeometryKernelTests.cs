@@ -126,6 +126,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ClosestPolylineIsTheNearestInTheList()
+        {
+            // Above the middle square's top edge (segment 2), far from the other two.
+            var row = new List<ItGePolyline2d> { Square(0, 0, 4), Square(10, 0, 4), Square(20, 0, 4) };
+            Assert.True(row.getMinimumDistanceTo(new ItGePoint3d(13, 5, 0), out double dist, out int poly, out int seg));
+            Assert.Equal((1.0, 1, 2), (Math.Round(dist, 9), poly, seg));
+            // Halfway between the first two squares the first one is kept.
+            Assert.True(row.getMinimumDistanceTo(new ItGePoint3d(7, 2, 0), out dist, out poly, out seg));
+            Assert.Equal((3.0, 0, 1), (Math.Round(dist, 9), poly, seg));
+            // A 2d point is local to each polyline: the centre is 2 from the big square's edges, 1 from the small one's.
+            var sizes = new List<ItGePolyline2d> { Square(0, 0, 4), Square(10, 0, 2) };
+            Assert.True(sizes.getMinimumDistanceTo(new ItGePoint2d(0, 0), out dist, out poly, out _));
+            Assert.Equal((1.0, 1), (Math.Round(dist, 9), poly));
+        }
+
+        [Fact]
         public void PolylineBooleansAndOffset()
         {
             ItGePolyline2d a = Square(0, 0, 4), b = Square(2, 2, 4);

@@ -257,9 +257,9 @@ namespace Jalranix.ZALRERIO.Geometry
 		}
 
 		/// <summary>
-		/// Stops at the first polyline whose own call returns true. iClosestPolyIndex is then that
-		/// polyline's position in the list, and the distance and segment index come from it. It
-		/// returns false with index -1 for a null list.
+		/// The smallest distance over all polylines, with the closest polyline's position in the list
+		/// and its closest segment; on equal distances the earlier polyline is kept. It returns false
+		/// with index -1 when no polyline gives a distance, or for a null list.
 		/// </summary>
 		public static bool getMinimumDistanceTo(this List<ItGePolyline2d> arrayPoly, ItGePoint2d pt, out double dMinDist, out int iClosestPolyIndex, out int iClosestSegIndex)
 		{
@@ -268,13 +268,16 @@ namespace Jalranix.ZALRERIO.Geometry
 			iClosestSegIndex = -1;
 			if (arrayPoly == null)
 				return false;
-			foreach (ItGePolyline2d poly in arrayPoly)
+			for (int i = 0; i < arrayPoly.Count; i++)
 			{
-				iClosestPolyIndex++;
-				if (poly.getMinimumDistanceTo(pt, out dMinDist, out iClosestSegIndex))
-					return true;
+				if (arrayPoly[i].getMinimumDistanceTo(pt, out double dist, out int iSeg) && (iClosestPolyIndex < 0 || dist.Lt(dMinDist)))
+				{
+					dMinDist = dist;
+					iClosestPolyIndex = i;
+					iClosestSegIndex = iSeg;
+				}
 			}
-			return false;
+			return iClosestPolyIndex >= 0;
 		}
 
 		public static bool getMinimumDistanceTo(this List<ItGePolyline2d> arrayPoly, ItGePoint3d pt, out double dMinDist, out int iClosestPolyIndex, out int iClosestSegIndex)
@@ -284,13 +287,16 @@ namespace Jalranix.ZALRERIO.Geometry
 			iClosestSegIndex = -1;
 			if (arrayPoly == null)
 				return false;
-			foreach (ItGePolyline2d poly in arrayPoly)
+			for (int i = 0; i < arrayPoly.Count; i++)
 			{
-				iClosestPolyIndex++;
-				if (poly.getMinimumDistanceTo(pt, out dMinDist, out iClosestSegIndex))
-					return true;
+				if (arrayPoly[i].getMinimumDistanceTo(pt, out double dist, out int iSeg) && (iClosestPolyIndex < 0 || dist.Lt(dMinDist)))
+				{
+					dMinDist = dist;
+					iClosestPolyIndex = i;
+					iClosestSegIndex = iSeg;
+				}
 			}
-			return false;
+			return iClosestPolyIndex >= 0;
 		}
 
 		/// <summary>
