@@ -246,6 +246,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AWindowPresetWrittenOverItsEntryIsReadBackFromIt()
+        {
+            var session = new ExampleHost.Session();
+            Document document = Open(session);
+            var defaults = new ItXmlConfig();
+            defaults.newXml(ItConfig._NodePrecast);
+            Assert.True(new ItConfig(document).createConfigData(defaults.rootNode));
+
+            // The first preset (0.1 to 0.2 m) set to 0.5 to 1.5 ft with the first type.
+            ItCfgNode presets = defaults.rootNode[ItConfig.getPathDefReinfTypes(Jalranix.ZALRERIO.Reinforcement.ReinforcementType.OpeningReinf, ProductType.SolidWall)];
+            ItCfgNode first = presets.getNamedChildren(ItConfig._NodeDefReinfType).First();
+            new Jalranix.ZALRERIO.Reinforcement.ItDefReinfType(0.5, 1.5, "cfgSDWOpeningReinforcementType1").writeToConfig(first);
+
+            var read = new Jalranix.ZALRERIO.Reinforcement.ItDefReinfType();
+            read.readFromConfig(first);
+            Assert.Equal((0.5, 1.5, "cfgSDWOpeningReinforcementType1"), (read._from, read.to, read.reinfType));
+            Assert.Empty(first.getNamedChildren(ItConfig._NodeDefReinfType));
+        }
+
+        [Fact]
         public void WindowOpeningTypesOfAWallAreTheDoubleFirstAndTheSingleSecond()
         {
             var session = new ExampleHost.Session();

@@ -57,9 +57,9 @@ namespace Jalranix.ZALRERIO.Reinforcement
 
     public void writeToConfig(ItCfgNode nodeDefReinf)
     {
-      // This writes through the same helper as the list writer, so single entries and list entries
-      // share one layout.
-      ItConfig.addDefaultReinfType(nodeDefReinf, _from, to, reinfType);
+      nodeDefReinf.forcePath(ItConfig._NodetxtcolFrom).value = _from.toStringCfg();
+      nodeDefReinf.forcePath(ItConfig._NodetxtcolTo).value = to.toStringCfg();
+      nodeDefReinf.forcePath(ItConfig._NodeReinfType).value = reinfType;
     }
   }
 
