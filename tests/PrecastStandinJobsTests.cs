@@ -175,8 +175,30 @@ namespace Tests
             Assert.Equal(new[] { "001", "002", "003" }, numbers.Select(n => n.Substring(n.Length - 3)).OrderBy(n => n));
         }
 
+        [Fact]
+        public void PlaceOnLineWithAConnectorThatCannotBePlacedOnAFaceFailsAndKeepsTheLines()
+        {
+            Assert.True(Jalranix.ZALRERIO.License.TimeBomb.hasExploded());
+            var (session, document) = Open("standin-b-walls.json", 30);
+            SplitSettings(document);
+            var shown = new List<string>();
+            Assert.Equal(MivoVel.CmdResult.Succeeded, RunAfterTheCheck(new CmdSplit(), session, document, shown));
+            // The wall connector's family is not work-plane-based: no instance of it is placed on a face.
+            ((Family)document.GetElement(new ElementId(70L))).FamilyPlacementType = FamilyPlacementType.OneLevelBased;
+
+            List<ElementId> lines = PlaceWallConnectorsOnLines(session, document, shown, MivoVel.CmdResult.Failed, (-1, 34, 3.0));
+
+            // Nothing is placed and the line stays for another try.
+            Assert.DoesNotContain(document.Elements.OfType<FamilyInstance>(), f => f.Symbol?.Name == "WC 100");
+            Assert.All(lines, id => Assert.NotNull(document.GetElement(id)));
+        }
+
         /// <summary>Draws the lines (along X, in feet) on the wall's outer face, selects them and places wall connectors on them, as the family type dialog's OK does; the lines' ids.</summary>
-        private static List<ElementId> PlaceWallConnectorsOnLines(ExampleHost.Session session, Document document, List<string> shown, params (double from, double to, double z)[] along)
+        private static List<ElementId> PlaceWallConnectorsOnLines(ExampleHost.Session session, Document document, List<string> shown, params (double from, double to, double z)[] along) =>
+            PlaceWallConnectorsOnLines(session, document, shown, MivoVel.CmdResult.Succeeded, along);
+
+        /// <summary>As above, the command giving the expected result.</summary>
+        private static List<ElementId> PlaceWallConnectorsOnLines(ExampleHost.Session session, Document document, List<string> shown, MivoVel.CmdResult expected, params (double from, double to, double z)[] along)
         {
             var lines = new List<ElementId>();
             using (var t = new Transaction(document, "Lines"))
@@ -195,7 +217,7 @@ namespace Tests
                 ((System.Windows.Forms.ComboBox)f.Controls.Find("cboFamily", true).Single()).SelectedItem = "Wall connector";
                 Click(f, "cmdOk");
             });
-            Assert.True(result == MivoVel.CmdResult.Succeeded, result + ": " + string.Join("; ", shown));
+            Assert.True(result == expected, result + ": " + string.Join("; ", shown));
             return lines;
         }
 

@@ -40,8 +40,8 @@ namespace Jalranix.ZALRERIO
 
         /// <summary>
         /// Runs three separate transactions: placement, assembly membership, then position numbers.
-        /// A failure while placing rolls back every instance, yet the later steps still run over
-        /// instances already queued.
+        /// A failure while placing rolls back every instance and ends here with a failure, so the
+        /// later steps do not run.
         /// </summary>
         public virtual Result Create(FamilySymbol symbol)
         {
@@ -67,6 +67,7 @@ namespace Jalranix.ZALRERIO
                 catch (Exception e)
                 {
                     trans.rollback(e.Message);
+                    return Result.ResultFamilyLoadError;
                 }
             }
 
