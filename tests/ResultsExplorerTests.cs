@@ -224,6 +224,40 @@ namespace Tests
             Assert.Equal(SdxData.Units[(int)SdxData.EMeasure.I_UT_ROTATION], rotation);
         }
 
+        [Fact]
+        public void ACachedViewHoldingAResultWithoutAUnitIsReadBack()
+        {
+            var (session, doc) = ResultsTests.Open();
+            ResultsPackage package = StorePackage(doc, builder =>
+            {
+                builder.AddMeasurement("Utilization", MeasurementResultType.Bar, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                foreach (ElementId loadCase in new[] { ResultsTests.Dead, ResultsTests.Live })
+                {
+                    builder.SetBarResult(ResultsTests.Beam, loadCase, DomainResultType.X, new[] { 0.0, 6.0 });
+                    builder.SetBarResult(ResultsTests.Beam, loadCase, "Utilization", new[] { 0.2, 0.9 });
+                }
+            });
+            var project = new ResultsExplorer.Dialog.DialogDataProject
+            {
+                Id = "Frame project",
+                DataModel = new Dictionary<string, string> { ["Frame"] = "Frame" },
+                DataAnalysis = new Dictionary<string, Dictionary<Guid, string>> { ["Frame"] = new Dictionary<Guid, string> { [package.GUID] = "Linear static" } },
+            };
+            using (var explorer = new Explorer { RevitDocument = doc })
+            {
+                // The arbitrary result's measure lists one unit without a name, so its row shows no unit.
+                Assert.True(explorer.OpenView(project, out var view));
+                var utilization = Flatten(view.Result.Single()).Single(r => r.IsPhysical);
+                Assert.Equal("", utilization.Unit);
+
+                // Opening the explorer again on the view reads the view kept for it.
+                ResultsExplorer.Explorer.ResultsExplorerClass.DataCache_UpdateView(project.Id, "Plan", view);
+                Assert.True(explorer.ReadCachedView(project, "Plan", out var read));
+                Assert.Equal(view.SelectedLoadCaseId, read.SelectedLoadCaseId);
+                Assert.Equal("", Flatten(read.Result.Single()).Single(r => r.IsPhysical).Unit);
+            }
+        }
+
         private static T AddElement<T>(Document doc, T element) where T : Element
         {
             using (var t = new Transaction(doc, "Add element"))
@@ -260,6 +294,12 @@ namespace Tests
             private static readonly System.Windows.Forms.Form owner = new System.Windows.Forms.Form();
             IntPtr System.Windows.Forms.IWin32Window.Handle => owner.Handle;
             public void SetDefaultUnits(ResultsExplorer.Dialog.DialogDataProject project) => Dialog_SetResultsDataUnits_DefaultUnits(project);
+            public bool OpenView(ResultsExplorer.Dialog.DialogDataProject project, out ResultsExplorer.Dialog.DialogDataView view)
+            {
+                Dialog_SetResultsDataStyle(project);
+                return Project_GetDialogDataView(project, out view);
+            }
+            public bool ReadCachedView(ResultsExplorer.Dialog.DialogDataProject project, string idView, out ResultsExplorer.Dialog.DialogDataView view) => Dialog_ReadDataViewFromCache(project, idView, out view);
         }
 
         private class Drawer : ResultsExplorer.Avf.AvfClient

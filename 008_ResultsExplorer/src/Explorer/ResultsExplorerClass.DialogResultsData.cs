@@ -304,7 +304,7 @@ namespace ResultsExplorer.Explorer
 
 			if (result.IsPhysical)
 			{
-				if (Dialog_IsDefaultUnit(result.Unit))
+				if (string.IsNullOrEmpty(result.Unit) || Dialog_IsDefaultUnit(result.Unit))
 				{
 					if (dataProject.DataUnits.TryGetValue(dataView.SelectedAnalysisId, out var unitsMultiplierByMeasueType) && unitsMultiplierByMeasueType.TryGetValue(result.IdMeasure, out var unitsMultiplier) && !unitsMultiplier.IsNullOrEmpty())
 					{
