@@ -274,6 +274,45 @@ namespace Tests
             Assert.Equal(new[] { -21.75, -8.7 }, slab.Select(r => Math.Round(r.Value, 9)));
         }
 
+        // Surface node and line results and node extremes asked first of a package read back
+        // from the document load its storage, as the bar and node results do.
+        [Fact]
+        public void ResultsAskedFirstOfAStoredPackageLoadIt()
+        {
+            var (session, doc) = Open();
+            using (var t = new Transaction(doc, "Store reactions"))
+            {
+                t.Start();
+                ResultsPackageBuilder builder = ReactionsPackage(doc, Guid.NewGuid());
+                foreach (string domain in new[] { "XL", "YL", "ZL", "XR", "YR", "ZR" })
+                    builder.AddMeasurement(domain, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("LineReactionZ", MeasurementResultType.LineSurface, SpecTypeId.LinearForce, UnitTypeId.KilonewtonsPerMeter, MeasurementDependencyType.LoadCaseDependent);
+                builder.AddMeasurement("Displacement", MeasurementResultType.Vector, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                builder.SetBarResults(Beam, Dead, new BarResultsInNodes(new[] { new BarNodeResults(0.0) { ReactionFz = 10.0 }, new BarNodeResults(6.0) { ReactionFz = 20.0 } }));
+                builder.SetNodeResults(Beam, Dead, new NodeResults { Uz = -0.01 });
+                builder.SetSurfaceResults(Slab, Dead, new[] { new SurfaceNodeResults(0, 0, 3) { ReactionFz = -5.0 }, new SurfaceNodeResults(4, 5, 3) { ReactionFz = -2.0 } });
+                builder.SetSurfaceResults(Slab, Dead, new[] { new SurfaceLineResults(new[] { new SurfaceLineNodeResults(0, 0, 3) { ReactionZ = 1.0 }, new SurfaceLineNodeResults(4, 0, 3) { ReactionZ = 3.0 } }) });
+                builder.Finish();
+                t.Commit();
+            }
+            // The listed packages are read back from the document but not loaded yet.
+            ResultsPackage Listed() => Assert.Single(ResultsAccess.CreateResultsAccess(doc).ResultsPackages);
+
+            var nodes = Listed().GetSurfaceNodeResults(new[] { Slab }, new[] { Dead }, new[] { SurfaceResultType.ReactionFZ });
+            Assert.Equal(new[] { -5.0, -2.0 }, nodes.Select(r => Math.Round(r.Value, 9)));
+            SurfaceLineGraph line = Assert.Single(Listed().GetSurfaceLineGraphs(new[] { Slab }, new[] { Dead }, new[] { SurfaceResultType.LineReactionZ }));
+            Assert.Equal(new[] { 1.0, 3.0 }, line.Values.Select(v => Math.Round(v, 9)));
+
+            Assert.True(Listed().GetSurfaceNodeResultsExtremes(new[] { Dead }, new[] { SurfaceResultType.ReactionFZ }, out double min, out double max));
+            Assert.Equal(-5.0, min, 9);
+            Assert.True(Listed().GetSurfaceLineGraphsExtremes(new[] { Dead }, new[] { SurfaceResultType.LineReactionZ }, out min, out max));
+            Assert.Equal(3.0, max, 9);
+            Assert.True(Listed().GetBarNodeResultsExtremes(new[] { Dead }, new[] { LinearResultType.ReactionFz }, out min, out max));
+            Assert.Equal(20.0, max, 9);
+            Assert.True(Listed().GetNodeResultsExtremes(new[] { Dead }, NodeResultType.Displacement, out XYZ low, out XYZ high));
+            Assert.Equal(-0.01, low.Z, 9);
+        }
+
         [Fact]
         public void AnUpdateOfAStoredCodeTakesTheNewValues()
         {

@@ -677,7 +677,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         {
             // Unlike the line graph variant, this overload receives elements implicitly. min and
             // max start from the first envelope, so 0 is not forced into the range.
-            var graphs = GetBarNodeResultsEnvelopes(elements, loadCases, resultsTypes);
+            var graphs = GetBarNodeResultsEnvelopes(ElementIds, loadCases, resultsTypes);
 
             min = 0.0;
             max = 0.0;

@@ -402,7 +402,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
             // and Z taken from different nodes or cases.
             double minX = 0.0, minY = 0.0, minZ = 0.0, maxX = 0.0, maxY = 0.0, maxZ = 0.0;
             // Runs over every element of the package.
-            var resultEnvelopes = GetNodeResultsEnvelope(elements, loadCases, type);
+            var resultEnvelopes = GetNodeResultsEnvelope(ElementIds, loadCases, type);
             int count = resultEnvelopes.Count;
             if (count > 0) {
                 maxX = resultEnvelopes[0].TopValue.X;
@@ -518,7 +518,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
         public bool GetSurfaceLineGraphsExtremes(ICollection<ElementId> loadCases, ICollection<SurfaceResultType> resultsTypes, out double min, out double max) {
             // Runs over every element of the package. Each line segment is one graph, and the
             // extremes cover all of them.
-            IList<SurfaceLineGraph> lineGraphs = GetSurfaceLineGraphs(elements, loadCases, resultsTypes);
+            IList<SurfaceLineGraph> lineGraphs = GetSurfaceLineGraphs(ElementIds, loadCases, resultsTypes);
             min = 0.0;
             max = 0.0;
             int count = lineGraphs.Count;
@@ -542,8 +542,11 @@ namespace Autodesk.Revit.DB.ResultsBuilder {
         /// <param name="loadCasesOrCombinations">Load cases and/or combinations for which the results are needed.</param>
         /// <param name="types">A list of requested results types.</param>
         public IList<SurfaceLineGraph> GetSurfaceLineGraphs(ICollection<ElementId> elementIds, ICollection<ElementId> loadCasesOrCombinations, ICollection<SurfaceResultType> types) {
-            // Fetch first, then read node results per type from the cache, which now holds
-            // anything newly queried.
+            // Load stored results and fetch first, then read node results per type from the
+            // cache, which now holds anything newly queried.
+            if (state == State.NotLoaded) {
+                LoadFromESStorage();
+            }
             if (state == State.Provided && ProviderDescriptor.Type == ResultsPackageProviderType.Queryable) {
                 if (CanQuery(elementIds, loadCasesOrCombinations,
                         new List<String>(types.Select(r => r.ToString())))) {

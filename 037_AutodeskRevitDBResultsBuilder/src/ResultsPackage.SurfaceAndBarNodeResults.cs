@@ -21,7 +21,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     public bool GetSurfaceNodeResultsExtremes(ICollection<ElementId> loadCases,
       ICollection<SurfaceResultType> resultsTypes, out double min, out double max)
     {
-      var results = GetSurfaceNodeResults(elements, loadCases, resultsTypes);
+      var results = GetSurfaceNodeResults(ElementIds, loadCases, resultsTypes);
       min = 0;
       max = 0;
       int resultsCount = results.Count;
@@ -355,9 +355,11 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
     public IList<SurfaceNodeResult> GetSurfaceNodeResults(ICollection<ElementId> elementIds, ICollection<ElementId>loadCasesOrCombinations, ICollection<SurfaceResultType> types,UnitsSystem unitsSystem)
     {
-      // For a queryable provider, results that can be queried are fetched synchronously before
-      // reading, and the fetch works on simple cases, not combinations. Unlike the bar and node
-      // overloads, there is no NotLoaded check here, so storage is not loaded first.
+      // As in the bar and node overloads, stored results are loaded first. For a queryable
+      // provider, results that can be queried are then fetched synchronously before reading, and
+      // the fetch works on simple cases, not combinations.
+      if (state == State.NotLoaded)
+        LoadFromESStorage();
       if (state == State.Provided && ProviderDescriptor.Type == ResultsPackageProviderType.Queryable &&
           CanQuery(elementIds, loadCasesOrCombinations,
             new List<string>(types.Select<SurfaceResultType, string>((r) => r.ToString()))))
