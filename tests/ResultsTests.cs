@@ -313,6 +313,31 @@ namespace Tests
             Assert.Equal(-0.01, low.Z, 9);
         }
 
+        // A provided package whose provider loaded no results gives none, for bars, nodes and
+        // graphs as for surface nodes.
+        [Fact]
+        public void AProvidedPackageWithNoResultsLoadedGivesNone()
+        {
+            var (session, doc) = Open();
+            var provider = new TestProvider();
+            ResultsProvidersManager.Register(provider);
+            try
+            {
+                var descriptor = new ResultsPackageDescriptor(provider, "Remote run", Guid.NewGuid(), "run-10", UnitsSystem.Metric);
+                ResultsPackage package = RemoteResultsAccess.CreateRemoteResultsAccess(doc).CreateResultsPackage(descriptor);
+
+                Assert.Empty(package.GetSurfaceNodeResults(new[] { Slab }, new[] { Dead }, new[] { SurfaceResultType.ReactionFZ }));
+                Assert.Empty(package.GetBarNodeResults(new[] { Beam }, new[] { Dead }, new[] { LinearResultType.ReactionFz }));
+                Assert.Empty(package.GetNodeResults(new[] { Beam }, new[] { Dead }, NodeResultType.Displacement));
+                Assert.Empty(package.GetLineGraphs(new[] { Beam }, new[] { Dead }, new[] { LinearResultType.My }));
+                Assert.Empty(package.GetSurfaceGraphs(new[] { Slab }, new[] { Dead }, new[] { SurfaceResultType.Mxx }));
+            }
+            finally
+            {
+                ResultsProvidersManager.UnRegister(provider);
+            }
+        }
+
         [Fact]
         public void AnUpdateOfAStoredCodeTakesTheNewValues()
         {

@@ -318,6 +318,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             {
                 LoadFromESStorage();
             }
+            if (state == State.Provided && resultsTreeStorage == null)
+                return new List<LineGraph>();
 
             int packageVersion;
             if (state == State.Provided)

@@ -38,6 +38,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                 resultType = outResultType;
             }
             List<NodeResult> retNodeResults = new List<NodeResult>(elementIds.Count * loadCasesOrCombinations.Count);
+            if (state == State.Provided && resultsTreeStorage == null)
+                return retNodeResults;
 
             foreach (ElementId id in elementIds)
             {

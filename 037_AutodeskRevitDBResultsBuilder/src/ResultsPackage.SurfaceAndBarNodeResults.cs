@@ -439,6 +439,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     {
       Dictionary<string, ElementId> loadCaseFromLoadCombWChildrenMap = new Dictionary<string, ElementId>();
       List<BarNodeResult> results = new List<BarNodeResult>(elementIds.Count * loadCasesOrCombinations.Count);
+      if (state == State.Provided && resultsTreeStorage == null)
+        return results;
       foreach (ElementId elementId in elementIds)
       {
         Element element = resultsAccess.doc.GetElement(elementId);

@@ -65,6 +65,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             {
                 LoadFromESStorage();
             }
+            if (state == State.Provided && resultsTreeStorage == null)
+                return new List<SurfaceGraph>();
 
             Int32 esVersion;
 
