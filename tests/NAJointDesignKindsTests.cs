@@ -104,5 +104,31 @@ namespace Tests
             Assert.Equal(203.5, ptWidth.z, 6);
         }
 
+        [Fact]
+        public void HSSBracingEndPlateWidthLayout2TakesEachWidthOffsetOnItsOwnSide()
+        {
+            // The beam faces the girder's web: the end plate on its 407 mm face lies 10 mm in from
+            // its left edge and 30 mm from its right (367 mm wide), bolt columns 100 mm apart.
+            var module = new HSSBracingSimpleDesign { Joint = Joint(Folder()) };
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(HSSBracingSimpleDesign).GetField("m_ProfilesData", flags).SetValue(module, new[] { new ProfileData((IBeam)module.Joint.InputObjects[0], P(0, 0, 0)), null });
+            Type dataType = typeof(HSSBracingSimpleDesign).GetNestedType("JointFillerData", flags);
+            object data = Activator.CreateInstance(dataType);
+            foreach (var f in new (string, object)[] { ("nEndPlateWidthLayout", 2), ("dEndPlateWidthOffset1", 10.0), ("dEndPlateWidthOffset2", 30.0), ("dGauge", 100.0), ("nBoltsOnGaugeLine", 0) })
+                dataType.GetField(f.Item1).SetValue(data, f.Item2);
+            foreach (int layout in new[] { 0, 1 })
+            {
+                dataType.GetField("nBoltLayout").SetValue(data, layout);
+                object[] args = { data, null, 0.0, 0.0 };
+                typeof(HSSBracingSimpleDesign).GetMethod("getBoltPatternOnEndPlate", flags).Invoke(module, args);
+                var cols = ((RectangularBoltPattern)args[1]).IntermedDistCols;
+                // Bolts centred on the face (layout 0) lie 153.5 mm from each face edge, so 143.5
+                // and 123.5 mm from the plate's; centred on the plate (layout 1), 133.5 mm.
+                Assert.Equal(layout == 0 ? new[] { 143.5, 100.0, 123.5 } : new[] { 133.5, 100.0, 133.5 }, cols);
+                Assert.Equal(-10.0, (double)args[2]);
+                Assert.Equal(-30.0, (double)args[3]);
+            }
+        }
+
     }
 }

@@ -1367,11 +1367,11 @@ namespace NAJointDesign
                     BoltPattern.IntermedDistCols[2] = (dEndPlateWidth - dMaxHoleLongDistance) / 2 - fillerData.dOffset1;
                     break;
                 case 2:
-                    // The plate is narrower than the face by twice dEndPlateWidthOffset1.
-                    // dEndPlateWidthOffset2 is not used here.
-                    dEndPlateWidth = dWeldToPlateWidth - fillerData.dEndPlateWidthOffset1 - fillerData.dEndPlateWidthOffset1;
+                    // The plate stops dEndPlateWidthOffset1 short of the face's left edge and
+                    // dEndPlateWidthOffset2 short of its right.
+                    dEndPlateWidth = dWeldToPlateWidth - fillerData.dEndPlateWidthOffset1 - fillerData.dEndPlateWidthOffset2;
                     dLeftOffset = -(fillerData.dEndPlateWidthOffset1);
-                    dRightOffset = -(fillerData.dEndPlateWidthOffset1);
+                    dRightOffset = -(fillerData.dEndPlateWidthOffset2);
 
                     if (fillerData.nBoltLayout == 1) //bolts centered
                     {
@@ -1383,7 +1383,7 @@ namespace NAJointDesign
                     {
                         BoltPattern.IntermedDistCols[0] = (dWeldToPlateWidth - dMaxHoleLongDistance) / 2 - fillerData.dEndPlateWidthOffset1 - fillerData.dOffset1;
                         BoltPattern.IntermedDistCols[1] = dMaxHoleLongDistance;
-                        BoltPattern.IntermedDistCols[2] = (dWeldToPlateWidth - dMaxHoleLongDistance) / 2 - fillerData.dEndPlateWidthOffset1 + fillerData.dOffset1;
+                        BoltPattern.IntermedDistCols[2] = (dWeldToPlateWidth - dMaxHoleLongDistance) / 2 - fillerData.dEndPlateWidthOffset2 + fillerData.dOffset1;
                     }
 
                     break;
