@@ -130,5 +130,32 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void HSSBracingComplexEndPlateWidthLayout2TakesEachWidthOffsetOnItsOwnSide()
+        {
+            // The same plate and bolts as above, as the complex bracing's end plate on its column
+            // (the girder), read from the joint's parameters with the diagonal (the beam).
+            var joint = Joint(Folder());
+            foreach (var p in new (string, object)[] { ("WidthOffset1PWBM1", 10.0), ("WidthOffset2PWBM1", 30.0), ("GaugePBM1", 100.0), ("BoltsOnGaugeLinePBM1", 0) })
+                joint.SetJointParam(p.Item2, p.Item1);
+            var module = new HSSBracingComplexDesign { Joint = joint };
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            foreach (var f in new (string, object)[] { ("m_Column", joint.InputObjects[0]), ("m_Diagonal", joint.InputObjects[1]), ("m_ProfilesData", new[] { new ProfileData((IBeam)joint.InputObjects[0], P(0, 0, 0)), null }) })
+                typeof(HSSBracingComplexDesign).GetField(f.Item1, flags).SetValue(module, f.Item2);
+            Type dataType = typeof(HSSBracingComplexDesign).GetNestedType("JointFillerData", flags);
+            object[] read = { Activator.CreateInstance(dataType) };
+            typeof(HSSBracingComplexDesign).GetMethod("readFillerData", flags).Invoke(module, read);
+            ((int[])dataType.GetField("nEndPlateWidthLayout").GetValue(read[0]))[0] = 2;
+            foreach (int layout in new[] { 0, 1 })
+            {
+                ((int[])dataType.GetField("nBoltLayoutPBM").GetValue(read[0]))[0] = layout;
+                object[] args = { read[0], null, 0.0, 0.0, 0 };
+                typeof(HSSBracingComplexDesign).GetMethod("getBoltPatternOnEndPlate", flags).Invoke(module, args);
+                Assert.Equal(layout == 0 ? new[] { 143.5, 100.0, 123.5 } : new[] { 133.5, 100.0, 133.5 }, ((RectangularBoltPattern)args[1]).IntermedDistCols);
+                Assert.Equal(-10.0, (double)args[2]);
+                Assert.Equal(-30.0, (double)args[3]);
+            }
+        }
+
     }
 }

@@ -1642,11 +1642,11 @@ namespace NAJointDesign
             else if (fillerData.nEndPlateWidthLayout[nIndex] == 2)
             {
 
-                // The width offset is applied on both sides; WidthOffset2 is read but not used
-                // here.
-                dPlateWidth = dfGaugeLineDist - fillerData.dEndPlateWidthOffset1[nIndex] - fillerData.dEndPlateWidthOffset1[nIndex];
+                // The plate stops WidthOffset1 short of the member face's left edge and
+                // WidthOffset2 short of its right.
+                dPlateWidth = dfGaugeLineDist - fillerData.dEndPlateWidthOffset1[nIndex] - fillerData.dEndPlateWidthOffset2[nIndex];
                 dLeftOffset = -fillerData.dEndPlateWidthOffset1[nIndex];
-                dRightOffset = -fillerData.dEndPlateWidthOffset1[nIndex];
+                dRightOffset = -fillerData.dEndPlateWidthOffset2[nIndex];
 
                 if (fillerData.nBoltLayoutPBM[nIndex] == 1)
                 {
@@ -1658,7 +1658,7 @@ namespace NAJointDesign
                 {
                     BoltPattern.IntermedDistCols[0] = (dfGaugeLineDist - dfInterfaceLineDist) / 2.0 - fillerData.dEndPlateWidthOffset1[nIndex] - fillerData.dOffset1PBM[nIndex];
                     BoltPattern.IntermedDistCols[1] = dfInterfaceLineDist;
-                    BoltPattern.IntermedDistCols[2] = (dfGaugeLineDist - dfInterfaceLineDist) / 2.0 - fillerData.dEndPlateWidthOffset1[nIndex] + fillerData.dOffset1PBM[nIndex];
+                    BoltPattern.IntermedDistCols[2] = (dfGaugeLineDist - dfInterfaceLineDist) / 2.0 - fillerData.dEndPlateWidthOffset2[nIndex] + fillerData.dOffset1PBM[nIndex];
                 }
             }
             else
