@@ -136,7 +136,7 @@ namespace Tests
             // The same plate and bolts as above, as the complex bracing's end plate on its column
             // (the girder), read from the joint's parameters with the diagonal (the beam).
             var joint = Joint(Folder());
-            foreach (var p in new (string, object)[] { ("WidthOffset1PWBM1", 10.0), ("WidthOffset2PWBM1", 30.0), ("GaugePBM1", 100.0), ("BoltsOnGaugeLinePBM1", 0) })
+            foreach (var p in new (string, object)[] { ("WidthLayoutPWBM1", 2), ("WidthOffset1PWBM1", 10.0), ("WidthOffset2PWBM1", 30.0), ("GaugePBM1", 100.0), ("BoltsOnGaugeLinePBM1", 0) })
                 joint.SetJointParam(p.Item2, p.Item1);
             var module = new HSSBracingComplexDesign { Joint = joint };
             var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
@@ -145,7 +145,6 @@ namespace Tests
             Type dataType = typeof(HSSBracingComplexDesign).GetNestedType("JointFillerData", flags);
             object[] read = { Activator.CreateInstance(dataType) };
             typeof(HSSBracingComplexDesign).GetMethod("readFillerData", flags).Invoke(module, read);
-            ((int[])dataType.GetField("nEndPlateWidthLayout").GetValue(read[0]))[0] = 2;
             foreach (int layout in new[] { 0, 1 })
             {
                 ((int[])dataType.GetField("nBoltLayoutPBM").GetValue(read[0]))[0] = layout;

@@ -2463,7 +2463,7 @@ namespace NAJointDesign
             for (int i = 0; i < 2; ++i)
             {
                 fillerData.dEndPlateThickness[i] = Utils.getJointParameter(m_joint, Utils.Format("ThicknessPWBM", i + 1), Utils.getDefaultPlateThickness());
-                fillerData.nEndPlateWidthLayout[i] = Utils.getJointParameter(m_joint, Utils.Format("WidthLayoutPWBM%d", i + 1), 0);
+                fillerData.nEndPlateWidthLayout[i] = Utils.getJointParameter(m_joint, Utils.Format("WidthLayoutPWBM", i + 1), 0);
                 fillerData.dEndPlateWidth[i] = Utils.getJointParameter(m_joint, Utils.Format("WidthPWBM", i + 1), 0);
                 fillerData.dEndPlateWidthOffset1[i] = Utils.getJointParameter(m_joint, Utils.Format("WidthOffset1PWBM", i + 1), 0);
                 fillerData.dEndPlateWidthOffset2[i] = Utils.getJointParameter(m_joint, Utils.Format("WidthOffset2PWBM", i + 1), 0);
